@@ -1,0 +1,9 @@
+namespace Zalbevan.CDMS.BusinessModel.Master
+{
+    /// <summary>
+    /// Adds nothing to BaseData.
+    /// </summary>
+    public class CampaignBudget : BaseData
+    {
+    }
+}

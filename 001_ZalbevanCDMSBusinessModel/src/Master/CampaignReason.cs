@@ -1,0 +1,10 @@
+namespace Zalbevan.CDMS.BusinessModel.Master
+{
+    /// <summary>
+    /// Adds nothing to BaseData.
+    /// </summary>
+    public class CampaignReason : BaseData
+    {
+      
+    }
+}

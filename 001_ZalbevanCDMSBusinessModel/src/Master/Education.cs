@@ -1,0 +1,8 @@
+namespace Zalbevan.CDMS.BusinessModel.Master
+{
+    /// <summary>
+    /// Adds nothing to BaseData.
+    /// </summary>
+    public class Education : BaseData {
+    }
+}

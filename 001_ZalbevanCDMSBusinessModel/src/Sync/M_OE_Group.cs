@@ -1,0 +1,18 @@
+using System.ComponentModel.DataAnnotations;
+using Zalbevan.CDMS.BusinessModel.Common;
+using Newtonsoft.Json;
+
+
+namespace Zalbevan.CDMS.BusinessModel.Sync
+{
+    /// <summary>
+    /// OE group master row; IsActive is text rather than a bool.
+    /// </summary>
+    public class M_OE_Group
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public string IsActive { get; set; }
+
+    }
+}

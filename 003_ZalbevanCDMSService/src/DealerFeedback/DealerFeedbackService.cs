@@ -1,0 +1,51 @@
+using Zalbevan.CDMS.BusinessModel.CustomerConnect;
+using Zalbevan.CDMS.BusinessModel.DealerReports.DealerCompFeedback;
+using Zalbevan.CDMS.Repository.Contracts.DealerFeedback;
+using System.Collections.Generic;
+
+namespace Zalbevan.CDMS.Service.DealerFeedback
+{
+    /// <summary>
+    /// Lists complaint masters and groups and saves a dealer's feedback on a complaint action.
+    /// </summary>
+    public class DealerFeedbackService : IDealerFeedbackService
+    {
+        private IDealerFeedbackRepository _DealerFeedbackRepository;
+        public DealerFeedbackService(IDealerFeedbackRepository DealerFeedbackRepository)
+        {
+            _DealerFeedbackRepository = DealerFeedbackRepository;
+        }
+
+        public List<CompalitMaster> Getcomplaintsmaster(int ComplaintGroupId)
+        {
+            return _DealerFeedbackRepository.Getcomplaintsmaster(ComplaintGroupId);
+        }
+
+        /// <summary>
+        /// Routes the repository's list through a DealerCompFeedback object and returns the same
+        /// list unchanged.
+        /// </summary>
+        public List<CompalitGroup> GetComplaitGroup()
+        {
+            List<CompalitGroup> CompalitGroupList = new DealerCompFeedback() {CompalitGroupList= _DealerFeedbackRepository.GetComplaitGroup() }.CompalitGroupList;
+               
+            return CompalitGroupList;
+        }
+
+        /// <summary>
+        /// recordsCount is set to 0 here and passed by value to the repository, so the caller
+        /// always receives 0.
+        /// </summary>
+        public List<ComplaintsActionTakenSummary> GetDealerFeedbackList(int compGroupid, int complaint_id, int pageIndex, int pageSize, out int recordsCount, string sdate, string tdate, int dealerId, int companyId)
+        {
+            recordsCount = 0;
+            return _DealerFeedbackRepository.GetDealerFeedback(compGroupid, complaint_id, pageIndex, pageSize, recordsCount, sdate, tdate, dealerId, companyId);
+        }
+
+        public CCResponseResult SaveDealerFeedback(int id, string feedback)
+        {
+            return _DealerFeedbackRepository.SaveDealerFeedback(id, feedback);
+
+        }
+    }
+}

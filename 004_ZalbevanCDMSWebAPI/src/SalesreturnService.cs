@@ -1,0 +1,9 @@
+namespace Zalbevan.CDMS.WebAPI
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    class SalesreturnService
+    {
+    }
+}
