@@ -10,6 +10,8 @@ namespace Zalbevan.CDMS.WebAPI
     {
         protected void Application_Start()
         {
+            // Logging as configured in the log4net section of Web.config.
+            log4net.Config.XmlConfigurator.Configure();
             // Configure runs the registration and then calls EnsureInitialized on the global
             // configuration.
             GlobalConfiguration.Configure(WebApiConfig.Register);

@@ -1,4 +1,5 @@
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Injection;
 using System;
 using System.Configuration;
 using System.Web;
@@ -26,7 +27,6 @@ using Zalbevan.CDMS.Service.Contracts.Installer;
 using Zalbevan.CDMS.Service.Installer;
 using Zalbevan.CDMS.Repository.Contracts.Receipt;
 using Zalbevan.CDMS.Repository.Implementations.Receipt;
-using Zalbevan.CDMS.Service.Contracts.Receipt;
 using Zalbevan.CDMS.Service.Receipt;
 using Zalbevan.CDMS.Repository.Contracts.Spares;
 using Zalbevan.CDMS.Repository.Implementations.Spares;

@@ -1,5 +1,4 @@
 using Zalbevan.CDMS.BusinessModel.CustomerConnect;
-using Zalbevan.CDMS.BusinessModel.PartnerConnect;
 using Newtonsoft.Json;
 
 

@@ -7,6 +7,6 @@ namespace Zalbevan.CDMS.BusinessModel.Admin
         /// Values run on from CEO = 1, so inserting a member shifts every later number.
         /// </summary>
         CEO = 1, VP, ZADM, SADM, SCCM, AOA, AMGR, CCM, TMGR, DLR, SMGR, SADV,
-        WMGR, RCNM, SMN, CUST, MADM, DSE, DADM
+        WMGR, RCNM, SMN, CUST, MADM, DSE, DADM, CADM_CSM
     };
 }

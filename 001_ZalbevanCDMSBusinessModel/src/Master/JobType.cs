@@ -1,4 +1,3 @@
-using Zalbevan.CDMS.BusinessModel.Common;
 
 namespace Zalbevan.CDMS.BusinessModel.Master
 {

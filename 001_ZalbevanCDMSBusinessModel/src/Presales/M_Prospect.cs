@@ -187,7 +187,7 @@ namespace Zalbevan.CDMS.BusinessModel.Presales
     {
         public string Date { get; set; }
         public List<M_Prospect_lead> Prospects { get; set; } = new List<M_Prospect_lead>();
-        public List<M_Notification> NotificationList { get; set; } = new List<M_Notification>();
+        public List<Sync.M_Notification> NotificationList { get; set; } = new List<Sync.M_Notification>();
         public List<M_EmployeeTargetStat> TargetList { get; set; } = new List<M_EmployeeTargetStat>();
     }
 }

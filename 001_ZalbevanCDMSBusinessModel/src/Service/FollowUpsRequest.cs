@@ -1,5 +1,4 @@
 using Zalbevan.CDMS.BusinessModel.Admin;
-using Zalbevan.CDMS.BusinessModel.Attendance;
 using Zalbevan.CDMS.BusinessModel.Base;
 using Zalbevan.CDMS.BusinessModel.Sales;
 using System.Security.Policy;

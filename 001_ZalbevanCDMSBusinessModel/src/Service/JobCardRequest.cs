@@ -1,7 +1,6 @@
 using Zalbevan.CDMS.BusinessModel.Admin;
 using Zalbevan.CDMS.BusinessModel.Base;
 using Zalbevan.CDMS.BusinessModel.Master;
-using Zalbevan.CDMS.BusinessModel.Others;
 using Zalbevan.CDMS.BusinessModel.Sales;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;

@@ -1,5 +1,4 @@
 using Zalbevan.CDMS.BusinessModel.Base;
-using Zalbevan.CDMS.BusinessModel.DailyReport;
 using System.ComponentModel.DataAnnotations;
 
 namespace Zalbevan.CDMS.BusinessModel.Service

@@ -107,6 +107,10 @@ namespace Zalbevan.CDMS.BusinessModel.Service
     public class M_Readiness_Checklist
     {
         public int ChecklistId { get; set; }
+        public int Id { get; set; }
+        public string Code { get; set; }
+        public string Name { get; set; }
+        public string IsActive { get; set; }
     }
 
     /// <summary>
@@ -318,6 +322,9 @@ namespace Zalbevan.CDMS.BusinessModel.Service
         public int SrNo { get; set; }
         public string Name { get; set; }
         public string Remarks { get; set; }
+        public int Id { get; set; }
+        public string Code { get; set; }
+        public string IsActive { get; set; }
     }
     /// <summary>
     /// IsActive is a string, not a bool. pdiType and ModelId select which checklist applies.

@@ -2,7 +2,6 @@ using Zalbevan.CDMS.BusinessModel.Admin;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using Zalbevan.CDMS.BusinessModel.Base;
-using Zalbevan.CDMS.BusinessModel.Others;
 using Zalbevan.CDMS.BusinessModel.Sales;
 
 namespace Zalbevan.CDMS.BusinessModel.Service

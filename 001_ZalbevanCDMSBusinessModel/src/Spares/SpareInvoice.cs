@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Zalbevan.CDMS.BusinessModel.Base;
-using Zalbevan.CDMS.BusinessModel.Inventory;
 using Zalbevan.CDMS.BusinessModel.Master;
 using Zalbevan.CDMS.BusinessModel.Sales;
 

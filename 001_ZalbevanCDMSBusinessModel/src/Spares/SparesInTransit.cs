@@ -1,4 +1,5 @@
 using Zalbevan.CDMS.BusinessModel.Base;
+using Zalbevan.CDMS.BusinessModel.Master;
 
 namespace Zalbevan.CDMS.BusinessModel.Spares
 {

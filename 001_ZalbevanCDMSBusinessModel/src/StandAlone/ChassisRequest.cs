@@ -1,6 +1,3 @@
-using Zalbevan.CDMS.BusinessModel.ADT.Master;
-using Zalbevan.CDMS.BusinessModel.ADT.Variant;
-using Zalbevan.CDMS.BusinessModel.ADT.Model;
 using Zalbevan.CDMS.BusinessModel.StandAlone.Enums;
 
 namespace Zalbevan.CDMS.BusinessModel.StandAlone

@@ -1,5 +1,4 @@
 using System.ComponentModel.DataAnnotations;
-using Zalbevan.CDMS.BusinessModel.Common;
 using Newtonsoft.Json;
 
 

@@ -128,13 +128,13 @@ namespace Zalbevan.CDMS.BusinessModel.Sync
         public List<M_Spare_Supply_Line> SpareSupplyLines { get; set; } = new List<M_Spare_Supply_Line>();
 
         public List<M_Spare_Transport_Option> SpareTransportOptions { get; set; } = new List<M_Spare_Transport_Option>();
-        public List<M_PDI_Checklist> ServicePDICheckList { get; set; } = new List<M_PDI_Checklist>();
+        public List<Service.M_PDI_Checklist> ServicePDICheckList { get; set; } = new List<Service.M_PDI_Checklist>();
 
         public List<M_Service_Classification> ServiceClassifications { get; set; } = new List<M_Service_Classification>();
 
         public List<M_Spare_Supplier> SpareSuppliers { get; set; } = new List<M_Spare_Supplier>();
 
-        public List<M_Readiness_Checklist> ServiceReadinessCheckList { get; set; } = new List<M_Readiness_Checklist>();
+        public List<Service.M_Readiness_Checklist> ServiceReadinessCheckList { get; set; } = new List<Service.M_Readiness_Checklist>();
 
         public List<M_Bay_Number> BayNumbers { get; set; } = new List<M_Bay_Number>();
 

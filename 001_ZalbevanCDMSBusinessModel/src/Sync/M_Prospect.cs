@@ -1,4 +1,3 @@
-using Zalbevan.CDMS.BusinessModel.Bookings;
 using Zalbevan.CDMS.BusinessModel.Sales;
 using System.Collections.Generic;
 

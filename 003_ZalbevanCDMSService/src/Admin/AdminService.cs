@@ -19,6 +19,14 @@ using Zalbevan.CDMS.BusinessModel.FinancialYear;
 using Zalbevan.CDMS.BusinessModel.Response;
 using Zalbevan.CDMS.BusinessModel.Reports;
 using Zalbevan.CDMS.BusinessModel.SearchCriteria;
+using Zalbevan.CDMS.BusinessModel.Service.Rcnm;
+using Zalbevan.CDMS.BusinessModel.Service.ServiceCustomer;
+using Zalbevan.CDMS.BusinessModel.Service.Order;
+using Zalbevan.CDMS.BusinessModel.Service.Report;
+using Zalbevan.CDMS.BusinessModel.ShowRoom;
+using Zalbevan.CDMS.BusinessModel.Marketing;
+using Zalbevan.CDMS.BusinessModel.New_Branches;
+using Zalbevan.CDMS.BusinessModel.Report;
 
 namespace Zalbevan.CDMS.Service.Admin
 {

@@ -1,5 +1,4 @@
 using Zalbevan.CDMS.BusinessModel.Admin;
-using Zalbevan.CDMS.BusinessModel.Common;
 using Zalbevan.CDMS.BusinessModel.DealerReports;
 using Zalbevan.CDMS.BusinessModel.EInvoice;
 using Zalbevan.CDMS.BusinessModel.FabVideo;
@@ -17,6 +16,14 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using Models = Zalbevan.CDMS.UI.Areas.Admin.Models;
+using Zalbevan.CDMS.BusinessModel.Service.Rcnm;
+using Zalbevan.CDMS.BusinessModel.Service.ServiceCustomer;
+using Zalbevan.CDMS.BusinessModel.Service.Order;
+using Zalbevan.CDMS.BusinessModel.Service.Report;
+using Zalbevan.CDMS.BusinessModel.ShowRoom;
+using Zalbevan.CDMS.BusinessModel.Marketing;
+using Zalbevan.CDMS.BusinessModel.New_Branches;
+using Zalbevan.CDMS.BusinessModel.Report;
 
 namespace Zalbevan.CDMS.Service.Admin
 {
@@ -184,9 +191,9 @@ namespace Zalbevan.CDMS.Service.Admin
 
         #region Customer's Journey-notification
 
-        IList<BusinessModel.Admin.ServiceDetail> GetCustomerServices(BusinessModel.Admin.ServiceModel obj);
+        IList<BusinessModel.Service.ServiceCustomer.ServiceDetail> GetCustomerServices(BusinessModel.Service.ServiceCustomer.ServiceModel obj);
 
-        IList<BusinessModel.Admin.TimeSlotMaster> GetTimeSlots();
+        IList<BusinessModel.Service.ServiceCustomer.TimeSlotMaster> GetTimeSlots();
 
         /// <summary>
         /// The scheduled time is a separate string beside the DateTime date, so the time part of
@@ -546,19 +553,19 @@ namespace Zalbevan.CDMS.Service.Admin
 
         CancelSMSEntity CancelBooking(string AptNo, string Reason);
 
-        List<BusinessModel.Admin.LearningVideosLanguages> GetLanguages();
+        List<BusinessModel.ShowRoom.LearningVideosLanguages> GetLanguages();
 
-        List<BusinessModel.Admin.LearningVideos> GetLearningVideos(int langID);
+        List<BusinessModel.ShowRoom.LearningVideos> GetLearningVideos(int langID);
 
         /// <summary>
         /// Overload of GetLearningVideos that also narrows by typeID.
         /// </summary>
-        List<BusinessModel.Admin.LearningVideos> GetLearningVideos(int langID, int typeID);
+        List<BusinessModel.ShowRoom.LearningVideos> GetLearningVideos(int langID, int typeID);
 
-        List<BusinessModel.Admin.LearningVideos> GetWarrantyPolicy(int langID, int typeID);
+        List<BusinessModel.ShowRoom.LearningVideos> GetWarrantyPolicy(int langID, int typeID);
 
-        List<BusinessModel.Admin.LearningVideos> GetTrainingVideos(int langID);
-        List<BusinessModel.Admin.LearningVideos> GetShuttleVirtualVideos(int langID);
+        List<BusinessModel.ShowRoom.LearningVideos> GetTrainingVideos(int langID);
+        List<BusinessModel.ShowRoom.LearningVideos> GetShuttleVirtualVideos(int langID);
 
         int SaveUplodedTrainingFile(string path, int language_id, string name, string is_active);
 
@@ -762,7 +769,7 @@ namespace Zalbevan.CDMS.Service.Admin
         /// </summary>
         int SetDealerInactive(int DealerId, int UserId,int companyId);
        
-        IList<BusinessModel.Admin.NewBranchesModel> GetNewBranchesList(int pageIndex, int pageSize, string filter, int companyId, out int totalRecords);
+        IList<BusinessModel.New_Branches.NewBranchesModel> GetNewBranchesList(int pageIndex, int pageSize, string filter, int companyId, out int totalRecords);
 
         int RejectBranch(int id, int companyId);
 

@@ -4,7 +4,6 @@ namespace Zalbevan.CDMS.Service.Agriculture
     using Zalbevan.CDMS.BusinessModel.Admin;
     using Zalbevan.CDMS.BusinessModel.Master;
     using Zalbevan.CDMS.BusinessModel.Agriculture;
-    using static Zalbevan.CDMS.BusinessModel.M_Enum;
     using Zalbevan.CDMS.UI.Areas.Admin.Models;
 
     /// <summary>

@@ -2,7 +2,7 @@ namespace Zalbevan.CDMS.Service.BillingData
 {
     using System.Collections.Generic;
     using Zalbevan.CDMS.BusinessModel.BillingData;
-    using Zalbevan.CDMS.BusinessModel.BillingData.BillingData;
+    using static Zalbevan.CDMS.BusinessModel.BillingData.BillingData;
 
     /// <summary>
     /// Defines the <see cref="IBillingDataService" />.

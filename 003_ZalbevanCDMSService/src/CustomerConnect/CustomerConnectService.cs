@@ -3,7 +3,6 @@ using Zalbevan.CDMS.BusinessModel;
 using Zalbevan.CDMS.BusinessModel.Admin;
 using Zalbevan.CDMS.BusinessModel.Base;
 using Zalbevan.CDMS.BusinessModel.CustomerConnect;
-using Zalbevan.CDMS.Repository.Contracts.Application;
 using Zalbevan.CDMS.Repository.Contracts.CustomerConnect;
 namespace Zalbevan.CDMS.Service.CustomerConnect
 {

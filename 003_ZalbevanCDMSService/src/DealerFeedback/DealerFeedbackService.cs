@@ -1,5 +1,6 @@
 using Zalbevan.CDMS.BusinessModel.CustomerConnect;
-using Zalbevan.CDMS.BusinessModel.DealerReports.DealerCompFeedback;
+using Zalbevan.CDMS.BusinessModel.DealerReports;
+using static Zalbevan.CDMS.BusinessModel.DealerReports.DealerCompFeedback;
 using Zalbevan.CDMS.Repository.Contracts.DealerFeedback;
 using System.Collections.Generic;
 

@@ -2,6 +2,7 @@ using Zalbevan.CDMS.BusinessModel.Admin;
 using Zalbevan.CDMS.BusinessModel.Master;
 using Zalbevan.CDMS.Common;
 using System.Collections.Generic;
+using DealerType = Zalbevan.CDMS.BusinessModel.Master.DealerType;
 
 namespace Zalbevan.CDMS.Service.Master
 {

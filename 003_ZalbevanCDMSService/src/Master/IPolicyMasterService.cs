@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Zalbevan.CDMS.BusinessModel.Master;
 using System.Data;
 using Zalbevan.CDMS.BusinessModel;
-using Zalbevan.CDMS.Service.AdminUtility;
 
 namespace Zalbevan.CDMS.Service.Master
 {

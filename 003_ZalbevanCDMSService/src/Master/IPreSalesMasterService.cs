@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Zalbevan.CDMS.BusinessModel.Master;
 using Zalbevan.CDMS.BusinessModel;
-using Zalbevan.CDMS.Service.AdminUtility;
 
 namespace Zalbevan.CDMS.Service.Master
 {

@@ -629,7 +629,7 @@ namespace Zalbevan.CDMS.Service.Master
         /// <summary>
         /// The whole Pincode object is handed to the repository as is.
         /// </summary>
-        public IList<MdlMaster.Village> GetVillageListByPincode(Pincode pinInfo)
+        public IList<MdlMaster.Village> GetVillageListByPincode(MdlAdmin.Pincode pinInfo)
         {
             return _otherMasterRepository.GetVillageListByPincode(pinInfo);
         }

@@ -6,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using Zalbevan.CDMS.BusinessModel.Admin;
 using System.Data;
-using static Zalbevan.CDMS.Common.Notifications;
 using System.Globalization;
 
 namespace Zalbevan.CDMS.Service.Master

@@ -31,8 +31,9 @@ namespace Zalbevan.CDMS.Service.PreSales
         /// </summary>
         /// <param name="prospect"></param>
         /// <returns></returns>
-        public List<M_NewProspectResponse> NewProspect(List<M_Prospect> prospect, ref int output)
+        public List<M_NewProspectResponse> NewProspect(List<M_Prospect> prospect, out int output)
         {
+            output = 0;
             return _enquiryManagementRepository.NewProspect(prospect, ref output);
         }
 
@@ -61,8 +62,9 @@ namespace Zalbevan.CDMS.Service.PreSales
         /// </summary>
         /// <param name="endresult"></param>
         /// <returns></returns>
-        public List<M_EndResultResponse> SaveEndResult(List<M_EndResult> endresult, ref int output)
+        public List<M_EndResultResponse> SaveEndResult(List<M_EndResult> endresult, out int output)
         {
+            output = 0;
             return _enquiryManagementRepository.SaveEndResult(endresult, ref output);
         }
 
@@ -81,8 +83,9 @@ namespace Zalbevan.CDMS.Service.PreSales
         /// </summary>
         /// <param name="discussion"></param>
         /// <returns></returns>
-        public List<M_ProspectFollowUp_Result> SaveFollowupDiscussion(M_Save_Followup_Discussion_Request discussion, ref int output)
+        public List<M_ProspectFollowUp_Result> SaveFollowupDiscussion(M_Save_Followup_Discussion_Request discussion, out int output)
         {
+            output = 0;
             return _enquiryManagementRepository.SaveFollowupDiscussion(discussion, ref output);
         }
 
@@ -92,8 +95,9 @@ namespace Zalbevan.CDMS.Service.PreSales
         /// <param name="request"></param>
         /// <param name="output"></param>
         /// <returns></returns>
-        public List<M_Followup_Discussion> GetFollowupDiscussions(M_Get_Followup_Discussion_Request request, ref int output)
+        public List<M_Followup_Discussion> GetFollowupDiscussions(M_Get_Followup_Discussion_Request request, out int output)
         {
+            output = 0;
             return _enquiryManagementRepository.GetFollowupDiscussions(request, ref output);
         }
 
@@ -103,8 +107,9 @@ namespace Zalbevan.CDMS.Service.PreSales
         /// <param name="target"></param>
         /// <param name="output"></param>
         /// <returns></returns>
-        public M_Save_Employee_Target_Response SaveEmployeeTarget(M_TargetInput target, ref int output)
+        public M_Save_Employee_Target_Response SaveEmployeeTarget(M_TargetInput target, out int output)
         {
+            output = 0;
             return _enquiryManagementRepository.SaveEmployeeTarget(target, ref output);
         }
 
@@ -114,8 +119,9 @@ namespace Zalbevan.CDMS.Service.PreSales
         /// <param name="request"></param>
         /// <param name="output"></param>
         /// <returns></returns>
-        public List<M_EmployeeTargetStat> GetEmployeeTargetStatistics(M_EmployeeTargetStat_Request request, ref int output)
+        public List<M_EmployeeTargetStat> GetEmployeeTargetStatistics(M_EmployeeTargetStat_Request request, out int output)
         {
+            output = 0;
             return _enquiryManagementRepository.GetEmployeeTargetStatistics(request, ref output);
         }
         /// <summary>
@@ -124,8 +130,9 @@ namespace Zalbevan.CDMS.Service.PreSales
         /// <param name="request"></param>
         /// <param name="output"></param>
         /// <returns></returns>
-        public List<M_EmployeeTargetStat> GetEmployeeTargetStatisticsDateRangeWise(M_EmployeeTargetStatDateRangeWise_Request request, ref int output)
+        public List<M_EmployeeTargetStat> GetEmployeeTargetStatisticsDateRangeWise(M_EmployeeTargetStatDateRangeWise_Request request, out int output)
         {
+            output = 0;
             return _enquiryManagementRepository.GetEmployeeTargetStatisticsDateRangeWise(request,ref output);
         }
         //{End SelfContactOrder}
@@ -433,8 +440,9 @@ namespace Zalbevan.CDMS.Service.PreSales
         /// </summary>
         /// <param name="prospect"></param>
         /// <returns></returns>
-        public List<M_NewProspectResponse> NewProspectFM(List<M_Prospect> prospect, ref int output)
+        public List<M_NewProspectResponse> NewProspectFM(List<M_Prospect> prospect, out int output)
         {
+            output = 0;
             return _enquiryManagementRepository.NewProspectFM(prospect, ref output);
         }
 
@@ -443,8 +451,9 @@ namespace Zalbevan.CDMS.Service.PreSales
         /// </summary>
         /// <param name="output"></param>
         /// <returns></returns>
-        public List<M_LeadSource> NewLeadMasters(ref int output)
+        public List<M_LeadSource> NewLeadMasters(out int output)
         {
+            output = 0;
             return _enquiryManagementRepository.NewLeadMasters(ref output);
         }
 
@@ -475,8 +484,9 @@ namespace Zalbevan.CDMS.Service.PreSales
         }
         
 
-        public List<M_NewProspectResponse> NewProspectConsentImage(List<M_Prospect> prospect, ref int output)
+        public List<M_NewProspectResponse> NewProspectConsentImage(List<M_Prospect> prospect, out int output)
         {
+            output = 0;
             return _enquiryManagementRepository.NewProspectConsentImage(prospect, ref output);
         }
 
@@ -491,13 +501,15 @@ namespace Zalbevan.CDMS.Service.PreSales
         /// <summary>
         /// The mobile number is not checked or reformatted here before it reaches the repository.
         /// </summary>
-        public int SendConsentMessage(string MobileNumber, ref int output)
+        public int SendConsentMessage(string MobileNumber, out int output)
         {
+            output = 0;
             return _enquiryManagementRepository.SendConsentMessage(MobileNumber, ref output);
         }
 
-        public Consent_Status GetConsentStatus(string MobileNumber, ref int output)
+        public Consent_Status GetConsentStatus(string MobileNumber, out int output)
         {
+            output = 0;
             return _enquiryManagementRepository.GetConsentStatus(MobileNumber, ref output);
         }
     }

@@ -6,10 +6,10 @@ using System.Collections.Generic;
 using Zalbevan.CDMS.Repository.Contracts.Sales;
 using Zalbevan.CDMS.BusinessModel.Base;
 using Zalbevan.CDMS.BusinessModel.Admin;
+using Zalbevan.CDMS.BusinessModel.Marketing;
 using Zalbevan.CDMS.BusinessModel.Reports;
 using Zalbevan.CDMS.BusinessModel.StandAlone;
 using Zalbevan.CDMS.BusinessModel.SearchCriteria;
-using Zalbevan.CDMS.BusinessModel.Feedback;
 using Zalbevan.CDMS.BusinessModel.Master;
 using Zalbevan.CDMS.BusinessModel.GatePass;
 namespace Zalbevan.CDMS.Service.Sales
@@ -673,7 +673,7 @@ namespace Zalbevan.CDMS.Service.Sales
         /// pageNo defaults to 1 and pageSize to 20. Every filter defaults to null and is forwarded
         /// as null, with no range checks here.
         /// </summary>
-        public (IList<VehicleStock> list, int totalRecords) GetVehicleStockList(int companyId, int dealerId, int? branchId = null, int? modelId = null, int? variantId = null, string financialYear = null, DateTime? fromDate = null, DateTime? toDate = null, string search = null, int pageNo = 1, int pageSize = 20)
+        public (IList<VehicleStock> List, int TotalItems) GetVehicleStockList(int companyId, int dealerId, int? branchId = null, int? modelId = null, int? variantId = null, string financialYear = null, DateTime? fromDate = null, DateTime? toDate = null, string search = null, int pageNo = 1, int pageSize = 20)
         {
             return _SalesRepository.GetVehicleStockList(companyId, dealerId, branchId, modelId, variantId, financialYear, fromDate, toDate, search, pageNo, pageSize);
         }
@@ -736,7 +736,7 @@ namespace Zalbevan.CDMS.Service.Sales
         /// This overload takes one RequestModel instead of separate filters. Both overloads return
         /// the list together with the total record count.
         /// </summary>
-        public (IList<VehicleStock>list, int totalRecords) GetVehicleStockList(RequestModel model)
+        public (IList<VehicleStock> List, int TotalItems) GetVehicleStockList(RequestModel model)
         {
             return _SalesRepository.GetVehicleStockList(model);
         }
@@ -745,25 +745,25 @@ namespace Zalbevan.CDMS.Service.Sales
         /// This overloads GetDeliveryReportDetails. The criteria version returns Delivery_Detailed,
         /// while this one returns a list and a total.
         /// </summary>
-        public (IList<DeliveryDetails> list, int totalRecords) GetDeliveryReportDetails(RequestModel model)
+        public (IList<DeliveryDetails> List, int TotalItems) GetDeliveryReportDetails(RequestModel model)
         {
             return _SalesRepository.GetDeliveryReportDetails(model);
         }
         #endregion
         #region EnquiryConversion_Report
-        public (IList<EnquiryConversion> list, int totalRecords) GetEnquiryConversionList(RequestModel model)
+        public (IList<EnquiryConversion> List, int TotalItems) GetEnquiryConversionList(RequestModel model)
         {
             return _SalesRepository.GetEnquiryConversionList(model);
         }
         #endregion
         #region DeliveryChallan_Report
-        public (IList<DeliveryChallan> list, int totalRecords) GetDeliveryChallanList(RequestModel model)
+        public (IList<DeliveryChallan> List, int TotalItems) GetDeliveryChallanList(RequestModel model)
         {
             return _SalesRepository.GetDeliveryChallanList(model);
         }
         #endregion
         #region InvoicReport
-        public (IList<InvoiceReport> list, int totalRecords) GetInvoiceReportList(RequestModel model)
+        public (IList<InvoiceReport> List, int TotalItems) GetInvoiceReportList(RequestModel model)
         { 
             return _SalesRepository.GetInvoiceReportList(model);
         }
@@ -786,7 +786,7 @@ namespace Zalbevan.CDMS.Service.Sales
         }
 
         #region EnquiryReport
-        public (IList<M_OpenLeads> list, int totalRecords) GetEnquiryReport(RequestModel model)
+        public (IList<M_OpenLeads> List, int TotalItems) GetEnquiryReport(RequestModel model)
         {
             return _SalesRepository.GetEnquiryReport(model);
         }
@@ -812,7 +812,7 @@ namespace Zalbevan.CDMS.Service.Sales
             }
         }
         #region FatReport
-        public (IList<FatReport> list, int totalRecords) GetFatReportList(RequestModel model)
+        public (IList<FatReport> List, int TotalItems) GetFatReportList(RequestModel model)
         {
             return _SalesRepository.GetFatReportList(model);
         }
@@ -822,7 +822,7 @@ namespace Zalbevan.CDMS.Service.Sales
             return _SalesRepository.GetDealerBranches(DealerId);
         }
         #region SalesQuotationReport
-        public (IList<SalesQuotation> list, int totalRecords) GetSalesQuotationList(RequestModel model)
+        public (IList<SalesQuotation> List, int TotalItems) GetSalesQuotationList(RequestModel model)
         {
             return _SalesRepository.GetSalesQuotationList(model);
         }
@@ -852,13 +852,13 @@ namespace Zalbevan.CDMS.Service.Sales
 
 
         #region FollowUp Report
-        public (IList<FollowUpReport> list, int totalRecords) GetFollowUpReport(RequestModel model)
+        public (IList<FollowUpReport> List, int TotalItems) GetFollowUpReport(RequestModel model)
         {
             return _SalesRepository.GetFollowUpReport(model);
         }
         #endregion
         #region EnquiryAnalyticReport
-        public (IList<EnquiryReportModel> list, int totalRecords) GetEnquiryAnalyticReport(RequestModel model)
+        public (IList<EnquiryReportModel> List, int TotalItems) GetEnquiryAnalyticReport(RequestModel model)
         {
             return _SalesRepository.GetEnquiryAnalyticReport(model);
         }
@@ -966,7 +966,7 @@ namespace Zalbevan.CDMS.Service.Sales
         #endregion
 
         #region Employee Sales Report
-        public (IList<EmployeeSalesTargetReport> list, int totalRecords) GetEmployeeSalesReport(RequestModel model)
+        public (IList<EmployeeSalesTargetReport> List, int TotalItems) GetEmployeeSalesReport(RequestModel model)
         {
             return _SalesRepository.GetEmployeeSalesReport(model);
 
@@ -1027,26 +1027,26 @@ namespace Zalbevan.CDMS.Service.Sales
         /// <summary>
         /// followUpStatus defaults to null. Paging defaults to page 1 of size 10.
         /// </summary>
-        public (IList<FollowUpReport> list, int totalRecords) GetFollowUpsReportDetailed(int enquiryId, int pageIndex = 1, int pageSize = 10, string followUpStatus = null)
+        public (IList<FollowUpReport> List, int TotalItems) GetFollowUpsReportDetailed(int enquiryId, int pageIndex = 1, int pageSize = 10, string followUpStatus = null)
         {
             return _SalesRepository.GetFollowUpsReportDetailed(enquiryId, pageIndex, pageSize, followUpStatus);
         }
 
         #endregion
 
-        public (IList<WarrantyCouponReport> list, int totalRecords) GetWarrantyCouponReportList(RequestModel model)
+        public (IList<WarrantyCouponReport> List, int TotalItems) GetWarrantyCouponReportList(RequestModel model)
         {
             return _SalesRepository.GetWarrantyCouponReportList(model);
         }
 
         #region VehicleInTransitReport
-        public (IList<VehicleInTransitReport> list, int totalRecords) GetVehicleInTransitReportList(RequestModel model)
+        public (IList<VehicleInTransitReport> List, int TotalItems) GetVehicleInTransitReportList(RequestModel model)
         {
             return _SalesRepository.GetVehicleInTransitReportList(model);
         }
         #endregion
         #region VehiclePDIReport
-        public (IList<VehiclePDIReport> list, int totalRecords) GetVehiclePDIReportList(RequestModel model)
+        public (IList<VehiclePDIReport> List, int TotalItems) GetVehiclePDIReportList(RequestModel model)
         {
             return _SalesRepository.GetVehiclePDIReportList(model);
         }

@@ -1,4 +1,3 @@
-using Zalbevan.CDMS.BusinessModel.Dealer;
 using Zalbevan.CDMS.BusinessModel.Master;
 using Zalbevan.CDMS.BusinessModel.Sales;
 using Zalbevan.CDMS.BusinessModel.Service;
@@ -6,7 +5,6 @@ using Zalbevan.CDMS.BusinessModel.Spares;
 using Zalbevan.CDMS.BusinessModel.Sync;
 using Zalbevan.CDMS.BusinessModel.SearchCriteria;
 using System.Collections.Generic;
-using fod = Zalbevan.CDMS.BusinessModel.Service.Warranty.FOD;
 
 namespace Zalbevan.CDMS.Service.Spares
 {

@@ -6,7 +6,6 @@ using Zalbevan.CDMS.BusinessModel.Spares;
 using Zalbevan.CDMS.BusinessModel.SearchCriteria;
 using System.Collections.Generic;
 using System.Security.Policy;
-using fod = Zalbevan.CDMS.BusinessModel.Service.Warranty.FOD;
 
 namespace Zalbevan.CDMS.Service.Spares
 {

@@ -1,11 +1,9 @@
-using Zalbevan.CDMS.BusinessModel.Dealer;
 using Zalbevan.CDMS.BusinessModel.Master;
 using Zalbevan.CDMS.BusinessModel.Sales;
 using Zalbevan.CDMS.BusinessModel.Service;
 using Zalbevan.CDMS.BusinessModel.Spares;
 using Zalbevan.CDMS.BusinessModel.Sync;
 using System.Collections.Generic;
-using fod = Zalbevan.CDMS.BusinessModel.Service.Warranty.FOD;
 
 namespace Zalbevan.CDMS.Service.Spares
 {

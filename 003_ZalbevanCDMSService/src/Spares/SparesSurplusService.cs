@@ -1,7 +1,6 @@
 using Zalbevan.CDMS.BusinessModel.Spares;
 using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Repository.Contracts.Spares;
-using Zalbevan.CDMS.Repository.Spares;
 using System.Collections.Generic;
 using System.Transactions;
 using Zalbevan.CDMS.BusinessModel.Admin;

@@ -2,7 +2,6 @@ using Zalbevan.CDMS.BusinessModel.SAP;
 using Zalbevan.CDMS.BusinessModel.Sync;
 using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Repository.Implementations.TractorAging;
-using Zalbevan.CDMS.Repository.Implementations.Vehicle;
 using System;
 using System.Data;
 
@@ -95,6 +94,11 @@ namespace Zalbevan.CDMS.Service.TractorAging
         public int UpdateStatusFlag(int id, string status)
         {
             return _tractroAgingRepository.UpdateStatusFlag(id, status);
+        }
+
+        public DataSet InsertTractorAging(MT_PRIVINOR_Tractor_Aging_Rcv1 mT_PRIVINOR_Tractor_Aging_Rcv)
+        {
+            return _tractroAgingRepository.InsertTractorAging(mT_PRIVINOR_Tractor_Aging_Rcv);
         }
     }
 }

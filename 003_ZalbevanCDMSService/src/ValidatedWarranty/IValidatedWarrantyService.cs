@@ -1,7 +1,6 @@
 using Zalbevan.CDMS.BusinessModel.Account;
 using Zalbevan.CDMS.BusinessModel.Sales;
 using Zalbevan.CDMS.BusinessModel.Spares;
-using Zalbevan.CDMS.BusinessModel.Vehicle;
 using Zalbevan.CDMS.BusinessModel.ValidatedWarranty;
 using System.Collections.Generic;
 

@@ -3,7 +3,7 @@ using Zalbevan.CDMS.BusinessModel.Account;
 using Zalbevan.CDMS.BusinessModel.BigQueryData;
 using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Service.BigQueryData;
-using Zalbevan.CDMS.WebAPI.Models.UserModal;
+using static Zalbevan.CDMS.WebAPI.Models.UserModal;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -63,7 +63,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             catch (Exception ex)
             {
                 response.Type = String.Format(Common.Common.FailResponseFormat,
-                    ResponseCode.Error, ResponseMessage.ErrorOccured);
+                    ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in CustomerProfileData", ex);
             }
             return result;
@@ -108,7 +108,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             catch (Exception ex)
             {
                 response.Type = String.Format(Common.Common.FailResponseFormat,
-                    ResponseCode.Error, ResponseMessage.ErrorOccured);
+                    ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in CustomerProfileData", ex);
             }
             return result;
@@ -153,7 +153,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             catch (Exception ex)
             {
                 response.Type = String.Format(Common.Common.FailResponseFormat,
-                    ResponseCode.Error, ResponseMessage.ErrorOccured);
+                    ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in DeliveryReportData", ex);
             }
             return result;
@@ -198,7 +198,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             catch (Exception ex)
             {
                 response.Type = String.Format(Common.Common.FailResponseFormat,
-                    ResponseCode.Error, ResponseMessage.ErrorOccured);
+                    ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in DeliveryReportData", ex);
             }
             return result;
@@ -243,7 +243,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             catch (Exception ex)
             {
                 response.Type = String.Format(Common.Common.FailResponseFormat,
-                    ResponseCode.Error, ResponseMessage.ErrorOccured);
+                    ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in DeliveryReportData", ex);
             }
             return result;
@@ -284,7 +284,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             catch (Exception ex)
             {
                 response.Type = String.Format(Common.Common.FailResponseFormat,
-                    ResponseCode.Error, ResponseMessage.ErrorOccured);
+                    ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in JobcardReportData", ex);
             }
             return result;
@@ -325,7 +325,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             catch (Exception ex)
             {
                 response.Type = String.Format(Common.Common.FailResponseFormat,
-                    ResponseCode.Error, ResponseMessage.ErrorOccured);
+                    ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in JobcardReportData", ex);
             }
             return result;
@@ -366,7 +366,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             catch (Exception ex)
             {
                 response.Type = String.Format(Common.Common.FailResponseFormat,
-                    ResponseCode.Error, ResponseMessage.ErrorOccured);
+                    ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in JobcardReportData", ex);
             }
             return result;
@@ -417,7 +417,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             catch (Exception ex)
             {
                 response.Type = String.Format(Common.Common.FailResponseFormat,
-                    ResponseCode.Error, ResponseMessage.ErrorOccured);
+                    ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in CustomerProfileFeedback", ex);
             }
             return result;

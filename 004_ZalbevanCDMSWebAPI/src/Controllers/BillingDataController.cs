@@ -2,7 +2,7 @@ using Zalbevan.CDMS.BusinessModel.Account;
 using Zalbevan.CDMS.BusinessModel.BillingData;
 using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Service.BillingData;
-using Zalbevan.CDMS.WebAPI.Models.UserModal;
+using static Zalbevan.CDMS.WebAPI.Models.UserModal;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -71,7 +71,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (Exception ex)
             {
-                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetBillingList", ex);
             }
             // If an exception is thrown inside the try, the message goes back with no content and
@@ -122,7 +122,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (Exception ex)
             {
-                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetSaleReturnData", ex);
             }
             return responseMessage;
@@ -172,7 +172,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (Exception ex)
             {
-                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in DealerBillingData", ex);
             }
             return responseMessage;
@@ -220,7 +220,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (Exception ex)
             {
-                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 // This shares the log text used by DealerBillingData, so log entries alone do not
                 // show which of the two routes failed.
                 log.Error("Error in DealerBillingData", ex);
@@ -269,7 +269,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (Exception ex)
             {
-                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in DealerTractorCount", ex);
             }
             return responseMessage;
@@ -323,7 +323,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (Exception ex)
             {
-                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in DealerTractorCountMonthly", ex);
             }
             return responseMessage;

@@ -5,7 +5,6 @@ using System.Net.Http;
 using System.Web.Http;
 using System.Threading.Tasks;
 using Zalbevan.CDMS.Service.CallCenter;
-using Zalbevan.CDMS.BusinessModel.Common;
 using Zalbevan.CDMS.BusinessModel.Account;
 using Zalbevan.CDMS.BusinessModel.CallCenter;
 using Zalbevan.CDMS.Common;
@@ -59,7 +58,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             catch (Exception ex)
             {
                 log.Error("Error in AddNewDigitalLead", ex);
-                resultobj.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                resultobj.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
             }
             return resultobj;
         }
@@ -82,7 +81,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             catch (Exception ex)
             {
                 log.Error("Error in GetReferenceServices", ex);
-                resultobj.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                resultobj.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 resultobj.Text = ex.Message;
             }
             return resultobj;
@@ -124,7 +123,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             catch (Exception ex)
             {
                 log.Error("Error in GetReferenceServices", ex);
-                resultobj.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                resultobj.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 resultobj.Text = ex.Message;
             }
             return resultobj;
@@ -166,7 +165,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             catch (Exception ex)
             {
                 log.Error("Error in GetReferenceServices", ex);
-                resultobj.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                resultobj.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 resultobj.Text = ex.Message;
             }
             return resultobj;
@@ -281,7 +280,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             catch (Exception ex)
             {
                 log.Error("Error in Add CustComplaint", ex);
-                resultobj.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                resultobj.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 resultobj.Text = ex.Message;
             }
             return resultobj;
@@ -397,7 +396,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             catch (Exception ex)
             {
                 log.Error("Error in Add Cust Complaint", ex);
-                resultobj.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                resultobj.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 resultobj.Text = ex.Message;
             }
             return resultobj;
@@ -425,7 +424,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             catch (Exception ex)
             {
                 log.Error("Error in SaveXmlOilData", ex);
-                resultobj.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                resultobj.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 resultobj.Text = ex.Message;
             }
             return resultobj;
@@ -446,12 +445,12 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    resultobj.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.NoData);
+                    resultobj.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                 }
             }
             catch (Exception ex)
             {
-                resultobj.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                resultobj.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetComplaintMasterV2", ex);
             }
             return resultobj;

@@ -65,7 +65,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             catch (Exception ex)
             {
                 log.Error("Error in SaveCustomerConnect", ex);
-                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
             }
 
             return response;

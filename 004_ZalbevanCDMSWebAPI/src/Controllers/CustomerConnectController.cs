@@ -1,5 +1,4 @@
 using Zalbevan.CDMS.BusinessModel.Account;
-using Zalbevan.CDMS.BusinessModel.Common;
 using Zalbevan.CDMS.BusinessModel.CustomerConnect;
 using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Service.CustomerConnect;
@@ -67,7 +66,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             catch (Exception ex)
             {
                 log.Error("Error in SaveCustomerConnect", ex);
-                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
             }
 
             return response;

@@ -2,7 +2,7 @@ using Zalbevan.CDMS.BusinessModel.Account;
 using Zalbevan.CDMS.BusinessModel.DigiSense;
 using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Service.DigiSense;
-using Zalbevan.CDMS.WebAPI.Models.UserModal;
+using static Zalbevan.CDMS.WebAPI.Models.UserModal;
 using System;
 using System.Reflection;
 using System.Web.Configuration;
@@ -111,7 +111,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (Exception ex)
             {
-                token = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                token = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetToken", ex);
             }
             return token;

@@ -40,7 +40,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 if (req != null && req.UserId > 0 && req.CompanyId > 0 && req.DealerId > 0 && req.MaterialId > 0)
                 {
                     int res = 0;
-                    List<M_Install_Check> Data = _InstallerService.GetCheckListByMaterial(req, out res);
+                    List<M_Install_Check> Data = _InstallerService.GetCheckListByMaterial(req, ref res);
                     if (res > 0 && Data != null && Data.Any())
                     {
                         Response.Type = Common.SuccessResponse;
@@ -60,18 +60,18 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         }
                         else
                         {
-                            Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.NoData);
+                            Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                         }
                     }
                 }
                 else
                 {
-                    Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetCheckListByMaterial", ex);
             }
             return Response;
@@ -89,7 +89,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 if (req != null && req.UserId > 0 && req.CompanyId > 0 && req.DealerId > 0)
                 {
                     int res = 0;
-                    M_Install_Response Data = _InstallerService.GetInstallList(req, out res);
+                    M_Install_Response Data = _InstallerService.GetInstallList(req, ref res);
                     if (res > 0 && Data != null && (Data.InstallList.Any() || Data.CheckList.Any()))
                     {
                         Response.Type = Common.SuccessResponse;
@@ -109,18 +109,18 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         }
                         else
                         {
-                            Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.NoData);
+                            Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                         }
                     }
                 }
                 else
                 {
-                    Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetInstallList", ex);
             }
             return Response;
@@ -140,7 +140,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     if (!req.InstallList.Any(ip => !Common.IsValidDate(ip.InstallDate, Common.DD_MM_YYYY) || !Common.IsValidDate(ip.NextServiceDate, Common.DD_MM_YYYY)))
                     {
                         int res = 0;
-                        List<M_Install_Process_Response> Data = _InstallerService.SaveInstallation(req, out res);
+                        List<M_Install_Process_Response> Data = _InstallerService.SaveInstallation(req, ref res);
                         if (res > 0 && Data.Any())
                         {
                             Response.Type = Common.SuccessResponse;
@@ -166,17 +166,17 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else
                     {
-                        Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                        Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                     }
                 }
                 else
                 {
-                    Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in SaveInstallation", ex);
             }
             return Response;
@@ -196,7 +196,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     if (!req.InstallList.Any(ip => !Common.IsValidDate(ip.InstallDate, Common.DD_MM_YYYY) || !Common.IsValidDate(ip.NextServiceDate, Common.DD_MM_YYYY)))
                     {
                         int res = 0;
-                        List<M_Install_Process_Response> Data = _InstallerService.SaveInstallationwithConsent(req, out res);
+                        List<M_Install_Process_Response> Data = _InstallerService.SaveInstallationwithConsent(req, ref res);
                         if (res > 0 && Data.Any())
                         {
                             Response.Type = Common.SuccessResponse;
@@ -222,17 +222,17 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else
                     {
-                        Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                        Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                     }
                 }
                 else
                 {
-                    Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in SaveInstallation", ex);
             }
             return Response;
@@ -253,7 +253,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
 
                 if (httpRequest.Form.Count == 0 || httpRequest.Files.Count == 0)
                 {
-                    Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
                 else
                 {
@@ -280,11 +280,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         }
                         else if (result == -99)
                         {
-                            Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                            Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                         }
                         else if (result == -1)
                         {
-                            Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                            Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                         }
                         else if (result == -2)
                         {
@@ -297,14 +297,14 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else
                     {
-                        Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                        Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                     }
                 }
             }
             catch (Exception ex)
             {
                 log.Error("Error in SaveInstallationFile", ex);
-                Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
             }
             log.Info("SaveInstallationFile End");
             return Response;
@@ -365,12 +365,12 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in UpdateInstallDate", ex);
             }
             return Response;
@@ -388,7 +388,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 if (req != null && req.UserId > 0 && req.CompanyId > 0 && req.DealerId > 0)
                 {
                     int res = 0;
-                    M_Install_Response Data = _InstallerService.GetMachineryInstallList(req, out res);
+                    M_Install_Response Data = _InstallerService.GetMachineryInstallList(req, ref res);
                     if (res > 0 && Data != null && (Data.InstallList.Any() || Data.CheckList.Any()))
                     {
                         Response.Type = Common.SuccessResponse;
@@ -408,18 +408,18 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         }
                         else
                         {
-                            Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.NoData);
+                            Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                         }
                     }
                 }
                 else
                 {
-                    Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetMachineryInstallList", ex);
             }
             return Response;
@@ -437,7 +437,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 if (req != null && req.UserId > 0 && req.CompanyId > 0 && req.DealerId > 0)
                 {
                     int res = 0;
-                    M_Install_Response Data = _InstallerService.GetInstallListNew(req, out res);
+                    M_Install_Response Data = _InstallerService.GetInstallListNew(req, ref res);
                     if (res > 0 && Data != null && (Data.InstallList.Any() || Data.CheckList.Any()))
                     {
                         Response.Type = Common.SuccessResponse;
@@ -457,18 +457,18 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         }
                         else
                         {
-                            Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.NoData);
+                            Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                         }
                     }
                 }
                 else
                 {
-                    Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetInstallListNew", ex);
             }
             return Response;
@@ -488,7 +488,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     if (!req.InstallList.Any(ip => !Common.IsValidDate(ip.InstallDate, Common.DD_MM_YYYY) || !Common.IsValidDate(ip.NextServiceDate, Common.DD_MM_YYYY)))
                     {
                         int res = 0;
-                        List<M_Install_Process_Response> Data = _InstallerService.SaveInstallationNew(req, out res);
+                        List<M_Install_Process_Response> Data = _InstallerService.SaveInstallationNew(req, ref res);
                         if (res > 0 && Data.Any())
                         {
                             Response.Type = Common.SuccessResponse;
@@ -514,17 +514,17 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else
                     {
-                        Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                        Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                     }
                 }
                 else
                 {
-                    Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in SaveInstallation", ex);
             }
             return Response;
@@ -545,7 +545,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
 
                 if (httpRequest.Form.Count == 0 || httpRequest.Files.Count == 0)
                 {
-                    Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
                 else
                 {
@@ -572,11 +572,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         }
                         else if (result == -99)
                         {
-                            Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                            Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                         }
                         else if (result == -1)
                         {
-                            Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                            Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                         }
                         else if (result == -2)
                         {
@@ -589,14 +589,14 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else
                     {
-                        Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                        Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                     }
                 }
             }
             catch (Exception ex)
             {
                 log.Error("Error in SaveInstallationFileNew", ex);
-                Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
             }
             log.Info("SaveInstallationFileNew End");
             return Response;
@@ -657,12 +657,12 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in UpdateInstallDate", ex);
             }
             return Response;
@@ -680,7 +680,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 if (req != null && req.UserId > 0 && req.CompanyId > 0 && req.DealerId > 0)
                 {
                     int res = 0;
-                    M_Install_Response Data = _InstallerService.FM_GetInstallListNew(req, out res);
+                    M_Install_Response Data = _InstallerService.FM_GetInstallListNew(req, ref res);
                     if (res > 0 && Data != null && (Data.InstallList.Any() || Data.CheckList.Any()))
                     {
                         Response.Type = Common.SuccessResponse;
@@ -700,18 +700,18 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         }
                         else
                         {
-                            Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.NoData);
+                            Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                         }
                     }
                 }
                 else
                 {
-                    Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetInstallListNew", ex);
             }
             return Response;
@@ -731,7 +731,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     if (!req.InstallList.Any(ip => !Common.IsValidDate(ip.InstallDate, Common.DD_MM_YYYY) || !Common.IsValidDate(ip.NextServiceDate, Common.DD_MM_YYYY)))
                     {
                         int res = 0;
-                        List<M_Install_Process_Response> Data = _InstallerService.FM_SaveInstallationNew(req, out res);
+                        List<M_Install_Process_Response> Data = _InstallerService.FM_SaveInstallationNew(req, ref res);
                         if (res > 0 && Data.Any())
                         {
                             Response.Type = Common.SuccessResponse;
@@ -757,17 +757,17 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else
                     {
-                        Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                        Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                     }
                 }
                 else
                 {
-                    Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in SaveInstallation", ex);
             }
             return Response;
@@ -788,7 +788,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
 
                 if (httpRequest.Form.Count == 0 || httpRequest.Files.Count == 0)
                 {
-                    Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
                 else
                 {
@@ -815,11 +815,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         }
                         else if (result == -99)
                         {
-                            Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                            Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                         }
                         else if (result == -1)
                         {
-                            Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                            Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                         }
                         else if (result == -2)
                         {
@@ -832,14 +832,14 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else
                     {
-                        Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                        Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                     }
                 }
             }
             catch (Exception ex)
             {
                 log.Error("Error in SaveInstallationFileNew", ex);
-                Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
             }
             log.Info("SaveInstallationFileNew End");
             return Response;
@@ -900,12 +900,12 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                Response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in UpdateInstallDate", ex);
             }
             return Response;

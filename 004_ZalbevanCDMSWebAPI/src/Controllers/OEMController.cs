@@ -47,7 +47,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 HttpRequest req = HttpContext.Current.Request;
                 if (req.Form.Count == 0 || req.Files.Count == 0)
                 {
-                    response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
 
                 }
                 string serialize_obj = Convert.ToString(req.Form["OEMData"]);
@@ -83,7 +83,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         OEMRequestobj.UploadDefectPhoto = string.Join("|", filename);
                     }
                     int res = 0;
-                    int intResult = this._ServiceManagementService.SaveOEMComplaints(OEMRequestobj, out res);
+                    int intResult = this._ServiceManagementService.SaveOEMComplaints(OEMRequestobj, ref res);
                     if (intResult > 0)
                     {
                         SavedOEMId SavedOEMId_obj = new SavedOEMId();
@@ -103,12 +103,12 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else if (intResult == -99)
                     {
-                        response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                        response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                         response.Text = "0";
                     }
                     else if (intResult == -1)
                     {
-                        response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                        response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                         response.Text = "0";
                     }
                     else if (intResult == -2)
@@ -143,7 +143,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 if (req != null && req.UserId > 0 && req.BranchID > 0 && req.DealerId > 0 && req.CompanyId > 0 && req.IsExportExcel == 0 && req.IsEmailSend == 0)
                 {
                     int res = 0;
-                    List<OEMGet> lstResponse = this._ServiceManagementService.GetOEMComplaint(req, out res);
+                    List<OEMGet> lstResponse = this._ServiceManagementService.GetOEMComplaint(req, ref res);
 
                     if (res > 0 && lstResponse != null && lstResponse.Any())
                     {
@@ -154,11 +154,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else if (res == -99)
                     {
-                        response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                        response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                     }
                     else if ((res == 200 && lstResponse.Count == 0))
                     {
-                        response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.NoData);
+                        response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                     }
                     else
                     {
@@ -173,7 +173,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         string filename = "CompalintReport_" + DateTime.Now.ToString("dd_MM_yyyy_HH_mm_tt") + ".xlsx";
                         string dealeremail = "";
                         M_OEMComplaintReport_Entity objOEMComplaintReport = new M_OEMComplaintReport_Entity();
-                        objOEMComplaintReport.objLstResponse = this._ServiceManagementService.GetOEMComplaint(req, out res);
+                        objOEMComplaintReport.objLstResponse = this._ServiceManagementService.GetOEMComplaint(req, ref res);
                         System.Data.DataTable dataTable = new System.Data.DataTable();
 
                         dealeremail = objOEMComplaintReport.objLstResponse[0].DealerEmail.ToString();
@@ -220,7 +220,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     else if (req != null && req.PDF > 0)
                     {
                         int res = 0;
-                        List<OEMGet> lstResponse = this._ServiceManagementService.GetOEMComplaint(req, out res);
+                        List<OEMGet> lstResponse = this._ServiceManagementService.GetOEMComplaint(req, ref res);
 
                         if (res > 0 && lstResponse != null && lstResponse.Any())
                         {
@@ -233,7 +233,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     else if (req != null)
                     {
                         int res = 0;
-                        List<OEMGet> lstResponse = this._ServiceManagementService.GetOEMComplaint(req, out res);
+                        List<OEMGet> lstResponse = this._ServiceManagementService.GetOEMComplaint(req, ref res);
 
                         if (res > 0 && lstResponse != null && lstResponse.Any())
                         {
@@ -246,13 +246,13 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
 
                     else
                     {
-                        response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                        response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                     }
                 }
             }
             catch (Exception ex)
             {
-                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 response.Text = ex.Message;
                 log.Error("Error in GetFMCustomerDetails", ex);
             }
@@ -370,13 +370,13 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
 
             }
             catch (Exception ex)
             {
-                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetOEMPDF", ex);
             }
             return response;
@@ -396,7 +396,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     int res = 1;
                     innerHtml = File.ReadAllText(HttpContext.Current.Server.MapPath(Common.Common.OEMComplaintReportPDFPath));
                     M_OEM_Complaint_Details resultPdf = new M_OEM_Complaint_Details();
-                    resultPdf = _ServiceManagementService.GetOEMComplaintDetails(req, out res, out pdf_name, out email);
+                    resultPdf = _ServiceManagementService.GetOEMComplaintDetails(req, ref res, ref pdf_name, ref email);
 
                     if (res == 200 && resultPdf != null)
                     {
@@ -497,11 +497,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else if (res == -99)
                     {
-                        msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                        msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                     }
                     else if (res == -1)
                     {
-                        msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                        msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                     }
                     else if (res == -2)
                     {
@@ -515,7 +515,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
 
 

@@ -91,17 +91,17 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else
                     {
-                        result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.NoData);
+                        result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                     }
                 }
                 else
                 {
-                    result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in NewProspect", ex);
             }
             return result;
@@ -130,12 +130,12 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.NoData);
+                    result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                 }
             }
             catch (Exception ex)
             {
-                result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in NewLeadMasters", ex);
             }
             return result;
@@ -153,7 +153,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 System.Web.HttpRequest httpRequest = HttpContext.Current.Request;
                 if (httpRequest.Form.Count == 0 || httpRequest.Files.Count == 0)
                 {
-                    result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
                 else
                 {
@@ -182,11 +182,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         }
                         else if (objStatus == -99)
                         {
-                            result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                            result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                         }
                         else if (objStatus == -1)
                         {
-                            result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                            result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                         }
                         else
                         {
@@ -199,14 +199,14 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else
                     {
-                        result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                        result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                     }
                 }
             }
             catch (Exception ex)
             {
                 log.Error("Error in SaveProspectAttachment", ex);
-                result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
             }
             log.Info("SaveProspectAttachment End");
             return result;
@@ -224,7 +224,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 System.Web.HttpRequest httpRequest = HttpContext.Current.Request;
                 if (httpRequest.Form.Count == 0 || httpRequest.Files.Count == 0)
                 {
-                    result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
                 else
                 {
@@ -253,11 +253,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         }
                         else if (objStatus == -99)
                         {
-                            result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                            result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                         }
                         else if (objStatus == -1)
                         {
-                            result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                            result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                         }
                         else if (objStatus == -2)
                         {
@@ -270,14 +270,14 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else
                     {
-                        result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                        result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                     }
                 }
             }
             catch (Exception ex)
             {
                 log.Error("Error in SaveEmployeePhoto", ex);
-                result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
             }
             log.Info("SaveEmployeePhoto End");
             return result;
@@ -326,17 +326,17 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else
                     {
-                        result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.NoData);
+                        result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                     }
                 }
                 else
                 {
-                    result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in SaveEndResult", ex);
             }
             return result;
@@ -383,11 +383,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         }
                         else if (objStatus == -99)
                         {
-                            result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                            result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                         }
                         else if (objStatus == -1)
                         {
-                            result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                            result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                         }
                         else
                         {
@@ -396,17 +396,17 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else
                     {
-                        result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                        result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                     }
                 }
                 else
                 {
-                    result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in SaveFollowupDiscussion", ex);
             }
             return result;
@@ -432,25 +432,25 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else if (objStatus == -99)
                     {
-                        result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                        result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                     }
                     else if (objStatus == -1)
                     {
-                        result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                        result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                     }
                     else
                     {
-                        result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.NoData);
+                        result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                     }
                 }
                 else
                 {
-                    result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetFollowupDiscussions", ex);
             }
             return result;
@@ -489,11 +489,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else if (objStatus == -99)
                     {
-                        result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                        result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                     }
                     else if (objStatus == -1)
                     {
-                        result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                        result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                     }
                     else if (objStatus == -2)
                     {
@@ -514,12 +514,12 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in SaveEmployeeTarget", ex);
             }
             return result;
@@ -553,17 +553,17 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else
                     {
-                        result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.NoData);
+                        result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                     }
                 }
                 else
                 {
-                    result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetEmployeeTargetStatistics", ex);
             }
             return result;
@@ -596,17 +596,17 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else
                     {
-                        result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.NoData);
+                        result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                     }
                 }
                 else
                 {
-                    result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetEmployeeTargetStatisticsDateRangeWise", ex);
             }
             return result;
@@ -640,17 +640,17 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else
                     {
-                        result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.NoData);
+                        result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                     }
                 }
                 else
                 {
-                    result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in NewProspectFM", ex);
             }
             return result;
@@ -713,17 +713,17 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else
                     {
-                        result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.NoData);
+                        result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                     }
                 }
                 else
                 {
-                    result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetMyClosableLeads", ex);
             }
             return result;
@@ -746,12 +746,12 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 else
                 {
                     result.Data = ("Error Occured");
-                    result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                    result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 }
             }
             catch (Exception ex)
             {
-                result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetCDMSEnquiry", ex);
             }
             return result;
@@ -775,12 +775,12 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 else
                 {
                     result.Data = ("Error Occured");
-                    result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                    result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 }
             }
             catch (Exception ex)
             {
-                result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetCDMSEnquiry", ex);
             }
             return result;
@@ -803,12 +803,12 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 else
                 {
                     result.Data = ("Error Occured");
-                    result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                    result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 }
             }
             catch (Exception ex)
             {
-                result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetCDMSEnquiry", ex);
             }
             return result;
@@ -825,7 +825,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 System.Web.HttpRequest httpRequest = HttpContext.Current.Request;
                 if (httpRequest.Form.Count == 0 || httpRequest.Files.Count == 0)
                 {
-                    result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
 
                 string data = Convert.ToString(httpRequest.Form["PresaleData"]);
@@ -910,17 +910,17 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else
                     {
-                        result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.NoData);
+                        result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                     }
                 }
                 else
                 {
-                    result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in NewProspectImage", ex);
             }
             return result;
@@ -958,7 +958,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (Exception ex)
             {
-                result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in SendMessageOfConsent" + ex.Message);
             }
             return result;
@@ -997,7 +997,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (Exception ex)
             {
-                result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetConsentEnquiryStatus" + ex.Message);
             }
             return result;

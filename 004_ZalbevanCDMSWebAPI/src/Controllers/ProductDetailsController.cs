@@ -1,8 +1,6 @@
 using Zalbevan.CDMS.BusinessModel.Account;
-using Zalbevan.CDMS.BusinessModel.GenericFault.Resource;
 using Zalbevan.CDMS.BusinessModel.ProductDetails;
 using Zalbevan.CDMS.Common;
-using Zalbevan.CDMS.Service.GenericFault;
 using Zalbevan.CDMS.Service.ProductDetails;
 using System;
 using System.Reflection;
@@ -10,6 +8,8 @@ using System.Web.Http;
 
 namespace Zalbevan.CDMS.WebAPI.Controllers
 {
+    using Common = Zalbevan.CDMS.Common.Common;
+
     [RoutePrefix("API/CDMS/ProductDetails")]
     public class ProductDetailsController : ApiController
     {
@@ -28,7 +28,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
         {
             log.Info("GetVariants START");
             int returnval = 0;
-            VariantDetails ResponseData = _ServiceManagementService.GetDetails(req, dealerid, out returnval);
+            VariantDetails ResponseData = _ServiceManagementService.GetDetails(req, dealerid, ref returnval);
             ResponseWithData Result = new ResponseWithData();
             // A positive status alone is not enough; a null result with a positive status falls
             // through to the branches below and, unless the status is 200, ends as the generic
@@ -45,11 +45,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             else if (returnval == -99)
             {
-                Result.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                Result.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
             }
             else if (returnval == 200)
             {
-                Result.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.NoData);
+                Result.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
             }
             else
             {
@@ -66,7 +66,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
         {
             log.Info("GetVariants START");
             int returnval = 0;
-            VariantList ResponseData = _ServiceManagementService.GetVariant(req, out returnval);
+            VariantList ResponseData = _ServiceManagementService.GetVariant(req, ref returnval);
             ResponseWithData Result = new ResponseWithData();
             // Unlike the details endpoint, ResponseData itself is dereferenced here, so a null
             // list from the service throws instead of giving a fail response.
@@ -80,11 +80,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             else if (returnval == -99)
             {
-                Result.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                Result.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
             }
             else if (returnval == 200)
             {
-                Result.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.NoData);
+                Result.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
             }
             else
             {

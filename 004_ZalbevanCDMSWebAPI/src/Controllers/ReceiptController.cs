@@ -82,13 +82,13 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         }
                         else
                         {
-                            dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.NoData);
+                            dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                         }
                     }
                 }
                 else
                 {
-                    dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
 
 
@@ -97,7 +97,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             catch (Exception ex)
             {
 
-                dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetReceipts", ex);
             }
             return dr;
@@ -164,14 +164,14 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
 
             }
             catch (Exception ex)
             {
 
-                dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in SaveReceipt", ex);
             }
             return dr;
@@ -208,13 +208,13 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
 
-                dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetSaleReceiptPDF", ex);
             }
             return dr;
@@ -301,11 +301,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         }
                         else if (outId == -99)
                         {
-                            msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                            msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                         }
                         else if (outId == -1)
                         {
-                            msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                            msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                         }
                         else if (outId == -2)
                         {
@@ -319,7 +319,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
@@ -379,13 +379,13 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
 
-                dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in SendSaleReceiptEmail", ex);
             }
             return dr;
@@ -448,14 +448,14 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
 
             }
             catch (Exception ex)
             {
 
-                dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in SaveReceipt", ex);
             }
             return dr;
@@ -519,13 +519,13 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         }
                         else
                         {
-                            dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.NoData);
+                            dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                         }
                     }
                 }
                 else
                 {
-                    dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
 
 
@@ -534,7 +534,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             catch (Exception ex)
             {
 
-                dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetReceipts", ex);
             }
             return dr;
@@ -599,13 +599,13 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         }
                         else
                         {
-                            dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.NoData);
+                            dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                         }
                     }
                 }
                 else
                 {
-                    dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
 
 
@@ -614,7 +614,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             catch (Exception ex)
             {
 
-                dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetReceiptsFM", ex);
             }
             return dr;
@@ -681,14 +681,14 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
 
             }
             catch (Exception ex)
             {
 
-                dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in SaveReceiptFM", ex);
             }
             return dr;
@@ -752,13 +752,13 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         }
                         else
                         {
-                            dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.NoData);
+                            dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                         }
                     }
                 }
                 else
                 {
-                    dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
 
 
@@ -767,7 +767,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             catch (Exception ex)
             {
 
-                dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetCreditBillReceiptsFM", ex);
             }
             return dr;
@@ -803,13 +803,13 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
 
-                dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                dr.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetSaleReceiptPDF", ex);
             }
             return dr;
@@ -896,11 +896,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         }
                         else if (outId == -99)
                         {
-                            msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                            msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                         }
                         else if (outId == -1)
                         {
-                            msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                            msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                         }
                         else if (outId == -2)
                         {
@@ -914,7 +914,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)

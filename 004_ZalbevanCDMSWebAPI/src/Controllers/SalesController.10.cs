@@ -16,11 +16,9 @@ using System.Web.Http;
 using System.Web.Script.Serialization;
 using Zalbevan.CDMS.BusinessModel.Base;
 using System.Data.Odbc;
-using AutoMapper;
 using System.Drawing.Imaging;
 using System.Web.Caching;
 using Newtonsoft.Json.Bson;
-using Zalbevan.CDMS.WebAPI.Authentication;
 using ClosedXML.Excel;
 using System.Web.Http.Cors;
 using System.Net.NetworkInformation;
@@ -37,11 +35,8 @@ using System.Web.Http.Description;
 
 namespace Zalbevan.CDMS.WebAPI.Controllers
 {
-    [RoutePrefix("API/CDMS/Sales")]
-    public class SalesController : ApiController
+    public partial class SalesController : ApiController
     {
-        private ISalesService _SalesService;        
-        private IAccountService _AccountService;     
         private static readonly log4net.ILog log = log4net.LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
         [HttpPost]
         [ResponseType(typeof(Response))]

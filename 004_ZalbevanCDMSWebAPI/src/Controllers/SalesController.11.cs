@@ -39,11 +39,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         }
                         else if (retcode == -99)
                         {
-                            res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                            res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                         }
                         else if (retcode == -1)
                         {
-                            res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                            res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                         }                        
                         else
                         {
@@ -52,18 +52,18 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else
                     {
-                        res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                        res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                     }
                 }
                 else
                 {
-                    res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
 
-                res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in SaveSalesOrder", ex);
             }
 
@@ -96,12 +96,12 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in SaveSalesOrder", ex);
             }
 
@@ -134,12 +134,12 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetFMTransactions", ex);
             }
 
@@ -169,11 +169,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else if (retcode == -99)
                     {
-                        res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                        res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                     }
                     else if (retcode == -1)
                     {
-                        res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                        res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                     }
                     else if (retcode == -2)
                     {
@@ -206,13 +206,13 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
 
-                res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetFMDetailsNew", ex);
             }
 
@@ -247,11 +247,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else if (retCode == -99)
                     {
-                        res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                        res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                     }
                     else if (retCode == -1)
                     {
-                        res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                        res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                     }
                     else if (retCode == -2)
                     {
@@ -300,12 +300,12 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in SaveAllotmentFM", ex);
             }
 
@@ -338,11 +338,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else if (retCode == -99)
                     {
-                        res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                        res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                     }
                     else if (retCode == -1)
                     {
-                        res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                        res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                     }
                     else if (retCode == -2)
                     {
@@ -359,12 +359,12 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in CancelSavedAllotmentFM", ex);
             }
 
@@ -401,11 +401,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         }
                         else if (retCode == -99)
                         {
-                            res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                            res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                         }
                         else if (retCode == -1)
                         {
-                            res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                            res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                         }
                         else if (retCode == -2)
                         {
@@ -474,18 +474,18 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else
                     {
-                        res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                        res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                     }
                 }
                 else
                 {
-                    res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
 
             }
             catch (Exception ex)
             {
-                res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in SaveDeliveryChallanFM", ex);
             }
 

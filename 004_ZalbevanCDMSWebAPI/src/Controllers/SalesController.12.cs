@@ -17,7 +17,6 @@ using log4net;
 using System.Web.Script.Serialization;
 using Zalbevan.CDMS.Service.Contracts.Sales;
 using System.IO;
-using Zalbevan.CDMS.BusinessModel.Credit;
 
 namespace Zalbevan.CDMS.WebAPI.Controllers
 {

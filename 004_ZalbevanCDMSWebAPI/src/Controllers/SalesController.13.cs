@@ -1,13 +1,9 @@
 using Zalbevan.CDMS.BusinessModel.Account;
 using Zalbevan.CDMS.BusinessModel.Base;
-using Zalbevan.CDMS.BusinessModel.Configuration;
-using Zalbevan.CDMS.BusinessModel.DailyReport;
 using Zalbevan.CDMS.BusinessModel.Sales;
 using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Service.Configuration;
 using Zalbevan.CDMS.Service.Contracts.Sales;
-using Zalbevan.CDMS.WebAPI.Models.Common;
-using Zalbevan.CDMS.WebAPI.Models.Sales;
 using System;
 using System.Collections;
 using System.Configuration;
@@ -180,11 +176,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else if (response == -99)
                     {
-                        msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                        msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                     }
                     else if (response == -1)
                     {
-                        msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                        msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                     }
                     else if (response == -2)
                     {
@@ -205,7 +201,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
@@ -294,12 +290,12 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in SendDeliveryChallanEmail", ex);
             }
             return res;
@@ -344,12 +340,12 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                res.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetInvoicePDF", ex);
             }
             return res;

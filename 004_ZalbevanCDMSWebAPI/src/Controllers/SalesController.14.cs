@@ -128,7 +128,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 else
                 {
                     resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail,
-                                          ResponseMessage.InvalidInput);
+                                          CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
@@ -136,7 +136,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 // Any exception, including one thrown inside either helper, becomes a generic
                 // error response. The details go only to the log.
                 resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error,
-                                          ResponseMessage.ErrorOccured);
+                                          CDMS.Common.ResponseMessage.ErrorOccured);
 
                 log.Error("Error in SendInvoiceEmail", ex);
             }
@@ -398,11 +398,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else if (result == -99)
                     {
-                        msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                        msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                     }
                     else if (result == -1)
                     {
-                        msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                        msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                     }
                     else if (result == -2)
                     {
@@ -427,7 +427,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
@@ -482,13 +482,13 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 else
                 {
                     resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail,
-                                              ResponseMessage.InvalidInput);
+                                              CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
                 resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error,
-                                          ResponseMessage.ErrorOccured);
+                                          CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetFMInvoices", ex);
             }
             return resp;

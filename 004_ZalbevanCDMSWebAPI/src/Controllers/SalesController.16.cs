@@ -12,12 +12,8 @@ using System.Web.Http.Description;
 using System.Web.Script.Serialization;
 
 using Zalbevan.CDMS.BusinessModel.Account;
-using Zalbevan.CDMS.BusinessModel.Logs;
-using Zalbevan.CDMS.BusinessModel.Travel;
 using Zalbevan.CDMS.Common;
-using Zalbevan.CDMS.Service.Contracts.Logs;
 using Zalbevan.CDMS.Service.Contracts.Sales;
-using Zalbevan.CDMS.WebAPI.ActionFilter;
 
 namespace Zalbevan.CDMS.WebAPI.Controllers
 {
@@ -150,11 +146,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else if (result == -99)
                     {
-                        msg = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                        msg = String.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                     }
                     else if (result == -1)
                     {
-                        msg = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                        msg = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                     }
                     else if (result == -2)
                     {
@@ -171,7 +167,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    msg = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    msg = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
 
             }
@@ -253,13 +249,13 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    Obj.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    Obj.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
 
             }
             catch (Exception ex)
             {
-                Obj.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                Obj.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in SendStockTransferInvoiceEmailFM", ex);
             }
             return Obj;
@@ -346,13 +342,13 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    Obj.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    Obj.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
 
             }
             catch (Exception ex)
             {
-                Obj.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                Obj.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetReturnInvoicePDFFM", ex);
             }
             return Obj;

@@ -15,11 +15,6 @@ using Zalbevan.CDMS.BusinessModel.Sales;
 using Zalbevan.CDMS.Common;
 using log4net;
 using System.Text;
-using Zalbevan.CDMS.BusinessModel.CommonDD;
-using Zalbevan.CDMS.BusinessModel.Enquiry;
-using Zalbevan.CDMS.Service.Enquiry;
-using Zalbevan.CDMS.Service.SalesBooking;
-using Zalbevan.CDMS.BusinessModel.Booking;
 using Zalbevan.CDMS.Service.Master;
 using Zalbevan.CDMS.BusinessModel.Admin;
 using Zalbevan.CDMS.BusinessModel.Response;
@@ -203,7 +198,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             {
                 log.Error("Error in GenerateVehicleDemoPDF", ex);
                 msg = string.Format(Common.Common.FailResponseFormat,
-                                    ResponseCode.Error, ResponseMessage.ErrorOccured);
+                                    ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
             }
 
             return fileUrl;
@@ -339,7 +334,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             catch (Exception ex)
             {
                 log.Error("Error in GenerateSalesQuotationPDF", ex);
-                msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
             }
 
             return fileUrl;
@@ -405,14 +400,14 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
 
 
             catch (Exception ex)
             {
-                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error,ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error,CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in SendFinalPaymentReceiptEmail", ex);
             }
             return response;

@@ -2,14 +2,11 @@ using System;
 using System.Linq;
 using System.Net.Http;
 using System.Web.Http;
-using Zalbevan.CDMS.BusinessModel.Labour;
 using Zalbevan.CDMS.BusinessModel.Response;
 using Zalbevan.CDMS.BusinessModel.Sales;
 using Zalbevan.CDMS.Common;
-using Zalbevan.CDMS.Service.Contracts.Labour;
 using Zalbevan.CDMS.Service.Contracts.Sales;
 using Zalbevan.CDMS.Service.Configuration;
-using Zalbevan.CDMS.Service.Contracts.Config;
 using log4net;
 using System.IO;
 using System.Web;
@@ -167,14 +164,14 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         res.Success = true;
                         res.StatusCode = 200;
                     }
-                    else if (ret == -99) { msg = ResponseMessage.ErrorOccured; }
-                    else if (ret == -1) { msg = ResponseMessage.InvalidUser; }
+                    else if (ret == -99) { msg = CDMS.Common.ResponseMessage.ErrorOccured; }
+                    else if (ret == -1) { msg = CDMS.Common.ResponseMessage.InvalidUser; }
                     else if (ret == -2) { msg = "Invalid Delivery Challan"; }
                     else { msg = "Some issue occurred"; }
                 }
                 else
                 {
-                    msg = ResponseMessage.InvalidInput;
+                    msg = CDMS.Common.ResponseMessage.InvalidInput;
                 }
             }
             catch (Exception ex)
@@ -211,7 +208,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     req.DealerId <= 0 ||
                     req.SaleInvoiceId <= 0)
                 {
-                    res.Message = ResponseMessage.InvalidInput;
+                    res.Message = CDMS.Common.ResponseMessage.InvalidInput;
                     res.StatusCode = (int)ResponseCode.Fail;
                     return res;
                 }
@@ -351,7 +348,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
 
             catch (Exception ex)
             {
-                res.Message = ResponseMessage.ErrorOccured;
+                res.Message = CDMS.Common.ResponseMessage.ErrorOccured;
                 res.StatusCode = (int)ResponseCode.Error;
                 res.Success = false;
                 log.Error("Error in SendInvoiceEmailNEW", ex);
@@ -511,7 +508,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 if (req == null || req.UserId <= 0 || req.CompanyId <= 0 || req.DealerId <= 0 || req.SaleOrderId <= 0)
                 {
                     res.Success = false; res.StatusCode = 400;
-                    res.Message = ResponseMessage.InvalidInput;
+                    res.Message = CDMS.Common.ResponseMessage.InvalidInput;
                     return res;
                 }
 
@@ -564,7 +561,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             {
                 res.Success = false;
                 res.StatusCode = 500;
-                res.Message = ResponseMessage.ErrorOccured;
+                res.Message = CDMS.Common.ResponseMessage.ErrorOccured;
                 log.Error("Error in SendSaleOrderEmailNEW", ex);
             }
             return res;
@@ -718,12 +715,12 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         res.Data = pdfBytes;
                         return res;
                     }
-                    else if (ret == -99) { msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured); }
-                    else if (ret == -1) { msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser); }
+                    else if (ret == -99) { msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured); }
+                    else if (ret == -1) { msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser); }
                     else if (ret == -2) { msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, "Invalid Sales Term"); }
                     else if (ret != 0) { msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, "Some issue occured"); }
                 }
-                else { msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput); }
+                else { msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput); }
             }
             catch (Exception ex) { log.Error("Error in GetSOPDFUrl", ex); }
             return res;

@@ -19,8 +19,6 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
 {
     public partial class SalesController : ApiController
     {
-        private static readonly ILog log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
-
         [HttpPost]
         [Route("SendFinalPaymentReceiptEmailNEW")]
         public ResponseVM<byte[]> SendFinalPaymentReceiptEmailNEW(M_FinalPaymentReceipt req)

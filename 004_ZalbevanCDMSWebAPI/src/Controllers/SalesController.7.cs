@@ -1,7 +1,4 @@
 using Zalbevan.CDMS.BusinessModel.Account;
-using Zalbevan.CDMS.BusinessModel.BMS;
-using Zalbevan.CDMS.BusinessModel.ChassisDistribution;
-using Zalbevan.CDMS.BusinessModel.Material;
 using Zalbevan.CDMS.BusinessModel.Sales;
 using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Service.Contracts.Sales;
@@ -12,7 +9,6 @@ using System.Web;
 using System.Web.Http;
 using System.Web.Http.Description;
 using System.Collections;
-using Select.HtmlToPdf;
 using System.Text.RegularExpressions;
 using Zalbevan.CDMS.BusinessModel.Base;
 using Zalbevan.CDMS.BusinessModel;
@@ -137,11 +133,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else if (flag == -99)
                     {
-                        msg = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                        msg = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                     }
                     else if (flag == -1)
                     {
-                        msg = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                        msg = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                     }
                     else if (flag == -2)
                     {
@@ -158,7 +154,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    msg = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    msg = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
@@ -231,12 +227,12 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    res.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    res.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                res.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                res.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in SendStockTransferInvoiceEmail", ex);
             }
             return res;
@@ -276,12 +272,12 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    res.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    res.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                res.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                res.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetInvoicePDF", ex);
             }
             return res;

@@ -44,12 +44,12 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 {
                     if (req.SalesOrders.Any(so => so.EnquiryId <= 0 || so.PaymentModeId <= 0 || so.Amount <= 0M || (!string.IsNullOrWhiteSpace(so.SaleOrderDate) && !Common.Common.IsValidDate(so.SaleOrderDate, Common.Common.DD_MM_YYYY))))
                     {
-                        result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                        result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                     }
                     else
                     {
                         int exit_code = 0;
-                        List<M_SalesOrder_Result> dt = _SalesService.SaveSalesOrderNew(req, out exit_code);
+                        List<M_SalesOrder_Result> dt = _SalesService.SaveSalesOrderNew(req, ref exit_code);
 
                         if (exit_code > 0 && dt != null && dt.Any())
                         {
@@ -61,11 +61,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         }
                         else if (exit_code == -99)
                         {
-                            result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                            result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                         }
                         else if (exit_code == -1)
                         {
-                            result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                            result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                         }
                         else
                         {
@@ -75,12 +75,12 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ep)
             {
-                result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in SaveSalesOrder", ep);
             }
 
@@ -105,7 +105,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     string PDIJobCardCloseDate = string.Empty;
                     string PreAllotmentNo = string.Empty;
 
-                    M_GetTractorDetailsResponse dt = _SalesService.GetTractorDetailsNew(req, out exit_code, out PreAllotmentNo, out PDIJobCardCloseDate);
+                    M_GetTractorDetailsResponse dt = _SalesService.GetTractorDetailsNew(req, ref exit_code, ref PreAllotmentNo, ref PDIJobCardCloseDate);
 
                     if (exit_code > 0 && dt != null && !string.IsNullOrEmpty(dt.ChasisNo))
                     {
@@ -116,11 +116,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else if (exit_code == -99)
                     {
-                        result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                        result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                     }
                     else if (exit_code == -1)
                     {
-                        result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                        result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                     }
                     else if (exit_code == -2)
                     {
@@ -185,12 +185,12 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ep)
             {
-                result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetTractorDetails", ep);
             }
 
@@ -225,7 +225,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                             req.AllotmentDate = Common.Common.FormatDate(req.AllotmentDate, Common.Common.DD_MM_YYYY, Common.Common.FullDateDB);
 
 
-                        var dt = _SalesService.SaveAllotmentWithOENew(req, out exit_code, out Date, out SaleDate);
+                        var dt = _SalesService.SaveAllotmentWithOENew(req, ref exit_code, ref Date, ref SaleDate);
 
                         if (exit_code > 0)
                         {
@@ -259,11 +259,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         }
                         else if (exit_code == -99)
                         {
-                            result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                            result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                         }
                         else if (exit_code == -1)
                         {
-                            result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                            result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                         }
                         else if (exit_code == -2)
                         {
@@ -318,17 +318,17 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else
                     {
-                        result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                        result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                     }
                 }
                 else
                 {
-                    result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ep)
             {
-                result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in SaveAllotmentWithOENew", ep);
             }
 
@@ -362,11 +362,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else if (exit_code == -99)
                     {
-                        result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                        result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                     }
                     else if (exit_code == -1)
                     {
-                        result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                        result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                     }
                     else if (exit_code == -2)
                     {
@@ -383,12 +383,12 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ep)
             {
-                result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in CancelSavedAllotmentNew", ep);
             }
 

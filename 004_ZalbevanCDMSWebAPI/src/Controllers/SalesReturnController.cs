@@ -1,9 +1,7 @@
-using Zalbevan.CDMS.BusinessModel.DealerAdmin;
 using Zalbevan.CDMS.BusinessModel.Account;
 using Zalbevan.CDMS.BusinessModel.SalesReturn;
 using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Service.Account;
-using Zalbevan.CDMS.Service.DealerAdmin;
 using Zalbevan.CDMS.Service.SalesReturn;
 using System;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using Zalbevan.CDMS.BusinessModel.Account;
 using Zalbevan.CDMS.BusinessModel.Service;
 using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Service.Contracts.Service;
-using Zalbevan.CDMS.WebAPI.Helper;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,10 +1,8 @@
 using ClosedXML.Excel;
 using QRCoder;
-using Select.HtmlToPdf;
 using Zalbevan.CDMS.BusinessModel.Account;
 using Zalbevan.CDMS.BusinessModel.Report;
 using Zalbevan.CDMS.BusinessModel.Service;
-using Zalbevan.CDMS.BusinessModel.Settings;
 using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Service.Contracts.Service;
 using System;
@@ -72,11 +70,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     {
                         // The Fail and Error responses share one format string. Only the code
                         // differs between them.
-                        resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                        resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                     }
                     else if (Status == -1)
                     {
-                        resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                        resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                     }
                     else if (Status == -2 && LastInvDealer != "")
                     {
@@ -194,12 +192,12 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetTractorCustomerDetails", ex);
             }
             return resp;
@@ -248,14 +246,14 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         resp.Text = javaSerializer.Serialize(Invoices);
                     }
                     else
-                        resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.NoData);
+                        resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                 }
                 else
-                    resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
             }
             catch (Exception ex)
             {
-                resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetServiceInvoices", ex);
             }
             return resp;
@@ -297,14 +295,14 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         }
                     }
                     else
-                        resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.NoData);
+                        resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                 }
                 else
-                    resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
             }
             catch (Exception ex)
             {
-                resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in SaveServiceInvoice", ex);
             }
             return resp;
@@ -346,11 +344,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else if (Status == -99)
                     {
-                        resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                        resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                     }
                     else if (Status == -1)
                     {
-                        resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                        resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                     }
                     else
                     {
@@ -358,11 +356,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                 }
                 else
-                    resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
             }
             catch (Exception ex)
             {
-                resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in SaveJobcardClose", ex);
             }
             return resp;
@@ -398,22 +396,22 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         }
                         else
                         {
-                            resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.NoData);
+                            resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                         }
                     }
                     else if (Status == 0)
                     {
                         // NoData here is a Fail response, not a Success response with an empty
                         // list.
-                        resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.NoData);
+                        resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                     }
                     else if (Status == -99)
                     {
-                        resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                        resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                     }
                     else if (Status == -1)
                     {
-                        resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                        resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                     }
                     else
                     {
@@ -421,11 +419,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                 }
                 else
-                    resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
             }
             catch (Exception ex)
             {
-                resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in SaveJobcardClose", ex);
             }
             return resp;
@@ -458,11 +456,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else if (Status == -99)
                     {
-                        resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.ErrorOccured);
+                        resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.ErrorOccured);
                     }
                     else if (Status == -1)
                     {
-                        resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                        resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                     }
                     else if (Status == -2)
                     {
@@ -474,11 +472,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                 }
                 else
-                    resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
             }
             catch (Exception ex)
             {
-                resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in DeleteSpareOrder", ex);
             }
             return resp;
@@ -511,14 +509,14 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         resp.Text = javaSerializer.Serialize(Summarydetails);
                     }
                     else
-                        resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.NoData);
+                        resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                 }
                 else
-                    resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
             }
             catch (Exception ex)
             {
-                resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                resp.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in SummaryReportDetailsByDealerCode", ex);
             }
             return resp;

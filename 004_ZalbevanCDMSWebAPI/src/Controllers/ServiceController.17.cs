@@ -75,11 +75,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     {
                         // Only -99 is reported with ResponseCode.Error; every other negative code
                         // is reported as a business Fail.
-                        oR.Type = string.Format(FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                        oR.Type = string.Format(FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                     }
                     else if (result == -1)
                     {
-                        oR.Type = string.Format(FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                        oR.Type = string.Format(FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                     }
                     else if (result == -2)
                     {
@@ -144,12 +144,12 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    oR.Type = string.Format(FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    oR.Type = string.Format(FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                oR.Type = string.Format(FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                oR.Type = string.Format(FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 // Only the exception is logged; the client receives the generic ErrorOccured
                 // message and no details.
                 log.Error("Error in GetMachineryReceivingDetails", ex);
@@ -191,11 +191,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     {
                         // Unlike the other endpoints, -99 is reported here with ResponseCode.Fail,
                         // not ResponseCode.Error.
-                        oR.Type = string.Format(FailResponseFormat, ResponseCode.Fail, ResponseMessage.ErrorOccured);
+                        oR.Type = string.Format(FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.ErrorOccured);
                     }
                     else if (status == -1)
                     {
-                        oR.Type = string.Format(FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                        oR.Type = string.Format(FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                     }
                     else if (status == -2)
                     {
@@ -222,12 +222,12 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    oR.Type = string.Format(FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    oR.Type = string.Format(FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                oR.Type = string.Format(FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                oR.Type = string.Format(FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in SaveMachineryReceiving", ex);
             }
             return oR;
@@ -315,11 +315,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                             }
                             else if (result == -99)
                             {
-                                oR.Type = string.Format(FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                                oR.Type = string.Format(FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                             }
                             else if (result == -1)
                             {
-                                oR.Type = string.Format(FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                                oR.Type = string.Format(FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                             }
                             else if (result == -2)
                             {
@@ -332,22 +332,22 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         }
                         else
                         {
-                            oR.Type = string.Format(FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                            oR.Type = string.Format(FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                         }
                     }
                     else
                     {
-                        oR.Type = string.Format(FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                        oR.Type = string.Format(FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                     }
                 }
                 else
                 {
-                    oR.Type = string.Format(FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    oR.Type = string.Format(FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                oR.Type = string.Format(FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                oR.Type = string.Format(FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in TractorReceivedMachinery", ex);
             }
             return oR;
@@ -406,27 +406,27 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                             }
                             else
                             {
-                                oR.Type = string.Format(FailResponseFormat, ResponseCode.Fail, ResponseMessage.NoData);
+                                oR.Type = string.Format(FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                             }
                         }
                         else
                         {
-                            oR.Type = string.Format(FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                            oR.Type = string.Format(FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                         }
                     }
                     else
                     {
-                        oR.Type = string.Format(FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                        oR.Type = string.Format(FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                     }
                 }
                 else
                 {
-                    oR.Type = string.Format(FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    oR.Type = string.Format(FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                oR.Type = string.Format(FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                oR.Type = string.Format(FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetMachineryPDIList", ex);
             }
             return oR;
@@ -477,11 +477,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                             }
                             else if (ObjMachineryServicePDI.Result == -99)
                             {
-                                oR.Type = string.Format(FailResponseFormat, ResponseCode.Fail, ResponseMessage.ErrorOccured);
+                                oR.Type = string.Format(FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.ErrorOccured);
                             }
                             else if (ObjMachineryServicePDI.Result == -1)
                             {
-                                oR.Type = string.Format(FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                                oR.Type = string.Format(FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                             }
                             else if (ObjMachineryServicePDI.Result == -2)
                             {
@@ -502,22 +502,22 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         }
                         else
                         {
-                            oR.Type = string.Format(FailResponseFormat, ResponseCode.Fail, ResponseMessage.NoData);
+                            oR.Type = string.Format(FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                         }
                     }
                     else
                     {
-                        oR.Type = string.Format(FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                        oR.Type = string.Format(FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                     }
                 }
                 else
                 {
-                    oR.Type = string.Format(FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    oR.Type = string.Format(FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                oR.Type = string.Format(FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                oR.Type = string.Format(FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in SaveMachineryServicePDI", ex);
             }
             return oR;
@@ -567,12 +567,12 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    oR.Type = string.Format(FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    oR.Type = string.Format(FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                oR.Type = string.Format(FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                oR.Type = string.Format(FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 // The log text names the helper GetMachineryPDIPDFUrl rather than this endpoint,
                 // which matters when searching the logs.
                 log.Error("Error in GetMachineryPDIPDFUrl", ex);

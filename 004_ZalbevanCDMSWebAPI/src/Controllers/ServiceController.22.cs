@@ -8,26 +8,16 @@ using System.Web.Http;
 using System.Web.Http.Description;
 using Zalbevan.CDMS.BusinessModel.Account;
 using Zalbevan.CDMS.BusinessModel.Service;
-using Zalbevan.CDMS.Repository.Implementation.Service;
 using Zalbevan.CDMS.Service.Contracts.Service;
-using Zalbevan.CDMS.Service.Implementation.Service;
-using Zalbevan.CDMS.WebAPI.Models.Service;
-using Zalbevan.CDMS.WebAPI.Models.Validation;
 using System.Web;
 using Zalbevan.CDMS.WebAPI.Models;
 using System.Data.OleDb;
-using Zalbevan.CDMS.WebAPI.Authentication;
-using Zalbevan.CDMS.BusinessModel.Srampopup;
 using log4net;
 using Zalbevan.CDMS.BusinessModel.Sync;
-using Zalbevan.CDMS.WebAPI.Threading;
 using Zalbevan.CDMS.BusinessModel.Base;
-using Zalbevan.CDMS.WebAPI.Authorize;
 using Zalbevan.CDMS.BusinessModel.Report;
 using ClosedXML.Excel;
-using Zalbevan.CDMS.BusinessModel.Stock;
 using System.Web.Routing;
-using Zalbevan.CDMS.BusinessModel.Complaint;
 using System.Web.Script.Serialization;
 
 namespace Zalbevan.CDMS.WebAPI.Controllers

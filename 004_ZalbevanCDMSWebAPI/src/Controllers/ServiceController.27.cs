@@ -2,14 +2,10 @@
 using log4net;
 using Zalbevan.CDMS.BusinessModel.Account;
 using Zalbevan.CDMS.BusinessModel.Base;
-using Zalbevan.CDMS.BusinessModel.Dealer;
 using Zalbevan.CDMS.BusinessModel.Service;
-using Zalbevan.CDMS.BusinessModel.Settings;
-using Zalbevan.CDMS.BusinessModel.SparesService;
 using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Service.Configuration;
 using Zalbevan.CDMS.Service.Contracts.Service;
-using Zalbevan.CDMS.Service.Facade;
 using System;
 using System.Web;
 using System.Collections.Generic;
@@ -37,7 +33,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 if (req != null && req.UserId > 0 && req.BranchId > 0 && req.CompanyId > 0 && req.DealerId > 0 && req.ClaimId > 0)
                 {
                     int Code = -2;
-                    M_Warranty_Claim_Details ClaimDetails = _ServiceManagementService.FM_GetWarrantyClaimDetails(req, out Code, out pdf_name, out email);
+                    M_Warranty_Claim_Details ClaimDetails = _ServiceManagementService.FM_GetWarrantyClaimDetails(req, ref Code, ref pdf_name, ref email);
                     if (Code > 0 && ClaimDetails != null)
                     {
                         string htmlText = "";

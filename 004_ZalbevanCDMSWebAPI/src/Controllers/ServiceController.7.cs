@@ -1,12 +1,8 @@
 using Zalbevan.CDMS.BusinessModel.Service;
 using Zalbevan.CDMS.Common;
-using Zalbevan.CDMS.Repository.Interface;
-using Zalbevan.CDMS.Repository.Utility;
 using Zalbevan.CDMS.Service.Configuration;
-using Zalbevan.CDMS.WebAPI.Configuration;
 using Zalbevan.CDMS.Service.Contracts.Service;
 using Zalbevan.CDMS.Service.Service;
-using Zalbevan.CDMS.Service.Contracts.Dealer;
 using System;
 using System.Configuration;
 using System.Data;
@@ -20,16 +16,11 @@ using ClosedXML.Excel;
 using System.IO;
 using System.Web.Hosting;
 using System.Text;
-using Zalbevan.CDMS.Service.Contracts.Admin;
 using QRCoder;
 using System.Drawing.Imaging;
 using static QRCoder.PayloadGenerator;
 using System.Web.Http.Cors;
 using Zalbevan.CDMS.BusinessModel.Admin;
-using Zalbevan.CDMS.BusinessModel.Dealer;
-using Zalbevan.CDMS.Common.Base.Request;
-using Select.HtmlToPdf;
-using Zalbevan.CDMS.Common.Base.Response;
 using System.Text.RegularExpressions;
 using Zalbevan.CDMS.BusinessModel.Base;
 
@@ -459,12 +450,12 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     {
                         // -99 is the service's error code, reported as an error rather than a
                         // failure.
-                        msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                        msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                     }
                     else if (chk == -1)
                     {
                         // user not found 
-                        msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                        msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                     }
                     else if (chk == -2)
                     {
@@ -478,7 +469,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 else
                 {
 
-                    msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)

@@ -8,10 +8,9 @@ using Zalbevan.CDMS.BusinessModel;
 using Zalbevan.CDMS.BusinessModel.Service;
 using Zalbevan.CDMS.Service;
 using Zalbevan.CDMS.Service.Contracts.Service;
-using Zalbevan.CDMS.Service.Filters;
-using ZalbevanUtilities;
 using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Service.Configuration;
+using Account = Zalbevan.CDMS.BusinessModel.Account;
 
 namespace Zalbevan.CDMS.WebAPI.Controllers
 {
@@ -54,7 +53,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                             req.Search = System.Web.HttpContext.Current.Server.UrlDecode(req.Search);
                         }
 
-                        List<M_Warranty_Claim_History> data = _ServiceManagementService.WarrantyClaimHistory(req, out TotalRowCount);
+                        List<M_Warranty_Claim_History> data = _ServiceManagementService.WarrantyClaimHistory(req, ref TotalRowCount);
 
                         // A positive count with null or empty data falls through every branch
                         // below to "Some issue occured", since no negative code matches it.
@@ -73,11 +72,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         }
                         else if (TotalRowCount == -99)
                         {
-                            response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                            response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                         }
                         else if (TotalRowCount == -1)
                         {
-                            response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                            response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                         }
                         else if (TotalRowCount == -2)
                         {
@@ -94,17 +93,17 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else
                     {
-                        response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                        response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                     }
                 }
                 else
                 {
-                    response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in WarrantyClaimHistory", ex);
             }
             return response;
@@ -148,12 +147,12 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetTractorReceivePDF", ex);
             }
             return response;
@@ -182,7 +181,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     // The service's row count drives the branches below: a positive value means
                     // the PDF must be built now, 0 means one already exists and pdf_name names it,
                     // and -99, -1 and -2 map to error, invalid user and invalid GRN.
-                    M_Tractor_Receive_Details data = _ServiceManagementService.GetTractorReceiveDetails(req, out TotalRowCount, out pdf_name, out email, out rcv_ctg);
+                    M_Tractor_Receive_Details data = _ServiceManagementService.GetTractorReceiveDetails(req, ref TotalRowCount, ref pdf_name, ref email, ref rcv_ctg);
 
                     if (TotalRowCount > 0 && data != null)
                     {
@@ -380,11 +379,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else if (TotalRowCount == -99)
                     {
-                        msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                        msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                     }
                     else if (TotalRowCount == -1)
                     {
-                        msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                        msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                     }
                     else if (TotalRowCount == -2)
                     {
@@ -397,7 +396,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
@@ -495,12 +494,12 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in SendTractorReceiveEmail", ex);
             }
             return response;
@@ -521,7 +520,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 if (req != null && req.UserId > 0 && req.BranchId > 0 && req.DealerId > 0 && req.CompanyId > 0)
                 {
                     int TotalRowCount = 0;
-                    List<M_Tractor_Quick_Stock> data = _ServiceManagementService.TractorQuickStock(req, out TotalRowCount);
+                    List<M_Tractor_Quick_Stock> data = _ServiceManagementService.TractorQuickStock(req, ref TotalRowCount);
 
                     // Same result-code contract as WarrantyClaimHistory: positive means data, 0
                     // means no rows, and negatives map to specific failures. Here -2 is an invalid
@@ -539,11 +538,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else if (TotalRowCount == -99)
                     {
-                        response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                        response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                     }
                     else if (TotalRowCount == -1)
                     {
-                        response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                        response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                     }
                     else if (TotalRowCount == -2)
                     {
@@ -560,12 +559,12 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                    response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in TractorQuickStock", ex);
             }
             return response;

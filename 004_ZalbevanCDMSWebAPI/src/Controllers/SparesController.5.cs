@@ -40,11 +40,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, "No Orders Found.");
                 }
-                else response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                else response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
             }
             catch (Exception ex)
             {
-                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetLapseOrders", ex);
             }
             return response;
@@ -71,16 +71,16 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         serializer.MaxJsonLength = int.MaxValue;
                         response.Text = serializer.Serialize(m);
                     }
-                    else if (ResultCode == -99) response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.ErrorOccured);
-                    else if (ResultCode == -1) response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                    else if (ResultCode == -99) response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.ErrorOccured);
+                    else if (ResultCode == -1) response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                     else if (ResultCode == -2) response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, "Enter Invoice No. (or) Supplier");
                     else response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, "No Record Found");
                 }
-                else response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                else response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
             }
             catch (Exception ex)
             {
-                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in SearchSparesReceived", ex);
             }
             return response;
@@ -110,8 +110,8 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         serializer.MaxJsonLength = int.MaxValue;
                         response.Text = serializer.Serialize(m);
                     }
-                    else if (ResultCode == -99) response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.ErrorOccured);
-                    else if (ResultCode == -1) response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                    else if (ResultCode == -99) response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.ErrorOccured);
+                    else if (ResultCode == -1) response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                     else if (ResultCode == -2) response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, "Invalid GRN for Purchase Return");
                     else if (ResultCode == -3) response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, "Invalid Purchase Return Type");
                     else if (ResultCode == -4) response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, "Invalid Return Item Count/Quantity");
@@ -120,11 +120,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     else if (ResultCode == -7) response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, "Some Item(s) Return Quantity exceeds the Invoice Quantity");
                     else response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, "Some issue occured");
                 }
-                else response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                else response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
             }
             catch (Exception ex)
             {
-                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in SavePurchaseReturn", ex);
             }
             return response;
@@ -154,15 +154,15 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         serializer.MaxJsonLength = int.MaxValue;
                         response.Text = serializer.Serialize(m);
                     }
-                    else if (ResultCode == -99) response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.ErrorOccured);
-                    else if (ResultCode == -1) response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                    else if (ResultCode == -99) response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.ErrorOccured);
+                    else if (ResultCode == -1) response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                     else response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, "No Record Found");
                 }
-                else response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                else response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
             }
             catch (Exception ex)
             {
-                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in PurchaseReturns", ex);
             }
             return response;
@@ -192,16 +192,16 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         serializer.MaxJsonLength = int.MaxValue;
                         response.Text = serializer.Serialize(m);
                     }
-                    else if (ResultCode == -99) response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.ErrorOccured);
-                    else if (ResultCode == -1) response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                    else if (ResultCode == -99) response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.ErrorOccured);
+                    else if (ResultCode == -1) response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                     else if (ResultCode == -2) response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, "Invalid Search Criteria");
                     else response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, "No Record Found");
                 }
-                else response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                else response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
             }
             catch (Exception ex)
             {
-                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in SearchInvoices", ex);
             }
             return response;
@@ -231,19 +231,19 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         serializer.MaxJsonLength = int.MaxValue;
                         response.Text = serializer.Serialize(m);
                     }
-                    else if (ResultCode == -99) response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.ErrorOccured);
-                    else if (ResultCode == -1) response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                    else if (ResultCode == -99) response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.ErrorOccured);
+                    else if (ResultCode == -1) response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                     else if (ResultCode == -2) response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, "Invalid Sale Return Type");
                     else if (ResultCode == -3) response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, "Invalid Sale Invoice");
                     else if (ResultCode == -4) response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, "Invalid Return Item/Quantity");
                     else if (ResultCode == -5) response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, "Some Item(s) Return Quantity exceeds the Invoice Quantity");
                     else response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, "Some issue occured");
                 }
-                else response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                else response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
             }
             catch (Exception ex)
             {
-                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in SaveSaleReturn", ex);
             }
             return response;
@@ -273,15 +273,15 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         serializer.MaxJsonLength = int.MaxValue;
                         response.Text = serializer.Serialize(m);
                     }
-                    else if (ResultCode == -99) response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.ErrorOccured);
-                    else if (ResultCode == -1) response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                    else if (ResultCode == -99) response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.ErrorOccured);
+                    else if (ResultCode == -1) response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                     else response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, "No Record Found");
                 }
-                else response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidInput);
+                else response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
             }
             catch (Exception ex)
             {
-                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in SaleReturns", ex);
             }
             return response;

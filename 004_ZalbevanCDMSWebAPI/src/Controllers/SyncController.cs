@@ -78,25 +78,25 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         else
                         {
                             objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                                ResponseCode.Fail, ResponseMessage.NoData);
+                                ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                         }
                     }
                     else
                     {
                         objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                            ResponseCode.Fail, ResponseMessage.InvalidInput);
+                            ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                     }
                 }
                 else
                 {
                     objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                        ResponseCode.Fail, ResponseMessage.InvalidInput);
+                        ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
                 objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                    ResponseCode.Error, ResponseMessage.ErrorOccured);
+                    ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in Masters", ex);
             }
 
@@ -150,25 +150,25 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         else
                         {
                             objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                                ResponseCode.Fail, ResponseMessage.NoData);
+                                ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                         }
                     }
                     else
                     {
                         objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                           ResponseCode.Fail, ResponseMessage.InvalidInput);
+                           ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                     }
                 }
                 else
                 {
                     objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                        ResponseCode.Fail, ResponseMessage.InvalidInput);
+                        ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
                 objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                    ResponseCode.Error, ResponseMessage.ErrorOccured);
+                    ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in Transactions", ex);
             }
 
@@ -213,19 +213,19 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     else
                     {
                         objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                            ResponseCode.Fail, ResponseMessage.NoData);
+                            ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                     }
                 }
                 else
                 {
                     objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                        ResponseCode.Fail, ResponseMessage.InvalidInput);
+                        ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
                 objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                    ResponseCode.Error, ResponseMessage.ErrorOccured);
+                    ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in Search", ex);
             }
 
@@ -275,25 +275,25 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         else
                         {
                             objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                                ResponseCode.Fail, ResponseMessage.NoData);
+                                ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                         }
                     }
                     else
                     {
                         objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                            ResponseCode.Fail, ResponseMessage.InvalidInput);
+                            ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                     }
                 }
                 else
                 {
                     objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                        ResponseCode.Fail, ResponseMessage.InvalidInput);
+                        ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
                 objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                    ResponseCode.Error, ResponseMessage.ErrorOccured);
+                    ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in Zalbevan.CDMS.WebAPI.Controllers.GetSalesManEnquiries", ex);
             }
 
@@ -332,12 +332,12 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         if (Response == -99)
                         {
                             objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                                ResponseCode.Error, ResponseMessage.ErrorOccured);
+                                ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                         }
                         else if (Response == -1)
                         {
                             objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                                ResponseCode.Fail, ResponseMessage.InvalidUser);
+                                ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                         }
                         else
                         {
@@ -349,13 +349,13 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 else
                 {
                     objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                        ResponseCode.Fail, ResponseMessage.InvalidInput);
+                        ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
                 objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                    ResponseCode.Error, ResponseMessage.ErrorOccured);
+                    ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in UserActiveUpdate", ex);
             }
 
@@ -394,12 +394,12 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         if (Response == -99)
                         {
                             objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                                ResponseCode.Error, ResponseMessage.ErrorOccured);
+                                ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                         }
                         else if (Response == -1)
                         {
                             objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                                ResponseCode.Fail, ResponseMessage.InvalidUser);
+                                ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                         }
                         else if (Response == -2)
                         {
@@ -416,13 +416,13 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 else
                 {
                     objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                        ResponseCode.Fail, ResponseMessage.InvalidInput);
+                        ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
                 objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                    ResponseCode.Error, ResponseMessage.ErrorOccured);
+                    ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in UpdateNotificationRead", ex);
             }
 
@@ -455,13 +455,13 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 else
                 {
                     objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                        ResponseCode.Fail, ResponseMessage.InvalidInput);
+                        ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
                 objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                    ResponseCode.Error, ResponseMessage.ErrorOccured);
+                    ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in SendSMS", ex);
             }
 
@@ -493,13 +493,13 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 else
                 {
                     objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                        ResponseCode.Fail, ResponseMessage.InvalidInput);
+                        ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
                 objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                    ResponseCode.Error, ResponseMessage.ErrorOccured);
+                    ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in ResetPwd", ex);
             }
 
@@ -547,12 +547,12 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                             if (FailureCode == -99)
                             {
                                 objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                                    ResponseCode.Error, ResponseMessage.ErrorOccured);
+                                    ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                             }
                             else if (FailureCode == -1)
                             {
                                 objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                                    ResponseCode.Fail, ResponseMessage.InvalidUser);
+                                    ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                             }
                             else if (FailureCode == -2)
                             {
@@ -569,19 +569,19 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     else
                     {
                         objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                            ResponseCode.Fail, ResponseMessage.InvalidInput);
+                            ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                     }
                 }
                 else
                 {
                     objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                        ResponseCode.Fail, ResponseMessage.InvalidInput);
+                        ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
                 objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                    ResponseCode.Error, ResponseMessage.ErrorOccured);
+                    ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in ProductFab", ex);
             }
 
@@ -641,14 +641,14 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     else
                     {
                         objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                           ResponseCode.Error, ResponseMessage.ErrorOccured);
+                           ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                     }
 
                 }
                 else
                 {
                     objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                        ResponseCode.Fail, ResponseMessage.InvalidInput);
+                        ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
@@ -700,17 +700,17 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         if (FailureCode == -99)
                         {
                             objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                                ResponseCode.Error, ResponseMessage.ErrorOccured);
+                                ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                         }
                         else if (FailureCode == -1)
                         {
                             objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                                ResponseCode.Fail, ResponseMessage.InvalidUser);
+                                ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                         }
                         else if (FailureCode == -2)
                         {
                             objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                                ResponseCode.Fail, ResponseMessage.InvalidInput);
+                                ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                         }
                         else
                         {
@@ -722,13 +722,13 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 else
                 {
                     objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                        ResponseCode.Fail, ResponseMessage.InvalidInput);
+                        ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
                 objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                    ResponseCode.Error, ResponseMessage.ErrorOccured);
+                    ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetLocations", ex);
             }
 
@@ -781,25 +781,25 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         else
                         {
                             objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                                ResponseCode.Fail, ResponseMessage.NoData);
+                                ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                         }
                     }
                     else
                     {
                         objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                            ResponseCode.Fail, ResponseMessage.InvalidInput);
+                            ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                     }
                 }
                 else
                 {
                     objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                        ResponseCode.Fail, ResponseMessage.InvalidInput);
+                        ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
                 objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                    ResponseCode.Error, ResponseMessage.ErrorOccured);
+                    ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in Masters", ex);
             }
 
@@ -853,25 +853,25 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         else
                         {
                             objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                                ResponseCode.Fail, ResponseMessage.NoData);
+                                ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                         }
                     }
                     else
                     {
                         objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                           ResponseCode.Fail, ResponseMessage.InvalidInput);
+                           ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                     }
                 }
                 else
                 {
                     objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                        ResponseCode.Fail, ResponseMessage.InvalidInput);
+                        ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
                 objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                    ResponseCode.Error, ResponseMessage.ErrorOccured);
+                    ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in Transactions FM", ex);
             }
 
@@ -908,19 +908,19 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     else
                     {
                         objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                            ResponseCode.Fail, ResponseMessage.NoData);
+                            ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                     }
                 }
                 else
                 {
                     objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                        ResponseCode.Fail, ResponseMessage.InvalidInput);
+                        ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
                 objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                    ResponseCode.Error, ResponseMessage.ErrorOccured);
+                    ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in Transactions", ex);
             }
 
@@ -1000,19 +1000,19 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     else
                     {
                         objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                            ResponseCode.Fail, ResponseMessage.NoData);
+                            ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                     }
                 }
                 else
                 {
                     objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                        ResponseCode.Fail, ResponseMessage.InvalidInput);
+                        ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
                 objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                    ResponseCode.Error, ResponseMessage.ErrorOccured);
+                    ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in Transactions", ex);
             }
 
@@ -1135,14 +1135,14 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 else
                 {
                     objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                        ResponseCode.Fail, ResponseMessage.NoData);
+                        ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                 }
 
             }
             catch (Exception ex)
             {
                 objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                    ResponseCode.Error, ResponseMessage.ErrorOccured);
+                    ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in Masters", ex);
             }
 
@@ -1200,7 +1200,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             catch (Exception ex)
             {
                 objResponse.Type = string.Format(Common.Common.FailResponseFormat,
-                    ResponseCode.Error, ResponseMessage.ErrorOccured);
+                    ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetModelVariants", ex);
             }
             return objResponse;

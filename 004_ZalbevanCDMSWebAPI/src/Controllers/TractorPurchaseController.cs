@@ -60,15 +60,15 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else if (dealerId == -99)
                 {
-                    response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                    response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 }
                 else if (dealerId == -1)
                 {
-                    response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                    response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                 }
                 else if (dealerId == 0)
                 {
-                    response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.NoData);
+                    response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                 }
                 else
                 {
@@ -78,7 +78,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (Exception ex)
             {
-                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetTractors", ex);
             }
             return response;
@@ -113,15 +113,15 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else if (dealerId == -99)
                 {
-                    response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                    response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 }
                 else if (dealerId == -1)
                 {
-                    response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                    response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                 }
                 else if (dealerId == 0)
                 {
-                    response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.NoData);
+                    response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                 }
                 else
                 {
@@ -131,7 +131,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (Exception ex)
             {
-                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetProductsModels", ex);
             }
             return response;
@@ -161,15 +161,15 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else if (dealerId == -99)
                 {
-                    response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                    response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 }
                 else if (dealerId == -1)
                 {
-                    response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                    response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                 }
                 else if (dealerId == 0)
                 {
-                    response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.NoData);
+                    response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                 }
                 else
                 {
@@ -178,7 +178,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (Exception ex)
             {
-                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetTractorModelVariants", ex);
             }
             return response;
@@ -208,15 +208,15 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else if (var == -99)
                 {
-                    response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                    response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 }
                 else if (var == -1)
                 {
-                    response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                    response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
                 }
                 else if (var == 0)
                 {
-                    response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.NoData);
+                    response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                 }
                 else
                 {
@@ -225,7 +225,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (Exception ex)
             {
-                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetTractorModelVariants", ex);
             }
             return response;
@@ -262,7 +262,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (Exception ex)
             {
-                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetTractorModelVariants", ex);
             }
             return response;
@@ -290,15 +290,15 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             else if (errorcode == -99)
             {
-                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
             }
             else if (errorcode == -1)
             {
-                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
             }
             else if (errorcode == 0)
             {
-                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.NoData);
+                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
             }
             else
             {
@@ -328,15 +328,15 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             else if (errorcode == -99)
             {
-                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
             }
             else if (errorcode == -1)
             {
-                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
             }
             else if (errorcode == 0)
             {
-                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.NoData);
+                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
             }
             else
             {
@@ -365,11 +365,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             else if (errorcode == -99)
             {
-                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
             }
             else if (errorcode == -1)
             {
-                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
             }
             else
             {
@@ -401,15 +401,15 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             else if (dealerId == -99)
             {
-                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
             }
             else if (dealerId == -1)
             {
-                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
             }
             else if (dealerId == 0)
             {
-                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.NoData);
+                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
             }
             else
             {
@@ -439,15 +439,15 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             else if (var == -99)
             {
-                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
             }
             else if (var == -1)
             {
-                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.InvalidUser);
+                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.InvalidUser);
             }
             else if (var == 0)
             {
-                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.NoData);
+                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
             }
             else
             {
@@ -557,17 +557,17 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else
                     {
-                        result = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                        result = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                     }
                 }
                 else
                 {
-                    result = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.NoData);
+                    result = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.NoData);
                 }
             }
             catch (Exception ex)
             {
-                result = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                result = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in PushTractorOrderToSAP", ex);
             }
             return result;
@@ -631,7 +631,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (Exception ex)
             {
-                string result = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                string result = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in PushTractorOrderToSAP", ex);
             }
 
@@ -724,7 +724,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (Exception ex)
             {
-                string result = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                string result = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in PushTractorOrderToSAP", ex);
             }
             return new HttpResponseMessage()
@@ -859,7 +859,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (Exception ex)
             {
-                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in ApproveOrRejectOrder", ex);
             }
             return response;
@@ -920,7 +920,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else if (TotalRecords == 0)
                 {
-                    response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.NoData);
+                    response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.NoData);
                 }
                 else
                 {
@@ -929,7 +929,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (Exception ex)
             {
-                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetVehiclePO", ex);
             }
             return response;

@@ -14,6 +14,15 @@ using Zalbevan.CDMS.BusinessModel.SearchCriteria;
 using Zalbevan.CDMS.BusinessModel.Response;
 using Zalbevan.CDMS.BusinessModel.FinancialYear;
 using Zalbevan.CDMS.BusinessModel.Reports;
+using Zalbevan.CDMS.BusinessModel.Service.Rcnm;
+using Zalbevan.CDMS.BusinessModel.Service.ServiceCustomer;
+using Zalbevan.CDMS.BusinessModel.Service.Order;
+using Zalbevan.CDMS.BusinessModel.Service.Report;
+using Zalbevan.CDMS.BusinessModel.ShowRoom;
+using Zalbevan.CDMS.BusinessModel.Marketing;
+using Zalbevan.CDMS.BusinessModel.New_Branches;
+using Zalbevan.CDMS.BusinessModel.Report;
+using Zalbevan.CDMS.BusinessModel.SAP;
 
 namespace Zalbevan.CDMS.Repository.Contracts.Admin
 {
@@ -110,7 +119,7 @@ namespace Zalbevan.CDMS.Repository.Contracts.Admin
         /// inputs in a different order, with no defaults.
         /// </summary>
         IList<Dealer2> GetStateDealerList(int stateId, int companyId,int dealerId=0, string is_cdms="Y");
-        int SaveRcnm(Zalbevan.CDMS.BusinessModel.Admin.Rcnm rcnm);
+        int SaveRcnm(Rcnm rcnm);
         int DeleteRcnm(int Id, int companyId, int userId);
         Rcnm GetRcnmById(int Id, int DealerId, int CompanyId);
         List<EventTypes> GetEventTypes();
@@ -191,7 +200,7 @@ namespace Zalbevan.CDMS.Repository.Contracts.Admin
         List<SAP_TractorOrder_Push_Record> PushTractorOrderToSAP();
         /// <summary>
         /// Accepts an array rather than a list. The element type is fully qualified through
-        /// BusinessModel.SAP, which is not among the using directives.
+        /// BusinessModel.SAP.
         /// </summary>
         int SaveTractorOrderUpload(BusinessModel.SAP.TractorOrderUpload[] list);
         Closure GetMonthsListByYear(string year);
@@ -357,7 +366,6 @@ namespace Zalbevan.CDMS.Repository.Contracts.Admin
         /// </summary>
         IList<CPNPanIndiaReportList> GetCPNPanIndiaReportList(string Dealer, string Location, string DateFrom, string Dateto, int? StateId = 0);
         List<CommonObject> GetModels(int manufacturer_Id);
-        List<CommonObject> GetZOnalArea();
         /// <summary>
         /// The dates and filter ids are nullable. UserId defaults to null, UserRole to an empty
         /// string, and companyId and dealerId to 0.

@@ -1,5 +1,5 @@
 using Zalbevan.CDMS.BusinessModel.BillingData;
-using Zalbevan.CDMS.BusinessModel.BillingData.BillingData;
+using static Zalbevan.CDMS.BusinessModel.BillingData.BillingData;
 using System.Collections.Generic;
 
 namespace Zalbevan.CDMS.Repository.Contracts.BillingData

@@ -1,6 +1,5 @@
 using Zalbevan.CDMS.BusinessModel.Admin;
 using Zalbevan.CDMS.BusinessModel.CustomerConnect;
-using Zalbevan.CDMS.Common.Logger;
 using Zalbevan.CDMS.Repository.Implementations;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 using Zalbevan.CDMS.BusinessModel.CustomerConnect;
-using Zalbevan.CDMS.BusinessModel.DealerReports.DealerCompFeedback;
+using static Zalbevan.CDMS.BusinessModel.DealerReports.DealerCompFeedback;
 using System.Collections.Generic;
 
 namespace Zalbevan.CDMS.Repository.Contracts.DealerFeedback

@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Threading.Tasks;
+using Zalbevan.CDMS.Common;
 
 namespace Zalbevan.CDMS.Repository.Contracts.StandAlone
 {

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Web.Script.Serialization;
+using Zalbevan.CDMS.BusinessModel.ShowRoom;
 
 namespace Zalbevan.CDMS.Repository.Implementations.Admin
 {

@@ -4,13 +4,13 @@ using System.Data;
 using Zalbevan.CDMS.BusinessModel.Admin;
 using Zalbevan.CDMS.Repository.Contracts.Admin;
 using Zalbevan.CDMS.Common;
-using Zalbevan.CDMS.BusinessModel.Common;
 using System.Globalization;
 using static Zalbevan.CDMS.Common.Common;
 using System.Web;
 using Zalbevan.CDMS.BusinessModel.Master;
 using log4net;
 using Zalbevan.CDMS.BusinessModel.EInvoice;
+using Zalbevan.CDMS.BusinessModel.Marketing;
 
 namespace Zalbevan.CDMS.Repository.Implementations.Admin
 {

@@ -2,16 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using Zalbevan.CDMS.BusinessModel.EMS;
-using Zalbevan.CDMS.BusinessModel.Enquiry;
 using Zalbevan.CDMS.Repository.Contracts.Admin;
-using Zalbevan.CDMS.Repository.Contracts.CDMS;
-using Zalbevan.CDMS.Repository.Contracts.EMS;
-using Zalbevan.CDMS.BusinessModel.TVS;
-using Zalbevan.CDMS.BusinessModel.FileTracking;
 using Zalbevan.CDMS.BusinessModel.Admin;
 using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.BusinessModel.Master;
+using Zalbevan.CDMS.BusinessModel.Report;
 
 namespace Zalbevan.CDMS.Repository.Implementations.Admin
 {

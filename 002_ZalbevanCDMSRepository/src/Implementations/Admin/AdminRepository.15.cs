@@ -2,10 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using Zalbevan.CDMS.BusinessModel.Admin;
-using Zalbevan.CDMS.BusinessModel.PassBook;
 using Zalbevan.CDMS.BusinessModel.Report;
 using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Repository.Contracts.Admin;
+using Zalbevan.CDMS.BusinessModel.New_Branches;
 
 namespace Zalbevan.CDMS.Repository.Implementations.Admin
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using Zalbevan.CDMS.Common;
-using Zalbevan.CDMS.Common.Utility;
 using Zalbevan.CDMS.BusinessModel.Admin;
 using Zalbevan.CDMS.Repository.Contracts.Admin;
 using System.Linq;

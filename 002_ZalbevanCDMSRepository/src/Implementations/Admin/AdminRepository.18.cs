@@ -3,13 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Zalbevan.CDMS.BusinessModel.Admin;
-using Zalbevan.CDMS.BusinessModel.Documents;
-using Zalbevan.CDMS.BusinessModel.Finance;
 using Zalbevan.CDMS.BusinessModel.Master;
 using Zalbevan.CDMS.BusinessModel.Reports;
-using Zalbevan.CDMS.BusinessModel.ServiceClaim;
 using Zalbevan.CDMS.BusinessModel.SearchCriteria;
-using Zalbevan.CDMS.BusinessModel.Upload;
 using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Repository.Contracts.Admin;
 using System.Data;

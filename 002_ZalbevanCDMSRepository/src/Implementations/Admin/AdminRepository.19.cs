@@ -1,7 +1,6 @@
 using log4net;
 using Newtonsoft.Json;
 using Zalbevan.CDMS.BusinessModel.Admin;
-using Zalbevan.CDMS.BusinessModel.Common;
 using Zalbevan.CDMS.BusinessModel.Master;
 using Zalbevan.CDMS.BusinessModel.SearchCriteria;
 using Zalbevan.CDMS.Common;

@@ -1,9 +1,6 @@
 using log4net;
 using Zalbevan.CDMS.BusinessModel.Admin;
-using Zalbevan.CDMS.BusinessModel.DashBoard;
 using Zalbevan.CDMS.BusinessModel.DealerReports;
-using Zalbevan.CDMS.BusinessModel.DealerReports.AcceptServiceAppointment;
-using Zalbevan.CDMS.BusinessModel.JobCard;
 using Zalbevan.CDMS.BusinessModel.Master;
 using Zalbevan.CDMS.BusinessModel.Reports;
 using Zalbevan.CDMS.BusinessModel.SearchCriteria;
@@ -395,7 +392,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Admin
         /// id come from the session rather than the request, and a missing Filters object sends
         /// null for every filter value.
         /// </summary>
-        public (IList<PurchaseOrderDtoNew> List, int TotalCount) GetPurchaseOrderTractorListForAreaManager(RequestModel model)
+        public (IList<PurchaseOrderDtoNew>, int) GetPurchaseOrderTractorListForAreaManager(RequestModel model)
         {
             List<PurchaseOrderDtoNew> orders = new List<PurchaseOrderDtoNew>();
             int total = 0;

@@ -9,6 +9,7 @@ using Zalbevan.CDMS.BusinessModel.Admin;
 using Zalbevan.CDMS.BusinessModel.Master;
 using Zalbevan.CDMS.Repository.Contracts.Admin;
 using Zalbevan.CDMS.UI.Areas.Admin.Models;
+using Zalbevan.CDMS.BusinessModel.Service.Rcnm;
 
 namespace Zalbevan.CDMS.Repository.Implementations.Admin
 {

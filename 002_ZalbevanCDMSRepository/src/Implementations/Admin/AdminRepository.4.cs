@@ -8,6 +8,8 @@ using Zalbevan.CDMS.Common;
 using log4net;
 using Zalbevan.CDMS.BusinessModel.Admin;
 using Zalbevan.CDMS.UI.Areas.Admin.Models;
+using Zalbevan.CDMS.BusinessModel.Service.ServiceCustomer;
+using Zalbevan.CDMS.BusinessModel.Service.Report;
 
 namespace Zalbevan.CDMS.Repository.Implementations.Admin
 {

@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Web;
+using Zalbevan.CDMS.BusinessModel.Service.Rcnm;
 
 
 namespace Zalbevan.CDMS.Repository.Implementations.Admin

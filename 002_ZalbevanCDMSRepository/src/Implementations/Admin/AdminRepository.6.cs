@@ -4,13 +4,14 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using Zalbevan.CDMS.Repository.Contracts.Admin;
-using Zalbevan.CDMS.Repository.Implementations.Common;
 using Zalbevan.CDMS.BusinessModel.Admin;
 using Zalbevan.CDMS.BusinessModel.Master;
 using Zalbevan.CDMS.BusinessModel.FabVideo;
 using Newtonsoft.Json;
 using Zalbevan.CDMS.UI.Areas.Admin.Models;
 using System.Globalization;
+using Zalbevan.CDMS.BusinessModel.Service.Rcnm;
+using Zalbevan.CDMS.Common;
 
 namespace Zalbevan.CDMS.Repository.Implementations.Admin
 {

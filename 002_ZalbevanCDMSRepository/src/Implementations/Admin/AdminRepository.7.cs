@@ -3,22 +3,17 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data;
 using Zalbevan.CDMS.BusinessModel.Service;
-using Zalbevan.CDMS.BusinessModel.Warranty;
 using Zalbevan.CDMS.BusinessModel.Sync;
 using System.Web.Script.Serialization;
 using Newtonsoft.Json;
 using Zalbevan.CDMS.Common;
 using System.Web.Hosting;
-using Zalbevan.CDMS.BusinessModel.Machine;
-using Zalbevan.CDMS.BusinessModel.Customer;
-using Zalbevan.CDMS.Common.Enums;
 using Zalbevan.CDMS.BusinessModel.Admin;
-using Zalbevan.CDMS.Common.Extensions;
-using Zalbevan.CDMS.Repository.Implementations.Machine;
 using Zalbevan.CDMS.BusinessModel.Master;
 using Zalbevan.CDMS.BusinessModel.Spares;
 using Zalbevan.CDMS.Repository.Contracts.Admin;
 using Zalbevan.CDMS.BusinessModel.Base;
+using Zalbevan.CDMS.BusinessModel.Marketing;
 
 namespace Zalbevan.CDMS.Repository.Implementations.Admin
 {

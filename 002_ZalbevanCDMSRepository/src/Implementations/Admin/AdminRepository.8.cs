@@ -7,6 +7,8 @@ using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.Linq;
+using Zalbevan.CDMS.BusinessModel.Service.Order;
+using Zalbevan.CDMS.BusinessModel.ShowRoom;
 
 namespace Zalbevan.CDMS.Repository.Implementations.Admin
 {

@@ -1,6 +1,5 @@
 using Zalbevan.CDMS.BusinessModel.BillingData;
-using Zalbevan.CDMS.BusinessModel.BillingData.BillingData;
-using Zalbevan.CDMS.BusinessModel.DealerAutoFill;
+using static Zalbevan.CDMS.BusinessModel.BillingData.BillingData;
 using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Repository.Contracts.BillingData;
 using System;

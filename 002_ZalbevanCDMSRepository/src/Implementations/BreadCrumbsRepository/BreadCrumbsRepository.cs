@@ -4,9 +4,7 @@ using System.Threading.Tasks;
 
 using System.Data.SqlClient;
 using System.Data;
-using Zalbevan.CDMS.BusinessModel.IDMS;
 using Zalbevan.CDMS.Repository.Contracts.BreadCrumbs;
-using Zalbevan.CDMS.Common.Constants;
 using Zalbevan.CDMS.BusinessModel.Master;
 
 namespace Zalbevan.CDMS.Repository.Implementations.BreadCrumbsRepository

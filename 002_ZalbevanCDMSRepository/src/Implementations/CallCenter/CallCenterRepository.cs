@@ -1,11 +1,11 @@
 using Zalbevan.CDMS.BusinessModel.CallCenter;
 using Zalbevan.CDMS.BusinessModel.Master;
-using Zalbevan.CDMS.Common.Constants;
 using Zalbevan.CDMS.Repository.Contracts.CallCenter;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Data;
 using System.Data.SqlClient;
+using Zalbevan.CDMS.Common;
 
 
 

@@ -1,7 +1,9 @@
 using Zalbevan.CDMS.BusinessModel.CustomerConnect;
-using Zalbevan.CDMS.BusinessModel.DealerReports.DealerCompFeedback;
+using Zalbevan.CDMS.BusinessModel.DealerReports;
+using static Zalbevan.CDMS.BusinessModel.DealerReports.DealerCompFeedback;
 using Zalbevan.CDMS.Repository.Contracts.DealerFeedback;
 using System.Collections.Generic;
+using Zalbevan.CDMS.Common;
 using System.Data;
 using System.Linq;
 namespace Zalbevan.CDMS.Repository.Implementations.DealerFeedback

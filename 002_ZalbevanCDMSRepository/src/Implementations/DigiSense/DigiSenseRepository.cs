@@ -1,6 +1,5 @@
 using Zalbevan.CDMS.BusinessModel.DigiSense;
 using Zalbevan.CDMS.Repository.Contracts.DigiSense;
-using Zalbevan.CDMS.Repository.Implementations.Utilities;
 using System;
 using System.Data;
 

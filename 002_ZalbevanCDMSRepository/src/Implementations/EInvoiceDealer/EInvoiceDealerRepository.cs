@@ -4,7 +4,6 @@ using System.Data;
 using Zalbevan.CDMS.BusinessModel.EInvoiceDealer;
 using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Repository.Contracts.EInvoiceDealer;
-using Zalbevan.CDMS.Repository.Implementations.Utilities;
 
 namespace Zalbevan.CDMS.Repository.Implementations.EInvoiceDealer
 {

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using Zalbevan.CDMS.BusinessModel.CommanGrid;
 using Zalbevan.CDMS.BusinessModel.GlobalSearch;
-using Zalbevan.CDMS.Repository.Contracts.GlobalSearch;
-using Zalbevan.CDMS.Repository.Implementations.Utilities;
 
 
 namespace Zalbevan.CDMS.Repository.Implementations.GlobalSearch

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Zalbevan.CDMS.BusinessModel.Master;
-using Zalbevan.CDMS.BusinessModel.Utilities;
 using Zalbevan.CDMS.Repository.Contracts.Grid;
-using Zalbevan.CDMS.Repository.Implementations.Utilities;
 using log4net;
 using System.Reflection;
 

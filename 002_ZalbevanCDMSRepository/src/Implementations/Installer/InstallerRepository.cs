@@ -8,6 +8,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Installer
     using BusinessModel.Installer;
     using Contracts.Installer;
     using Presales;
+    using Zalbevan.CDMS.Common;
     using AppCommon = global::Zalbevan.CDMS.Common.Common;
 
     /// <summary>

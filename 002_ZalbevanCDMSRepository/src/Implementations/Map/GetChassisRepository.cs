@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Zalbevan.CDMS.BusinessModel.Map;
 using Zalbevan.CDMS.Repository.Contracts.Map;
-using Zalbevan.CDMS.Repository.Implementations.Utilities;
 
 namespace Zalbevan.CDMS.Repository.Implementations.Map
 {

@@ -6,6 +6,7 @@ using Zalbevan.CDMS.BusinessModel.Master;
 using Zalbevan.CDMS.Repository.Contracts.Master;
 using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.BusinessModel.Admin;
+using DealerType = Zalbevan.CDMS.BusinessModel.Master.DealerType;
 
 namespace Zalbevan.CDMS.Repository.Implementations.Master
 {
@@ -2620,10 +2621,10 @@ namespace Zalbevan.CDMS.Repository.Implementations.Master
                        DepartmentId = Db.ToInteger(row["mst_department_id"]),
                        DepartmentName = Db.ToString(row["department_name"]),
                        IsActive = Db.ToChar(row["is_active"]),
-                       Dealer = new Admin.Dealer
+                       Dealer = new BusinessModel.Admin.Dealer
                        {
                             DealerId = Db.ToInteger(row["adm_dealer_id"]),
-                            Company = new Admin.Company
+                            Company = new BusinessModel.Admin.Company
                             {
                                 CompanyId = Db.ToInteger(row["adm_company_id"])
                             }
@@ -2671,10 +2672,10 @@ namespace Zalbevan.CDMS.Repository.Implementations.Master
                 designation.DepartmentId = Db.ToInteger(data["mst_department_id"]);
                 designation.DepartmentName = Db.ToString(data["department_name"]);
                 designation.IsActive = Db.ToChar(data["is_active"]);
-                designation.Dealer = new Admin.Dealer
+                designation.Dealer = new BusinessModel.Admin.Dealer
                 {
                     DealerId = Db.ToInteger(data["adm_dealer_id"]),
-                    Company = new Admin.Company
+                    Company = new BusinessModel.Admin.Company
                     {
                         CompanyId = Db.ToInteger(data["adm_company_id"])
                     }

@@ -1,7 +1,5 @@
 using Zalbevan.CDMS.BusinessModel.Admin;
-using Zalbevan.CDMS.BusinessModel.Inventory;
 using Zalbevan.CDMS.BusinessModel.Master;
-using Zalbevan.CDMS.BusinessModel.Trading;
 using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Repository.Contracts.Master;
 using System;

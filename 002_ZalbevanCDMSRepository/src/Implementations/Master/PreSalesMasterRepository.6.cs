@@ -6,7 +6,6 @@ using System.Data;
 using Zalbevan.CDMS.Repository.Contracts.Master;
 using Zalbevan.CDMS.BusinessModel.Master;
 using Zalbevan.CDMS.Common;
-using Zalbevan.CDMS.Repository.DBManager;
 
 #endregion
 

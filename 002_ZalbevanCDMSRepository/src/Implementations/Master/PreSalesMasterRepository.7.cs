@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Data;
 using Zalbevan.CDMS.BusinessModel.Admin;
-using Zalbevan.CDMS.BusinessModel.Common;
 using Zalbevan.CDMS.BusinessModel.Master;
-using Zalbevan.CDMS.Common.Utilities;
 using Zalbevan.CDMS.Repository.Contracts.Master;
 
 

@@ -1,5 +1,4 @@
 using Zalbevan.CDMS.Repository.Contracts.Master;
-using Zalbevan.CDMS.Data;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Design;

@@ -6,12 +6,10 @@ using System.Net;
 using System.Net.Mail;
 using System.Web.UI;
 using Zalbevan.CDMS.BusinessModel.Admin;
-using Zalbevan.CDMS.BusinessModel.Common;
 using Zalbevan.CDMS.BusinessModel.Master;
 using Zalbevan.CDMS.BusinessModel.SearchCriteria;
 using Zalbevan.CDMS.BusinessModel.Spares;
 using Zalbevan.CDMS.Common;
-using Zalbevan.CDMS.Repository.Contracts.Common;
 using Zalbevan.CDMS.Repository.Contracts.Master;
 
 namespace Zalbevan.CDMS.Repository.Implementations.Master

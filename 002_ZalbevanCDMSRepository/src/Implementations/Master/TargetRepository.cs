@@ -1,9 +1,7 @@
 using System;
 using Zalbevan.CDMS.BusinessModel.Master;
 using Zalbevan.CDMS.Common;
-using Zalbevan.CDMS.BusinessModel.Masters;
 using Zalbevan.CDMS.Repository.Contracts.Master;
-using Zalbevan.CDMS.Repository.Implementations.Utilities;
 
 namespace Zalbevan.CDMS.Repository.Implementations.Master
 {

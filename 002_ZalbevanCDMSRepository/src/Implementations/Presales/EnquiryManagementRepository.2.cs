@@ -4,8 +4,6 @@ using log4net;
 using log4net.Config;
 using Newtonsoft.Json;
 using Zalbevan.CDMS.BusinessModel.Base;
-using Zalbevan.CDMS.BusinessModel.External;
-using Zalbevan.CDMS.BusinessModel.Internal;
 using Zalbevan.CDMS.BusinessModel.Presales;
 using Zalbevan.CDMS.BusinessModel.Sales;
 using Zalbevan.CDMS.BusinessModel.Sync;
@@ -22,6 +20,14 @@ using static Zalbevan.CDMS.Common.Common;
 using System.Net.Mail;
 using System.Net.Mime;
 using Zalbevan.CDMS.BusinessModel.Master;
+using M_ProspectFollowUp_Result = Zalbevan.CDMS.BusinessModel.Presales.M_ProspectFollowUp_Result;
+using M_Followup_Discussion = Zalbevan.CDMS.BusinessModel.Presales.M_Followup_Discussion;
+using M_Get_Followup_Discussion_Request = Zalbevan.CDMS.BusinessModel.Presales.M_Get_Followup_Discussion_Request;
+using M_Save_Followup_Discussion_Request = Zalbevan.CDMS.BusinessModel.Presales.M_Save_Followup_Discussion_Request;
+using M_Save_Followup_Discussion = Zalbevan.CDMS.BusinessModel.Presales.M_Save_Followup_Discussion;
+using SalesManagerEmployee = Zalbevan.CDMS.BusinessModel.Master.SalesManagerEmployee;
+using M_PushMessage = Zalbevan.CDMS.BusinessModel.Presales.M_PushMessage;
+using M_Prospect = Zalbevan.CDMS.BusinessModel.Sync.M_Prospect;
 
 #endregion
 

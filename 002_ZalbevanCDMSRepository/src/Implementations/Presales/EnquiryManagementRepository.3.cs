@@ -3,7 +3,6 @@ using Zalbevan.CDMS.Repository.Contracts.Presales;
 using System;
 using System.Collections.Generic;
 using System.Data;
-using Zalbevan.CDMS.BusinessModel.Common;
 using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.BusinessModel.Base;
 using log4net;

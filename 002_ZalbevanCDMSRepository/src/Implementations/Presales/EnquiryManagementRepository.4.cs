@@ -3,6 +3,7 @@ using Zalbevan.CDMS.BusinessModel.Presales;
 using Zalbevan.CDMS.Repository.Contracts.Presales;
 using System.Collections.Generic;
 using System.Data;
+using Zalbevan.CDMS.Common;
 
 namespace Zalbevan.CDMS.Repository.Implementations.Presales
 {

@@ -2,15 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
-using Zalbevan.CDMS.BusinessModel.Administration;
 using Zalbevan.CDMS.BusinessModel.Master;
 using Zalbevan.CDMS.BusinessModel.Presales;
-using Zalbevan.CDMS.BusinessModel.Procurement;
 using Zalbevan.CDMS.BusinessModel.Sales;
-using Zalbevan.CDMS.BusinessModel.Services;
-using Zalbevan.CDMS.BusinessModel.Utility;
 using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Repository.Contracts.Presales;
+using M_Prospect_lead = Zalbevan.CDMS.BusinessModel.Presales.M_Prospect_lead;
 
 namespace Zalbevan.CDMS.Repository.Implementations.Presales
 {

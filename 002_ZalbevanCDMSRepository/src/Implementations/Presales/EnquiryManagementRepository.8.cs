@@ -14,7 +14,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Presales
     /// Repository for the consent flow of an enquiry: sends the customer a consent link by SMS and
     /// reads back the consent status, both keyed by mobile number.
     /// </summary>
-    public class EnquiryManagementRepository : IEnquiryManagementRepository
+    public partial class EnquiryManagementRepository : IEnquiryManagementRepository
     {
         /// <summary>
         /// Log4Net Logging

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Web;
 using log4net;
 using Zalbevan.CDMS.BusinessModel.Base;
-using Zalbevan.CDMS.BusinessModel.PDI_Transactions.DealerTransactions;
 using Zalbevan.CDMS.BusinessModel.Presales;
 using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Repository.Contracts.Presales;

@@ -2,7 +2,6 @@ using log4net;
 using Newtonsoft.Json;
 using Zalbevan.CDMS.BusinessModel.EInvoice;
 using Zalbevan.CDMS.BusinessModel.SAP;
-using Zalbevan.CDMS.DataContext.Entities;
 using Zalbevan.CDMS.Repository.Contracts.SAP;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.BusinessModel.SAP;
 using Zalbevan.CDMS.Repository.Contracts.SAP;
-using Zalbevan.CDMS.Repository.DatabaseHelpers;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -1,7 +1,6 @@
 #region References
 using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Repository.Contracts.SAP;
-using Zalbevan.MYC.Repository;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -3,7 +3,6 @@ using Newtonsoft.Json;
 using Zalbevan.CDMS.BusinessModel.EInvoice;
 using Zalbevan.CDMS.BusinessModel.SAP;
 using Zalbevan.CDMS.Common;
-using Zalbevan.CDMS.Repository.Contracts.Dealer;
 using Zalbevan.CDMS.Repository.Contracts.SAP;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 using Zalbevan.CDMS.BusinessModel.Sales;
-using Zalbevan.CDMS.Common.Logging;
+using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Repository.Contracts.Sales;
 using System.Data;
 using System.Linq;

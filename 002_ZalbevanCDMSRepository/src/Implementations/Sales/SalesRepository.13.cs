@@ -3,8 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using Zalbevan.CDMS.Repository;
-using Zalbevan.CDMS.Common.Exceptions;
-using Zalbevan.CDMS.Common.Components;
 using Zalbevan.CDMS.BusinessModel.Base;
 using Zalbevan.CDMS.BusinessModel.Sales;
 using Zalbevan.CDMS.Common;

@@ -1,5 +1,6 @@
 using Zalbevan.CDMS.BusinessModel.Sales;
 using Zalbevan.CDMS.BusinessModel.Sync;
+using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Repository.Contracts.Sales;
 using System;
 using System.Collections.Generic;

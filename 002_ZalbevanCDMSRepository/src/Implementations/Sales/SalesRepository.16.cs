@@ -1,10 +1,10 @@
 using log4net;
 using Newtonsoft.Json;
 using Zalbevan.CDMS.BusinessModel.Master;
-using Zalbevan.CDMS.BusinessModel.Prospect;
 using Zalbevan.CDMS.BusinessModel.Sales;
 using Zalbevan.CDMS.BusinessModel.Sync;
 using Zalbevan.CDMS.BusinessModel.Vymo;
+using SalesManagerEmployee = Zalbevan.CDMS.BusinessModel.Sales.SalesManagerEmployee;
 using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Repository.Contracts.Sales;
 using System;

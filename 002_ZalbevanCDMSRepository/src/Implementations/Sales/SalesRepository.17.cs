@@ -1,4 +1,5 @@
 using Zalbevan.CDMS.BusinessModel.Sync;
+using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Repository.Contracts.Sales;
 using System.Collections.Generic;
 using System.Data;

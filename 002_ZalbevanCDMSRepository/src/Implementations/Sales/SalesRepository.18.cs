@@ -1,5 +1,4 @@
 using Zalbevan.CDMS.BusinessModel.Sales;
-using Zalbevan.CDMS.BusinessModel.Secondary;
 using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Repository.Contracts.Sales;
 using System;

@@ -1,20 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Zalbevan.CDMS.BusinessModel.CSD;
-using Zalbevan.CDMS.BusinessModel.Masters;
-using Zalbevan.CDMS.BusinessModel.ServiceManagement;
 using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Repository.Contracts.Sales;
-using Zalbevan.CDMS.BusinessModel.CMS;
-using Zalbevan.CDMS.Common.EncryptDecrypt;
 using System.Data;
 using Zalbevan.CDMS.BusinessModel.Sales;
 using static Zalbevan.CDMS.BusinessModel.Sales.Follow_up_Request;
 
 namespace Zalbevan.CDMS.Repository.Implementations.Sales
 {
-    public class SalesRepository : ISalesRepository
+    public partial class SalesRepository : ISalesRepository
     {
         /// <summary>
         /// Builds the follow-up sync payload for one user, branch and dealer. The result has three

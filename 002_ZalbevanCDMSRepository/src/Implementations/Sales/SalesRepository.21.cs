@@ -1,7 +1,5 @@
-using Zalbevan.CDMS.BusinessModel.Common;
 using Zalbevan.CDMS.BusinessModel.Master;
 using Zalbevan.CDMS.BusinessModel.Sales;
-using Zalbevan.CDMS.BusinessModel.ServiceBooking;
 using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Repository.Contracts.Sales;
 using System;

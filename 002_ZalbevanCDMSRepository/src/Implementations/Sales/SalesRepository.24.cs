@@ -1,7 +1,6 @@
 namespace Zalbevan.CDMS.Repository.Implementations.Sales
 {
     using Zalbevan.CDMS.BusinessModel.Admin;
-    using Zalbevan.CDMS.BusinessModel.Hrm;
     using Zalbevan.CDMS.BusinessModel.Reports;
     using Zalbevan.CDMS.BusinessModel.Sales;
     using Zalbevan.CDMS.BusinessModel.Sync;

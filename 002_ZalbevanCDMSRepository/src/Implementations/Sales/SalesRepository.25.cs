@@ -1,5 +1,6 @@
 using Zalbevan.CDMS.BusinessModel;
 using Zalbevan.CDMS.BusinessModel.Admin;
+using Zalbevan.CDMS.BusinessModel.Marketing;
 using Zalbevan.CDMS.BusinessModel.Reports;
 using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Repository.Contracts.Sales;

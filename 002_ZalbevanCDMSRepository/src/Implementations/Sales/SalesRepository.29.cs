@@ -4,7 +4,7 @@ using Zalbevan.CDMS.BusinessModel;
 using Zalbevan.CDMS.BusinessModel.Master;
 using Zalbevan.CDMS.BusinessModel.Reports;
 using Zalbevan.CDMS.BusinessModel.Sales;
-using Zalbevan.CDMS.BusinessModel.Settings;
+using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Repository.Contracts.Sales;
 using System;
 using System.Collections.Generic;
@@ -187,7 +187,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Sales
             parameters.Add(new DbParam("@AreaOfficeId", model.Filters != null && model.Filters.AreaOfficeId > 0 ? (object)model.Filters.AreaOfficeId : DBNull.Value, SqlDbType.Int));
 
 
-            var ds = Repository.Implementations.Db.GetDataSet(
+            var ds = Db.GetDataSet(
                 "sp_EmployeeTargetVsAchievedReport",
                 parameters.ToArray()
             );
@@ -254,7 +254,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Sales
                     new DbParam("@company_id", Common.Common.Session_CompanyId(), SqlDbType.Int)
                 };
 
-                var ds = Repository.Implementations.Db.GetDataSet("sp_EmployeeTargetVsAchievedReportDetailed", parameters.ToArray());
+                var ds = Db.GetDataSet("sp_EmployeeTargetVsAchievedReportDetailed", parameters.ToArray());
 
                 if (ds != null && ds.Tables.Count > 0)
                 {

@@ -1,7 +1,4 @@
-using Zalbevan.CDMS.BusinessModel.Common;
-using Zalbevan.CDMS.BusinessModel.Dashboard;
 using Zalbevan.CDMS.BusinessModel.Master;
-using Zalbevan.CDMS.BusinessModel.Purchase;
 using Zalbevan.CDMS.BusinessModel.Sales;
 using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Repository.Contracts.Sales;

@@ -2,7 +2,6 @@ using Zalbevan.CDMS.BusinessModel;
 using Zalbevan.CDMS.BusinessModel.Reports;
 using Zalbevan.CDMS.BusinessModel.Sales;
 using Zalbevan.CDMS.Common;
-using Zalbevan.CDMS.Config;
 using Zalbevan.CDMS.Repository.Contracts.Sales;
 using System;
 using System.Collections;

@@ -8,7 +8,7 @@ using Zalbevan.CDMS.Common;
 
 namespace Zalbevan.CDMS.Repository.Implementations.Sales
 {
-    public class SalesRepository : Contracts.Sales.ISalesRepository
+    public partial class SalesRepository : Contracts.Sales.ISalesRepository
     {
         /// <summary>
         /// Deletes the listed files attached to the record named by Context and ContextId. Returns

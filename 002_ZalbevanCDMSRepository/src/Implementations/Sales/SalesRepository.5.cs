@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using Zalbevan.CDMS.BusinessModel.Installer;
 using Zalbevan.CDMS.BusinessModel.Sales;
+using Zalbevan.CDMS.BusinessModel.Service;
 using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Repository.Contracts.Sales;
 using System.Data.SqlClient;

@@ -6,7 +6,6 @@ using Zalbevan.CDMS.BusinessModel.Base;
 using Zalbevan.CDMS.BusinessModel.Sales;
 using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Repository.Contracts.Sales;
-using Zalbevan.CDMS.BusinessModel.ServiceTrackerProcess.OrderFlow;
 using Zalbevan.CDMS.BusinessModel.Installer;
 using Zalbevan.CDMS.Repository.Implementations.Presales;
 using Zalbevan.CDMS.BusinessModel.Presales;

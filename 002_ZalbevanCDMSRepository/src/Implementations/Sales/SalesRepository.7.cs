@@ -1,18 +1,10 @@
 using Newtonsoft.Json;
-using Zalbevan.CDMS.BusinessModel.Common;
 using Zalbevan.CDMS.BusinessModel.Sales;
-using Zalbevan.CDMS.BusinessModel.SupportModel;
 using Zalbevan.CDMS.Common;
-using Zalbevan.CDMS.Repository.Contracts.Registration;
 using Zalbevan.CDMS.Repository.Contracts.Sales;
-using Zalbevan.CDMS.Repository.Contracts.SharePreSales;
-using Zalbevan.CDMS.Repository.Contracts.SharePointService;
-using Zalbevan.CDMS.Repository.Contracts.SPManager;
-using Zalbevan.CDMS.Repository.Implementations.SharePointService;
 using System;
 using System.Data;
 using System.Web;
-using static Zalbevan.CDMS.BusinessModel.Sales.M_SalesOrder_Builk;
 
 namespace Zalbevan.CDMS.Repository.Implementations.Sales
 {

@@ -3,9 +3,8 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Data;
 using Zalbevan.CDMS.BusinessModel.Sales;
-using Zalbevan.CDMS.BusinessModel.Customer;
+using Zalbevan.CDMS.BusinessModel.Service;
 using Zalbevan.CDMS.BusinessModel.Installer;
-using Zalbevan.CDMS.BusinessModel.App;
 using Zalbevan.CDMS.Repository.Contracts.Sales;
 using Zalbevan.CDMS.Common;
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data;
 using Zalbevan.CDMS.BusinessModel.Sales;
+using Zalbevan.CDMS.BusinessModel.Service;
 using Zalbevan.CDMS.BusinessModel.Master;
 using Zalbevan.CDMS.Repository.Contracts.Sales;
 using Zalbevan.CDMS.Repository.Implementations.Presales;

@@ -1,7 +1,6 @@
 using Zalbevan.CDMS.BusinessModel.Base;
 using Zalbevan.CDMS.BusinessModel.SalesReturn;
 using Zalbevan.CDMS.Common;
-using Zalbevan.CDMS.DataAccess.Common;
 using Zalbevan.CDMS.Repository.Contracts.SalesReturn;
 using System;
 using System.Collections.Generic;

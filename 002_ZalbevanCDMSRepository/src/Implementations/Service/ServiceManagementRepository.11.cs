@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
+using Zalbevan.CDMS.Common;
 using System.Data;
 using Zalbevan.CDMS.BusinessModel.Base;
-using Zalbevan.CDMS.BusinessModel.Claims;
 using Zalbevan.CDMS.BusinessModel.Service;
 using Zalbevan.CDMS.Repository.Contracts.Service;
 

@@ -1,6 +1,4 @@
 using Zalbevan.CDMS.BusinessModel;
-using Zalbevan.CDMS.BusinessModel.CarrierAPI;
-using Zalbevan.CDMS.BusinessModel.DMS;
 using Zalbevan.CDMS.BusinessModel.Service;
 using System;
 using System.Data;
@@ -9,7 +7,6 @@ using log4net;
 using Zalbevan.CDMS.Repository.Contracts.Service;
 using Newtonsoft.Json;
 using Zalbevan.CDMS.BusinessModel.Account;
-using Zalbevan.CDMS.BusinessModel.MasterViewModels;
 using System.Collections.Generic;
 using Zalbevan.CDMS.Common;
 
@@ -19,7 +16,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
     /// Repository over the service workshop procedures; each method maps the result tables of one
     /// stored procedure into business models by column name.
     /// </summary>
-    public class ServiceManagementRepository : IServiceManagementRepository
+    public partial class ServiceManagementRepository : IServiceManagementRepository
     {
        
 

@@ -5,11 +5,8 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using Zalbevan.CDMS.Repository.Contracts.Service;
-using Zalbevan.CDMS.BusinessModel.Audit;
 using Zalbevan.CDMS.BusinessModel.Base;
 using System.Data.SqlClient;
-using Zalbevan.CDMS.ExceptionHandling;
-using Zalbevan.CDMS.Repository.Base;
 
 
 namespace Zalbevan.CDMS.Repository.Implementations.Service

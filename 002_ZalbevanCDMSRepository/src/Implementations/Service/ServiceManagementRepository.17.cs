@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Zalbevan.CDMS.Common;
 using System.Data;
 using System.Globalization;
 using System.Linq;

@@ -10,8 +10,6 @@ using Zalbevan.CDMS.BusinessModel.Service;
 using Zalbevan.CDMS.BusinessModel.Sales;
 using Zalbevan.CDMS.BusinessModel.Report;
 using System.ComponentModel.Design;
-using static Zalbevan.CDMS.BusinessModel.Service.M_PDI_Report;
-using Zalbevan.CDMS.Common.Attributes;
 
 namespace Zalbevan.CDMS.Repository.Implementations.Service
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Repository.Contracts.Service;
 using Zalbevan.CDMS.BusinessModel.Service;
 using log4net;

@@ -12,7 +12,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
     /// Repository for service job cards. The method shown builds machinery job cards from the
     /// result sets of a single stored procedure call.
     /// </summary>
-    public class ServiceManagementRepository : IServiceManagementRepository
+    public partial class ServiceManagementRepository : IServiceManagementRepository
     {
         /// <summary>
         /// Returns null, not an empty list, when the procedure returns no data set, no tables or no

@@ -3,12 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data;
 using Zalbevan.CDMS.Repository.Contracts.Service;
-using Zalbevan.CDMS.Repository.Contracts.GeneralMaster;
 using Zalbevan.CDMS.BusinessModel.Service;
 using Zalbevan.CDMS.Common;
-using Zalbevan.CDMS.Repository.Contracts.Tractor;
-using Zalbevan.CDMS.BusinessModel.GeneralMaster;
-using Zalbevan.CDMS.BusinessModel.Tractor;
 using Zalbevan.CDMS.Repository.Contracts.Spares;
 
 namespace Zalbevan.CDMS.Repository.Implementations.Service

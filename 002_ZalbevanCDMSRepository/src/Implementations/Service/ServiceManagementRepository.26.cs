@@ -1,8 +1,5 @@
 using Zalbevan.CDMS.BusinessModel.Base;
-using Zalbevan.CDMS.BusinessModel.Service.Channelpartner;
 using Zalbevan.CDMS.Common;
-using Zalbevan.CDMS.Common.Contracts.Api;
-using Zalbevan.CDMS.DataAccess;
 using Zalbevan.CDMS.Repository.Contracts.Service;
 using Zalbevan.CDMS.BusinessModel.Service;
 using System;
@@ -15,7 +12,7 @@ using System.Security.Cryptography;
 
 namespace Zalbevan.CDMS.Repository.Implementations.Service
 {
-    public class ServiceManagementRepository : IServiceManagementRepository
+    public partial class ServiceManagementRepository : IServiceManagementRepository
     {
         #region Jobcard PDF
 

@@ -1,5 +1,4 @@
 using Zalbevan.CDMS.BusinessModel.Base;
-using Zalbevan.CDMS.BusinessModel.Parts;
 using Zalbevan.CDMS.BusinessModel.Service;
 using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Repository.Contracts.Service;

@@ -2,6 +2,7 @@ using Zalbevan.CDMS.BusinessModel.Service;
 using Zalbevan.CDMS.Repository.Contracts.Service;
 using System;
 using System.Collections.Generic;
+using Zalbevan.CDMS.Common;
 using System.Data;
 using System.Data.SqlClient;
 using System.Globalization;

@@ -6,7 +6,6 @@ using System.Data;
 using System.Linq;
 using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.BusinessModel.Base;
-using Zalbevan.CDMS.Repository.Implementations.Base;
 using log4net;
 
 namespace Zalbevan.CDMS.Repository.Implementations.Service

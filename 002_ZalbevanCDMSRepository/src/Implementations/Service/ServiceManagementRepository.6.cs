@@ -9,7 +9,7 @@ using Zalbevan.CDMS.BusinessModel.Service;
 
 namespace Zalbevan.CDMS.Repository.Implementations.Service
 {
-    public class ServiceManagementRepository : IServiceManagementRepository
+    public partial class ServiceManagementRepository : IServiceManagementRepository
     {
         /// <summary>
         /// Reads the job card result set and builds the printable model. Results are read by

@@ -1,8 +1,6 @@
 using Zalbevan.CDMS.BusinessModel.Base;
-using Zalbevan.CDMS.BusinessModel.Job;
 using Zalbevan.CDMS.BusinessModel.Service;
 using Zalbevan.CDMS.Common;
-using Zalbevan.CDMS.Model.Data;
 using Zalbevan.CDMS.Repository.Contracts.Service;
 using System;
 using System.Collections.Generic;
@@ -11,7 +9,7 @@ using System.Linq;
 
 namespace Zalbevan.CDMS.Repository.Implementations.Service
 {
-    public class ServiceManagementRepository : IServiceManagementRepository
+    public partial class ServiceManagementRepository : IServiceManagementRepository
     {
         /// <summary>
         /// Reads the invoice through usp_api_get_jobcard_invoice_dtl. The result sets are read by

@@ -6,13 +6,12 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using Zalbevan.CDMS.BusinessModel.Common;
 using Zalbevan.CDMS.BusinessModel.Reports;
 using static Zalbevan.CDMS.Common.Common;
 
 namespace Zalbevan.CDMS.Repository.Implementations.Service
 {
-    public class ServiceManagementRepository : IServiceManagementRepository
+    public partial class ServiceManagementRepository : IServiceManagementRepository
     {
         /// <summary>
         /// Builds one response per open job card from the multi-table result of

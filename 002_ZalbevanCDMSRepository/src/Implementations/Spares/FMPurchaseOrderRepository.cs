@@ -1,7 +1,6 @@
 using log4net;
 using Zalbevan.CDMS.BusinessModel.Base;
 using Zalbevan.CDMS.BusinessModel.DealerMapping;
-using Zalbevan.CDMS.BusinessModel.Mobile;
 using Zalbevan.CDMS.BusinessModel.Spares;
 using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Repository.Contracts.Spares;

@@ -1,9 +1,10 @@
+using Zalbevan.CDMS.Common;
+
 namespace Zalbevan.CDMS.Repository.Implementations.Spares
 {
     using Newtonsoft.Json;
     using Zalbevan.CDMS.BusinessModel.Master;
     using Zalbevan.CDMS.BusinessModel.Spares;
-    using Zalbevan.CDMS.Common;
     using Zalbevan.CDMS.Repository.Contracts.Spares;
     using System;
     using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using Zalbevan.CDMS.BusinessModel.Enums.Spares;
 using Zalbevan.CDMS.BusinessModel.Service;
 using Zalbevan.CDMS.BusinessModel.Spares;
 using Zalbevan.CDMS.Common;

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data;
 using System.Data.SqlClient;
-using Zalbevan.CDMS.BusinessModel.Common;
 using Zalbevan.CDMS.BusinessModel.Spares;
+using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Repository.Contracts.Spares;
 
 namespace Zalbevan.CDMS.Repository.Implementations.Spares

@@ -1,4 +1,5 @@
 using Zalbevan.CDMS.BusinessModel.Spares;
+using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Repository.Contracts.Spares;
 using System;
 using System.Collections.Generic;

@@ -1,11 +1,7 @@
 using Newtonsoft.Json;
-using Zalbevan.CDMS.BusinessModel.Common;
 using Zalbevan.CDMS.BusinessModel.Service;
-using Zalbevan.CDMS.BusinessModel.Service.SA.EVP;
 using Zalbevan.CDMS.BusinessModel.Spares;
-using Zalbevan.CDMS.BusinessModel.Users;
-using Zalbevan.CDMS.Common.ApplicationSettings;
-using Zalbevan.CDMS.Common.Helper;
+using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Repository.Contracts.Spares;
 using System;
 using System.Collections.Generic;

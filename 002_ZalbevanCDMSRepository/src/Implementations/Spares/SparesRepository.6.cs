@@ -5,6 +5,7 @@ using System.Linq;
 using System.Data;
 using Zalbevan.CDMS.Repository.Contracts.Spares;
 using Zalbevan.CDMS.BusinessModel.Spares;
+using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.BusinessModel.DealerMapping;
 using Zalbevan.CDMS.BusinessModel.Service;
 

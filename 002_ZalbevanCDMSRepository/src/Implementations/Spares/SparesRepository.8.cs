@@ -7,7 +7,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Spares
     using Zalbevan.CDMS.BusinessModel.Master;
     using Zalbevan.CDMS.BusinessModel.Spares;
     using Zalbevan.CDMS.BusinessModel.User;
-    using Zalbevan.CDMS.Common.Utility;
+    using Zalbevan.CDMS.Common;
     using Zalbevan.CDMS.Repository.Contracts.Spares;
     public partial class SparesRepository : ISparesRepository
     {

@@ -1,6 +1,4 @@
-using Zalbevan.CDMS.BusinessModel.Dealer;
 using Zalbevan.CDMS.BusinessModel.Spares;
-using Zalbevan.CDMS.Common.Variables;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -9,7 +7,7 @@ using Zalbevan.CDMS.Common;
 
 namespace Zalbevan.CDMS.Repository.Implementations.Spares
 {
-    public class SparesRepository : Contracts.Spares.ISparesRepository
+    public partial class SparesRepository : Contracts.Spares.ISparesRepository
     {
 
 

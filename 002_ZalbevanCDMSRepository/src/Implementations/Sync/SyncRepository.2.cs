@@ -6,6 +6,13 @@ using Zalbevan.CDMS.Repository.Contracts.Sync;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using M_TransactionResponse = Zalbevan.CDMS.BusinessModel.Sync.M_TransactionResponse;
+using M_SyncRequest = Zalbevan.CDMS.BusinessModel.Sync.M_SyncRequest;
+using M_Prospect = Zalbevan.CDMS.BusinessModel.Sync.M_Prospect;
+using M_Allotment_File = Zalbevan.CDMS.BusinessModel.Sync.M_Allotment_File;
+using M_DeliveryChallan_CheckList = Zalbevan.CDMS.BusinessModel.Sync.M_DeliveryChallan_CheckList;
+using M_DeliveryChallan_File = Zalbevan.CDMS.BusinessModel.Sync.M_DeliveryChallan_File;
+using M_SaleOrder_File = Zalbevan.CDMS.BusinessModel.Sync.M_SaleOrder_File;
 
 namespace Zalbevan.CDMS.Repository.Implementations.Sync
 {

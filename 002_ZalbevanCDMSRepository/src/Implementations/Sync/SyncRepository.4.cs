@@ -3,6 +3,8 @@ using Zalbevan.CDMS.BusinessModel.Sync;
 using Zalbevan.CDMS.Common;
 using Zalbevan.CDMS.Repository.Contracts.Sync;
 using System.Data;
+using M_PDI_Checklist = Zalbevan.CDMS.BusinessModel.Service.M_PDI_Checklist;
+using M_Readiness_Checklist = Zalbevan.CDMS.BusinessModel.Service.M_Readiness_Checklist;
 using System.Linq;
 
 namespace Zalbevan.CDMS.Repository.Implementations.Sync

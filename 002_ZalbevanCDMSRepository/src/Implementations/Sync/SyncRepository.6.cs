@@ -4,8 +4,8 @@ using Zalbevan.CDMS.Repository.Contracts.Sync;
 using static Zalbevan.CDMS.Common.Common;
 using System.Data;
 using System.Linq;
-using Zalbevan.CDMS.BusinessModel.Support;
 using Zalbevan.CDMS.BusinessModel.Sales;
+using Zalbevan.CDMS.Common;
 
 namespace Zalbevan.CDMS.Repository.Implementations.Sync
 {

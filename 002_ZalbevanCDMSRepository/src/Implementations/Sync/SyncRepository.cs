@@ -7,6 +7,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Zalbevan.CDMS.Common;
 using System.Data;
+using M_PDI_Checklist = Zalbevan.CDMS.BusinessModel.Service.M_PDI_Checklist;
+using M_Readiness_Checklist = Zalbevan.CDMS.BusinessModel.Service.M_Readiness_Checklist;
 
 namespace Zalbevan.CDMS.Repository.Implementations.Sync
 {
@@ -14,7 +16,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Sync
     /// Maps the stored procedure's many result tables, by position, onto one M_MasterResponse for
     /// the dealer app's master-data sync.
     /// </summary>
-    public class SyncRepository : ISyncRepository
+    public partial class SyncRepository : ISyncRepository
     {
         #region public functions    
         /// <summary>

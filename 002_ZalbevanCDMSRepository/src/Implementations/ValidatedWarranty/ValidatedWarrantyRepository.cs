@@ -2,7 +2,6 @@ using log4net;
 using Zalbevan.CDMS.BusinessModel.SAP;
 using Zalbevan.CDMS.BusinessModel.ValidatedWarranty;
 using Zalbevan.CDMS.Common;
-using Zalbevan.CDMS.Repository.Contracts.ValidatedWarranty;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -3,7 +3,6 @@ namespace Zalbevan.CDMS.Service.Contracts.Installer
     using Zalbevan.CDMS.BusinessModel;
     using Zalbevan.CDMS.BusinessModel.DealerMapping;
     using System.Collections.Generic;
-    using static Zalbevan.CDMS.BusinessModel.DealerMapping.DealerMapping_Validation_Response;
 
     /// <summary>
     /// The service contract contains methods for dealer mapping.

@@ -5,7 +5,6 @@ namespace Zalbevan.CDMS.Service.Contracts.Presales
     using Zalbevan.CDMS.BusinessModel.Vymo;
     using System;
     using System.Collections.Generic;
-    using static Zalbevan.CDMS.BusinessModel.Presales.TargetModel;
 
     /// <summary>
     /// Defines the <see cref="IEnquiryManagementService" />.
@@ -14,14 +13,14 @@ namespace Zalbevan.CDMS.Service.Contracts.Presales
     {
         /// <summary>
         /// Takes prospects in batches and returns one response list. A status also comes back
-        /// through ref output, which the caller must initialise before the call.
+        /// through out output.
         /// </summary>
-        List<M_NewProspectResponse> NewProspect(List<M_Prospect> prospect, ref int output);
+        List<M_NewProspectResponse> NewProspect(List<M_Prospect> prospect, out int output);
 
         /// <summary>
         /// Same input and output shape as NewProspect, and also carries the prospect consent image.
         /// </summary>
-        List<M_NewProspectResponse> NewProspectConsentImage(List<M_Prospect> prospect, ref int output);
+        List<M_NewProspectResponse> NewProspectConsentImage(List<M_Prospect> prospect, out int output);
 
         /// <summary>
         /// The NewProspect.
@@ -29,7 +28,7 @@ namespace Zalbevan.CDMS.Service.Contracts.Presales
         /// <param name="prospect">The prospect<see cref="List{M_Prospect}"/>.</param>
         /// <param name="output">The output<see cref="int"/>.</param>
         /// <returns>The <see cref="List{M_NewProspectResponse}"/>.</returns>
-        List<M_NewProspectResponse> NewProspectFM(List<M_Prospect> prospect, ref int output);
+        List<M_NewProspectResponse> NewProspectFM(List<M_Prospect> prospect, out int output);
 
 
 
@@ -60,7 +59,7 @@ namespace Zalbevan.CDMS.Service.Contracts.Presales
         /// <param name="endresult">The endresult<see cref="List{M_EndResult}"/>.</param>
         /// <param name="output">The output<see cref="int"/>.</param>
         /// <returns>The <see cref="List{M_EndResultResponse}"/>.</returns>
-        List<M_EndResultResponse> SaveEndResult(List<M_EndResult> endresult, ref int output);
+        List<M_EndResultResponse> SaveEndResult(List<M_EndResult> endresult, out int output);
 
         /// <summary>
         /// The SaveFollowupDiscussion.
@@ -68,7 +67,7 @@ namespace Zalbevan.CDMS.Service.Contracts.Presales
         /// <param name="discussion">The discussion<see cref="M_Save_Followup_Discussion_Request"/>.</param>
         /// <param name="output">The output<see cref="int"/>.</param>
         /// <returns>The <see cref="List{M_ProspectFollowUp_Result}"/>.</returns>
-        List<M_ProspectFollowUp_Result> SaveFollowupDiscussion(M_Save_Followup_Discussion_Request discussion, ref int output);
+        List<M_ProspectFollowUp_Result> SaveFollowupDiscussion(M_Save_Followup_Discussion_Request discussion, out int output);
 
         /// <summary>
         /// The GetFollowupDiscussions.
@@ -76,7 +75,7 @@ namespace Zalbevan.CDMS.Service.Contracts.Presales
         /// <param name="request">The request<see cref="M_Get_Followup_Discussion_Request"/>.</param>
         /// <param name="output">The output<see cref="int"/>.</param>
         /// <returns>The <see cref="List{M_Followup_Discussion}"/>.</returns>
-        List<M_Followup_Discussion> GetFollowupDiscussions(M_Get_Followup_Discussion_Request request, ref int output);
+        List<M_Followup_Discussion> GetFollowupDiscussions(M_Get_Followup_Discussion_Request request, out int output);
 
         /// <summary>
         /// The SaveEmployeeTarget.
@@ -84,7 +83,7 @@ namespace Zalbevan.CDMS.Service.Contracts.Presales
         /// <param name="target">The target<see cref="M_TargetInput"/>.</param>
         /// <param name="output">The output<see cref="int"/>.</param>
         /// <returns>The <see cref="M_Save_Employee_Target_Response"/>.</returns>
-        M_Save_Employee_Target_Response SaveEmployeeTarget(M_TargetInput target, ref int output);
+        M_Save_Employee_Target_Response SaveEmployeeTarget(M_TargetInput target, out int output);
 
         /// <summary>
         /// The GetEmployeeTargetStatistics.
@@ -92,7 +91,7 @@ namespace Zalbevan.CDMS.Service.Contracts.Presales
         /// <param name="request">The request<see cref="M_EmployeeTargetStat_Request"/>.</param>
         /// <param name="output">The output<see cref="int"/>.</param>
         /// <returns>The <see cref="List{M_EmployeeTargetStat}"/>.</returns>
-        List<M_EmployeeTargetStat> GetEmployeeTargetStatistics(M_EmployeeTargetStat_Request request, ref int output);
+        List<M_EmployeeTargetStat> GetEmployeeTargetStatistics(M_EmployeeTargetStat_Request request, out int output);
 
         /// <summary>
         /// The GetEmployeeTargetStatisticsDateRangeWise.
@@ -100,14 +99,14 @@ namespace Zalbevan.CDMS.Service.Contracts.Presales
         /// <param name="request">The request<see cref="M_EmployeeTargetStatDateRangeWise_Request"/>.</param>
         /// <param name="output">The output<see cref="int"/>.</param>
         /// <returns>The <see cref="List{M_EmployeeTargetStat}"/>.</returns>
-        List<M_EmployeeTargetStat> GetEmployeeTargetStatisticsDateRangeWise(M_EmployeeTargetStatDateRangeWise_Request request, ref int output);
+        List<M_EmployeeTargetStat> GetEmployeeTargetStatisticsDateRangeWise(M_EmployeeTargetStatDateRangeWise_Request request, out int output);
 
         /// <summary>
         /// The NewLeadMasters.
         /// </summary>
         /// <param name="output">The output<see cref="int"/>.</param>
         /// <returns>The <see cref="List{M_LeadSource}"/>.</returns>
-        List<M_LeadSource> NewLeadMasters(ref int output);
+        List<M_LeadSource> NewLeadMasters(out int output);
 
         /// <summary>
         /// Lists the calls assigned to one call-centre agent within one company.
@@ -231,14 +230,14 @@ namespace Zalbevan.CDMS.Service.Contracts.Presales
         int GenerateLeadV1();
 
         /// <summary>
-        /// Both consent members key on the mobile number and set a status through ref output.
+        /// Both consent members key on the mobile number and set a status through out output.
         /// </summary>
-        int SendConsentMessage(string MobileNumber, ref int output);
+        int SendConsentMessage(string MobileNumber, out int output);
 
         /// <summary>
         /// Returns the consent state for the number that SendConsentMessage addressed.
         /// </summary>
-        Consent_Status GetConsentStatus(string MobileNumber, ref int output);
+        Consent_Status GetConsentStatus(string MobileNumber, out int output);
 
     }
 }

@@ -7,6 +7,7 @@ using Zalbevan.CDMS.BusinessModel.Sync;
 using System.Collections.Generic;
 using System;
 using Zalbevan.CDMS.BusinessModel.Base;
+using Zalbevan.CDMS.BusinessModel.Marketing;
 using Zalbevan.CDMS.BusinessModel.Reports;
 using Zalbevan.CDMS.BusinessModel.SearchCriteria;
 

@@ -1,0 +1,9 @@
+namespace Zalbevan.CDMS.BusinessModel.EInvoice
+{
+    /// <summary>
+    /// Part of an e-invoice document.
+    /// </summary>
+    public class AdditionalDetails
+    {
+    }
+}

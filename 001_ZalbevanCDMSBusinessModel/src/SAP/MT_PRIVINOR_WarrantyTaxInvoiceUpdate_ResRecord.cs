@@ -1,0 +1,9 @@
+namespace Zalbevan.CDMS.BusinessModel.SAP
+{
+    /// <summary>
+    /// One record of an SAP interface message.
+    /// </summary>
+    public class MT_PRIVINOR_WarrantyTaxInvoiceUpdate_ResRecord
+    {
+    }
+}

@@ -1,0 +1,12 @@
+namespace Zalbevan.CDMS.BusinessModel.SAP
+{
+    /// <summary>
+    /// SAP interface record.
+    /// </summary>
+    public class MT_PRODUCTPRICING_Rcv
+    {
+        public string Material { get; set; }
+        public string Customer_region { get; set; }
+        public string Net_Value { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Zalbevan.CDMS.BusinessModel.Sales
+{
+    public class CustomerVinDetails
+    {
+        public string Vin { get; set; }
+    }
+}

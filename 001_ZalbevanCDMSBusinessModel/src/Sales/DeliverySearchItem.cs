@@ -1,0 +1,15 @@
+namespace Zalbevan.CDMS.BusinessModel.Sales
+{
+    /// <summary>
+    /// Part of a sales document, request or search result.
+    /// </summary>
+    public class DeliverySearchItem
+    {
+        public string Id { get; set; }
+        public string DocumentNumber { get; set; }
+        public string CustomerName { get; set; }
+        public string Mobile { get; set; }
+        public string Date { get; set; }
+        public string Status { get; set; }
+    }
+}

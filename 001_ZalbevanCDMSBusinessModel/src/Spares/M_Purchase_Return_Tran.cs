@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+
+namespace Zalbevan.CDMS.BusinessModel.Spares
+{
+    public class M_Purchase_Return_Tran
+    {
+        public int ReturnId { get; set; }
+        public string ReturnType { get; set; }
+        public string ReturnNo { get; set; }
+        public string ReturnDate { get; set; }
+        public string GRNNo { get; set; }
+        public string GRNDate { get; set; }
+        public string InvoiceNo { get; set; }
+        public string InvoiceDate { get; set; }
+        public string Supplier { get; set; }
+        public int TotalItems { get; set; }
+        public int TotalQty { get; set; }
+        public decimal GrandTotal { get; set; }
+        public List<M_Purchase_Return_Tran_Line> Items { get; set; } = new List<M_Purchase_Return_Tran_Line>();
+    }
+}

@@ -1,0 +1,14 @@
+namespace Zalbevan.CDMS.BusinessModel.Sync
+{
+    /// <summary>
+    /// Master list row sent to the app in the sync response.
+    /// </summary>
+    public class M_Complaint_Group
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public string IsActive { get; set; }
+        public int ProductId { get; set; }
+        public string ProductName { get; set; }
+    }
+}

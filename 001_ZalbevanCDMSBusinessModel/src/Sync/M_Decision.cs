@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+
+namespace Zalbevan.CDMS.BusinessModel.Sync
+{
+    /// <summary>
+    /// Master list row sent to the app in the sync response.
+    /// </summary>
+    public class M_Decision
+    {
+        public int Id { get; set; }
+        public string Code { get; set; }
+        public string Name { get; set; }
+        public string IsActive { get; set; }
+        public List<M_Decision_Reason> Reasons { get; set; } = new List<M_Decision_Reason>();
+    }
+}

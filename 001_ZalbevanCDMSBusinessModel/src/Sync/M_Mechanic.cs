@@ -1,0 +1,16 @@
+namespace Zalbevan.CDMS.BusinessModel.Sync
+{
+    /// <summary>
+    /// Master list row sent to the app in the sync response.
+    /// </summary>
+    public class M_Mechanic
+    {
+        public int Id { get; set; }
+        public string Code { get; set; }
+        public string Name { get; set; }
+        public int DesignationId { get; set; }
+        public string Phone { get; set; }
+        public string Image { get; set; }
+        public string IsActive { get; set; }
+    }
+}

@@ -1,0 +1,23 @@
+using Zalbevan.CDMS.BusinessModel.Master;
+using Zalbevan.CDMS.BusinessModel.Spares;
+using Zalbevan.CDMS.BusinessModel.SearchCriteria;
+using System.Collections.Generic;
+
+namespace Zalbevan.CDMS.Repository.Contracts.Spares
+{
+    public interface IQuatationRepository
+    {
+        IList<SpareSaleOrder> GetSparesSaleOrderList(int pageIndex, int pageSize, string filter, string fromdate, string todate, int dealerId, int companyId, int userId, out int recordsCount);
+        IList<Sale_Order_Customer> GetSaleOrderCustomerList(int pageIndex, int pageSize, string filter, int dealerId, int companyId, int userId, out int recordsCount,string type);
+        IList<Sale_Order_Labour> GetSaleOrderLabourList(int pageIndex, int pageSize, string filter, int dealerId, int companyId, int userId, out int recordsCount);
+        IList<TaxElement> GetServiceTaxList(int pageIndex, int pageSize, string filter, int dealerId, int companyId, int userId, out int recordsCount);
+        int Save(SpareSaleOrder model, int dealerId, int companyId, int userId);
+        SpareSaleOrder SparesSaleOrderView(int DocId, int dealerId, int companyId, int userId);
+        IList<M_SparesSurplus> GetSparesSurplus(int pageIndex, int pageSize, string filter, int dealerId, int companyId, int userId, int branchId, out int recordsCount);
+        List<M_PartNumber> GetPartNumber(string filter, int dealerId, int companyId, int branchId, int userId);
+        bool ValidatePartNumber(string partnumber, int dealerId, int companyId, int userId);
+        int SaveSparesSurplus(M_SparesSurplus surplus, int dealerId, int companyId, int branch_id, int userId);
+        int Delete(int Id, int dealerid, int companyId, int branch_id, int userid);
+        IList<SpareSaleOrder> GetSparesSaleOrderListServerSide(CommonSearchCriteria criteria, out int total);
+    }
+}

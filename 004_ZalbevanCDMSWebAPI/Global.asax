@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="Zalbevan.CDMS.WebAPI.WebApiApplication" Language="C#" %>

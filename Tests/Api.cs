@@ -1,0 +1,59 @@
+using System.Net.Http;
+using System.Text;
+using System.Web.Http;
+using MySqlConnector;
+using Newtonsoft.Json;
+using Zalbevan.CDMS.WebAPI;
+
+namespace Zalbevan.CDMS.Tests
+{
+    /// <summary>
+    /// The program as WebApiConfig.Register joins it, in memory, against the database loaded from Database/.
+    /// </summary>
+    public static class Api
+    {
+        static readonly object gate = new object();
+        static HttpClient client;
+
+        public static HttpClient Client
+        {
+            get
+            {
+                lock (gate)
+                {
+                    if (client == null)
+                    {
+                        var config = new HttpConfiguration();
+                        WebApiConfig.Register(config);
+                        config.DependencyResolver = GlobalConfiguration.Configuration.DependencyResolver;
+                        config.EnsureInitialized();
+                        client = new HttpClient(new HttpServer(config)) { BaseAddress = new System.Uri("http://localhost/") };
+                    }
+                    return client;
+                }
+            }
+        }
+
+        public static HttpResponseMessage Post(string path, object body)
+        {
+            var content = new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");
+            return Client.PostAsync(path, content).Result;
+        }
+
+        public static T Read<T>(HttpResponseMessage response)
+        {
+            return JsonConvert.DeserializeObject<T>(response.Content.ReadAsStringAsync().Result);
+        }
+
+        public static object Scalar(string sql, params MySqlParameter[] parameters)
+        {
+            using (var connection = new MySqlConnection(System.Configuration.ConfigurationManager.AppSettings["CDMS"]))
+            using (var command = new MySqlCommand(sql, connection))
+            {
+                command.Parameters.AddRange(parameters);
+                connection.Open();
+                return command.ExecuteScalar();
+            }
+        }
+    }
+}
