@@ -2,14 +2,14 @@
 # Starts the CDMS Web API on this machine: MariaDB (database cdms loaded by Database/load.sh),
 # fastcgi-mono-server4 serving 004_ZalbevanCDMSWebAPI on 127.0.0.1, and nginx in front of it.
 # Settings (environment): CDMS_PORT (nginx, default 8049), CDMS_FASTCGI_PORT (default 9049),
-# CDMS_RUN_DIR (pid and log files, default /tmp/cdms-run), CDMS_APP_DIR (the web application folder).
+# CDMS_RUN_DIR (pid and log files, default /tmp/cdms-run).
 set -e
 ROOT="$(cd "$(dirname "$0")/.." && pwd)"
-APP_DIR="${CDMS_APP_DIR:-$ROOT/004_ZalbevanCDMSWebAPI}"
+APP_DIR="$ROOT/004_ZalbevanCDMSWebAPI"
 RUN_DIR="${CDMS_RUN_DIR:-/tmp/cdms-run}"
 PORT="${CDMS_PORT:-8049}"
 FASTCGI_PORT="${CDMS_FASTCGI_PORT:-9049}"
-mkdir -p "$RUN_DIR" /var/tmp/cdms-mail
+mkdir -p "$RUN_DIR"
 
 # 1. MariaDB
 if ! mariadb-admin ping >/dev/null 2>&1; then
@@ -28,13 +28,16 @@ if [ -f "$ROOT/Database/load.sh" ]; then
 fi
 
 # 2. Build the web application (assemblies into its bin/)
-dotnet build "$ROOT/004_ZalbevanCDMSWebAPI/Zalbevan.CDMS.WebAPI.csproj" -v q -nologo
+dotnet build "$APP_DIR/Zalbevan.CDMS.WebAPI.csproj" -v q -nologo
+
+# The outside servers' stand-in (SMS, push, mail, ...)
+sh "$ROOT/scripts/outside-services.sh"
 
 # 3. fastcgi-mono-server4 on 127.0.0.1 (stopping the one an earlier start left running)
 if [ -f "$RUN_DIR/fastcgi.pid" ] && kill -0 "$(cat "$RUN_DIR/fastcgi.pid")" 2>/dev/null; then
     kill "$(cat "$RUN_DIR/fastcgi.pid")"; sleep 2
 fi
-MONO_IOMAP=all nohup fastcgi-mono-server4 /applications=/:"$APP_DIR" /socket=tcp:127.0.0.1:"$FASTCGI_PORT" \
+nohup fastcgi-mono-server4 /applications=/:"$APP_DIR" /socket=tcp:127.0.0.1:"$FASTCGI_PORT" \
     /logfile="$RUN_DIR/fastcgi.log" /loglevels=Standard >"$RUN_DIR/fastcgi.out" 2>&1 &
 echo $! >"$RUN_DIR/fastcgi.pid"
 
@@ -49,7 +52,7 @@ fi
 
 # 5. Wait for the first answer (the application starts on the first request)
 i=0
-until curl -s -o /dev/null "http://127.0.0.1:$PORT/swagger/docs/v1"; do
+until [ "$(curl -s -o /dev/null -w '%{http_code}' "http://127.0.0.1:$PORT/swagger/docs/v1")" = 200 ]; do
     i=$((i + 1)); [ $i -le 60 ] || { echo "no answer on port $PORT, see $RUN_DIR/fastcgi.log" >&2; exit 1; }
     sleep 1
 done

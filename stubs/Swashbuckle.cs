@@ -105,7 +105,6 @@ namespace Swashbuckle.Application
             {
                 ["swagger"] = "2.0",
                 ["info"] = new JObject { ["version"] = docsConfig.Version, ["title"] = docsConfig.Title },
-                ["host"] = request.Headers.Host ?? request.RequestUri.Authority,
                 ["basePath"] = virtualRoot,
                 ["schemes"] = new JArray(request.RequestUri.Scheme),
                 ["paths"] = paths

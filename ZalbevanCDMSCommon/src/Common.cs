@@ -13,6 +13,7 @@ using System.Threading;
 using System.Web;
 using log4net;
 using Newtonsoft.Json;
+using Zalbevan.CDMS.Repository;
 
 namespace Zalbevan.CDMS.Common
 {
@@ -269,21 +270,10 @@ namespace Zalbevan.CDMS.Common
 
         #region Mail
 
-        /// <summary>
-        /// An SmtpClient as &lt;system.net&gt;&lt;mailSettings&gt;&lt;smtp&gt; of the config sets it. Mono's
-        /// SmtpClient reads the network settings but not the delivery method, so a pickup
-        /// directory given there is applied here.
-        /// </summary>
+        /// <summary>An SmtpClient for the server, port and timeout of the settings, as the repositories build it.</summary>
         internal static SmtpClient NewSmtpClient()
         {
-            var smtp = new SmtpClient();
-            var section = ConfigurationManager.GetSection("system.net/mailSettings/smtp") as System.Net.Configuration.SmtpSection;
-            if (section != null && section.DeliveryMethod == SmtpDeliveryMethod.SpecifiedPickupDirectory)
-            {
-                smtp.DeliveryMethod = SmtpDeliveryMethod.SpecifiedPickupDirectory;
-                smtp.PickupDirectoryLocation = section.SpecifiedPickupDirectory.PickupDirectoryLocation;
-            }
-            return smtp;
+            return new SmtpClient(SMTPServer, SMTPPort) { EnableSsl = false, Timeout = SMTPTimeout };
         }
 
         /// <summary>The sender: appSettings FromEmail, else the from of &lt;smtp&gt; in the config.</summary>

@@ -8,7 +8,7 @@ using System.Linq;
 using MySqlConnector;
 using Newtonsoft.Json;
 
-namespace Zalbevan.CDMS.Common
+namespace Zalbevan.CDMS.Repository
 {
     /// <summary>
     /// Calls the stored procedures of the CDMS database (MariaDB through MySqlConnector) and
@@ -184,7 +184,7 @@ namespace Zalbevan.CDMS.Common
         /// <summary>The text forms of dates used in the program (see Common), tried before the general parse.</summary>
         private static readonly string[] dateFormats =
         {
-            Common.FullDateDB, Common.DBDate, Common.FullDateIndia, Common.DD_MM_YYYY, Common.dd_MM_yyyy, "dd/MM/yyyy HH:mm:ss", "yyyy-MM-ddTHH:mm:ss"
+            Common.Common.FullDateDB, Common.Common.DBDate, Common.Common.FullDateIndia, Common.Common.DD_MM_YYYY, Common.Common.dd_MM_yyyy, "dd/MM/yyyy HH:mm:ss", "yyyy-MM-ddTHH:mm:ss"
         };
 
         public static DateTime ToDateTime(object value)
@@ -321,7 +321,7 @@ namespace Zalbevan.CDMS.Common
             string name = ProcName(spName);
             List<ProcParam> declared = DeclaredParams(conn, name);
             var cmd = new MySqlCommand(name, conn) { CommandType = CommandType.StoredProcedure };
-            cmd.CommandTimeout = commandTimeout ?? Common.CmdTimeout;
+            cmd.CommandTimeout = commandTimeout ?? Common.Common.CmdTimeout;
 
             var given = new List<DbParam>();
             if (parms != null) given.AddRange(parms.Where(p => p != null));

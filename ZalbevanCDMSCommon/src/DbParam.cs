@@ -1,6 +1,6 @@
 using System.Data;
 
-namespace Zalbevan.CDMS.Common
+namespace Zalbevan.CDMS.Repository
 {
     /// <summary>
     /// One stored procedure parameter as the repositories build it: name (with its @), value, SQL
