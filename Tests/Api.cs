@@ -40,6 +40,11 @@ namespace Zalbevan.CDMS.Tests
             return Client.PostAsync(path, content).Result;
         }
 
+        public static HttpResponseMessage Get(string path)
+        {
+            return Client.GetAsync(path).Result;
+        }
+
         public static T Read<T>(HttpResponseMessage response)
         {
             return JsonConvert.DeserializeObject<T>(response.Content.ReadAsStringAsync().Result);
