@@ -28,6 +28,10 @@ namespace OutsideServices
     {
         static string folder;
         static int sequence;
+        [ThreadStatic] static string currentToken;
+
+        /// <summary>The bearer token of the request being answered on this thread, if any.</summary>
+        public static string CurrentToken { get { return currentToken; } }
 
         public static void Main()
         {
@@ -68,6 +72,8 @@ namespace OutsideServices
                 body
             }, Formatting.Indented));
 
+            string authorization = request.Headers["Authorization"];
+            currentToken = authorization != null && authorization.StartsWith("Bearer ") ? authorization.Substring(7) : null;
             int status = 200;
             string answer;
             IStandIn server;
@@ -79,6 +85,7 @@ namespace OutsideServices
             else
             {
                 try { answer = server.Answer(segments.Length > 1 ? segments[1] : "", request.QueryString, body); }
+                catch (UnauthorizedAccessException ex) { status = 401; answer = ex.Message; }
                 catch (Exception ex) { status = 500; answer = ex.Message; }
             }
             byte[] bytes = Encoding.UTF8.GetBytes(answer ?? "");
