@@ -1,7 +1,7 @@
 -- Pre-sales tables (jobs J02-J05): prospects/leads (pre_enquiry), their attachments, fleet rows,
 -- follow-up discussions, employee targets, notifications, customer consent, SMS templates/logs
 -- and the Vymo lead service records.
--- Tables other areas may share (SMS templates and logs) are created IF NOT EXISTS.
+-- Tables are created IF NOT EXISTS (other areas may share some, e.g. the SMS templates and logs).
 
 -- Core additions: an employee's device key (push notifications) and the manager he reports to.
 ALTER TABLE mst_employee
@@ -9,7 +9,7 @@ ALTER TABLE mst_employee
   ADD COLUMN IF NOT EXISTS reporting_employee_id INT;
 
 -- Lead sources (NewLeadMasters); code is numeric as the app reads it.
-CREATE TABLE mst_cc_lead_source (
+CREATE TABLE IF NOT EXISTS mst_cc_lead_source (
   cc_lead_source_id INT AUTO_INCREMENT PRIMARY KEY,
   code INT NOT NULL,
   name VARCHAR(100) NOT NULL,
@@ -19,7 +19,7 @@ CREATE TABLE mst_cc_lead_source (
 );
 
 -- End result decisions and reasons (SaveEndResult). closes_as becomes the lead's current_status.
-CREATE TABLE mst_enquiry_decision (
+CREATE TABLE IF NOT EXISTS mst_enquiry_decision (
   decision_id INT AUTO_INCREMENT PRIMARY KEY,
   code VARCHAR(30) NOT NULL,
   name VARCHAR(100) NOT NULL,
@@ -27,7 +27,7 @@ CREATE TABLE mst_enquiry_decision (
   is_active TINYINT(1) NOT NULL DEFAULT 1
 );
 
-CREATE TABLE mst_enquiry_reason (
+CREATE TABLE IF NOT EXISTS mst_enquiry_reason (
   reason_id INT AUTO_INCREMENT PRIMARY KEY,
   code VARCHAR(30) NOT NULL,
   name VARCHAR(100) NOT NULL,
@@ -35,7 +35,7 @@ CREATE TABLE mst_enquiry_reason (
 );
 
 -- Document numbers per dealer, document type and financial year (ENQ, FUD).
-CREATE TABLE pre_doc_sequence (
+CREATE TABLE IF NOT EXISTS pre_doc_sequence (
   adm_dealer_id INT NOT NULL,
   doc_type VARCHAR(10) NOT NULL,
   fin_year VARCHAR(10) NOT NULL,
@@ -45,7 +45,7 @@ CREATE TABLE pre_doc_sequence (
 
 -- Prospects / leads. current_status: H+ (hot plus), H (hot), W (warm), C (cold) while open,
 -- WON / LOST / DROPPED once closed. current_stage: ENQUIRY, FOLLOWUP, CLOSED.
-CREATE TABLE pre_enquiry (
+CREATE TABLE IF NOT EXISTS pre_enquiry (
   pre_enquiry_id INT AUTO_INCREMENT PRIMARY KEY,
   adm_company_id INT NOT NULL,
   adm_dealer_id INT NOT NULL,
@@ -104,7 +104,7 @@ CREATE TABLE pre_enquiry (
   KEY (adm_dealer_id, current_stage), KEY (mst_employee_id), KEY (mob_number), KEY (sync_id)
 );
 
-CREATE TABLE pre_enquiry_fleet (
+CREATE TABLE IF NOT EXISTS pre_enquiry_fleet (
   pre_enquiry_fleet_id INT AUTO_INCREMENT PRIMARY KEY,
   pre_enquiry_id INT NOT NULL,
   fleet_id INT, fleet_make INT, fleet_model INT, fleet_quantity INT,
@@ -112,7 +112,7 @@ CREATE TABLE pre_enquiry_fleet (
 );
 
 -- Attachments (recorded audio of the prospect talk)
-CREATE TABLE pre_enquiry_file (
+CREATE TABLE IF NOT EXISTS pre_enquiry_file (
   pre_enquiry_file_id INT AUTO_INCREMENT PRIMARY KEY,
   pre_enquiry_id INT NOT NULL,
   adm_company_id INT NOT NULL, adm_dealer_id INT NOT NULL, branch_id INT,
@@ -121,7 +121,7 @@ CREATE TABLE pre_enquiry_file (
   KEY (pre_enquiry_id)
 );
 
-CREATE TABLE pre_enquiry_followup_diary (
+CREATE TABLE IF NOT EXISTS pre_enquiry_followup_diary (
   pre_enquiry_followup_diary_id INT AUTO_INCREMENT PRIMARY KEY,
   diary_code VARCHAR(40) NOT NULL,
   pre_enquiry_id INT NOT NULL,
@@ -135,7 +135,7 @@ CREATE TABLE pre_enquiry_followup_diary (
 );
 
 -- Monthly targets per employee
-CREATE TABLE pre_employee_target (
+CREATE TABLE IF NOT EXISTS pre_employee_target (
   pre_employee_target_id INT AUTO_INCREMENT PRIMARY KEY,
   adm_company_id INT NOT NULL, adm_dealer_id INT NOT NULL,
   mst_employee_id INT NOT NULL,
@@ -147,7 +147,7 @@ CREATE TABLE pre_employee_target (
 
 -- Push notifications made by pre-sales saves (nc_type: 1 new prospect, 2 follow-up,
 -- 3 end result, 4 target, 5 manager alert)
-CREATE TABLE pre_notification (
+CREATE TABLE IF NOT EXISTS pre_notification (
   notify_id INT AUTO_INCREMENT PRIMARY KEY,
   adm_company_id INT, adm_dealer_id INT,
   mst_employee_id INT,
@@ -161,7 +161,7 @@ CREATE TABLE pre_notification (
 );
 
 -- Customer consent (is_consent Y/N); a consent image counts as consent given.
-CREATE TABLE mst_customer_consent (
+CREATE TABLE IF NOT EXISTS mst_customer_consent (
   mst_customer_id INT PRIMARY KEY,
   mob_number VARCHAR(20),
   is_consent CHAR(1) NOT NULL DEFAULT 'N',
@@ -201,24 +201,24 @@ CREATE TABLE IF NOT EXISTS consent_link_log (
 );
 
 -- Vymo lead service: mappings, token, pushed leads and their status, push log
-CREATE TABLE vymo_dealer_mapping (
+CREATE TABLE IF NOT EXISTS vymo_dealer_mapping (
   adm_dealer_id INT PRIMARY KEY,
   vymo_dealer_id VARCHAR(50) NOT NULL
 );
 
-CREATE TABLE vymo_model_mapping (
+CREATE TABLE IF NOT EXISTS vymo_model_mapping (
   mst_model_id INT PRIMARY KEY,
   vymo_model_id VARCHAR(50) NOT NULL
 );
 
-CREATE TABLE vymo_token (
+CREATE TABLE IF NOT EXISTS vymo_token (
   vymo_token_id INT AUTO_INCREMENT PRIMARY KEY,
   token VARCHAR(2000) NOT NULL,
   expires_at DATETIME NOT NULL,
   c_time DATETIME DEFAULT CURRENT_TIMESTAMP
 );
 
-CREATE TABLE trn_vymo_lead (
+CREATE TABLE IF NOT EXISTS trn_vymo_lead (
   trn_vymo_lead_id INT AUTO_INCREMENT PRIMARY KEY,
   pre_enquiry_id INT,
   enquiry_no VARCHAR(40),
@@ -233,7 +233,7 @@ CREATE TABLE trn_vymo_lead (
   KEY (pre_enquiry_id), KEY (vymo_lead_id)
 );
 
-CREATE TABLE trn_vymo_push_log (
+CREATE TABLE IF NOT EXISTS trn_vymo_push_log (
   trn_vymo_push_log_id INT AUTO_INCREMENT PRIMARY KEY,
   cust_mobile VARCHAR(20),
   adm_dealer_id INT,

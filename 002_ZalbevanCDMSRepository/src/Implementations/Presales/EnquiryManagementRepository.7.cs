@@ -370,6 +370,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Presales
                 fieldNew = new Field();
                 fieldNew.code = "asset_code_api";
                 fieldNew.value = Db.ToString(ds.Tables[0].Rows[0]["VymoModelID"]);
+                objLeadRequest.fields.Add(fieldNew);
 
                 fieldNew = new Field();
                 fieldNew.code = "asset_make_type_qqahyseloe";
@@ -660,6 +661,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Presales
                     fieldNew = new Field();
                     fieldNew.code = "asset_code_api";
                     fieldNew.value = Db.ToString(row["VymoModelID"]);
+                    objLeadRequest.fields.Add(fieldNew);
 
                     fieldNew = new Field();
                     fieldNew.code = "asset_make_type_qqahyseloe";
