@@ -1,6 +1,6 @@
 -- Pre-sales seed rows (jobs J02-J05): lead sources, end-result decisions and reasons, SMS templates,
--- employees' device keys and managers, Vymo mappings, leads of both dealers (open, due and won),
--- a follow-up discussion, this month's targets and one consent.
+-- a sales executive of dealer 2 for the tests, employees' device keys and managers, Vymo mappings,
+-- leads of both dealers (open, due and won), a follow-up discussion, this month's targets and one consent.
 -- Lead dates are relative to the load day so the month's statistics have data.
 
 INSERT INTO mst_cc_lead_source (cc_lead_source_id, code, name, is_mobile, sort_order) VALUES
@@ -27,7 +27,17 @@ INSERT INTO mst_sms_template (template_id, template_name, sms_text) VALUES
  ('1107100000000000104', 'Customer Consent Punjabi', 'Pyare grahak, Zalbevan Tractors nu sampark di ijazat deo: {0}'),
  ('1107100000000000105', 'Zalbevan Custom Customer SMS', 'Dear customer, thank you for your consent. Zalbevan finance partner will contact you shortly.');
 
--- Device keys for push messages; the sales executive reports to the dealer principal
+-- A sales executive of dealer 2 (ids in this area's range) for the presales tests: dse2@zalbevan.test / Dse2@123
+INSERT INTO mst_employee (mst_employee_id, adm_company_id, adm_dealer_id, branch_id, code, name, last_name, father_name,
+  designation, joindate, birthdate, phone, email, aadhar_no, mst_language_id) VALUES
+ (2001, 1, 2, 3, 'E2901', 'Pawan', 'Saini', 'Raj Kumar Saini', 'Sales Executive', '2021-05-03', '1995-04-11', '9416000031', 'dse2@zalbevan.test', '777788889999', 2);
+INSERT INTO mst_employee_language (mst_employee_id, mst_language_id) VALUES (2001, 1), (2001, 2);
+INSERT INTO adm_user (adm_user_id, adm_company_id, adm_dealer_id, branch_id, adm_role_id, mst_employee_id, username,
+  first_name, last_name, email, password, mob_number, usertype) VALUES
+ (2001, 1, 2, 3, 4, 2001, 'dse2', 'Pawan', 'Saini', 'dse2@zalbevan.test', 'Dse2@123', '9416000031', 'EMP');
+
+-- Device keys for push messages; the sales executives report to their dealer principals
+UPDATE mst_employee SET device_key = 'dev-dse2-0001', reporting_employee_id = 3 WHERE mst_employee_id = 2001;
 UPDATE mst_employee SET device_key = 'dev-dealer1-0001' WHERE mst_employee_id = 2;
 UPDATE mst_employee SET device_key = 'dev-dealer2-0001' WHERE mst_employee_id = 3;
 UPDATE mst_employee SET device_key = 'dev-dse1-0001', reporting_employee_id = 2 WHERE mst_employee_id = 5;
