@@ -543,7 +543,7 @@ BEGIN
   SET Status = NULLIF(NULLIF(TRIM(Status), ''), 'ALL');
   SELECT r.vehicle_return_customer_id, r.doc_no, IFNULL(r.srv_remarks, '') AS return_reason, r.trn_sale_invoice_id,
          i.invoice_no, c.customer_name, c.father_name AS fathername,
-         IFNULL(TRIM(CONCAT_WS(' ', u.first_name, u.last_name)), '') AS sales_rep, r.chasis_no,
+         IFNULL(TRIM(CONCAT_WS(' ', u.first_name, u.last_name)), '') AS sales_rep, r.chasis_no AS chassis_no,
          IFNULL(mo.name, '') AS vehicle_model_name, IF(r.business = 'FM', m.name, '') AS accessory_name,
          IF(r.business = 'FM', 'Implement', '') AS accessory_type_name, d.name AS dealer_name, r.status,
          IFNULL(col.name, '') AS color_name, r.c_time, IFNULL(r.action_remark, '') AS remarks
