@@ -112,6 +112,8 @@ namespace Zalbevan.CDMS.Tests
         public void SaveReceipt_refuses_a_date_before_the_last_receipt_or_the_invoice_and_wrong_user_module_type_or_jobcard()
         {
             Assert.Equal("$200", Post("Receipt/SaveReceipt", Receipt("SAL", 1, 5031, 9, 5000m)).Type);
+            string tomorrow = DateTime.Today.AddDays(1).ToString("yyyy-MM-dd 00:00:00");
+            Assert.Equal("$400|No data found", Post("Receipt/GetReceipts", new { UserId = 2, BranchId = 1, DealerId = 1, CompanyId = 1, Module = "SAL", ReferenceTypeId = 1, ReferenceId = 5031, FromDate = tomorrow }).Type);
             string yesterday = DateTime.Today.AddDays(-1).ToString("dd-MM-yyyy", CultureInfo.InvariantCulture);
             Assert.Equal("$400|Receipt Date Cannot be Less Than Previous Receipt Date " + Today,
                 Post("Receipt/SaveReceipt", Receipt("SAL", 1, 5031, 9, 5000m, yesterday)).Type);
@@ -159,6 +161,7 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("PENDING", asked.current_status);
             Assert.Equal("test return", asked.srv_remarks);
             Assert.Equal("$400|No data found", Post("SalesReturn/GetChasisForReturn", new { UserId = 2, BranchId = 1, DealerId = 1, CompanyId = 1, Search_string = "ZTR5000001", Type = 1 }).Type);
+            Assert.Equal("$400|No data found", Post("SalesReturn/ChasisForReturnList", new { UserId = 2, BranchId = 1, DealerId = 1, CompanyId = 1, StartDate = DateTime.Today.AddDays(1) }).Type);
         }
 
         [Fact]
