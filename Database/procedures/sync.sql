@@ -25,10 +25,10 @@ SELECT v.pre_enquiry_id, v.adm_dealer_id, v.adm_company_id, v.branch_id, v.mst_e
        v.address1, v.pincode, v.enquiry_date, v.exp_delivery_date,
        DATE_FORMAT(IFNULL((SELECT MAX(f.next_followup_date) FROM pre_enquiry_followup_diary f
                             WHERE f.pre_enquiry_id = e.pre_enquiry_id), e.next_visit_date), '%d-%m-%Y') AS next_followup_date,
-       IF(e.enquiry_type = 'FM', '', v.model_name) AS model_name, IF(e.enquiry_type = 'FM', '', v.model_image) AS model_image,
+       v.model_name, v.model_image,
        v.is_assigned, v.assigned_by, TRIM(CONCAT_WS(' ', cu.first_name, cu.last_name)) AS assigned_by_user,
        cr.name AS role_name, v.salesman_id, v.salesman_name,
-       IF(e.enquiry_type = 'FM', NULL, v.mst_model_id) AS mst_model_id, v.mst_language_id, v.whatsapp_number,
+       v.mst_model_id, v.mst_language_id, v.whatsapp_number,
        v.current_stage, v.aadhar_number, v.next_visit_date, v.followup_flag, v.finance_mode_id, v.finance_mode_name,
        e.sync_id, v.call_center_status, v.agent_contact_date, v.is_further_information, v.remarks, v.reject_reason,
        v.file_name, v.cc_lead_source_id, v.lead_type_name,

@@ -133,7 +133,9 @@ INSERT INTO mst_readiness_checklist (mst_readiness_checklist_id, code, name) VAL
 INSERT INTO mst_bay (mst_bay_id, adm_dealer_id, code, name, short_name) VALUES
  (1, 1, 'BAY1', 'Service Bay 1', 'B1'),
  (2, 1, 'BAY2', 'Service Bay 2', 'B2'),
- (3, 2, 'BAY1', 'Service Bay 1', 'B1');
+ (3, 2, 'BAY1', 'Service Bay 1', 'B1'),
+ (4, 9001, 'BAY1', 'Service Bay 1', 'B1'),
+ (5, 9001, 'BAY2', 'Washing Bay', 'W1');
 INSERT INTO mst_general_checklist (mst_general_checklist_id, code, name, sequence, is_machinery) VALUES
  (1, 'GC-LIGHT', 'Lights working', 1, 'N'),
  (2, 'GC-HORN', 'Horn working', 2, 'N'),
@@ -141,7 +143,9 @@ INSERT INTO mst_general_checklist (mst_general_checklist_id, code, name, sequenc
 INSERT INTO mst_sublet (mst_sublet_id, adm_dealer_id, code, name, is_oe, type, address1, mst_village_id, pincode, phone, is_machinery) VALUES
  (1, 1, 'SUB-RAD', 'Sharma Radiator Works', 'N', 'LOCAL', 'GT Road', 1, '141120', '9814100001', 'N'),
  (2, 2, 'SUB-PUMP', 'Karnal Fuel Pump Centre', 'Y', 'OE', 'Kunjpura Road', 5, '132114', '9416100002', 'N'),
- (3, 1, 'SUB-WELD', 'Ludhiana Welding Shop', 'N', 'LOCAL', 'Focal Point', 1, '141120', '9814100003', 'Y');
+ (3, 1, 'SUB-WELD', 'Ludhiana Welding Shop', 'N', 'LOCAL', 'Focal Point', 1, '141120', '9814100003', 'Y'),
+ (4, 9001, 'SUB-ELEC', 'Khanna Auto Electricals', 'N', 'LOCAL', 'GT Road', 3, '141401', '9815100004', 'N'),
+ (5, 9001, 'SUB-FAB', 'Khanna Fabricators', 'N', 'LOCAL', 'Focal Point', 3, '141401', '9815100005', 'Y');
 INSERT INTO mst_labour (mst_labour_id, code, name, hours, sac_code, tax_percent, local_flag, is_fixed, is_machinery, is_fm) VALUES
  (1, 'LB-OIL', 'Oil change labour', 0.75, '998714', 18.0, 'N', 'Y', 'N', 'N'),
  (2, 'LB-CLT', 'Clutch overhaul labour', 3.5, '998714', 18.0, 'N', 'N', 'N', 'N'),
@@ -259,11 +263,11 @@ INSERT INTO mst_material (adm_company_id, material_code, name, description, mate
   mrp, ndp, gndp, sell_price, tax_percent)
 VALUES (1, 'ZR7-STD', 'ZR 7 Rotavator', 'ZR 7 rotavator, 42 blades', 'IMPLEMENT', 9001, '84323100', 125000.00, 115000.00, 112000.00, 125000.00, 12.00);
 
--- A mechanic at each dealer
+-- Mechanics at dealers 1 and 9001
 INSERT INTO mst_employee (mst_employee_id, adm_company_id, adm_dealer_id, branch_id, code, name, last_name, designation,
   joindate, phone, mst_language_id)
 VALUES (9001, 1, 1, 1, 'E1091', 'Kuldeep', 'Saini', 'Mechanic', '2021-06-01', '9814000091', 3),
-       (9002, 1, 2, 3, 'E2091', 'Pawan', 'Kumar', 'Mechanic', '2022-01-10', '9416000091', 2);
+       (9002, 1, 9001, 9001, 'E9091', 'Pawan', 'Kumar', 'Mechanic', '2022-01-10', '9815009091', 3);
 
 -- Brochures and videos of the models
 INSERT INTO mst_product_fab (mst_model_id, fab_type, mst_language_id, azure_container, azure_blob_url) VALUES
