@@ -1085,7 +1085,6 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         {
                             wb.SaveAs(FilePath);
                         }
-                        myMemoryStream.WriteTo(HttpContext.Current.Response.OutputStream);
                         log.Info("Export_DMR_Exl: FilePath" + FilePath);
 
                         System.IO.FileStream fullPath = System.IO.File.Open(FilePath, System.IO.FileMode.Open, System.IO.FileAccess.Read);
