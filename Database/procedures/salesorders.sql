@@ -361,16 +361,16 @@ BEGIN
   END IF;
 END $$
 
--- Sale term document: header (result 1, -1 invalid user, -2 not found), material lines (the
--- tractor, the accessories, the exchange as is_exchange 1) and insurance lines (none sold here).
+-- Sale term document of a tractor or FM order (SendSaleOrderEmailFM renders FM orders with the
+-- tractor layout): header (result 1, -1 invalid user, -2 not found), material lines (the tractor,
+-- the machinery, the accessories, the exchange as is_exchange 1) and insurance lines (none sold here).
 DROP PROCEDURE IF EXISTS sal_sale_term_dtl $$
 CREATE PROCEDURE sal_sale_term_dtl(IN p_type VARCHAR(10), IN p_user INT, IN p_dealer INT, IN p_company INT, IN p_so INT)
 BEGIN
   DECLARE v_res INT DEFAULT 1;
   IF fn_sal_user_ok(p_user, p_company, p_dealer) = 0 THEN
     SET v_res = -1;
-  ELSEIF NOT EXISTS (SELECT 1 FROM sal_sales_order s WHERE s.sal_sales_order_id = p_so AND s.adm_dealer_id = p_dealer
-                        AND s.order_type = p_type) THEN
+  ELSEIF NOT EXISTS (SELECT 1 FROM sal_sales_order s WHERE s.sal_sales_order_id = p_so AND s.adm_dealer_id = p_dealer) THEN
     SET v_res = -2;
   END IF;
   SELECT v_res AS result, s.pdf_name, IFNULL(d.dealer_email, d.email) AS dealer_email, d.name AS dealer_name,
@@ -390,7 +390,7 @@ BEGIN
          (SELECT tc.tnc FROM sal_terms_conditions tc WHERE tc.adm_company_id = s.adm_company_id AND tc.doc_type = 'SO'
            AND tc.is_active = 1 ORDER BY tc.sal_terms_conditions_id LIMIT 1) AS tnc
     FROM (SELECT 1) x
-    LEFT JOIN sal_sales_order s ON s.sal_sales_order_id = p_so AND s.adm_dealer_id = p_dealer AND s.order_type = p_type
+    LEFT JOIN sal_sales_order s ON s.sal_sales_order_id = p_so AND s.adm_dealer_id = p_dealer
     LEFT JOIN adm_dealer d ON d.adm_dealer_id = p_dealer
     LEFT JOIN mst_vendor b ON b.mst_vendor_id = s.branch_id
     LEFT JOIN pre_enquiry e ON e.pre_enquiry_id = s.pre_enquiry_id

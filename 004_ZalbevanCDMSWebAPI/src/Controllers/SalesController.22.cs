@@ -518,7 +518,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 var pdfRes = GetSOPDFBytes(req, ref msg, ref toEmail, ref pdfName,
                                            out customerName, out saleOrderNo, out dealerName);
 
-                if (string.IsNullOrEmpty(msg))
+                if (!string.IsNullOrEmpty(msg))
                 {
                     res.Success = false; res.StatusCode = 500;
                     res.Message = msg; return res;
