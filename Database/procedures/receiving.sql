@@ -598,3 +598,761 @@ BEGIN
 END $$
 
 DELIMITER ;
+
+DELIMITER $$
+
+-- ---------------------------------------------------------------------------------------------
+-- J17 PDI
+-- ---------------------------------------------------------------------------------------------
+
+-- PDIs of the branch: pending (is_done not Y; by receiving date) or done (by PDI date), with
+-- their OE items, checklist and (tractors) the PDI types.
+DROP PROCEDURE IF EXISTS rcv_pdi_data $$
+CREATE PROCEDURE rcv_pdi_data(IN p_mach INT, IN p_user INT, IN p_branch INT, IN p_dealer INT, IN p_company INT,
+  IN p_from VARCHAR(60), IN p_to VARCHAR(60), IN p_done VARCHAR(5))
+BEGIN
+  DECLARE v_from, v_to DATETIME;
+  DECLARE v_done INT;
+  SET v_done = IF(UPPER(IFNULL(p_done, 'N')) IN ('Y', '1', 'TRUE'), 1, 0);
+  SET v_from = IFNULL(fn_psl_date(p_from), '1900-01-01');
+  SET v_to = IFNULL(fn_psl_date(p_to), '9999-12-30');
+  IF TIME(v_to) = '00:00:00' THEN SET v_to = v_to + INTERVAL 1 DAY - INTERVAL 1 SECOND; END IF;
+  DROP TEMPORARY TABLE IF EXISTS tmp_rcv_pdi;
+  CREATE TEMPORARY TABLE tmp_rcv_pdi AS
+  SELECT p.pdi_id, p.transfer_id AS trnsfr_id
+    FROM srv_pdi p JOIN srv_grn g ON g.grn_id = p.grn_id
+   WHERE fn_rcv_user_ok(p_user, p_dealer, p_company) = 1
+     AND p.adm_dealer_id = p_dealer AND p.branch_id = p_branch AND p.is_machinery = p_mach
+     AND ((v_done = 0 AND p.status = 'P' AND g.grn_date BETWEEN v_from AND v_to)
+       OR (v_done = 1 AND p.status = 'D' AND p.pdi_date BETWEEN v_from AND v_to));
+  SELECT p.pdi_id, p.grn_id AS receiving_id, fn_rcv_dmy(g.grn_date) AS tractor_rcvd_date, IFNULL(m.material_code, '') AS material_code,
+         IFNULL(md.name, '') AS model_name, IFNULL(md.image_name, '') AS model_image, p.chasis_no, IFNULL(c.engine_no, '') AS engine_no,
+         IFNULL(col.name, '') AS color, fn_rcv_dmy(g.grn_date) AS grn_date, IFNULL(g.transport_grn_no, '') AS transport_grn_no,
+         IF(p.pdi_count > 0, 1, 0) AS pdi_status, fn_rcv_dmy(p.last_pdi_date) AS last_jobcard_date, fn_rcv_dmy(p.pdi_date) AS jobcard_date,
+         IFNULL(p.hours_used, '') AS service_hours, IFNULL(p.remarks, '') AS remarks, IFNULL(p.driver_name, '') AS driver_name,
+         IFNULL(g.invoice_no, '') AS invoice_no, fn_rcv_dmy(g.invoice_date) AS invoice_date,
+         IFNULL(p.mechanic_id, 0) AS mechanic_id, IFNULL(p.bay_id, 0) AS bay_id, IFNULL(c.mst_model_id, 0) AS mst_model_id, t.trnsfr_id
+    FROM tmp_rcv_pdi t
+    JOIN srv_pdi p ON p.pdi_id = t.pdi_id
+    JOIN srv_grn g ON g.grn_id = p.grn_id
+    LEFT JOIN trn_chassis c ON c.chasis_no = p.chasis_no
+    LEFT JOIN mst_material m ON m.mst_material_id = c.mst_material_id
+    LEFT JOIN mst_model md ON md.mst_model_id = c.mst_model_id
+    LEFT JOIN mst_color col ON col.mst_color_id = c.mst_color_id
+   ORDER BY g.grn_date DESC, p.pdi_id DESC;
+  SELECT o.pdi_id, t.trnsfr_id, IFNULL(o.make_group_id, 0) AS make_group_id, IFNULL(o.make_id, 0) AS make_id,
+         IFNULL(o.tyre_type_id, 0) AS tyre_type_id, IFNULL(mk.name, '') AS oe_make, IFNULL(o.serial_no, '') AS serial_no,
+         IFNULL(o.specification, IFNULL(ty.size, '')) AS size, IFNULL(ty.name, '') AS tyre_type
+    FROM tmp_rcv_pdi t JOIN srv_pdi_oe_item o ON o.pdi_id = t.pdi_id
+    LEFT JOIN mst_oe_make mk ON mk.make_id = o.make_id
+    LEFT JOIN mst_tyre_type ty ON ty.tyre_type_id = o.tyre_type_id;
+  SELECT k.pdi_id, t.trnsfr_id, k.checklist_id, IFNULL(k.remarks, '') AS remarks
+    FROM tmp_rcv_pdi t JOIN srv_pdi_checklist k ON k.pdi_id = t.pdi_id;
+  IF p_mach = 0 THEN
+    SELECT y.pdi_type_id AS Id, y.name AS Name FROM srv_mst_pdi_type y WHERE y.is_active = 1 ORDER BY y.pdi_type_id;
+  END IF;
+  DROP TEMPORARY TABLE IF EXISTS tmp_rcv_pdi;
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_service_get_pdi_data $$
+CREATE PROCEDURE usp_api_service_get_pdi_data(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN from_date VARCHAR(60), IN to_date VARCHAR(60), IN is_done VARCHAR(5))
+BEGIN
+  CALL rcv_pdi_data(0, user_id, branch_id, dealer_id, company_id, from_date, to_date, is_done);
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_service_get_machinery_pdi_data $$
+CREATE PROCEDURE usp_api_service_get_machinery_pdi_data(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN from_date VARCHAR(60), IN to_date VARCHAR(60), IN is_done VARCHAR(5))
+BEGIN
+  CALL rcv_pdi_data(1, user_id, branch_id, dealer_id, company_id, from_date, to_date, is_done);
+END $$
+
+-- Saves the PDI of a chassis pending PDI at the branch: numbers it, stores OE items and
+-- checklist. pdi_status 1 passed (the chassis is ready for sale), 0 failed (waits for a PDI job
+-- card). result: the PDI id, or -1 user, -2 chassis, -3 mechanic, -4 bay, -6 date before this
+-- month or the receiving, -7 date after today.
+DROP PROCEDURE IF EXISTS rcv_save_pdi $$
+CREATE PROCEDURE rcv_save_pdi(IN p_mach INT, IN p_user INT, IN p_dealer INT, IN p_company INT, IN p_branch INT,
+  IN p_status INT, IN p_chasis VARCHAR(50), IN p_date VARCHAR(60), IN p_hours INT, IN p_remarks VARCHAR(1000),
+  IN p_mechanic INT, IN p_bay INT, IN p_oe LONGTEXT, IN p_checklist LONGTEXT, IN p_receive INT, IN p_driver VARCHAR(100), IN p_type INT)
+BEGIN
+  DECLARE v_res INT DEFAULT 0;
+  DECLARE v_pdi, v_seq INT;
+  DECLARE v_grn_date, v_date DATETIME;
+  DECLARE v_no VARCHAR(40);
+  DECLARE EXIT HANDLER FOR SQLEXCEPTION BEGIN ROLLBACK; SELECT -99 AS result; END;
+  SET v_date = fn_psl_date(p_date);
+  SELECT p.pdi_id, g.grn_date INTO v_pdi, v_grn_date
+    FROM srv_pdi p JOIN srv_grn g ON g.grn_id = p.grn_id
+   WHERE p.chasis_no = TRIM(p_chasis) AND p.adm_dealer_id = p_dealer AND p.branch_id = p_branch AND p.status = 'P'
+     AND p.is_machinery = p_mach AND (IFNULL(p_receive, 0) = 0 OR p.grn_id = p_receive)
+   ORDER BY p.pdi_id DESC LIMIT 1;
+  IF fn_rcv_user_ok(p_user, p_dealer, p_company) = 0 THEN
+    SET v_res = -1;
+  ELSEIF v_pdi IS NULL THEN
+    SET v_res = -2;
+  ELSEIF NOT EXISTS (SELECT 1 FROM mst_employee e WHERE e.mst_employee_id = p_mechanic AND e.adm_dealer_id = p_dealer AND e.is_active = 1) THEN
+    SET v_res = -3;
+  ELSEIF NOT EXISTS (SELECT 1 FROM srv_mst_bay b WHERE b.bay_id = p_bay AND b.adm_dealer_id = p_dealer AND b.is_active = 1) THEN
+    SET v_res = -4;
+  ELSEIF v_date IS NULL OR DATE(v_date) < DATE(v_grn_date) OR DATE(v_date) < DATE_FORMAT(CURDATE(), '%Y-%m-01') THEN
+    SET v_res = -6;
+  ELSEIF DATE(v_date) > CURDATE() THEN
+    SET v_res = -7;
+  ELSE
+    START TRANSACTION;
+    SELECT COUNT(*) + 1 INTO v_seq FROM srv_pdi p WHERE p.adm_dealer_id = p_dealer AND p.pdi_no IS NOT NULL;
+    SELECT CONCAT(IF(p_mach = 1, 'MPDI/', 'PDI/'), d.code, '/', LPAD(v_seq, 5, '0')) INTO v_no FROM adm_dealer d WHERE d.adm_dealer_id = p_dealer;
+    UPDATE srv_pdi p SET p.status = 'D', p.pdi_no = IFNULL(p.pdi_no, v_no), p.last_pdi_date = p.pdi_date, p.pdi_date = v_date,
+           p.pdi_status = p_status, p.hours_used = p_hours, p.remarks = p_remarks, p.driver_name = p_driver,
+           p.mechanic_id = p_mechanic, p.bay_id = p_bay, p.pdi_type_id = NULLIF(p_type, 0), p.jobcard_id = NULL, p.pdf_name = NULL,
+           p.u_by = p_user, p.u_time = NOW()
+     WHERE p.pdi_id = v_pdi;
+    DELETE FROM srv_pdi_oe_item WHERE pdi_id = v_pdi;
+    INSERT INTO srv_pdi_oe_item (pdi_id, make_group_id, make_id, tyre_type_id, serial_no, specification)
+    SELECT v_pdi, j.make_group_id, j.make_id, j.tyre_type_id, j.serial_no, j.specification
+      FROM JSON_TABLE(IFNULL(p_oe, '[]'), '$[*]' COLUMNS (make_group_id INT PATH '$.make_group_id', make_id INT PATH '$.make_id',
+           tyre_type_id INT PATH '$.tyre_type_id', serial_no VARCHAR(100) PATH '$.serial_no', specification VARCHAR(200) PATH '$.specification')) j;
+    DELETE FROM srv_pdi_checklist WHERE pdi_id = v_pdi;
+    INSERT INTO srv_pdi_checklist (pdi_id, checklist_id, remarks)
+    SELECT v_pdi, j.checklist_id, j.remarks
+      FROM JSON_TABLE(IFNULL(p_checklist, '[]'), '$[*]' COLUMNS (checklist_id INT PATH '$.checklist_id', remarks VARCHAR(500) PATH '$.remarks')) j
+     WHERE j.checklist_id > 0;
+    UPDATE trn_chassis c SET c.pdi_hours = p_hours WHERE c.chasis_no = TRIM(p_chasis);
+    COMMIT;
+    SET v_res = v_pdi;
+  END IF;
+  SELECT v_res AS result;
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_save_pdi_details $$
+CREATE PROCEDURE usp_api_save_pdi_details(IN user_id INT, IN dealer_id INT, IN company_id INT, IN branch_id INT, IN pdi_status INT,
+  IN chasis_no VARCHAR(50), IN pdi_date VARCHAR(60), IN hours_used INT, IN checklist_ids LONGTEXT, IN remarks VARCHAR(1000),
+  IN mechanic_id INT, IN bay_id INT, IN oe_items LONGTEXT, IN dlr_checklist LONGTEXT, IN receive_id INT, IN driver_name VARCHAR(100),
+  IN pdi_type_id INT)
+BEGIN
+  CALL rcv_save_pdi(0, user_id, dealer_id, company_id, branch_id, pdi_status, chasis_no, pdi_date, hours_used, remarks,
+    mechanic_id, bay_id, oe_items, dlr_checklist, receive_id, driver_name, pdi_type_id);
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_save_machinery_pdi_details $$
+CREATE PROCEDURE usp_api_save_machinery_pdi_details(IN user_id INT, IN dealer_id INT, IN company_id INT, IN branch_id INT, IN pdi_status INT,
+  IN chasis_no VARCHAR(50), IN pdi_date VARCHAR(60), IN hours_used INT, IN checklist_ids LONGTEXT, IN remarks VARCHAR(1000),
+  IN mechanic_id INT, IN bay_id INT, IN oe_items LONGTEXT, IN dlr_checklist LONGTEXT, IN receive_id INT, IN driver_name VARCHAR(100))
+BEGIN
+  CALL rcv_save_pdi(1, user_id, dealer_id, company_id, branch_id, pdi_status, chasis_no, pdi_date, hours_used, remarks,
+    mechanic_id, bay_id, oe_items, dlr_checklist, receive_id, driver_name, NULL);
+END $$
+
+-- PDIs of the branch that failed (pdi_status 0) and wait for a PDI job card
+DROP PROCEDURE IF EXISTS rcv_non_pdi_list $$
+CREATE PROCEDURE rcv_non_pdi_list(IN p_mach INT, IN p_user INT, IN p_branch INT, IN p_dealer INT, IN p_company INT,
+  IN p_from VARCHAR(60), IN p_to VARCHAR(60))
+BEGIN
+  DECLARE v_from, v_to DATETIME;
+  SET v_from = IFNULL(fn_psl_date(p_from), '1900-01-01');
+  SET v_to = IFNULL(fn_psl_date(p_to), '9999-12-30');
+  IF TIME(v_to) = '00:00:00' THEN SET v_to = v_to + INTERVAL 1 DAY - INTERVAL 1 SECOND; END IF;
+  DROP TEMPORARY TABLE IF EXISTS tmp_rcv_npdi;
+  CREATE TEMPORARY TABLE tmp_rcv_npdi AS
+  SELECT p.pdi_id FROM srv_pdi p
+   WHERE fn_rcv_user_ok(p_user, p_dealer, p_company) = 1
+     AND p.adm_dealer_id = p_dealer AND p.branch_id = p_branch AND p.is_machinery = p_mach
+     AND p.status = 'D' AND p.pdi_status = 0 AND p.jobcard_id IS NULL AND p.pdi_date BETWEEN v_from AND v_to;
+  SELECT p.pdi_id, IFNULL(md.name, '') AS model_name, p.chasis_no, IFNULL(c.engine_no, '') AS engine_no, IFNULL(col.name, '') AS color,
+         p.pdi_no, IFNULL(p.hours_used, 0) AS service_hours, fn_rcv_dmy(p.last_pdi_date) AS pdi_jc_date, fn_rcv_dmy(p.pdi_date) AS pdi_date,
+         g.grn_no, fn_rcv_dmy(g.grn_date) AS grn_date, IFNULL(p.remarks, '') AS remarks, IFNULL(c.mst_model_id, 0) AS mst_model_id
+    FROM tmp_rcv_npdi t JOIN srv_pdi p ON p.pdi_id = t.pdi_id
+    JOIN srv_grn g ON g.grn_id = p.grn_id
+    LEFT JOIN trn_chassis c ON c.chasis_no = p.chasis_no
+    LEFT JOIN mst_model md ON md.mst_model_id = c.mst_model_id
+    LEFT JOIN mst_color col ON col.mst_color_id = c.mst_color_id
+   ORDER BY p.pdi_date DESC, p.pdi_id DESC;
+  SELECT o.pdi_id, IFNULL(o.make_group_id, 0) AS make_group_id, IFNULL(o.make_id, 0) AS make_id, IFNULL(o.tyre_type_id, 0) AS tyre_type_id,
+         IFNULL(mk.name, '') AS oe_make, IFNULL(o.serial_no, '') AS serial_no, IFNULL(o.specification, IFNULL(ty.size, '')) AS size,
+         IFNULL(ty.name, '') AS tyre_type
+    FROM tmp_rcv_npdi t JOIN srv_pdi_oe_item o ON o.pdi_id = t.pdi_id
+    LEFT JOIN mst_oe_make mk ON mk.make_id = o.make_id
+    LEFT JOIN mst_tyre_type ty ON ty.tyre_type_id = o.tyre_type_id;
+  DROP TEMPORARY TABLE IF EXISTS tmp_rcv_npdi;
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_service_get_non_pdi_list $$
+CREATE PROCEDURE usp_api_service_get_non_pdi_list(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN from_date VARCHAR(60), IN to_date VARCHAR(60))
+BEGIN
+  CALL rcv_non_pdi_list(0, user_id, branch_id, dealer_id, company_id, from_date, to_date);
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_service_get_machinery_non_pdi_list $$
+CREATE PROCEDURE usp_api_service_get_machinery_non_pdi_list(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN from_date VARCHAR(60), IN to_date VARCHAR(60))
+BEGIN
+  CALL rcv_non_pdi_list(1, user_id, branch_id, dealer_id, company_id, from_date, to_date);
+END $$
+
+-- Opens a PDI job card for each failed PDI given (the job and part rows carry the PDI id in
+-- their jobcard_id column), stores the OE items found, and puts the PDI back to pending (re-PDI).
+-- One row per PDI: pdi_id, result (the job card id, or < 0) and message.
+DROP PROCEDURE IF EXISTS rcv_save_pdi_jobcard $$
+CREATE PROCEDURE rcv_save_pdi_jobcard(IN p_mach INT, IN p_user INT, IN p_branch INT, IN p_dealer INT, IN p_company INT,
+  IN p_pdi LONGTEXT, IN p_oe LONGTEXT, IN p_job LONGTEXT, IN p_part LONGTEXT)
+BEGIN
+  DECLARE v_done INT DEFAULT 0;
+  DECLARE v_pdi, v_hours, v_bay, v_mech, v_defect, v_jc, v_seq, v_ok INT;
+  DECLARE v_start VARCHAR(60);
+  DECLARE v_no VARCHAR(40);
+  DECLARE v_chasis VARCHAR(50);
+  DECLARE cur CURSOR FOR SELECT j.pdi_id, j.service_start_date, j.hours_used, j.bay_id, j.mechanic_id, j.defect_type
+    FROM JSON_TABLE(IFNULL(p_pdi, '[]'), '$[*]' COLUMNS (pdi_id INT PATH '$.pdi_id', service_start_date VARCHAR(60) PATH '$.service_start_date',
+         hours_used INT PATH '$.hours_used', bay_id INT PATH '$.bay_id', mechanic_id INT PATH '$.mechanic_id', defect_type INT PATH '$.defect_type')) j;
+  DECLARE CONTINUE HANDLER FOR NOT FOUND SET v_done = 1;
+  DROP TEMPORARY TABLE IF EXISTS tmp_rcv_pdijc;
+  CREATE TEMPORARY TABLE tmp_rcv_pdijc (pdi_id INT, result INT, message VARCHAR(200));
+  OPEN cur;
+  rd: LOOP
+    FETCH cur INTO v_pdi, v_start, v_hours, v_bay, v_mech, v_defect;
+    IF v_done = 1 THEN LEAVE rd; END IF;
+    SET v_chasis = NULL, v_ok = NULL;
+    SELECT p.chasis_no, IF(p.status = 'D' AND p.pdi_status = 0 AND p.jobcard_id IS NULL, 1, 0) INTO v_chasis, v_ok
+      FROM srv_pdi p WHERE p.pdi_id = v_pdi AND p.adm_dealer_id = p_dealer AND p.branch_id = p_branch AND p.is_machinery = p_mach;
+    IF fn_rcv_user_ok(p_user, p_dealer, p_company) = 0 THEN
+      INSERT INTO tmp_rcv_pdijc VALUES (v_pdi, -1, 'Invalid User');
+    ELSEIF v_chasis IS NULL THEN
+      INSERT INTO tmp_rcv_pdijc VALUES (v_pdi, -2, 'Invalid PDI');
+    ELSEIF v_ok = 0 THEN
+      INSERT INTO tmp_rcv_pdijc VALUES (v_pdi, -3, 'PDI is not pending for a job card');
+    ELSEIF NOT EXISTS (SELECT 1 FROM mst_employee e WHERE e.mst_employee_id = v_mech AND e.adm_dealer_id = p_dealer AND e.is_active = 1) THEN
+      INSERT INTO tmp_rcv_pdijc VALUES (v_pdi, -4, 'Invalid Mechanic');
+    ELSEIF NOT EXISTS (SELECT 1 FROM srv_mst_bay b WHERE b.bay_id = v_bay AND b.adm_dealer_id = p_dealer AND b.is_active = 1) THEN
+      INSERT INTO tmp_rcv_pdijc VALUES (v_pdi, -5, 'Invalid Bay');
+    ELSEIF DATE(fn_psl_date(v_start)) > CURDATE() THEN
+      INSERT INTO tmp_rcv_pdijc VALUES (v_pdi, -6, 'Service start date cannot be greater than current date');
+    ELSE
+      SELECT COUNT(*) + 1 INTO v_seq FROM srv_pdi_jobcard j WHERE j.adm_dealer_id = p_dealer;
+      SELECT CONCAT(IF(p_mach = 1, 'MPJC/', 'PJC/'), d.code, '/', LPAD(v_seq, 5, '0')) INTO v_no FROM adm_dealer d WHERE d.adm_dealer_id = p_dealer;
+      INSERT INTO srv_pdi_jobcard (adm_company_id, adm_dealer_id, branch_id, is_machinery, jobcard_no, pdi_id, chasis_no,
+        service_start_date, hours_used, bay_id, mechanic_id, defect_type, c_by)
+      VALUES (p_company, p_dealer, p_branch, p_mach, v_no, v_pdi, v_chasis, fn_psl_date(v_start), v_hours, v_bay, v_mech, v_defect, p_user);
+      SET v_jc = LAST_INSERT_ID();
+      INSERT INTO srv_pdi_jobcard_job (jobcard_id, operation_code_id, job_description_id, sublet, sublet_id, oe_related, oe_item_type_id,
+        oe_make_id, oe_description, oe_serialno, aggregate_id, customer_complaint_id, observations, labour_code, observations_id)
+      SELECT v_jc, j.operation_code_id, j.job_description_id, j.sublet, j.sublet_id, j.oe_related, j.oe_item_type_id, j.oe_make_id,
+             j.oe_description, j.oe_serialno, j.aggregate_id, j.customer_complaint_id, j.observations, j.labour_code, j.observations_id
+        FROM JSON_TABLE(IFNULL(p_job, '[]'), '$[*]' COLUMNS (pdi INT PATH '$.jobcard_id', operation_code_id INT PATH '$.operation_code_id',
+             job_description_id INT PATH '$.job_description_id', sublet VARCHAR(5) PATH '$.sublet', sublet_id INT PATH '$.sublet_id',
+             oe_related VARCHAR(5) PATH '$.oe_related', oe_item_type_id INT PATH '$.oe_item_type_id', oe_make_id INT PATH '$.oe_make_id',
+             oe_description VARCHAR(300) PATH '$.oe_description', oe_serialno VARCHAR(100) PATH '$.oe_serialno',
+             aggregate_id VARCHAR(50) PATH '$.aggregate_id', customer_complaint_id VARCHAR(50) PATH '$.customer_complaint_id',
+             observations VARCHAR(500) PATH '$.observations', labour_code VARCHAR(50) PATH '$.labour_code',
+             observations_id VARCHAR(50) PATH '$.observations_id')) j
+       WHERE j.pdi = v_pdi;
+      INSERT INTO srv_pdi_jobcard_part (jobcard_id, part_id, part_description, is_local, qty)
+      SELECT v_jc, j.part_id, IFNULL(NULLIF(j.part_description, ''), m.name), j.is_local, j.qty
+        FROM JSON_TABLE(IFNULL(p_part, '[]'), '$[*]' COLUMNS (pdi INT PATH '$.jobcard_id', part_id INT PATH '$.part_id',
+             part_description VARCHAR(300) PATH '$.part_description', is_local VARCHAR(5) PATH '$.is_local', qty INT PATH '$.qty')) j
+        LEFT JOIN mst_material m ON m.mst_material_id = j.part_id
+       WHERE j.pdi = v_pdi AND j.part_id > 0;
+      IF EXISTS (SELECT 1 FROM JSON_TABLE(IFNULL(p_oe, '[]'), '$[*]' COLUMNS (pdi INT PATH '$.pdi_id')) j WHERE j.pdi = v_pdi) THEN
+        DELETE FROM srv_pdi_oe_item WHERE pdi_id = v_pdi;
+        INSERT INTO srv_pdi_oe_item (pdi_id, make_group_id, make_id, tyre_type_id, serial_no, specification)
+        SELECT v_pdi, j.make_group_id, j.make_id, j.tyre_type_id, j.serial_no, j.specification
+          FROM JSON_TABLE(p_oe, '$[*]' COLUMNS (pdi INT PATH '$.pdi_id', make_group_id INT PATH '$.make_group_id', make_id INT PATH '$.make_id',
+               tyre_type_id INT PATH '$.tyre_type_id', serial_no VARCHAR(100) PATH '$.serial_no', specification VARCHAR(200) PATH '$.specification')) j
+         WHERE j.pdi = v_pdi;
+      END IF;
+      UPDATE srv_pdi p SET p.jobcard_id = v_jc, p.status = 'P', p.pdi_count = p.pdi_count + 1, p.u_by = p_user, p.u_time = NOW()
+       WHERE p.pdi_id = v_pdi;
+      INSERT INTO tmp_rcv_pdijc VALUES (v_pdi, v_jc, CONCAT('Job card ', v_no, ' saved'));
+    END IF;
+  END LOOP;
+  CLOSE cur;
+  SELECT t.pdi_id, t.result, t.message FROM tmp_rcv_pdijc t;
+  DROP TEMPORARY TABLE IF EXISTS tmp_rcv_pdijc;
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_save_pdi_jobcard_details $$
+CREATE PROCEDURE usp_api_save_pdi_jobcard_details(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN tbl_pdi LONGTEXT, IN tbl_oe LONGTEXT, IN tbl_job LONGTEXT, IN tbl_part LONGTEXT)
+BEGIN
+  CALL rcv_save_pdi_jobcard(0, user_id, branch_id, dealer_id, company_id, tbl_pdi, tbl_oe, tbl_job, tbl_part);
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_save_machinery_pdi_jobcard_details $$
+CREATE PROCEDURE usp_api_save_machinery_pdi_jobcard_details(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN tbl_pdi LONGTEXT, IN tbl_part LONGTEXT)
+BEGIN
+  CALL rcv_save_pdi_jobcard(1, user_id, branch_id, dealer_id, company_id, tbl_pdi, NULL, NULL, tbl_part);
+END $$
+
+-- PDI job cards of the branch
+DROP PROCEDURE IF EXISTS sp_get_pdi_jobcard_list $$
+CREATE PROCEDURE sp_get_pdi_jobcard_list(IN UserId INT, IN DealerId INT, IN CompanyId INT, IN BranchId INT)
+BEGIN
+  SELECT j.jobcard_id, j.jobcard_no, j.chasis_no
+    FROM srv_pdi_jobcard j
+   WHERE fn_rcv_user_ok(UserId, DealerId, CompanyId) = 1 AND j.adm_dealer_id = DealerId AND j.branch_id = BranchId
+   ORDER BY j.jobcard_id DESC;
+END $$
+
+-- Files of a PDI job card ('|'-separated names). result: the number of files stored, -2 no such job card.
+DROP PROCEDURE IF EXISTS rcv_save_pdi_files $$
+CREATE PROCEDURE rcv_save_pdi_files(IN p_mach INT, IN p_user INT, IN p_branch INT, IN p_dealer INT, IN p_company INT,
+  IN p_jobcard INT, IN p_files TEXT, IN p_labour INT)
+BEGIN
+  DECLARE v_rest TEXT;
+  DECLARE v_name VARCHAR(300);
+  DECLARE v_n INT DEFAULT 0;
+  IF fn_rcv_user_ok(p_user, p_dealer, p_company) = 0 THEN
+    SELECT -1 AS result;
+  ELSEIF NOT EXISTS (SELECT 1 FROM srv_pdi_jobcard j WHERE j.jobcard_id = p_jobcard AND j.adm_dealer_id = p_dealer AND j.is_machinery = p_mach) THEN
+    SELECT -2 AS result;
+  ELSE
+    SET v_rest = IFNULL(p_files, '');
+    WHILE v_rest <> '' DO
+      SET v_name = TRIM(SUBSTRING_INDEX(v_rest, '|', 1));
+      SET v_rest = IF(LOCATE('|', v_rest) > 0, SUBSTRING(v_rest, LOCATE('|', v_rest) + 1), '');
+      IF v_name <> '' THEN
+        INSERT INTO srv_pdi_jobcard_file (jobcard_id, labour_id, file_name, c_by) VALUES (p_jobcard, IFNULL(p_labour, 0), v_name, p_user);
+        SET v_n = v_n + 1;
+      END IF;
+    END WHILE;
+    SELECT IF(v_n > 0, v_n, p_jobcard) AS result;
+  END IF;
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_save_jobcard_pdi_file $$
+CREATE PROCEDURE usp_api_save_jobcard_pdi_file(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN jobcard_id INT, IN complaint_files TEXT, IN labour_id INT)
+BEGIN
+  CALL rcv_save_pdi_files(0, user_id, branch_id, dealer_id, company_id, jobcard_id, complaint_files, labour_id);
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_save_machinery_jobcard_pdi_file $$
+CREATE PROCEDURE usp_api_save_machinery_jobcard_pdi_file(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN jobcard_id INT, IN complaint_files TEXT, IN labour_id INT)
+BEGIN
+  CALL rcv_save_pdi_files(1, user_id, branch_id, dealer_id, company_id, jobcard_id, complaint_files, labour_id);
+END $$
+
+-- Checklist of a machinery model
+DROP PROCEDURE IF EXISTS usp_machinery_pdi_checklist $$
+CREATE PROCEDURE usp_machinery_pdi_checklist(IN ModelId INT)
+BEGIN
+  SELECT k.mst_machinery_pdi_checklist_id, k.code, k.name, k.is_active, k.mst_model_id AS ModelId
+    FROM srv_mst_machinery_pdi_checklist k
+   WHERE k.mst_model_id = ModelId AND k.is_active = 1 ORDER BY k.mst_machinery_pdi_checklist_id;
+END $$
+
+-- A done PDI with its dealer, receiving, OE items and checklist for the PDI PDF. result 1: make
+-- the PDF; 0: made already (pdf_name); -2: no such PDI done at the dealer.
+DROP PROCEDURE IF EXISTS rcv_pdi_dtl $$
+CREATE PROCEDURE rcv_pdi_dtl(IN p_mach INT, IN p_user INT, IN p_branch INT, IN p_dealer INT, IN p_company INT, IN p_pdi INT)
+BEGIN
+  DECLARE v_pdf VARCHAR(300);
+  DECLARE v_found INT DEFAULT 0;
+  SELECT 1, IFNULL(p.pdf_name, '') INTO v_found, v_pdf FROM srv_pdi p
+   WHERE p.pdi_id = p_pdi AND p.adm_dealer_id = p_dealer AND p.is_machinery = p_mach AND p.pdi_no IS NOT NULL;
+  IF fn_rcv_user_ok(p_user, p_dealer, p_company) = 0 THEN
+    SELECT -1 AS result, '' AS pdf_name, '' AS dealer_email;
+  ELSEIF v_found = 0 THEN
+    SELECT -2 AS result, '' AS pdf_name, '' AS dealer_email;
+  ELSE
+    SELECT IF(v_pdf = '', 1, 0) AS result, v_pdf AS pdf_name, IFNULL(NULLIF(b.email, ''), d.email) AS dealer_email,
+           d.name AS dealer_name, d.code AS dealer_code, IFNULL(d.gstnumber, '') AS dealer_gst,
+           IFNULL(b.address1, d.address1) AS dealer_address, IFNULL(b.city_name, d.city_name) AS dealer_location,
+           IFNULL(b.pincode, d.pincode) AS dealer_pincode, IFNULL(b.phone, d.phone) AS dealer_phone,
+           p.pdi_no, fn_rcv_dmy(p.pdi_date) AS pdi_date, IFNULL(tr.name, '') AS transporter, IFNULL(g.transport_grn_no, '') AS transport_grn_no,
+           fn_rcv_dmy(g.grn_date) AS grn_date, IFNULL(g.transport_reg_no, '') AS veh_reg_no, IFNULL(g.invoice_no, '') AS invoice_no,
+           fn_rcv_dmy(g.invoice_date) AS invoice_date, p.chasis_no, IFNULL(c.engine_no, '') AS eng_no, IFNULL(md.name, '') AS model,
+           IFNULL(p.driver_name, '') AS driver_name, IFNULL(p.hours_used, 0) AS pdi_hours,
+           CONCAT(IF(p.pdi_status = 1, 'PDI OK. ', 'PDI not OK. '), IFNULL(p.remarks, '')) AS observations,
+           TRIM(CONCAT(IFNULL(e.name, ''), ' ', IFNULL(e.last_name, ''))) AS pdi_done_by,
+           TRIM(CONCAT(IFNULL(u.first_name, ''), ' ', IFNULL(u.last_name, ''))) AS created_by,
+           DATE_FORMAT(NOW(), '%d-%m-%Y') AS curr_date, DATE_FORMAT(NOW(), '%H:%i') AS curr_time
+      FROM srv_pdi p
+      JOIN adm_dealer d ON d.adm_dealer_id = p.adm_dealer_id
+      JOIN srv_grn g ON g.grn_id = p.grn_id
+      LEFT JOIN mst_vendor b ON b.mst_vendor_id = p.branch_id
+      LEFT JOIN srv_mst_transporter tr ON tr.transport_id = g.transport_id
+      LEFT JOIN trn_chassis c ON c.chasis_no = p.chasis_no
+      LEFT JOIN mst_model md ON md.mst_model_id = c.mst_model_id
+      LEFT JOIN mst_employee e ON e.mst_employee_id = p.mechanic_id
+      LEFT JOIN adm_user u ON u.adm_user_id = IFNULL(p.u_by, p.c_by)
+     WHERE p.pdi_id = p_pdi;
+    SELECT IFNULL(gr.name, '') AS oe_make_group, IFNULL(ty.name, '') AS tyre_type, IFNULL(mk.name, '') AS oe_make, IFNULL(o.serial_no, '') AS serial_no
+      FROM srv_pdi_oe_item o
+      LEFT JOIN mst_oe_make_group gr ON gr.make_group_id = o.make_group_id
+      LEFT JOIN mst_oe_make mk ON mk.make_id = o.make_id
+      LEFT JOIN mst_tyre_type ty ON ty.tyre_type_id = o.tyre_type_id
+     WHERE o.pdi_id = p_pdi;
+    SELECT IFNULL(IF(p_mach = 1, mk.name, ck.name), CONCAT('Check ', k.checklist_id)) AS checklist_name, IFNULL(k.remarks, '') AS remarks
+      FROM srv_pdi_checklist k
+      LEFT JOIN srv_mst_pdi_checklist ck ON ck.checklist_id = k.checklist_id
+      LEFT JOIN srv_mst_machinery_pdi_checklist mk ON mk.mst_machinery_pdi_checklist_id = k.checklist_id
+     WHERE k.pdi_id = p_pdi ORDER BY k.srv_pdi_checklist_id;
+  END IF;
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_get_pdi_dtl $$
+CREATE PROCEDURE usp_api_get_pdi_dtl(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT, IN pdi_id INT)
+BEGIN
+  CALL rcv_pdi_dtl(0, user_id, branch_id, dealer_id, company_id, pdi_id);
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_get_machinery_pdi_dtl $$
+CREATE PROCEDURE usp_api_get_machinery_pdi_dtl(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT, IN pdi_id INT)
+BEGIN
+  CALL rcv_pdi_dtl(1, user_id, branch_id, dealer_id, company_id, pdi_id);
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_upd_pdi_pdf $$
+CREATE PROCEDURE usp_api_upd_pdi_pdf(IN user_id INT, IN dealer_id INT, IN company_id INT, IN pdi_id INT, IN pdf_name VARCHAR(300))
+BEGIN
+  UPDATE srv_pdi p SET p.pdf_name = pdf_name WHERE p.pdi_id = pdi_id AND p.adm_dealer_id = dealer_id;
+  SELECT IF(ROW_COUNT() > 0, 1, -2) AS result;
+END $$
+
+DELIMITER ;
+
+DELIMITER $$
+
+-- ---------------------------------------------------------------------------------------------
+-- J18 Service customers, history, appointments, masters
+-- ---------------------------------------------------------------------------------------------
+
+-- A sold tractor (p_mach 0) or machine (1) with its customer, service facts and history, for
+-- opening a job card. result 1, or -1 user, -2 chassis, -3..-6 a job card is open (stage I, II,
+-- closed, proforma) unless p_active is Y, -8 pending PDI, -9 in stock, -10 allotted or in transit.
+-- Result sets: 0 the tractor, 1 job cards, 2 their parts, 3 complaints, 4 observations,
+-- 5 open appointments, 6 (none), 7 amount due on its service invoices.
+DROP PROCEDURE IF EXISTS rcv_customer_details $$
+CREATE PROCEDURE rcv_customer_details(IN p_mach INT, IN p_user INT, IN p_branch INT, IN p_dealer INT, IN p_company INT,
+  IN p_chasis VARCHAR(50), IN p_active VARCHAR(5))
+BEGIN
+  DECLARE v_res INT DEFAULT 1;
+  DECLARE v_id, v_is_mach, v_open_jc INT;
+  DECLARE v_status VARCHAR(20);
+  DECLARE v_jc_status VARCHAR(2);
+  SELECT c.chassis_id, c.status, IF(m.material_type = 'IMPLEMENT', 1, 0) INTO v_id, v_status, v_is_mach
+    FROM trn_chassis c LEFT JOIN mst_material m ON m.mst_material_id = c.mst_material_id
+   WHERE c.chasis_no = TRIM(p_chasis) LIMIT 1;
+  SELECT j.srv_jobcard_id, j.jobcard_status INTO v_open_jc, v_jc_status FROM srv_jobcard j
+   WHERE j.chasis_no = TRIM(p_chasis) AND j.jobcard_status IN ('1', '2', 'C', 'P') ORDER BY j.srv_jobcard_id DESC LIMIT 1;
+  IF fn_rcv_user_ok(p_user, p_dealer, p_company) = 0 THEN
+    SET v_res = -1;
+  ELSEIF v_id IS NULL OR v_is_mach <> p_mach THEN
+    SET v_res = -2;
+  ELSEIF v_status = 'IN_STOCK' THEN
+    SET v_res = IF(EXISTS (SELECT 1 FROM srv_pdi p WHERE p.chasis_no = TRIM(p_chasis) AND p.status = 'P'), -8, -9);
+  ELSEIF v_status <> 'SOLD' THEN
+    SET v_res = -10;
+  ELSEIF v_open_jc IS NOT NULL AND UPPER(IFNULL(p_active, 'N')) <> 'Y' THEN
+    SET v_res = CASE v_jc_status WHEN '1' THEN -3 WHEN '2' THEN -4 WHEN 'C' THEN -5 ELSE -6 END;
+  END IF;
+  IF v_res < 0 THEN
+    SELECT v_res AS result;
+  ELSE
+    DROP TEMPORARY TABLE IF EXISTS tmp_rcv_jc;
+    CREATE TEMPORARY TABLE tmp_rcv_jc AS
+    SELECT j.srv_jobcard_id AS jobcard_id, j.jobcard_no, j.job_date, j.job_type_id, j.service_type_id, j.service_subtypes,
+           j.hours_driven, j.failure_date, j.failure_hours, j.service_due_date, j.service_hours, j.jobcard_status
+      FROM srv_jobcard j WHERE j.chasis_no = TRIM(p_chasis);
+    SELECT v_res AS result, IFNULL(sd.code, '') AS DealerCode, fn_rcv_dmy(c.invoice_date) AS BillingDate,
+           IFNULL((SELECT j.jobcard_no FROM tmp_rcv_jc j WHERE j.jobcard_id = v_open_jc), '') AS JobcardNo, '' AS InstallerName,
+           IFNULL(cu.mst_customer_id, 0) AS customer_id, IFNULL(cu.customer_name, '') AS customer_name, IFNULL(cu.address1, '') AS customer_address,
+           IFNULL(cu.father_name, '') AS fathername, IFNULL(ap.appointment_no, '') AS appointment_no, fn_rcv_dmy(ap.appointment_date) AS appointment_date,
+           IFNULL(cu.mob_number, '') AS mob_number, c.chasis_no, IFNULL(c.engine_no, '') AS engine_no, IFNULL(c.reg_no, '') AS reg_no,
+           fn_rcv_dmy(c.sale_date) AS sale_date, IFNULL(md.name, '') AS model_no, IFNULL(c.mst_model_id, 0) AS mst_model_id,
+           IFNULL(col.name, '') AS vehicle_color, IFNULL(IFNULL(lj.service_hours, lj.hours_driven), 0) AS last_service_hours,
+           IFNULL(st.name, '') AS state, IFNULL(di.name, '') AS district, IFNULL(te.name, '') AS tehsil, IFNULL(vi.name, '') AS village,
+           '' AS block, IFNULL(pc.post, '') AS post, IFNULL(cu.pincode, '') AS pincode,
+           fn_rcv_dmy(lj.job_date) AS last_service_date, IFNULL(lst.name, '') AS last_service_type, IFNULL(c.install_hours, 0) AS install_hours,
+           IFNULL(m.material_code, '') AS material_code, IFNULL(c.mst_material_id, 0) AS material_id,
+           fn_rcv_dmy(c.sale_date + INTERVAL 2 YEAR) AS warranty_date,
+           IFNULL(pj.hours_driven, 0) AS prev_service_hours, IFNULL(fj.failure_hours, 0) AS prev_failure_hours,
+           fn_rcv_dmy(fj.failure_date) AS prev_failure_date, IFNULL(lj.hours_driven, 0) AS hours_driven,
+           fn_rcv_dmy(lj.service_due_date) AS service_due_date, IFNULL(lj.service_hours, 0) AS service_hours,
+           IFNULL(ap.appointment_no, '') AS Service_Booking_No,
+           IFNULL(cu.mst_state_id, 0) AS mst_state_id, IFNULL(cu.mst_district_id, 0) AS mst_district_id,
+           IFNULL(cu.mst_tehsil_id, 0) AS mst_tehsil_id, IFNULL(cu.mst_village_id, 0) AS mst_village_id,
+           IFNULL(c.pdi_hours, 0) AS pdi_hours, 'N' AS ExtendedWarranty,
+           x.post_season AS PostSeasonServiceCount, x.free_services AS FreeServicesCount,
+           IF(x.post_season = 0, 1, 0) AS isPostSeason, IF(x.free_services < 3 AND c.sale_date + INTERVAL 2 YEAR >= CURDATE(), 1, 0) AS isFreeServices,
+           2000 AS WarrantyHours, fn_rcv_dmy(c.sale_date + INTERVAL 1 YEAR) AS PostSeasonWarrantyDate
+      FROM trn_chassis c
+      LEFT JOIN adm_dealer sd ON sd.adm_dealer_id = c.adm_dealer_id
+      LEFT JOIN mst_customer cu ON cu.mst_customer_id = c.mst_customer_id
+      LEFT JOIN mst_state st ON st.mst_state_id = cu.mst_state_id
+      LEFT JOIN mst_district di ON di.mst_district_id = cu.mst_district_id
+      LEFT JOIN mst_tehsil te ON te.mst_tehsil_id = cu.mst_tehsil_id
+      LEFT JOIN mst_village vi ON vi.mst_village_id = cu.mst_village_id
+      LEFT JOIN mst_pincode pc ON pc.pincode = cu.pincode AND pc.mst_tehsil_id = cu.mst_tehsil_id
+      LEFT JOIN mst_material m ON m.mst_material_id = c.mst_material_id
+      LEFT JOIN mst_model md ON md.mst_model_id = c.mst_model_id
+      LEFT JOIN mst_color col ON col.mst_color_id = c.mst_color_id
+      LEFT JOIN srv_appointment ap ON ap.appointment_id = (SELECT a.appointment_id FROM srv_appointment a
+                WHERE a.chasis_no = c.chasis_no AND a.adm_dealer_id = p_dealer AND a.status = 'O' ORDER BY a.appointment_date DESC LIMIT 1)
+      LEFT JOIN tmp_rcv_jc lj ON lj.jobcard_id = (SELECT MAX(j.jobcard_id) FROM tmp_rcv_jc j WHERE j.jobcard_status NOT IN ('1', '2'))
+      LEFT JOIN srv_mst_service_type lst ON lst.service_type_id = lj.service_type_id
+      LEFT JOIN tmp_rcv_jc pj ON pj.jobcard_id = (SELECT MAX(j.jobcard_id) FROM tmp_rcv_jc j WHERE j.jobcard_status NOT IN ('1', '2') AND j.jobcard_id < lj.jobcard_id)
+      LEFT JOIN tmp_rcv_jc fj ON fj.jobcard_id = (SELECT MAX(j.jobcard_id) FROM tmp_rcv_jc j WHERE j.failure_date IS NOT NULL)
+      JOIN (SELECT IFNULL(SUM(s.name LIKE '%Post%Season%'), 0) AS post_season, IFNULL(SUM(s.name LIKE '%Free%'), 0) AS free_services
+              FROM tmp_rcv_jc j JOIN srv_mst_service_type s ON s.service_type_id = j.service_type_id) x
+     WHERE c.chassis_id = v_id;
+    SELECT j.jobcard_id, CASE j.job_type_id WHEN 1 THEN 'Service' WHEN 2 THEN 'Repair' WHEN 3 THEN 'PDI' ELSE 'Other' END AS job_type,
+           IFNULL(s.name, '') AS service_type, IFNULL(j.service_subtypes, '') AS service_subtype, fn_rcv_dmy(j.job_date) AS service_date,
+           IFNULL(j.hours_driven, 0) AS service_hours, j.jobcard_no, IFNULL(i.invoice_no, '') AS invoice_no, fn_rcv_dmy(i.invoice_date) AS invoice_date,
+           IFNULL(i.grand_total, 0) AS invoice_amount, IFNULL(j.service_type_id, 0) AS service_subtype_id
+      FROM tmp_rcv_jc j
+      LEFT JOIN srv_mst_service_type s ON s.service_type_id = j.service_type_id
+      LEFT JOIN srv_invoice i ON i.srv_invoice_id = (SELECT MAX(i2.srv_invoice_id) FROM srv_invoice i2 WHERE i2.jobcard_id = j.jobcard_id AND i2.is_performa = 'N')
+     ORDER BY j.job_date DESC, j.jobcard_id DESC;
+    SELECT p.jobcard_id, IFNULL(m.material_code, '') AS part_no, IFNULL(m.name, '') AS part_desc, p.qty,
+           CASE p.bill_to WHEN 1 THEN 'Paid' WHEN 2 THEN 'Warranty' WHEN 3 THEN 'Free' ELSE 'Redo' END AS bill_type, p.bill_to
+      FROM tmp_rcv_jc j JOIN srv_jobcard_part_dtl p ON p.jobcard_id = j.jobcard_id
+      LEFT JOIN mst_material m ON m.mst_material_id = p.part_id;
+    SELECT k.jobcard_id, IFNULL(g.name, '') AS complaint_group, IFNULL(k.complaint_desc, '') AS complaint
+      FROM tmp_rcv_jc j JOIN srv_jobcard_complaint k ON k.jobcard_id = j.jobcard_id AND k.is_active = 1
+      LEFT JOIN srv_mst_complaint_group g ON g.complaint_group_id = k.complaint_group_id;
+    SELECT o.jobcard_id, IFNULL(o.act_complaint_desc, '') AS actual_complaint, IFNULL(o.observation_desc, '') AS observation
+      FROM tmp_rcv_jc j JOIN srv_jobcard_observation o ON o.jobcard_id = j.jobcard_id;
+    SELECT IFNULL(a.jobcard_id, 0) AS jobcard_id, a.appointment_id, a.appointment_no, fn_rcv_dmy(a.appointment_date) AS appointment_date,
+           fn_rcv_dmy(a.booking_date) AS booking_date
+      FROM srv_appointment a WHERE a.chasis_no = TRIM(p_chasis) AND a.adm_dealer_id = p_dealer AND a.status = 'O'
+     ORDER BY a.appointment_date;
+    SELECT 0 AS none LIMIT 0;
+    SELECT IFNULL(SUM(i.grand_total - i.paid_amount), 0) AS payable_amount
+      FROM tmp_rcv_jc j JOIN srv_invoice i ON i.jobcard_id = j.jobcard_id AND i.is_performa = 'N';
+    DROP TEMPORARY TABLE IF EXISTS tmp_rcv_jc;
+  END IF;
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_service_get_tractor_customer_details $$
+CREATE PROCEDURE usp_api_service_get_tractor_customer_details(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN chasis_no VARCHAR(50), IN active_job VARCHAR(5))
+BEGIN
+  CALL rcv_customer_details(0, user_id, branch_id, dealer_id, company_id, chasis_no, active_job);
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_service_get_tractor_customer_details_new $$
+CREATE PROCEDURE usp_api_service_get_tractor_customer_details_new(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN chasis_no VARCHAR(50), IN active_job VARCHAR(5))
+BEGIN
+  CALL rcv_customer_details(0, user_id, branch_id, dealer_id, company_id, chasis_no, active_job);
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_service_get_tractor_customer_detail $$
+CREATE PROCEDURE usp_api_service_get_tractor_customer_detail(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN chasis_no VARCHAR(50), IN active_job VARCHAR(5))
+BEGIN
+  CALL rcv_customer_details(0, user_id, branch_id, dealer_id, company_id, chasis_no, active_job);
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_service_get_tractor_customer_details_new_machinery $$
+CREATE PROCEDURE usp_api_service_get_tractor_customer_details_new_machinery(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN chasis_no VARCHAR(50), IN active_job VARCHAR(5))
+BEGIN
+  CALL rcv_customer_details(1, user_id, branch_id, dealer_id, company_id, chasis_no, active_job);
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_service_get_fm_customer_details_fm $$
+CREATE PROCEDURE usp_api_service_get_fm_customer_details_fm(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN chasis_no VARCHAR(50), IN active_job VARCHAR(5))
+BEGIN
+  CALL rcv_customer_details(1, user_id, branch_id, dealer_id, company_id, chasis_no, active_job);
+END $$
+
+-- Registers a tractor (p_mach 0) or machine (1) bought elsewhere, with its customer, for service.
+-- A mobile number already registered is used only when p_proceed is Y. result: the customer id,
+-- or 0 with a message, -1 user.
+DROP PROCEDURE IF EXISTS rcv_new_customer $$
+CREATE PROCEDURE rcv_new_customer(IN p_mach INT, IN p_user INT, IN p_branch INT, IN p_dealer INT, IN p_company INT,
+  IN p_name VARCHAR(200), IN p_father VARCHAR(200), IN p_mobile VARCHAR(20), IN p_state INT, IN p_district INT, IN p_tehsil INT,
+  IN p_village INT, IN p_address VARCHAR(300), IN p_pincode VARCHAR(10), IN p_material INT, IN p_chasis VARCHAR(50),
+  IN p_engine VARCHAR(50), IN p_date VARCHAR(60), IN p_reg VARCHAR(30), IN p_proceed VARCHAR(5))
+BEGIN
+  DECLARE v_cust INT;
+  DECLARE v_cname VARCHAR(200);
+  DECLARE v_status VARCHAR(20);
+  DECLARE v_owner VARCHAR(200);
+  DECLARE v_model, v_variant, v_color INT;
+  DECLARE v_date DATETIME;
+  DECLARE EXIT HANDLER FOR SQLEXCEPTION BEGIN ROLLBACK; SELECT -99 AS result, 'Error occurred' AS message; END;
+  SET v_date = fn_psl_date(p_date);
+  SELECT c.status, IFNULL(cu.customer_name, '') INTO v_status, v_owner
+    FROM trn_chassis c LEFT JOIN mst_customer cu ON cu.mst_customer_id = c.mst_customer_id WHERE c.chasis_no = TRIM(p_chasis);
+  SELECT m.mst_model_id, m.mst_variant_id, m.mst_color_id INTO v_model, v_variant, v_color
+    FROM mst_material m WHERE m.mst_material_id = p_material AND m.material_type = IF(p_mach = 1, 'IMPLEMENT', 'TRACTOR') AND m.is_active = 1;
+  SELECT cu.mst_customer_id, cu.customer_name INTO v_cust, v_cname
+    FROM mst_customer cu WHERE cu.mob_number = TRIM(p_mobile) AND cu.is_active = 1 ORDER BY cu.mst_customer_id LIMIT 1;
+  IF fn_rcv_user_ok(p_user, p_dealer, p_company) = 0 THEN
+    SELECT -1 AS result, 'Invalid User' AS message;
+  ELSEIF v_model IS NULL THEN
+    SELECT 0 AS result, IF(p_mach = 1, 'Invalid Machinery Model', 'Invalid Tractor Model') AS message;
+  ELSEIF v_status IS NOT NULL THEN
+    SELECT 0 AS result, IF(v_owner <> '', CONCAT('This Chassis Number is already registered with customer ', v_owner),
+           'This Chassis Number is in dealer stock') AS message;
+  ELSEIF v_date IS NULL OR DATE(v_date) > CURDATE() THEN
+    SELECT 0 AS result, 'Invalid Purchase Date' AS message;
+  ELSEIF v_cust IS NOT NULL AND UPPER(IFNULL(p_proceed, 'N')) <> 'Y' THEN
+    SELECT 0 AS result, CONCAT('Mobile number already registered with customer ', v_cname, '. Proceed to add to this customer?') AS message;
+  ELSE
+    START TRANSACTION;
+    IF v_cust IS NULL THEN
+      INSERT INTO mst_customer (adm_company_id, adm_dealer_id, branch_id, customer_name, father_name, mob_number, address1,
+        mst_state_id, mst_district_id, mst_tehsil_id, mst_village_id, pincode, c_by)
+      VALUES (p_company, p_dealer, p_branch, TRIM(p_name), p_father, TRIM(p_mobile), p_address, p_state, p_district, p_tehsil, p_village, p_pincode, p_user);
+      SET v_cust = LAST_INSERT_ID();
+    END IF;
+    INSERT INTO trn_chassis (adm_company_id, chasis_no, engine_no, mst_material_id, mst_model_id, mst_variant_id, mst_color_id,
+      adm_dealer_id, branch_id, status, mst_customer_id, sale_date, reg_no, c_by)
+    VALUES (p_company, TRIM(p_chasis), NULLIF(TRIM(p_engine), ''), p_material, v_model, v_variant, v_color,
+      p_dealer, p_branch, 'SOLD', v_cust, v_date, NULLIF(TRIM(p_reg), ''), p_user);
+    COMMIT;
+    SELECT v_cust AS result, 'Customer saved' AS message;
+  END IF;
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_save_new_tractor_customer $$
+CREATE PROCEDURE usp_api_save_new_tractor_customer(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN customer_name VARCHAR(200), IN father_name VARCHAR(200), IN mobile_no VARCHAR(20), IN state_id INT, IN district_id INT,
+  IN tehsil_id INT, IN village_id INT, IN address VARCHAR(300), IN pincode VARCHAR(10), IN material_id INT, IN chasis_no VARCHAR(50),
+  IN engine_no VARCHAR(50), IN purchase_date VARCHAR(60), IN reg_no VARCHAR(30), IN proceed VARCHAR(5))
+BEGIN
+  CALL rcv_new_customer(0, user_id, branch_id, dealer_id, company_id, customer_name, father_name, mobile_no, state_id, district_id,
+    tehsil_id, village_id, address, pincode, material_id, chasis_no, engine_no, purchase_date, reg_no, proceed);
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_save_new_tractor_customer_machinery $$
+CREATE PROCEDURE usp_api_save_new_tractor_customer_machinery(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN customer_name VARCHAR(200), IN father_name VARCHAR(200), IN mobile_no VARCHAR(20), IN state_id INT, IN district_id INT,
+  IN tehsil_id INT, IN village_id INT, IN address VARCHAR(300), IN pincode VARCHAR(10), IN material_id INT, IN chasis_no VARCHAR(50),
+  IN engine_no VARCHAR(50), IN purchase_date VARCHAR(60), IN reg_no VARCHAR(30), IN proceed VARCHAR(5))
+BEGIN
+  CALL rcv_new_customer(1, user_id, branch_id, dealer_id, company_id, customer_name, father_name, mobile_no, state_id, district_id,
+    tehsil_id, village_id, address, pincode, material_id, chasis_no, engine_no, purchase_date, reg_no, proceed);
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_save_new_FM_customer $$
+CREATE PROCEDURE usp_api_save_new_FM_customer(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN customer_name VARCHAR(200), IN father_name VARCHAR(200), IN mobile_no VARCHAR(20), IN state_id INT, IN district_id INT,
+  IN tehsil_id INT, IN village_id INT, IN address VARCHAR(300), IN pincode VARCHAR(10), IN material_id INT, IN chasis_no VARCHAR(50),
+  IN engine_no VARCHAR(50), IN purchase_date VARCHAR(60), IN reg_no VARCHAR(30), IN proceed VARCHAR(5))
+BEGIN
+  CALL rcv_new_customer(1, user_id, branch_id, dealer_id, company_id, customer_name, father_name, mobile_no, state_id, district_id,
+    tehsil_id, village_id, address, pincode, material_id, chasis_no, engine_no, purchase_date, reg_no, proceed);
+END $$
+
+-- Updates the customer of a job card. result: the customer id, or -1 user, -2 customer type,
+-- -3 loyalty, 0 with a message.
+DROP PROCEDURE IF EXISTS usp_api_update_jobcard_customer $$
+CREATE PROCEDURE usp_api_update_jobcard_customer(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT, IN customer_id INT,
+  IN customer_name VARCHAR(200), IN father_name VARCHAR(200), IN mobile_no VARCHAR(20), IN state_id INT, IN district_id INT,
+  IN tehsil_id INT, IN village_id INT, IN customer_type_id INT, IN loyalty_id INT, IN GstIn VARCHAR(20))
+BEGIN
+  IF fn_rcv_user_ok(user_id, dealer_id, company_id) = 0 THEN
+    SELECT -1 AS result, '' AS message;
+  ELSEIF IFNULL(customer_type_id, 0) > 0 AND NOT EXISTS (SELECT 1 FROM adm_reference_list r WHERE r.ref_list_id = customer_type_id AND r.ref_code = 'CUSTOMER_TYPE' AND r.is_active = 1) THEN
+    SELECT -2 AS result, '' AS message;
+  ELSEIF IFNULL(loyalty_id, 0) > 0 AND NOT EXISTS (SELECT 1 FROM adm_reference_list r WHERE r.ref_list_id = loyalty_id AND r.ref_code = 'CUSTOMER_LOYALTY' AND r.is_active = 1) THEN
+    SELECT -3 AS result, '' AS message;
+  ELSEIF NOT EXISTS (SELECT 1 FROM mst_customer cu WHERE cu.mst_customer_id = customer_id AND cu.is_active = 1) THEN
+    SELECT 0 AS result, 'Invalid Customer' AS message;
+  ELSEIF NOT EXISTS (SELECT 1 FROM mst_village v JOIN mst_tehsil t ON t.mst_tehsil_id = v.mst_tehsil_id JOIN mst_district d ON d.mst_district_id = t.mst_district_id
+                      WHERE v.mst_village_id = village_id AND t.mst_tehsil_id = tehsil_id AND d.mst_district_id = district_id AND d.mst_state_id = state_id) THEN
+    SELECT 0 AS result, 'Invalid Location' AS message;
+  ELSEIF EXISTS (SELECT 1 FROM mst_customer cu WHERE cu.mob_number = TRIM(mobile_no) AND cu.mst_customer_id <> customer_id AND cu.is_active = 1) THEN
+    SELECT 0 AS result, 'Mobile number already registered with another customer' AS message;
+  ELSE
+    UPDATE mst_customer cu SET cu.customer_name = TRIM(customer_name), cu.father_name = father_name, cu.mob_number = TRIM(mobile_no),
+           cu.mst_state_id = state_id, cu.mst_district_id = district_id, cu.mst_tehsil_id = tehsil_id, cu.mst_village_id = village_id,
+           cu.customer_type_id = IF(IFNULL(customer_type_id, 0) > 0, customer_type_id, cu.customer_type_id),
+           cu.loyalty_id = IF(IFNULL(loyalty_id, 0) > 0, loyalty_id, cu.loyalty_id),
+           cu.gstin_number = IFNULL(NULLIF(TRIM(GstIn), ''), cu.gstin_number), cu.u_by = user_id, cu.u_time = NOW()
+     WHERE cu.mst_customer_id = customer_id;
+    SELECT customer_id AS result, 'Customer updated' AS message;
+  END IF;
+END $$
+
+-- Checks an appointment for a job card: Id the appointment id, or 0 with the reason
+DROP PROCEDURE IF EXISTS usp_appointment_validate $$
+CREATE PROCEDURE usp_appointment_validate(IN appointment_no VARCHAR(40), IN adm_dealer_id INT, IN jobcard_date VARCHAR(60))
+BEGIN
+  DECLARE v_id INT;
+  DECLARE v_status CHAR(1);
+  DECLARE v_date DATETIME;
+  SELECT a.appointment_id, a.status, a.appointment_date INTO v_id, v_status, v_date
+    FROM srv_appointment a WHERE a.appointment_no = TRIM(appointment_no) AND a.adm_dealer_id = adm_dealer_id;
+  IF v_id IS NULL THEN
+    SELECT 0 AS Id, 'Invalid Appointment Number' AS Message;
+  ELSEIF v_status = 'X' THEN
+    SELECT 0 AS Id, 'This Appointment is cancelled' AS Message;
+  ELSEIF v_status = 'J' THEN
+    SELECT 0 AS Id, 'A job card is already opened against this Appointment' AS Message;
+  ELSEIF DATE(IFNULL(fn_psl_date(jobcard_date), NOW())) <> DATE(v_date) THEN
+    SELECT 0 AS Id, CONCAT('This Appointment is for ', fn_rcv_dmy(v_date)) AS Message;
+  ELSE
+    SELECT v_id AS Id, 'Valid Appointment' AS Message;
+  END IF;
+END $$
+
+-- Services (job cards closed or invoiced) of a tractor, at any dealer
+DROP PROCEDURE IF EXISTS usp_api_service_get_tractor_past_services $$
+CREATE PROCEDURE usp_api_service_get_tractor_past_services(IN user_id INT, IN adm_dealer_id INT, IN adm_company_id INT, IN chasis_no VARCHAR(50))
+BEGIN
+  SELECT j.srv_jobcard_id AS service_id, IFNULL(s.name, '') AS service_type, fn_rcv_dmy(j.job_date) AS date_of_service,
+         IFNULL(j.hours_driven, 0) AS hours
+    FROM srv_jobcard j LEFT JOIN srv_mst_service_type s ON s.service_type_id = j.service_type_id
+   WHERE fn_rcv_user_ok(user_id, adm_dealer_id, adm_company_id) = 1 AND j.chasis_no = TRIM(chasis_no) AND j.jobcard_status NOT IN ('1', '2')
+   ORDER BY j.job_date DESC, j.srv_jobcard_id DESC;
+END $$
+
+-- Job cards of a tractor (trn_chassis id) with their invoice amounts
+DROP PROCEDURE IF EXISTS usp_api_service_get_followups_data_HISTORY $$
+CREATE PROCEDURE usp_api_service_get_followups_data_HISTORY(IN vehicleid INT)
+BEGIN
+  SELECT CASE j.job_type_id WHEN 1 THEN 'Service' WHEN 2 THEN 'Repair' WHEN 3 THEN 'PDI' ELSE 'Other' END AS job_type,
+         IFNULL(s.name, '') AS service_type, IFNULL(j.service_subtypes, '') AS service_subtype, j.jobcard_no,
+         fn_rcv_dmy(j.job_date) AS service_date, IFNULL(j.hours_driven, 0) AS service_hours,
+         IFNULL((SELECT SUM(i.grand_total) FROM srv_invoice i WHERE i.jobcard_id = j.srv_jobcard_id AND i.is_performa = 'N'), 0) AS invoice_amount,
+         j.srv_jobcard_id AS jobcard_id
+    FROM trn_chassis c
+    JOIN srv_jobcard j ON j.chasis_no = c.chasis_no
+    LEFT JOIN srv_mst_service_type s ON s.service_type_id = j.service_type_id
+   WHERE c.chassis_id = vehicleid
+   ORDER BY j.job_date DESC, j.srv_jobcard_id DESC;
+END $$
+
+-- Models serviced (of the company's own make and competitors'), with a material of each
+DROP PROCEDURE IF EXISTS usp_api_service_get_model_master $$
+CREATE PROCEDURE usp_api_service_get_model_master(IN dealer_id INT, IN company_id INT)
+BEGIN
+  SELECT md.mst_model_id AS id, md.code, md.name, IFNULL(md.short_name, '') AS short_name, IFNULL(md.image_name, '') AS model_image,
+         md.is_competitor, IFNULL(md.mst_manufacturer_id, 0) AS mst_manufacturer_id,
+         IFNULL((SELECT MIN(m.mst_material_id) FROM mst_material m WHERE m.mst_model_id = md.mst_model_id AND m.is_active = 1), 0) AS mst_material_id,
+         md.is_active, md.is_service
+    FROM mst_model md
+   WHERE md.adm_company_id = company_id AND md.is_service = 1 AND EXISTS (SELECT 1 FROM adm_dealer d WHERE d.adm_dealer_id = dealer_id)
+   ORDER BY md.name;
+END $$
+
+-- Help videos and documents by language, for warranty claims and for a role
+DROP PROCEDURE IF EXISTS usp_en_claim_help $$
+CREATE PROCEDURE usp_en_claim_help(IN ClaimId INT)
+BEGIN
+  SELECT l.name AS LanguageName, IFNULL(h.video_url, '') AS VideoURL, IFNULL(h.pdf_url, '') AS PdfURL, l.mst_language_id AS LanguageId
+    FROM srv_help_media h JOIN mst_language l ON l.mst_language_id = h.mst_language_id
+   WHERE h.context = 'CLAIM' AND h.claim_id = IFNULL(ClaimId, 0) AND h.is_active = 1 ORDER BY l.mst_language_id;
+END $$
+
+DROP PROCEDURE IF EXISTS usp_en_Regional_Lang $$
+CREATE PROCEDURE usp_en_Regional_Lang(IN RoleCode VARCHAR(20))
+BEGIN
+  SELECT l.name AS LanguageName, IFNULL(h.video_url, '') AS VideoURL, IFNULL(h.pdf_url, '') AS PdfURL, l.mst_language_id AS LanguageId
+    FROM srv_help_media h JOIN mst_language l ON l.mst_language_id = h.mst_language_id
+   WHERE h.context = 'ROLE' AND h.role_code = RoleCode AND h.is_active = 1 ORDER BY l.mst_language_id;
+END $$
+
+DELIMITER ;
