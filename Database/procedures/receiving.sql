@@ -1356,3 +1356,26 @@ BEGIN
 END $$
 
 DELIMITER ;
+
+DELIMITER $$
+
+-- Read by the receiving and PDI PDFs; owned by the sales area (salesorders.sql makes them anew),
+-- made here only where it has not.
+CREATE PROCEDURE IF NOT EXISTS sp_GetCompanyIdByUserId(IN UserId INT, IN ModuleFlag VARCHAR(20))
+BEGIN
+  SELECT c.adm_company_id AS ID, c.name AS CompanyName, 'Content/Images/background.png' AS BackgroundImgSrc,
+         'Content/Images/logo.png' AS LogoSrc, 'Content/Images/favicon.png' AS FavIconSrc,
+         CONCAT(IFNULL(c.short_name, c.name), ' ', IFNULL(ModuleFlag, 'DMS')) AS AppName,
+         'Content/Images/login.png' AS LoginFrontImage, 'Tractor' AS ProductType, c.code AS UniqueIdentifier,
+         c.phone AS HelpdeskNumber, c.email AS OEMEmail, 90 AS deactivation_days, c.code AS CompanyCode,
+         'N' AS IsERP, '' AS ERPName
+    FROM adm_company c
+   WHERE c.adm_company_id = IFNULL((SELECT u.adm_company_id FROM adm_user u WHERE u.adm_user_id = UserId), 1);
+END $$
+
+CREATE PROCEDURE IF NOT EXISTS GetDealerLogoById(IN DealerId INT)
+BEGIN
+  SELECT d.code AS file_name FROM adm_dealer d WHERE 1 = 0;
+END $$
+
+DELIMITER ;
