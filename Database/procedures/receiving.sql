@@ -1165,8 +1165,9 @@ BEGIN
 END $$
 
 -- Registers a tractor (p_mach 0) or machine (1) bought elsewhere, with its customer, for service.
--- A mobile number already registered is used only when p_proceed is Y. result: the customer id,
--- or 0 with a message, -1 user.
+-- A mobile number already registered stops the save unless p_proceed is S (save a new customer
+-- anyway) or U (use that customer, updated with the details given). result: the customer id, or 0
+-- with a message, -1 user.
 DROP PROCEDURE IF EXISTS rcv_new_customer $$
 CREATE PROCEDURE rcv_new_customer(IN p_mach INT, IN p_user INT, IN p_branch INT, IN p_dealer INT, IN p_company INT,
   IN p_name VARCHAR(200), IN p_father VARCHAR(200), IN p_mobile VARCHAR(20), IN p_state INT, IN p_district INT, IN p_tehsil INT,
@@ -1196,11 +1197,16 @@ BEGIN
            'This Chassis Number is in dealer stock') AS message;
   ELSEIF v_date IS NULL OR DATE(v_date) > CURDATE() THEN
     SELECT 0 AS result, 'Invalid Purchase Date' AS message;
-  ELSEIF v_cust IS NOT NULL AND UPPER(IFNULL(p_proceed, 'N')) <> 'Y' THEN
-    SELECT 0 AS result, CONCAT('Mobile number already registered with customer ', v_cname, '. Proceed to add to this customer?') AS message;
+  ELSEIF v_cust IS NOT NULL AND UPPER(IFNULL(p_proceed, '')) NOT IN ('S', 'U') THEN
+    SELECT 0 AS result, CONCAT('Mobile number already registered with customer ', v_cname, '. Save as a new customer or use this one?') AS message;
   ELSE
     START TRANSACTION;
-    IF v_cust IS NULL THEN
+    IF v_cust IS NOT NULL AND UPPER(p_proceed) = 'U' THEN
+      UPDATE mst_customer cu SET cu.customer_name = TRIM(p_name), cu.father_name = IFNULL(p_father, cu.father_name), cu.address1 = IFNULL(p_address, cu.address1),
+             cu.mst_state_id = p_state, cu.mst_district_id = p_district, cu.mst_tehsil_id = p_tehsil, cu.mst_village_id = p_village,
+             cu.pincode = IFNULL(p_pincode, cu.pincode), cu.u_by = p_user, cu.u_time = NOW()
+       WHERE cu.mst_customer_id = v_cust;
+    ELSE
       INSERT INTO mst_customer (adm_company_id, adm_dealer_id, branch_id, customer_name, father_name, mob_number, address1,
         mst_state_id, mst_district_id, mst_tehsil_id, mst_village_id, pincode, c_by)
       VALUES (p_company, p_dealer, p_branch, TRIM(p_name), p_father, TRIM(p_mobile), p_address, p_state, p_district, p_tehsil, p_village, p_pincode, p_user);

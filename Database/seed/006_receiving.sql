@@ -84,7 +84,7 @@ INSERT INTO srv_help_media (context, claim_id, role_code, mst_language_id, video
 SELECT 'CLAIM', 0, NULL, l.mst_language_id, CONCAT('Content/Help/Warranty/claim_', LOWER(l.code), '.mp4'), CONCAT('Content/Help/Warranty/claim_', LOWER(l.code), '.pdf')
   FROM mst_language l;
 INSERT INTO srv_help_media (context, claim_id, role_code, mst_language_id, video_url, pdf_url)
-SELECT 'ROLE', 0, r.code, l.mst_language_id, CONCAT('Content/Help/Roles/', LOWER(r.code), '_', LOWER(l.code), '.mp4'), NULL
+SELECT 'ROLE', 0, r.code, l.mst_language_id, CONCAT(LOWER(r.code), '_', LOWER(l.code), '.mp4'), NULL
   FROM adm_role r CROSS JOIN mst_language l;
 
 -- A past service of the sold tractor ZTC9000001 (job card and invoice in the job cards' tables)
