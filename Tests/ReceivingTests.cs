@@ -212,6 +212,8 @@ namespace Zalbevan.CDMS.Tests
 
             Assert.Equal("$400|This Chassis Number already in stock", Call("GetTractorCustomerDetails", Req("ChasisNo", "ZTC0000010")).Type);
             Assert.Equal("$400|Invalid Serial Number", Call("GetFMCustomerDetails", Req("ChasisNo", "ZTC9000002")).Type);
+            Assert.Equal("$400|This tractor billed to Haryana Tractor House", Call("GetTractorCustomerDetailsNew", Req("ChasisNo", "ZTC6000005")).Type);
+            Assert.Equal("$400|This Machinery is billed to you on 02-12-2026.", Call("GetMachineryCustomerDetailsNew", Req("ChasisNo", "ZMC6000002")).Type);
             Assert.Equal("Kuldeep Singh Brar", (string)List(Call("GetFMCustomerDetails", Req("ChasisNo", "OLDM600002")))[0]["CustomerName"]);
         }
 

@@ -1023,36 +1023,72 @@ DELIMITER $$
 -- ---------------------------------------------------------------------------------------------
 
 -- A sold tractor (p_mach 0) or machine (1) with its customer, service facts and history, for
--- opening a job card. result 1, or -1 user, -2 chassis, -3..-6 a job card is open (stage I, II,
--- closed, proforma) unless p_active is Y, -8 pending PDI, -9 in stock, -10 allotted or in transit.
+-- opening a job card. result 1, or < 0 why not, in the codes of the caller (p_codes):
+--   A (GetTractorCustomerDetails, GetFMCustomerDetails): -1 user, -2 chassis, -3/-4/-5/-6 job card
+--     open in stage I / II / closed / proforma (unless p_active is Y), -8 pending PDI, -9 in stock,
+--     -10 allotted or in transit;
+--   B (GetTractorCustomerDetailsNew, GetTractorCustomerDetail): -2 billed to DealerCode, -4 job card
+--     open (JobcardNo, at DealerCode when another dealer's), -5 closed, -7 proforma, -11 allotted,
+--     -14 billed to you, -15/-16 received by you / DealerCode but PDI pending, -18/-19 in your /
+--     DealerCode's stock, -20 not registered, -21 a machine's serial;
+--   C (GetMachineryCustomerDetailsNew): -2 billed to DealerCode on BillingDate, -3 job card open,
+--     -4 closed, -6 proforma, -10 allotted, -13 billed to you, -14/-15 received by you / DealerCode
+--     but PDI pending, -17/-18 in your / DealerCode's stock, -19 not registered, -20 a tractor's chassis.
 -- Result sets: 0 the tractor, 1 job cards, 2 their parts, 3 complaints, 4 observations,
 -- 5 open appointments, 6 (none), 7 amount due on its service invoices.
 DROP PROCEDURE IF EXISTS rcv_customer_details $$
-CREATE PROCEDURE rcv_customer_details(IN p_mach INT, IN p_user INT, IN p_branch INT, IN p_dealer INT, IN p_company INT,
-  IN p_chasis VARCHAR(50), IN p_active VARCHAR(5))
+CREATE PROCEDURE rcv_customer_details(IN p_mach INT, IN p_codes CHAR(1), IN p_user INT, IN p_branch INT, IN p_dealer INT,
+  IN p_company INT, IN p_chasis VARCHAR(50), IN p_active VARCHAR(5))
 BEGIN
   DECLARE v_res INT DEFAULT 1;
-  DECLARE v_id, v_is_mach, v_open_jc INT;
+  DECLARE v_id, v_is_mach, v_open_jc, v_cdealer, v_jc_dealer INT;
   DECLARE v_status VARCHAR(20);
+  DECLARE v_state VARCHAR(20) DEFAULT 'OK';
   DECLARE v_jc_status VARCHAR(2);
-  SELECT c.chassis_id, c.status, IF(m.material_type = 'IMPLEMENT', 1, 0) INTO v_id, v_status, v_is_mach
+  DECLARE v_jc_no VARCHAR(40) DEFAULT '';
+  DECLARE v_name VARCHAR(200) DEFAULT '';
+  DECLARE v_bill_date VARCHAR(10) DEFAULT '';
+  SELECT c.chassis_id, c.status, c.adm_dealer_id, IF(m.material_type = 'IMPLEMENT', 1, 0) INTO v_id, v_status, v_cdealer, v_is_mach
     FROM trn_chassis c LEFT JOIN mst_material m ON m.mst_material_id = c.mst_material_id
    WHERE c.chasis_no = TRIM(p_chasis) LIMIT 1;
-  SELECT j.srv_jobcard_id, j.jobcard_status INTO v_open_jc, v_jc_status FROM srv_jobcard j
+  SELECT j.srv_jobcard_id, j.jobcard_status, j.jobcard_no, j.adm_dealer_id INTO v_open_jc, v_jc_status, v_jc_no, v_jc_dealer FROM srv_jobcard j
    WHERE j.chasis_no = TRIM(p_chasis) AND j.jobcard_status IN ('1', '2', 'C', 'P') ORDER BY j.srv_jobcard_id DESC LIMIT 1;
   IF fn_rcv_user_ok(p_user, p_dealer, p_company) = 0 THEN
-    SET v_res = -1;
-  ELSEIF v_id IS NULL OR v_is_mach <> p_mach THEN
-    SET v_res = -2;
+    SET v_state = 'USER';
+  ELSEIF v_id IS NULL THEN
+    SET v_state = 'NOTFOUND';
+  ELSEIF v_is_mach <> p_mach THEN
+    SET v_state = 'KIND';
+  ELSEIF v_status = 'IN_TRANSIT' THEN
+    SET v_state = IF(v_cdealer = p_dealer, 'TRANSIT_MINE', 'TRANSIT_OTHER');
+    SELECT fn_rcv_dmy(ob.excise_date) INTO v_bill_date FROM srv_oem_billing ob WHERE ob.chasis_no = TRIM(p_chasis);
   ELSEIF v_status = 'IN_STOCK' THEN
-    SET v_res = IF(EXISTS (SELECT 1 FROM srv_pdi p WHERE p.chasis_no = TRIM(p_chasis) AND p.status = 'P'), -8, -9);
+    SET v_state = CONCAT(IF(EXISTS (SELECT 1 FROM srv_pdi p WHERE p.chasis_no = TRIM(p_chasis) AND p.status = 'P'), 'PDI', 'STOCK'),
+                         IF(v_cdealer = p_dealer, '_MINE', '_OTHER'));
   ELSEIF v_status <> 'SOLD' THEN
-    SET v_res = -10;
+    SET v_state = 'ALLOTTED';
   ELSEIF v_open_jc IS NOT NULL AND UPPER(IFNULL(p_active, 'N')) <> 'Y' THEN
-    SET v_res = CASE v_jc_status WHEN '1' THEN -3 WHEN '2' THEN -4 WHEN 'C' THEN -5 ELSE -6 END;
+    SET v_state = CONCAT('JC', v_jc_status);
   END IF;
+  IF v_state IN ('TRANSIT_OTHER', 'PDI_OTHER', 'STOCK_OTHER') OR (v_state IN ('JC1', 'JC2') AND v_jc_dealer <> p_dealer) THEN
+    SELECT d.name INTO v_name FROM adm_dealer d WHERE d.adm_dealer_id = IF(v_state LIKE 'JC%', v_jc_dealer, v_cdealer);
+  END IF;
+  SET v_res = CASE
+    WHEN v_state = 'OK' THEN 1
+    WHEN v_state = 'USER' THEN -1
+    WHEN p_codes = 'A' THEN CASE v_state WHEN 'NOTFOUND' THEN -2 WHEN 'KIND' THEN -2 WHEN 'JC1' THEN -3 WHEN 'JC2' THEN -4
+      WHEN 'JCC' THEN -5 WHEN 'JCP' THEN -6 WHEN 'PDI_MINE' THEN -8 WHEN 'PDI_OTHER' THEN -8 WHEN 'STOCK_MINE' THEN -9
+      WHEN 'STOCK_OTHER' THEN -9 ELSE -10 END
+    WHEN p_codes = 'B' THEN CASE v_state WHEN 'NOTFOUND' THEN -20 WHEN 'KIND' THEN -21 WHEN 'TRANSIT_MINE' THEN -14
+      WHEN 'TRANSIT_OTHER' THEN -2 WHEN 'PDI_MINE' THEN -15 WHEN 'PDI_OTHER' THEN -16 WHEN 'STOCK_MINE' THEN -18
+      WHEN 'STOCK_OTHER' THEN -19 WHEN 'JC1' THEN -4 WHEN 'JC2' THEN -4 WHEN 'JCC' THEN -5 WHEN 'JCP' THEN -7 ELSE -11 END
+    ELSE CASE v_state WHEN 'NOTFOUND' THEN -19 WHEN 'KIND' THEN -20 WHEN 'TRANSIT_MINE' THEN -13
+      WHEN 'TRANSIT_OTHER' THEN -2 WHEN 'PDI_MINE' THEN -14 WHEN 'PDI_OTHER' THEN -15 WHEN 'STOCK_MINE' THEN -17
+      WHEN 'STOCK_OTHER' THEN -18 WHEN 'JC1' THEN -3 WHEN 'JC2' THEN -3 WHEN 'JCC' THEN -4 WHEN 'JCP' THEN -6 ELSE -10 END
+  END;
   IF v_res < 0 THEN
-    SELECT v_res AS result;
+    SELECT v_res AS result, IFNULL(v_name, '') AS DealerCode, IFNULL(v_bill_date, '') AS BillingDate, IFNULL(v_jc_no, '') AS JobcardNo,
+           '' AS InstallerName;
   ELSE
     DROP TEMPORARY TABLE IF EXISTS tmp_rcv_jc;
     CREATE TEMPORARY TABLE tmp_rcv_jc AS
@@ -1133,35 +1169,35 @@ DROP PROCEDURE IF EXISTS usp_api_service_get_tractor_customer_details $$
 CREATE PROCEDURE usp_api_service_get_tractor_customer_details(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
   IN chasis_no VARCHAR(50), IN active_job VARCHAR(5))
 BEGIN
-  CALL rcv_customer_details(0, user_id, branch_id, dealer_id, company_id, chasis_no, active_job);
+  CALL rcv_customer_details(0, 'A', user_id, branch_id, dealer_id, company_id, chasis_no, active_job);
 END $$
 
 DROP PROCEDURE IF EXISTS usp_api_service_get_tractor_customer_details_new $$
 CREATE PROCEDURE usp_api_service_get_tractor_customer_details_new(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
   IN chasis_no VARCHAR(50), IN active_job VARCHAR(5))
 BEGIN
-  CALL rcv_customer_details(0, user_id, branch_id, dealer_id, company_id, chasis_no, active_job);
+  CALL rcv_customer_details(0, 'B', user_id, branch_id, dealer_id, company_id, chasis_no, active_job);
 END $$
 
 DROP PROCEDURE IF EXISTS usp_api_service_get_tractor_customer_detail $$
 CREATE PROCEDURE usp_api_service_get_tractor_customer_detail(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
   IN chasis_no VARCHAR(50), IN active_job VARCHAR(5))
 BEGIN
-  CALL rcv_customer_details(0, user_id, branch_id, dealer_id, company_id, chasis_no, active_job);
+  CALL rcv_customer_details(0, 'B', user_id, branch_id, dealer_id, company_id, chasis_no, active_job);
 END $$
 
 DROP PROCEDURE IF EXISTS usp_api_service_get_tractor_customer_details_new_machinery $$
 CREATE PROCEDURE usp_api_service_get_tractor_customer_details_new_machinery(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
   IN chasis_no VARCHAR(50), IN active_job VARCHAR(5))
 BEGIN
-  CALL rcv_customer_details(1, user_id, branch_id, dealer_id, company_id, chasis_no, active_job);
+  CALL rcv_customer_details(1, 'C', user_id, branch_id, dealer_id, company_id, chasis_no, active_job);
 END $$
 
 DROP PROCEDURE IF EXISTS usp_api_service_get_fm_customer_details_fm $$
 CREATE PROCEDURE usp_api_service_get_fm_customer_details_fm(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
   IN chasis_no VARCHAR(50), IN active_job VARCHAR(5))
 BEGIN
-  CALL rcv_customer_details(1, user_id, branch_id, dealer_id, company_id, chasis_no, active_job);
+  CALL rcv_customer_details(1, 'A', user_id, branch_id, dealer_id, company_id, chasis_no, active_job);
 END $$
 
 -- Registers a tractor (p_mach 0) or machine (1) bought elsewhere, with its customer, for service.
