@@ -185,11 +185,18 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("Amrik Singh", (string)found["CustomerName"]);
             Assert.Equal("15-03-2022", (string)found["TractorPurchaseDate"]);
 
-            var seeded = (JObject)List(Call("GetTractorCustomerDetailsNew", Req("ChasisNo", "ZTC9000001")))[0];
-            Assert.Equal("JC/D1001/06001", (string)seeded["History"][0]["JobcardNo"]);
-            Assert.Equal("850.00", (string)seeded["PayableAmount"]);
-            long vehicleId = Convert.ToInt64(Db("SELECT chassis_id FROM trn_chassis WHERE chasis_no = 'ZTC9000001'"));
+            // a service of it, as the job cards (J19, J20) store it
+            Db("INSERT INTO srv_jobcard (adm_company_id, adm_dealer_id, branch_id, jobcard_no, jobcard_status, cust_id, chasis_no, job_date, hours_driven, job_type_id) " +
+               "VALUES (1, 1, 1, 'JC/TEST/6001', 'I', @p0, 'OLD6000001', '2026-10-20 10:00:00', 52, 1)", int.Parse(saved.Text));
+            Db("INSERT INTO srv_invoice (adm_company_id, adm_dealer_id, branch_id, jobcard_id, invoice_no, invoice_date, is_performa, grand_total, paid_amount) " +
+               "SELECT 1, 1, 1, j.srv_jobcard_id, 'SI/TEST/6001', '2026-10-20 17:00:00', 'N', 1850, 1000 FROM srv_jobcard j WHERE j.jobcard_no = 'JC/TEST/6001'");
+            var withHistory = (JObject)List(Call("GetTractorCustomerDetailsNew", Req("ChasisNo", "OLD6000001")))[0];
+            Assert.Equal("JC/TEST/6001", (string)withHistory["History"][0]["JobcardNo"]);
+            Assert.Equal("20-10-2026", (string)withHistory["LastServiceDate"]);
+            Assert.Equal("850.00", (string)withHistory["PayableAmount"]);
+            long vehicleId = Convert.ToInt64(Db("SELECT chassis_id FROM trn_chassis WHERE chasis_no = 'OLD6000001'"));
             Assert.Equal(1850, (int)List(Call("GetServiceHistory", new { VehicleId = vehicleId }))[0]["InvoiceAmount"]);
+            Assert.Equal(52, (int)List(Call("GetTractorPastServiceHist", Req("ChasisNo", "OLD6000001")))[0]["Hours"]);
         }
 
         [Fact]

@@ -87,13 +87,3 @@ INSERT INTO srv_help_media (context, claim_id, role_code, mst_language_id, video
 SELECT 'ROLE', 0, r.code, l.mst_language_id, CONCAT(LOWER(r.code), '_', LOWER(l.code), '.mp4'), NULL
   FROM adm_role r CROSS JOIN mst_language l;
 
--- A past service of the sold tractor ZTC9000001 (job card and invoice in the job cards' tables)
-INSERT INTO srv_mst_service_type (job_type_id, name) SELECT 1, '1st Free Service' FROM DUAL
- WHERE NOT EXISTS (SELECT 1 FROM srv_mst_service_type s WHERE s.name = '1st Free Service');
-INSERT INTO srv_jobcard (adm_company_id, adm_dealer_id, branch_id, jobcard_no, jobcard_status, cust_id, chasis_no, engine_no,
-  job_date, hours_driven, job_type_id, service_type_id, service_hours)
-SELECT 1, 1, 1, 'JC/D1001/06001', 'I', 1, 'ZTC9000001', 'ZTE9000001', '2026-10-20 10:00:00', 52, 1, s.service_type_id, 250
-  FROM srv_mst_service_type s WHERE s.name = '1st Free Service' LIMIT 1;
-INSERT INTO srv_invoice (adm_company_id, adm_dealer_id, branch_id, jobcard_id, invoice_no, invoice_date, is_performa, grand_total, paid_amount)
-SELECT 1, 1, 1, j.srv_jobcard_id, 'SI/D1001/06001', '2026-10-20 17:00:00', 'N', 1850.00, 1000.00
-  FROM srv_jobcard j WHERE j.jobcard_no = 'JC/D1001/06001';
