@@ -217,7 +217,7 @@ namespace Zalbevan.CDMS.Tests
             Assert.NotEqual(first.Text, add("Other Brar", "OLDM600003", "S", machinery).Text);
             Assert.Equal("$400|This Chassis Number is already registered with customer Kuldeep Singh Brar", add("X", "OLDM600001", "S", machinery).Type);
 
-            Assert.Equal("$400|This Chassis Number already in stock", Call("GetTractorCustomerDetails", Req("ChasisNo", "ZTC0000010")).Type);
+            Assert.Equal("$400|This Chassis Number is already alloted or transferred.", Call("GetTractorCustomerDetails", Req("ChasisNo", "ZTC6000005")).Type);
             Assert.Equal("$400|Invalid Serial Number", Call("GetFMCustomerDetails", Req("ChasisNo", "ZTC9000002")).Type);
             Assert.Equal("$400|This tractor billed to Haryana Tractor House", Call("GetTractorCustomerDetailsNew", Req("ChasisNo", "ZTC6000005")).Type);
             Assert.Equal("$400|This Machinery is billed to you on 02-12-2026.", Call("GetMachineryCustomerDetailsNew", Req("ChasisNo", "ZMC6000002")).Type);

@@ -167,6 +167,11 @@ BEGIN
   ELSE
     SET v_res = -11;
   END IF;
+  -- the machinery screen knows fewer codes: another dealer's PDI as its stock, allotted or sold as
+  -- not available, a transfer of the other kind as none
+  IF p_mach = 1 THEN
+    SET v_res = CASE v_res WHEN -15 THEN -3 WHEN -21 THEN -12 WHEN -23 THEN -12 WHEN -17 THEN -11 WHEN -20 THEN -11 ELSE v_res END;
+  END IF;
 
   IF v_res > 0 THEN
     SELECT v_res AS result, v_name AS dlr_code,
