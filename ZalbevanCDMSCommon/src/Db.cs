@@ -289,6 +289,9 @@ namespace Zalbevan.CDMS.Repository
             string name = (spName ?? string.Empty).Replace("[", string.Empty).Replace("]", string.Empty).Trim();
             if (name.StartsWith("dbo.", StringComparison.OrdinalIgnoreCase))
                 name = name.Substring(4);
+            // MariaDB names are at most 64 characters: a longer SQL Server name is created cut to 64.
+            if (name.Length > 64)
+                name = name.Substring(0, 64);
             return name;
         }
 
