@@ -1,0 +1,103 @@
+using System.Collections.Generic;
+using System.Linq;
+using MySqlConnector;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Zalbevan.CDMS.Tests
+{
+    // Service job cards (J19) and service invoices (J20); each test works on its own seeded sold tractor.
+    public class JobCardTests
+    {
+        static JObject Call(string endpoint, object body)
+        {
+            return Api.Read<JObject>(Api.Post("API/CDMS/Service/" + endpoint, body));
+        }
+
+        static JArray Ok(JObject res)
+        {
+            Assert.Equal("$200", (string)res["Type"]);
+            return JArray.Parse((string)res["Text"]);
+        }
+
+        static object Card(string chassis, long syncId) => new object[] { new {
+            UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1, JobcardId = 0, CustomerId = 0, ChasisNo = chassis,
+            JobCardDate = "2026-12-10T10:00:00", HoursDriven = 300, JobTypeId = 1, ServiceTypeId = 2, ServiceSubTypes = new[] { 3 },
+            IsInsideWorkshop = "Y", IsNormalService = "Y", EstCost = 2000, IsStandByTractor = "N", SyncId = syncId, isWeb = "N",
+            Complaints = new[] { new { JobCardComplaintId = 0, CustComplaintGroupId = 7001, CustComplaints = 7002, CustComplaintDecp = "Smoke", IsRepeatComplaint = "N" } },
+            WarrantyTypeId = 7001 } };
+
+        static object Close(int jobcardId, int partId, int qty) => new object[] { new {
+            UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1, JobcardId = jobcardId, Mechanic1Id = 2, BayId = 1, FuelLevel = 2,
+            GeneralChecklists = new[] { 7001 }, StartTime = "2026-12-10T11:00:00", ServiceDueDate = "2027-03-10T00:00:00", ServiceDueHours = 550,
+            CloseDate = "2026-12-10T15:00:00", mechanic_ids = "2",
+            Parts = new[] { new { PartId = partId, IsLocal = "N", QTY = qty } },
+            ActualComplaints = new object[0],
+            Jobs = new[] { new { OperationCodeId = 7002, JobDescriptionId = 7002, Sublet = "N" } } } };
+
+        static int Spare(string code) => (int)Api.Scalar("SELECT mst_material_id FROM mst_material WHERE material_code = @c", new MySqlParameter("@c", code));
+        static int Stock(int part) => (int)Api.Scalar("SELECT stock FROM trn_spare_stock WHERE branch_id = 1 AND mst_material_id = @p", new MySqlParameter("@p", part));
+
+        [Fact]
+        public void J19_job_card_opened_listed_and_closed_with_parts_out_of_stock()
+        {
+            var saved = Ok(Call("SaveServiceJobCardStage1New", Card("ZTC7000001", 19001)))[0];
+            int id = (int)saved["JobCardId"];
+            Assert.Equal(19001L, (long)saved["SyncId"]);
+            Assert.StartsWith("JC-D1001-", (string)saved["JobCardNumber"]);
+
+            var card = Ok(Call("GetServiceJobCardsById", new { UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1, JobcardId = id }))[0];
+            Assert.Equal("1", (string)card["Stage"]);
+            Assert.Equal("Harpal Singh", (string)card["CustomerName"]);   // the tractor's owner, from the chassis
+            Assert.Equal("Smoke", (string)card["Complaints"][0]["ComplaintName"]);
+
+            int part = Spare("SP-AF-002");
+            int before = Stock(part);
+            Assert.Equal(1, (int)Ok(Call("SaveJobcardCloseNew", Close(id, part, 3)))[0]["Status"]);
+            Assert.Equal(before - 3, Stock(part));
+            Assert.Equal("C", (string)Api.Scalar("SELECT jobcard_status FROM srv_jobcard WHERE srv_jobcard_id = @id", new MySqlParameter("@id", id)));
+            // 2 hours x 900 + 18% tax, from the operation master
+            Assert.Equal(2124.00m, (decimal)Api.Scalar("SELECT total_amount FROM srv_jobcard_job_dtl WHERE jobcard_id = @id AND is_active = 1", new MySqlParameter("@id", id)));
+        }
+
+        [Fact]
+        public void J20_closed_job_card_invoiced_numbered_listed_and_offered_for_receipt()
+        {
+            int id = (int)Ok(Call("SaveServiceJobCardStage1New", Card("ZTC7000002", 20001)))[0]["JobCardId"];
+            Ok(Call("SaveJobcardCloseNew", Close(id, Spare("SP-OF-001"), 1)));
+            int jobId = (int)Api.Scalar("SELECT srv_jobcard_job_dtl_id FROM srv_jobcard_job_dtl WHERE jobcard_id = @id AND is_active = 1", new MySqlParameter("@id", id));
+            var inv = Ok(Call("SaveServiceInvoiceNew", new object[] { new {
+                UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1, JobcardId = id, InvoiceDate = "2026-12-10T16:00:00", IsPerforma = "N",
+                BillRegLab = 1700, BillTaxLab = 306, TotalValue = 2006, FinalInvoice = 2006, ModeOfPaymentId = 4,
+                Jobs = new[] { new { JobcardId = id, JobId = jobId, Units = 2, Rate = 850, TaxId = 1, TaxPercent = 18, TaxAmount = 306, IsFixed = "Y", NetAmount = 2006, BillToId = 1 } },
+                Parts = new object[0], Sublets = new object[0] } }))[0];
+            int invoiceId = (int)inv["InvoiceId"];
+            Assert.Equal("I", (string)Api.Scalar("SELECT jobcard_status FROM srv_jobcard WHERE srv_jobcard_id = @id", new MySqlParameter("@id", id)));
+            Assert.Equal(2006.00m, (decimal)Api.Scalar("SELECT total_amount FROM srv_jobcard_job_dtl WHERE srv_jobcard_job_dtl_id = @j", new MySqlParameter("@j", jobId)));
+
+            var listed = Ok(Call("GetServiceInvoicesNew", new { UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1 })).First(x => (int)x["JobCardId"] == id);
+            Assert.Equal(invoiceId, (int)listed["InvoiceId"]);
+            Assert.StartsWith("INV-D1001-", (string)listed["InvoiceNo"]);
+            Assert.Equal(2006.00m, (decimal)listed["FinalInvoice"]);
+            var receipt = Ok(Call("GetServiceInvoiceReceipts", new { UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1 })).First(x => (int)x["InvoiceId"] == invoiceId);
+            Assert.Equal(2006.00m, (decimal)receipt["InvoiceAmount"]);
+        }
+
+        [Fact]
+        public void Job_card_refuses_a_second_open_card_too_little_stock_and_invoicing_before_close()
+        {
+            int id = (int)Ok(Call("SaveServiceJobCardStage1New", Card("ZTC7000003", 21001)))[0]["JobCardId"];
+            Assert.StartsWith("$400|A jobcard is already open", (string)Call("SaveServiceJobCardStage1New", Card("ZTC7000003", 21002))["Type"]);
+
+            var inv = Call("SaveServiceInvoiceNew", new object[] { new { UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1, JobcardId = id,
+                Jobs = new object[0], Parts = new object[0], Sublets = new object[0] } });
+            Assert.Equal("$400|Jobcard should be closed before invoicing", (string)inv["Type"]);
+
+            int part = Spare("SP-CP-003");
+            int before = Stock(part);
+            Assert.Equal("$400|Insufficient stock for part SP-CP-003", (string)Call("SaveJobcardCloseNew", Close(id, part, before + 1))["Type"]);
+            Assert.Equal(before, Stock(part));
+            Assert.Equal("1", (string)Api.Scalar("SELECT jobcard_status FROM srv_jobcard WHERE srv_jobcard_id = @id", new MySqlParameter("@id", id)));
+        }
+    }
+}
