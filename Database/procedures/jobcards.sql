@@ -893,7 +893,7 @@ END$$
 DELIMITER ;
 
 -- Receiving spares sent from another branch of the dealer: the transfer's lines go into this branch's stock.
--- result: the transfer id, -1 user, -2 transfer not found/not for this branch, -3 already received
+-- result: the transfer id, -1 user, -2 not sent to this branch, -3 already received, -4 no such transfer
 DROP PROCEDURE IF EXISTS usp_api_save_spare_receiving_get_new;
 DELIMITER $$
 CREATE PROCEDURE usp_api_save_spare_receiving_get_new(IN user_id INT, IN dealer_id INT, IN company_id INT, IN branch_id INT, IN to_branch_id INT,
@@ -906,7 +906,8 @@ BEGIN
   SELECT o.status, o.to_branch_id INTO v_status, v_to FROM trn_spare_outward o
    WHERE o.trn_outward_id = trn_outward_id AND o.adm_dealer_id = dealer_id;
   IF srv_user_ok(user_id, company_id, dealer_id) = 0 THEN SELECT -1 AS result;
-  ELSEIF v_status IS NULL OR v_to <> COALESCE(NULLIF(to_branch_id, 0), branch_id) THEN SELECT -2 AS result;
+  ELSEIF v_status IS NULL THEN SELECT -4 AS result;
+  ELSEIF v_to <> COALESCE(NULLIF(to_branch_id, 0), branch_id) THEN SELECT -2 AS result;
   ELSEIF v_status = 'RECEIVED' THEN SELECT -3 AS result;
   ELSE
     INSERT INTO trn_spare_stock (adm_dealer_id, branch_id, mst_material_id, stock)
@@ -950,7 +951,7 @@ BEGIN
     FROM v_srv_jc_accessory x JOIN tmp_jc s ON s.jobcard_id = x.jobcard_id;
   SELECT x.`jobcard_id`, x.`jobcard_complaint_id`, x.`image_name`, x.`srv_jobcard_file_id`, x.`jobcard_accessories_id`, x.`context`
     FROM v_srv_jc_file x JOIN tmp_jc s ON s.jobcard_id = x.jobcard_id;
-  SELECT x.`jobcard_id`, x.`job_type`, x.`service_type`, x.`service_subtype`, x.`service_date`, x.`service_hours`, x.`jobcard_no`, x.`invoice_no`, x.`invoice_date`, x.`invoice_amount`
+  SELECT x.`jobcard_id`, x.`job_type`, x.`service_type`, x.`service_subtype`, x.`service_date`, x.`service_hours`, x.`jobcard_no`, x.`invoice_no`, x.`invoice_date`, x.`invoice_amount`, x.`chasis_no`
     FROM v_srv_jc_history x WHERE x.chasis_no IN (SELECT chasis_no FROM tmp_jc) ORDER BY x.jobcard_id;
   DROP TEMPORARY TABLE tmp_jc;
 END$$
@@ -1193,5 +1194,227 @@ BEGIN
   SELECT x.`jobcard_id`, x.`mechanic_id`
     FROM srv_jobcard_mechanic x JOIN tmp_jc s ON s.jobcard_id = x.jobcard_id;
   DROP TEMPORARY TABLE tmp_jc;
+END$$
+DELIMITER ;
+
+-- ---------------------------------------------------------------------------------------------
+-- Job card PDF: the card with its dealer, customer, service history, complaints, checklist,
+-- readings, labour, previous service and parts. result 1 (make the PDF), -1 user, -2 job card.
+DROP PROCEDURE IF EXISTS srv_jobcard_pdf_dtl;
+DELIMITER $$
+CREATE PROCEDURE srv_jobcard_pdf_dtl(IN p_user INT, IN p_dealer INT, IN p_company INT, IN p_jc INT, IN p_machinery TINYINT)
+BEGIN
+  DECLARE v_chasis VARCHAR(50);
+  DECLARE v_prev INT;
+  SELECT chasis_no INTO v_chasis FROM srv_jobcard WHERE srv_jobcard_id = p_jc AND adm_dealer_id = p_dealer AND is_machinery = p_machinery;
+  IF srv_user_ok(p_user, p_company, p_dealer) = 0 THEN SELECT -1 AS result, '' AS pdf_name, '' AS dealer_email;
+  ELSEIF v_chasis IS NULL THEN SELECT -2 AS result, '' AS pdf_name, '' AS dealer_email;
+  ELSE
+    SELECT MAX(srv_jobcard_id) INTO v_prev FROM srv_jobcard WHERE chasis_no = v_chasis AND srv_jobcard_id < p_jc;
+    SELECT 1 AS result, j.pdf_name, COALESCE(NULLIF(d.dealer_email, ''), d.email) AS dealer_email, d.name AS dealer_name, d.code AS dealer_code,
+           d.gstnumber AS dealer_gst, CONCAT_WS(', ', d.address1, d.city_name) AS dealer_address, b.name AS dealer_location, d.pincode AS dealer_pincode,
+           d.phone AS dealer_phone, IF(j.is_inside = 'Y', 'Workshop', 'Field') AS jc_location, j.jobcard_no AS jc_no,
+           DATE_FORMAT(j.job_date, '%d-%m-%Y') AS jc_date, DATE_FORMAT(j.job_date, '%H:%i') AS jc_time, j.stand_by, j.chasis_no, j.engine_no,
+           COALESCE(mt.name, h.name) AS material, j.veh_reg_no, h.customer_name, h.father_name, h.village AS customer_village, h.mob_number AS customer_phone,
+           h.purchase_date AS awdd_date, j.hours_driven AS meter_reading,
+           IF(j.service_type_id = 1, '&#10004;', '') AS is_free, IF(j.service_type_id = 2, '&#10004;', '') AS is_paid,
+           IF(j.job_type_id = 3, '&#10004;', '') AS is_accident, IF(j.is_inside = 'N', '&#10004;', '') AS is_doorstep,
+           h.failure_date, j.failure_hours, TRIM(CONCAT(COALESCE(a.name, ''), ' ', COALESCE(a.last_name, ''))) AS service_advisor,
+           COALESCE(j.est_amount, 0) AS est_cost, DATE_FORMAT(j.exp_del_date, '%d-%m-%Y') AS est_date, DATE_FORMAT(j.exp_del_date, '%H:%i') AS est_time,
+           CAST(j.bay_id AS CHAR) AS bay_name, TRIM(CONCAT(COALESCE(m.name, ''), ' ', COALESCE(m.last_name, ''))) AS mechanic,
+           DATE_FORMAT(j.job_date, '%H:%i') AS in_time, DATE_FORMAT(j.start_time, '%d-%m-%Y') AS job_start_date, DATE_FORMAT(j.start_time, '%H:%i') AS job_start_time,
+           COALESCE((SELECT SUM(x.total_amount) FROM srv_jobcard_job_dtl x WHERE x.jobcard_id = j.srv_jobcard_id AND x.is_active = 1), 0) AS labour_total_amt,
+           DATE_FORMAT(j.jobcard_close_date, '%d-%m-%Y') AS job_finish_date, DATE_FORMAT(j.jobcard_close_date, '%H:%i') AS job_finish_time,
+           h.next_due_date AS next_srv_date, j.service_hours AS next_srv_hours
+      FROM srv_jobcard j JOIN v_srv_jc_hdr h ON h.srv_jobcard_id = j.srv_jobcard_id
+      JOIN adm_dealer d ON d.adm_dealer_id = j.adm_dealer_id
+      LEFT JOIN mst_vendor b ON b.mst_vendor_id = j.branch_id
+      LEFT JOIN trn_chassis c ON c.chasis_no = j.chasis_no
+      LEFT JOIN mst_material mt ON mt.mst_material_id = c.mst_material_id
+      LEFT JOIN adm_user au ON au.adm_user_id = j.advisor_id LEFT JOIN mst_employee a ON a.mst_employee_id = au.mst_employee_id
+      LEFT JOIN adm_user mu ON mu.adm_user_id = j.mechanic_id LEFT JOIN mst_employee m ON m.mst_employee_id = mu.mst_employee_id
+     WHERE j.srv_jobcard_id = p_jc;
+    SELECT service_date, service_hours FROM v_srv_jc_history WHERE chasis_no = v_chasis AND jobcard_id < p_jc ORDER BY jobcard_id LIMIT 8;
+    SELECT compl_description AS complaint, IF(repeat_compl = 'Y', 'Yes', 'No') AS is_repeat, '' AS remarks
+      FROM v_srv_jc_complaint WHERE jobcard_id = p_jc ORDER BY jobcard_complaint_id;
+    SELECT k.name AS checklist_name, IF(c.jobcard_id IS NULL, 'No', 'Yes') AS remarks
+      FROM srv_mst_checklist k LEFT JOIN srv_jobcard_checklist c ON c.gen_chklst_id = k.gen_chklst_id AND c.jobcard_id = p_jc ORDER BY k.gen_chklst_id;
+    SELECT battery_voltage, IF(fuel_level = 0, '&#10004;', '') AS fuel_empty, IF(fuel_level = 1, '&#10004;', '') AS fuel_qrtr,
+           IF(fuel_level = 2, '&#10004;', '') AS fuel_half, IF(fuel_level = 3, '&#10004;', '') AS fuel_34th, IF(fuel_level = 4, '&#10004;', '') AS fuel_full,
+           fr_lh_pressure AS fr_lh, fr_rh_pressure AS fr_rh, rr_lh_pressure AS rr_lh, rr_rh_pressure AS rr_rh,
+           cell_gravity_1 AS gravity_1, cell_gravity_2 AS gravity_2, cell_gravity_3 AS gravity_3, cell_gravity_4 AS gravity_4,
+           cell_gravity_5 AS gravity_5, cell_gravity_6 AS gravity_6
+      FROM srv_jobcard WHERE srv_jobcard_id = p_jc;
+    SELECT operation_code AS labour_code, operation_name AS job_description, units AS hours, total_amount AS amount, IF(sublet = 'Y', 'Sublet', '') AS remarks
+      FROM v_srv_jc_job WHERE jobcard_id = p_jc ORDER BY srv_jobcard_job_dtl_id;
+    SELECT p.jobcard_no AS jc_no, DATE_FORMAT(p.job_date, '%d-%m-%Y') AS jc_date, p.hours_driven AS meter_reading, st.name AS service_type,
+           sst.name AS service_subtype, TRIM(CONCAT(COALESCE(a.name, ''), ' ', COALESCE(a.last_name, ''))) AS service_advisor,
+           TRIM(CONCAT(COALESCE(m.name, ''), ' ', COALESCE(m.last_name, ''))) AS mechanic,
+           COALESCE((SELECT SUM(x.total_amount) FROM srv_jobcard_job_dtl x WHERE x.jobcard_id = p.srv_jobcard_id AND x.is_active = 1), 0) AS labour_amt,
+           COALESCE((SELECT SUM(x.total_amount) FROM srv_jobcard_part_dtl x WHERE x.jobcard_id = p.srv_jobcard_id), 0) AS parts_amt,
+           COALESCE((SELECT SUM(x.total_amount) FROM srv_jobcard_job_dtl x WHERE x.jobcard_id = p.srv_jobcard_id AND x.is_active = 1), 0)
+           + COALESCE((SELECT SUM(x.total_amount) FROM srv_jobcard_part_dtl x WHERE x.jobcard_id = p.srv_jobcard_id), 0) AS total_amt
+      FROM srv_jobcard p
+      LEFT JOIN srv_mst_service_type st ON st.service_type_id = p.service_type_id
+      LEFT JOIN srv_mst_service_subtype sst ON sst.service_subtype_id = CAST(SUBSTRING_INDEX(NULLIF(p.service_subtypes, ''), ',', 1) AS INT)
+      LEFT JOIN adm_user au ON au.adm_user_id = p.advisor_id LEFT JOIN mst_employee a ON a.mst_employee_id = au.mst_employee_id
+      LEFT JOIN adm_user mu ON mu.adm_user_id = p.mechanic_id LEFT JOIN mst_employee m ON m.mst_employee_id = mu.mst_employee_id
+     WHERE p.srv_jobcard_id = v_prev;
+    SELECT compl_description AS complaint FROM v_srv_jc_complaint WHERE jobcard_id = v_prev;
+    SELECT code AS part_no, hsn_code, COALESCE(description, name) AS part_desc, qty, sell_price, disc_amount,
+           ROUND(qty * sell_price - disc_amount, 2) AS taxable, tax_percent / 2 AS cgst_rate, tax_percent / 2 AS sgst_rate, 0 AS igst_rate,
+           ROUND(tax_amount / 2, 2) AS cgst_amt, ROUND(tax_amount / 2, 2) AS sgst_amt, 0 AS igst_amt, total_amount
+      FROM v_srv_jc_part WHERE jobcard_id = p_jc ORDER BY srv_jobcard_part_dtl_id;
+  END IF;
+END$$
+DELIMITER ;
+DROP PROCEDURE IF EXISTS usp_api_get_jobcard_dtl;
+DELIMITER $$
+CREATE PROCEDURE usp_api_get_jobcard_dtl(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT, IN jobcard_id INT, IN stage VARCHAR(2))
+BEGIN
+  CALL srv_jobcard_pdf_dtl(user_id, dealer_id, company_id, jobcard_id, 0);
+END$$
+DELIMITER ;
+DROP PROCEDURE IF EXISTS usp_api_get_jobcard_dtl_machinery;
+DELIMITER $$
+CREATE PROCEDURE usp_api_get_jobcard_dtl_machinery(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT, IN jobcard_id INT, IN stage VARCHAR(2))
+BEGIN
+  CALL srv_jobcard_pdf_dtl(user_id, dealer_id, company_id, jobcard_id, 1);
+END$$
+DELIMITER ;
+DROP PROCEDURE IF EXISTS usp_api_get_jobcard_dtl_fm;
+DELIMITER $$
+CREATE PROCEDURE usp_api_get_jobcard_dtl_fm(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT, IN jobcard_id INT, IN stage VARCHAR(2))
+BEGIN
+  CALL srv_jobcard_pdf_dtl(user_id, dealer_id, company_id, jobcard_id, 1);
+END$$
+DELIMITER ;
+-- The PDF made for a job card is kept against it; answers rows changed
+DROP PROCEDURE IF EXISTS usp_api_upd_jobcard_pdf;
+DELIMITER $$
+CREATE PROCEDURE usp_api_upd_jobcard_pdf(IN user_id INT, IN dealer_id INT, IN company_id INT, IN jobcard_id INT, IN stage VARCHAR(2), IN pdf_name VARCHAR(300))
+BEGIN
+  UPDATE srv_jobcard j SET j.pdf_name = pdf_name, j.u_by = user_id, j.u_time = NOW()
+   WHERE j.srv_jobcard_id = jobcard_id AND j.adm_dealer_id = dealer_id;
+  SELECT ROW_COUNT() AS result;
+END$$
+DELIMITER ;
+
+-- Service invoice PDF: the invoice with dealer and customer, parts, labour, sublets, misc charge, HSN/SAC summary,
+-- tax summaries, gate pass and complaints. result 1, -1 user, -2 invoice.
+DROP PROCEDURE IF EXISTS srv_invoice_pdf_dtl;
+DELIMITER $$
+CREATE PROCEDURE srv_invoice_pdf_dtl(IN p_user INT, IN p_dealer INT, IN p_company INT, IN p_jc INT, IN p_inv INT)
+BEGIN
+  DECLARE v_inv INT;
+  SELECT i.srv_invoice_id INTO v_inv FROM srv_invoice i
+   WHERE i.jobcard_id = p_jc AND i.adm_dealer_id = p_dealer AND (i.srv_invoice_id = p_inv OR COALESCE(p_inv, 0) = 0)
+   ORDER BY i.srv_invoice_id DESC LIMIT 1;
+  IF srv_user_ok(p_user, p_company, p_dealer) = 0 THEN SELECT -1 AS result, '' AS pdf_name, '' AS dealer_email;
+  ELSEIF v_inv IS NULL THEN SELECT -2 AS result, '' AS pdf_name, '' AS dealer_email;
+  ELSE
+    SELECT 1 AS result, i.pdf_name, COALESCE(NULLIF(d.dealer_email, ''), d.email) AS dealer_email, d.name AS dealer_name, d.description AS dealer_description,
+           d.code AS dealer_code, d.gstnumber AS dealer_gst, CONCAT_WS(', ', d.address1, d.city_name) AS dealer_address, d.city_name AS dealer_location,
+           b.name AS branch_location, d.pincode AS dealer_pincode, d.phone AS dealer_phone, h.jobcard_no, h.job_date AS jobcard_date,
+           i.invoice_no, DATE_FORMAT(i.invoice_date, '%d-%m-%Y') AS invoice_date, IF(i.is_performa = 'Y', 'Proforma Invoice', 'Tax Invoice') AS invoice_type,
+           h.customer_name, h.father_name, c.address1 AS customer_address1, '' AS customer_address2, h.village AS customer_village,
+           h.tehsil AS customer_tehsil, h.district AS customer_district, h.mob_number AS customer_phone, h.chasis_no, h.engine_no,
+           h.name AS model, h.veh_reg_no AS reg_no, h.purchase_date AS delivery_date, h.hours_driven AS hmr, CAST(h.job_type_id AS CHAR) AS job_type,
+           st.name AS service_type, sst.name AS service_subtype, i.grand_total,
+           ROUND(i.grand_total - ROUND(i.grand_total), 2) AS round_off, h.additional_comments AS remarks,
+           TRIM(CONCAT(COALESCE(u.first_name, ''), ' ', COALESCE(u.last_name, ''))) AS created_by,
+           DATE_FORMAT(NOW(), '%d-%m-%Y') AS curr_date, DATE_FORMAT(NOW(), '%H:%i') AS curr_time,
+           'Goods once sold will not be taken back. Subject to local jurisdiction.' AS tnc, h.next_due_date, h.next_due_hours,
+           c.gstin_number AS CustomerGstIn
+      FROM srv_invoice i JOIN v_srv_jc_hdr h ON h.srv_jobcard_id = i.jobcard_id
+      JOIN adm_dealer d ON d.adm_dealer_id = i.adm_dealer_id
+      LEFT JOIN mst_vendor b ON b.mst_vendor_id = i.branch_id
+      LEFT JOIN mst_customer c ON c.mst_customer_id = h.cust_id
+      LEFT JOIN srv_mst_service_type st ON st.service_type_id = h.service_type_id
+      LEFT JOIN srv_mst_service_subtype sst ON sst.service_subtype_id = h.service_subtype_id
+      LEFT JOIN adm_user u ON u.adm_user_id = i.c_by
+     WHERE i.srv_invoice_id = v_inv;
+    SELECT code AS part_no, hsn_code, COALESCE(description, name) AS part_desc, qty, sell_price, disc_amount,
+           ROUND(qty * sell_price - disc_amount, 2) AS taxable, tax_percent / 2 AS cgst_rate, tax_percent / 2 AS sgst_rate, 0 AS igst_rate,
+           ROUND(tax_amount / 2, 2) AS cgst_amt, ROUND(tax_amount / 2, 2) AS sgst_amt, 0 AS igst_amt, total_amount, IF(bill_to = 1, 'N', 'Y') AS is_free
+      FROM v_srv_jc_part WHERE jobcard_id = p_jc ORDER BY srv_jobcard_part_dtl_id;
+    SELECT sac_code, operation_name AS job_desc, job_rate, disc_amount, ROUND(units * job_rate - disc_amount, 2) AS taxable,
+           tax_percent / 2 AS cgst_rate, tax_percent / 2 AS sgst_rate, 0 AS igst_rate, ROUND(tax_amount / 2, 2) AS cgst_amt,
+           ROUND(tax_amount / 2, 2) AS sgst_amt, 0 AS igst_amt, total_amount, IF(bill_to = 1, 'N', 'Y') AS is_free
+      FROM v_srv_jc_job WHERE jobcard_id = p_jc AND sublet <> 'Y' ORDER BY srv_jobcard_job_dtl_id;
+    SELECT o.name AS sublet_name, s.bill_date, s.bill_no, s.bill_amount, s.charge_amount, s.total_amount
+      FROM v_srv_jc_sublet s LEFT JOIN srv_mst_operation o ON o.operation_code_id = s.operation_code_id WHERE s.jobcard_id = p_jc;
+    SELECT charge_desc AS misc_name, is_discount, charge_amount, charge_amount AS taxable, 9 AS cgst_rate, 9 AS sgst_rate, 0 AS igst_rate,
+           ROUND(charge_amount * 0.09, 2) AS cgst_amt, ROUND(charge_amount * 0.09, 2) AS sgst_amt, 0 AS igst_amt,
+           ROUND(charge_amount * 1.18, 2) AS net_amount
+      FROM srv_invoice WHERE srv_invoice_id = v_inv AND charge_amount <> 0;
+    SELECT x.hsn_sac, SUM(x.taxable) AS taxable, x.rate / 2 AS cgst_rate, x.rate / 2 AS sgst_rate, 0 AS igst_rate,
+           ROUND(SUM(x.tax) / 2, 2) AS cgst_amt, ROUND(SUM(x.tax) / 2, 2) AS sgst_amt, 0 AS igst_amt, SUM(x.total) AS total_amount
+      FROM (SELECT hsn_code AS hsn_sac, qty * sell_price - disc_amount AS taxable, tax_percent AS rate, tax_amount AS tax, total_amount AS total
+              FROM v_srv_jc_part WHERE jobcard_id = p_jc
+            UNION ALL
+            SELECT sac_code, units * job_rate - disc_amount, tax_percent, tax_amount, total_amount FROM v_srv_jc_job WHERE jobcard_id = p_jc AND sublet <> 'Y') x
+     GROUP BY x.hsn_sac, x.rate;
+    SELECT x.tax_percent, SUM(x.tax_amount) AS tax_amount, x.is_hsn
+      FROM (SELECT tax_percent, tax_amount, 'Y' AS is_hsn FROM v_srv_jc_part WHERE jobcard_id = p_jc
+            UNION ALL SELECT tax_percent, tax_amount, 'N' FROM v_srv_jc_job WHERE jobcard_id = p_jc AND sublet <> 'Y') x
+     GROUP BY x.tax_percent, x.is_hsn;
+    SELECT TRIM(CONCAT(COALESCE(m.name, ''), ' ', COALESCE(m.last_name, ''))) AS Mechanic, h.customer_name AS CustomerName, i.invoice_no AS BillNo,
+           DATE_FORMAT(i.invoice_date, '%d-%m-%Y') AS BillDate, h.jobcard_no AS JobCardNo, CONCAT('GP-', i.invoice_no) AS GpNumber,
+           DATE_FORMAT(i.invoice_date, '%d-%m-%Y') AS GatePassDate, h.name AS Model, h.veh_reg_no AS RegNo
+      FROM srv_invoice i JOIN v_srv_jc_hdr h ON h.srv_jobcard_id = i.jobcard_id
+      LEFT JOIN adm_user mu ON mu.adm_user_id = h.mechanic_id LEFT JOIN mst_employee m ON m.mst_employee_id = mu.mst_employee_id
+     WHERE i.srv_invoice_id = v_inv;
+    SELECT tax_percent, SUM(tax_amount) AS tax_amount FROM v_srv_jc_part WHERE jobcard_id = p_jc GROUP BY tax_percent;
+    SELECT compl_description FROM v_srv_jc_complaint WHERE jobcard_id = p_jc;
+  END IF;
+END$$
+DELIMITER ;
+DROP PROCEDURE IF EXISTS usp_api_get_jobcard_invoice_dtl;
+DELIMITER $$
+CREATE PROCEDURE usp_api_get_jobcard_invoice_dtl(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT, IN jobcard_id INT, IN invoice_id INT)
+BEGIN
+  CALL srv_invoice_pdf_dtl(user_id, dealer_id, company_id, jobcard_id, invoice_id);
+END$$
+DELIMITER ;
+DROP PROCEDURE IF EXISTS usp_api_get_jobcard_invoice_dtl_machinery;
+DELIMITER $$
+CREATE PROCEDURE usp_api_get_jobcard_invoice_dtl_machinery(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT, IN jobcard_id INT, IN invoice_id INT)
+BEGIN
+  CALL srv_invoice_pdf_dtl(user_id, dealer_id, company_id, jobcard_id, invoice_id);
+END$$
+DELIMITER ;
+-- The PDF made for an invoice is kept against it; answers rows changed
+DROP PROCEDURE IF EXISTS usp_api_upd_service_invoice_pdf;
+DELIMITER $$
+CREATE PROCEDURE usp_api_upd_service_invoice_pdf(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT, IN invoice_id INT, IN jobcard_id INT, IN pdf_name VARCHAR(300))
+BEGIN
+  UPDATE srv_invoice i SET i.pdf_name = pdf_name, i.u_by = user_id, i.u_time = NOW()
+   WHERE i.srv_invoice_id = invoice_id AND i.jobcard_id = jobcard_id AND i.adm_dealer_id = dealer_id;
+  SELECT ROW_COUNT() AS result;
+END$$
+DELIMITER ;
+
+-- The dealer's logo for the PDFs (also written by the sales order and invoice areas; created here only if missing)
+DELIMITER $$
+CREATE PROCEDURE IF NOT EXISTS GetDealerLogoById(IN DealerId INT)
+BEGIN
+  SELECT d.logo_file_name AS file_name FROM adm_dealer d
+   WHERE d.adm_dealer_id = DealerId AND d.logo_file_name IS NOT NULL AND d.logo_file_name <> '';
+END$$
+DELIMITER ;
+
+-- The company settings the PDFs' logo and brand come from (the same as the invoice area's; created here only if missing)
+DELIMITER $$
+CREATE PROCEDURE IF NOT EXISTS sp_GetCompanyIdByUserId(IN UserId INT, IN ModuleFlag VARCHAR(20))
+BEGIN
+  SELECT c.adm_company_id AS ID, c.name AS CompanyName, 'Content/Images/background.png' AS BackgroundImgSrc,
+         'Content/Images/logo.png' AS LogoSrc, 'Content/Images/favicon.png' AS FavIconSrc,
+         CONCAT(IFNULL(c.short_name, c.name), ' ', IFNULL(ModuleFlag, 'DMS')) AS AppName,
+         'Content/Images/login.png' AS LoginFrontImage, 'Tractor' AS ProductType, c.code AS UniqueIdentifier,
+         c.phone AS HelpdeskNumber, c.email AS OEMEmail, 90 AS deactivation_days, c.code AS CompanyCode,
+         'N' AS IsERP, '' AS ERPName
+    FROM adm_company c
+   WHERE c.adm_company_id = IFNULL((SELECT u.adm_company_id FROM adm_user u WHERE u.adm_user_id = UserId), 1);
 END$$
 DELIMITER ;

@@ -220,3 +220,6 @@ CREATE TABLE IF NOT EXISTS srv_invoice (
   c_by INT, c_time DATETIME DEFAULT CURRENT_TIMESTAMP, u_by INT, u_time DATETIME,
   KEY (adm_dealer_id, branch_id), KEY (jobcard_id)
 );
+
+-- The dealer's logo on the job card and invoice PDFs (the same column the sales order and invoice areas add)
+ALTER TABLE adm_dealer ADD COLUMN IF NOT EXISTS logo_file_name VARCHAR(300);
