@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using MySqlConnector;
@@ -98,6 +99,23 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("$400|Insufficient stock for part SP-CP-003", (string)Call("SaveJobcardCloseNew", Close(id, part, before + 1))["Type"]);
             Assert.Equal(before, Stock(part));
             Assert.Equal("1", (string)Api.Scalar("SELECT jobcard_status FROM srv_jobcard WHERE srv_jobcard_id = @id", new MySqlParameter("@id", id)));
+        }
+
+        [Fact]
+        public void Jobs_added_at_invoice_are_priced_from_the_operation_and_a_removed_job_cannot_be_removed_twice()
+        {
+            int id = (int)Ok(Call("SaveServiceJobCardStage1New", Card("ZTC7000004", 22001)))[0]["JobCardId"];
+            Ok(Call("SaveJobcardCloseNew", Close(id, Spare("SP-OF-001"), 1)));
+            var jobs = Ok(Call("SaveJobcardJobsAtInvoiceNew", new object[] { new { UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1, JobcardId = id,
+                Jobs = new[] { new { OperationCodeId = 7001, JobDescriptionId = 7001, Sublet = "N" } } } }))[0]["Jobs"];
+            var added = jobs.First(j => (int)j["OperationCodeId"] == 7001);
+            Assert.Equal(2, jobs.Count());
+            Assert.Equal(531.00m, (decimal)added["TotalAmount"]);   // 1 hour x 450 + 18%
+
+            var del = new { UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1, JobCardId = id, OperationId = 7001, DescriptionId = 7001, JobId = (int)added["JobId"] };
+            Assert.Equal("OP-RAD-CLN", (string)Call("DeleteJobsAtInvoice", del)["Text"]);
+            Assert.Equal("$400|Invalid Jobcard to delete.", (string)Call("DeleteJobsAtInvoice", del)["Type"]);
+            Assert.Equal(1L, Convert.ToInt64(Api.Scalar("SELECT COUNT(*) FROM srv_jobcard_job_dtl WHERE jobcard_id = @id AND is_active = 1", new MySqlParameter("@id", id))));
         }
     }
 }

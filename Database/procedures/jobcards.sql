@@ -855,7 +855,7 @@ BEGIN
       LEFT JOIN mst_employee e ON e.mst_employee_id = h.mechanic_id
      WHERE i.adm_company_id = p_company AND i.adm_dealer_id = p_dealer AND i.branch_id = p_branch AND i.is_performa = 'N'
        AND h.is_machinery = p_machinery AND i.paid_amount < i.grand_total
-       AND i.invoice_date BETWEEN COALESCE(p_from, '1900-01-01') AND COALESCE(p_to, NOW())
+       AND DATE(i.invoice_date) BETWEEN DATE(COALESCE(p_from, '1900-01-01')) AND DATE(COALESCE(p_to, NOW()))
      ORDER BY i.srv_invoice_id DESC;
   END IF;
 END$$
@@ -1138,7 +1138,7 @@ BEGIN
   CREATE TEMPORARY TABLE tmp_jc (jobcard_id INT PRIMARY KEY, chasis_no VARCHAR(50));
   INSERT INTO tmp_jc SELECT h.srv_jobcard_id, h.chasis_no FROM v_srv_jc_hdr h
    WHERE h.adm_company_id = company_id AND h.adm_dealer_id = dealer_id AND h.branch_id = branch_id AND h.is_machinery = 0
-     AND h.jobcard_status IN ('C','P','I') AND COALESCE(h.close_datetime, h.job_datetime) BETWEEN from_date AND to_date;
+     AND h.jobcard_status IN ('C','P','I') AND DATE(COALESCE(h.close_datetime, h.job_datetime)) BETWEEN DATE(from_date) AND DATE(to_date);
   SELECT h.`service_type_id`, COALESCE((SELECT MAX(i.srv_invoice_id) FROM srv_invoice i WHERE i.jobcard_id = h.srv_jobcard_id), 0) AS srv_invoice_id, h.`jobcard_status`, h.`srv_jobcard_id`, h.`jobcard_no`, h.`jobcard_date`, h.`jobcard_close_date`, h.`cust_id`, h.`customer_name`, h.`mob_number`, h.`customer_district`, h.`customer_tehsil`, h.`customer_village`, h.`location`, h.`chasis_no`, h.`veh_reg_no`, h.`model_code`, h.`name`, h.`model_image`, (SELECT i.pay_type FROM srv_invoice i WHERE i.jobcard_id = h.srv_jobcard_id ORDER BY i.srv_invoice_id DESC LIMIT 1) AS invoice_pay_type, h.`exp_del_date`, h.`next_due_date`, h.`next_due_hours`, h.`delay_reason_id`, h.`other_delay_reason`, h.`additional_comments`, h.`hours_driven`, h.`StateId`, h.`StateName`, h.`ServiceType`, h.`fr_lh_pressure`, h.`fr_rh_pressure`, h.`rr_lh_pressure`, h.`rr_rh_pressure`, h.`fuel_level`, h.`battery_voltage`, h.`cell_gravity_1`, h.`cell_gravity_2`, h.`cell_gravity_3`, h.`cell_gravity_4`, h.`cell_gravity_5`, h.`cell_gravity_6`, h.`sales_date`, h.`job_type_id`, h.`isRepairAlongService`, h.`father_name`, h.`engine_no`
     FROM v_srv_jc_hdr h JOIN tmp_jc s ON s.jobcard_id = h.srv_jobcard_id ORDER BY h.srv_jobcard_id DESC;
   SELECT x.`jobcard_id`, x.`srv_jobcard_job_dtl_id`, x.`operation_code_id`, x.`job_description_id`, x.`sublet`, x.`sublet_id`, x.`units`, x.`job_rate`, x.`is_fixed`, x.`disc_value`, x.`disc_amount`, x.`total_amount`, x.`tax_id`, x.`tax_amount`, x.`bill_to`, x.`tax_percent`, x.`is_fixed_rate`, x.`default_rate`, x.`hours`, x.`sac_code`, x.`default_bill_to`
@@ -1172,7 +1172,7 @@ BEGIN
   CREATE TEMPORARY TABLE tmp_jc (jobcard_id INT PRIMARY KEY, chasis_no VARCHAR(50));
   INSERT INTO tmp_jc SELECT h.srv_jobcard_id, h.chasis_no FROM v_srv_jc_hdr h
    WHERE h.adm_company_id = company_id AND h.adm_dealer_id = dealer_id AND h.branch_id = branch_id AND h.is_machinery = 1
-     AND h.jobcard_status IN ('C','P','I') AND COALESCE(h.close_datetime, h.job_datetime) BETWEEN from_date AND to_date;
+     AND h.jobcard_status IN ('C','P','I') AND DATE(COALESCE(h.close_datetime, h.job_datetime)) BETWEEN DATE(from_date) AND DATE(to_date);
   SELECT h.`service_type_id`, COALESCE((SELECT MAX(i.srv_invoice_id) FROM srv_invoice i WHERE i.jobcard_id = h.srv_jobcard_id), 0) AS srv_invoice_id, h.`jobcard_status`, h.`srv_jobcard_id`, h.`jobcard_no`, h.`jobcard_date`, h.`jobcard_close_date`, h.`cust_id`, h.`customer_name`, h.`mob_number`, h.`customer_district`, h.`customer_tehsil`, h.`customer_village`, h.`location`, h.`chasis_no`, h.`veh_reg_no`, h.`model_code`, h.`name`, h.`model_image`, (SELECT i.pay_type FROM srv_invoice i WHERE i.jobcard_id = h.srv_jobcard_id ORDER BY i.srv_invoice_id DESC LIMIT 1) AS invoice_pay_type, h.`exp_del_date`, h.`next_due_date`, h.`next_due_hours`, h.`delay_reason_id`, h.`other_delay_reason`, h.`additional_comments`, h.`hours_driven`, h.`fr_lh_pressure`, h.`fr_rh_pressure`, h.`rr_lh_pressure`, h.`rr_rh_pressure`, h.`fuel_level`, h.`battery_voltage`, h.`cell_gravity_1`, h.`cell_gravity_2`, h.`cell_gravity_3`, h.`cell_gravity_4`, h.`cell_gravity_5`, h.`cell_gravity_6`, h.`sales_date`, h.`job_type_id`, h.`StateId`, h.`StateName`
     FROM v_srv_jc_hdr h JOIN tmp_jc s ON s.jobcard_id = h.srv_jobcard_id ORDER BY h.srv_jobcard_id DESC;
   SELECT x.`jobcard_id`, x.`srv_jobcard_job_dtl_id`, x.`operation_code_id`, x.`job_description_id`, x.`sublet`, x.`sublet_id`, x.`units`, x.`job_rate`, x.`is_fixed`, x.`disc_value`, x.`disc_amount`, x.`total_amount`, x.`tax_id`, x.`tax_amount`, x.`bill_to`, x.`tax_percent`, x.`is_fixed_rate`, x.`default_rate`, x.`hours`, x.`sac_code`, x.`default_bill_to`

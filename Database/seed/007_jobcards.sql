@@ -28,7 +28,8 @@ SELECT 1, x.chasis, x.engine, m.mst_material_id, m.mst_model_id, m.mst_variant_i
        'P100', 3, 2026, 1, 1, 'SOLD', '2026-04-01', x.inv, x.dt, x.cust, x.dt, x.reg
   FROM (SELECT 'ZTC7000001' AS chasis, 'ZTE7000001' AS engine, 'ZT45-2WD-RED' AS mat, 'PAM/26-27/7001' AS inv, '2026-05-10' AS dt, 1 AS cust, 'PB10AB7001' AS reg
         UNION ALL SELECT 'ZTC7000002', 'ZTE7000002', 'ZT30-2WD-RED', 'PAM/26-27/7002', '2026-06-15', 3, 'PB10AB7002'
-        UNION ALL SELECT 'ZTC7000003', 'ZTE7000003', 'ZT55-4WD-BLU', 'PAM/26-27/7003', '2026-07-20', 1, 'PB10AB7003') x
+        UNION ALL SELECT 'ZTC7000003', 'ZTE7000003', 'ZT55-4WD-BLU', 'PAM/26-27/7003', '2026-07-20', 1, 'PB10AB7003'
+        UNION ALL SELECT 'ZTC7000004', 'ZTE7000004', 'ZT45-2WD-RED', 'PAM/26-27/7004', '2026-08-25', 3, 'PB10AB7004') x
   JOIN mst_material m ON m.material_code = x.mat;
 
 -- Spares sent from Khanna (branch 2) to Ludhiana (branch 1), waiting to be received
