@@ -154,7 +154,8 @@ BEGIN
 END$$
 DELIMITER ;
 
--- Stage I: open (or edit while in stage I) job cards; complaints of the batch go to its job card
+-- Stage I: open (or edit while in stage I) job cards; complaints of the batch go to its job card.
+-- A chassis the dealer never sold (not in trn_chassis) needs the customer id sent with it.
 DROP PROCEDURE IF EXISTS srv_jobcard_stage1_save;
 DELIMITER $$
 CREATE PROCEDURE srv_jobcard_stage1_save(IN p_user INT, IN p_branch INT, IN p_dealer INT, IN p_company INT,
@@ -220,7 +221,8 @@ BEGIN
     ELSE
       SELECT COUNT(*) INTO v_existing FROM srv_jobcard WHERE chasis_no = v_chasis AND jobcard_status IN ('1', '2', 'C', 'P');
       SELECT MAX(mst_customer_id) INTO v_cust FROM trn_chassis WHERE chasis_no = v_chasis;
-      IF v_chasis IS NULL OR v_chasis = '' THEN
+      IF v_chasis IS NULL OR v_chasis = ''
+         OR (NOT EXISTS (SELECT 1 FROM trn_chassis WHERE chasis_no = v_chasis) AND COALESCE((SELECT customer_id FROM tmp_s1 WHERE n = v_n), 0) = 0) THEN
         INSERT INTO tmp_s1_res SELECT v_n, 0, -2, NULL, 'Invalid Chassis Number', sync_id FROM tmp_s1 WHERE n = v_n;
       ELSEIF v_existing > 0 THEN
         INSERT INTO tmp_s1_res SELECT v_n, 0, -3, NULL, 'A jobcard is already open for this chassis number', sync_id FROM tmp_s1 WHERE n = v_n;
