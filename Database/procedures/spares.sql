@@ -897,6 +897,7 @@ proc: BEGIN
   DECLARE v_misc_disc, v_misc_fixed CHAR(1);
   DECLARE EXIT HANDLER FOR SQLEXCEPTION
   BEGIN
+    GET DIAGNOSTICS CONDITION 1 @spr_err = MESSAGE_TEXT;
     ROLLBACK;
     SELECT -99 AS result, '' AS PrvInvoiceDate;
   END;
@@ -1039,7 +1040,7 @@ proc: BEGIN
           INSERT INTO trn_stock_transfer (sale_invoice_id, adm_dealer_id, branch_id, transfer_type_id, transfer_no, transfer_date,
             to_dealer_id, to_branch_id, c_by)
           VALUES (v_inv, dealer_id, branch_id, IF(v_code = 'STB', 1, 2), v_tno, v_date, IF(v_code = 'STD', v_to_dealer, dealer_id),
-            IF(v_code = 'STB', v_to_branch, (SELECT MIN(b.mst_vendor_id) FROM mst_vendor b WHERE b.adm_dealer_id = v_to_dealer AND b.branch_type = 'MAIN')));
+            IF(v_code = 'STB', v_to_branch, (SELECT MIN(b.mst_vendor_id) FROM mst_vendor b WHERE b.adm_dealer_id = v_to_dealer AND b.branch_type = 'MAIN')), user_id);
           SET v_tr = LAST_INSERT_ID();
           -- the parts are in transit at the receiving branch until it takes them in
           INSERT INTO spr_part_stock (adm_dealer_id, branch_id, mst_material_id, intransit_units, u_time)
