@@ -13,6 +13,8 @@ namespace Zalbevan.CDMS.Tests
     public static class Api
     {
         static readonly object gate = new object();
+        // Read once: under Mono, reading the mail settings section (a mail sent) empties AppSettings for the rest of the run.
+        static readonly string connectionString = System.Configuration.ConfigurationManager.AppSettings["CDMS"];
         static HttpClient client;
 
         public static HttpClient Client
@@ -52,7 +54,7 @@ namespace Zalbevan.CDMS.Tests
 
         public static object Scalar(string sql, params MySqlParameter[] parameters)
         {
-            using (var connection = new MySqlConnection(System.Configuration.ConfigurationManager.AppSettings["CDMS"]))
+            using (var connection = new MySqlConnection(connectionString))
             using (var command = new MySqlCommand(sql, connection))
             {
                 command.Parameters.AddRange(parameters);
