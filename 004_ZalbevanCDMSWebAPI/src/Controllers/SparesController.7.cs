@@ -317,10 +317,6 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         {
                             emailSubject = Common.SpareReturnInvoiceSubject;
                             emailBody = Common.SpareReturnInvoiceBody;
-                            // STB and STD use the dealer-transfer save path here, while the
-                            // generator always saves under SpareReturnInvoiceSavePath. The
-                            // attachment path for those categories is built from a different
-                            // format.
                             path = Common.SpareReturnInvoiceSavePath;
                         }
                         else if (inv_ctg == "SD")
@@ -333,7 +329,8 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         {
                             emailSubject = Common.SpareDealerTransferInvoiceSubject;
                             emailBody = Common.SpareDealerTransferInvoiceBody;
-                            path = Common.SpareDealerTransferInvoiceSavePath;
+                            // The generator saves every return invoice under SpareReturnInvoiceSavePath.
+                            path = Common.SpareReturnInvoiceSavePath;
                         }
 
                         System.Collections.ArrayList arr1 = new System.Collections.ArrayList();
