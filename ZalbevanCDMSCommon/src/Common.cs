@@ -276,11 +276,10 @@ namespace Zalbevan.CDMS.Common
             return new SmtpClient(SMTPServer, SMTPPort) { EnableSsl = false, Timeout = SMTPTimeout };
         }
 
-        /// <summary>The sender: appSettings FromEmail, else the from of &lt;smtp&gt; in the config.</summary>
+        /// <summary>The sender: appSettings FromEmail.</summary>
         internal static string SenderAddress()
         {
-            var section = ConfigurationManager.GetSection("system.net/mailSettings/smtp") as System.Net.Configuration.SmtpSection;
-            return FromEmail ?? (section != null && !string.IsNullOrEmpty(section.From) ? section.From : "noreply@localhost");
+            return FromEmail ?? "noreply@localhost";
         }
 
         private static MailMessage NewMail(string displayName, string subject, string body)
