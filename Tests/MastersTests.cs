@@ -80,6 +80,17 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
+        public void J44_Consent_count_of_links_consents_and_deliveries_in_the_range()
+        {
+            var count = Post("API/CDMS/CustomerConsent/GetCount", new { FromDate = "2025-05-01", ToDate = "2025-05-31" });
+            Assert.Equal(new[] { 1, 1, 2, 1, 1, 1 }, new[] { "TotalConsentSent", "ConsentApproved", "TotalDelivery", "DeliveryConsentApproved", "PrivateBank", "PrivateBankConsentApproved" }.Select(k => (int)count[k]));
+            var state = count["DeliveryCounts"].Single();
+            Assert.Equal(2, (int)state["TotalDelivery"]);
+            Assert.Equal(2, (int)count["TotalDeliveryFinancialYear"]);
+            Assert.Equal(1, (int)count["PrivateBankConsentApprovedFinancialYear"]);
+        }
+
+        [Fact]
         public void J45_VIN_lookup_logs_in_to_DigiSense_and_searches_with_the_token()
         {
             var answer = Api.Post("API/CDMS/DigiSense/GetVinByChasisNumber", new { ChasisNumber = "ZTC0000001" });

@@ -291,4 +291,33 @@ BEGIN
   SELECT UTC_TIMESTAMP() AS curr_time;
 END //
 
+-- Consent links sent and consents given in the range; deliveries in the range (all, with the customer's
+-- consent, financed by a private bank, both), then the same by state, then for the financial year of to_date.
+DROP PROCEDURE IF EXISTS usp_get_customer_consent_count //
+CREATE PROCEDURE usp_get_customer_consent_count(IN from_date DATETIME, IN to_date DATETIME)
+BEGIN
+  DECLARE fy_start DATE DEFAULT MAKEDATE(YEAR(to_date) - IF(MONTH(to_date) < 4, 1, 0), 1) + INTERVAL 3 MONTH;
+  DROP TEMPORARY TABLE IF EXISTS tmp_delivery;
+  CREATE TEMPORARY TABLE tmp_delivery AS
+    SELECT dc.delivery_date, d.mst_state_id, IF(cc.is_consent = 'Y', 1, 0) AS consent_yes, COALESCE(fi.is_private_bank, 0) AS private_bank
+    FROM sal_delivery_challan dc
+    JOIN adm_dealer d ON d.adm_dealer_id = dc.adm_dealer_id
+    LEFT JOIN sal_sales_order so ON so.sal_sales_order_id = dc.sal_sales_order_id
+    LEFT JOIN mst_finance_institution fi ON fi.mst_finance_institution_id = so.finance_institution_id
+    LEFT JOIN mst_customer_consent cc ON cc.mst_customer_id = dc.mst_customer_id
+    WHERE dc.status <> 'CANCELLED' AND dc.delivery_date >= LEAST(from_date, fy_start) AND dc.delivery_date < DATE(to_date) + INTERVAL 1 DAY;
+  SELECT (SELECT COUNT(*) FROM consent_link_log WHERE c_time >= from_date AND c_time < DATE(to_date) + INTERVAL 1 DAY) AS total_consent_sent,
+         (SELECT COUNT(*) FROM mst_customer_consent WHERE is_consent = 'Y' AND consent_date >= from_date AND consent_date < DATE(to_date) + INTERVAL 1 DAY) AS consented;
+  SELECT COUNT(*) AS total_delivery, COALESCE(SUM(consent_yes), 0) AS consent_yes, COALESCE(SUM(private_bank), 0) AS private_bank,
+         COALESCE(SUM(consent_yes * private_bank), 0) AS consent_yes_with_private_bank
+  FROM tmp_delivery WHERE delivery_date >= from_date;
+  SELECT ROW_NUMBER() OVER (ORDER BY s.name) AS serial_number, s.name AS state_name, COUNT(*) AS total_delivery, SUM(t.consent_yes) AS consent_yes,
+         SUM(t.private_bank) AS private_bank, SUM(t.consent_yes * t.private_bank) AS consent_yes_with_private_bank
+  FROM tmp_delivery t JOIN mst_state s ON s.mst_state_id = t.mst_state_id
+  WHERE t.delivery_date >= from_date GROUP BY s.mst_state_id, s.name;
+  SELECT COUNT(*) AS total_delivery_financial_year, COALESCE(SUM(consent_yes * private_bank), 0) AS consent_yes_with_private_bank_financial_year
+  FROM tmp_delivery WHERE delivery_date >= fy_start;
+  DROP TEMPORARY TABLE tmp_delivery;
+END //
+
 DELIMITER ;

@@ -19,3 +19,15 @@ SELECT s.mst_state_id, m.name, v.code, IF(m.hp > 40, '14.9x28', '12.4x28'), IF(v
   'MSPTO', 'All India', 'Power', IF(m.hp > 40, 'Yes', 'No'), IF(m.hp > 40, '1800 kg', '1200 kg'), v.wd,
   550000 + m.hp * 5000 + IF(v.wd = '4WD', 60000, 0) + s.mst_state_id * 1000
 FROM mst_variant v JOIN mst_model m ON m.mst_model_id = v.mst_model_id CROSS JOIN mst_state s;
+INSERT INTO mst_finance_institution (mst_finance_institution_id, mst_finance_mode_id, code, name, description, is_private_bank) VALUES
+ (10001, 8, 'NPB', 'Northern Private Bank', 'Private bank tractor loans', 1);
+-- May 2025, for the consent count: a link sent, a consent given, and two deliveries of dealer 1 (one to a
+-- customer who consented, financed by the private bank).
+INSERT INTO consent_link_log (mobile, url, language, apptype, c_time) VALUES ('9800010001', 'http://127.0.0.1/consent', 'en', 'APP', '2025-05-10 10:00:00');
+INSERT INTO mst_customer_consent (mst_customer_id, mob_number, is_consent, consent_date) VALUES (10001, '9800010001', 'Y', '2025-05-20 11:00:00');
+INSERT INTO sal_sales_order (sal_sales_order_id, adm_company_id, adm_dealer_id, branch_id, sale_order_no, sale_order_date, pre_enquiry_id, mst_customer_id, amount, finance_institution_id, status) VALUES
+ (10001, 1, 1, 1, 'D1001/SO/25-26/10001', '2025-05-02', 10001, 10001, 650000, 10001, 'DELIVERED'),
+ (10002, 1, 1, 1, 'D1001/SO/25-26/10002', '2025-05-03', 10002, 10002, 700000, NULL, 'DELIVERED');
+INSERT INTO sal_delivery_challan (sal_delivery_challan_id, adm_company_id, adm_dealer_id, branch_id, delivery_no, delivery_date, sal_allotment_id, sal_sales_order_id, mst_customer_id) VALUES
+ (10001, 1, 1, 1, 'D1001/DC/25-26/10001', '2025-05-12', 10001, 10001, 10001),
+ (10002, 1, 1, 1, 'D1001/DC/25-26/10002', '2025-05-13', 10002, 10002, 10002);

@@ -64,3 +64,6 @@ CREATE TABLE IF NOT EXISTS digisense_token (
   id INT AUTO_INCREMENT PRIMARY KEY, token VARCHAR(500) NOT NULL,
   c_time DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP, e_time DATETIME NOT NULL
 );
+
+-- Customer consent count (J44): which finance institutions are private banks.
+ALTER TABLE mst_finance_institution ADD COLUMN IF NOT EXISTS is_private_bank TINYINT(1) NOT NULL DEFAULT 0;
