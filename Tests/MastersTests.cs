@@ -114,7 +114,8 @@ namespace Zalbevan.CDMS.Tests
             var wrong = Api.Client.PostAsync("API/CDMS/EInvoiceDealers/DecriptPassword?password=plain", null).Result;
             Assert.Equal("Some Error Occurred.", Api.Read<string>(wrong));
 
-            Assert.Equal(2, Get("API/CDMS/EInvoiceDealers/GetAllDealers").Count());
+            Assert.Superset(new System.Collections.Generic.HashSet<string> { "D1001", "D2001" },
+                new System.Collections.Generic.HashSet<string>(Get("API/CDMS/EInvoiceDealers/GetAllDealers").Select(d => (string)d["DealerCode"])));
             Assert.Contains(Get("API/CDMS/EInvoiceDealers/GetEmployees"), e => (string)e["RoleCode"] == "ZH" && (string)e["Name"] == "Prakash Menon");
         }
 
