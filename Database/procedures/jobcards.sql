@@ -1397,26 +1397,4 @@ BEGIN
 END$$
 DELIMITER ;
 
--- The dealer's logo for the PDFs (also written by the sales order and invoice areas; created here only if missing)
-DELIMITER $$
-CREATE PROCEDURE IF NOT EXISTS GetDealerLogoById(IN DealerId INT)
-BEGIN
-  SELECT d.logo_file_name AS file_name FROM adm_dealer d
-   WHERE d.adm_dealer_id = DealerId AND d.logo_file_name IS NOT NULL AND d.logo_file_name <> '';
-END$$
-DELIMITER ;
-
--- The company settings the PDFs' logo and brand come from (the same as the invoice area's; created here only if missing)
-DELIMITER $$
-CREATE PROCEDURE IF NOT EXISTS sp_GetCompanyIdByUserId(IN UserId INT, IN ModuleFlag VARCHAR(20))
-BEGIN
-  SELECT c.adm_company_id AS ID, c.name AS CompanyName, 'Content/Images/background.png' AS BackgroundImgSrc,
-         'Content/Images/logo.png' AS LogoSrc, 'Content/Images/favicon.png' AS FavIconSrc,
-         CONCAT(IFNULL(c.short_name, c.name), ' ', IFNULL(ModuleFlag, 'DMS')) AS AppName,
-         'Content/Images/login.png' AS LoginFrontImage, 'Tractor' AS ProductType, c.code AS UniqueIdentifier,
-         c.phone AS HelpdeskNumber, c.email AS OEMEmail, 90 AS deactivation_days, c.code AS CompanyCode,
-         'N' AS IsERP, '' AS ERPName
-    FROM adm_company c
-   WHERE c.adm_company_id = IFNULL((SELECT u.adm_company_id FROM adm_user u WHERE u.adm_user_id = UserId), 1);
-END$$
-DELIMITER ;
+-- sp_GetCompanyIdByUserId and GetDealerLogoById, read by the PDFs: salesorders.sql.

@@ -173,11 +173,11 @@ BEGIN
   -- 44: Dynamic count: the user's open leads and this month's deliveries, and the time of this sync
   SELECT (SELECT COUNT(*) FROM pre_enquiry e WHERE e.adm_dealer_id = p_dealer AND e.is_active = 1 AND e.current_stage <> 'CLOSED' AND (v_all = 1 OR e.mst_employee_id = v_emp OR e.c_by = p_user)) AS enquiry_count, (SELECT COUNT(*) FROM pre_enquiry e WHERE e.adm_dealer_id = p_dealer AND e.current_status = 'WON' AND e.close_date >= DATE_FORMAT(NOW(), '%Y-%m-01') AND (v_all = 1 OR e.mst_employee_id = v_emp OR e.c_by = p_user)) AS delivery_count, DATE_FORMAT(v_now, '%d-%m-%Y %H:%i:%s') AS last_sync_time;
   -- 45: OE groups
-  SELECT t.mst_oe_make_group_id, t.name, IF(t.is_active = 1, 'Y', 'N') AS is_active FROM mst_oe_make_group t WHERE (t.is_machinery = 'N') AND COALESCE(t.u_time, t.c_time) >= p_since ORDER BY t.name;
+  SELECT t.make_group_id AS mst_oe_make_group_id, t.name, IF(t.is_active = 1, 'Y', 'N') AS is_active FROM mst_oe_make_group t WHERE (t.is_machinery = 'N') AND COALESCE(t.u_time, t.c_time) >= p_since ORDER BY t.name;
   -- 46: OE makes
-  SELECT t.mst_oe_make_id, t.name, t.group_id, IF(t.is_active = 1, 'Y', 'N') AS is_active FROM mst_oe_make t WHERE (t.is_machinery = 'N') AND COALESCE(t.u_time, t.c_time) >= p_since ORDER BY t.name;
+  SELECT t.make_id AS mst_oe_make_id, t.name, t.make_group_id AS group_id, IF(t.is_active = 1, 'Y', 'N') AS is_active FROM mst_oe_make t WHERE (t.is_machinery = 'N') AND COALESCE(t.u_time, t.c_time) >= p_since ORDER BY t.name;
   -- 47: Tyre types
-  SELECT t.mst_tyre_type_id, t.tyre_type, t.tyre_position, IF(t.is_active = 1, 'Y', 'N') AS is_active FROM mst_tyre_type t WHERE (1=1) AND COALESCE(t.u_time, t.c_time) >= p_since ORDER BY t.mst_tyre_type_id;
+  SELECT t.tyre_type_id AS mst_tyre_type_id, t.name AS tyre_type, t.tyre_position, IF(t.is_active = 1, 'Y', 'N') AS is_active FROM mst_tyre_type t WHERE (1=1) AND COALESCE(t.u_time, t.c_time) >= p_since ORDER BY t.tyre_type_id;
   -- 48: Tyre sizes
   SELECT t.mst_tyre_size_id, t.tyre_size, t.tyre_position, IF(t.is_active = 1, 'Y', 'N') AS is_active FROM mst_tyre_size t WHERE (1=1) AND COALESCE(t.u_time, t.c_time) >= p_since ORDER BY t.mst_tyre_size_id;
   -- 49: Transports
@@ -278,9 +278,9 @@ BEGIN
     -- 96: Machinery sublets of the dealer
     SELECT t.mst_sublet_id, t.code, t.name, t.is_oe, t.type, t.address1, t.mst_village_id, t.pincode, t.phone, IF(t.is_active = 1, 'Y', 'N') AS is_active FROM mst_sublet t WHERE (t.adm_dealer_id = p_dealer AND t.is_machinery = 'Y') AND COALESCE(t.u_time, t.c_time) >= p_since ORDER BY t.name;
     -- 97: Machinery OE groups
-    SELECT t.mst_oe_make_group_id, t.name, IF(t.is_active = 1, 'Y', 'N') AS is_active FROM mst_oe_make_group t WHERE (t.is_machinery = 'Y') AND COALESCE(t.u_time, t.c_time) >= p_since ORDER BY t.name;
+    SELECT t.make_group_id AS mst_oe_make_group_id, t.name, IF(t.is_active = 1, 'Y', 'N') AS is_active FROM mst_oe_make_group t WHERE (t.is_machinery = 'Y') AND COALESCE(t.u_time, t.c_time) >= p_since ORDER BY t.name;
     -- 98: Machinery OE makes
-    SELECT t.mst_oe_make_id, t.name, t.group_id, IF(t.is_active = 1, 'Y', 'N') AS is_active FROM mst_oe_make t WHERE (t.is_machinery = 'Y') AND COALESCE(t.u_time, t.c_time) >= p_since ORDER BY t.name;
+    SELECT t.make_id AS mst_oe_make_id, t.name, t.make_group_id AS group_id, IF(t.is_active = 1, 'Y', 'N') AS is_active FROM mst_oe_make t WHERE (t.is_machinery = 'Y') AND COALESCE(t.u_time, t.c_time) >= p_since ORDER BY t.name;
     -- 99: Machinery service classifications
     SELECT r.ref_list_id AS ref_list_id, r.ref_list_code AS ref_list_code, r.ref_list_name AS ref_list_name, r.description, IF(r.is_active = 1, 'Y', 'N') AS is_active, r.is_outside FROM adm_reference_list r WHERE r.ref_code = 'SERVICE_CLASSIFICATION_FM' AND (r.adm_company_id = p_company OR r.adm_company_id IS NULL) ORDER BY r.sort_order, r.ref_list_id;
     -- 100: Machinery job descriptions

@@ -97,17 +97,17 @@ INSERT INTO mst_general (mst_general_id, general_type, code, name) VALUES
  (4, 'SPARE_ORDER_TYPE', 'STOCK', 'Stock order'),
  (5, 'SPARE_ORDER_TYPE', 'VOR', 'Vehicle off road'),
  (6, 'SPARE_ORDER_TYPE_FM', 'FM-STOCK', 'Implement stock order');
-INSERT INTO mst_oe_make_group (mst_oe_make_group_id, name, is_machinery) VALUES
- (1, 'Tyres', 'N'),
- (2, 'Batteries', 'N'),
- (3, 'Gearboxes', 'Y');
-INSERT INTO mst_oe_make (mst_oe_make_id, name, group_id, is_machinery) VALUES
- (1, 'Roadmaster Tyres', 1, 'N'),
- (2, 'Voltex Batteries', 2, 'N'),
- (3, 'Geartek', 3, 'Y');
-INSERT INTO mst_tyre_type (mst_tyre_type_id, tyre_type, tyre_position) VALUES
- (1, 'Bias', 'FRONT'),
- (2, 'Radial', 'REAR');
+INSERT INTO mst_oe_make_group (make_group_id, name, is_machinery) VALUES
+ (9001, 'Tyres', 'N'),
+ (9002, 'Batteries', 'N'),
+ (9003, 'Gearboxes', 'Y');
+INSERT INTO mst_oe_make (make_id, name, make_group_id, is_machinery) VALUES
+ (9001, 'Roadmaster Tyres', 9001, 'N'),
+ (9002, 'Voltex Batteries', 9002, 'N'),
+ (9003, 'Geartek', 9003, 'Y');
+INSERT INTO mst_tyre_type (tyre_type_id, name, tyre_position) VALUES
+ (9001, 'Bias', 'FRONT'),
+ (9002, 'Radial', 'REAR');
 INSERT INTO mst_tyre_size (mst_tyre_size_id, tyre_size, tyre_position) VALUES
  (1, '6.00-16', 'FRONT'),
  (2, '13.6-28', 'REAR'),

@@ -153,17 +153,26 @@ CREATE TABLE IF NOT EXISTS sal_allotment_file (
 -- a chassis left the plant with.
 CREATE TABLE IF NOT EXISTS mst_oe_make_group (
   make_group_id INT AUTO_INCREMENT PRIMARY KEY,
-  name VARCHAR(100) NOT NULL
+  name VARCHAR(100) NOT NULL,
+  is_machinery CHAR(1) NOT NULL DEFAULT 'N',
+  is_active TINYINT(1) NOT NULL DEFAULT 1,
+  c_time DATETIME DEFAULT CURRENT_TIMESTAMP, u_time DATETIME
 );
 CREATE TABLE IF NOT EXISTS mst_oe_make (
   make_id INT AUTO_INCREMENT PRIMARY KEY,
   make_group_id INT NOT NULL,
-  name VARCHAR(100) NOT NULL
+  name VARCHAR(100) NOT NULL,
+  is_machinery CHAR(1) NOT NULL DEFAULT 'N',
+  is_active TINYINT(1) NOT NULL DEFAULT 1,
+  c_time DATETIME DEFAULT CURRENT_TIMESTAMP, u_time DATETIME
 );
 CREATE TABLE IF NOT EXISTS mst_tyre_type (
   tyre_type_id INT AUTO_INCREMENT PRIMARY KEY,
   name VARCHAR(100) NOT NULL,
-  size VARCHAR(50)
+  size VARCHAR(50),
+  tyre_position VARCHAR(20),
+  is_active TINYINT(1) NOT NULL DEFAULT 1,
+  c_time DATETIME DEFAULT CURRENT_TIMESTAMP, u_time DATETIME
 );
 CREATE TABLE IF NOT EXISTS trn_chassis_oe_item (
   trn_chassis_oe_item_id INT AUTO_INCREMENT PRIMARY KEY,
