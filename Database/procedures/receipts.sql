@@ -136,11 +136,11 @@ proc: BEGIN
        AND i.status NOT IN ('CANCELLED', 'RETURNED') AND (p_business IS NULL OR i.business = p_business);
     IF v_found = 0 OR (p_kind = 'CREDIT' AND v_credit = 0) THEN SELECT -6 AS result, NULL AS PrvInvoiceDate; LEAVE proc; END IF;
   ELSE
-    SELECT COUNT(*), MAX(s.invoice_date), MAX(s.invoice_amount), MAX(s.mst_customer_id), MAX(s.business), MAX(s.is_credit), MAX(s.srv_jobcard_id)
+    SELECT COUNT(*), MAX(s.invoice_date), MAX(s.grand_total), MAX(s.mst_customer_id), MAX(s.business), MAX(s.is_credit), MAX(s.jobcard_id)
       INTO v_found, v_ref_date, v_amount, v_cust, v_business, v_credit, v_jobcard
       FROM srv_invoice s
      WHERE s.srv_invoice_id = p_ref_id AND s.adm_dealer_id = p_dealer AND s.adm_company_id = p_company
-       AND (IFNULL(p_jobcard, 0) = 0 OR s.srv_jobcard_id = p_jobcard) AND (p_business IS NULL OR s.business = p_business);
+       AND (IFNULL(p_jobcard, 0) = 0 OR s.jobcard_id = p_jobcard) AND (p_business IS NULL OR s.business = p_business);
     IF v_found = 0 OR (p_kind = 'CREDIT' AND v_credit = 0) THEN SELECT -7 AS result, NULL AS PrvInvoiceDate; LEAVE proc; END IF;
   END IF;
 

@@ -363,7 +363,7 @@ BEGIN
     SELECT -1 AS result;
   ELSE
     SELECT COUNT(*) INTO v_cnt FROM trn_stock_transfer t
-     WHERE t.to_dealer_id = p_dealer AND t.to_branch_id = p_branch AND t.status = 'PENDING' AND t.is_machinery = p_mach
+     WHERE t.to_dealer_id = p_dealer AND t.to_branch_id = p_branch AND t.status = 'PENDING' AND t.is_machinery = p_mach AND t.chasis_no IS NOT NULL
        AND (p_cat IN ('', 'ALL') OR t.transfer_type = p_cat);
     IF v_cnt = 0 THEN
       SELECT 0 AS result;
@@ -386,7 +386,7 @@ BEGIN
         LEFT JOIN mst_district di ON di.mst_district_id = IF(t.transfer_type = 'OB', fb.mst_district_id, fd.mst_district_id)
         LEFT JOIN mst_tehsil te ON te.mst_tehsil_id = IF(t.transfer_type = 'OB', fb.mst_tehsil_id, fd.mst_tehsil_id)
         LEFT JOIN srv_pdi lp ON lp.pdi_id = (SELECT MAX(p.pdi_id) FROM srv_pdi p WHERE p.chasis_no = t.chasis_no AND p.status = 'D')
-       WHERE t.to_dealer_id = p_dealer AND t.to_branch_id = p_branch AND t.status = 'PENDING' AND t.is_machinery = p_mach
+       WHERE t.to_dealer_id = p_dealer AND t.to_branch_id = p_branch AND t.status = 'PENDING' AND t.is_machinery = p_mach AND t.chasis_no IS NOT NULL
          AND (p_cat IN ('', 'ALL') OR t.transfer_type = p_cat)
        ORDER BY t.transfer_date DESC, t.transfer_id DESC;
     END IF;

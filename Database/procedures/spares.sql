@@ -284,19 +284,19 @@ BEGIN
     INSERT INTO tmp_spr_jc (srv_jobcard_id)
     SELECT j.srv_jobcard_id
       FROM srv_jobcard j
-      LEFT JOIN mst_customer c ON c.mst_customer_id = j.mst_customer_id
-     WHERE j.adm_dealer_id = p_dealer AND j.branch_id = p_branch AND j.is_machinery = p_machinery
+      LEFT JOIN mst_customer c ON c.mst_customer_id = j.cust_id
+     WHERE j.adm_dealer_id = p_dealer AND j.branch_id = p_branch AND j.is_machinery = IF(p_machinery = 'Y', 1, 0)
        AND (IFNULL(p_warranty, '') = '' OR j.is_warranty = p_warranty)
-       AND (IFNULL(p_wtype, 0) = 0 OR j.warranty_type = p_wtype)
-       AND (fn_spr_json_date(p_from) IS NULL OR j.jobcard_date >= fn_spr_json_date(p_from))
-       AND (fn_spr_json_date(p_to) IS NULL OR j.jobcard_date < fn_spr_json_date(p_to) + INTERVAL 1 DAY)
+       AND (IFNULL(p_wtype, 0) = 0 OR j.warranty_type_id = p_wtype)
+       AND (fn_spr_json_date(p_from) IS NULL OR j.job_date >= fn_spr_json_date(p_from))
+       AND (fn_spr_json_date(p_to) IS NULL OR j.job_date < fn_spr_json_date(p_to) + INTERVAL 1 DAY)
        AND CASE v_by
-             WHEN '' THEN j.status <> 'CLOSED'
+             WHEN '' THEN j.jobcard_status NOT IN ('C', 'P', 'I')
              WHEN 'jn' THEN j.jobcard_no LIKE CONCAT('%', v_s, '%')
              WHEN 'ch' THEN j.chasis_no LIKE CONCAT('%', v_s, '%')
              WHEN 'cn' THEN c.customer_name LIKE CONCAT('%', v_s, '%')
              WHEN 'mn' THEN c.mob_number LIKE CONCAT('%', v_s, '%')
-             WHEN 'jd' THEN DATE(j.jobcard_date) = DATE(fn_spr_json_date(v_s))
+             WHEN 'jd' THEN DATE(j.job_date) = DATE(fn_spr_json_date(v_s))
            END;
   END IF;
 END $$
@@ -306,61 +306,62 @@ DROP PROCEDURE IF EXISTS spr_jobcard_sets $$
 CREATE PROCEDURE spr_jobcard_sets(IN p_result INT, IN p_branch INT)
 BEGIN
   SELECT p_result AS result, j.srv_jobcard_id, j.jobcard_no, IFNULL(c.customer_name, '') AS customer_name, j.chasis_no,
-         IFNULL(mo.name, '') AS model, IFNULL(c.mob_number, '') AS mob_number, fn_spr_date(j.jobcard_date) AS jobcard_date,
+         IFNULL(mo.name, '') AS model, IFNULL(c.mob_number, '') AS mob_number, fn_spr_date(j.job_date) AS jobcard_date,
          fn_spr_date(ch.sale_date) AS awdd_date, IFNULL(d.name, '') AS customer_district, IFNULL(v.name, '') AS customer_village,
-         IFNULL(j.failure_operation_id, 0) AS failure_operation_id, fn_spr_date(j.failure_date) AS failure_date,
+         IFNULL(j.opr_failure_time_id, 0) AS failure_operation_id, fn_spr_date(j.failure_date) AS failure_date,
          IFNULL(j.failure_hours, 0) AS failure_hours, IFNULL(j.hours_driven, 0) AS hours_driven,
          IFNULL(j.service_type_id, 0) AS service_type_id, IFNULL(j.service_subtype_id, 0) AS service_subtype_id,
          IFNULL(j.defect_type, 0) AS defect_type, IF(ch.chassis_id IS NULL, 0, 1) AS isvalidChasisNo,
-         fn_spr_date(j.close_date) AS jobcard_close_date, IF(j.is_warranty = 'Y', 1, 0) AS isClaimAllowed,
+         fn_spr_date(j.jobcard_close_date) AS jobcard_close_date, IF(j.is_warranty = 'Y', 1, 0) AS isClaimAllowed,
          IF(j.is_pdi = 'Y', 1, 0) AS isPDIJobCard
     FROM tmp_spr_jc t
     JOIN srv_jobcard j ON j.srv_jobcard_id = t.srv_jobcard_id
-    LEFT JOIN mst_customer c ON c.mst_customer_id = j.mst_customer_id
+    LEFT JOIN mst_customer c ON c.mst_customer_id = j.cust_id
     LEFT JOIN mst_model mo ON mo.mst_model_id = j.mst_model_id
     LEFT JOIN trn_chassis ch ON ch.chasis_no = j.chasis_no
     LEFT JOIN mst_district d ON d.mst_district_id = c.mst_district_id
     LEFT JOIN mst_village v ON v.mst_village_id = c.mst_village_id
-   ORDER BY j.jobcard_date DESC, j.srv_jobcard_id DESC;
+   ORDER BY j.job_date DESC, j.srv_jobcard_id DESC;
 
-  SELECT p.srv_jobcard_id AS jobcard_id, p.srv_jobcard_part_dtl_id, p.mst_material_id AS part_id, co.name AS supplier_name,
+  SELECT p.jobcard_id AS jobcard_id, p.srv_jobcard_part_dtl_id, p.part_id AS part_id, co.name AS supplier_name,
          m.material_code AS part_no, m.name AS part_description, p.qty, IFNULL(p.mrp, m.mrp) AS mrp,
          IFNULL(p.sell_price, m.sell_price) AS sell_price, m.hsn_code, IFNULL(m.tax_percent, 0) AS tax_percent,
          s.bin_no, s.bin_location, IFNULL(s.stock_units, 0) AS stock_units,
          IFNULL(p.total_amount, p.qty * IFNULL(p.sell_price, m.sell_price)) AS total_amount
     FROM tmp_spr_jc t
-    JOIN srv_jobcard_part_dtl p ON p.srv_jobcard_id = t.srv_jobcard_id
-    JOIN mst_material m ON m.mst_material_id = p.mst_material_id
+    JOIN srv_jobcard_part_dtl p ON p.jobcard_id = t.srv_jobcard_id
+    JOIN mst_material m ON m.mst_material_id = p.part_id
     LEFT JOIN adm_company co ON co.adm_company_id = m.adm_company_id
-    LEFT JOIN spr_part_stock s ON s.branch_id = p_branch AND s.mst_material_id = p.mst_material_id;
+    LEFT JOIN spr_part_stock s ON s.branch_id = p_branch AND s.mst_material_id = p.part_id;
 
-  SELECT b.srv_jobcard_id AS jobcard_id, b.srv_jobcard_job_dtl_id, b.operation_code_id, b.job_description_id, b.units,
+  SELECT b.jobcard_id AS jobcard_id, b.srv_jobcard_job_dtl_id, b.operation_code_id, b.job_description_id, b.units,
          b.job_rate, b.is_fixed, b.disc_value, b.disc_amount, b.total_amount, b.tax_id, b.tax_amount, b.bill_to,
          b.tax_percent, b.is_fixed_rate, b.default_rate, b.hours, b.sac_code, b.default_bill_to
-    FROM tmp_spr_jc t JOIN srv_jobcard_job_dtl b ON b.srv_jobcard_id = t.srv_jobcard_id;
+    FROM tmp_spr_jc t JOIN srv_jobcard_job_dtl b ON b.jobcard_id = t.srv_jobcard_id;
 
-  SELECT k.srv_jobcard_id AS jobcard_id, k.is_cust_complaint, k.srv_jobcard_complaint_id AS jobcard_complaint_id,
-         k.srv_jobcard_complaint_id AS complaint_id, 0 AS complaint_group_id, k.complaint_group AS compl_group,
-         k.complaint AS compl_description, k.is_repeat AS repeat_compl,
-         0 AS cust_complaint_group_id, k.srv_jobcard_complaint_id AS cust_complaint_id,
-         k.complaint_group AS customer_complaint_group, k.complaint AS customer_complaint,
-         o.srv_jobcard_observation_id AS jobcard_observation_id, o.srv_jobcard_observation_id AS act_complaint_id,
-         o.actual_complaint, o.srv_jobcard_observation_id AS observation_id, o.observation, o.remarks
+  SELECT k.jobcard_id AS jobcard_id, k.is_cust_complaint, k.jobcard_complaint_id AS jobcard_complaint_id,
+         k.jobcard_complaint_id AS complaint_id, 0 AS complaint_group_id, IFNULL(g.name, '') AS compl_group,
+         k.complaint_desc AS compl_description, k.repeat_compl AS repeat_compl,
+         0 AS cust_complaint_group_id, k.jobcard_complaint_id AS cust_complaint_id,
+         IFNULL(g.name, '') AS customer_complaint_group, k.complaint_desc AS customer_complaint,
+         o.jobcard_observation_id AS jobcard_observation_id, o.jobcard_observation_id AS act_complaint_id,
+         o.act_complaint_desc AS actual_complaint, o.jobcard_observation_id AS observation_id, o.observation_desc AS observation, o.remarks
     FROM tmp_spr_jc t
-    JOIN srv_jobcard_complaint k ON k.srv_jobcard_id = t.srv_jobcard_id
-    LEFT JOIN srv_jobcard_observation o ON o.srv_jobcard_observation_id =
-         (SELECT MIN(o2.srv_jobcard_observation_id) FROM srv_jobcard_observation o2 WHERE o2.srv_jobcard_complaint_id = k.srv_jobcard_complaint_id);
+    JOIN srv_jobcard_complaint k ON k.jobcard_id = t.srv_jobcard_id
+    LEFT JOIN srv_mst_complaint_group g ON g.complaint_group_id = k.complaint_group_id
+    LEFT JOIN srv_jobcard_observation o ON o.jobcard_observation_id =
+         (SELECT MIN(o2.jobcard_observation_id) FROM srv_jobcard_observation o2 WHERE o2.jobcard_complaint_id = k.jobcard_complaint_id);
 
-  SELECT k.srv_jobcard_id AS jobcard_id, k.srv_jobcard_complaint_id AS jobcard_complaint_id,
-         o.srv_jobcard_observation_id AS jobcard_observation_id, o.srv_jobcard_observation_id AS act_complaint_id,
-         o.actual_complaint, o.srv_jobcard_observation_id AS observation_id, o.observation, o.remarks
+  SELECT k.jobcard_id AS jobcard_id, k.jobcard_complaint_id AS jobcard_complaint_id,
+         o.jobcard_observation_id AS jobcard_observation_id, o.jobcard_observation_id AS act_complaint_id,
+         o.act_complaint_desc AS actual_complaint, o.jobcard_observation_id AS observation_id, o.observation_desc AS observation, o.remarks
     FROM tmp_spr_jc t
-    JOIN srv_jobcard_complaint k ON k.srv_jobcard_id = t.srv_jobcard_id
-    JOIN srv_jobcard_observation o ON o.srv_jobcard_complaint_id = k.srv_jobcard_complaint_id;
+    JOIN srv_jobcard_complaint k ON k.jobcard_id = t.srv_jobcard_id
+    JOIN srv_jobcard_observation o ON o.jobcard_complaint_id = k.jobcard_complaint_id;
 
-  SELECT f.srv_jobcard_id AS jobcard_id, IFNULL(f.srv_jobcard_complaint_id, 0) AS jobcard_complaint_id,
+  SELECT f.jobcard_id AS jobcard_id, IFNULL(f.jobcard_complaint_id, 0) AS jobcard_complaint_id,
          f.srv_jobcard_file_id, f.image_name
-    FROM tmp_spr_jc t JOIN srv_jobcard_file f ON f.srv_jobcard_id = t.srv_jobcard_id;
+    FROM tmp_spr_jc t JOIN srv_jobcard_file f ON f.jobcard_id = t.srv_jobcard_id;
 END $$
 
 -- Tractor job cards. Result: 1 found, 0 none, -1 invalid user, -2 search text missing, -3 criterion
@@ -1037,7 +1038,7 @@ proc: BEGIN
          WHERE s.branch_id = branch_id;
         IF v_code IN ('STB', 'STD') THEN
           CALL spr_next_doc_no(dealer_id, 'TR', v_date, v_tno);
-          INSERT INTO trn_stock_transfer (sale_invoice_id, adm_dealer_id, branch_id, transfer_type_id, transfer_no, transfer_date,
+          INSERT INTO trn_stock_transfer (sale_invoice_id, from_dealer_id, from_branch_id, transfer_type_id, transfer_no, transfer_date,
             to_dealer_id, to_branch_id, c_by)
           VALUES (v_inv, dealer_id, branch_id, IF(v_code = 'STB', 1, 2), v_tno, v_date, IF(v_code = 'STD', v_to_dealer, dealer_id),
             IF(v_code = 'STB', v_to_branch, (SELECT MIN(b.mst_vendor_id) FROM mst_vendor b WHERE b.adm_dealer_id = v_to_dealer AND b.branch_type = 'MAIN')), user_id);
@@ -1045,7 +1046,7 @@ proc: BEGIN
           -- the parts are in transit at the receiving branch until it takes them in
           INSERT INTO spr_part_stock (adm_dealer_id, branch_id, mst_material_id, intransit_units, u_time)
           SELECT t.to_dealer_id, t.to_branch_id, l.mst_material_id, l.qty, NOW()
-            FROM trn_sale_invoice_line l JOIN trn_stock_transfer t ON t.trn_stock_transfer_id = v_tr
+            FROM trn_sale_invoice_line l JOIN trn_stock_transfer t ON t.transfer_id = v_tr
            WHERE l.sale_invoice_id = v_inv AND t.to_branch_id IS NOT NULL
           ON DUPLICATE KEY UPDATE intransit_units = intransit_units + VALUES(intransit_units), u_time = NOW();
         END IF;
@@ -1079,7 +1080,7 @@ END $$
 DROP PROCEDURE IF EXISTS spr_sales_sets $$
 CREATE PROCEDURE spr_sales_sets(IN p_branch INT)
 BEGIN
-  SELECT 1 AS result, i.trn_sale_invoice_id AS sale_id, IFNULL(t.trn_stock_transfer_id, 0) AS transfer_id,
+  SELECT 1 AS result, i.trn_sale_invoice_id AS sale_id, IFNULL(t.transfer_id, 0) AS transfer_id,
          i.invoice_category AS invoice_category_id, fn_spr_category(i.invoice_category) AS invoice_category_code,
          IFNULL(i.invoice_pay_type, 0) AS invoice_type_id, IFNULL(i.mst_customer_id, 0) AS customer_id,
          COALESCE(c.customer_name, tb.name, td.name, '') AS customer_name, IFNULL(c.customer_type_id, 0) AS customer_type_id,
@@ -1323,11 +1324,11 @@ BEGIN
   ELSE
     DROP TEMPORARY TABLE IF EXISTS tmp_spr_st;
     CREATE TEMPORARY TABLE tmp_spr_st AS
-      SELECT t.trn_stock_transfer_id, t.sale_invoice_id FROM trn_stock_transfer t
+      SELECT t.transfer_id, t.sale_invoice_id FROM trn_stock_transfer t
         JOIN trn_sale_invoice i ON i.trn_sale_invoice_id = t.sale_invoice_id
         LEFT JOIN mst_vendor tb ON tb.mst_vendor_id = t.to_branch_id
         LEFT JOIN adm_dealer td ON td.adm_dealer_id = t.to_dealer_id
-       WHERE t.adm_dealer_id = p_dealer AND t.branch_id = p_branch AND t.transfer_type_id = p_type
+       WHERE t.from_dealer_id = p_dealer AND t.from_branch_id = p_branch AND t.transfer_type_id = p_type
          AND (p_from IS NULL OR t.transfer_date >= DATE(p_from))
          AND (p_to IS NULL OR t.transfer_date < DATE(p_to) + INTERVAL 1 DAY)
          AND (IFNULL(p_intransit, '') = '' OR t.is_received = IF(UPPER(p_intransit) = 'Y', 'N', 'Y'))
@@ -1337,18 +1338,18 @@ BEGIN
     IF NOT EXISTS (SELECT 1 FROM tmp_spr_st) THEN
       SELECT 0 AS result;
     ELSE
-      SELECT 1 AS result, t.trn_stock_transfer_id AS transfer_id,
+      SELECT 1 AS result, t.transfer_id AS transfer_id,
              IF(t.transfer_type_id = 1, tb.name, td.name) AS to_name, IF(t.transfer_type_id = 1, tb.city_name, td.city_name) AS to_location,
              IF(t.transfer_type_id = 1, tb.code, td.code) AS to_code, IF(t.transfer_type_id = 1, tb.mobile, td.mobile) AS to_mobile,
              IF(t.transfer_type_id = 1, tb.gst_no, td.gstnumber) AS to_gst, i.trn_sale_invoice_id AS invoice_id, i.invoice_no,
              fn_spr_date(i.invoice_date) AS invoice_date, IFNULL(cat.ref_list_name, '') AS invoice_type, i.total_qty,
              i.grand_total AS invoice_amount, IFNULL(i.margin_amount, 0) AS margin_amount, IF(t.is_received = 'Y', 'N', 'Y') AS Intransit
-        FROM tmp_spr_st x JOIN trn_stock_transfer t ON t.trn_stock_transfer_id = x.trn_stock_transfer_id
+        FROM tmp_spr_st x JOIN trn_stock_transfer t ON t.transfer_id = x.transfer_id
         JOIN trn_sale_invoice i ON i.trn_sale_invoice_id = t.sale_invoice_id
         LEFT JOIN adm_reference_list cat ON cat.ref_list_id = i.invoice_category
         LEFT JOIN mst_vendor tb ON tb.mst_vendor_id = t.to_branch_id
         LEFT JOIN adm_dealer td ON td.adm_dealer_id = t.to_dealer_id
-       ORDER BY t.transfer_date DESC, t.trn_stock_transfer_id DESC;
+       ORDER BY t.transfer_date DESC, t.transfer_id DESC;
       SELECT l.sale_invoice_id, l.mst_material_id AS material_id, m.material_code, m.name AS material_name, m.hsn_code, l.qty,
              IFNULL(l.mrp, m.ndp) AS mrp_ndp, l.sell_price, l.tax_percent, l.tax_amount, l.discount_amount AS discount, l.line_net_amount
         FROM tmp_spr_st x JOIN trn_sale_invoice_line l ON l.sale_invoice_id = x.sale_invoice_id
@@ -1381,7 +1382,7 @@ CREATE PROCEDURE spr_stock_transfer_dtl(IN p_user INT, IN p_branch INT, IN p_dea
 BEGIN
   IF fn_spr_valid_user(p_user, p_branch, p_dealer, p_company) = 0 THEN
     SELECT -1 AS result, '' AS pdf_name, '' AS dealer_email;
-  ELSEIF NOT EXISTS (SELECT 1 FROM trn_stock_transfer t WHERE t.trn_stock_transfer_id = p_transfer AND t.adm_dealer_id = p_dealer) THEN
+  ELSEIF NOT EXISTS (SELECT 1 FROM trn_stock_transfer t WHERE t.transfer_id = p_transfer AND t.from_dealer_id = p_dealer) THEN
     SELECT -2 AS result, '' AS pdf_name, '' AS dealer_email;
   ELSE
     SELECT IF(IFNULL(t.pdf_name, '') = '', 1, 0) AS result, IFNULL(t.pdf_name, '') AS pdf_name,
@@ -1397,18 +1398,18 @@ BEGIN
            IFNULL(g.grn_no, '') AS grn_no, fn_spr_date(g.grn_date) AS grn_date
       FROM trn_stock_transfer t
       JOIN trn_sale_invoice i ON i.trn_sale_invoice_id = t.sale_invoice_id
-      JOIN adm_dealer d ON d.adm_dealer_id = t.adm_dealer_id
-      JOIN mst_vendor b ON b.mst_vendor_id = t.branch_id
+      JOIN adm_dealer d ON d.adm_dealer_id = t.from_dealer_id
+      JOIN mst_vendor b ON b.mst_vendor_id = t.from_branch_id
       LEFT JOIN mst_vendor tb ON tb.mst_vendor_id = t.to_branch_id
       LEFT JOIN adm_dealer td ON td.adm_dealer_id = t.to_dealer_id
       LEFT JOIN trn_inward g ON g.trn_inward_id = t.grn_id
       LEFT JOIN adm_user u ON u.adm_user_id = t.c_by
       LEFT JOIN spr_doc_terms tc ON tc.doc_kind = 'TRANSFER'
-     WHERE t.trn_stock_transfer_id = p_transfer;
+     WHERE t.transfer_id = p_transfer;
     SELECT m.material_code, m.name AS material_name, m.hsn_code, l.qty, l.sell_price, l.line_net_amount
       FROM trn_stock_transfer t JOIN trn_sale_invoice_line l ON l.sale_invoice_id = t.sale_invoice_id
       JOIN mst_material m ON m.mst_material_id = l.mst_material_id
-     WHERE t.trn_stock_transfer_id = p_transfer ORDER BY l.trn_sale_invoice_line_id;
+     WHERE t.transfer_id = p_transfer ORDER BY l.trn_sale_invoice_line_id;
   END IF;
 END $$
 
@@ -1427,7 +1428,7 @@ END $$
 DROP PROCEDURE IF EXISTS usp_api_upd_spare_stock_transfer_pdf $$
 CREATE PROCEDURE usp_api_upd_spare_stock_transfer_pdf(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT, IN transfer_id INT, IN pdf_name VARCHAR(300))
 BEGIN
-  UPDATE trn_stock_transfer t SET t.pdf_name = pdf_name WHERE t.trn_stock_transfer_id = transfer_id AND t.adm_dealer_id = dealer_id;
+  UPDATE trn_stock_transfer t SET t.pdf_name = pdf_name WHERE t.transfer_id = transfer_id AND t.from_dealer_id = dealer_id;
   SELECT IF(ROW_COUNT() > 0, 1, -2) AS result;
 END $$
 

@@ -70,8 +70,8 @@ SELECT c.chassis_id, 1, c.adm_dealer_id, c.branch_id, o.business, o.trn_sale_ord
  WHERE c.chassis_id >= 5000;
 
 -- Job card invoices; 5002 is a credit bill, 5003 a machine's
-INSERT INTO srv_invoice (srv_invoice_id, srv_jobcard_id, adm_company_id, adm_dealer_id, branch_id, business, invoice_no, invoice_date,
-  mst_customer_id, invoice_amount, is_credit) VALUES
+INSERT INTO srv_invoice (srv_invoice_id, jobcard_id, adm_company_id, adm_dealer_id, branch_id, business, invoice_no, invoice_date,
+  mst_customer_id, grand_total, is_credit) VALUES
  (5001, 5001, 1, 1, 1, 'TR', 'PAM/SRV/5001', CURDATE() - INTERVAL 5 DAY, 1, 8500.00, 0),
  (5002, 5002, 1, 1, 1, 'TR', 'PAM/SRV/5002', CURDATE() - INTERVAL 4 DAY, 2, 12400.00, 1),
  (5003, 5003, 1, 1, 1, 'FM', 'PAM/SRV/5003', CURDATE() - INTERVAL 3 DAY, 3, 3200.00, 0);

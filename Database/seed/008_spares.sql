@@ -82,21 +82,22 @@ INSERT INTO trn_inward_line (trn_inward_line_id, inward_id, mst_material_id, inv
  (8005, 8003, 8003, 12, 190.00, 240.00);
 
 -- Job cards the spares desk bills against (tractor and machinery)
-INSERT INTO srv_jobcard (srv_jobcard_id, adm_company_id, adm_dealer_id, branch_id, jobcard_no, jobcard_date, mst_customer_id, chasis_no,
-  mst_model_id, is_machinery, hours_driven, service_type_id, status) VALUES
- (8001, 1, 1, 1, 'D1001/JC/26-27/0801', '2026-11-20 10:30:00', 1, 'ZTC9000001', 2, 'N', 410, 1, 'OPEN'),
- (8002, 1, 1, 1, 'D1001/JC/26-27/0802', '2026-11-22 09:00:00', 3, NULL, NULL, 'Y', 55, 1, 'OPEN'),
- (8003, 1, 2, 3, 'D2001/JC/26-27/0803', '2026-11-25 11:15:00', 4, 'ZTC9000002', 3, 'N', 220, 1, 'OPEN');
-INSERT INTO srv_jobcard_part_dtl (srv_jobcard_id, mst_material_id, qty, mrp, sell_price, total_amount) VALUES
+INSERT INTO srv_jobcard (srv_jobcard_id, adm_company_id, adm_dealer_id, branch_id, jobcard_no, job_date, cust_id, chasis_no,
+  mst_model_id, is_machinery, hours_driven, service_type_id, jobcard_status) VALUES
+ (8001, 1, 1, 1, 'D1001/JC/26-27/0801', '2026-11-20 10:30:00', 1, 'ZTC9000001', 2, 0, 410, 1, '1'),
+ (8002, 1, 1, 1, 'D1001/JC/26-27/0802', '2026-11-22 09:00:00', 3, NULL, NULL, 1, 55, 1, '1'),
+ (8003, 1, 2, 3, 'D2001/JC/26-27/0803', '2026-11-25 11:15:00', 4, 'ZTC9000002', 3, 0, 220, 1, '1');
+INSERT INTO srv_jobcard_part_dtl (jobcard_id, part_id, qty, mrp, sell_price, total_amount) VALUES
  (8001, (SELECT mst_material_id FROM mst_material WHERE material_code = 'SP-OF-001'), 1, 450.00, 450.00, 450.00), (8001, 8001, 1, 520.00, 520.00, 520.00), (8002, 8003, 6, 240.00, 240.00, 1440.00),
  (8003, (SELECT mst_material_id FROM mst_material WHERE material_code = 'SP-AF-002'), 1, 980.00, 980.00, 980.00);
-INSERT INTO srv_jobcard_job_dtl (srv_jobcard_id, operation_code_id, job_description_id, units, job_rate, is_fixed, disc_value, disc_amount,
+INSERT INTO srv_jobcard_job_dtl (jobcard_id, operation_code_id, job_description_id, units, job_rate, is_fixed, disc_value, disc_amount,
   total_amount, tax_id, tax_percent, tax_amount, bill_to, is_fixed_rate, default_rate, hours, sac_code, default_bill_to) VALUES
  (8001, 1, 1, 1.00, 450.00, 'Y', 0, 0, 450.00, 1, 18.00, 81.00, 1, 'Y', 450.00, 1, '998729', 1);
-INSERT INTO srv_jobcard_complaint (srv_jobcard_complaint_id, srv_jobcard_id, is_cust_complaint, complaint_group, complaint, is_repeat) VALUES
- (8001, 8001, 'Y', 'Engine', 'Engine oil leakage', 'N'),
- (8002, 8001, 'N', 'Electrical', 'Head lamp not working', 'N');
-INSERT INTO srv_jobcard_observation (srv_jobcard_complaint_id, actual_complaint, observation, remarks) VALUES
- (8001, 'Oil filter gasket worn', 'Replace oil filter', 'Filter replaced'),
- (8002, 'Bulb fused', 'Replace head lamp', '');
-INSERT INTO srv_jobcard_file (srv_jobcard_id, srv_jobcard_complaint_id, image_name) VALUES (8001, 8001, 'jc8001_leak.jpg');
+-- complaint groups of the service masters (007_jobcards seed): 7001 Engine, 7003 Electrical
+INSERT INTO srv_jobcard_complaint (jobcard_complaint_id, jobcard_id, is_cust_complaint, complaint_group_id, complaint_desc, repeat_compl) VALUES
+ (8001, 8001, 'Y', 7001, 'Engine oil leakage', 'N'),
+ (8002, 8001, 'N', 7003, 'Head lamp not working', 'N');
+INSERT INTO srv_jobcard_observation (jobcard_id, jobcard_complaint_id, act_complaint_desc, observation_desc, remarks) VALUES
+ (8001, 8001, 'Oil filter gasket worn', 'Replace oil filter', 'Filter replaced'),
+ (8001, 8002, 'Bulb fused', 'Replace head lamp', '');
+INSERT INTO srv_jobcard_file (jobcard_id, jobcard_complaint_id, context, image_name) VALUES (8001, 8001, 'C', 'jc8001_leak.jpg');

@@ -1,7 +1,8 @@
 -- Receipts and credit-bill receipts (J14), sales returns (J15).
 
 -- Made here only as far as receipts and sales returns read and move them; owned by the sales order
--- (trn_sale_order), invoice (trn_sale_invoice) and job card (srv_invoice) areas: to be reconciled.
+-- area (trn_sale_order). Sale invoices (trn_sale_invoice): 008_spares.sql; job card invoices
+-- (srv_invoice): 007_jobcards.sql.
 -- business: TR (tractor) or FM (farm machinery); is_credit: a credit bill (paid later by credit-bill receipts).
 CREATE TABLE IF NOT EXISTS trn_sale_order (
   trn_sale_order_id INT AUTO_INCREMENT PRIMARY KEY,
@@ -18,39 +19,7 @@ CREATE TABLE IF NOT EXISTS trn_sale_order (
   c_by INT, c_time DATETIME DEFAULT CURRENT_TIMESTAMP, u_by INT, u_time DATETIME
 );
 
-CREATE TABLE IF NOT EXISTS trn_sale_invoice (
-  trn_sale_invoice_id INT AUTO_INCREMENT PRIMARY KEY,
-  adm_company_id INT NOT NULL,
-  adm_dealer_id INT NOT NULL,
-  branch_id INT,
-  business VARCHAR(5) NOT NULL DEFAULT 'TR',
-  trn_sale_order_id INT,
-  invoice_no VARCHAR(50),
-  invoice_date DATETIME,
-  mst_customer_id INT,
-  chasis_no VARCHAR(50),
-  grand_total DECIMAL(18,2) NOT NULL DEFAULT 0,
-  is_credit TINYINT(1) NOT NULL DEFAULT 0,
-  date_delivered DATETIME,
-  status VARCHAR(20) NOT NULL DEFAULT 'INVOICED',   -- INVOICED, DELIVERED, RETURNED, CANCELLED
-  c_by INT, c_time DATETIME DEFAULT CURRENT_TIMESTAMP, u_by INT, u_time DATETIME,
-  KEY (chasis_no)
-);
 
-CREATE TABLE IF NOT EXISTS srv_invoice (
-  srv_invoice_id INT AUTO_INCREMENT PRIMARY KEY,
-  srv_jobcard_id INT,
-  adm_company_id INT NOT NULL,
-  adm_dealer_id INT NOT NULL,
-  branch_id INT,
-  business VARCHAR(5) NOT NULL DEFAULT 'TR',
-  invoice_no VARCHAR(50),
-  invoice_date DATETIME,
-  mst_customer_id INT,
-  invoice_amount DECIMAL(18,2) NOT NULL DEFAULT 0,
-  is_credit TINYINT(1) NOT NULL DEFAULT 0,
-  c_by INT, c_time DATETIME DEFAULT CURRENT_TIMESTAMP, u_by INT, u_time DATETIME
-);
 
 -- Receipt modules (module_code the app sends) and the references a receipt is taken against.
 CREATE TABLE IF NOT EXISTS rcp_module (

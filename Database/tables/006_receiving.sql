@@ -29,20 +29,27 @@ CREATE TABLE IF NOT EXISTS srv_mst_transporter (
 
 -- Stock transfers of tractors and machines between dealers (OD) or branches (OB); the sender
 -- makes them PENDING, the receiver's GRN marks them RECEIVED.
+-- A tractor or machine transfer has its chassis (chasis_no); a spare parts transfer (spares area) is
+-- made with its sale invoice (sale_invoice_id), typed by transfer_type_id (1 to a branch, 2 to a dealer)
+-- and received when is_received = 'Y'.
 CREATE TABLE IF NOT EXISTS trn_stock_transfer (
   transfer_id INT AUTO_INCREMENT PRIMARY KEY,
-  adm_company_id INT NOT NULL,
+  adm_company_id INT,
   transfer_no VARCHAR(40) NOT NULL,
   transfer_date DATETIME NOT NULL,
-  transfer_type VARCHAR(5) NOT NULL,                 -- OD other dealer, OB other branch
+  transfer_type VARCHAR(5),                          -- OD other dealer, OB other branch
+  transfer_type_id INT,                              -- spares: 1 to a branch (STB), 2 to a dealer (STD)
+  sale_invoice_id INT,
   from_dealer_id INT NOT NULL, from_branch_id INT NOT NULL,
-  to_dealer_id INT NOT NULL, to_branch_id INT NOT NULL,
-  chasis_no VARCHAR(50) NOT NULL,
+  to_dealer_id INT, to_branch_id INT,
+  chasis_no VARCHAR(50),
   is_machinery TINYINT(1) NOT NULL DEFAULT 0,
   status VARCHAR(10) NOT NULL DEFAULT 'PENDING',    -- PENDING, RECEIVED
+  is_received CHAR(1) NOT NULL DEFAULT 'N',
   grn_id INT,
+  pdf_name VARCHAR(300),
   c_by INT, c_time DATETIME DEFAULT CURRENT_TIMESTAMP, u_by INT, u_time DATETIME,
-  UNIQUE KEY (transfer_no), KEY (to_dealer_id, status), KEY (chasis_no)
+  UNIQUE KEY (transfer_no), KEY (to_dealer_id, status), KEY (chasis_no), KEY (sale_invoice_id), KEY (from_dealer_id, from_branch_id)
 );
 
 -- Goods received notes of tractors and machines

@@ -105,6 +105,7 @@ CREATE TABLE IF NOT EXISTS srv_jobcard (
   cell_gravity_4 DECIMAL(10,3), cell_gravity_5 DECIMAL(10,3), cell_gravity_6 DECIMAL(10,3),
   last_svc_hours INT, service_due_date DATETIME, service_hours INT,
   delay_reason_id INT, other_delay_reason VARCHAR(300), additional_comments VARCHAR(500),
+  service_subtype_id INT, defect_type INT, is_warranty CHAR(1) NOT NULL DEFAULT 'N', is_pdi CHAR(1) NOT NULL DEFAULT 'N',
   sync_id BIGINT, pdf_name VARCHAR(300),
   c_by INT, c_time DATETIME DEFAULT CURRENT_TIMESTAMP, u_by INT, u_time DATETIME,
   UNIQUE KEY (jobcard_no), KEY (adm_dealer_id, branch_id), KEY (chasis_no)
@@ -140,6 +141,7 @@ CREATE TABLE IF NOT EXISTS srv_jobcard_job_dtl (
   is_fixed CHAR(1) NOT NULL DEFAULT 'Y', disc_value DECIMAL(18,2) NOT NULL DEFAULT 0, disc_amount DECIMAL(18,2) NOT NULL DEFAULT 0,
   tax_id INT, tax_percent DECIMAL(5,2) NOT NULL DEFAULT 0, tax_amount DECIMAL(18,2) NOT NULL DEFAULT 0,
   total_amount DECIMAL(18,2) NOT NULL DEFAULT 0, bill_to INT,
+  is_fixed_rate CHAR(1), default_rate DECIMAL(18,2), hours INT, sac_code VARCHAR(20), default_bill_to INT,
   is_active TINYINT(1) NOT NULL DEFAULT 1,
   KEY (jobcard_id)
 );
@@ -202,7 +204,9 @@ CREATE TABLE IF NOT EXISTS srv_invoice (
   srv_invoice_id INT AUTO_INCREMENT PRIMARY KEY,
   adm_company_id INT NOT NULL, adm_dealer_id INT NOT NULL, branch_id INT NOT NULL,
   jobcard_id INT NOT NULL,
+  business VARCHAR(5) NOT NULL DEFAULT 'TR',          -- TR (tractor) or FM (farm machinery)
   invoice_no VARCHAR(40), invoice_date DATETIME NOT NULL,
+  mst_customer_id INT,
   is_performa CHAR(1) NOT NULL DEFAULT 'N',
   is_discount CHAR(1), charge_desc VARCHAR(200), is_fixed CHAR(1), charge_value DECIMAL(18,2) NOT NULL DEFAULT 0, charge_amount DECIMAL(18,2) NOT NULL DEFAULT 0,
   labr_reg_bill DECIMAL(18,2) NOT NULL DEFAULT 0, parts_reg_bill DECIMAL(18,2) NOT NULL DEFAULT 0,
@@ -216,6 +220,7 @@ CREATE TABLE IF NOT EXISTS srv_invoice (
   labr_discount_nonbill DECIMAL(18,2) NOT NULL DEFAULT 0, parts_discount_nonbill DECIMAL(18,2) NOT NULL DEFAULT 0,
   grand_total DECIMAL(18,2) NOT NULL DEFAULT 0,
   paid_amount DECIMAL(18,2) NOT NULL DEFAULT 0,
+  is_credit TINYINT(1) NOT NULL DEFAULT 0,            -- a credit bill (paid later by credit-bill receipts)
   pay_type INT, pdf_name VARCHAR(300),
   c_by INT, c_time DATETIME DEFAULT CURRENT_TIMESTAMP, u_by INT, u_time DATETIME,
   KEY (adm_dealer_id, branch_id), KEY (jobcard_id)

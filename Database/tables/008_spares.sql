@@ -178,9 +178,11 @@ CREATE TABLE IF NOT EXISTS trn_sale_invoice (
   adm_company_id INT NOT NULL,
   adm_dealer_id INT NOT NULL,
   branch_id INT NOT NULL,
+  business VARCHAR(5) NOT NULL DEFAULT 'TR',          -- TR (tractor) or FM (farm machinery)
+  trn_sale_order_id INT,
   invoice_no VARCHAR(40) NOT NULL,
   invoice_date DATETIME NOT NULL,
-  invoice_category INT NOT NULL,
+  invoice_category INT,
   invoice_pay_type INT,
   is_performa CHAR(1) NOT NULL DEFAULT 'N',
   chasis_no VARCHAR(50),
@@ -199,9 +201,12 @@ CREATE TABLE IF NOT EXISTS trn_sale_invoice (
   round_off DECIMAL(18,2) NOT NULL DEFAULT 0,
   grand_total DECIMAL(18,2) NOT NULL DEFAULT 0,
   paid_amount DECIMAL(18,2) NOT NULL DEFAULT 0,
+  is_credit TINYINT(1) NOT NULL DEFAULT 0,            -- a credit bill (paid later by credit-bill receipts)
+  date_delivered DATETIME,
+  status VARCHAR(20) NOT NULL DEFAULT 'INVOICED',     -- INVOICED, DELIVERED, RETURNED, CANCELLED
   pdf_name VARCHAR(300),
   c_by INT, c_time DATETIME DEFAULT CURRENT_TIMESTAMP, u_by INT, u_time DATETIME,
-  KEY (adm_dealer_id, branch_id), KEY (mst_customer_id)
+  KEY (adm_dealer_id, branch_id), KEY (mst_customer_id), KEY (chasis_no)
 );
 CREATE TABLE IF NOT EXISTS trn_sale_invoice_line (
   trn_sale_invoice_line_id INT AUTO_INCREMENT PRIMARY KEY,
@@ -219,22 +224,7 @@ CREATE TABLE IF NOT EXISTS trn_sale_invoice_line (
   KEY (sale_invoice_id)
 );
 
--- A stock transfer is made with its invoice; intransit until the receiving side takes it in
-CREATE TABLE IF NOT EXISTS trn_stock_transfer (
-  trn_stock_transfer_id INT AUTO_INCREMENT PRIMARY KEY,
-  sale_invoice_id INT NOT NULL,
-  adm_dealer_id INT NOT NULL,
-  branch_id INT NOT NULL,
-  transfer_type_id INT NOT NULL,          -- 1 to a branch (STB), 2 to a dealer (STD)
-  transfer_no VARCHAR(40) NOT NULL,
-  transfer_date DATETIME NOT NULL,
-  to_dealer_id INT, to_branch_id INT,
-  is_received CHAR(1) NOT NULL DEFAULT 'N',
-  grn_id INT,
-  pdf_name VARCHAR(300),
-  c_by INT, c_time DATETIME DEFAULT CURRENT_TIMESTAMP,
-  KEY (sale_invoice_id), KEY (adm_dealer_id, branch_id)
-);
+-- A stock transfer (trn_stock_transfer, 006_receiving.sql) is made with its invoice; intransit until the receiving side takes it in
 
 -- Returns to the supplier against a GRN
 CREATE TABLE IF NOT EXISTS trn_purchase_return_order (
@@ -296,63 +286,4 @@ CREATE TABLE IF NOT EXISTS spr_doc_terms (
   tnc TEXT
 );
 
--- Job cards as the job-card search reads them (the service area owns these tables)
-CREATE TABLE IF NOT EXISTS srv_jobcard (
-  srv_jobcard_id INT AUTO_INCREMENT PRIMARY KEY,
-  adm_company_id INT NOT NULL,
-  adm_dealer_id INT NOT NULL,
-  branch_id INT NOT NULL,
-  jobcard_no VARCHAR(40) NOT NULL,
-  jobcard_date DATETIME NOT NULL,
-  mst_customer_id INT,
-  chasis_no VARCHAR(50),
-  mst_model_id INT,
-  is_machinery CHAR(1) NOT NULL DEFAULT 'N',
-  hours_driven INT, failure_hours INT, failure_date DATETIME, failure_operation_id INT,
-  service_type_id INT, service_subtype_id INT, defect_type INT,
-  is_warranty CHAR(1) NOT NULL DEFAULT 'N', warranty_type INT,
-  is_pdi CHAR(1) NOT NULL DEFAULT 'N',
-  status VARCHAR(20) NOT NULL DEFAULT 'OPEN',
-  close_date DATETIME,
-  c_by INT, c_time DATETIME DEFAULT CURRENT_TIMESTAMP
-);
-CREATE TABLE IF NOT EXISTS srv_jobcard_part_dtl (
-  srv_jobcard_part_dtl_id INT AUTO_INCREMENT PRIMARY KEY,
-  srv_jobcard_id INT NOT NULL,
-  mst_material_id INT NOT NULL,
-  qty INT NOT NULL,
-  mrp DECIMAL(18,2), sell_price DECIMAL(18,2),
-  total_amount DECIMAL(18,2),
-  KEY (srv_jobcard_id)
-);
-CREATE TABLE IF NOT EXISTS srv_jobcard_job_dtl (
-  srv_jobcard_job_dtl_id INT AUTO_INCREMENT PRIMARY KEY,
-  srv_jobcard_id INT NOT NULL,
-  operation_code_id INT, job_description_id INT,
-  units DECIMAL(9,2), job_rate DECIMAL(18,2), is_fixed CHAR(1),
-  disc_value DECIMAL(18,2), disc_amount DECIMAL(18,2), total_amount DECIMAL(18,2),
-  tax_id INT, tax_percent DECIMAL(5,2), tax_amount DECIMAL(18,2), bill_to INT,
-  is_fixed_rate CHAR(1), default_rate DECIMAL(18,2), hours INT, sac_code VARCHAR(20), default_bill_to INT,
-  KEY (srv_jobcard_id)
-);
-CREATE TABLE IF NOT EXISTS srv_jobcard_complaint (
-  srv_jobcard_complaint_id INT AUTO_INCREMENT PRIMARY KEY,
-  srv_jobcard_id INT NOT NULL,
-  is_cust_complaint CHAR(1) NOT NULL DEFAULT 'Y',
-  complaint_group VARCHAR(100), complaint VARCHAR(200),
-  is_repeat CHAR(1) NOT NULL DEFAULT 'N',
-  KEY (srv_jobcard_id)
-);
-CREATE TABLE IF NOT EXISTS srv_jobcard_observation (
-  srv_jobcard_observation_id INT AUTO_INCREMENT PRIMARY KEY,
-  srv_jobcard_complaint_id INT NOT NULL,
-  actual_complaint VARCHAR(200), observation VARCHAR(200), remarks VARCHAR(300),
-  KEY (srv_jobcard_complaint_id)
-);
-CREATE TABLE IF NOT EXISTS srv_jobcard_file (
-  srv_jobcard_file_id INT AUTO_INCREMENT PRIMARY KEY,
-  srv_jobcard_id INT NOT NULL,
-  srv_jobcard_complaint_id INT,
-  image_name VARCHAR(300),
-  KEY (srv_jobcard_id)
-);
+-- Job cards the job-card search reads: srv_jobcard and its detail tables, 007_jobcards.sql
