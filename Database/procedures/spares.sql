@@ -1192,7 +1192,7 @@ BEGIN
          AND CASE v_by WHEN 'in' THEN i.invoice_no LIKE CONCAT('%', v_s, '%')
                        WHEN 'id' THEN DATE(i.invoice_date) = DATE(fn_spr_json_date(v_s))
                        WHEN 'jn' THEN j.jobcard_no LIKE CONCAT('%', v_s, '%')
-                       WHEN 'jd' THEN DATE(j.jobcard_date) = DATE(fn_spr_json_date(v_s))
+                       WHEN 'jd' THEN DATE(j.job_date) = DATE(fn_spr_json_date(v_s))
                        WHEN 'cn' THEN c.customer_name LIKE CONCAT('%', v_s, '%')
                        WHEN 'mn' THEN c.mob_number LIKE CONCAT('%', v_s, '%')
                        WHEN 'ch' THEN i.chasis_no LIKE CONCAT('%', v_s, '%') END;
@@ -1201,7 +1201,7 @@ BEGIN
     ELSE
       SELECT 1 AS result, i.trn_sale_invoice_id, i.invoice_no, fn_spr_date(i.invoice_date) AS invoice_date,
              COALESCE(c.customer_name, tb.name, td.name, '') AS customer_name, COALESCE(c.city_name, d.name, tb.city_name, td.city_name, '') AS customer_city,
-             IFNULL(v.name, '') AS customer_village, IFNULL(j.jobcard_no, '') AS jobcard_no, fn_spr_date(j.jobcard_date) AS jobcard_date,
+             IFNULL(v.name, '') AS customer_village, IFNULL(j.jobcard_no, '') AS jobcard_no, fn_spr_date(j.job_date) AS jobcard_date,
              IFNULL(i.chasis_no, '') AS chasis_no, i.total_lines, i.total_qty, i.grand_total
         FROM tmp_spr_inv x JOIN trn_sale_invoice i ON i.trn_sale_invoice_id = x.trn_sale_invoice_id
         LEFT JOIN mst_customer c ON c.mst_customer_id = i.mst_customer_id
@@ -1660,7 +1660,7 @@ BEGIN
       SELECT 1 AS result, r.trn_sale_return_invoice_id, IFNULL(rt.ref_list_name, '') AS return_type, r.return_no,
              fn_spr_date(r.return_date) AS return_date, i.invoice_no, fn_spr_date(i.invoice_date) AS invoice_date,
              COALESCE(c.customer_name, tb.name, td.name, '') AS customer_name, COALESCE(c.city_name, d.name, '') AS customer_city,
-             IFNULL(v.name, '') AS customer_village, IFNULL(j.jobcard_no, '') AS jobcard_no, fn_spr_date(j.jobcard_date) AS jobcard_date,
+             IFNULL(v.name, '') AS customer_village, IFNULL(j.jobcard_no, '') AS jobcard_no, fn_spr_date(j.job_date) AS jobcard_date,
              IFNULL(i.chasis_no, '') AS chasis_no, r.total_lines, r.total_qty, r.grand_total
         FROM tmp_spr_sret x JOIN trn_sale_return_invoice r ON r.trn_sale_return_invoice_id = x.trn_sale_return_invoice_id
         JOIN trn_sale_invoice i ON i.trn_sale_invoice_id = r.sale_invoice_id
@@ -1703,7 +1703,7 @@ BEGIN
            fn_spr_category(i.invoice_category) AS invoice_category, d.name AS dealer_name, IFNULL(d.description, '') AS dealer_description,
            d.code AS dealer_code, IFNULL(d.gstnumber, '') AS dealer_gst, CONCAT_WS(', ', b.address1, b.address2) AS dealer_address,
            d.city_name AS dealer_location, b.city_name AS branch_location, b.pincode AS dealer_pincode, b.phone AS dealer_phone,
-           IFNULL(j.jobcard_no, '') AS jobcard_no, fn_spr_date(j.jobcard_date) AS jobcard_date, r.return_no AS return_invoice_no,
+           IFNULL(j.jobcard_no, '') AS jobcard_no, fn_spr_date(j.job_date) AS jobcard_date, r.return_no AS return_invoice_no,
            fn_spr_date(r.return_date) AS return_invoice_date, CONCAT('Return - ', IFNULL(rt.ref_list_name, '')) AS invoice_type,
            COALESCE(c.customer_name, tb.name, td.name, '') AS customer_name, IFNULL(c.father_name, '') AS father_name,
            COALESCE(c.address1, tb.address1, td.address1, '') AS customer_address1, IFNULL(c.pincode, '') AS customer_address2,
