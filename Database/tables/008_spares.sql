@@ -1,7 +1,8 @@
 -- Spares tables (jobs J25-J29): orders to the OEM with the OEM's confirmations, invoices and
 -- dispatches, spare stock by branch, spare receipts (GRN), counter sales and their invoices,
 -- stock transfers, purchase and sale returns. Job cards (read by the job-card search) belong to
--- the service area: the few columns read here are created only when that area has not.
+-- the service area (007_jobcards.sql); stock transfers to the receiving area (006_receiving.sql).
+-- trn_sale_invoice (here) also carries the tractor invoice columns the receipts area reads.
 
 -- Columns the counter-sale customer needs on the core customer table
 ALTER TABLE mst_customer ADD COLUMN IF NOT EXISTS customer_loyalty_id INT;
@@ -224,8 +225,6 @@ CREATE TABLE IF NOT EXISTS trn_sale_invoice_line (
   KEY (sale_invoice_id)
 );
 
--- A stock transfer (trn_stock_transfer, 006_receiving.sql) is made with its invoice; intransit until the receiving side takes it in
-
 -- Returns to the supplier against a GRN
 CREATE TABLE IF NOT EXISTS trn_purchase_return_order (
   trn_purchase_return_order_id INT AUTO_INCREMENT PRIMARY KEY,
@@ -285,5 +284,3 @@ CREATE TABLE IF NOT EXISTS spr_doc_terms (
   doc_kind VARCHAR(20) PRIMARY KEY,
   tnc TEXT
 );
-
--- Job cards the job-card search reads: srv_jobcard and its detail tables, 007_jobcards.sql

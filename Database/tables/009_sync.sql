@@ -266,8 +266,7 @@ CREATE TABLE IF NOT EXISTS mst_general (
   c_time DATETIME DEFAULT CURRENT_TIMESTAMP, u_time DATETIME
 );
 
-
-
+-- OE groups, OE makes and tyre types (mst_oe_make_group, mst_oe_make, mst_tyre_type): 003_salesorders.sql
 
 CREATE TABLE IF NOT EXISTS mst_tyre_size (
   mst_tyre_size_id INT AUTO_INCREMENT PRIMARY KEY,
