@@ -5,84 +5,6 @@
 -- Dates go out as dd-mm-yyyy text; dates coming in are read by fn_psl_date (presales.sql).
 -- Column references are qualified: an unqualified name that matches a parameter means the parameter.
 
--- Tables owned by other areas that these procedures read (made by salesorders: OE lookups; by
--- jobcards: job cards and their invoices). Made here, as they are there, only where that area's
--- tables file has not made them.
-CREATE TABLE IF NOT EXISTS mst_oe_make_group (
-  make_group_id INT AUTO_INCREMENT PRIMARY KEY,
-  name VARCHAR(100) NOT NULL
-);
-CREATE TABLE IF NOT EXISTS mst_oe_make (
-  make_id INT AUTO_INCREMENT PRIMARY KEY,
-  make_group_id INT NOT NULL,
-  name VARCHAR(100) NOT NULL
-);
-CREATE TABLE IF NOT EXISTS mst_tyre_type (
-  tyre_type_id INT AUTO_INCREMENT PRIMARY KEY,
-  name VARCHAR(100) NOT NULL,
-  size VARCHAR(50)
-);
-CREATE TABLE IF NOT EXISTS srv_mst_service_type (
-  service_type_id INT AUTO_INCREMENT PRIMARY KEY,
-  job_type_id INT NOT NULL DEFAULT 1,
-  name VARCHAR(100) NOT NULL
-);
-CREATE TABLE IF NOT EXISTS srv_jobcard (
-  srv_jobcard_id INT AUTO_INCREMENT PRIMARY KEY,
-  adm_company_id INT NOT NULL,
-  adm_dealer_id INT NOT NULL,
-  branch_id INT NOT NULL,
-  is_machinery TINYINT(1) NOT NULL DEFAULT 0,
-  jobcard_no VARCHAR(40) NOT NULL,
-  jobcard_status VARCHAR(2) NOT NULL DEFAULT '1',
-  cust_id INT,
-  appointment_id INT, appointment_date DATETIME, appointment_no VARCHAR(40),
-  mst_model_id INT,
-  chasis_no VARCHAR(50), engine_no VARCHAR(50), veh_reg_no VARCHAR(30),
-  job_date DATETIME NOT NULL,
-  hours_driven INT, failure_date DATETIME, failure_hours INT,
-  job_type_id INT, service_type_id INT, service_subtypes VARCHAR(100),
-  service_due_date DATETIME, service_hours INT,
-  c_by INT, c_time DATETIME DEFAULT CURRENT_TIMESTAMP, u_by INT, u_time DATETIME,
-  UNIQUE KEY (jobcard_no), KEY (adm_dealer_id, branch_id), KEY (chasis_no)
-);
-CREATE TABLE IF NOT EXISTS srv_jobcard_complaint (
-  jobcard_complaint_id INT AUTO_INCREMENT PRIMARY KEY,
-  jobcard_id INT NOT NULL,
-  complaint_group_id INT, complaint_id INT, complaint_desc VARCHAR(500),
-  is_active TINYINT(1) NOT NULL DEFAULT 1,
-  KEY (jobcard_id)
-);
-CREATE TABLE IF NOT EXISTS srv_mst_complaint_group (
-  complaint_group_id INT AUTO_INCREMENT PRIMARY KEY,
-  name VARCHAR(100) NOT NULL,
-  is_active TINYINT(1) NOT NULL DEFAULT 1
-);
-CREATE TABLE IF NOT EXISTS srv_jobcard_observation (
-  jobcard_observation_id INT AUTO_INCREMENT PRIMARY KEY,
-  jobcard_id INT NOT NULL,
-  act_complaint_desc VARCHAR(500), observation_desc VARCHAR(500),
-  KEY (jobcard_id)
-);
-CREATE TABLE IF NOT EXISTS srv_jobcard_part_dtl (
-  srv_jobcard_part_dtl_id INT AUTO_INCREMENT PRIMARY KEY,
-  jobcard_id INT NOT NULL,
-  part_id INT NOT NULL,
-  qty INT NOT NULL,
-  total_amount DECIMAL(18,2) NOT NULL DEFAULT 0, bill_to INT NOT NULL DEFAULT 1,
-  KEY (jobcard_id)
-);
-CREATE TABLE IF NOT EXISTS srv_invoice (
-  srv_invoice_id INT AUTO_INCREMENT PRIMARY KEY,
-  adm_company_id INT NOT NULL, adm_dealer_id INT NOT NULL, branch_id INT NOT NULL,
-  jobcard_id INT NOT NULL,
-  invoice_no VARCHAR(40), invoice_date DATETIME NOT NULL,
-  is_performa CHAR(1) NOT NULL DEFAULT 'N',
-  grand_total DECIMAL(18,2) NOT NULL DEFAULT 0,
-  paid_amount DECIMAL(18,2) NOT NULL DEFAULT 0,
-  KEY (jobcard_id)
-);
-
 DELIMITER $$
 
 -- 1 when the user is active, of the company and of the dealer (or of no dealer: OEM staff)
@@ -441,7 +363,7 @@ BEGIN
     SELECT -1 AS result;
   ELSE
     SELECT COUNT(*) INTO v_cnt FROM trn_stock_transfer t
-     WHERE t.to_dealer_id = p_dealer AND t.to_branch_id = p_branch AND t.status = 'PENDING' AND t.is_machinery = p_mach
+     WHERE t.to_dealer_id = p_dealer AND t.to_branch_id = p_branch AND t.status = 'PENDING' AND t.is_machinery = p_mach AND t.chasis_no IS NOT NULL
        AND (p_cat IN ('', 'ALL') OR t.transfer_type = p_cat);
     IF v_cnt = 0 THEN
       SELECT 0 AS result;
@@ -464,7 +386,7 @@ BEGIN
         LEFT JOIN mst_district di ON di.mst_district_id = IF(t.transfer_type = 'OB', fb.mst_district_id, fd.mst_district_id)
         LEFT JOIN mst_tehsil te ON te.mst_tehsil_id = IF(t.transfer_type = 'OB', fb.mst_tehsil_id, fd.mst_tehsil_id)
         LEFT JOIN srv_pdi lp ON lp.pdi_id = (SELECT MAX(p.pdi_id) FROM srv_pdi p WHERE p.chasis_no = t.chasis_no AND p.status = 'D')
-       WHERE t.to_dealer_id = p_dealer AND t.to_branch_id = p_branch AND t.status = 'PENDING' AND t.is_machinery = p_mach
+       WHERE t.to_dealer_id = p_dealer AND t.to_branch_id = p_branch AND t.status = 'PENDING' AND t.is_machinery = p_mach AND t.chasis_no IS NOT NULL
          AND (p_cat IN ('', 'ALL') OR t.transfer_type = p_cat)
        ORDER BY t.transfer_date DESC, t.transfer_id DESC;
     END IF;
@@ -1404,25 +1326,4 @@ END $$
 
 DELIMITER ;
 
-DELIMITER $$
-
--- Read by the receiving and PDI PDFs; owned by the sales area (salesorders.sql makes them anew),
--- made here only where it has not.
-CREATE PROCEDURE IF NOT EXISTS sp_GetCompanyIdByUserId(IN UserId INT, IN ModuleFlag VARCHAR(20))
-BEGIN
-  SELECT c.adm_company_id AS ID, c.name AS CompanyName, 'Content/Images/background.png' AS BackgroundImgSrc,
-         'Content/Images/logo.png' AS LogoSrc, 'Content/Images/favicon.png' AS FavIconSrc,
-         CONCAT(IFNULL(c.short_name, c.name), ' ', IFNULL(ModuleFlag, 'DMS')) AS AppName,
-         'Content/Images/login.png' AS LoginFrontImage, 'Tractor' AS ProductType, c.code AS UniqueIdentifier,
-         c.phone AS HelpdeskNumber, c.email AS OEMEmail, 90 AS deactivation_days, c.code AS CompanyCode,
-         'N' AS IsERP, '' AS ERPName
-    FROM adm_company c
-   WHERE c.adm_company_id = IFNULL((SELECT u.adm_company_id FROM adm_user u WHERE u.adm_user_id = UserId), 1);
-END $$
-
-CREATE PROCEDURE IF NOT EXISTS GetDealerLogoById(IN DealerId INT)
-BEGIN
-  SELECT d.code AS file_name FROM adm_dealer d WHERE 1 = 0;
-END $$
-
-DELIMITER ;
+-- sp_GetCompanyIdByUserId and GetDealerLogoById, read by the receiving and PDI PDFs: salesorders.sql.

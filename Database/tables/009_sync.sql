@@ -266,30 +266,7 @@ CREATE TABLE IF NOT EXISTS mst_general (
   c_time DATETIME DEFAULT CURRENT_TIMESTAMP, u_time DATETIME
 );
 
-CREATE TABLE IF NOT EXISTS mst_oe_make_group (
-  mst_oe_make_group_id INT AUTO_INCREMENT PRIMARY KEY,
-  name VARCHAR(100) NOT NULL,
-  is_machinery CHAR(1) NOT NULL DEFAULT 'N',
-  is_active TINYINT(1) NOT NULL DEFAULT 1,
-  c_time DATETIME DEFAULT CURRENT_TIMESTAMP, u_time DATETIME
-);
-
-CREATE TABLE IF NOT EXISTS mst_oe_make (
-  mst_oe_make_id INT AUTO_INCREMENT PRIMARY KEY,
-  name VARCHAR(100) NOT NULL,
-  group_id INT,
-  is_machinery CHAR(1) NOT NULL DEFAULT 'N',
-  is_active TINYINT(1) NOT NULL DEFAULT 1,
-  c_time DATETIME DEFAULT CURRENT_TIMESTAMP, u_time DATETIME
-);
-
-CREATE TABLE IF NOT EXISTS mst_tyre_type (
-  mst_tyre_type_id INT AUTO_INCREMENT PRIMARY KEY,
-  tyre_type VARCHAR(50) NOT NULL,
-  tyre_position VARCHAR(20),
-  is_active TINYINT(1) NOT NULL DEFAULT 1,
-  c_time DATETIME DEFAULT CURRENT_TIMESTAMP, u_time DATETIME
-);
+-- OE groups, OE makes and tyre types (mst_oe_make_group, mst_oe_make, mst_tyre_type): 003_salesorders.sql
 
 CREATE TABLE IF NOT EXISTS mst_tyre_size (
   mst_tyre_size_id INT AUTO_INCREMENT PRIMARY KEY,
