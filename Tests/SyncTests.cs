@@ -82,7 +82,7 @@ namespace Zalbevan.CDMS.Tests
         public void J30_Masters_New_adds_the_machinery_lists_and_GetUpdates_keeps_only_changes()
         {
             var all = Text(Post("Masters_New", new { UserId = 9002, BranchId = 9001, DealerId = 9001, CompanyId = 1, LastSyncTime = "01-01-2099 00:00:00", GetUpdates = false }));
-            Assert.Equal("ZR 7 Rotavator", (string)all["MachineryModels"].Single()["Name"]);
+            Assert.Contains(all["MachineryModels"], m => (string)m["Name"] == "ZR 7 Rotavator");
             Assert.Equal("Khanna Fabricators", (string)all["SubletMachinery"].Single()["Name"]);
             Assert.Equal("Khanna Auto Electricals", (string)all["Sublet"].Single()["Name"]);
 

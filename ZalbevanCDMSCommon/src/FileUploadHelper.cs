@@ -25,8 +25,6 @@ namespace Zalbevan.CDMS.Common
             string virtualPath = path.StartsWith("~") ? path : "~/" + path;
             if (HttpContext.Current != null)
                 return HttpContext.Current.Server.MapPath(virtualPath);
-            if (HostingEnvironment.IsHosted)
-                return HostingEnvironment.MapPath(virtualPath);
             return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, virtualPath.TrimStart('~', '/').Replace('/', Path.DirectorySeparatorChar));
         }
 
