@@ -14,7 +14,8 @@ BEGIN
            WHERE u.adm_user_id = p_user AND (u.mst_employee_id = p_installer OR r.code = 'DLR')) > 0;
 END $$
 
--- Pending installations of the user (p_kind T tractor, M machinery, A both) on challans of p_type.
+-- Pending installations of the user (p_kind T tractor, M machinery, A both) on challans of p_type; an
+-- installation is of the challan's implement (machinery) or, on an FM challan, of its own chassis.
 -- Result 1: result (1, or 0 none, -1 invalid user) and the installations; result 2: their checklist.
 DROP PROCEDURE IF EXISTS ins_pending_list $$
 CREATE PROCEDURE ins_pending_list(IN p_user INT, IN p_branch INT, IN p_dealer INT, IN p_company INT,
@@ -27,13 +28,14 @@ BEGIN
     CREATE TEMPORARY TABLE tmp_ins_list AS
       SELECT ip.sal_install_process_id, DATE_FORMAT(ip.installation_date, '%d-%m-%Y') AS installation_date,
              DATE_FORMAT(dc.delivery_date, '%d-%m-%Y') AS delivery_date, dc.customer_name, e.mob_number AS phone,
-             c.mst_material_id AS material_id, mo.name AS model_name, v.name AS village, di.name AS district,
+             c.mst_material_id AS material_id, IFNULL(mo.name, m.name) AS model_name, v.name AS village, di.name AS district,
              dc.pre_enquiry_id AS npcc_id, e.enquiry_no AS npcc_no, e.current_status AS npcc_status,
              c.chasis_no, CAST(NULL AS SIGNED) AS pdi_hours, IFNULL(mo.image_name, '') AS model_image,
-             ip.is_machinery AS IsMachinery, ip.installation_date AS sort_date
+             IF(m.material_type = 'IMPLEMENT', 'Y', 'N') AS IsMachinery, ip.installation_date AS sort_date
         FROM sal_install_process ip
         JOIN sal_delivery_challan dc ON dc.sal_delivery_challan_id = ip.sal_delivery_challan_id
-        LEFT JOIN trn_chassis c ON c.chasis_no = IF(ip.is_machinery = 'Y', dc.machinery_chasis_no, dc.chasis_no)
+        LEFT JOIN trn_chassis c ON c.chasis_no = IF(ip.is_machinery = 'Y', IFNULL(dc.machinery_chasis_no, dc.chasis_no), dc.chasis_no)
+        LEFT JOIN mst_material m ON m.mst_material_id = c.mst_material_id
         LEFT JOIN mst_model mo ON mo.mst_model_id = c.mst_model_id
         LEFT JOIN pre_enquiry e ON e.pre_enquiry_id = dc.pre_enquiry_id
         LEFT JOIN mst_village v ON v.mst_village_id = dc.village_id
