@@ -112,3 +112,10 @@ INSERT INTO mst_material (mst_material_id, adm_company_id, material_code, name, 
  (12002, 1, 'OIL-GEAR-10L', 'Gear Oil 90 10 L', 'Transmission gear oil 90, 10 litre can', 'SPARE', '27101980', 3400.00, 2900.00, 2800.00, 3400.00, 18.00, 'SAV-GEAR90-10');
 INSERT INTO adm_reference_list (ref_list_id, adm_company_id, ref_code, ref_list_code, ref_list_name, sort_order) VALUES
  (12001, 1, 'XML_OIL_DOC', 'SPI', 'Spares purchase invoice (oil supplier)', 1);
+
+-- An OEM complaint raised a week ago on ZTI12003 (dealer 1)
+INSERT INTO srv_oem_complaint (srv_oem_complaint_id, adm_company_id, adm_dealer_id, branch_id, complaint_no, complaint_date, chassis_id,
+  chasis_no, hour_meter_reading, oem_part_id, oem_supplier_id, oem_part_serial_number, oem_service_center_details, customer_complaint_id,
+  dealer_observation_id, tyre_specs, customer_name, mobile, date_of_sale, photos, c_by) VALUES
+ (12001, 1, 1, 1, 'D1001/OEM/IN/12001', CURDATE() - INTERVAL 7 DAY, 12003, 'ZTI12003', 42.00, 2, 2, 'NB-12001', 'Northern Bearings, Khanna',
+  2, 2, '2', 'Harpal Singh', '9888000001', CURDATE() - INTERVAL 5 DAY, 'oem12001a.jpg|oem12001b.jpg', 2);

@@ -206,11 +206,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         {
                             if (objOEMComplaintReport.objLstResponse[0].DealerId != 1)
                             {
-                                SendOEMEmail(dealeremail, HttpContext.Current.Server.MapPath(Common.Common.OEMComplaintExcelPath) + filename, "", "OEM Complaint report.",Common.Common.OEMCCMSCCMEmail);
+                                SendOEMEmail(dealeremail, HttpContext.Current.Server.MapPath("~/" + Common.Common.OEMComplaintExcelPath) + filename, "", "OEM Complaint report.",Common.Common.OEMCCMSCCMEmail);
                             }
                             else
                             {
-                                SendOEMEmail(dealeremail, HttpContext.Current.Server.MapPath(Common.Common.OEMComplaintExcelPath) + filename, "", "Dummy OEM Complaint report.", "tester.one@mail.example,tester.two@mail.example,tester.three@mail.example");
+                                SendOEMEmail(dealeremail, HttpContext.Current.Server.MapPath("~/" + Common.Common.OEMComplaintExcelPath) + filename, "", "Dummy OEM Complaint report.", "tester.one@mail.example,tester.two@mail.example,tester.three@mail.example");
                             }
 
                         }
@@ -318,7 +318,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         {
                             wb.SaveAs(newfileName);
                         }
-                        stream.WriteTo(HttpContext.Current.Response.OutputStream);
+                        if (stream.Length > 0) stream.WriteTo(HttpContext.Current.Response.OutputStream); // Mono's response stream refuses an empty write
                         log.Info("Export_DMR_Exl: FilePath" + newfileName);
                     }
 
