@@ -84,7 +84,9 @@ namespace Zalbevan.CDMS.WebAPI
                 {
                     factory = new PgpObjectFactory(input);
                     PgpObject first = factory.NextPgpObject();
-                    var encryptedList = first as PgpEncryptedDataList ?? (PgpEncryptedDataList)factory.NextPgpObject();
+                    var encryptedList = first as PgpEncryptedDataList ?? factory.NextPgpObject() as PgpEncryptedDataList;
+                    if (encryptedList == null)
+                        throw new PgpException("The content is not an OpenPGP encrypted message.");
 
                     PgpSecretKeyRingBundle secretKeys;
                     using (Stream keyIn = PgpUtilities.GetDecoderStream(File.OpenRead(KeyPath("PGPPrivateKeyPath"))))
@@ -131,7 +133,7 @@ namespace Zalbevan.CDMS.WebAPI
         private static string KeyPath(string setting)
         {
             string path = ConfigurationManager.AppSettings[setting];
-            return path.StartsWith("~") ? HostingEnvironment.MapPath(path) ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, path.TrimStart('~', '/')) : path;
+            return path.StartsWith("~") ? (System.Web.HttpContext.Current != null ? HostingEnvironment.MapPath(path) : null) ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, path.TrimStart('~', '/')) : path;
         }
 
         private static char[] PassPhrase()

@@ -222,7 +222,7 @@ BEGIN
   CREATE TEMPORARY TABLE tmp_po_list AS
   SELECT o.trn_Purchase_order_tractor_id, l.amount, o.order_date AS order_Date,
          IFNULL(DATE_FORMAT(o.dispatch_date, '%d/%m/%Y'), '') AS dispatch_date,
-         l.model_code AS model_Code, l.quantity, fn_purchase_status_name(o.status) AS status_name,
+         m.material_code AS model_Code, l.quantity, fn_purchase_status_name(o.status) AS status_name,
          d.name AS dealer_name, v.name AS variant_name, v.description AS variant_description,
          mo.name AS model_name, mo.short_name AS model_short_name, IFNULL(c.name, '') AS color,
          d.name AS party_name, d.code AS party_code, CAST(NULL AS CHAR(100)) AS bank_name, CAST(NULL AS CHAR(50)) AS payment_mode,
