@@ -8,7 +8,7 @@
 //   POST sap/tractorsaleorderupload      body: the PGP message (as PushTractorOrderToSAP or PushTractorOrderStringToSAP
 //                                        give it); decrypts it, checks the signature, books a sales order per order
 //                                        number and answers with the PGP response message.
-//   POST sap/tractorsaleorderupload/run  SAP's own cycle: pulls PushTractorOrderStringToSAP from CDMS (query cdms, the
+//   GET  sap/tractorsaleorderupload/run  SAP's own cycle: pulls PushTractorOrderStringToSAP from CDMS (query cdms, the
 //                                        program's address, default http://127.0.0.1:$CDMS_PORT), answers it as above
 //                                        and posts the answer to TractorOrderResponseFromSAP; returns CDMS's reply.
 // The decrypted orders and the answers are recorded beside the requests under sap/.
