@@ -51,8 +51,17 @@ namespace OutsideServices
             while (true)
             {
                 var context = listener.GetContext();
-                ThreadPool.QueueUserWorkItem(_ => Serve(context, servers));
+                ThreadPool.QueueUserWorkItem(_ =>
+                {
+                    try { Serve(context, servers); }
+                    catch (Exception ex) { Console.WriteLine(request(context) + ": " + ex.Message); }
+                });
             }
+        }
+
+        static string request(HttpListenerContext context)
+        {
+            return context.Request.HttpMethod + " " + context.Request.Url.AbsolutePath;
         }
 
         static void Serve(HttpListenerContext context, Dictionary<string, IStandIn> servers)
