@@ -54,12 +54,12 @@ namespace OutsideServices
                 ThreadPool.QueueUserWorkItem(_ =>
                 {
                     try { Serve(context, servers); }
-                    catch (Exception ex) { Console.WriteLine(request(context) + ": " + ex.Message); }
+                    catch (Exception ex) { Console.WriteLine(Describe(context) + ": " + ex.Message); }
                 });
             }
         }
 
-        static string request(HttpListenerContext context)
+        static string Describe(HttpListenerContext context)
         {
             return context.Request.HttpMethod + " " + context.Request.Url.AbsolutePath;
         }
