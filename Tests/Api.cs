@@ -5,6 +5,9 @@ using MySqlConnector;
 using Newtonsoft.Json;
 using Zalbevan.CDMS.WebAPI;
 
+// The tests share one database and the program's static state: they run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Zalbevan.CDMS.Tests
 {
     /// <summary>
