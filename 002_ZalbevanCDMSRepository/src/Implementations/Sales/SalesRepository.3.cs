@@ -38,7 +38,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Sales
                 // failure, so the caller can still see any PDF name already recorded.
                 output = Db.ToInteger(row["result"]);
                 pdf_name = Db.ToString(row["pdf_name"]);
-                email = "invoice.user@mail.example";
+                email = Db.ToString(row["dealer_email"]);
 
                 // A result of zero or less leaves data null. The caller must check output or null
                 // before using the details.
@@ -368,7 +368,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Sales
 
                 output = Db.ToInteger(row["result"]);
                 pdf_name = Db.ToString(row["pdf_name"]);
-                email = "certificate.user@mail.example";
+                email = Db.ToString(row["dealer_email"]);
 
                 if (output > 0)
                 {

@@ -1,0 +1,751 @@
+-- Invoices area procedures (jobs J09-J13, J50): sales invoices (save, lists, PDF data, sale
+-- certificate, return), collections and the final payment receipt, vehicle stock transfers and
+-- their invoices, sales leads/transactions lists, the pre-sales dashboard, warranty coupons.
+-- Helpers are prefixed fn_inv_ / inv_. Column references are qualified: an unqualified name that
+-- matches a parameter means the parameter.
+-- Reused from the pre-sales area (Database/procedures/presales.sql, resolved when called):
+-- fn_psl_date (dates coming in as text), fn_psl_fin_year, fn_psl_valid_user, v_pre_enquiry_detail.
+-- Dates go out as dd-mm-yyyy text.
+
+DELIMITER $$
+
+-- Next number of a document type of this area for a dealer in the financial year of p_date
+DROP PROCEDURE IF EXISTS inv_next_no $$
+CREATE PROCEDURE inv_next_no(IN p_dealer INT, IN p_type VARCHAR(10), IN p_date DATETIME, OUT p_no VARCHAR(40))
+BEGIN
+  DECLARE v_fy VARCHAR(10);
+  DECLARE v_n INT;
+  SET v_fy = fn_psl_fin_year(IFNULL(p_date, NOW()));
+  INSERT INTO inv_doc_sequence (adm_dealer_id, doc_type, fin_year, last_no) VALUES (p_dealer, p_type, v_fy, 1)
+    ON DUPLICATE KEY UPDATE last_no = last_no + 1;
+  SELECT s.last_no INTO v_n FROM inv_doc_sequence s
+   WHERE s.adm_dealer_id = p_dealer AND s.doc_type = p_type AND s.fin_year = v_fy;
+  SELECT CONCAT(d.code, '/', p_type, '/', v_fy, '/', LPAD(v_n, 5, '0')) INTO p_no
+    FROM adm_dealer d WHERE d.adm_dealer_id = p_dealer;
+END $$
+
+-- 1 when the dealer's state differs from the state of the party (inter-state supply: IGST)
+DROP FUNCTION IF EXISTS fn_inv_is_igst $$
+CREATE FUNCTION fn_inv_is_igst(p_dealer INT, p_state INT) RETURNS INT READS SQL DATA
+BEGIN
+  RETURN IF(p_state IS NOT NULL AND p_state <> IFNULL((SELECT d.mst_state_id FROM adm_dealer d WHERE d.adm_dealer_id = p_dealer), p_state), 1, 0);
+END $$
+
+DELIMITER ;
+
+-- One row per sales order with its latest allotment, delivery challan and invoice (not
+-- cancelled) and the amount received against it.
+CREATE OR REPLACE VIEW v_inv_sale_doc AS
+SELECT so.trn_sale_order_id AS SalesOrderId, so.pre_enquiry_id AS so_enquiry_id, so.adm_company_id AS so_company_id,
+       so.adm_dealer_id AS so_dealer_id, so.branch_id AS so_branch_id, so.so_type, so.status AS so_status,
+       so.doc_no AS so_doc_no, so.so_date AS so_dt, DATE_FORMAT(so.so_date, '%d-%m-%Y %H:%i') AS so_time,
+       DATE_FORMAT(so.exp_pay_date, '%d-%m-%Y') AS exp_pay_date, so.payment_mode_id, pm.ref_list_name AS payment_mode_name,
+       so.finance_scheme_id, fs.name AS finance_scheme_name, so.finance_location,
+       so.exchange_model_id, em.name AS exchange_model_name, so.exchange_manufacturer_id, mf.name AS exchange_manufacturer_name,
+       so.exchange_price, so.purchase_year, so.grand_total AS so_grand_total, so.margin_amount,
+       al.trn_outward_id AS AllotmentId, al.doc_no AS AllotmentCode, DATE_FORMAT(al.doc_date, '%d-%m-%Y') AS allotmentDate,
+       al.chasis_no, al.eng_no, al.colour, am.name AS model, al.mst_material_id AS allot_material_id,
+       dc.trn_outward_id AS DeliverytId, dc.doc_no AS DeliveryCode, DATE_FORMAT(dc.doc_date, '%d-%m-%Y') AS DeliveryDate,
+       dc.doc_date AS dc_dt, dc.installer_id, TRIM(CONCAT_WS(' ', ie.name, ie.last_name)) AS installer_name,
+       DATE_FORMAT(dc.install_date, '%d-%m-%Y') AS install_date, dc.is_trade_plate, dc.comm_reason_id,
+       dc.non_comm_reason1_id, dc.non_comm_reason2_id,
+       inv.trn_sale_invoice_id AS invoice_id, inv.doc_no AS inv_doc_no, DATE_FORMAT(inv.invoice_date, '%d-%m-%Y') AS invoicedate,
+       inv.invoice_date AS inv_dt, inv.tax_id, inv.tax_amount, inv.is_performa, inv.grand_total AS inv_grand_total,
+       IFNULL((SELECT SUM(r.amount) FROM trn_sale_receipt r
+                WHERE r.trn_sale_order_id = so.trn_sale_order_id AND r.is_cancelled = 0), 0) AS paid_amt
+  FROM trn_sale_order so
+  LEFT JOIN trn_outward al ON al.trn_outward_id = (SELECT MAX(x.trn_outward_id) FROM trn_outward x
+              WHERE x.trn_sale_order_id = so.trn_sale_order_id AND x.outward_type = 'ALLOT' AND x.is_cancelled = 0)
+  LEFT JOIN trn_outward dc ON dc.trn_outward_id = (SELECT MAX(x.trn_outward_id) FROM trn_outward x
+              WHERE x.trn_sale_order_id = so.trn_sale_order_id AND x.outward_type = 'DC' AND x.is_cancelled = 0)
+  LEFT JOIN trn_sale_invoice inv ON inv.trn_sale_invoice_id = (SELECT MAX(x.trn_sale_invoice_id) FROM trn_sale_invoice x
+              WHERE x.trn_sale_order_id = so.trn_sale_order_id AND x.invoice_type IN ('SALE', 'FM') AND x.is_cancelled = 0)
+  LEFT JOIN adm_reference_list pm ON pm.ref_list_id = so.payment_mode_id
+  LEFT JOIN mst_finance_scheme fs ON fs.finance_scheme_id = so.finance_scheme_id
+  LEFT JOIN mst_model em ON em.mst_model_id = so.exchange_model_id
+  LEFT JOIN mst_manufacturer mf ON mf.mst_manufacturer_id = so.exchange_manufacturer_id
+  LEFT JOIN mst_material amat ON amat.mst_material_id = al.mst_material_id
+  LEFT JOIN mst_model am ON am.mst_model_id = amat.mst_model_id
+  LEFT JOIN mst_employee ie ON ie.mst_employee_id = dc.installer_id;
+
+DELIMITER $$
+
+-- ============================================================================================
+-- J09 Sales invoices: save (tractor, new, farm machinery)
+-- ============================================================================================
+
+-- Saves an invoice made from a delivered sales order: checks user, sales order, lead, allotment,
+-- challan, proforma flag, lines, dates; numbers it (PINV proforma, INV final); a final invoice
+-- marks the tractor SOLD to the lead's customer and the sales order INVOICED.
+-- result: the invoice id, or -1 user, -2 lead, -3 sales order, -4 allotment, -5 challan,
+-- -6 document (no line / unknown invoice), -7 proforma flag, -8 final invoice not editable,
+-- -9 date before the challan, -10 challan already invoiced, -11 date before the last final
+-- invoice (PrvInvoiceDate), -99 error.
+DROP PROCEDURE IF EXISTS inv_save_invoice $$
+CREATE PROCEDURE inv_save_invoice(IN p_type VARCHAR(10), IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN allotment_id INT, IN deliverychallan_id INT, IN enquiry_id INT, IN salesorder_id INT, IN modeofpayment_id INT,
+  IN tax_id INT, IN taxamount DECIMAL(18,2), IN grandtotal DECIMAL(18,2), IN is_performa VARCHAR(5), IN tbl_items LONGTEXT,
+  IN invoice_id INT, IN invoice_date VARCHAR(60), IN customer_name VARCHAR(200), IN father_name VARCHAR(200),
+  IN address VARCHAR(300), IN district_id INT, IN tehsil_id INT, IN village_id INT, IN pincode VARCHAR(10),
+  IN finance_scheme_id INT, IN finance_location VARCHAR(200), IN is_web VARCHAR(5))
+proc: BEGIN
+  DECLARE v_result INT DEFAULT 0;
+  DECLARE v_doc VARCHAR(40) DEFAULT '';
+  DECLARE v_prev_txt VARCHAR(20) DEFAULT '';
+  DECLARE v_enq, v_so_branch, v_cust, v_state, v_inv_id, v_n INT;
+  DECLARE v_dc_date, v_date, v_prev DATETIME;
+  DECLARE v_chasis VARCHAR(50);
+  DECLARE v_eng VARCHAR(50);
+  DECLARE v_old_perf CHAR(1);
+  DECLARE v_perf CHAR(1);
+  DECLARE v_total DECIMAL(18,2);
+  DECLARE EXIT HANDLER FOR SQLEXCEPTION
+  BEGIN
+    ROLLBACK;
+    SELECT -99 AS result, '' AS doc_code, '' AS PrvInvoiceDate;
+  END;
+
+  SET v_perf = UPPER(TRIM(IFNULL(is_performa, 'N')));
+  IF fn_psl_valid_user(user_id, dealer_id, company_id) = 0 THEN SET v_result = -1;
+  ELSE
+    SELECT so.pre_enquiry_id, so.branch_id INTO v_enq, v_so_branch FROM trn_sale_order so
+     WHERE so.trn_sale_order_id = salesorder_id AND so.adm_dealer_id = dealer_id AND so.adm_company_id = company_id
+       AND so.status <> 'CANCELLED';
+    IF v_enq IS NULL THEN SET v_result = -3;
+    ELSEIF IFNULL(enquiry_id, 0) > 0 AND enquiry_id <> v_enq THEN SET v_result = -2;
+    ELSEIF NOT EXISTS (SELECT 1 FROM trn_outward a WHERE a.trn_outward_id = allotment_id AND a.outward_type = 'ALLOT'
+                        AND a.trn_sale_order_id = salesorder_id AND a.is_cancelled = 0) THEN SET v_result = -4;
+    ELSE
+      SELECT d.doc_date, d.chasis_no, d.eng_no INTO v_dc_date, v_chasis, v_eng FROM trn_outward d
+       WHERE d.trn_outward_id = deliverychallan_id AND d.outward_type = 'DC' AND d.trn_sale_order_id = salesorder_id
+         AND d.is_cancelled = 0;
+      IF v_dc_date IS NULL THEN SET v_result = -5;
+      ELSEIF v_perf NOT IN ('Y', 'N') THEN SET v_result = -7;
+      END IF;
+    END IF;
+  END IF;
+  IF v_result < 0 THEN
+    SELECT v_result AS result, '' AS doc_code, '' AS PrvInvoiceDate;
+    LEAVE proc;
+  END IF;
+
+  SELECT COUNT(*) INTO v_n FROM JSON_TABLE(IFNULL(tbl_items, '[]'), '$[*]' COLUMNS (material_id INT PATH '$.material_id')) jt
+   WHERE jt.material_id > 0;
+  SET v_date = IFNULL(fn_psl_date(invoice_date), NOW());
+  IF IFNULL(invoice_id, 0) > 0 THEN
+    SELECT i.is_performa INTO v_old_perf FROM trn_sale_invoice i
+     WHERE i.trn_sale_invoice_id = invoice_id AND i.adm_dealer_id = dealer_id AND i.trn_outward_id = deliverychallan_id
+       AND i.is_cancelled = 0;
+  END IF;
+  IF v_n = 0 OR (IFNULL(invoice_id, 0) > 0 AND v_old_perf IS NULL) THEN SET v_result = -6;
+  ELSEIF v_old_perf = 'N' THEN SET v_result = -8;
+  ELSEIF DATE(v_date) < DATE(v_dc_date) THEN SET v_result = -9;
+  ELSEIF IFNULL(invoice_id, 0) = 0 AND EXISTS (SELECT 1 FROM trn_sale_invoice i WHERE i.trn_outward_id = deliverychallan_id
+           AND i.invoice_type IN ('SALE', 'FM') AND i.is_cancelled = 0) THEN SET v_result = -10;
+  ELSEIF v_perf = 'N' THEN
+    SELECT MAX(i.invoice_date) INTO v_prev FROM trn_sale_invoice i
+     WHERE i.adm_dealer_id = dealer_id AND i.is_performa = 'N' AND i.is_cancelled = 0 AND i.invoice_type IN ('SALE', 'FM');
+    IF v_prev IS NOT NULL AND DATE(v_date) < DATE(v_prev) THEN
+      SET v_result = -11;
+      SET v_prev_txt = DATE_FORMAT(v_prev, '%d-%m-%Y');
+    END IF;
+  END IF;
+  IF v_result < 0 THEN
+    SELECT v_result AS result, '' AS doc_code, v_prev_txt AS PrvInvoiceDate;
+    LEAVE proc;
+  END IF;
+
+  SELECT e.mst_customer_id, IFNULL(c.mst_state_id, e.mst_state_id) INTO v_cust, v_state
+    FROM pre_enquiry e LEFT JOIN mst_customer c ON c.mst_customer_id = e.mst_customer_id
+   WHERE e.pre_enquiry_id = v_enq;
+
+  START TRANSACTION;
+  CALL inv_next_no(dealer_id, IF(v_perf = 'Y', 'PINV', 'INV'), v_date, v_doc);
+  IF IFNULL(invoice_id, 0) > 0 THEN
+    SET v_inv_id = invoice_id;
+    UPDATE trn_sale_invoice i
+       SET i.doc_no = v_doc, i.invoice_date = v_date, i.is_performa = v_perf, i.payment_mode_id = modeofpayment_id,
+           i.tax_id = tax_id, i.tax_amount = IFNULL(taxamount, 0), i.customer_name = customer_name, i.father_name = father_name,
+           i.address = address, i.district_id = district_id, i.tehsil_id = tehsil_id, i.village_id = village_id,
+           i.pincode = pincode, i.finance_scheme_id = finance_scheme_id, i.finance_location = finance_location,
+           i.is_web = is_web, i.pdf_name = NULL, i.certificate_pdf_name = NULL, i.u_by = user_id, i.u_time = NOW()
+     WHERE i.trn_sale_invoice_id = v_inv_id;
+    DELETE FROM trn_sale_invoice_item WHERE trn_sale_invoice_id = v_inv_id;
+  ELSE
+    INSERT INTO trn_sale_invoice (adm_company_id, adm_dealer_id, branch_id, invoice_type, doc_no, invoice_date, is_performa,
+      trn_sale_order_id, allotment_id, trn_outward_id, pre_enquiry_id, mst_customer_id, payment_mode_id, tax_id, tax_amount,
+      customer_name, father_name, address, district_id, tehsil_id, village_id, pincode, finance_scheme_id, finance_location,
+      is_web, c_by)
+    VALUES (company_id, dealer_id, IF(IFNULL(branch_id, 0) > 0, branch_id, v_so_branch), p_type, v_doc, v_date, v_perf,
+      salesorder_id, allotment_id, deliverychallan_id, v_enq, v_cust, modeofpayment_id, tax_id, IFNULL(taxamount, 0),
+      customer_name, father_name, address, district_id, tehsil_id, village_id, pincode, finance_scheme_id, finance_location,
+      is_web, user_id);
+    SET v_inv_id = LAST_INSERT_ID();
+  END IF;
+
+  -- Lines: discount in rupees from its type (P percent, else fixed); tax at the material's rate
+  -- unless the app sent the tax amount; net = taxable + tax unless sent. The tractor line
+  -- carries the challan's chassis.
+  INSERT INTO trn_sale_invoice_item (trn_sale_invoice_id, material_id, qty, amount, tax_id, tax_percent, tax_amount,
+    discount_type, discount_value, discount, net_amount, is_machinery, chasis_no, eng_no)
+  SELECT v_inv_id, x.material_id, x.qty, x.amount, x.tax_id, x.pct,
+         IF(x.tax_amount > 0, x.tax_amount, ROUND((x.amount * x.qty - x.disc) * x.pct / 100, 2)),
+         x.discount_type, x.discount_value, x.disc,
+         IF(x.net_amount > 0, x.net_amount,
+            (x.amount * x.qty - x.disc) + IF(x.tax_amount > 0, x.tax_amount, ROUND((x.amount * x.qty - x.disc) * x.pct / 100, 2))),
+         x.is_machinery, IF(x.material_type IN ('TRACTOR', 'IMPLEMENT') AND x.rn = 1, v_chasis, NULL),
+         IF(x.material_type IN ('TRACTOR', 'IMPLEMENT') AND x.rn = 1, v_eng, NULL)
+    FROM (SELECT jt.material_id, GREATEST(IFNULL(jt.qty, 1), 1) AS qty, IFNULL(jt.amount, IFNULL(m.sell_price, 0)) AS amount,
+                 jt.tax_id, IFNULL(jt.tax_amount, 0) AS tax_amount, jt.discount_type, IFNULL(jt.discount_value, 0) AS discount_value,
+                 IFNULL(jt.net_amount, 0) AS net_amount, IF(UPPER(IFNULL(jt.is_machinery, 'N')) = 'Y', 'Y', 'N') AS is_machinery,
+                 IFNULL(m.tax_percent, 0) AS pct, m.material_type,
+                 IF(UPPER(IFNULL(jt.discount_type, '')) IN ('P', 'PERCENT', '%'),
+                    ROUND(IFNULL(jt.amount, 0) * GREATEST(IFNULL(jt.qty, 1), 1) * IFNULL(jt.discount_value, 0) / 100, 2),
+                    IFNULL(jt.discount_value, 0)) AS disc,
+                 ROW_NUMBER() OVER (PARTITION BY m.material_type ORDER BY jt.ord) AS rn
+            FROM JSON_TABLE(IFNULL(tbl_items, '[]'), '$[*]' COLUMNS (
+                   ord FOR ORDINALITY,
+                   material_id INT PATH '$.material_id', qty INT PATH '$.qty', amount DECIMAL(18,2) PATH '$.amount',
+                   tax_id INT PATH '$.tax_id', tax_amount DECIMAL(18,2) PATH '$.tax_amount',
+                   discount_type VARCHAR(10) PATH '$.discount_type', discount_value DECIMAL(18,2) PATH '$.discount_value',
+                   net_amount DECIMAL(18,2) PATH '$.net_amount', is_machinery VARCHAR(5) PATH '$.IsMachinery')) jt
+            LEFT JOIN mst_material m ON m.mst_material_id = jt.material_id
+           WHERE jt.material_id > 0) x;
+
+  SELECT SUM(it.net_amount) INTO v_total FROM trn_sale_invoice_item it WHERE it.trn_sale_invoice_id = v_inv_id;
+  UPDATE trn_sale_invoice i
+     SET i.net_amount = IFNULL(v_total, 0),
+         i.grand_total = IF(IFNULL(grandtotal, 0) > 0, grandtotal, ROUND(IFNULL(v_total, 0), 0)),
+         i.tax_amount = IF(IFNULL(taxamount, 0) > 0, taxamount,
+                           (SELECT IFNULL(SUM(it.tax_amount), 0) FROM trn_sale_invoice_item it WHERE it.trn_sale_invoice_id = v_inv_id))
+   WHERE i.trn_sale_invoice_id = v_inv_id;
+
+  IF v_perf = 'N' THEN
+    UPDATE trn_chassis ch
+       SET ch.status = 'SOLD', ch.invoice_no = v_doc, ch.invoice_date = v_date, ch.mst_customer_id = v_cust,
+           ch.sale_date = v_date, ch.u_by = user_id, ch.u_time = NOW()
+     WHERE ch.chasis_no = v_chasis;
+    UPDATE trn_sale_order so SET so.status = 'INVOICED', so.u_by = user_id, so.u_time = NOW()
+     WHERE so.trn_sale_order_id = salesorder_id;
+  END IF;
+  COMMIT;
+  SELECT v_inv_id AS result, v_doc AS doc_code, '' AS PrvInvoiceDate;
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_save_invoice_get $$
+CREATE PROCEDURE usp_api_save_invoice_get(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN allotment_id INT, IN deliverychallan_id INT, IN enquiry_id INT, IN salesorder_id INT, IN modeofpayment_id INT,
+  IN tax_id INT, IN taxamount DECIMAL(18,2), IN grandtotal DECIMAL(18,2), IN is_performa VARCHAR(5), IN tbl_items LONGTEXT,
+  IN invoice_id INT, IN invoice_date VARCHAR(60), IN customer_name VARCHAR(200), IN father_name VARCHAR(200),
+  IN address VARCHAR(300), IN district_id INT, IN tehsil_id INT, IN village_id INT, IN pincode VARCHAR(10),
+  IN finance_scheme_id INT, IN finance_location VARCHAR(200))
+BEGIN
+  CALL inv_save_invoice('SALE', user_id, branch_id, dealer_id, company_id, allotment_id, deliverychallan_id, enquiry_id,
+    salesorder_id, modeofpayment_id, tax_id, taxamount, grandtotal, is_performa, tbl_items, invoice_id, invoice_date,
+    customer_name, father_name, address, district_id, tehsil_id, village_id, pincode, finance_scheme_id, finance_location, NULL);
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_save_invoice_get_new $$
+CREATE PROCEDURE usp_api_save_invoice_get_new(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN allotment_id INT, IN deliverychallan_id INT, IN enquiry_id INT, IN salesorder_id INT, IN modeofpayment_id INT,
+  IN tax_id INT, IN taxamount DECIMAL(18,2), IN grandtotal DECIMAL(18,2), IN is_performa VARCHAR(5), IN tbl_items LONGTEXT,
+  IN invoice_id INT, IN invoice_date VARCHAR(60), IN customer_name VARCHAR(200), IN father_name VARCHAR(200),
+  IN address VARCHAR(300), IN district_id INT, IN tehsil_id INT, IN village_id INT, IN pincode VARCHAR(10),
+  IN finance_scheme_id INT, IN finance_location VARCHAR(200), IN is_web VARCHAR(5))
+BEGIN
+  CALL inv_save_invoice('SALE', user_id, branch_id, dealer_id, company_id, allotment_id, deliverychallan_id, enquiry_id,
+    salesorder_id, modeofpayment_id, tax_id, taxamount, grandtotal, is_performa, tbl_items, invoice_id, invoice_date,
+    customer_name, father_name, address, district_id, tehsil_id, village_id, pincode, finance_scheme_id, finance_location, is_web);
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_save_invoice_get_fm $$
+CREATE PROCEDURE usp_api_save_invoice_get_fm(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN allotment_id INT, IN deliverychallan_id INT, IN enquiry_id INT, IN salesorder_id INT, IN modeofpayment_id INT,
+  IN tax_id INT, IN taxamount DECIMAL(18,2), IN grandtotal DECIMAL(18,2), IN is_performa VARCHAR(5), IN tbl_items LONGTEXT,
+  IN invoice_id INT, IN invoice_date VARCHAR(60), IN customer_name VARCHAR(200), IN father_name VARCHAR(200),
+  IN address VARCHAR(300), IN district_id INT, IN tehsil_id INT, IN village_id INT, IN pincode VARCHAR(10),
+  IN finance_scheme_id INT, IN finance_location VARCHAR(200))
+BEGIN
+  CALL inv_save_invoice('FM', user_id, branch_id, dealer_id, company_id, allotment_id, deliverychallan_id, enquiry_id,
+    salesorder_id, modeofpayment_id, tax_id, taxamount, grandtotal, is_performa, tbl_items, invoice_id, invoice_date,
+    customer_name, father_name, address, district_id, tehsil_id, village_id, pincode, finance_scheme_id, finance_location, NULL);
+END $$
+
+DELIMITER ;
+
+DELIMITER $$
+
+-- ============================================================================================
+-- Lists of sales documents (J09 invoices, J10 collections, J12 transactions): the caller fills
+-- the temporary table tmp_inv_so (grp, so_id) and inv_emit_* return the result sets.
+-- ============================================================================================
+
+DROP PROCEDURE IF EXISTS inv_prepare_tmp $$
+CREATE PROCEDURE inv_prepare_tmp()
+BEGIN
+  DROP TEMPORARY TABLE IF EXISTS tmp_inv_so;
+  CREATE TEMPORARY TABLE tmp_inv_so (grp INT NOT NULL, so_id INT NOT NULL, PRIMARY KEY (grp, so_id));
+END $$
+
+-- The sales orders of a dealer (and branch when given) of one type, with their document state
+DROP PROCEDURE IF EXISTS inv_fill_tmp $$
+CREATE PROCEDURE inv_fill_tmp(IN p_grp INT, IN p_state VARCHAR(20), IN p_type VARCHAR(10), IN p_dealer INT, IN p_branch INT,
+  IN p_company INT, IN p_from VARCHAR(60), IN p_to VARCHAR(60))
+BEGIN
+  DECLARE v_from, v_to DATETIME;
+  SET v_from = fn_psl_date(p_from);
+  SET v_to = fn_psl_date(p_to);
+  INSERT IGNORE INTO tmp_inv_so (grp, so_id)
+  SELECT p_grp, s.SalesOrderId FROM v_inv_sale_doc s
+   WHERE s.so_dealer_id = p_dealer AND s.so_company_id = p_company
+     AND (IFNULL(p_branch, 0) = 0 OR s.so_branch_id = p_branch)
+     AND (p_type IS NULL OR s.so_type = p_type) AND s.so_status <> 'CANCELLED'
+     AND CASE p_state
+           WHEN 'ORDERED' THEN s.AllotmentId IS NULL
+           WHEN 'ALLOTTED' THEN s.AllotmentId IS NOT NULL AND s.DeliverytId IS NULL
+           WHEN 'DELIVERED' THEN s.DeliverytId IS NOT NULL
+           WHEN 'PENDING' THEN s.DeliverytId IS NOT NULL AND s.invoice_id IS NULL
+           WHEN 'INVOICED' THEN s.invoice_id IS NOT NULL
+           WHEN 'DUE' THEN s.invoice_id IS NOT NULL AND s.is_performa = 'N' AND s.paid_amt < s.inv_grand_total
+           WHEN 'DUE_PENDING' THEN s.DeliverytId IS NOT NULL AND s.invoice_id IS NULL AND s.paid_amt < s.so_grand_total
+           ELSE 0 END
+     AND (v_from IS NULL OR DATE(CASE WHEN p_state IN ('INVOICED', 'DUE') THEN s.inv_dt
+                                      WHEN p_state IN ('PENDING', 'DELIVERED', 'DUE_PENDING') THEN s.dc_dt ELSE s.so_dt END) >= DATE(v_from))
+     AND (v_to IS NULL OR DATE(CASE WHEN p_state IN ('INVOICED', 'DUE') THEN s.inv_dt
+                                    WHEN p_state IN ('PENDING', 'DELIVERED', 'DUE_PENDING') THEN s.dc_dt ELSE s.so_dt END) <= DATE(v_to));
+END $$
+
+-- Rows of one group: the lead with its sales order, allotment, challan and invoice.
+-- p_doc: which number doc_no and grand_total carry (INV invoice, SO sales order).
+DROP PROCEDURE IF EXISTS inv_emit_rows $$
+CREATE PROCEDURE inv_emit_rows(IN p_grp INT, IN p_doc VARCHAR(5))
+BEGIN
+  SELECT d.*, d.lead_sync_id AS sync_id, s.*,
+         IF(p_doc = 'INV', s.inv_doc_no, s.so_doc_no) AS doc_no,
+         IF(p_doc = 'INV', s.inv_grand_total, s.so_grand_total) AS grand_total,
+         s.inv_doc_no AS invoice_doc_no, s.invoicedate AS invoice_date_text, s.tax_id AS invoice_tax_id,
+         s.tax_amount AS invoice_tax_amount, s.is_performa AS invoice_is_performa, s.inv_grand_total AS invoice_grand_total,
+         IFNULL(cc.is_consent, 'N') AS Is_Consent, IFNULL(cc.consent_image, '') AS Consent_Image
+    FROM tmp_inv_so t
+    JOIN v_inv_sale_doc s ON s.SalesOrderId = t.so_id
+    JOIN v_pre_enquiry_detail d ON d.pre_enquiry_id = s.so_enquiry_id
+    LEFT JOIN mst_customer_consent cc ON cc.mst_customer_id = d.customer_id
+   WHERE t.grp = p_grp
+   ORDER BY s.SalesOrderId DESC;
+END $$
+
+-- Detail sets of the listed sales orders, in the order p_sets names them (comma separated):
+-- CHK challan checklist, SOI sales order lines, INVI invoice lines, SOF sales order files,
+-- DCF challan files, ALF allotment files.
+DROP PROCEDURE IF EXISTS inv_emit_set $$
+CREATE PROCEDURE inv_emit_set(IN p_set VARCHAR(10))
+BEGIN
+  IF p_set = 'CHK' THEN
+    SELECT c.trn_delivery_checklist_id, c.delivery_checklist_id, c.trn_outward_id
+      FROM trn_delivery_checklist c
+     WHERE c.trn_outward_id IN (SELECT s.DeliverytId FROM tmp_inv_so t JOIN v_inv_sale_doc s ON s.SalesOrderId = t.so_id);
+  ELSEIF p_set = 'SOI' THEN
+    SELECT so.pre_enquiry_id AS enquiry_id, i.material_id, m.name, i.qty_ordered, i.amount, i.discount_type, i.discount,
+           i.line_net_amount, i.tax_id, i.tax_amount, i.tax_percent, i.is_machinery AS IsMachinery
+      FROM trn_sale_order_item i JOIN trn_sale_order so ON so.trn_sale_order_id = i.trn_sale_order_id
+      LEFT JOIN mst_material m ON m.mst_material_id = i.material_id
+     WHERE i.trn_sale_order_id IN (SELECT t.so_id FROM tmp_inv_so t);
+  ELSEIF p_set = 'INVI' THEN
+    SELECT inv.pre_enquiry_id AS enquiry_id, i.material_id, m.name, i.qty AS qty_ordered, i.amount, i.discount_type,
+           i.discount, i.net_amount AS line_net_amount, i.tax_id, i.tax_amount, i.tax_percent, i.is_machinery AS IsMachinery
+      FROM trn_sale_invoice_item i JOIN trn_sale_invoice inv ON inv.trn_sale_invoice_id = i.trn_sale_invoice_id
+      LEFT JOIN mst_material m ON m.mst_material_id = i.material_id
+     WHERE inv.trn_sale_invoice_id IN (SELECT s.invoice_id FROM tmp_inv_so t JOIN v_inv_sale_doc s ON s.SalesOrderId = t.so_id);
+  ELSEIF p_set = 'SOF' THEN
+    SELECT f.trn_sale_order_file_id, f.so_id, f.id_type_id, r.ref_list_name AS id_type_name, f.image_name
+      FROM trn_sale_order_file f LEFT JOIN adm_reference_list r ON r.ref_list_id = f.id_type_id
+     WHERE f.so_id IN (SELECT t.so_id FROM tmp_inv_so t);
+  ELSEIF p_set IN ('DCF', 'ALF') THEN
+    SELECT f.trn_outward_file_id, f.trn_outward_id, f.id_type_id, r.ref_list_name AS id_type_name, f.image_name
+      FROM trn_outward_file f LEFT JOIN adm_reference_list r ON r.ref_list_id = f.id_type_id
+     WHERE f.trn_outward_id IN (SELECT IF(p_set = 'DCF', s.DeliverytId, s.AllotmentId)
+                                  FROM tmp_inv_so t JOIN v_inv_sale_doc s ON s.SalesOrderId = t.so_id);
+  END IF;
+END $$
+
+-- Invoice lists: 0 invoiced (p_state0), 1 delivered without invoice (p_state1), 2 checklist,
+-- 3 sales order lines, 4 invoice lines, 5 sales order files, 6 challan files, 7 allotment files
+DROP PROCEDURE IF EXISTS inv_invoice_lists $$
+CREATE PROCEDURE inv_invoice_lists(IN p_state0 VARCHAR(20), IN p_state1 VARCHAR(20), IN p_type VARCHAR(10), IN p_user INT,
+  IN p_dealer INT, IN p_branch INT, IN p_company INT, IN p_from VARCHAR(60), IN p_to VARCHAR(60))
+BEGIN
+  CALL inv_prepare_tmp();
+  IF fn_psl_valid_user(p_user, p_dealer, p_company) = 1 THEN
+    CALL inv_fill_tmp(0, p_state0, p_type, p_dealer, p_branch, p_company, p_from, p_to);
+    CALL inv_fill_tmp(1, p_state1, p_type, p_dealer, p_branch, p_company, p_from, p_to);
+  END IF;
+  CALL inv_emit_rows(0, 'INV');
+  CALL inv_emit_rows(1, 'SO');
+  CALL inv_emit_set('CHK');
+  CALL inv_emit_set('SOI');
+  CALL inv_emit_set('INVI');
+  CALL inv_emit_set('SOF');
+  CALL inv_emit_set('DCF');
+  CALL inv_emit_set('ALF');
+  DROP TEMPORARY TABLE IF EXISTS tmp_inv_so;
+END $$
+
+-- J09 tractor invoices of a dealer in a date range (invoice date; challan date for pending)
+DROP PROCEDURE IF EXISTS usp_api_invoice_list $$
+CREATE PROCEDURE usp_api_invoice_list(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN from_date VARCHAR(60), IN to_date VARCHAR(60))
+BEGIN
+  CALL inv_invoice_lists('INVOICED', 'PENDING', 'TRACTOR', user_id, dealer_id, branch_id, company_id, from_date, to_date);
+END $$
+
+-- J09 farm machinery invoices of a dealer
+DROP PROCEDURE IF EXISTS usp_api_fm_invoice_list $$
+CREATE PROCEDURE usp_api_fm_invoice_list(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT)
+BEGIN
+  CALL inv_invoice_lists('INVOICED', 'PENDING', 'FM', user_id, dealer_id, branch_id, company_id, NULL, NULL);
+END $$
+
+-- J10 collections: final invoices not yet fully paid (0) and delivered, not invoiced sales
+-- orders not yet fully paid (1); paid_amt is what was received against the sales order.
+DROP PROCEDURE IF EXISTS usp_api_fm_collection_list $$
+CREATE PROCEDURE usp_api_fm_collection_list(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN from_date VARCHAR(60), IN to_date VARCHAR(60))
+BEGIN
+  CALL inv_invoice_lists('DUE', 'DUE_PENDING', 'TRACTOR', user_id, dealer_id, branch_id, company_id, from_date, to_date);
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_fm_collection_list_fm $$
+CREATE PROCEDURE usp_api_fm_collection_list_fm(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN from_date VARCHAR(60), IN to_date VARCHAR(60))
+BEGIN
+  CALL inv_invoice_lists('DUE', 'DUE_PENDING', 'FM', user_id, dealer_id, branch_id, company_id, from_date, to_date);
+END $$
+
+-- Collections of all sales (tractor and farm machinery)
+DROP PROCEDURE IF EXISTS usp_api_fm_collection_list_NEW $$
+CREATE PROCEDURE usp_api_fm_collection_list_NEW(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN from_date VARCHAR(60), IN to_date VARCHAR(60))
+BEGIN
+  CALL inv_invoice_lists('DUE', 'DUE_PENDING', NULL, user_id, dealer_id, branch_id, company_id, from_date, to_date);
+END $$
+
+-- Transaction lists (J12): 0 ordered, 1 allotted, 2 delivered, 3 checklist, 4 sales order
+-- lines, 5 invoice lines, 6 sales order files, 7 challan files, 8 allotment files
+DROP PROCEDURE IF EXISTS inv_transaction_lists $$
+CREATE PROCEDURE inv_transaction_lists(IN p_type VARCHAR(10), IN p_user INT, IN p_dealer INT, IN p_branch INT,
+  IN p_company INT, IN p_from VARCHAR(60), IN p_to VARCHAR(60))
+BEGIN
+  CALL inv_prepare_tmp();
+  IF fn_psl_valid_user(p_user, p_dealer, p_company) = 1 THEN
+    CALL inv_fill_tmp(0, 'ORDERED', p_type, p_dealer, p_branch, p_company, p_from, p_to);
+    CALL inv_fill_tmp(1, 'ALLOTTED', p_type, p_dealer, p_branch, p_company, p_from, p_to);
+    CALL inv_fill_tmp(2, 'DELIVERED', p_type, p_dealer, p_branch, p_company, p_from, p_to);
+  END IF;
+  CALL inv_emit_rows(0, 'SO');
+  CALL inv_emit_rows(1, 'SO');
+  CALL inv_emit_rows(2, 'SO');
+  CALL inv_emit_set('CHK');
+  CALL inv_emit_set('SOI');
+  CALL inv_emit_set('INVI');
+  CALL inv_emit_set('SOF');
+  CALL inv_emit_set('DCF');
+  CALL inv_emit_set('ALF');
+  DROP TEMPORARY TABLE IF EXISTS tmp_inv_so;
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_new_fm_transations_list $$
+CREATE PROCEDURE usp_api_new_fm_transations_list(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT)
+BEGIN
+  CALL inv_transaction_lists('FM', user_id, dealer_id, branch_id, company_id, NULL, NULL);
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_transations_list $$
+CREATE PROCEDURE usp_api_transations_list(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN from_date VARCHAR(60), IN to_date VARCHAR(60))
+BEGIN
+  CALL inv_transaction_lists('TRACTOR', user_id, dealer_id, branch_id, company_id, from_date, to_date);
+END $$
+
+-- Leads (J12): open leads of a dealer (branch when given) by enquiry date; FM leads for machinery
+DROP PROCEDURE IF EXISTS inv_lead_list $$
+CREATE PROCEDURE inv_lead_list(IN p_type VARCHAR(10), IN p_user INT, IN p_dealer INT, IN p_branch INT, IN p_company INT,
+  IN p_from VARCHAR(60), IN p_to VARCHAR(60))
+BEGIN
+  DECLARE v_from, v_to DATETIME;
+  SET v_from = fn_psl_date(p_from);
+  SET v_to = fn_psl_date(p_to);
+  SELECT d.*, d.lead_sync_id AS sync_id, IFNULL(cc.is_consent, 'N') AS Is_Consent, IFNULL(cc.consent_image, '') AS Consent_Image
+    FROM v_pre_enquiry_detail d
+    JOIN pre_enquiry e ON e.pre_enquiry_id = d.pre_enquiry_id
+    LEFT JOIN mst_customer_consent cc ON cc.mst_customer_id = d.customer_id
+   WHERE fn_psl_valid_user(p_user, p_dealer, p_company) = 1
+     AND e.adm_dealer_id = p_dealer AND e.adm_company_id = p_company AND e.is_active = 1
+     AND (IFNULL(p_branch, 0) = 0 OR e.branch_id = p_branch)
+     AND (p_type IS NULL OR e.enquiry_type = p_type)
+     AND e.current_stage <> 'CLOSED'
+     AND NOT EXISTS (SELECT 1 FROM trn_sale_order so WHERE so.pre_enquiry_id = e.pre_enquiry_id AND so.status <> 'CANCELLED')
+     AND (v_from IS NULL OR DATE(e.enquiry_date) >= DATE(v_from))
+     AND (v_to IS NULL OR DATE(e.enquiry_date) <= DATE(v_to))
+   ORDER BY e.enquiry_date DESC, e.pre_enquiry_id DESC;
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_new_fm_lead_list $$
+CREATE PROCEDURE usp_api_new_fm_lead_list(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN from_date VARCHAR(60), IN to_date VARCHAR(60))
+BEGIN
+  CALL inv_lead_list('FM', user_id, dealer_id, branch_id, company_id, from_date, to_date);
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_lead_list $$
+CREATE PROCEDURE usp_api_lead_list(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN from_date VARCHAR(60), IN to_date VARCHAR(60))
+BEGIN
+  CALL inv_lead_list('TRACTOR', user_id, dealer_id, branch_id, company_id, from_date, to_date);
+END $$
+
+-- Closed sales (J09): final invoices of a dealer in a date range; mst_customer_id of the first
+-- row is read as the status (-1 invalid user).
+DROP PROCEDURE IF EXISTS usp_api_closed_enquiry $$
+CREATE PROCEDURE usp_api_closed_enquiry(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN from_date VARCHAR(60), IN to_date VARCHAR(60))
+BEGIN
+  DECLARE v_from, v_to DATETIME;
+  SET v_from = fn_psl_date(from_date);
+  SET v_to = fn_psl_date(to_date);
+  IF fn_psl_valid_user(user_id, dealer_id, company_id) = 0 THEN
+    SELECT -1 AS mst_customer_id;
+  ELSE
+    SELECT c.mst_customer_id, IFNULL(NULLIF(i.customer_name, ''), c.customer_name) AS firstname,
+           CONCAT_WS(', ', vil.name, dis.name) AS CustomerLocation, dc.chasis_no, e.enquiry_no,
+           dc.doc_no AS DeliveryNo, dc.trn_outward_id, DATE_FORMAT(dc.doc_date, '%d-%m-%Y') AS date_delivered,
+           i.doc_no AS InvoiceNo, so.trn_sale_order_id, i.trn_sale_invoice_id,
+           DATE_FORMAT(i.invoice_date, '%d-%m-%Y') AS date_invoiced, so.doc_no AS SaleOrderNo,
+           m.image_name AS model_image, dis.name AS City, vil.name AS Village
+      FROM trn_sale_invoice i
+      JOIN trn_sale_order so ON so.trn_sale_order_id = i.trn_sale_order_id
+      JOIN trn_outward dc ON dc.trn_outward_id = i.trn_outward_id
+      JOIN pre_enquiry e ON e.pre_enquiry_id = i.pre_enquiry_id
+      JOIN mst_customer c ON c.mst_customer_id = i.mst_customer_id
+      LEFT JOIN mst_village vil ON vil.mst_village_id = c.mst_village_id
+      LEFT JOIN mst_district dis ON dis.mst_district_id = c.mst_district_id
+      LEFT JOIN mst_material mat ON mat.mst_material_id = dc.mst_material_id
+      LEFT JOIN mst_model m ON m.mst_model_id = mat.mst_model_id
+     WHERE i.adm_dealer_id = dealer_id AND i.adm_company_id = company_id AND i.is_performa = 'N' AND i.is_cancelled = 0
+       AND i.invoice_type IN ('SALE', 'FM')
+       AND (IFNULL(branch_id, 0) = 0 OR i.branch_id = branch_id)
+       AND (v_from IS NULL OR DATE(i.invoice_date) >= DATE(v_from))
+       AND (v_to IS NULL OR DATE(i.invoice_date) <= DATE(v_to))
+     ORDER BY i.invoice_date DESC, i.trn_sale_invoice_id DESC;
+  END IF;
+END $$
+
+DELIMITER ;
+
+DELIMITER $$
+
+-- ============================================================================================
+-- J09 Invoice PDF data, sale certificate, PDF names
+-- ============================================================================================
+
+-- Header and lines of a sales invoice for its PDF. result: 1 build the PDF, 0 the PDF exists
+-- (pdf_name), -1 invalid user, -2 invalid invoice. p_main: the line type of the main item
+-- (TR tractor invoice, IM farm machinery invoice); other lines are ACC.
+DROP PROCEDURE IF EXISTS inv_invoice_dtl $$
+CREATE PROCEDURE inv_invoice_dtl(IN p_main VARCHAR(5), IN p_user INT, IN p_dealer INT, IN p_company INT, IN p_invoice INT)
+BEGIN
+  DECLARE v_result INT DEFAULT 1;
+  DECLARE v_pdf VARCHAR(300);
+  DECLARE v_igst INT DEFAULT 0;
+  DECLARE v_state INT;
+  IF fn_psl_valid_user(p_user, p_dealer, p_company) = 0 THEN SET v_result = -1;
+  ELSEIF NOT EXISTS (SELECT 1 FROM trn_sale_invoice i WHERE i.trn_sale_invoice_id = p_invoice AND i.adm_dealer_id = p_dealer
+                      AND i.adm_company_id = p_company AND i.is_cancelled = 0 AND i.invoice_type IN ('SALE', 'FM')) THEN
+    SET v_result = -2;
+  ELSE
+    SELECT i.pdf_name, IFNULL(c.mst_state_id, dis.mst_state_id) INTO v_pdf, v_state
+      FROM trn_sale_invoice i
+      LEFT JOIN mst_customer c ON c.mst_customer_id = i.mst_customer_id
+      LEFT JOIN mst_district dis ON dis.mst_district_id = i.district_id
+     WHERE i.trn_sale_invoice_id = p_invoice;
+    IF IFNULL(v_pdf, '') <> '' THEN SET v_result = 0; END IF;
+    SET v_igst = fn_inv_is_igst(p_dealer, v_state);
+  END IF;
+
+  IF v_result < 0 THEN
+    SELECT v_result AS result, '' AS pdf_name, '' AS dealer_email;
+  ELSE
+    SELECT v_result AS result, IFNULL(i.pdf_name, '') AS pdf_name,
+           d.name AS dealer_name, IFNULL(d.description, d.short_name) AS dealer_description, IFNULL(d.gstnumber, '') AS dealer_gst,
+           CONCAT_WS(', ', d.address1, d.address2) AS dealer_address, d.city_name AS dealer_location,
+           IFNULL(b.name, '') AS branch_location, d.pincode AS dealer_pincode, d.phone AS dealer_phone,
+           IFNULL(d.email, d.dealer_email) AS dealer_email,
+           i.doc_no, DATE_FORMAT(i.invoice_date, '%d-%m-%Y') AS doc_date,
+           IFNULL(NULLIF(i.customer_name, ''), c.customer_name) AS cust_name, IFNULL(NULLIF(i.father_name, ''), c.father_name) AS father_name,
+           c.mob_number AS cust_phno, IFNULL(NULLIF(i.address, ''), c.address1) AS cust_address,
+           dis.name AS cust_district, teh.name AS cust_tehsil, vil.name AS cust_village,
+           IFNULL(pm.ref_list_name, '') AS mop, IFNULL(i.finance_location, '') AS finanace_location,
+           IFNULL(fs.name, '') AS hypothecated_to,
+           ROUND(i.grand_total - i.net_amount, 2) AS round_off, i.grand_total,
+           TRIM(CONCAT_WS(' ', u.first_name, u.last_name)) AS created_by,
+           DATE_FORMAT(NOW(), '%d-%m-%Y') AS curr_date, DATE_FORMAT(NOW(), '%H:%i') AS curr_time,
+           IFNULL((SELECT GROUP_CONCAT(t.ref_list_name ORDER BY t.sort_order SEPARATOR '\n') FROM adm_reference_list t
+                    WHERE t.ref_code = 'SALE_INVOICE_TNC' AND t.is_active = 1), '') AS tnc,
+           IFNULL(c.gstin_number, '') AS CustomerGstIn
+      FROM trn_sale_invoice i
+      JOIN adm_dealer d ON d.adm_dealer_id = i.adm_dealer_id
+      LEFT JOIN mst_vendor b ON b.mst_vendor_id = i.branch_id
+      LEFT JOIN mst_customer c ON c.mst_customer_id = i.mst_customer_id
+      LEFT JOIN mst_district dis ON dis.mst_district_id = IFNULL(i.district_id, c.mst_district_id)
+      LEFT JOIN mst_tehsil teh ON teh.mst_tehsil_id = IFNULL(i.tehsil_id, c.mst_tehsil_id)
+      LEFT JOIN mst_village vil ON vil.mst_village_id = IFNULL(i.village_id, c.mst_village_id)
+      LEFT JOIN adm_reference_list pm ON pm.ref_list_id = i.payment_mode_id
+      LEFT JOIN mst_finance_scheme fs ON fs.finance_scheme_id = i.finance_scheme_id
+      LEFT JOIN adm_user u ON u.adm_user_id = i.c_by
+     WHERE i.trn_sale_invoice_id = p_invoice;
+
+    SELECT CASE WHEN m.material_type IN ('TRACTOR', 'IMPLEMENT') OR it.is_machinery = 'Y' THEN p_main ELSE 'ACC' END AS material_type,
+           IFNULL(md.code, '') AS model_code, m.material_code, m.name AS material_name,
+           IFNULL(it.chasis_no, '') AS chasis_no, IFNULL(it.eng_no, '') AS eng_no, IFNULL(it.chasis_no, '') AS serial_no,
+           IFNULL(m.hsn_code, '') AS hsn_code, it.qty, it.amount AS sale_price, it.net_amount, it.discount,
+           ROUND(it.amount * it.qty - it.discount, 2) AS taxable_amount,
+           IF(v_igst = 1, 0, it.tax_percent / 2) AS cgst_rate, IF(v_igst = 1, 0, it.tax_percent / 2) AS sgst_rate,
+           IF(v_igst = 1, it.tax_percent, 0) AS igst_rate,
+           IF(v_igst = 1, 0, ROUND(it.tax_amount / 2, 2)) AS cgst_amount, IF(v_igst = 1, 0, it.tax_amount - ROUND(it.tax_amount / 2, 2)) AS sgst_amount,
+           IF(v_igst = 1, it.tax_amount, 0) AS igst_amount
+      FROM trn_sale_invoice_item it
+      JOIN mst_material m ON m.mst_material_id = it.material_id
+      LEFT JOIN mst_model md ON md.mst_model_id = m.mst_model_id
+     WHERE it.trn_sale_invoice_id = p_invoice
+     ORDER BY it.trn_sale_invoice_item_id;
+
+    -- No miscellaneous charges are kept on sales invoices: an empty set with its columns
+    SELECT '' AS misc_name, 0.00 AS chargable_amount, 0.00 AS charge_amount, 0.00 AS cgst_rate, 0.00 AS sgst_rate,
+           0.00 AS igst_rate, 0.00 AS cgst_amount, 0.00 AS sgst_amount, 0.00 AS igst_amount, 0.00 AS net_amount
+      FROM DUAL WHERE 1 = 0;
+
+    SELECT IFNULL(m.hsn_code, '') AS hsn_sac, ROUND(SUM(it.amount * it.qty - it.discount), 2) AS taxable_amount,
+           IF(v_igst = 1, 0, it.tax_percent / 2) AS cgst_rate, IF(v_igst = 1, 0, it.tax_percent / 2) AS sgst_rate,
+           IF(v_igst = 1, 0, ROUND(SUM(it.tax_amount) / 2, 2)) AS cgst_amount,
+           IF(v_igst = 1, 0, SUM(it.tax_amount) - ROUND(SUM(it.tax_amount) / 2, 2)) AS sgst_amount,
+           SUM(it.tax_amount) AS tax_amount
+      FROM trn_sale_invoice_item it JOIN mst_material m ON m.mst_material_id = it.material_id
+     WHERE it.trn_sale_invoice_id = p_invoice
+     GROUP BY m.hsn_code, it.tax_percent;
+  END IF;
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_get_invoice_dtl $$
+CREATE PROCEDURE usp_api_get_invoice_dtl(IN user_id INT, IN dealer_id INT, IN company_id INT, IN invoice_id INT)
+BEGIN
+  CALL inv_invoice_dtl('TR', user_id, dealer_id, company_id, invoice_id);
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_get_invoice_dtl_fm $$
+CREATE PROCEDURE usp_api_get_invoice_dtl_fm(IN user_id INT, IN dealer_id INT, IN company_id INT, IN invoice_id INT)
+BEGIN
+  CALL inv_invoice_dtl('IM', user_id, dealer_id, company_id, invoice_id);
+END $$
+
+-- Records the PDF made for an invoice (1 saved, -1 invalid user, -2 invalid invoice)
+DROP PROCEDURE IF EXISTS usp_api_upd_sale_invoice_pdf $$
+CREATE PROCEDURE usp_api_upd_sale_invoice_pdf(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN invoice_id INT, IN pdf_name VARCHAR(300))
+BEGIN
+  IF fn_psl_valid_user(user_id, dealer_id, company_id) = 0 THEN
+    SELECT -1 AS result;
+  ELSE
+    UPDATE trn_sale_invoice i SET i.pdf_name = pdf_name, i.u_by = user_id, i.u_time = NOW()
+     WHERE i.trn_sale_invoice_id = invoice_id AND i.adm_dealer_id = dealer_id AND i.adm_company_id = company_id;
+    SELECT IF(ROW_COUNT() > 0, 1, -2) AS result;
+  END IF;
+END $$
+
+-- Sale certificate (Form 21) of a final invoice: result 1 build, 0 exists, -1 user, -2 invoice
+DROP PROCEDURE IF EXISTS usp_api_get_sale_certificate_dtl $$
+CREATE PROCEDURE usp_api_get_sale_certificate_dtl(IN user_id INT, IN dealer_id INT, IN company_id INT, IN invoice_id INT)
+BEGIN
+  DECLARE v_result INT DEFAULT 1;
+  DECLARE v_pdf VARCHAR(300);
+  IF fn_psl_valid_user(user_id, dealer_id, company_id) = 0 THEN SET v_result = -1;
+  ELSE
+    SELECT IFNULL(i.certificate_pdf_name, '') INTO v_pdf FROM trn_sale_invoice i
+     WHERE i.trn_sale_invoice_id = invoice_id AND i.adm_dealer_id = dealer_id AND i.adm_company_id = company_id
+       AND i.is_performa = 'N' AND i.is_cancelled = 0 AND i.invoice_type IN ('SALE', 'FM');
+    IF v_pdf IS NULL THEN SET v_result = -2; ELSEIF v_pdf <> '' THEN SET v_result = 0; END IF;
+  END IF;
+  IF v_result < 0 THEN
+    SELECT v_result AS result, '' AS pdf_name, '' AS dealer_email;
+  ELSE
+    SELECT v_result AS result, IFNULL(i.certificate_pdf_name, '') AS pdf_name,
+           d.name AS dealer_name, IFNULL(d.description, d.short_name) AS dealer_description, IFNULL(d.gstnumber, '') AS dealer_gst,
+           CONCAT_WS(', ', d.address1, d.address2) AS dealer_address, d.city_name AS dealer_location,
+           d.pincode AS dealer_pincode, d.phone AS dealer_phone, IFNULL(d.email, d.dealer_email) AS dealer_email,
+           i.doc_no, DATE_FORMAT(i.invoice_date, '%d-%m-%Y') AS doc_date,
+           IFNULL(NULLIF(i.customer_name, ''), c.customer_name) AS cust_name, IFNULL(NULLIF(i.father_name, ''), c.father_name) AS father_name,
+           c.mob_number AS cust_phno, IFNULL(NULLIF(i.address, ''), c.address1) AS cust_address,
+           dis.name AS cust_district, teh.name AS cust_tehsil, vil.name AS cust_village,
+           CONCAT_WS(', ', IFNULL(NULLIF(i.address, ''), c.address1), vil.name, teh.name, dis.name) AS cust_temp,
+           IFNULL(fs.name, '') AS hypothecated_to, IFNULL(i.finance_location, '') AS finanace_location,
+           IFNULL(v.vehicle_class, 'Agricultural Tractor') AS vehicle_class, co.name AS make_name,
+           ch.chasis_no, ch.engine_no AS eng_no, m.description, CONCAT_WS(' / ', md.hp, v.cubic_capacity) AS hp_cubic_capacity,
+           IFNULL(fu.name, '') AS fuel_used, IFNULL(v.cylinders, '') AS cylinders,
+           IFNULL(ch.manufacturing_year, '') AS mfg_year, IFNULL(ch.manufacturing_month, '') AS mfg_mon,
+           IFNULL(v.seat_capacity, '') AS seat_capacity, IFNULL(v.unladen_weight, '') AS unladen_weight,
+           IFNULL(v.front_axle, '') AS front_axle, IFNULL(v.rear_axle, '') AS rear_axle, '' AS other_axle, '' AS tandem_axle,
+           IFNULL(col.name, '') AS body_color, IFNULL(v.gross_weight, '') AS gross_weight, IFNULL(v.body_type, '') AS body_type,
+           DATE_FORMAT(NOW(), '%d-%m-%Y') AS curr_date, DATE_FORMAT(NOW(), '%H:%i') AS curr_time,
+           TRIM(CONCAT_WS(' ', u.first_name, u.last_name)) AS created_by
+      FROM trn_sale_invoice i
+      JOIN adm_dealer d ON d.adm_dealer_id = i.adm_dealer_id
+      JOIN adm_company co ON co.adm_company_id = i.adm_company_id
+      JOIN trn_outward dc ON dc.trn_outward_id = i.trn_outward_id
+      LEFT JOIN trn_chassis ch ON ch.chasis_no = dc.chasis_no
+      LEFT JOIN mst_material m ON m.mst_material_id = IFNULL(ch.mst_material_id, dc.mst_material_id)
+      LEFT JOIN mst_model md ON md.mst_model_id = m.mst_model_id
+      LEFT JOIN mst_variant v ON v.mst_variant_id = m.mst_variant_id
+      LEFT JOIN mst_fuel fu ON fu.fuel_id = v.fuel_id
+      LEFT JOIN mst_color col ON col.mst_color_id = m.mst_color_id
+      LEFT JOIN mst_customer c ON c.mst_customer_id = i.mst_customer_id
+      LEFT JOIN mst_district dis ON dis.mst_district_id = IFNULL(i.district_id, c.mst_district_id)
+      LEFT JOIN mst_tehsil teh ON teh.mst_tehsil_id = IFNULL(i.tehsil_id, c.mst_tehsil_id)
+      LEFT JOIN mst_village vil ON vil.mst_village_id = IFNULL(i.village_id, c.mst_village_id)
+      LEFT JOIN mst_finance_scheme fs ON fs.finance_scheme_id = i.finance_scheme_id
+      LEFT JOIN adm_user u ON u.adm_user_id = i.c_by
+     WHERE i.trn_sale_invoice_id = invoice_id;
+  END IF;
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_upd_sale_certificate_pdf $$
+CREATE PROCEDURE usp_api_upd_sale_certificate_pdf(IN user_id INT, IN dealer_id INT, IN company_id INT, IN invoice_id INT,
+  IN pdf_name VARCHAR(300))
+BEGIN
+  IF fn_psl_valid_user(user_id, dealer_id, company_id) = 0 THEN
+    SELECT -1 AS result;
+  ELSE
+    UPDATE trn_sale_invoice i SET i.certificate_pdf_name = pdf_name, i.u_by = user_id, i.u_time = NOW()
+     WHERE i.trn_sale_invoice_id = invoice_id AND i.adm_dealer_id = dealer_id AND i.adm_company_id = company_id;
+    SELECT IF(ROW_COUNT() > 0, 1, -2) AS result;
+  END IF;
+END $$
+
+-- Shared with the sales-order area (the same procedures there): the dealer logo file name (no
+-- row: no logo) and the company branding the PDFs print.
+CREATE PROCEDURE IF NOT EXISTS GetDealerLogoById(IN DealerId INT)
+BEGIN
+  SELECT d.logo_file_name AS file_name FROM adm_dealer d
+   WHERE d.adm_dealer_id = DealerId AND d.logo_file_name IS NOT NULL AND d.logo_file_name <> '';
+END $$
+
+CREATE PROCEDURE IF NOT EXISTS sp_GetCompanyIdByUserId(IN UserId INT, IN ModuleFlag VARCHAR(20))
+BEGIN
+  SELECT c.adm_company_id AS ID, c.name AS CompanyName, 'Content/Images/background.png' AS BackgroundImgSrc,
+         'Content/Images/logo.png' AS LogoSrc, 'Content/Images/favicon.png' AS FavIconSrc,
+         CONCAT(IFNULL(c.short_name, c.name), ' ', IFNULL(ModuleFlag, 'DMS')) AS AppName,
+         'Content/Images/login.png' AS LoginFrontImage, 'Tractor' AS ProductType, c.code AS UniqueIdentifier,
+         c.phone AS HelpdeskNumber, c.email AS OEMEmail, 90 AS deactivation_days, c.code AS CompanyCode,
+         'N' AS IsERP, '' AS ERPName
+    FROM adm_company c
+   WHERE c.adm_company_id = IFNULL((SELECT u.adm_company_id FROM adm_user u WHERE u.adm_user_id = UserId), 1);
+END $$
+
+DELIMITER ;

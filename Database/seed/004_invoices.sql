@@ -1,0 +1,120 @@
+-- Seed rows of the invoices area (ids 4000 and up in tables other areas share):
+-- masters the sales documents name, leads with sales orders at each stage (ordered, allotted,
+-- delivered) for dealer 1 (and one for dealer 2), their own tractors, a farm machinery item,
+-- a receipt, invoice terms, financial years, a warranty coupon.
+
+INSERT INTO mst_finance_scheme (finance_scheme_id, name) VALUES
+ (4001, 'State Bank of India - Tractor Loan'), (4002, 'Punjab National Bank - Kisan Loan');
+
+INSERT INTO mst_manufacturer (mst_manufacturer_id, name) VALUES (4001, 'Mahindra'), (4002, 'Sonalika');
+
+INSERT INTO mst_oe_make_group (make_group_id, name) VALUES (4001, 'Rear Tyre'), (4002, 'Battery');
+INSERT INTO mst_oe_make (make_id, make_group_id, name) VALUES (4001, 4001, 'MRF'), (4002, 4001, 'Apollo'), (4003, 4002, 'Exide');
+INSERT INTO mst_tyre_type (tyre_type_id, name, size) VALUES (4001, 'Rear Tyre 13.6-28', '13.6-28');
+
+INSERT INTO mst_financial_year (mst_financial_year_id, code, start_date, end_date) VALUES
+ (4001, '2025-26', '2025-04-01', '2026-03-31'), (4002, '2026-27', '2026-04-01', '2027-03-31');
+
+INSERT INTO adm_reference_list (adm_company_id, ref_code, ref_list_code, ref_list_name, sort_order) VALUES
+ (1, 'SALE_INVOICE_TNC', 'TNC1', 'Goods once sold will not be taken back.', 1),
+ (1, 'SALE_INVOICE_TNC', 'TNC2', 'Subject to local jurisdiction only.', 2);
+
+-- Registration data of the variants (sale certificate)
+UPDATE mst_variant SET vehicle_class = 'Agricultural Tractor', cubic_capacity = '2200 cc', cylinders = '3', seat_capacity = '1',
+  unladen_weight = '1850 kg', gross_weight = '2600 kg', front_axle = '750 kg', rear_axle = '1850 kg', body_type = 'Open'
+ WHERE vehicle_class IS NULL;
+
+-- A farm machinery item
+INSERT INTO mst_material (adm_company_id, material_code, name, description, material_type, hsn_code, uom, mrp, ndp, gndp, sell_price, tax_percent)
+VALUES (1, 'FM-RTV-001', 'Rotavator 7 ft', 'Rotavator 7 feet, 42 blades', 'IMPLEMENT', '84322990', 'NOS', 118000.00, 104000.00, 100000.00, 118000.00, 12.00),
+       (1, 'ACC-TOP-001', 'Tractor Canopy', 'Sun canopy for ZT models', 'SPARE', '87089900', 'NOS', 8500.00, 7200.00, 7000.00, 8500.00, 28.00);
+
+-- Tractors of this area: allotted to the sales orders below, and two in stock for transfers
+INSERT INTO trn_chassis (adm_company_id, chasis_no, engine_no, mst_material_id, mst_model_id, mst_variant_id, mst_color_id,
+  plant_code, manufacturing_month, manufacturing_year, adm_dealer_id, branch_id, status, grn_date)
+SELECT 1, x.chasis, REPLACE(x.chasis, 'ZTI', 'ZEI'), m.mst_material_id, m.mst_model_id, m.mst_variant_id, m.mst_color_id,
+       'P100', 9, 2026, x.dealer, x.branch, x.status, '2026-10-01'
+  FROM (SELECT 'ZTI4000001' AS chasis, 'ZT45-2WD-RED' AS mat, 1 AS dealer, 1 AS branch, 'ALLOTTED' AS status
+        UNION ALL SELECT 'ZTI4000002', 'ZT55-2WD-RED', 1, 1, 'ALLOTTED'
+        UNION ALL SELECT 'ZTI4000003', 'ZT30-2WD-RED', 1, 2, 'ALLOTTED'
+        UNION ALL SELECT 'ZTI4000004', 'ZT45-4WD-RED', 1, 1, 'ALLOTTED'
+        UNION ALL SELECT 'ZTI4000005', 'ZT45-2WD-RED', 2, 3, 'ALLOTTED'
+        UNION ALL SELECT 'ZTI4000006', 'ZT30-4WD-BLU', 1, 1, 'IN_STOCK'
+        UNION ALL SELECT 'ZTI4000007', 'ZT55-4WD-RED', 1, 1, 'IN_STOCK'
+        UNION ALL SELECT 'ZTI4000008', 'ZT45-2WD-RED', 1, 1, 'ALLOTTED'
+        UNION ALL SELECT 'ZTI4000009', 'ZT30-2WD-RED', 1, 2, 'IN_STOCK') x
+  JOIN mst_material m ON m.material_code = x.mat;
+
+-- Leads (pre-sales) that reached a sales order
+INSERT INTO pre_enquiry (pre_enquiry_id, adm_company_id, adm_dealer_id, branch_id, enquiry_no, enquiry_date, enquiry_type,
+  mst_customer_id, firstname, lastname, fathername, mob_number, mst_model_id, mst_state_id, mst_district_id, mst_tehsil_id,
+  mst_village_id, pincode, address1, mst_employee_id, current_status, current_stage, exp_delivery_date) VALUES
+ (4001, 1, 1, 1, 'D1001/ENQ/26-27/04001', '2026-11-02', 'TRACTOR', 1, 'Harpal', 'Singh', 'Kartar Singh', '9888000001', 2, 1, 1, 1, 1, '141120', 'Ward 4', 5, 'H', 'FOLLOWUP', '2026-11-20'),
+ (4002, 1, 1, 1, 'D1001/ENQ/26-27/04002', '2026-11-03', 'TRACTOR', 3, 'Baldev', 'Sandhu', 'Nirmal Sandhu', '9888000003', 3, 1, 1, 1, 2, '141107', 'Main Road', 5, 'H', 'FOLLOWUP', '2026-11-22'),
+ (4003, 1, 1, 2, 'D1001/ENQ/26-27/04003', '2026-11-04', 'FM', 2, 'Jagdeep', 'Gill', 'Sukhdev Gill', '9888000002', 1, 1, 1, 2, 3, '141401', 'Near Gurdwara', 5, 'W', 'FOLLOWUP', '2026-11-25'),
+ (4004, 1, 1, 1, 'D1001/ENQ/26-27/04004', '2026-11-05', 'TRACTOR', 1, 'Harpal', 'Singh', 'Kartar Singh', '9888000001', 2, 1, 1, 1, 1, '141120', 'Ward 4', 5, 'H', 'FOLLOWUP', '2026-12-01'),
+ (4005, 1, 2, 3, 'D2001/ENQ/26-27/04005', '2026-11-06', 'TRACTOR', 4, 'Ramesh', 'Kumar', 'Hari Ram', '9896000004', 2, 2, 3, 4, 5, '132114', 'Village Chaupal', NULL, 'H', 'FOLLOWUP', '2026-11-28'),
+ (4006, 1, 1, 1, 'D1001/ENQ/26-27/04006', '2026-11-07', 'TRACTOR', 3, 'Baldev', 'Sandhu', 'Nirmal Sandhu', '9888000003', 1, 1, 1, 1, 2, '141107', 'Main Road', 5, 'W', 'FOLLOWUP', '2026-12-10'),
+ (4007, 1, 1, 1, 'D1001/ENQ/26-27/04007', '2026-11-08', 'TRACTOR', 1, 'Harpal', 'Singh', 'Kartar Singh', '9888000001', 2, 1, 1, 1, 1, '141120', 'Ward 4', 5, 'H', 'FOLLOWUP', '2026-11-30'),
+ (4008, 1, 1, 1, 'D1001/ENQ/26-27/04008', '2026-11-09', 'FM', 2, 'Jagdeep', 'Gill', 'Sukhdev Gill', '9888000002', 1, 1, 1, 2, 3, '141401', 'Near Gurdwara', 5, 'W', 'ENQUIRY', '2026-12-30'),
+ (4009, 1, 1, 1, 'D1001/ENQ/26-27/04009', '2026-11-10', 'TRACTOR', 3, 'Baldev', 'Sandhu', 'Nirmal Sandhu', '9888000003', 2, 1, 1, 1, 2, '141107', 'Main Road', 5, 'H', 'FOLLOWUP', '2026-11-30');
+
+-- Sales orders: 4001, 4002, 4005, 4007, 4009 delivered; 4003 farm machinery delivered; 4004 allotted; 4006 ordered
+INSERT INTO trn_sale_order (trn_sale_order_id, adm_company_id, adm_dealer_id, branch_id, pre_enquiry_id, doc_no, so_date, so_type,
+  mst_material_id, payment_mode_id, exp_pay_date, finance_scheme_id, finance_location, exchange_manufacturer_id, exchange_model_id,
+  exchange_price, purchase_year, grand_total, margin_amount, status, c_by)
+SELECT x.id, 1, x.dealer, x.branch, x.id, CONCAT(d.code, '/SO/26-27/0', x.id), x.dt, x.typ, m.mst_material_id, x.pm, '2026-11-30',
+       x.fs, x.fl, NULL, NULL, 0, NULL, x.total, x.margin, x.status, 2
+  FROM (SELECT 4001 AS id, 1 AS dealer, 1 AS branch, '2026-11-05' AS dt, 'TRACTOR' AS typ, 'ZT45-2WD-RED' AS mat, 4 AS pm, NULL AS fs, NULL AS fl, 690000 AS total, 50000 AS margin, 'DELIVERED' AS status
+        UNION ALL SELECT 4002, 1, 1, '2026-11-06', 'TRACTOR', 'ZT55-2WD-RED', 8, 4001, 'Ludhiana', 830000, 100000, 'DELIVERED'
+        UNION ALL SELECT 4003, 1, 2, '2026-11-07', 'FM', 'FM-RTV-001', 4, NULL, NULL, 118000, 20000, 'DELIVERED'
+        UNION ALL SELECT 4004, 1, 1, '2026-11-08', 'TRACTOR', 'ZT45-4WD-RED', 4, NULL, NULL, 760000, 60000, 'ALLOTTED'
+        UNION ALL SELECT 4005, 2, 3, '2026-11-08', 'TRACTOR', 'ZT45-2WD-RED', 4, NULL, NULL, 690000, 40000, 'DELIVERED'
+        UNION ALL SELECT 4006, 1, 1, '2026-11-09', 'TRACTOR', 'ZT30-2WD-RED', 5, NULL, NULL, 520000, 30000, 'OPEN'
+        UNION ALL SELECT 4007, 1, 1, '2026-11-10', 'TRACTOR', 'ZT30-2WD-RED', 4, NULL, NULL, 520000, 30000, 'DELIVERED'
+        UNION ALL SELECT 4009, 1, 1, '2026-11-11', 'TRACTOR', 'ZT45-2WD-RED', 4, NULL, NULL, 690000, 30000, 'DELIVERED') x
+  JOIN adm_dealer d ON d.adm_dealer_id = x.dealer
+  JOIN mst_material m ON m.material_code = x.mat;
+
+INSERT INTO trn_sale_order_item (trn_sale_order_id, material_id, qty_ordered, amount, discount_type, discount, line_net_amount, tax_id, tax_amount, tax_percent, is_machinery)
+SELECT 4001, m.mst_material_id, 1, 8500, 'F', 500, 10240, 1, 2240, 28, 'N' FROM mst_material m WHERE m.material_code = 'ACC-TOP-001';
+
+INSERT INTO trn_sale_order_file (so_id, id_type_id, image_name, c_by) VALUES (4001, 12, 'so4001_aadhar.jpg', 2);
+
+-- Allotments and delivery challans (dealer 1 numbering ALT / DC)
+INSERT INTO trn_outward (trn_outward_id, outward_type, adm_company_id, adm_dealer_id, branch_id, trn_sale_order_id, allotment_id,
+  pre_enquiry_id, doc_no, doc_date, chassis_id, chasis_no, eng_no, colour, mst_material_id, date_delivered, c_by)
+SELECT x.id, x.typ, 1, so.adm_dealer_id, so.branch_id, so.trn_sale_order_id, x.allot, so.pre_enquiry_id,
+       CONCAT(d.code, '/', x.typ, '/26-27/0', x.id), x.dt, ch.chassis_id, ch.chasis_no, ch.engine_no, col.name,
+       IFNULL(ch.mst_material_id, so.mst_material_id), IF(x.typ = 'DC', x.dt, NULL), 2
+  FROM (SELECT 4001 AS id, 'ALLOT' AS typ, 4001 AS so, NULL AS allot, '2026-11-06' AS dt, 'ZTI4000001' AS chasis
+        UNION ALL SELECT 4002, 'ALLOT', 4002, NULL, '2026-11-07', 'ZTI4000002'
+        UNION ALL SELECT 4003, 'ALLOT', 4003, NULL, '2026-11-08', NULL
+        UNION ALL SELECT 4004, 'ALLOT', 4004, NULL, '2026-11-09', 'ZTI4000004'
+        UNION ALL SELECT 4005, 'ALLOT', 4005, NULL, '2026-11-09', 'ZTI4000005'
+        UNION ALL SELECT 4011, 'DC', 4001, 4001, '2026-11-10', 'ZTI4000001'
+        UNION ALL SELECT 4012, 'DC', 4002, 4002, '2026-11-11', 'ZTI4000002'
+        UNION ALL SELECT 4013, 'DC', 4003, 4003, '2026-11-11', NULL
+        UNION ALL SELECT 4015, 'DC', 4005, 4005, '2026-11-12', 'ZTI4000005'
+        UNION ALL SELECT 4007, 'ALLOT', 4007, NULL, '2026-11-10', 'ZTI4000003'
+        UNION ALL SELECT 4017, 'DC', 4007, 4007, '2026-11-12', 'ZTI4000003'
+        UNION ALL SELECT 4009, 'ALLOT', 4009, NULL, '2026-11-11', 'ZTI4000008'
+        UNION ALL SELECT 4019, 'DC', 4009, 4009, '2026-11-12', 'ZTI4000008') x
+  JOIN trn_sale_order so ON so.trn_sale_order_id = x.so
+  JOIN adm_dealer d ON d.adm_dealer_id = so.adm_dealer_id
+  LEFT JOIN trn_chassis ch ON ch.chasis_no = x.chasis
+  LEFT JOIN mst_color col ON col.mst_color_id = ch.mst_color_id;
+
+INSERT INTO trn_delivery_checklist (trn_outward_id, delivery_checklist_id) VALUES (4011, 1), (4011, 2), (4012, 1);
+INSERT INTO trn_outward_file (trn_outward_id, id_type_id, image_name, c_by) VALUES (4011, 12, 'dc4011_photo.jpg', 2), (4001, 13, 'allot4001_pan.jpg', 2);
+
+-- Received against sales order 4001 (booking) and 4002 (margin)
+INSERT INTO trn_sale_receipt (adm_company_id, adm_dealer_id, branch_id, trn_sale_order_id, receipt_no, receipt_date, payment_mode_id, amount, c_by) VALUES
+ (1, 1, 1, 4001, 'D1001/REC/26-27/04001', '2026-11-05', 4, 50000, 2),
+ (1, 1, 1, 4002, 'D1001/REC/26-27/04002', '2026-11-06', 6, 100000, 2);
+
+-- A warranty registration coupon of a sold tractor
+INSERT INTO trn_warranty_coupon (coupon_no, vin, issue_date, warranty_period_months, warranty_start_date, warranty_end_date,
+  warranty_type, warranty_coverage, service_network, remarks, adm_dealer_id, adm_company_id, c_by) VALUES
+ ('WRC-4000001', 'ZTC9000001', '2026-08-12', 24, '2026-08-12', '2028-08-11', 'Standard', 'Engine, transmission and hydraulics',
+  'All authorised Zalbevan dealers', 'Issued at delivery', 1, 1, 2);
