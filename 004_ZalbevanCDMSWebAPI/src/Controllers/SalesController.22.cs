@@ -230,7 +230,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 // GetCertificatePDFBytes left in the ref argument.
                 msgCertificate = certRes.Message;
 
-                if (string.IsNullOrEmpty(msgInvoice))
+                if (!string.IsNullOrEmpty(msgInvoice))
                 {
                     res.Message = msgInvoice;
                     res.StatusCode = (int)ResponseCode.Fail;
@@ -243,7 +243,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     return res;
                 }
 
-                if (string.IsNullOrEmpty(msgCertificate))
+                if (!string.IsNullOrEmpty(msgCertificate))
                 {
                     res.Message = msgCertificate;
                     res.StatusCode = (int)ResponseCode.Fail;
