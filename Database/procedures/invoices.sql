@@ -749,3 +749,47 @@ BEGIN
 END $$
 
 DELIMITER ;
+
+DELIMITER $$
+
+-- ============================================================================================
+-- J10 Final payment receipt: the sale of a chassis to a customer with what was received
+-- ============================================================================================
+
+-- The delivered sales order of the chassis (for the customer when given): invoice price (the
+-- final invoice, else the sales order), all received (AmtPaid), still to pay (YettoPay) and the
+-- last receipt (number, amount, mode). No row when the chassis was not sold through a sales order.
+DROP PROCEDURE IF EXISTS get_sales_final_payment_receipt $$
+CREATE PROCEDURE get_sales_final_payment_receipt(IN customer_id INT, IN chasis_no VARCHAR(50))
+BEGIN
+  DECLARE v_so INT;
+  SELECT MAX(dc.trn_sale_order_id) INTO v_so
+    FROM trn_outward dc JOIN trn_sale_order so ON so.trn_sale_order_id = dc.trn_sale_order_id
+    JOIN pre_enquiry e ON e.pre_enquiry_id = so.pre_enquiry_id
+   WHERE dc.outward_type = 'DC' AND dc.is_cancelled = 0 AND dc.chasis_no = chasis_no
+     AND (IFNULL(customer_id, 0) = 0 OR e.mst_customer_id = customer_id);
+  SELECT d.code AS DealerCode, d.name AS DealerName, d.city_name AS DealerLocation, s.chasis_no AS SerialNo,
+         m.name AS Material, md.code AS ModelCode, d.name AS Agency,
+         IFNULL(s.inv_grand_total, s.so_grand_total) AS InvPrice, s.paid_amt AS AmtPaid,
+         GREATEST(IFNULL(s.inv_grand_total, s.so_grand_total) - s.paid_amt, 0) AS YettoPay,
+         s.colour, c.customer_name AS CustomerName, c.mob_number AS MobileNo, st.name AS State, b.name AS Branch,
+         TRIM(CONCAT_WS(' ', emp.name, emp.last_name)) AS Salesman, emp.phone AS Salesman_Mobile,
+         s.SalesOrderId AS trn_sale_order_id, IFNULL(r.receipt_no, '') AS receipt_no, s.so_doc_no AS SaleOrderNo, s.eng_no,
+         s.so_dt AS SaleOrderDate, e.enquiry_date, IFNULL(r.amount, 0) AS last_received_amount,
+         IFNULL(pm.ref_list_name, '') AS last_payment_mode, IFNULL(d.email, d.dealer_email) AS email
+    FROM v_inv_sale_doc s
+    JOIN pre_enquiry e ON e.pre_enquiry_id = s.so_enquiry_id
+    JOIN adm_dealer d ON d.adm_dealer_id = s.so_dealer_id
+    LEFT JOIN mst_customer c ON c.mst_customer_id = e.mst_customer_id
+    LEFT JOIN mst_state st ON st.mst_state_id = d.mst_state_id
+    LEFT JOIN mst_vendor b ON b.mst_vendor_id = s.so_branch_id
+    LEFT JOIN mst_employee emp ON emp.mst_employee_id = e.mst_employee_id
+    LEFT JOIN mst_material m ON m.mst_material_id = s.allot_material_id
+    LEFT JOIN mst_model md ON md.mst_model_id = m.mst_model_id
+    LEFT JOIN trn_sale_receipt r ON r.trn_sale_receipt_id = (SELECT MAX(x.trn_sale_receipt_id) FROM trn_sale_receipt x
+                                      WHERE x.trn_sale_order_id = s.SalesOrderId AND x.is_cancelled = 0)
+    LEFT JOIN adm_reference_list pm ON pm.ref_list_id = r.payment_mode_id
+   WHERE s.SalesOrderId = v_so;
+END $$
+
+DELIMITER ;

@@ -543,7 +543,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Sales
         /// </summary>
         public SalesOrderReceiptViewModel GetFinalPaymentReceiptDTL(int customerId, string chasisNo)
         {
-            SalesOrderReceiptViewModel response = new SalesOrderReceiptViewModel();
+            SalesOrderReceiptViewModel response = null;
 
             try
             {
@@ -559,6 +559,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Sales
                 {
                     // Only the first row is used as the receipt.
                     DataRow row = ds.Tables[0].Rows[0];
+                    response = new SalesOrderReceiptViewModel();
                     response.DealerCode = Db.ToString(row["DealerCode"]);
                     response.DealerName = Db.ToString(row["DealerName"]);
                     response.DealerLocation = Db.ToString(row["DealerLocation"]);
