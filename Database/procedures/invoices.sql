@@ -793,3 +793,421 @@ BEGIN
 END $$
 
 DELIMITER ;
+
+DELIMITER $$
+
+-- ============================================================================================
+-- J11 Vehicle stock transfers (outward_type ST tractors, STFM farm machinery) and their invoices
+-- ============================================================================================
+
+-- Sends a chassis in stock at a branch of the dealer to another branch of the dealer or to another
+-- dealer: numbers the transfer (STN), keeps its OE items, puts the chassis IN_TRANSIT.
+-- result: transfer id, or -1 user, -2 chassis not in stock at the branch, -4 from branch,
+-- -5 to dealer, -6 chassis in another open transaction, -7 to branch, -8 date before the
+-- receiving date, -9 date after today, -99 error.
+DROP PROCEDURE IF EXISTS inv_save_stock_transfer $$
+CREATE PROCEDURE inv_save_stock_transfer(IN p_type VARCHAR(10), IN user_id INT, IN branch_id INT, IN dealer_id INT,
+  IN company_id INT, IN to_dealer_id INT, IN from_branch_id INT, IN to_branch_id INT, IN deliverydate VARCHAR(60),
+  IN chasis_no VARCHAR(50), IN colour VARCHAR(50), IN engine_no VARCHAR(50), IN material_code VARCHAR(40), IN oe_items LONGTEXT)
+proc: BEGIN
+  DECLARE v_result INT DEFAULT 0;
+  DECLARE v_chassis, v_material, v_id INT;
+  DECLARE v_grn, v_date DATETIME;
+  DECLARE v_doc VARCHAR(40);
+  DECLARE EXIT HANDLER FOR SQLEXCEPTION
+  BEGIN
+    ROLLBACK;
+    SELECT -99 AS result;
+  END;
+  SET v_date = IFNULL(fn_psl_date(deliverydate), NOW());
+  IF fn_psl_valid_user(user_id, dealer_id, company_id) = 0 THEN SET v_result = -1;
+  ELSEIF NOT EXISTS (SELECT 1 FROM mst_vendor b WHERE b.mst_vendor_id = from_branch_id AND b.adm_dealer_id = dealer_id AND b.is_active = 1) THEN
+    SET v_result = -4;
+  ELSEIF NOT EXISTS (SELECT 1 FROM adm_dealer d WHERE d.adm_dealer_id = to_dealer_id AND d.adm_company_id = company_id AND d.is_active = 1) THEN
+    SET v_result = -5;
+  ELSEIF IFNULL(to_branch_id, 0) > 0 AND NOT EXISTS (SELECT 1 FROM mst_vendor b WHERE b.mst_vendor_id = to_branch_id
+           AND b.adm_dealer_id = to_dealer_id AND b.is_active = 1) THEN
+    SET v_result = -7;
+  ELSE
+    SELECT ch.chassis_id, ch.mst_material_id, ch.grn_date INTO v_chassis, v_material, v_grn FROM trn_chassis ch
+     WHERE ch.chasis_no = chasis_no AND ch.adm_dealer_id = dealer_id AND ch.branch_id = from_branch_id AND ch.status = 'IN_STOCK';
+    IF v_chassis IS NULL THEN SET v_result = -2;
+    ELSEIF EXISTS (SELECT 1 FROM trn_outward o WHERE o.chasis_no = chasis_no AND o.is_cancelled = 0
+                     AND (o.outward_type IN ('ST', 'STFM') AND o.delivery_status = 'IN_TRANSIT'
+                          OR o.outward_type = 'ALLOT' AND NOT EXISTS (SELECT 1 FROM trn_outward x WHERE x.allotment_id = o.trn_outward_id AND x.is_cancelled = 0))) THEN
+      SET v_result = -6;
+    ELSEIF v_grn IS NOT NULL AND DATE(v_date) < DATE(v_grn) THEN SET v_result = -8;
+    ELSEIF DATE(v_date) > CURDATE() THEN SET v_result = -9;
+    END IF;
+  END IF;
+  IF v_result < 0 THEN
+    SELECT v_result AS result;
+    LEAVE proc;
+  END IF;
+
+  START TRANSACTION;
+  CALL inv_next_no(dealer_id, 'STN', v_date, v_doc);
+  INSERT INTO trn_outward (outward_type, adm_company_id, adm_dealer_id, branch_id, doc_no, doc_date, chassis_id, chasis_no, eng_no,
+    colour, mst_material_id, to_dealer_id, to_branch_id, date_delivered, delivery_status, c_by)
+  SELECT p_type, company_id, dealer_id, from_branch_id, v_doc, v_date, v_chassis, chasis_no, IFNULL(NULLIF(engine_no, ''), ch.engine_no),
+         IFNULL(NULLIF(colour, ''), col.name), IFNULL((SELECT m.mst_material_id FROM mst_material m WHERE m.material_code = material_code), v_material),
+         to_dealer_id, NULLIF(to_branch_id, 0), v_date, 'IN_TRANSIT', user_id
+    FROM trn_chassis ch LEFT JOIN mst_color col ON col.mst_color_id = ch.mst_color_id
+   WHERE ch.chassis_id = v_chassis;
+  SET v_id = LAST_INSERT_ID();
+  INSERT INTO trn_outward_oe_item (trn_outward_id, make_group_id, make_id, tyre_type_id, serial_no, specification)
+  SELECT v_id, jt.make_group_id, jt.make_id, jt.tyre_type_id, jt.serial_no, jt.specification
+    FROM JSON_TABLE(IFNULL(oe_items, '[]'), '$[*]' COLUMNS (make_group_id INT PATH '$.make_group_id', make_id INT PATH '$.make_id',
+           tyre_type_id INT PATH '$.tyre_type_id', serial_no VARCHAR(100) PATH '$.serial_no',
+           specification VARCHAR(200) PATH '$.specification')) jt;
+  UPDATE trn_chassis ch SET ch.status = 'IN_TRANSIT', ch.u_by = user_id, ch.u_time = NOW() WHERE ch.chassis_id = v_chassis;
+  COMMIT;
+  SELECT v_id AS result;
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_save_stock_transfer_with_oe_get $$
+CREATE PROCEDURE usp_api_save_stock_transfer_with_oe_get(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN to_dealer_id INT, IN from_branch_id INT, IN to_branch_id INT, IN deliverydate VARCHAR(60), IN chasis_no VARCHAR(50),
+  IN colour VARCHAR(50), IN engine_no VARCHAR(50), IN material_code VARCHAR(40), IN oe_items LONGTEXT)
+BEGIN
+  CALL inv_save_stock_transfer('ST', user_id, branch_id, dealer_id, company_id, to_dealer_id, from_branch_id, to_branch_id,
+    deliverydate, chasis_no, colour, engine_no, material_code, oe_items);
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_save_stock_transfer_with_oe_get_fm $$
+CREATE PROCEDURE usp_api_save_stock_transfer_with_oe_get_fm(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN to_dealer_id INT, IN from_branch_id INT, IN to_branch_id INT, IN deliverydate VARCHAR(60), IN chasis_no VARCHAR(50),
+  IN colour VARCHAR(50), IN engine_no VARCHAR(50), IN material_code VARCHAR(40), IN oe_items LONGTEXT)
+BEGIN
+  CALL inv_save_stock_transfer('STFM', user_id, branch_id, dealer_id, company_id, to_dealer_id, from_branch_id, to_branch_id,
+    deliverydate, chasis_no, colour, engine_no, material_code, oe_items);
+END $$
+
+-- Transfers sent by a dealer (branch when given) in a date range, with their latest invoice
+DROP PROCEDURE IF EXISTS inv_stock_transfers $$
+CREATE PROCEDURE inv_stock_transfers(IN p_type VARCHAR(10), IN p_user INT, IN p_dealer INT, IN p_branch INT, IN p_company INT,
+  IN p_from VARCHAR(60), IN p_to VARCHAR(60))
+BEGIN
+  DECLARE v_from, v_to DATETIME;
+  SET v_from = fn_psl_date(p_from);
+  SET v_to = fn_psl_date(p_to);
+  SELECT o.trn_outward_id, IF(o.to_branch_id IS NULL, IFNULL(td.owner_name, td.name), tb.name) AS owner_name,
+         IFNULL(tb.city_name, td.city_name) AS villagename, dis.name AS districtname,
+         IF(o.to_branch_id IS NULL, td.code, tb.code) AS dealer_code, IF(o.to_branch_id IS NULL, td.mobile, tb.mobile) AS contact_no,
+         o.doc_no AS delivery_number, DATE_FORMAT(o.date_delivered, '%d-%m-%Y') AS date_delivered, o.delivery_status,
+         md.name AS model_name, o.colour, o.chasis_no, o.eng_no, IFNULL(td.tinnumber, '') AS tin_no,
+         IFNULL(IF(o.to_branch_id IS NULL, td.gstnumber, tb.gst_no), '') AS gst_no, md.image_name AS model_image,
+         IFNULL(i.doc_no, '') AS invoice_no, IFNULL(i.is_performa, '') AS is_performa,
+         IFNULL(DATE_FORMAT(i.invoice_date, '%d-%m-%Y'), '') AS invoice_date, IFNULL(i.tax_id, 0) AS tax_id,
+         IFNULL(i.tax_amount, 0) AS tax_amount, IFNULL(i.discount_value, 0) AS discount_value, IFNULL(i.discount, 0) AS discount,
+         IFNULL(i.discount_type, '') AS discount_type, IFNULL(i.net_amount, 0) AS line_net_amount,
+         IFNULL(i.aadhar_number, '') AS aadhar_number, IFNULL(i.trn_sale_invoice_id, 0) AS trn_sale_invoice_id
+    FROM trn_outward o
+    JOIN adm_dealer td ON td.adm_dealer_id = o.to_dealer_id
+    LEFT JOIN mst_vendor tb ON tb.mst_vendor_id = o.to_branch_id
+    LEFT JOIN mst_district dis ON dis.mst_district_id = IFNULL(tb.mst_district_id, td.mst_district_id)
+    LEFT JOIN mst_material m ON m.mst_material_id = o.mst_material_id
+    LEFT JOIN mst_model md ON md.mst_model_id = m.mst_model_id
+    LEFT JOIN trn_sale_invoice i ON i.trn_sale_invoice_id = (SELECT MAX(x.trn_sale_invoice_id) FROM trn_sale_invoice x
+                                     WHERE x.trn_outward_id = o.trn_outward_id AND x.invoice_type = 'ST' AND x.is_cancelled = 0)
+   WHERE fn_psl_valid_user(p_user, p_dealer, p_company) = 1
+     AND o.outward_type = p_type AND o.adm_dealer_id = p_dealer AND o.adm_company_id = p_company AND o.is_cancelled = 0
+     AND (IFNULL(p_branch, 0) = 0 OR o.branch_id = p_branch)
+     AND (v_from IS NULL OR DATE(o.doc_date) >= DATE(v_from))
+     AND (v_to IS NULL OR DATE(o.doc_date) <= DATE(v_to))
+   ORDER BY o.doc_date DESC, o.trn_outward_id DESC;
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_get_stock_transfers $$
+CREATE PROCEDURE usp_api_get_stock_transfers(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN from_date VARCHAR(60), IN to_date VARCHAR(60))
+BEGIN
+  CALL inv_stock_transfers('ST', user_id, dealer_id, branch_id, company_id, from_date, to_date);
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_get_stock_transfers_fm $$
+CREATE PROCEDURE usp_api_get_stock_transfers_fm(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN from_date VARCHAR(60), IN to_date VARCHAR(60))
+BEGIN
+  CALL inv_stock_transfers('STFM', user_id, dealer_id, branch_id, company_id, from_date, to_date);
+END $$
+
+-- Header (sender dealer and branch, receiver), tractor and OE items of a transfer for its PDF.
+-- result: 1 build, 0 the PDF exists, -1 user, -2 transfer.
+DROP PROCEDURE IF EXISTS inv_transfer_dtl $$
+CREATE PROCEDURE inv_transfer_dtl(IN p_user INT, IN p_dealer INT, IN p_company INT, IN p_transfer INT)
+BEGIN
+  DECLARE v_result INT DEFAULT 1;
+  DECLARE v_pdf VARCHAR(300);
+  IF fn_psl_valid_user(p_user, p_dealer, p_company) = 0 THEN SET v_result = -1;
+  ELSE
+    SELECT IFNULL(o.pdf_name, '') INTO v_pdf FROM trn_outward o
+     WHERE o.trn_outward_id = p_transfer AND o.outward_type IN ('ST', 'STFM') AND o.adm_dealer_id = p_dealer AND o.is_cancelled = 0;
+    IF v_pdf IS NULL THEN SET v_result = -2; ELSEIF v_pdf <> '' THEN SET v_result = 0; END IF;
+  END IF;
+  IF v_result < 0 THEN
+    SELECT v_result AS result, '' AS pdf_name, '' AS dealer_email;
+  ELSE
+    SELECT v_result AS result, IFNULL(o.pdf_name, '') AS pdf_name, IFNULL(d.email, d.dealer_email) AS dealer_email,
+           d.name AS dealer_name, IFNULL(d.gstnumber, '') AS dealer_gst, CONCAT_WS(', ', d.address1, d.address2) AS dealer_address,
+           d.city_name AS dealer_location, d.pincode AS dealer_pincode, d.phone AS dealer_phone,
+           b.name AS branch_name, b.address1 AS branch_address, b.city_name AS branch_location,
+           o.doc_no AS transfer_no, DATE_FORMAT(o.doc_date, '%d-%m-%Y') AS transfer_date,
+           IF(o.to_branch_id IS NULL, td.name, tb.name) AS st_dealer_name,
+           IFNULL(IF(o.to_branch_id IS NULL, td.gstnumber, tb.gst_no), '') AS st_dealer_gst,
+           IF(o.to_branch_id IS NULL, CONCAT_WS(', ', td.address1, td.address2), tb.address1) AS st_dealer_address,
+           IF(o.to_branch_id IS NULL, td.city_name, tb.city_name) AS st_dealer_location,
+           IF(o.to_branch_id IS NULL, td.city_name, tb.city_name) AS st_dealer_city,
+           IFNULL(o.brought_by, '') AS brought_by,
+           IFNULL((SELECT GROUP_CONCAT(t.ref_list_name ORDER BY t.sort_order SEPARATOR '\n') FROM adm_reference_list t
+                    WHERE t.ref_code = 'SALE_INVOICE_TNC' AND t.is_active = 1), '') AS tnc,
+           TRIM(CONCAT_WS(' ', u.first_name, u.last_name)) AS created_by,
+           DATE_FORMAT(NOW(), '%d-%m-%Y') AS curr_date, DATE_FORMAT(NOW(), '%H:%i') AS curr_time
+      FROM trn_outward o
+      JOIN adm_dealer d ON d.adm_dealer_id = o.adm_dealer_id
+      LEFT JOIN mst_vendor b ON b.mst_vendor_id = o.branch_id
+      JOIN adm_dealer td ON td.adm_dealer_id = o.to_dealer_id
+      LEFT JOIN mst_vendor tb ON tb.mst_vendor_id = o.to_branch_id
+      LEFT JOIN adm_user u ON u.adm_user_id = o.c_by
+     WHERE o.trn_outward_id = p_transfer;
+    SELECT m.material_code, m.name AS material_name, md.name AS model_name, o.chasis_no AS serial_no, o.eng_no, o.chasis_no,
+           o.colour AS color
+      FROM trn_outward o LEFT JOIN mst_material m ON m.mst_material_id = o.mst_material_id
+      LEFT JOIN mst_model md ON md.mst_model_id = m.mst_model_id
+     WHERE o.trn_outward_id = p_transfer;
+    SELECT IFNULL(g.name, '') AS oe_item, IFNULL(mk.name, '') AS make, IFNULL(tt.name, '') AS tyre_type,
+           IFNULL(NULLIF(oe.specification, ''), IFNULL(tt.size, '')) AS size, IFNULL(oe.serial_no, '') AS serial_no
+      FROM trn_outward_oe_item oe
+      LEFT JOIN mst_oe_make_group g ON g.make_group_id = oe.make_group_id
+      LEFT JOIN mst_oe_make mk ON mk.make_id = oe.make_id
+      LEFT JOIN mst_tyre_type tt ON tt.tyre_type_id = oe.tyre_type_id
+     WHERE oe.trn_outward_id = p_transfer
+     ORDER BY oe.trn_outward_oe_item_id;
+  END IF;
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_get_tractor_transfer_dtl $$
+CREATE PROCEDURE usp_api_get_tractor_transfer_dtl(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT, IN transfer_id INT)
+BEGIN
+  CALL inv_transfer_dtl(user_id, dealer_id, company_id, transfer_id);
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_get_tractor_transfer_dtl_fm $$
+CREATE PROCEDURE usp_api_get_tractor_transfer_dtl_fm(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT, IN transfer_id INT)
+BEGIN
+  CALL inv_transfer_dtl(user_id, dealer_id, company_id, transfer_id);
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_upd_tractor_transfer_pdf $$
+CREATE PROCEDURE usp_api_upd_tractor_transfer_pdf(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN transfer_id INT, IN pdf_name VARCHAR(300))
+BEGIN
+  IF fn_psl_valid_user(user_id, dealer_id, company_id) = 0 THEN
+    SELECT -1 AS result;
+  ELSE
+    UPDATE trn_outward o SET o.pdf_name = pdf_name, o.u_by = user_id, o.u_time = NOW()
+     WHERE o.trn_outward_id = transfer_id AND o.adm_dealer_id = dealer_id AND o.outward_type IN ('ST', 'STFM');
+    SELECT IF(ROW_COUNT() > 0, 1, -2) AS result;
+  END IF;
+END $$
+
+-- Invoices a transfer (ST invoice, numbered PSTI proforma / STI final): the chassis line at the
+-- material's dealer price unless the net amount is sent, less the discount, with its tax.
+-- result: invoice id, or -1 user, -2 transfer, -3 invoice, -4 final invoice not editable,
+-- -11 date before the dealer's last final transfer invoice (PrvInvoiceDate), -99 error.
+DROP PROCEDURE IF EXISTS inv_save_transfer_invoice $$
+CREATE PROCEDURE inv_save_transfer_invoice(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN stock_transfer_id INT, IN invoice_date VARCHAR(60), IN is_performa VARCHAR(5), IN tax_id INT, IN tax_amount DECIMAL(18,2),
+  IN discount_value DECIMAL(18,2), IN discount DECIMAL(18,2), IN discount_type VARCHAR(10), IN net_amount DECIMAL(18,2),
+  IN aadhar_number VARCHAR(20), IN invoice_id INT)
+proc: BEGIN
+  DECLARE v_result INT DEFAULT 0;
+  DECLARE v_prev_txt VARCHAR(20) DEFAULT '';
+  DECLARE v_date, v_prev DATETIME;
+  DECLARE v_perf CHAR(1);
+  DECLARE v_old_perf CHAR(1);
+  DECLARE v_doc VARCHAR(40);
+  DECLARE v_material, v_branch, v_id INT;
+  DECLARE v_pct, v_price, v_disc, v_taxable, v_tax, v_net DECIMAL(18,2);
+  DECLARE v_chasis, v_eng VARCHAR(50);
+  DECLARE EXIT HANDLER FOR SQLEXCEPTION
+  BEGIN
+    ROLLBACK;
+    SELECT -99 AS result, '' AS PrvInvoiceDate;
+  END;
+  SET v_perf = IF(UPPER(TRIM(IFNULL(is_performa, 'N'))) = 'Y', 'Y', 'N');
+  SET v_date = IFNULL(fn_psl_date(invoice_date), NOW());
+  IF fn_psl_valid_user(user_id, dealer_id, company_id) = 0 THEN SET v_result = -1;
+  ELSE
+    SELECT o.mst_material_id, o.branch_id, o.chasis_no, o.eng_no INTO v_material, v_branch, v_chasis, v_eng FROM trn_outward o
+     WHERE o.trn_outward_id = stock_transfer_id AND o.outward_type IN ('ST', 'STFM') AND o.adm_dealer_id = dealer_id
+       AND o.adm_company_id = company_id AND o.is_cancelled = 0;
+    IF v_branch IS NULL THEN SET v_result = -2;
+    ELSEIF IFNULL(invoice_id, 0) > 0 THEN
+      SELECT i.is_performa INTO v_old_perf FROM trn_sale_invoice i
+       WHERE i.trn_sale_invoice_id = invoice_id AND i.trn_outward_id = stock_transfer_id AND i.invoice_type = 'ST' AND i.is_cancelled = 0;
+      IF v_old_perf IS NULL THEN SET v_result = -3; ELSEIF v_old_perf = 'N' THEN SET v_result = -4; END IF;
+    ELSEIF EXISTS (SELECT 1 FROM trn_sale_invoice i WHERE i.trn_outward_id = stock_transfer_id AND i.invoice_type = 'ST' AND i.is_cancelled = 0) THEN
+      SET v_result = -3;
+    END IF;
+    IF v_result = 0 AND v_perf = 'N' THEN
+      SELECT MAX(i.invoice_date) INTO v_prev FROM trn_sale_invoice i
+       WHERE i.adm_dealer_id = dealer_id AND i.invoice_type = 'ST' AND i.is_performa = 'N' AND i.is_cancelled = 0;
+      IF v_prev IS NOT NULL AND DATE(v_date) < DATE(v_prev) THEN
+        SET v_result = -11;
+        SET v_prev_txt = DATE_FORMAT(v_prev, '%d-%m-%Y');
+      END IF;
+    END IF;
+  END IF;
+  IF v_result < 0 THEN
+    SELECT v_result AS result, v_prev_txt AS PrvInvoiceDate;
+    LEAVE proc;
+  END IF;
+
+  SELECT IFNULL(m.tax_percent, 0), IFNULL(m.ndp, IFNULL(m.sell_price, 0)) INTO v_pct, v_price
+    FROM mst_material m WHERE m.mst_material_id = v_material;
+  SET v_disc = IFNULL(discount, 0);
+  IF IFNULL(net_amount, 0) > 0 THEN
+    SET v_tax = IF(IFNULL(tax_amount, 0) > 0, tax_amount, ROUND(net_amount * v_pct / (100 + v_pct), 2));
+    SET v_net = net_amount;
+    SET v_taxable = v_net - v_tax;
+    SET v_price = v_taxable + v_disc;
+  ELSE
+    SET v_taxable = v_price - v_disc;
+    SET v_tax = IF(IFNULL(tax_amount, 0) > 0, tax_amount, ROUND(v_taxable * v_pct / 100, 2));
+    SET v_net = v_taxable + v_tax;
+  END IF;
+
+  START TRANSACTION;
+  CALL inv_next_no(dealer_id, IF(v_perf = 'Y', 'PSTI', 'STI'), v_date, v_doc);
+  IF IFNULL(invoice_id, 0) > 0 THEN
+    SET v_id = invoice_id;
+    UPDATE trn_sale_invoice i
+       SET i.doc_no = v_doc, i.invoice_date = v_date, i.is_performa = v_perf, i.tax_id = tax_id, i.tax_amount = v_tax,
+           i.discount_value = IFNULL(discount_value, 0), i.discount = v_disc, i.discount_type = discount_type,
+           i.net_amount = v_net, i.grand_total = ROUND(v_net, 0), i.aadhar_number = aadhar_number, i.pdf_name = NULL,
+           i.u_by = user_id, i.u_time = NOW()
+     WHERE i.trn_sale_invoice_id = v_id;
+    DELETE FROM trn_sale_invoice_item WHERE trn_sale_invoice_id = v_id;
+  ELSE
+    INSERT INTO trn_sale_invoice (adm_company_id, adm_dealer_id, branch_id, invoice_type, doc_no, invoice_date, is_performa,
+      trn_outward_id, tax_id, tax_amount, discount_value, discount, discount_type, net_amount, grand_total, aadhar_number, c_by)
+    VALUES (company_id, dealer_id, v_branch, 'ST', v_doc, v_date, v_perf, stock_transfer_id, tax_id, v_tax,
+      IFNULL(discount_value, 0), v_disc, discount_type, v_net, ROUND(v_net, 0), aadhar_number, user_id);
+    SET v_id = LAST_INSERT_ID();
+  END IF;
+  INSERT INTO trn_sale_invoice_item (trn_sale_invoice_id, material_id, qty, amount, tax_id, tax_percent, tax_amount, discount_type,
+    discount_value, discount, net_amount, is_machinery, chasis_no, eng_no)
+  VALUES (v_id, v_material, 1, v_price, tax_id, v_pct, v_tax, discount_type, IFNULL(discount_value, 0), v_disc, v_net, 'N', v_chasis, v_eng);
+  COMMIT;
+  SELECT v_id AS result, '' AS PrvInvoiceDate;
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_save_stock_transfer_invoice_get $$
+CREATE PROCEDURE usp_api_save_stock_transfer_invoice_get(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN stock_transfer_id INT, IN invoice_date VARCHAR(60), IN is_performa VARCHAR(5), IN tax_id INT, IN tax_amount DECIMAL(18,2),
+  IN discount_value DECIMAL(18,2), IN discount DECIMAL(18,2), IN discount_type VARCHAR(10), IN net_amount DECIMAL(18,2),
+  IN aadhar_number VARCHAR(20), IN invoice_id INT)
+BEGIN
+  CALL inv_save_transfer_invoice(user_id, branch_id, dealer_id, company_id, stock_transfer_id, invoice_date, is_performa, tax_id,
+    tax_amount, discount_value, discount, discount_type, net_amount, aadhar_number, invoice_id);
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_save_stock_transfer_invoice_get_fm $$
+CREATE PROCEDURE usp_api_save_stock_transfer_invoice_get_fm(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN stock_transfer_id INT, IN invoice_date VARCHAR(60), IN is_performa VARCHAR(5), IN tax_id INT, IN tax_amount DECIMAL(18,2),
+  IN discount_value DECIMAL(18,2), IN discount DECIMAL(18,2), IN discount_type VARCHAR(10), IN net_amount DECIMAL(18,2),
+  IN aadhar_number VARCHAR(20), IN invoice_id INT)
+BEGIN
+  CALL inv_save_transfer_invoice(user_id, branch_id, dealer_id, company_id, stock_transfer_id, invoice_date, is_performa, tax_id,
+    tax_amount, discount_value, discount, discount_type, net_amount, aadhar_number, invoice_id);
+END $$
+
+-- Transfer invoice for its PDF: result 1 build, 0 exists, -1 user, -2 transfer or invoice.
+-- IGST when the receiving dealer is in another state.
+DROP PROCEDURE IF EXISTS inv_transfer_invoice_dtl $$
+CREATE PROCEDURE inv_transfer_invoice_dtl(IN p_user INT, IN p_dealer INT, IN p_company INT, IN p_transfer INT, IN p_invoice INT)
+BEGIN
+  DECLARE v_result INT DEFAULT 1;
+  DECLARE v_pdf VARCHAR(300);
+  DECLARE v_inv, v_state INT;
+  DECLARE v_igst INT DEFAULT 0;
+  IF fn_psl_valid_user(p_user, p_dealer, p_company) = 0 THEN SET v_result = -1;
+  ELSE
+    SELECT i.trn_sale_invoice_id, IFNULL(i.pdf_name, ''), IFNULL(tb.mst_state_id, td.mst_state_id) INTO v_inv, v_pdf, v_state
+      FROM trn_sale_invoice i JOIN trn_outward o ON o.trn_outward_id = i.trn_outward_id
+      JOIN adm_dealer td ON td.adm_dealer_id = o.to_dealer_id LEFT JOIN mst_vendor tb ON tb.mst_vendor_id = o.to_branch_id
+     WHERE i.trn_outward_id = p_transfer AND i.invoice_type = 'ST' AND i.adm_dealer_id = p_dealer AND i.is_cancelled = 0
+       AND (IFNULL(p_invoice, 0) = 0 OR i.trn_sale_invoice_id = p_invoice)
+     ORDER BY i.trn_sale_invoice_id DESC LIMIT 1;
+    IF v_inv IS NULL THEN SET v_result = -2; ELSEIF v_pdf <> '' THEN SET v_result = 0; END IF;
+    SET v_igst = fn_inv_is_igst(p_dealer, v_state);
+  END IF;
+  IF v_result < 0 THEN
+    SELECT v_result AS result, '' AS pdf_name, '' AS dealer_email;
+  ELSE
+    SELECT v_result AS result, IFNULL(i.pdf_name, '') AS pdf_name, IFNULL(d.email, d.dealer_email) AS dealer_email,
+           d.name AS dealer_name, IFNULL(d.gstnumber, '') AS dealer_gst, CONCAT_WS(', ', d.address1, d.address2) AS dealer_address,
+           d.city_name AS dealer_location, d.pincode AS dealer_pincode, d.phone AS dealer_phone,
+           b.name AS branch_name, b.address1 AS branch_address, b.city_name AS branch_location,
+           o.doc_no AS transfer_no, DATE_FORMAT(o.doc_date, '%d-%m-%Y') AS transfer_date,
+           i.doc_no AS invoice_no, DATE_FORMAT(i.invoice_date, '%d-%m-%Y') AS invoice_date,
+           IF(o.to_branch_id IS NULL, td.name, tb.name) AS st_dealer_name,
+           IFNULL(IF(o.to_branch_id IS NULL, td.gstnumber, tb.gst_no), '') AS st_dealer_gst,
+           IF(o.to_branch_id IS NULL, CONCAT_WS(', ', td.address1, td.address2), tb.address1) AS st_dealer_address,
+           IF(o.to_branch_id IS NULL, td.city_name, tb.city_name) AS st_dealer_location,
+           IF(o.to_branch_id IS NULL, td.city_name, tb.city_name) AS st_dealer_city,
+           IFNULL(o.brought_by, '') AS brought_by, TRIM(CONCAT_WS(' ', u.first_name, u.last_name)) AS created_by,
+           DATE_FORMAT(NOW(), '%d-%m-%Y') AS curr_date, DATE_FORMAT(NOW(), '%H:%i') AS curr_time,
+           IFNULL((SELECT GROUP_CONCAT(t.ref_list_name ORDER BY t.sort_order SEPARATOR '\n') FROM adm_reference_list t
+                    WHERE t.ref_code = 'SALE_INVOICE_TNC' AND t.is_active = 1), '') AS tnc,
+           i.grand_total, ROUND(i.grand_total - i.net_amount, 2) AS round_off
+      FROM trn_sale_invoice i
+      JOIN trn_outward o ON o.trn_outward_id = i.trn_outward_id
+      JOIN adm_dealer d ON d.adm_dealer_id = o.adm_dealer_id
+      LEFT JOIN mst_vendor b ON b.mst_vendor_id = o.branch_id
+      JOIN adm_dealer td ON td.adm_dealer_id = o.to_dealer_id
+      LEFT JOIN mst_vendor tb ON tb.mst_vendor_id = o.to_branch_id
+      LEFT JOIN adm_user u ON u.adm_user_id = i.c_by
+     WHERE i.trn_sale_invoice_id = v_inv;
+    SELECT md.name AS model, m.material_code, m.name AS material_name, it.chasis_no, it.eng_no, IFNULL(m.hsn_code, '') AS hsn_code,
+           it.qty, it.amount AS sale_price, it.net_amount, it.discount, ROUND(it.amount * it.qty - it.discount, 2) AS taxable_amount,
+           IF(v_igst = 1, 0, it.tax_percent / 2) AS cgst_rate, IF(v_igst = 1, 0, it.tax_percent / 2) AS sgst_rate,
+           IF(v_igst = 1, it.tax_percent, 0) AS igst_rate,
+           IF(v_igst = 1, 0, ROUND(it.tax_amount / 2, 2)) AS cgst_amount, IF(v_igst = 1, 0, it.tax_amount - ROUND(it.tax_amount / 2, 2)) AS sgst_amount,
+           IF(v_igst = 1, it.tax_amount, 0) AS igst_amount
+      FROM trn_sale_invoice_item it JOIN mst_material m ON m.mst_material_id = it.material_id
+      LEFT JOIN mst_model md ON md.mst_model_id = m.mst_model_id
+     WHERE it.trn_sale_invoice_id = v_inv;
+  END IF;
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_get_tractor_transfer_invoice_dtl $$
+CREATE PROCEDURE usp_api_get_tractor_transfer_invoice_dtl(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN transfer_id INT, IN invoice_id INT)
+BEGIN
+  CALL inv_transfer_invoice_dtl(user_id, dealer_id, company_id, transfer_id, invoice_id);
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_get_tractor_transfer_invoice_dtl_fm $$
+CREATE PROCEDURE usp_api_get_tractor_transfer_invoice_dtl_fm(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN transfer_id INT, IN invoice_id INT)
+BEGIN
+  CALL inv_transfer_invoice_dtl(user_id, dealer_id, company_id, transfer_id, invoice_id);
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_upd_tractor_transfer_invoice_pdf $$
+CREATE PROCEDURE usp_api_upd_tractor_transfer_invoice_pdf(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN transfer_id INT, IN invoice_id INT, IN pdf_name VARCHAR(300))
+BEGIN
+  IF fn_psl_valid_user(user_id, dealer_id, company_id) = 0 THEN
+    SELECT -1 AS result;
+  ELSE
+    UPDATE trn_sale_invoice i SET i.pdf_name = pdf_name, i.u_by = user_id, i.u_time = NOW()
+     WHERE i.trn_outward_id = transfer_id AND i.invoice_type = 'ST' AND i.adm_dealer_id = dealer_id
+       AND (IFNULL(invoice_id, 0) = 0 OR i.trn_sale_invoice_id = invoice_id) AND i.is_cancelled = 0;
+    SELECT IF(ROW_COUNT() > 0, 1, -2) AS result;
+  END IF;
+END $$
+
+DELIMITER ;
