@@ -1211,3 +1211,180 @@ BEGIN
 END $$
 
 DELIMITER ;
+
+DELIMITER $$
+
+-- ============================================================================================
+-- J12 Sale term data (follow-up sync): open leads (0), their sales orders not yet allotted (1)
+-- and their allotments not yet delivered (2), changed since the last sync, in a date range
+-- ============================================================================================
+DROP PROCEDURE IF EXISTS usp_api_sync_transaction_list_FOLLOW_UP $$
+CREATE PROCEDURE usp_api_sync_transaction_list_FOLLOW_UP(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN last_sync_time VARCHAR(60), IN from_date VARCHAR(60), IN to_date VARCHAR(60))
+BEGIN
+  DECLARE v_sync, v_from, v_to DATETIME;
+  SET v_sync = fn_psl_date(last_sync_time);
+  SET v_from = fn_psl_date(from_date);
+  SET v_to = fn_psl_date(to_date);
+  DROP TEMPORARY TABLE IF EXISTS tmp_inv_lead;
+  CREATE TEMPORARY TABLE tmp_inv_lead (pre_enquiry_id INT PRIMARY KEY);
+  INSERT INTO tmp_inv_lead (pre_enquiry_id)
+  SELECT e.pre_enquiry_id FROM pre_enquiry e
+   WHERE fn_psl_valid_user(user_id, dealer_id, company_id) = 1
+     AND e.adm_dealer_id = dealer_id AND e.adm_company_id = company_id AND e.is_active = 1 AND e.current_stage <> 'CLOSED'
+     AND (IFNULL(branch_id, 0) = 0 OR e.branch_id = branch_id)
+     AND (v_sync IS NULL OR IFNULL(e.u_time, e.c_time) >= v_sync
+          OR EXISTS (SELECT 1 FROM trn_sale_order so WHERE so.pre_enquiry_id = e.pre_enquiry_id AND IFNULL(so.u_time, so.c_time) >= v_sync))
+     AND (v_from IS NULL OR DATE(e.enquiry_date) >= DATE(v_from))
+     AND (v_to IS NULL OR DATE(e.enquiry_date) <= DATE(v_to));
+
+  SELECT d.*, d.lead_sync_id AS sync_id,
+         IF(e.enquiry_type = 'FM', d.model_name, '') AS machinery_model_name, IF(e.enquiry_type = 'FM', d.model_image, '') AS machinery_model_image,
+         IF(e.enquiry_type = 'FM', d.mst_model_id, 0) AS machinery_mst_model_id,
+         IF(e.enquiry_type = 'FM', IFNULL(s.so_grand_total, 0), 0) AS macinery_price_entered,
+         IFNULL(cc.is_consent, 'N') AS is_enquiry, IFNULL(cc.consent_image, '') AS consent_image,
+         IFNULL(s.SalesOrderId, 0) AS salesorderid
+    FROM tmp_inv_lead t
+    JOIN v_pre_enquiry_detail d ON d.pre_enquiry_id = t.pre_enquiry_id
+    JOIN pre_enquiry e ON e.pre_enquiry_id = t.pre_enquiry_id
+    LEFT JOIN v_inv_sale_doc s ON s.SalesOrderId = (SELECT MAX(x.trn_sale_order_id) FROM trn_sale_order x
+                                   WHERE x.pre_enquiry_id = t.pre_enquiry_id AND x.status <> 'CANCELLED')
+    LEFT JOIN mst_customer_consent cc ON cc.mst_customer_id = d.customer_id
+   ORDER BY d.pre_enquiry_id DESC;
+
+  SELECT s.so_enquiry_id AS en_id, d.*, d.lead_sync_id AS sync_id,
+         IF(s.so_type = 'FM', d.model_name, '') AS machinery_model_name, IF(s.so_type = 'FM', d.model_image, '') AS machinery_model_image,
+         IF(s.so_type = 'FM', d.mst_model_id, 0) AS machinery_mst_model_id, IF(s.so_type = 'FM', s.so_grand_total, 0) AS macinery_price_entered,
+         IFNULL(cc.is_consent, 'N') AS is_enquiry, IFNULL(cc.consent_image, '') AS consent_image, s.SalesOrderId AS salesorderid,
+         s.SalesOrderId AS so_id, s.so_doc_no AS so_code, s.so_time, s.so_grand_total AS total_amt, s.margin_amount AS margin_amt,
+         s.exchange_price AS exchange_amt, s.paid_amt, s.payment_mode_id, s.payment_mode_name, s.exp_pay_date, s.finance_scheme_id,
+         s.finance_scheme_name, s.finance_location, s.exchange_manufacturer_name, s.exchange_model_name, s.exchange_manufacturer_id,
+         s.exchange_model_id, s.purchase_year, s.exchange_model_id AS exchangedTractorModelID,
+         s.exchange_model_name AS exchangedTractorModelName, '' AS exchangedTractorModelOther,
+         IF(s.so_type = 'FM', s.exchange_model_name, '') AS machinery_exchange_model_name,
+         IF(s.so_type = 'FM', s.exchange_manufacturer_name, '') AS machinery_exchange_manufacturer_name,
+         IF(s.so_type = 'FM', s.exchange_model_id, 0) AS machinery_exchange_model_id,
+         IF(s.so_type = 'FM', s.exchange_manufacturer_id, 0) AS machinery_exchange_manufacturer_id,
+         IF(s.so_type = 'FM', s.purchase_year, 0) AS machinery_purchase_year, IF(s.so_type = 'FM', s.exchange_price, 0) AS machinery_exchange_amt
+    FROM v_inv_sale_doc s
+    JOIN tmp_inv_lead t ON t.pre_enquiry_id = s.so_enquiry_id
+    JOIN v_pre_enquiry_detail d ON d.pre_enquiry_id = s.so_enquiry_id
+    LEFT JOIN mst_customer_consent cc ON cc.mst_customer_id = d.customer_id
+   WHERE s.so_status <> 'CANCELLED' AND s.AllotmentId IS NULL
+   ORDER BY s.SalesOrderId DESC;
+
+  SELECT a.pre_enquiry_id AS enquiry_id, d.*, d.lead_sync_id AS sync_id,
+         IF(s.so_type = 'FM', d.model_name, '') AS machinery_model_name, IF(s.so_type = 'FM', d.model_image, '') AS machinery_model_image,
+         IF(s.so_type = 'FM', d.mst_model_id, 0) AS machinery_mst_model_id, IF(s.so_type = 'FM', s.so_grand_total, 0) AS macinery_price_entered,
+         IFNULL(cc.is_consent, 'N') AS is_enquiry, IFNULL(cc.consent_image, '') AS consent_image, s.SalesOrderId AS salesorderid,
+         a.trn_outward_id, a.doc_no, a.c_time, a.chasis_no, a.eng_no, a.colour, s.model,
+         IF(s.so_type = 'FM', a.eng_no, '') AS machinery_eng_no, IF(s.so_type = 'FM', a.colour, '') AS machinery_colour,
+         IF(s.so_type = 'FM', s.model, '') AS machinery_model, IF(s.so_type = 'FM', a.chasis_no, '') AS machinery_chasis_no
+    FROM v_inv_sale_doc s
+    JOIN trn_outward a ON a.trn_outward_id = s.AllotmentId
+    JOIN tmp_inv_lead t ON t.pre_enquiry_id = s.so_enquiry_id
+    JOIN v_pre_enquiry_detail d ON d.pre_enquiry_id = s.so_enquiry_id
+    LEFT JOIN mst_customer_consent cc ON cc.mst_customer_id = d.customer_id
+   WHERE s.so_status <> 'CANCELLED' AND s.DeliverytId IS NULL
+   ORDER BY a.trn_outward_id DESC;
+  DROP TEMPORARY TABLE IF EXISTS tmp_inv_lead;
+END $$
+
+-- ============================================================================================
+-- J12 Pre-sales dashboard: filter lists, financial years, counts
+-- ============================================================================================
+
+-- The dealers a user sees: his dealer, or every dealer of the company for company staff
+DROP FUNCTION IF EXISTS fn_inv_user_sees_dealer $$
+CREATE FUNCTION fn_inv_user_sees_dealer(p_user INT, p_dealer INT) RETURNS INT READS SQL DATA
+BEGIN
+  RETURN IF(EXISTS (SELECT 1 FROM adm_user u JOIN adm_dealer d ON d.adm_company_id = u.adm_company_id
+                     WHERE u.adm_user_id = p_user AND u.is_active = 1 AND d.adm_dealer_id = p_dealer
+                       AND (u.adm_dealer_id IS NULL OR u.adm_dealer_id = p_dealer)), 1, 0);
+END $$
+
+-- Filter lists of the dashboard (dd_type Zone, Dealer, Branch, Model) limited to what the user sees
+DROP PROCEDURE IF EXISTS get_presales_dropdown $$
+CREATE PROCEDURE get_presales_dropdown(IN userId INT)
+BEGIN
+  SELECT 'Zone' AS dd_type, z.name, z.mst_zone_id AS id, 'Zone' AS dd_name
+    FROM mst_zone z
+   WHERE z.is_active = 1 AND EXISTS (SELECT 1 FROM adm_dealer d WHERE d.mst_zone_id = z.mst_zone_id AND fn_inv_user_sees_dealer(userId, d.adm_dealer_id) = 1)
+  UNION ALL
+  SELECT 'Dealer', d.name, d.adm_dealer_id, CONCAT(d.code, ' - ', d.name)
+    FROM adm_dealer d WHERE d.is_active = 1 AND fn_inv_user_sees_dealer(userId, d.adm_dealer_id) = 1
+  UNION ALL
+  SELECT 'Branch', b.name, b.mst_vendor_id, CONCAT(b.code, ' - ', b.name)
+    FROM mst_vendor b WHERE b.is_active = 1 AND fn_inv_user_sees_dealer(userId, b.adm_dealer_id) = 1
+  UNION ALL
+  SELECT 'Model', m.name, m.mst_model_id, m.code
+    FROM mst_model m JOIN adm_user u ON u.adm_user_id = userId AND u.adm_company_id = m.adm_company_id
+   WHERE m.is_active = 1 AND m.is_competitor = 0;
+END $$
+
+-- Financial years, the current one selected
+DROP PROCEDURE IF EXISTS get_list_financial_year_list $$
+CREATE PROCEDURE get_list_financial_year_list(IN userId INT)
+BEGIN
+  SELECT f.mst_financial_year_id, f.code, IF(CURDATE() BETWEEN f.start_date AND f.end_date, 1, 0) AS is_selected
+    FROM mst_financial_year f
+   WHERE EXISTS (SELECT 1 FROM adm_user u WHERE u.adm_user_id = userId AND u.is_active = 1)
+   ORDER BY f.start_date DESC;
+END $$
+
+-- Counts of the financial year (year_id; the current one when 0) for the dealers the user sees,
+-- narrowed by zone, dealer and branch (0 or empty: all). Pre-sales (0): open leads by
+-- temperature (search_by 'Model': by model) and closed leads by result; sales (1): sales
+-- orders, allotments, deliveries, final invoices.
+DROP PROCEDURE IF EXISTS get_filter_presale_dashboard $$
+CREATE PROCEDURE get_filter_presale_dashboard(IN user_id INT, IN year_id INT, IN search_by VARCHAR(50), IN page_name VARCHAR(50),
+  IN zone_id VARCHAR(20), IN area_office_id VARCHAR(20), IN dealer_id VARCHAR(20), IN branch_id VARCHAR(20))
+BEGIN
+  DECLARE v_start, v_end DATE;
+  SELECT f.start_date, f.end_date INTO v_start, v_end FROM mst_financial_year f
+   WHERE (IFNULL(year_id, 0) > 0 AND f.mst_financial_year_id = year_id)
+      OR (IFNULL(year_id, 0) = 0 AND CURDATE() BETWEEN f.start_date AND f.end_date)
+   LIMIT 1;
+  DROP TEMPORARY TABLE IF EXISTS tmp_inv_dash_dealer;
+  CREATE TEMPORARY TABLE tmp_inv_dash_dealer (adm_dealer_id INT PRIMARY KEY);
+  INSERT INTO tmp_inv_dash_dealer (adm_dealer_id)
+  SELECT d.adm_dealer_id FROM adm_dealer d
+   WHERE fn_inv_user_sees_dealer(user_id, d.adm_dealer_id) = 1
+     AND (IFNULL(NULLIF(zone_id, ''), '0') = '0' OR d.mst_zone_id = CAST(zone_id AS INT))
+     AND (IFNULL(NULLIF(dealer_id, ''), '0') = '0' OR d.adm_dealer_id = CAST(dealer_id AS INT));
+
+  IF UPPER(IFNULL(search_by, '')) = 'MODEL' THEN
+    SELECT IFNULL(m.name, 'Not given') AS name, COUNT(*) AS counts
+      FROM pre_enquiry e JOIN tmp_inv_dash_dealer t ON t.adm_dealer_id = e.adm_dealer_id
+      LEFT JOIN mst_model m ON m.mst_model_id = e.mst_model_id
+     WHERE e.is_active = 1 AND DATE(e.enquiry_date) BETWEEN v_start AND v_end
+       AND (IFNULL(NULLIF(branch_id, ''), '0') = '0' OR e.branch_id = CAST(branch_id AS INT))
+     GROUP BY m.name ORDER BY counts DESC, name;
+  ELSE
+    SELECT x.name, COUNT(e.pre_enquiry_id) AS counts
+      FROM (SELECT 'H+' AS st, 'Hot Plus' AS name, 1 AS ord UNION ALL SELECT 'H', 'Hot', 2 UNION ALL SELECT 'W', 'Warm', 3
+            UNION ALL SELECT 'C', 'Cold', 4 UNION ALL SELECT 'WON', 'Won', 5 UNION ALL SELECT 'LOST', 'Lost', 6
+            UNION ALL SELECT 'DROPPED', 'Dropped', 7) x
+      LEFT JOIN pre_enquiry e ON e.current_status = x.st AND e.is_active = 1 AND DATE(e.enquiry_date) BETWEEN v_start AND v_end
+            AND e.adm_dealer_id IN (SELECT t.adm_dealer_id FROM tmp_inv_dash_dealer t)
+            AND (IFNULL(NULLIF(branch_id, ''), '0') = '0' OR e.branch_id = CAST(branch_id AS INT))
+     GROUP BY x.name, x.ord ORDER BY x.ord;
+  END IF;
+
+  SELECT 'Sales Orders' AS name, COUNT(*) AS counts FROM trn_sale_order so JOIN tmp_inv_dash_dealer t ON t.adm_dealer_id = so.adm_dealer_id
+   WHERE so.status <> 'CANCELLED' AND DATE(so.so_date) BETWEEN v_start AND v_end
+     AND (IFNULL(NULLIF(branch_id, ''), '0') = '0' OR so.branch_id = CAST(branch_id AS INT))
+  UNION ALL
+  SELECT IF(o.outward_type = 'ALLOT', 'Allotments', 'Deliveries'), COUNT(*) FROM trn_outward o
+    JOIN tmp_inv_dash_dealer t ON t.adm_dealer_id = o.adm_dealer_id
+   WHERE o.outward_type IN ('ALLOT', 'DC') AND o.is_cancelled = 0 AND DATE(o.doc_date) BETWEEN v_start AND v_end
+     AND (IFNULL(NULLIF(branch_id, ''), '0') = '0' OR o.branch_id = CAST(branch_id AS INT))
+   GROUP BY o.outward_type
+  UNION ALL
+  SELECT 'Invoices', COUNT(*) FROM trn_sale_invoice i JOIN tmp_inv_dash_dealer t ON t.adm_dealer_id = i.adm_dealer_id
+   WHERE i.invoice_type IN ('SALE', 'FM') AND i.is_performa = 'N' AND i.is_cancelled = 0 AND DATE(i.invoice_date) BETWEEN v_start AND v_end
+     AND (IFNULL(NULLIF(branch_id, ''), '0') = '0' OR i.branch_id = CAST(branch_id AS INT));
+  DROP TEMPORARY TABLE IF EXISTS tmp_inv_dash_dealer;
+END $$
+
+DELIMITER ;
