@@ -1388,3 +1388,52 @@ BEGIN
 END $$
 
 DELIMITER ;
+
+DELIMITER $$
+
+-- ============================================================================================
+-- J50 Warranty registration coupons
+-- ============================================================================================
+
+-- Saves a coupon (a new number, or the details of an existing one)
+DROP PROCEDURE IF EXISTS usp_InsertUpdateWarrantyCoupon $$
+CREATE PROCEDURE usp_InsertUpdateWarrantyCoupon(IN vin VARCHAR(50), IN coupon_no VARCHAR(50), IN issue_date DATETIME,
+  IN warranty_period_months INT, IN warranty_start_date DATETIME, IN warranty_end_date DATETIME, IN warranty_type VARCHAR(100),
+  IN warranty_coverage VARCHAR(500), IN service_network VARCHAR(300), IN remarks VARCHAR(500), IN c_by INT, IN adm_dealer_id INT,
+  IN adm_company_id INT, IN isUsed TINYINT, IN u_by INT, IN qr_code_image LONGBLOB)
+BEGIN
+  INSERT INTO trn_warranty_coupon (coupon_no, vin, issue_date, warranty_period_months, warranty_start_date, warranty_end_date,
+    warranty_type, warranty_coverage, service_network, remarks, qr_code_image, is_used, adm_dealer_id, adm_company_id, c_by)
+  VALUES (coupon_no, vin, IFNULL(issue_date, NOW()), warranty_period_months, warranty_start_date, warranty_end_date, warranty_type,
+    warranty_coverage, service_network, remarks, qr_code_image, IFNULL(isUsed, 0), adm_dealer_id, adm_company_id, c_by)
+  ON DUPLICATE KEY UPDATE vin = VALUES(vin), warranty_period_months = VALUES(warranty_period_months),
+    warranty_start_date = VALUES(warranty_start_date), warranty_end_date = VALUES(warranty_end_date),
+    warranty_type = VALUES(warranty_type), warranty_coverage = VALUES(warranty_coverage),
+    service_network = VALUES(service_network), remarks = VALUES(remarks),
+    qr_code_image = IFNULL(VALUES(qr_code_image), trn_warranty_coupon.qr_code_image), is_used = VALUES(is_used),
+    u_by = IFNULL(u_by, c_by), u_time = NOW();
+  SELECT t.trn_warranty_coupon_id AS result FROM trn_warranty_coupon t WHERE t.coupon_no = coupon_no;
+END $$
+
+-- A coupon with its tractor (make, model, year, engine, colour) and the tractor's customer
+DROP PROCEDURE IF EXISTS usp_GetWarrantyCouponForPdf $$
+CREATE PROCEDURE usp_GetWarrantyCouponForPdf(IN coupon_no VARCHAR(50))
+BEGIN
+  SELECT w.issue_date, w.coupon_no, w.qr_code_image, w.vin, IFNULL(co.name, '') AS make, IFNULL(md.name, '') AS model,
+         IFNULL(ch.manufacturing_year, '') AS year, IFNULL(ch.engine_no, '') AS engine, IFNULL(col.name, '') AS color,
+         '' AS mileage, IFNULL(c.customer_name, '') AS customer_name, IFNULL(c.mob_number, '') AS customer_phone,
+         IFNULL(c.email, '') AS customer_email,
+         CONCAT_WS(', ', c.address1, vil.name, dis.name, c.pincode) AS customer_address,
+         w.warranty_period_months, w.warranty_start_date, w.warranty_end_date, w.warranty_type, w.warranty_coverage, w.service_network
+    FROM trn_warranty_coupon w
+    LEFT JOIN trn_chassis ch ON ch.chasis_no = w.vin
+    LEFT JOIN adm_company co ON co.adm_company_id = IFNULL(ch.adm_company_id, w.adm_company_id)
+    LEFT JOIN mst_model md ON md.mst_model_id = ch.mst_model_id
+    LEFT JOIN mst_color col ON col.mst_color_id = ch.mst_color_id
+    LEFT JOIN mst_customer c ON c.mst_customer_id = ch.mst_customer_id
+    LEFT JOIN mst_village vil ON vil.mst_village_id = c.mst_village_id
+    LEFT JOIN mst_district dis ON dis.mst_district_id = c.mst_district_id
+   WHERE w.coupon_no = coupon_no;
+END $$
+
+DELIMITER ;

@@ -113,8 +113,19 @@ INSERT INTO trn_sale_receipt (adm_company_id, adm_dealer_id, branch_id, trn_sale
  (1, 1, 1, 4001, 'D1001/REC/26-27/04001', '2026-11-05', 4, 50000, 2),
  (1, 1, 1, 4002, 'D1001/REC/26-27/04002', '2026-11-06', 6, 100000, 2);
 
--- A warranty registration coupon of a sold tractor
+-- A customer with an e-mail, his tractor sold by dealer 1, and its warranty registration coupon
+INSERT INTO mst_customer (adm_company_id, adm_dealer_id, branch_id, customer_name, father_name, mob_number, email, customer_type_id,
+  address1, mst_state_id, mst_district_id, mst_tehsil_id, mst_village_id, pincode)
+VALUES (1, 1, 1, 'Gurdev Brar', 'Mohan Brar', '9888004010', 'gurdev.brar@mail.test', 1, 'Canal Road', 1, 1, 1, 1, '141120');
+
+INSERT INTO trn_chassis (adm_company_id, chasis_no, engine_no, mst_material_id, mst_model_id, mst_variant_id, mst_color_id,
+  plant_code, manufacturing_month, manufacturing_year, adm_dealer_id, branch_id, status, grn_date, invoice_no, invoice_date, mst_customer_id, sale_date)
+SELECT 1, 'ZTI4000010', 'ZEI4000010', m.mst_material_id, m.mst_model_id, m.mst_variant_id, m.mst_color_id, 'P100', 7, 2026, 1, 1, 'SOLD',
+       '2026-08-01', 'PAM/26-27/4010', '2026-09-15', c.mst_customer_id, '2026-09-15'
+  FROM mst_material m JOIN mst_customer c ON c.mob_number = '9888004010'
+ WHERE m.material_code = 'ZT45-4WD-BLU';
+
 INSERT INTO trn_warranty_coupon (coupon_no, vin, issue_date, warranty_period_months, warranty_start_date, warranty_end_date,
   warranty_type, warranty_coverage, service_network, remarks, adm_dealer_id, adm_company_id, c_by) VALUES
- ('WRC-4000001', 'ZTC9000001', '2026-08-12', 24, '2026-08-12', '2028-08-11', 'Standard', 'Engine, transmission and hydraulics',
+ ('WRC-4000001', 'ZTI4000010', '2026-09-15', 24, '2026-09-15', '2028-09-14', 'Standard', 'Engine, transmission and hydraulics',
   'All authorised Zalbevan dealers', 'Issued at delivery', 1, 1, 2);

@@ -239,7 +239,7 @@ CREATE TABLE trn_warranty_coupon (
   warranty_coverage VARCHAR(500),
   service_network VARCHAR(300),
   remarks VARCHAR(500),
-  qr_code_image LONGTEXT,
+  qr_code_image LONGBLOB,
   is_used TINYINT(1) NOT NULL DEFAULT 0,
   adm_dealer_id INT, adm_company_id INT,
   c_by INT, c_time DATETIME DEFAULT CURRENT_TIMESTAMP, u_by INT, u_time DATETIME,
