@@ -1,0 +1,206 @@
+using System;
+using System.Linq;
+using System.Net;
+using MySqlConnector;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Zalbevan.CDMS.Tests
+{
+    /// <summary>
+    /// Jobs J09-J12 and J50 (invoices area) on the seed rows of Database/seed/004_invoices.sql: sales
+    /// orders 4001-4009 at each stage, their allotments (same id) and challans (id + 10), tractors
+    /// ZTI40000xx. Each test works on its own sales order or chassis; final invoices are dated today
+    /// (or not dated), so no test's invoice makes another's date too early.
+    /// </summary>
+    public class InvoiceTests
+    {
+        static JObject Post(string route, object body)
+        {
+            var response = Api.Post("API/CDMS/Sales/" + route, body);
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            return Api.Read<JObject>(response);
+        }
+
+        static object Invoice(int so, string performa, string date = null, int invoiceId = 0, int user = 2, int allotment = 0)
+        {
+            return new
+            {
+                UserId = user, CompanyId = 1, DealerId = 1, BranchId = 1, SalesOrderId = so, AllotmentId = allotment > 0 ? allotment : so,
+                DeliveryChallanId = so + 10, EnquiryId = so, InvoiceId = invoiceId, IsPerforma = performa, InvoiceDate = date, ModeofPaymentId = 4,
+                Items = new[] { new { MaterialId = MaterialId("ZT45-2WD-RED"), Qty = 1, Amount = 600000m, DiscountType = "F", DiscountValue = 10000m } }
+            };
+        }
+
+        static int MaterialId(string code)
+        {
+            return Convert.ToInt32(Api.Scalar("SELECT mst_material_id FROM mst_material WHERE material_code = @c", new MySqlParameter("@c", code)));
+        }
+
+        static object Db(string sql, params object[] values)
+        {
+            return Api.Scalar(sql, values.Select((v, i) => new MySqlParameter("@p" + i, v)).ToArray());
+        }
+
+        [Fact]
+        public void J09_SaveInvoice2_invoices_a_delivered_sales_order_sells_the_tractor_and_lists_it()
+        {
+            var r = Post("SaveInvoice2", Invoice(4001, "N"));
+            Assert.Equal("$200", (string)r["Type"]);
+            var saved = JObject.Parse((string)r["Text"]);
+            int id = (int)saved["Id"];
+            Assert.StartsWith("D1001/INV/", (string)saved["Code"]);
+
+            // 600000 less 10000 discount, 12 % tax on 590000
+            Assert.Equal(660800m, Convert.ToDecimal(Db("SELECT grand_total FROM trn_sale_invoice WHERE trn_sale_invoice_id = @p0", id)));
+            Assert.Equal("SOLD", Db("SELECT status FROM trn_chassis WHERE chasis_no = 'ZTI4000001'"));
+            Assert.Equal(saved["Code"].ToString(), Db("SELECT invoice_no FROM trn_chassis WHERE chasis_no = 'ZTI4000001'"));
+
+            var list = JObject.Parse((string)Post("GetInvoices", new { UserId = 2, CompanyId = 1, DealerId = 1 })["Text"]);
+            var row = list["GeneratedInvoices"].Single(x => (int)x["InvoiceId"] == id);
+            Assert.Equal(saved["Code"].ToString(), (string)row["InvoiceCode"]);
+            Assert.Equal(660800m, (decimal)row["InvoiceAmount"]);
+            Assert.Equal("ZTI4000001", (string)row["AllotmentTractorChasisNo"]);
+            Assert.DoesNotContain(list["PendingInvoices"], x => (int)x["SalesOrderId"] == 4001);
+        }
+
+        [Fact]
+        public void A_proforma_becomes_final_once_and_then_cannot_be_edited_or_made_again()
+        {
+            var first = Post("SaveInvoice2New", Invoice(4002, "Y"));
+            Assert.Equal("$200", (string)first["Type"]);
+            var proforma = JObject.Parse((string)first["Text"]);
+            Assert.Contains("/PINV/", (string)proforma["Code"]);
+            Assert.Equal("ALLOTTED", Db("SELECT status FROM trn_chassis WHERE chasis_no = 'ZTI4000002'"));
+
+            var final = JObject.Parse((string)Post("SaveInvoice2New", Invoice(4002, "N", invoiceId: (int)proforma["Id"]))["Text"]);
+            Assert.Equal((int)proforma["Id"], (int)final["Id"]);
+            Assert.Contains("/INV/", (string)final["Code"]);
+            Assert.Equal("SOLD", Db("SELECT status FROM trn_chassis WHERE chasis_no = 'ZTI4000002'"));
+
+            Assert.Equal("$400|Cannot edit Final Invocie", (string)Post("SaveInvoice2New", Invoice(4002, "N", invoiceId: (int)proforma["Id"]))["Type"]);
+            Assert.Equal("$400|Invoice already generated for this Delivery Challan", (string)Post("SaveInvoice2New", Invoice(4002, "N"))["Type"]);
+        }
+
+        [Fact]
+        public void Invoice_dates_may_not_precede_the_challan_nor_the_last_final_invoice()
+        {
+            Assert.Equal("$400|Invoice Date should be greater than or equal to Delivery Challan Date",
+                (string)Post("SaveInvoice2", Invoice(4007, "N", "01-11-2026"))["Type"]);
+            Assert.Equal("$200", (string)Post("SaveInvoice2", Invoice(4009, "N", DateTime.Now.ToString("dd-MM-yyyy")))["Type"]);
+            string type = (string)Post("SaveInvoice2", Invoice(4007, "N", "12-11-2026"))["Type"];
+            Assert.StartsWith("$400|Invoice Date Cannot be Less Than Previous Invoice Date " + DateTime.Now.ToString("dd-MM-yyyy"), type);
+            Assert.Equal(0L, Convert.ToInt64(Db("SELECT COUNT(*) FROM trn_sale_invoice WHERE trn_outward_id = 4017")));
+        }
+
+        [Fact]
+        public void Invoices_refuse_a_foreign_user_another_orders_allotment_and_lines_without_material()
+        {
+            Assert.Equal("$400|Invalid user", (string)Post("SaveInvoice2FM", Invoice(4003, "N", user: 3))["Type"]);
+            Assert.Equal("$400|Invalid Allotment", (string)Post("SaveInvoice2FM", Invoice(4003, "N", allotment: 4001))["Type"]);
+            var noMaterial = new { UserId = 2, CompanyId = 1, DealerId = 1, SalesOrderId = 4003, AllotmentId = 4003, DeliveryChallanId = 4013, Items = new[] { new { MaterialId = 0, Qty = 1 } } };
+            Assert.Equal("$400|Invalid Document", (string)Post("SaveInvoice2FM", noMaterial)["Type"]);
+            Assert.Equal(0L, Convert.ToInt64(Db("SELECT COUNT(*) FROM trn_sale_invoice WHERE trn_outward_id = 4013")));
+        }
+
+        [Fact]
+        public void J10_Collections_list_what_was_received_against_each_delivered_sales_order()
+        {
+            var dealer2 = JObject.Parse((string)Post("GetInvoicesCollection", new { UserId = 3, CompanyId = 1, DealerId = 2 })["Text"]);
+            var pending = dealer2["PendingInvoices"].Single(x => (int)x["SalesOrderId"] == 4005);
+            Assert.Equal(0m, (decimal)pending["PaidAmount"]);
+            Assert.Equal(690000m, (decimal)pending["Amount"]);
+
+            var dealer1 = JObject.Parse((string)Post("GetCollectionInvoices", new { UserId = 2, CompanyId = 1, DealerId = 1 })["Text"]);
+            var all = dealer1["GeneratedInvoices"].Concat(dealer1["PendingInvoices"]);
+            Assert.Equal(100000m, (decimal)all.Single(x => (int)x["SalesOrderId"] == 4002)["PaidAmount"]);
+            Assert.DoesNotContain(all, x => (int)x["SalesOrderId"] == 4005);
+
+            var foreign = JObject.Parse((string)Post("GetInvoicesCollection", new { UserId = 3, CompanyId = 1, DealerId = 1 })["Text"]);
+            Assert.Empty(foreign["GeneratedInvoices"]);
+            Assert.Empty(foreign["PendingInvoices"]);
+        }
+
+        static object Transfer(string chassis, int toDealer, int toBranch, string date = "01-12-2026")
+        {
+            return new
+            {
+                UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1, FromBranchId = 1, ToDealerId = toDealer, ToBranchId = toBranch,
+                DeliveryDate = date, ChasisNo = chassis, EngineNo = "E", Material = "M", Colour = "Blue",
+                OEItems = new[] { new { GroupId = 4001, MakeId = 4001, TyreTypeId = 4001, SerialNo = "T-1", Specification = "13.6-28" } }
+            };
+        }
+
+        [Fact]
+        public void J11_A_stock_transfer_puts_the_tractor_in_transit_and_is_invoiced_once()
+        {
+            var r = Post("SaveStockTransferWithOE", Transfer("ZTI4000006", 2, 0));
+            Assert.Equal("$200", (string)r["Type"]);
+            int id = int.Parse((string)r["Text"]);
+            Assert.Equal("IN_TRANSIT", Db("SELECT status FROM trn_chassis WHERE chasis_no = 'ZTI4000006'"));
+            Assert.Equal(1L, Convert.ToInt64(Db("SELECT COUNT(*) FROM trn_outward_oe_item WHERE trn_outward_id = @p0", id)));
+
+            var inv = Post("GenerateInvoiceStockTransfer", new { UserId = 2, CompanyId = 1, DealerId = 1, StockTransferId = id, IsPerforma = "N", Discount = 1000m });
+            Assert.Equal("$200", (string)inv["Type"]);
+            var row = JArray.Parse((string)Post("GetStockTransfers", new { UserId = 2, CompanyId = 1, DealerId = 1 })["Text"]).Single(x => (int)x["StockTransferId"] == id);
+            Assert.Equal("Rajesh Malik", (string)row["ToDealerName"]);
+            Assert.StartsWith("D1001/STI/", (string)row["InvoiceNo"]);
+            Assert.Equal(int.Parse((string)inv["Text"]), (int)row["InvoiceId"]);
+            Assert.Equal(1000m, (decimal)row["InvoiceDiscount"]);
+
+            Assert.Equal("$400|Invalid Stock Transfer Invoice",
+                (string)Post("GenerateInvoiceStockTransfer", new { UserId = 2, CompanyId = 1, DealerId = 1, StockTransferId = id, IsPerforma = "N" })["Type"]);
+        }
+
+        [Fact]
+        public void Stock_transfers_refuse_a_tractor_out_of_stock_a_future_date_and_the_same_branch()
+        {
+            Assert.Equal("$400|Chassis Number not available in stock.", (string)Post("SaveStockTransferWithOE", Transfer("ZTI4000001", 2, 0))["Type"]);
+            Assert.Equal("$400|Delivery date cannot be greater than Current Date", (string)Post("SaveStockTransferWithOE", Transfer("ZTI4000007", 1, 2, "01-01-2099"))["Type"]);
+            Assert.Equal("$400|From and To Branches cannot be same.", (string)Post("SaveStockTransferWithOE", Transfer("ZTI4000007", 1, 1))["Type"]);
+            Assert.Equal("IN_STOCK", Db("SELECT status FROM trn_chassis WHERE chasis_no = 'ZTI4000007'"));
+        }
+
+        [Fact]
+        public void J12_Lead_and_transaction_lists_split_leads_by_their_sales_stage()
+        {
+            var fmLeads = JObject.Parse((string)Post("getMachineryLeads", new { UserId = 2, CompanyId = 1, DealerId = 1 })["Text"]);
+            Assert.Contains(fmLeads["Prospects"], x => (int)x["ProspectId"] == 4008);
+            Assert.DoesNotContain(fmLeads["Prospects"], x => (int)x["ProspectId"] == 4003);
+
+            var trans = JObject.Parse((string)Post("GetSaleTermData1", new { UserId = 2, CompanyId = 1, DealerId = 1 })["Text"]);
+            Assert.Contains(trans["SaleOrders"], x => (int)x["SalesOrderId"] == 4006);
+            Assert.Contains(trans["Allotments"], x => (int)x["AllotmentId"] == 4004 && (string)x["AllotmentTractorChasisNo"] == "ZTI4000004");
+            Assert.DoesNotContain(trans["SaleOrders"], x => (int)x["SalesOrderId"] == 4004);
+
+            var dash = Api.Read<JObject>(Api.Get("API/CDMS/Sales/Dashboard/2"));
+            Assert.Contains(dash["FinancialYears"], x => (bool)x["IsSelected"]);
+            Assert.DoesNotContain(dash["ModelDD"], x => (string)x["DDType"] == "Dealer" && (int)x["Id"] == 2);
+
+            var counts = Api.Read<JObject>(Api.Post("API/CDMS/Sales/GetFilterPreSalesDashboard", new { UserId = 2, YearId = 4002 }));
+            long orders = Convert.ToInt64(Db("SELECT COUNT(*) FROM trn_sale_order WHERE adm_dealer_id = 1 AND status <> 'CANCELLED'"));
+            Assert.Equal(orders, (long)counts["Data"]["SaleData"].Single(x => (string)x["Name"] == "Sales Orders")["Counts"]);
+        }
+
+        [Fact]
+        public void J50_A_saved_warranty_coupon_is_read_back_with_its_tractor_and_customer()
+        {
+            var saved = Api.Read<JObject>(Api.Post("API/CDMS/Sales/SaveWarrantyCoupon", new
+            {
+                UserId = 2, CompanyId = 1, DealerId = 1, Remarks = "At delivery",
+                Vehicle = new { Vin = "ZTI4000010" },
+                Warranty = new { Period = "36 months", StartDate = "2026-12-01", EndDate = "2029-11-30", Type = "Extended", Coverage = "Full", ServiceNetwork = "All dealers" }
+            }));
+            string coupon = (string)saved["couponNumber"];
+            Assert.Equal(36, Convert.ToInt32(Db("SELECT warranty_period_months FROM trn_warranty_coupon WHERE coupon_no = @p0", coupon)));
+
+            var read = Api.Read<JObject>(Api.Get("API/CDMS/Sales/Warranty/" + coupon));
+            Assert.Equal("Extended", (string)read["Warranty"]["Type"]);
+            Assert.Equal("ZT 45", (string)read["Vehicle"]["Model"]);
+            Assert.Equal("gurdev.brar@mail.test", (string)read["Customer"]["Email"]);
+            Assert.False(string.IsNullOrEmpty((string)read["QrCodeImage"]));
+
+            Assert.Equal(HttpStatusCode.NotFound, Api.Get("API/CDMS/Sales/Warranty/WRC-NONE").StatusCode);
+        }
+    }
+}
