@@ -144,6 +144,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         response.Message = Common.Common.SuccessResponse;
                         response.StatusCode = 200;
                         response.Data = pdfBytes;
+                        response.Success = true;
                     }
                     else
                     {
