@@ -37,22 +37,27 @@ DELIMITER ;
 -- cancelled) and the amount received against it.
 CREATE OR REPLACE VIEW v_inv_sale_doc AS
 SELECT so.trn_sale_order_id AS SalesOrderId, so.pre_enquiry_id AS so_enquiry_id, so.adm_company_id AS so_company_id,
-       so.adm_dealer_id AS so_dealer_id, so.branch_id AS so_branch_id, so.so_type, so.status AS so_status,
-       so.doc_no AS so_doc_no, so.so_date AS so_dt, DATE_FORMAT(so.so_date, '%d-%m-%Y %H:%i') AS so_time,
+       so.adm_dealer_id AS so_dealer_id, so.branch_id AS so_branch_id, IF(so.business = 'FM', 'FM', 'TRACTOR') AS so_type, so.status AS so_status,
+       so.order_no AS so_doc_no, so.order_date AS so_dt, DATE_FORMAT(so.order_date, '%d-%m-%Y %H:%i') AS so_time,
        DATE_FORMAT(so.exp_pay_date, '%d-%m-%Y') AS exp_pay_date, so.payment_mode_id, pm.ref_list_name AS payment_mode_name,
        so.finance_scheme_id, fs.name AS finance_scheme_name, so.finance_location,
        so.exchange_model_id, em.name AS exchange_model_name, so.exchange_manufacturer_id, mf.name AS exchange_manufacturer_name,
-       so.exchange_price, so.purchase_year, so.grand_total AS so_grand_total, so.margin_amount,
+       so.exchange_price, so.purchase_year, so.total_amount AS so_grand_total, so.margin_amount,
        al.trn_outward_id AS AllotmentId, al.doc_no AS AllotmentCode, DATE_FORMAT(al.doc_date, '%d-%m-%Y') AS allotmentDate,
        al.chasis_no, al.eng_no, al.colour, am.name AS model, al.mst_material_id AS allot_material_id,
        dc.trn_outward_id AS DeliverytId, dc.doc_no AS DeliveryCode, DATE_FORMAT(dc.doc_date, '%d-%m-%Y') AS DeliveryDate,
        dc.doc_date AS dc_dt, dc.installer_id, TRIM(CONCAT_WS(' ', ie.name, ie.last_name)) AS installer_name,
        DATE_FORMAT(dc.install_date, '%d-%m-%Y') AS install_date, dc.is_trade_plate, dc.comm_reason_id,
        dc.non_comm_reason1_id, dc.non_comm_reason2_id,
-       inv.trn_sale_invoice_id AS invoice_id, inv.doc_no AS inv_doc_no, DATE_FORMAT(inv.invoice_date, '%d-%m-%Y') AS invoicedate,
+       inv.trn_sale_invoice_id AS invoice_id, inv.invoice_no AS inv_doc_no, DATE_FORMAT(inv.invoice_date, '%d-%m-%Y') AS invoicedate,
        inv.invoice_date AS inv_dt, inv.tax_id, inv.tax_amount, inv.is_performa, inv.grand_total AS inv_grand_total,
-       IFNULL((SELECT SUM(r.amount) FROM trn_sale_receipt r
-                WHERE r.trn_sale_order_id = so.trn_sale_order_id AND r.is_cancelled = 0), 0) AS paid_amt
+       IFNULL((SELECT SUM(rd.received_amount) FROM rcp_receipt_dncn_hdr rh
+                 JOIN rcp_reference_type rt ON rt.rcp_reference_type_id = rh.reference_type_id
+                 JOIN rcp_receipt_dncn_dtl rd ON rd.receipt_dncn_hdr_id = rh.rcp_receipt_dncn_hdr_id
+                WHERE rh.adm_dealer_id = so.adm_dealer_id
+                  AND ((rt.ref_kind = 'SALE_ORDER' AND rh.reference_id = so.trn_sale_order_id)
+                       OR (rt.ref_kind = 'SALE_INVOICE' AND rh.reference_id IN (SELECT x.trn_sale_invoice_id FROM trn_sale_invoice x
+                             WHERE x.trn_sale_order_id = so.trn_sale_order_id AND x.invoice_type IN ('SALE', 'FM'))))), 0) AS paid_amt
   FROM trn_sale_order so
   LEFT JOIN trn_outward al ON al.trn_outward_id = (SELECT MAX(x.trn_outward_id) FROM trn_outward x
               WHERE x.trn_sale_order_id = so.trn_sale_order_id AND x.outward_type = 'ALLOT' AND x.is_cancelled = 0)
@@ -164,7 +169,7 @@ proc: BEGIN
   IF IFNULL(invoice_id, 0) > 0 THEN
     SET v_inv_id = invoice_id;
     UPDATE trn_sale_invoice i
-       SET i.doc_no = v_doc, i.invoice_date = v_date, i.is_performa = v_perf, i.payment_mode_id = modeofpayment_id,
+       SET i.invoice_no = v_doc, i.invoice_date = v_date, i.is_performa = v_perf, i.payment_mode_id = modeofpayment_id,
            i.tax_id = tax_id, i.tax_amount = IFNULL(taxamount, 0), i.customer_name = customer_name, i.father_name = father_name,
            i.address = address, i.district_id = district_id, i.tehsil_id = tehsil_id, i.village_id = village_id,
            i.pincode = pincode, i.finance_scheme_id = finance_scheme_id, i.finance_location = finance_location,
@@ -172,14 +177,14 @@ proc: BEGIN
      WHERE i.trn_sale_invoice_id = v_inv_id;
     DELETE FROM trn_sale_invoice_item WHERE trn_sale_invoice_id = v_inv_id;
   ELSE
-    INSERT INTO trn_sale_invoice (adm_company_id, adm_dealer_id, branch_id, invoice_type, doc_no, invoice_date, is_performa,
-      trn_sale_order_id, allotment_id, trn_outward_id, pre_enquiry_id, mst_customer_id, payment_mode_id, tax_id, tax_amount,
-      customer_name, father_name, address, district_id, tehsil_id, village_id, pincode, finance_scheme_id, finance_location,
-      is_web, c_by)
-    VALUES (company_id, dealer_id, IF(IFNULL(branch_id, 0) > 0, branch_id, v_so_branch), p_type, v_doc, v_date, v_perf,
-      salesorder_id, allotment_id, deliverychallan_id, v_enq, v_cust, modeofpayment_id, tax_id, IFNULL(taxamount, 0),
-      customer_name, father_name, address, district_id, tehsil_id, village_id, pincode, finance_scheme_id, finance_location,
-      is_web, user_id);
+    INSERT INTO trn_sale_invoice (adm_company_id, adm_dealer_id, branch_id, invoice_type, business, invoice_no, invoice_date,
+      is_performa, status, trn_sale_order_id, allotment_id, trn_outward_id, pre_enquiry_id, mst_customer_id, chasis_no,
+      date_delivered, payment_mode_id, tax_id, tax_amount, customer_name, father_name, address, district_id, tehsil_id,
+      village_id, pincode, finance_scheme_id, finance_location, is_web, c_by)
+    VALUES (company_id, dealer_id, IF(IFNULL(branch_id, 0) > 0, branch_id, v_so_branch), p_type, IF(p_type = 'FM', 'FM', 'TR'),
+      v_doc, v_date, v_perf, 'INVOICED', salesorder_id, allotment_id, deliverychallan_id, v_enq, v_cust, v_chasis, v_dc_date,
+      modeofpayment_id, tax_id, IFNULL(taxamount, 0), customer_name, father_name, address, district_id, tehsil_id, village_id,
+      pincode, finance_scheme_id, finance_location, is_web, user_id);
     SET v_inv_id = LAST_INSERT_ID();
   END IF;
 
@@ -518,8 +523,8 @@ BEGIN
     SELECT c.mst_customer_id, IFNULL(NULLIF(i.customer_name, ''), c.customer_name) AS firstname,
            CONCAT_WS(', ', vil.name, dis.name) AS CustomerLocation, dc.chasis_no, e.enquiry_no,
            dc.doc_no AS DeliveryNo, dc.trn_outward_id, DATE_FORMAT(dc.doc_date, '%d-%m-%Y') AS date_delivered,
-           i.doc_no AS InvoiceNo, so.trn_sale_order_id, i.trn_sale_invoice_id,
-           DATE_FORMAT(i.invoice_date, '%d-%m-%Y') AS date_invoiced, so.doc_no AS SaleOrderNo,
+           i.invoice_no AS InvoiceNo, so.trn_sale_order_id, i.trn_sale_invoice_id,
+           DATE_FORMAT(i.invoice_date, '%d-%m-%Y') AS date_invoiced, so.order_no AS SaleOrderNo,
            m.image_name AS model_image, dis.name AS City, vil.name AS Village
       FROM trn_sale_invoice i
       JOIN trn_sale_order so ON so.trn_sale_order_id = i.trn_sale_order_id
@@ -579,7 +584,7 @@ BEGIN
            CONCAT_WS(', ', d.address1, d.address2) AS dealer_address, d.city_name AS dealer_location,
            IFNULL(b.name, '') AS branch_location, d.pincode AS dealer_pincode, d.phone AS dealer_phone,
            IFNULL(d.email, d.dealer_email) AS dealer_email,
-           i.doc_no, DATE_FORMAT(i.invoice_date, '%d-%m-%Y') AS doc_date,
+           i.invoice_no AS doc_no, DATE_FORMAT(i.invoice_date, '%d-%m-%Y') AS doc_date,
            IFNULL(NULLIF(i.customer_name, ''), c.customer_name) AS cust_name, IFNULL(NULLIF(i.father_name, ''), c.father_name) AS father_name,
            c.mob_number AS cust_phno, IFNULL(NULLIF(i.address, ''), c.address1) AS cust_address,
            dis.name AS cust_district, teh.name AS cust_tehsil, vil.name AS cust_village,
@@ -680,7 +685,7 @@ BEGIN
            d.name AS dealer_name, IFNULL(d.description, d.short_name) AS dealer_description, IFNULL(d.gstnumber, '') AS dealer_gst,
            CONCAT_WS(', ', d.address1, d.address2) AS dealer_address, d.city_name AS dealer_location,
            d.pincode AS dealer_pincode, d.phone AS dealer_phone, IFNULL(d.email, d.dealer_email) AS dealer_email,
-           i.doc_no, DATE_FORMAT(i.invoice_date, '%d-%m-%Y') AS doc_date,
+           i.invoice_no AS doc_no, DATE_FORMAT(i.invoice_date, '%d-%m-%Y') AS doc_date,
            IFNULL(NULLIF(i.customer_name, ''), c.customer_name) AS cust_name, IFNULL(NULLIF(i.father_name, ''), c.father_name) AS father_name,
            c.mob_number AS cust_phno, IFNULL(NULLIF(i.address, ''), c.address1) AS cust_address,
            dis.name AS cust_district, teh.name AS cust_tehsil, vil.name AS cust_village,
@@ -758,7 +763,7 @@ DELIMITER $$
 
 -- The delivered sales order of the chassis (for the customer when given): invoice price (the
 -- final invoice, else the sales order), all received (AmtPaid), still to pay (YettoPay) and the
--- last receipt (number, amount, mode). No row when the chassis was not sold through a sales order.
+-- last receipt (number, amount, mode) taken against the sales order or its invoice. No row when the chassis was not sold through a sales order.
 DROP PROCEDURE IF EXISTS get_sales_final_payment_receipt $$
 CREATE PROCEDURE get_sales_final_payment_receipt(IN customer_id INT, IN chasis_no VARCHAR(50))
 BEGIN
@@ -774,8 +779,9 @@ BEGIN
          GREATEST(IFNULL(s.inv_grand_total, s.so_grand_total) - s.paid_amt, 0) AS YettoPay,
          s.colour, c.customer_name AS CustomerName, c.mob_number AS MobileNo, st.name AS State, b.name AS Branch,
          TRIM(CONCAT_WS(' ', emp.name, emp.last_name)) AS Salesman, emp.phone AS Salesman_Mobile,
-         s.SalesOrderId AS trn_sale_order_id, IFNULL(r.receipt_no, '') AS receipt_no, s.so_doc_no AS SaleOrderNo, s.eng_no,
-         s.so_dt AS SaleOrderDate, e.enquiry_date, IFNULL(r.amount, 0) AS last_received_amount,
+         s.SalesOrderId AS trn_sale_order_id, IFNULL(r.document_no, '') AS receipt_no, s.so_doc_no AS SaleOrderNo, s.eng_no,
+         s.so_dt AS SaleOrderDate, e.enquiry_date,
+         IFNULL((SELECT SUM(d.received_amount) FROM rcp_receipt_dncn_dtl d WHERE d.receipt_dncn_hdr_id = r.rcp_receipt_dncn_hdr_id), 0) AS last_received_amount,
          IFNULL(pm.ref_list_name, '') AS last_payment_mode, IFNULL(d.email, d.dealer_email) AS email
     FROM v_inv_sale_doc s
     JOIN pre_enquiry e ON e.pre_enquiry_id = s.so_enquiry_id
@@ -786,9 +792,13 @@ BEGIN
     LEFT JOIN mst_employee emp ON emp.mst_employee_id = e.mst_employee_id
     LEFT JOIN mst_material m ON m.mst_material_id = s.allot_material_id
     LEFT JOIN mst_model md ON md.mst_model_id = m.mst_model_id
-    LEFT JOIN trn_sale_receipt r ON r.trn_sale_receipt_id = (SELECT MAX(x.trn_sale_receipt_id) FROM trn_sale_receipt x
-                                      WHERE x.trn_sale_order_id = s.SalesOrderId AND x.is_cancelled = 0)
-    LEFT JOIN adm_reference_list pm ON pm.ref_list_id = r.payment_mode_id
+    LEFT JOIN rcp_receipt_dncn_hdr r ON r.rcp_receipt_dncn_hdr_id = (SELECT MAX(h.rcp_receipt_dncn_hdr_id) FROM rcp_receipt_dncn_hdr h
+              JOIN rcp_reference_type rt ON rt.rcp_reference_type_id = h.reference_type_id
+             WHERE h.adm_dealer_id = s.so_dealer_id
+               AND ((rt.ref_kind = 'SALE_ORDER' AND h.reference_id = s.SalesOrderId)
+                    OR (rt.ref_kind = 'SALE_INVOICE' AND h.reference_id = s.invoice_id)))
+    LEFT JOIN adm_reference_list pm ON pm.ref_list_id = (SELECT MIN(d.payment_mode_id) FROM rcp_receipt_dncn_dtl d
+                                                          WHERE d.receipt_dncn_hdr_id = r.rcp_receipt_dncn_hdr_id)
    WHERE s.SalesOrderId = v_so;
 END $$
 
@@ -897,7 +907,7 @@ BEGIN
          o.doc_no AS delivery_number, DATE_FORMAT(o.date_delivered, '%d-%m-%Y') AS date_delivered, o.delivery_status,
          md.name AS model_name, o.colour, o.chasis_no, o.eng_no, IFNULL(td.tinnumber, '') AS tin_no,
          IFNULL(IF(o.to_branch_id IS NULL, td.gstnumber, tb.gst_no), '') AS gst_no, md.image_name AS model_image,
-         IFNULL(i.doc_no, '') AS invoice_no, IFNULL(i.is_performa, '') AS is_performa,
+         IFNULL(i.invoice_no, '') AS invoice_no, IFNULL(i.is_performa, '') AS is_performa,
          IFNULL(DATE_FORMAT(i.invoice_date, '%d-%m-%Y'), '') AS invoice_date, IFNULL(i.tax_id, 0) AS tax_id,
          IFNULL(i.tax_amount, 0) AS tax_amount, IFNULL(i.discount_value, 0) AS discount_value, IFNULL(i.discount, 0) AS discount,
          IFNULL(i.discount_type, '') AS discount_type, IFNULL(i.net_amount, 0) AS line_net_amount,
@@ -1083,16 +1093,16 @@ proc: BEGIN
   IF IFNULL(invoice_id, 0) > 0 THEN
     SET v_id = invoice_id;
     UPDATE trn_sale_invoice i
-       SET i.doc_no = v_doc, i.invoice_date = v_date, i.is_performa = v_perf, i.tax_id = tax_id, i.tax_amount = v_tax,
+       SET i.invoice_no = v_doc, i.invoice_date = v_date, i.is_performa = v_perf, i.tax_id = tax_id, i.tax_amount = v_tax,
            i.discount_value = IFNULL(discount_value, 0), i.discount = v_disc, i.discount_type = discount_type,
            i.net_amount = v_net, i.grand_total = ROUND(v_net, 0), i.aadhar_number = aadhar_number, i.pdf_name = NULL,
            i.u_by = user_id, i.u_time = NOW()
      WHERE i.trn_sale_invoice_id = v_id;
     DELETE FROM trn_sale_invoice_item WHERE trn_sale_invoice_id = v_id;
   ELSE
-    INSERT INTO trn_sale_invoice (adm_company_id, adm_dealer_id, branch_id, invoice_type, doc_no, invoice_date, is_performa,
-      trn_outward_id, tax_id, tax_amount, discount_value, discount, discount_type, net_amount, grand_total, aadhar_number, c_by)
-    VALUES (company_id, dealer_id, v_branch, 'ST', v_doc, v_date, v_perf, stock_transfer_id, tax_id, v_tax,
+    INSERT INTO trn_sale_invoice (adm_company_id, adm_dealer_id, branch_id, invoice_type, invoice_no, invoice_date, is_performa,
+      trn_outward_id, chasis_no, tax_id, tax_amount, discount_value, discount, discount_type, net_amount, grand_total, aadhar_number, c_by)
+    VALUES (company_id, dealer_id, v_branch, 'ST', v_doc, v_date, v_perf, stock_transfer_id, v_chasis, tax_id, v_tax,
       IFNULL(discount_value, 0), v_disc, discount_type, v_net, ROUND(v_net, 0), aadhar_number, user_id);
     SET v_id = LAST_INSERT_ID();
   END IF;
@@ -1151,7 +1161,7 @@ BEGIN
            d.city_name AS dealer_location, d.pincode AS dealer_pincode, d.phone AS dealer_phone,
            b.name AS branch_name, b.address1 AS branch_address, b.city_name AS branch_location,
            o.doc_no AS transfer_no, DATE_FORMAT(o.doc_date, '%d-%m-%Y') AS transfer_date,
-           i.doc_no AS invoice_no, DATE_FORMAT(i.invoice_date, '%d-%m-%Y') AS invoice_date,
+           i.invoice_no AS invoice_no, DATE_FORMAT(i.invoice_date, '%d-%m-%Y') AS invoice_date,
            IF(o.to_branch_id IS NULL, td.name, tb.name) AS st_dealer_name,
            IFNULL(IF(o.to_branch_id IS NULL, td.gstnumber, tb.gst_no), '') AS st_dealer_gst,
            IF(o.to_branch_id IS NULL, CONCAT_WS(', ', td.address1, td.address2), tb.address1) AS st_dealer_address,
@@ -1372,7 +1382,7 @@ BEGIN
   END IF;
 
   SELECT 'Sales Orders' AS name, COUNT(*) AS counts FROM trn_sale_order so JOIN tmp_inv_dash_dealer t ON t.adm_dealer_id = so.adm_dealer_id
-   WHERE so.status <> 'CANCELLED' AND DATE(so.so_date) BETWEEN v_start AND v_end
+   WHERE so.status <> 'CANCELLED' AND DATE(so.order_date) BETWEEN v_start AND v_end
      AND (IFNULL(NULLIF(branch_id, ''), '0') = '0' OR so.branch_id = CAST(branch_id AS INT))
   UNION ALL
   SELECT IF(o.outward_type = 'ALLOT', 'Allotments', 'Deliveries'), COUNT(*) FROM trn_outward o

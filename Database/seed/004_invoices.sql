@@ -60,10 +60,11 @@ INSERT INTO pre_enquiry (pre_enquiry_id, adm_company_id, adm_dealer_id, branch_i
  (4009, 1, 1, 1, 'D1001/ENQ/26-27/04009', '2026-11-10', 'TRACTOR', 3, 'Baldev', 'Sandhu', 'Nirmal Sandhu', '9888000003', 2, 1, 1, 1, 2, '141107', 'Main Road', 5, 'H', 'FOLLOWUP', '2026-11-30');
 
 -- Sales orders: 4001, 4002, 4005, 4007, 4009 delivered; 4003 farm machinery delivered; 4004 allotted; 4006 ordered
-INSERT INTO trn_sale_order (trn_sale_order_id, adm_company_id, adm_dealer_id, branch_id, pre_enquiry_id, doc_no, so_date, so_type,
-  mst_material_id, payment_mode_id, exp_pay_date, finance_scheme_id, finance_location, exchange_manufacturer_id, exchange_model_id,
-  exchange_price, purchase_year, grand_total, margin_amount, status, c_by)
-SELECT x.id, 1, x.dealer, x.branch, x.id, CONCAT(d.code, '/SO/26-27/0', x.id), x.dt, x.typ, m.mst_material_id, x.pm, '2026-11-30',
+INSERT INTO trn_sale_order (trn_sale_order_id, adm_company_id, adm_dealer_id, branch_id, pre_enquiry_id, mst_customer_id, order_no,
+  order_date, business, mst_material_id, payment_mode_id, exp_pay_date, finance_scheme_id, finance_location, exchange_manufacturer_id,
+  exchange_model_id, exchange_price, purchase_year, total_amount, margin_amount, status, c_by)
+SELECT x.id, 1, x.dealer, x.branch, x.id, e.mst_customer_id, CONCAT(d.code, '/SO/26-27/0', x.id), x.dt, IF(x.typ = 'FM', 'FM', 'TR'),
+       m.mst_material_id, x.pm, '2026-11-30',
        x.fs, x.fl, NULL, NULL, 0, NULL, x.total, x.margin, x.status, 2
   FROM (SELECT 4001 AS id, 1 AS dealer, 1 AS branch, '2026-11-05' AS dt, 'TRACTOR' AS typ, 'ZT45-2WD-RED' AS mat, 4 AS pm, NULL AS fs, NULL AS fl, 690000 AS total, 50000 AS margin, 'DELIVERED' AS status
         UNION ALL SELECT 4002, 1, 1, '2026-11-06', 'TRACTOR', 'ZT55-2WD-RED', 8, 4001, 'Ludhiana', 830000, 100000, 'DELIVERED'
@@ -74,6 +75,7 @@ SELECT x.id, 1, x.dealer, x.branch, x.id, CONCAT(d.code, '/SO/26-27/0', x.id), x
         UNION ALL SELECT 4007, 1, 1, '2026-11-10', 'TRACTOR', 'ZT30-2WD-RED', 4, NULL, NULL, 520000, 30000, 'DELIVERED'
         UNION ALL SELECT 4009, 1, 1, '2026-11-11', 'TRACTOR', 'ZT45-2WD-RED', 4, NULL, NULL, 690000, 30000, 'DELIVERED') x
   JOIN adm_dealer d ON d.adm_dealer_id = x.dealer
+  JOIN pre_enquiry e ON e.pre_enquiry_id = x.id
   JOIN mst_material m ON m.material_code = x.mat;
 
 INSERT INTO trn_sale_order_item (trn_sale_order_id, material_id, qty_ordered, amount, discount_type, discount, line_net_amount, tax_id, tax_amount, tax_percent, is_machinery)
@@ -108,10 +110,18 @@ SELECT x.id, x.typ, 1, so.adm_dealer_id, so.branch_id, so.trn_sale_order_id, x.a
 INSERT INTO trn_delivery_checklist (trn_outward_id, delivery_checklist_id) VALUES (4011, 1), (4011, 2), (4012, 1);
 INSERT INTO trn_outward_file (trn_outward_id, id_type_id, image_name, c_by) VALUES (4011, 12, 'dc4011_photo.jpg', 2), (4001, 13, 'allot4001_pan.jpg', 2);
 
--- Received against sales order 4001 (booking) and 4002 (margin)
-INSERT INTO trn_sale_receipt (adm_company_id, adm_dealer_id, branch_id, trn_sale_order_id, receipt_no, receipt_date, payment_mode_id, amount, c_by) VALUES
- (1, 1, 1, 4001, 'D1001/REC/26-27/04001', '2026-11-05', 4, 50000, 2),
- (1, 1, 1, 4002, 'D1001/REC/26-27/04002', '2026-11-06', 6, 100000, 2);
+-- Receipts (as the receipts area takes them) against sales order 4001 (booking) and 4002 (margin)
+INSERT INTO rcp_reference_type (rcp_reference_type_id, module_code, ref_kind, name) VALUES
+ (4001, 'SAL', 'SALE_ORDER', 'Sale Term'), (4002, 'SAL', 'SALE_INVOICE', 'Sale Invoice');
+
+INSERT INTO rcp_receipt_dncn_hdr (rcp_receipt_dncn_hdr_id, adm_company_id, adm_dealer_id, branch_id, business, receipt_kind, module_code,
+  document_no, document_date, reference_type_id, reference_id, receipt_type_id, mst_customer_id, invoice_amount, total_amount,
+  payable_amount, c_by) VALUES
+ (4001, 1, 1, 1, 'TR', 'RECEIPT', 'SAL', 'D1001/REC/26-27/04001', '2026-11-05', 4001, 4001, 9, 1, 690000, 50000, 640000, 2),
+ (4002, 1, 1, 1, 'TR', 'RECEIPT', 'SAL', 'D1001/REC/26-27/04002', '2026-11-06', 4001, 4002, 10, 3, 830000, 100000, 730000, 2);
+
+INSERT INTO rcp_receipt_dncn_dtl (receipt_dncn_hdr_id, payment_mode_id, payment_no, payment_date, received_amount) VALUES
+ (4001, 4, NULL, '2026-11-05', 50000), (4002, 6, 'UPI-4002', '2026-11-06', 60000), (4002, 5, 'CHQ-4002', '2026-11-06', 40000);
 
 -- A customer with an e-mail, his tractor sold by dealer 1, and its warranty registration coupon
 INSERT INTO mst_customer (adm_company_id, adm_dealer_id, branch_id, customer_name, father_name, mob_number, email, customer_type_id,

@@ -5,16 +5,18 @@
 -- the tables an invoice is made from are created here IF NOT EXISTS, named as the code implies
 -- (trn_sale_order*, trn_outward* for allotments, challans and transfers, trn_delivery_checklist).
 
--- Sales orders (J06), items (accessories and the tractor line), attachments
+-- Sales orders (J06), items (accessories and the tractor line), attachments. trn_sale_order and
+-- trn_sale_invoice carry the columns the receipts (J14/J15) and spares (J26) areas use of them too.
 CREATE TABLE IF NOT EXISTS trn_sale_order (
   trn_sale_order_id INT AUTO_INCREMENT PRIMARY KEY,
   adm_company_id INT NOT NULL,
   adm_dealer_id INT NOT NULL,
   branch_id INT,
-  pre_enquiry_id INT NOT NULL,
-  doc_no VARCHAR(40) NOT NULL,
-  so_date DATETIME NOT NULL,
-  so_type VARCHAR(10) NOT NULL DEFAULT 'TRACTOR',        -- TRACTOR, FM
+  business VARCHAR(5) NOT NULL DEFAULT 'TR',             -- TR tractor, FM farm machinery
+  order_no VARCHAR(50),
+  order_date DATETIME,
+  pre_enquiry_id INT,
+  mst_customer_id INT,
   mst_material_id INT,
   payment_mode_id INT,
   exp_pay_date DATETIME,
@@ -24,7 +26,7 @@ CREATE TABLE IF NOT EXISTS trn_sale_order (
   exchange_model_id INT,
   exchange_price DECIMAL(18,2) NOT NULL DEFAULT 0,
   purchase_year INT,
-  grand_total DECIMAL(18,2) NOT NULL DEFAULT 0,
+  total_amount DECIMAL(18,2) NOT NULL DEFAULT 0,
   margin_amount DECIMAL(18,2) NOT NULL DEFAULT 0,
   status VARCHAR(20) NOT NULL DEFAULT 'OPEN',            -- OPEN, ALLOTTED, DELIVERED, INVOICED, CANCELLED
   pdf_name VARCHAR(300),
@@ -154,22 +156,29 @@ CREATE TABLE inv_doc_sequence (
   PRIMARY KEY (adm_dealer_id, doc_type, fin_year)
 );
 
--- Sales invoices (J09) and stock transfer invoices (J11). invoice_type: SALE (tractor),
--- FM (farm machinery), ST (stock transfer). is_performa Y = proforma, N = final.
-CREATE TABLE trn_sale_invoice (
+-- Sales invoices (J09) and stock transfer invoices (J11): invoice_type SALE (tractor), FM (farm
+-- machinery), ST (stock transfer); is_performa Y = proforma, N = final. The receipts area reads
+-- business, status, is_credit, chasis_no, date_delivered; the spares area keeps its counter-sale
+-- invoices here too (invoice_category ... paid_amount; invoice_type NULL).
+CREATE TABLE IF NOT EXISTS trn_sale_invoice (
   trn_sale_invoice_id INT AUTO_INCREMENT PRIMARY KEY,
   adm_company_id INT NOT NULL,
   adm_dealer_id INT NOT NULL,
   branch_id INT,
-  invoice_type VARCHAR(10) NOT NULL DEFAULT 'SALE',
-  doc_no VARCHAR(40) NOT NULL,
-  invoice_date DATETIME NOT NULL,
+  invoice_type VARCHAR(10),
+  business VARCHAR(5) NOT NULL DEFAULT 'TR',
+  invoice_no VARCHAR(50),
+  invoice_date DATETIME,
   is_performa CHAR(1) NOT NULL DEFAULT 'N',
+  status VARCHAR(20) NOT NULL DEFAULT 'INVOICED',        -- INVOICED, DELIVERED, RETURNED, CANCELLED
+  is_credit TINYINT(1) NOT NULL DEFAULT 0,
   trn_sale_order_id INT,
   allotment_id INT,
   trn_outward_id INT,                                    -- delivery challan, or the stock transfer
   pre_enquiry_id INT,
   mst_customer_id INT,
+  chasis_no VARCHAR(50),
+  date_delivered DATETIME,
   payment_mode_id INT,
   tax_id INT,
   tax_amount DECIMAL(18,2) NOT NULL DEFAULT 0,
@@ -184,15 +193,21 @@ CREATE TABLE trn_sale_invoice (
   finance_scheme_id INT, finance_location VARCHAR(200),
   is_web VARCHAR(5),
   is_cancelled TINYINT(1) NOT NULL DEFAULT 0,
-  is_returned TINYINT(1) NOT NULL DEFAULT 0,
-  return_doc_no VARCHAR(40), return_date DATETIME,
   pdf_name VARCHAR(300),
   certificate_pdf_name VARCHAR(300),
+  -- spares counter-sale invoices
+  invoice_category INT, invoice_pay_type INT, remarks VARCHAR(500), jobcard_id INT,
+  to_dealer_id INT, to_branch_id INT, margin_percent DECIMAL(9,2), margin_amount DECIMAL(18,2),
+  is_foc CHAR(1) NOT NULL DEFAULT 'N',
+  misc_is_discount CHAR(1), misc_desc VARCHAR(200), misc_is_fixed CHAR(1), misc_entered DECIMAL(18,2), misc_calculated DECIMAL(18,2),
+  total_lines INT NOT NULL DEFAULT 0, total_qty INT NOT NULL DEFAULT 0, taxable_amount DECIMAL(18,2) NOT NULL DEFAULT 0,
+  round_off DECIMAL(18,2) NOT NULL DEFAULT 0, paid_amount DECIMAL(18,2) NOT NULL DEFAULT 0,
   c_by INT, c_time DATETIME DEFAULT CURRENT_TIMESTAMP, u_by INT, u_time DATETIME,
-  UNIQUE KEY (doc_no), KEY (adm_dealer_id, invoice_type), KEY (trn_outward_id), KEY (trn_sale_order_id)
+  KEY (invoice_no), KEY (adm_dealer_id, invoice_type), KEY (trn_outward_id), KEY (trn_sale_order_id), KEY (chasis_no),
+  KEY (mst_customer_id)
 );
 
-CREATE TABLE trn_sale_invoice_item (
+CREATE TABLE IF NOT EXISTS trn_sale_invoice_item (
   trn_sale_invoice_item_id INT AUTO_INCREMENT PRIMARY KEY,
   trn_sale_invoice_id INT NOT NULL,
   material_id INT NOT NULL,
@@ -210,20 +225,51 @@ CREATE TABLE trn_sale_invoice_item (
   KEY (trn_sale_invoice_id)
 );
 
--- Receipts against a sales order (collections, J10; the receipts area J14 writes them too)
-CREATE TABLE IF NOT EXISTS trn_sale_receipt (
-  trn_sale_receipt_id INT AUTO_INCREMENT PRIMARY KEY,
+-- Receipts (the receipts area J14 writes them; the same tables as there): collections (J10) sum
+-- what was received against a sales order (ref_kind SALE_ORDER) or its invoice (SALE_INVOICE).
+CREATE TABLE IF NOT EXISTS rcp_reference_type (
+  rcp_reference_type_id INT PRIMARY KEY,
+  module_code VARCHAR(10) NOT NULL,
+  ref_kind VARCHAR(20) NOT NULL,
+  name VARCHAR(100) NOT NULL
+);
+
+CREATE TABLE IF NOT EXISTS rcp_receipt_dncn_hdr (
+  rcp_receipt_dncn_hdr_id INT AUTO_INCREMENT PRIMARY KEY,
   adm_company_id INT NOT NULL,
   adm_dealer_id INT NOT NULL,
   branch_id INT,
-  trn_sale_order_id INT NOT NULL,
-  receipt_no VARCHAR(40) NOT NULL,
-  receipt_date DATETIME NOT NULL,
+  business VARCHAR(5) NOT NULL DEFAULT 'TR',
+  receipt_kind VARCHAR(10) NOT NULL DEFAULT 'RECEIPT',
+  module_code VARCHAR(10) NOT NULL,
+  document_no VARCHAR(50) NOT NULL,
+  document_date DATETIME NOT NULL,
+  reference_type_id INT NOT NULL,
+  reference_id INT NOT NULL,
+  srv_jobcard_id INT,
+  receipt_type_id INT,
+  mst_customer_id INT,
+  invoice_amount DECIMAL(18,2) NOT NULL DEFAULT 0,
+  total_amount DECIMAL(18,2) NOT NULL DEFAULT 0,
+  payable_amount DECIMAL(18,2) NOT NULL DEFAULT 0,
+  remarks VARCHAR(500),
+  pdf_name VARCHAR(300),
+  c_by INT, c_time DATETIME DEFAULT CURRENT_TIMESTAMP, u_by INT, u_time DATETIME,
+  UNIQUE KEY (document_no),
+  KEY (reference_type_id, reference_id)
+);
+
+CREATE TABLE IF NOT EXISTS rcp_receipt_dncn_dtl (
+  rcp_receipt_dncn_dtl_id INT AUTO_INCREMENT PRIMARY KEY,
+  receipt_dncn_hdr_id INT NOT NULL,
   payment_mode_id INT,
-  amount DECIMAL(18,2) NOT NULL,
-  is_cancelled TINYINT(1) NOT NULL DEFAULT 0,
-  c_by INT, c_time DATETIME DEFAULT CURRENT_TIMESTAMP,
-  KEY (trn_sale_order_id)
+  payment_no VARCHAR(100),
+  payment_date DATETIME,
+  bank_name VARCHAR(200),
+  bank_location VARCHAR(200),
+  received_amount DECIMAL(18,2) NOT NULL DEFAULT 0,
+  remarks VARCHAR(500),
+  KEY (receipt_dncn_hdr_id)
 );
 
 -- Warranty registration coupons (J50)
