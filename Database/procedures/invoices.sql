@@ -68,7 +68,7 @@ SELECT so.trn_sale_order_id AS SalesOrderId, so.pre_enquiry_id AS so_enquiry_id,
   LEFT JOIN adm_reference_list pm ON pm.ref_list_id = so.payment_mode_id
   LEFT JOIN mst_finance_scheme fs ON fs.finance_scheme_id = so.finance_scheme_id
   LEFT JOIN mst_model em ON em.mst_model_id = so.exchange_model_id
-  LEFT JOIN mst_manufacturer mf ON mf.mst_manufacturer_id = so.exchange_manufacturer_id
+  LEFT JOIN mst_manufacturer mf ON mf.manufacturer_id = so.exchange_manufacturer_id
   LEFT JOIN mst_material amat ON amat.mst_material_id = al.mst_material_id
   LEFT JOIN mst_model am ON am.mst_model_id = amat.mst_model_id
   LEFT JOIN mst_employee ie ON ie.mst_employee_id = dc.installer_id;

@@ -6,7 +6,7 @@
 INSERT INTO mst_finance_scheme (finance_scheme_id, name) VALUES
  (4001, 'State Bank of India - Tractor Loan'), (4002, 'Punjab National Bank - Kisan Loan');
 
-INSERT INTO mst_manufacturer (mst_manufacturer_id, name) VALUES (4001, 'Mahindra'), (4002, 'Sonalika');
+INSERT INTO mst_manufacturer (manufacturer_id, code, name, is_competitor) VALUES (4001, 'MAH', 'Mahindra', 'Y'), (4002, 'SON', 'Sonalika', 'Y');
 
 INSERT INTO mst_oe_make_group (make_group_id, name) VALUES (4001, 'Rear Tyre'), (4002, 'Battery');
 INSERT INTO mst_oe_make (make_id, make_group_id, name) VALUES (4001, 4001, 'MRF'), (4002, 4001, 'Apollo'), (4003, 4002, 'Exide');

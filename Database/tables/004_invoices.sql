@@ -126,9 +126,12 @@ CREATE TABLE IF NOT EXISTS mst_finance_scheme (
 );
 
 CREATE TABLE IF NOT EXISTS mst_manufacturer (
-  mst_manufacturer_id INT AUTO_INCREMENT PRIMARY KEY,
+  manufacturer_id INT AUTO_INCREMENT PRIMARY KEY,
+  code VARCHAR(20),
   name VARCHAR(100) NOT NULL,
-  is_active TINYINT(1) NOT NULL DEFAULT 1
+  is_competitor CHAR(1) NOT NULL DEFAULT 'N',
+  is_active TINYINT(1) NOT NULL DEFAULT 1,
+  c_time DATETIME DEFAULT CURRENT_TIMESTAMP, u_time DATETIME
 );
 
 -- OE lookups (as the sales-order area makes them): groups (tyres, battery), makes, tyre types
