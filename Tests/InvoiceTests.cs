@@ -90,7 +90,7 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("$200", (string)Post("SaveInvoice2", Invoice(4009, "N", DateTime.Now.ToString("dd-MM-yyyy")))["Type"]);
             string type = (string)Post("SaveInvoice2", Invoice(4007, "N", "12-11-2026"))["Type"];
             Assert.StartsWith("$400|Invoice Date Cannot be Less Than Previous Invoice Date " + DateTime.Now.ToString("dd-MM-yyyy"), type);
-            Assert.Equal(0L, Convert.ToInt64(Db("SELECT COUNT(*) FROM trn_sale_invoice WHERE trn_outward_id = 4017")));
+            Assert.Equal(0L, Convert.ToInt64(Db("SELECT COUNT(*) FROM trn_sale_invoice WHERE sal_delivery_challan_id = 4017")));
         }
 
         [Fact]
@@ -100,7 +100,7 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("$400|Invalid Allotment", (string)Post("SaveInvoice2FM", Invoice(4003, "N", allotment: 4001))["Type"]);
             var noMaterial = new { UserId = 2, CompanyId = 1, DealerId = 1, SalesOrderId = 4003, AllotmentId = 4003, DeliveryChallanId = 4013, Items = new[] { new { MaterialId = 0, Qty = 1 } } };
             Assert.Equal("$400|Invalid Document", (string)Post("SaveInvoice2FM", noMaterial)["Type"]);
-            Assert.Equal(0L, Convert.ToInt64(Db("SELECT COUNT(*) FROM trn_sale_invoice WHERE trn_outward_id = 4013")));
+            Assert.Equal(0L, Convert.ToInt64(Db("SELECT COUNT(*) FROM trn_sale_invoice WHERE sal_delivery_challan_id = 4013")));
         }
 
         [Fact]
@@ -177,9 +177,62 @@ namespace Zalbevan.CDMS.Tests
             Assert.Contains(dash["FinancialYears"], x => (bool)x["IsSelected"]);
             Assert.DoesNotContain(dash["ModelDD"], x => (string)x["DDType"] == "Dealer" && (int)x["Id"] == 2);
 
-            var counts = Api.Read<JObject>(Api.Post("API/CDMS/Sales/GetFilterPreSalesDashboard", new { UserId = 2, YearId = 4002 }));
-            long orders = Convert.ToInt64(Db("SELECT COUNT(*) FROM trn_sale_order WHERE adm_dealer_id = 1 AND status <> 'CANCELLED'"));
+            var counts = Api.Read<JObject>(Api.Post("API/CDMS/Sales/GetFilterPreSalesDashboard", new { UserId = 2, YearId = 4002, BranchId = 2 }));
+            long orders = Convert.ToInt64(Db("SELECT COUNT(*) FROM sal_sales_order WHERE adm_dealer_id = 1 AND branch_id = 2 AND status <> 'CANCELLED'"));
             Assert.Equal(orders, (long)counts["Data"]["SaleData"].Single(x => (string)x["Name"] == "Sales Orders")["Counts"]);
+        }
+
+        [Fact]
+        public void J09_An_order_saved_allotted_and_delivered_through_the_sales_screens_is_invoiced_and_paid_against()
+        {
+            string today = DateTime.Today.ToString("dd-MM-yyyy");
+            var so = Post("SaveSalesOrderNew", new
+            {
+                UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1,
+                SalesOrders = new[] { new { SaleOrderId = 0, SaleOrderDate = today, EnquiryId = 4021, ModelId = 2, Amount = 690000m, PaymentModeId = 4,
+                    SyncId = 904021L, DelveryDate = DateTime.Today.AddDays(7), ExpectedPaymentDate = DateTime.Today.AddDays(5) } }
+            });
+            int order = (int)JArray.Parse((string)so["Text"])[0]["SaleOrderId"];
+            int allotment = int.Parse((string)Post("SaveAllotmentWithOENew", new
+            {
+                UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1, SalesOrderId = order, ChasisNo = "ZTI4000021", EngineNo = "ZEI4000021",
+                Material = "ZT45-2WD-RED", Colour = "Red"
+            })["Text"]);
+            string now = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+            var dc = Post("SaveDeliveryChallanNew", new
+            {
+                UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1,
+                DeliveryChallans = new[] { new { DeliveryChallanId = 0, AllotmentId = allotment, SalesOrderId = order, ChasisNo = "ZTI4000021",
+                    DeliveryTypeId = 1, InstallerId = 3001, InstallDate = now, DeliveryDate = now, CheckListIds = new[] { 1, 2 }, SyncId = 914021L } }
+            });
+            int challan = (int)JArray.Parse((string)dc["Text"])[0]["Result"];
+
+            var pending = JObject.Parse((string)Post("GetInvoices", new { UserId = 2, CompanyId = 1, DealerId = 1 })["Text"])["PendingInvoices"]
+                .Single(x => (int)x["SalesOrderId"] == order);
+            Assert.Equal(allotment, (int)pending["AllotmentId"]);
+            Assert.Equal("ZTI4000021", (string)pending["AllotmentTractorChasisNo"]);
+
+            var inv = Post("SaveInvoice2New", new
+            {
+                UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1, SalesOrderId = order, AllotmentId = allotment, DeliveryChallanId = challan,
+                EnquiryId = 4021, IsPerforma = "N", InvoiceDate = today, ModeofPaymentId = 4,
+                Items = new[] { new { MaterialId = MaterialId("ZT45-2WD-RED"), Qty = 1, Amount = 600000m } }
+            });
+            Assert.Equal("$200", (string)inv["Type"]);
+            int invoice = (int)JObject.Parse((string)inv["Text"])["Id"];
+            Assert.Equal("INVOICED|" + challan, Db("SELECT CONCAT(s.status, '|', i.sal_delivery_challan_id) FROM trn_sale_invoice i " +
+                "JOIN sal_sales_order s ON s.sal_sales_order_id = i.sal_sales_order_id WHERE i.trn_sale_invoice_id = @p0", invoice));
+
+            var receipt = Api.Read<JObject>(Api.Post("API/CDMS/Receipt/SaveReceipt", new
+            {
+                UserId = 2, BranchId = 1, DealerId = 1, CompanyId = 1, Module = "SAL", ReceiptDate = today, ReferenceId = invoice,
+                ReferenceTypeId = 2, ReceiptTypeId = 10, ReceiptAmount = 100000m, Remarks = "chain",
+                Payments = new[] { new { PaymentTypeId = 4, PaymentNo = "", PaymentDate = "", BankName = "", BankLocation = "", Amount = 100000m, Remarks = "" } }
+            }));
+            Assert.Equal("$200", (string)receipt["Type"]);
+            var due = JObject.Parse((string)Post("GetCollectionInvoices", new { UserId = 2, CompanyId = 1, DealerId = 1 })["Text"])["GeneratedInvoices"]
+                .Single(x => (int)x["SalesOrderId"] == order);
+            Assert.Equal(100000m, (decimal)due["PaidAmount"]);
         }
 
         [Fact]

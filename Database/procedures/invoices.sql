@@ -33,42 +33,47 @@ END $$
 
 DELIMITER ;
 
--- One row per sales order with its latest allotment, delivery challan and invoice (not
--- cancelled) and the amount received against it.
+-- One row per sales order (the sales-order area's sal_sales_order) with its latest allotment
+-- (sal_allotment) and delivery challan (sal_delivery_challan) not cancelled, its latest sale
+-- invoice not cancelled and the amount received against it. so_type: TRACTOR or FM.
+-- so_grand_total: the order's price with its accessories and machinery, as its PDF prints it.
 CREATE OR REPLACE VIEW v_inv_sale_doc AS
-SELECT so.trn_sale_order_id AS SalesOrderId, so.pre_enquiry_id AS so_enquiry_id, so.adm_company_id AS so_company_id,
-       so.adm_dealer_id AS so_dealer_id, so.branch_id AS so_branch_id, IF(so.business = 'FM', 'FM', 'TRACTOR') AS so_type, so.status AS so_status,
-       so.order_no AS so_doc_no, so.order_date AS so_dt, DATE_FORMAT(so.order_date, '%d-%m-%Y %H:%i') AS so_time,
-       DATE_FORMAT(so.exp_pay_date, '%d-%m-%Y') AS exp_pay_date, so.payment_mode_id, pm.ref_list_name AS payment_mode_name,
-       so.finance_scheme_id, fs.name AS finance_scheme_name, so.finance_location,
-       so.exchange_model_id, em.name AS exchange_model_name, so.exchange_manufacturer_id, mf.name AS exchange_manufacturer_name,
-       so.exchange_price, so.purchase_year, so.total_amount AS so_grand_total, so.margin_amount,
-       al.trn_outward_id AS AllotmentId, al.doc_no AS AllotmentCode, DATE_FORMAT(al.doc_date, '%d-%m-%Y') AS allotmentDate,
-       al.chasis_no, al.eng_no, al.colour, am.name AS model, al.mst_material_id AS allot_material_id,
-       dc.trn_outward_id AS DeliverytId, dc.doc_no AS DeliveryCode, DATE_FORMAT(dc.doc_date, '%d-%m-%Y') AS DeliveryDate,
-       dc.doc_date AS dc_dt, dc.installer_id, TRIM(CONCAT_WS(' ', ie.name, ie.last_name)) AS installer_name,
-       DATE_FORMAT(dc.install_date, '%d-%m-%Y') AS install_date, dc.is_trade_plate, dc.comm_reason_id,
-       dc.non_comm_reason1_id, dc.non_comm_reason2_id,
+SELECT so.sal_sales_order_id AS SalesOrderId, so.pre_enquiry_id AS so_enquiry_id, so.adm_company_id AS so_company_id,
+       so.adm_dealer_id AS so_dealer_id, so.branch_id AS so_branch_id, IF(so.order_type = 'FM', 'FM', 'TRACTOR') AS so_type, so.status AS so_status,
+       so.sale_order_no AS so_doc_no, so.sale_order_date AS so_dt, DATE_FORMAT(so.sale_order_date, '%d-%m-%Y %H:%i') AS so_time,
+       DATE_FORMAT(so.expected_payment_date, '%d-%m-%Y') AS exp_pay_date, so.payment_mode_id, pm.ref_list_name AS payment_mode_name,
+       so.finance_scheme_id, fs.name AS finance_scheme_name, so.finance_institution_village AS finance_location,
+       so.exchange_model_id, IFNULL(em.name, so.exchanged_tractor_model_name) AS exchange_model_name,
+       em.mst_manufacturer_id AS exchange_manufacturer_id, mf.name AS exchange_manufacturer_name,
+       IFNULL(so.exchange_amount, 0) AS exchange_price, so.exchange_model_year AS purchase_year,
+       so.amount + IFNULL((SELECT SUM(x.net_amount) FROM sal_sales_order_accessory x WHERE x.sal_sales_order_id = so.sal_sales_order_id), 0)
+         + IFNULL(so.machinery_amount, 0) AS so_grand_total, IFNULL(so.margin_amount, 0) AS margin_amount,
+       al.sal_allotment_id AS AllotmentId, al.allotment_no AS AllotmentCode, DATE_FORMAT(al.allotment_date, '%d-%m-%Y') AS allotmentDate,
+       al.chasis_no, al.engine_no AS eng_no, al.colour, am.name AS model, al.mst_material_id AS allot_material_id,
+       dc.sal_delivery_challan_id AS DeliverytId, dc.delivery_no AS DeliveryCode, DATE_FORMAT(dc.delivery_date, '%d-%m-%Y') AS DeliveryDate,
+       dc.delivery_date AS dc_dt, dc.installer_id, TRIM(CONCAT_WS(' ', ie.name, ie.last_name)) AS installer_name,
+       DATE_FORMAT(dc.install_date, '%d-%m-%Y') AS install_date, IFNULL(dc.is_trade_plate, 'N') AS is_trade_plate,
+       dc.commreason_id AS comm_reason_id, dc.noncommreason_id1 AS non_comm_reason1_id, dc.noncommreason_id2 AS non_comm_reason2_id,
        inv.trn_sale_invoice_id AS invoice_id, inv.invoice_no AS inv_doc_no, DATE_FORMAT(inv.invoice_date, '%d-%m-%Y') AS invoicedate,
        inv.invoice_date AS inv_dt, inv.tax_id, inv.tax_amount, inv.is_performa, inv.grand_total AS inv_grand_total,
        IFNULL((SELECT SUM(rd.received_amount) FROM rcp_receipt_dncn_hdr rh
                  JOIN rcp_reference_type rt ON rt.rcp_reference_type_id = rh.reference_type_id
                  JOIN rcp_receipt_dncn_dtl rd ON rd.receipt_dncn_hdr_id = rh.rcp_receipt_dncn_hdr_id
                 WHERE rh.adm_dealer_id = so.adm_dealer_id
-                  AND ((rt.ref_kind = 'SALE_ORDER' AND rh.reference_id = so.trn_sale_order_id)
+                  AND ((rt.ref_kind = 'SALE_ORDER' AND rh.reference_id = so.sal_sales_order_id)
                        OR (rt.ref_kind = 'SALE_INVOICE' AND rh.reference_id IN (SELECT x.trn_sale_invoice_id FROM trn_sale_invoice x
-                             WHERE x.trn_sale_order_id = so.trn_sale_order_id AND x.invoice_type IN ('SALE', 'FM'))))), 0) AS paid_amt
-  FROM trn_sale_order so
-  LEFT JOIN trn_outward al ON al.trn_outward_id = (SELECT MAX(x.trn_outward_id) FROM trn_outward x
-              WHERE x.trn_sale_order_id = so.trn_sale_order_id AND x.outward_type = 'ALLOT' AND x.is_cancelled = 0)
-  LEFT JOIN trn_outward dc ON dc.trn_outward_id = (SELECT MAX(x.trn_outward_id) FROM trn_outward x
-              WHERE x.trn_sale_order_id = so.trn_sale_order_id AND x.outward_type = 'DC' AND x.is_cancelled = 0)
+                             WHERE x.sal_sales_order_id = so.sal_sales_order_id AND x.invoice_type IN ('SALE', 'FM'))))), 0) AS paid_amt
+  FROM sal_sales_order so
+  LEFT JOIN sal_allotment al ON al.sal_allotment_id = (SELECT MAX(x.sal_allotment_id) FROM sal_allotment x
+              WHERE x.sal_sales_order_id = so.sal_sales_order_id AND x.status <> 'CANCELLED')
+  LEFT JOIN sal_delivery_challan dc ON dc.sal_delivery_challan_id = (SELECT MAX(x.sal_delivery_challan_id) FROM sal_delivery_challan x
+              WHERE x.sal_sales_order_id = so.sal_sales_order_id AND x.status <> 'CANCELLED')
   LEFT JOIN trn_sale_invoice inv ON inv.trn_sale_invoice_id = (SELECT MAX(x.trn_sale_invoice_id) FROM trn_sale_invoice x
-              WHERE x.trn_sale_order_id = so.trn_sale_order_id AND x.invoice_type IN ('SALE', 'FM') AND x.is_cancelled = 0)
+              WHERE x.sal_sales_order_id = so.sal_sales_order_id AND x.invoice_type IN ('SALE', 'FM') AND x.is_cancelled = 0)
   LEFT JOIN adm_reference_list pm ON pm.ref_list_id = so.payment_mode_id
   LEFT JOIN mst_finance_scheme fs ON fs.finance_scheme_id = so.finance_scheme_id
   LEFT JOIN mst_model em ON em.mst_model_id = so.exchange_model_id
-  LEFT JOIN mst_manufacturer mf ON mf.manufacturer_id = so.exchange_manufacturer_id
+  LEFT JOIN mst_manufacturer mf ON mf.manufacturer_id = em.mst_manufacturer_id
   LEFT JOIN mst_material amat ON amat.mst_material_id = al.mst_material_id
   LEFT JOIN mst_model am ON am.mst_model_id = amat.mst_model_id
   LEFT JOIN mst_employee ie ON ie.mst_employee_id = dc.installer_id;
@@ -113,17 +118,18 @@ proc: BEGIN
   SET v_perf = UPPER(TRIM(IFNULL(is_performa, 'N')));
   IF fn_psl_valid_user(user_id, dealer_id, company_id) = 0 THEN SET v_result = -1;
   ELSE
-    SELECT so.pre_enquiry_id, so.branch_id INTO v_enq, v_so_branch FROM trn_sale_order so
-     WHERE so.trn_sale_order_id = salesorder_id AND so.adm_dealer_id = dealer_id AND so.adm_company_id = company_id
+    SELECT so.pre_enquiry_id, so.branch_id INTO v_enq, v_so_branch FROM sal_sales_order so
+     WHERE so.sal_sales_order_id = salesorder_id AND so.adm_dealer_id = dealer_id AND so.adm_company_id = company_id
        AND so.status <> 'CANCELLED';
     IF v_enq IS NULL THEN SET v_result = -3;
     ELSEIF IFNULL(enquiry_id, 0) > 0 AND enquiry_id <> v_enq THEN SET v_result = -2;
-    ELSEIF NOT EXISTS (SELECT 1 FROM trn_outward a WHERE a.trn_outward_id = allotment_id AND a.outward_type = 'ALLOT'
-                        AND a.trn_sale_order_id = salesorder_id AND a.is_cancelled = 0) THEN SET v_result = -4;
+    ELSEIF NOT EXISTS (SELECT 1 FROM sal_allotment a WHERE a.sal_allotment_id = allotment_id
+                        AND a.sal_sales_order_id = salesorder_id AND a.status <> 'CANCELLED') THEN SET v_result = -4;
     ELSE
-      SELECT d.doc_date, d.chasis_no, d.eng_no INTO v_dc_date, v_chasis, v_eng FROM trn_outward d
-       WHERE d.trn_outward_id = deliverychallan_id AND d.outward_type = 'DC' AND d.trn_sale_order_id = salesorder_id
-         AND d.is_cancelled = 0;
+      SELECT d.delivery_date, d.chasis_no, a.engine_no INTO v_dc_date, v_chasis, v_eng
+        FROM sal_delivery_challan d JOIN sal_allotment a ON a.sal_allotment_id = d.sal_allotment_id
+       WHERE d.sal_delivery_challan_id = deliverychallan_id AND d.sal_sales_order_id = salesorder_id
+         AND d.status <> 'CANCELLED';
       IF v_dc_date IS NULL THEN SET v_result = -5;
       ELSEIF v_perf NOT IN ('Y', 'N') THEN SET v_result = -7;
       END IF;
@@ -139,13 +145,13 @@ proc: BEGIN
   SET v_date = IFNULL(fn_psl_date(invoice_date), NOW());
   IF IFNULL(invoice_id, 0) > 0 THEN
     SELECT i.is_performa INTO v_old_perf FROM trn_sale_invoice i
-     WHERE i.trn_sale_invoice_id = invoice_id AND i.adm_dealer_id = dealer_id AND i.trn_outward_id = deliverychallan_id
-       AND i.is_cancelled = 0;
+     WHERE i.trn_sale_invoice_id = invoice_id AND i.adm_dealer_id = dealer_id AND i.sal_delivery_challan_id = deliverychallan_id
+       AND i.invoice_type IN ('SALE', 'FM') AND i.is_cancelled = 0;
   END IF;
   IF v_n = 0 OR (IFNULL(invoice_id, 0) > 0 AND v_old_perf IS NULL) THEN SET v_result = -6;
   ELSEIF v_old_perf = 'N' THEN SET v_result = -8;
   ELSEIF DATE(v_date) < DATE(v_dc_date) THEN SET v_result = -9;
-  ELSEIF IFNULL(invoice_id, 0) = 0 AND EXISTS (SELECT 1 FROM trn_sale_invoice i WHERE i.trn_outward_id = deliverychallan_id
+  ELSEIF IFNULL(invoice_id, 0) = 0 AND EXISTS (SELECT 1 FROM trn_sale_invoice i WHERE i.sal_delivery_challan_id = deliverychallan_id
            AND i.invoice_type IN ('SALE', 'FM') AND i.is_cancelled = 0) THEN SET v_result = -10;
   ELSEIF v_perf = 'N' THEN
     SELECT MAX(i.invoice_date) INTO v_prev FROM trn_sale_invoice i
@@ -178,7 +184,7 @@ proc: BEGIN
     DELETE FROM trn_sale_invoice_item WHERE trn_sale_invoice_id = v_inv_id;
   ELSE
     INSERT INTO trn_sale_invoice (adm_company_id, adm_dealer_id, branch_id, invoice_type, business, invoice_no, invoice_date,
-      is_performa, status, trn_sale_order_id, allotment_id, trn_outward_id, pre_enquiry_id, mst_customer_id, chasis_no,
+      is_performa, status, sal_sales_order_id, sal_allotment_id, sal_delivery_challan_id, pre_enquiry_id, mst_customer_id, chasis_no,
       date_delivered, payment_mode_id, tax_id, tax_amount, customer_name, father_name, address, district_id, tehsil_id,
       village_id, pincode, finance_scheme_id, finance_location, is_web, c_by)
     VALUES (company_id, dealer_id, IF(IFNULL(branch_id, 0) > 0, branch_id, v_so_branch), p_type, IF(p_type = 'FM', 'FM', 'TR'),
@@ -230,8 +236,8 @@ proc: BEGIN
        SET ch.status = 'SOLD', ch.invoice_no = v_doc, ch.invoice_date = v_date, ch.mst_customer_id = v_cust,
            ch.sale_date = v_date, ch.u_by = user_id, ch.u_time = NOW()
      WHERE ch.chasis_no = v_chasis;
-    UPDATE trn_sale_order so SET so.status = 'INVOICED', so.u_by = user_id, so.u_time = NOW()
-     WHERE so.trn_sale_order_id = salesorder_id;
+    UPDATE sal_sales_order so SET so.status = 'INVOICED', so.u_by = user_id, so.u_time = NOW()
+     WHERE so.sal_sales_order_id = salesorder_id;
   END IF;
   COMMIT;
   SELECT v_inv_id AS result, v_doc AS doc_code, '' AS PrvInvoiceDate;
@@ -340,21 +346,29 @@ BEGIN
 END $$
 
 -- Detail sets of the listed sales orders, in the order p_sets names them (comma separated):
--- CHK challan checklist, SOI sales order lines, INVI invoice lines, SOF sales order files,
--- DCF challan files, ALF allotment files.
+-- CHK challan checklist (the ids the challan keeps, comma separated, one row each), SOI sales
+-- order lines (accessories), INVI invoice lines, SOF sales order files, DCF challan files, ALF
+-- allotment files (files not deleted).
 DROP PROCEDURE IF EXISTS inv_emit_set $$
 CREATE PROCEDURE inv_emit_set(IN p_set VARCHAR(10))
 BEGIN
   IF p_set = 'CHK' THEN
-    SELECT c.trn_delivery_checklist_id, c.delivery_checklist_id, c.trn_outward_id
-      FROM trn_delivery_checklist c
-     WHERE c.trn_outward_id IN (SELECT s.DeliverytId FROM tmp_inv_so t JOIN v_inv_sale_doc s ON s.SalesOrderId = t.so_id);
+    SELECT dc.sal_delivery_challan_id * 100 + j.ord AS trn_delivery_checklist_id, j.id AS delivery_checklist_id,
+           dc.sal_delivery_challan_id AS trn_outward_id
+      FROM sal_delivery_challan dc
+      JOIN JSON_TABLE(CONCAT('["', REPLACE(REPLACE(IFNULL(dc.checklist, ''), ' ', ''), ',', '","'), '"]'), '$[*]'
+             COLUMNS (ord FOR ORDINALITY, id VARCHAR(20) PATH '$')) j
+     WHERE dc.sal_delivery_challan_id IN (SELECT s.DeliverytId FROM tmp_inv_so t JOIN v_inv_sale_doc s ON s.SalesOrderId = t.so_id)
+       AND j.id REGEXP '^[0-9]+$'
+     ORDER BY dc.sal_delivery_challan_id, j.ord;
   ELSEIF p_set = 'SOI' THEN
-    SELECT so.pre_enquiry_id AS enquiry_id, i.material_id, m.name, i.qty_ordered, i.amount, i.discount_type, i.discount,
-           i.line_net_amount, i.tax_id, i.tax_amount, i.tax_percent, i.is_machinery AS IsMachinery
-      FROM trn_sale_order_item i JOIN trn_sale_order so ON so.trn_sale_order_id = i.trn_sale_order_id
-      LEFT JOIN mst_material m ON m.mst_material_id = i.material_id
-     WHERE i.trn_sale_order_id IN (SELECT t.so_id FROM tmp_inv_so t);
+    SELECT so.pre_enquiry_id AS enquiry_id, i.mst_material_id AS material_id, m.name, i.qty AS qty_ordered, i.amount,
+           i.discount_type, IFNULL(i.discount_value, 0) AS discount, IFNULL(i.net_amount, 0) AS line_net_amount, i.tax_id,
+           IFNULL(i.tax_amount, 0) AS tax_amount, IFNULL(m.tax_percent, 0) AS tax_percent,
+           IF(m.material_type = 'IMPLEMENT', 'Y', 'N') AS IsMachinery
+      FROM sal_sales_order_accessory i JOIN sal_sales_order so ON so.sal_sales_order_id = i.sal_sales_order_id
+      LEFT JOIN mst_material m ON m.mst_material_id = i.mst_material_id
+     WHERE i.sal_sales_order_id IN (SELECT t.so_id FROM tmp_inv_so t);
   ELSEIF p_set = 'INVI' THEN
     SELECT inv.pre_enquiry_id AS enquiry_id, i.material_id, m.name, i.qty AS qty_ordered, i.amount, i.discount_type,
            i.discount, i.net_amount AS line_net_amount, i.tax_id, i.tax_amount, i.tax_percent, i.is_machinery AS IsMachinery
@@ -362,14 +376,22 @@ BEGIN
       LEFT JOIN mst_material m ON m.mst_material_id = i.material_id
      WHERE inv.trn_sale_invoice_id IN (SELECT s.invoice_id FROM tmp_inv_so t JOIN v_inv_sale_doc s ON s.SalesOrderId = t.so_id);
   ELSEIF p_set = 'SOF' THEN
-    SELECT f.trn_sale_order_file_id, f.so_id, f.id_type_id, r.ref_list_name AS id_type_name, f.image_name
-      FROM trn_sale_order_file f LEFT JOIN adm_reference_list r ON r.ref_list_id = f.id_type_id
-     WHERE f.so_id IN (SELECT t.so_id FROM tmp_inv_so t);
-  ELSEIF p_set IN ('DCF', 'ALF') THEN
-    SELECT f.trn_outward_file_id, f.trn_outward_id, f.id_type_id, r.ref_list_name AS id_type_name, f.image_name
-      FROM trn_outward_file f LEFT JOIN adm_reference_list r ON r.ref_list_id = f.id_type_id
-     WHERE f.trn_outward_id IN (SELECT IF(p_set = 'DCF', s.DeliverytId, s.AllotmentId)
-                                  FROM tmp_inv_so t JOIN v_inv_sale_doc s ON s.SalesOrderId = t.so_id);
+    SELECT f.sal_sales_order_file_id AS trn_sale_order_file_id, f.sal_sales_order_id AS so_id, f.idtype_id AS id_type_id,
+           r.ref_list_name AS id_type_name, f.file_name AS image_name
+      FROM sal_sales_order_file f LEFT JOIN adm_reference_list r ON r.ref_list_id = f.idtype_id
+     WHERE f.is_active = 1 AND f.sal_sales_order_id IN (SELECT t.so_id FROM tmp_inv_so t);
+  ELSEIF p_set = 'DCF' THEN
+    SELECT f.sal_delivery_challan_file_id AS trn_outward_file_id, f.sal_delivery_challan_id AS trn_outward_id,
+           0 AS id_type_id, '' AS id_type_name, f.file_name AS image_name
+      FROM sal_delivery_challan_file f
+     WHERE f.is_active = 1
+       AND f.sal_delivery_challan_id IN (SELECT s.DeliverytId FROM tmp_inv_so t JOIN v_inv_sale_doc s ON s.SalesOrderId = t.so_id);
+  ELSEIF p_set = 'ALF' THEN
+    SELECT f.sal_allotment_file_id AS trn_outward_file_id, f.sal_allotment_id AS trn_outward_id,
+           0 AS id_type_id, '' AS id_type_name, f.file_name AS image_name
+      FROM sal_allotment_file f
+     WHERE f.is_active = 1
+       AND f.sal_allotment_id IN (SELECT s.AllotmentId FROM tmp_inv_so t JOIN v_inv_sale_doc s ON s.SalesOrderId = t.so_id);
   END IF;
 END $$
 
@@ -488,7 +510,7 @@ BEGIN
      AND (IFNULL(p_branch, 0) = 0 OR e.branch_id = p_branch)
      AND (p_type IS NULL OR e.enquiry_type = p_type)
      AND e.current_stage <> 'CLOSED'
-     AND NOT EXISTS (SELECT 1 FROM trn_sale_order so WHERE so.pre_enquiry_id = e.pre_enquiry_id AND so.status <> 'CANCELLED')
+     AND NOT EXISTS (SELECT 1 FROM sal_sales_order so WHERE so.pre_enquiry_id = e.pre_enquiry_id AND so.status <> 'CANCELLED')
      AND (v_from IS NULL OR DATE(e.enquiry_date) >= DATE(v_from))
      AND (v_to IS NULL OR DATE(e.enquiry_date) <= DATE(v_to))
    ORDER BY e.enquiry_date DESC, e.pre_enquiry_id DESC;
@@ -522,18 +544,19 @@ BEGIN
   ELSE
     SELECT c.mst_customer_id, IFNULL(NULLIF(i.customer_name, ''), c.customer_name) AS firstname,
            CONCAT_WS(', ', vil.name, dis.name) AS CustomerLocation, dc.chasis_no, e.enquiry_no,
-           dc.doc_no AS DeliveryNo, dc.trn_outward_id, DATE_FORMAT(dc.doc_date, '%d-%m-%Y') AS date_delivered,
-           i.invoice_no AS InvoiceNo, so.trn_sale_order_id, i.trn_sale_invoice_id,
-           DATE_FORMAT(i.invoice_date, '%d-%m-%Y') AS date_invoiced, so.order_no AS SaleOrderNo,
+           dc.delivery_no AS DeliveryNo, dc.sal_delivery_challan_id AS trn_outward_id, DATE_FORMAT(dc.delivery_date, '%d-%m-%Y') AS date_delivered,
+           i.invoice_no AS InvoiceNo, so.sal_sales_order_id AS trn_sale_order_id, i.trn_sale_invoice_id,
+           DATE_FORMAT(i.invoice_date, '%d-%m-%Y') AS date_invoiced, so.sale_order_no AS SaleOrderNo,
            m.image_name AS model_image, dis.name AS City, vil.name AS Village
       FROM trn_sale_invoice i
-      JOIN trn_sale_order so ON so.trn_sale_order_id = i.trn_sale_order_id
-      JOIN trn_outward dc ON dc.trn_outward_id = i.trn_outward_id
+      JOIN sal_sales_order so ON so.sal_sales_order_id = i.sal_sales_order_id
+      JOIN sal_delivery_challan dc ON dc.sal_delivery_challan_id = i.sal_delivery_challan_id
+      JOIN sal_allotment al ON al.sal_allotment_id = dc.sal_allotment_id
       JOIN pre_enquiry e ON e.pre_enquiry_id = i.pre_enquiry_id
       JOIN mst_customer c ON c.mst_customer_id = i.mst_customer_id
       LEFT JOIN mst_village vil ON vil.mst_village_id = c.mst_village_id
       LEFT JOIN mst_district dis ON dis.mst_district_id = c.mst_district_id
-      LEFT JOIN mst_material mat ON mat.mst_material_id = dc.mst_material_id
+      LEFT JOIN mst_material mat ON mat.mst_material_id = al.mst_material_id
       LEFT JOIN mst_model m ON m.mst_model_id = mat.mst_model_id
      WHERE i.adm_dealer_id = dealer_id AND i.adm_company_id = company_id AND i.is_performa = 'N' AND i.is_cancelled = 0
        AND i.invoice_type IN ('SALE', 'FM')
@@ -703,9 +726,10 @@ BEGIN
       FROM trn_sale_invoice i
       JOIN adm_dealer d ON d.adm_dealer_id = i.adm_dealer_id
       JOIN adm_company co ON co.adm_company_id = i.adm_company_id
-      JOIN trn_outward dc ON dc.trn_outward_id = i.trn_outward_id
+      JOIN sal_delivery_challan dc ON dc.sal_delivery_challan_id = i.sal_delivery_challan_id
+      JOIN sal_allotment al ON al.sal_allotment_id = dc.sal_allotment_id
       LEFT JOIN trn_chassis ch ON ch.chasis_no = dc.chasis_no
-      LEFT JOIN mst_material m ON m.mst_material_id = IFNULL(ch.mst_material_id, dc.mst_material_id)
+      LEFT JOIN mst_material m ON m.mst_material_id = IFNULL(ch.mst_material_id, al.mst_material_id)
       LEFT JOIN mst_model md ON md.mst_model_id = m.mst_model_id
       LEFT JOIN mst_variant v ON v.mst_variant_id = m.mst_variant_id
       LEFT JOIN mst_fuel fu ON fu.fuel_id = v.fuel_id
@@ -733,25 +757,8 @@ BEGIN
   END IF;
 END $$
 
--- Shared with the sales-order area (the same procedures there): the dealer logo file name (no
--- row: no logo) and the company branding the PDFs print.
-CREATE PROCEDURE IF NOT EXISTS GetDealerLogoById(IN DealerId INT)
-BEGIN
-  SELECT d.logo_file_name AS file_name FROM adm_dealer d
-   WHERE d.adm_dealer_id = DealerId AND d.logo_file_name IS NOT NULL AND d.logo_file_name <> '';
-END $$
-
-CREATE PROCEDURE IF NOT EXISTS sp_GetCompanyIdByUserId(IN UserId INT, IN ModuleFlag VARCHAR(20))
-BEGIN
-  SELECT c.adm_company_id AS ID, c.name AS CompanyName, 'Content/Images/background.png' AS BackgroundImgSrc,
-         'Content/Images/logo.png' AS LogoSrc, 'Content/Images/favicon.png' AS FavIconSrc,
-         CONCAT(IFNULL(c.short_name, c.name), ' ', IFNULL(ModuleFlag, 'DMS')) AS AppName,
-         'Content/Images/login.png' AS LoginFrontImage, 'Tractor' AS ProductType, c.code AS UniqueIdentifier,
-         c.phone AS HelpdeskNumber, c.email AS OEMEmail, 90 AS deactivation_days, c.code AS CompanyCode,
-         'N' AS IsERP, '' AS ERPName
-    FROM adm_company c
-   WHERE c.adm_company_id = IFNULL((SELECT u.adm_company_id FROM adm_user u WHERE u.adm_user_id = UserId), 1);
-END $$
+-- The dealer logo (GetDealerLogoById) and company branding (sp_GetCompanyIdByUserId) the PDFs print:
+-- procedures/salesorders.sql.
 
 DELIMITER ;
 
@@ -768,10 +775,10 @@ DROP PROCEDURE IF EXISTS get_sales_final_payment_receipt $$
 CREATE PROCEDURE get_sales_final_payment_receipt(IN customer_id INT, IN chasis_no VARCHAR(50))
 BEGIN
   DECLARE v_so INT;
-  SELECT MAX(dc.trn_sale_order_id) INTO v_so
-    FROM trn_outward dc JOIN trn_sale_order so ON so.trn_sale_order_id = dc.trn_sale_order_id
+  SELECT MAX(dc.sal_sales_order_id) INTO v_so
+    FROM sal_delivery_challan dc JOIN sal_sales_order so ON so.sal_sales_order_id = dc.sal_sales_order_id
     JOIN pre_enquiry e ON e.pre_enquiry_id = so.pre_enquiry_id
-   WHERE dc.outward_type = 'DC' AND dc.is_cancelled = 0 AND dc.chasis_no = chasis_no
+   WHERE dc.status <> 'CANCELLED' AND dc.chasis_no = chasis_no
      AND (IFNULL(customer_id, 0) = 0 OR e.mst_customer_id = customer_id);
   SELECT d.code AS DealerCode, d.name AS DealerName, d.city_name AS DealerLocation, s.chasis_no AS SerialNo,
          m.name AS Material, md.code AS ModelCode, d.name AS Agency,
@@ -843,8 +850,8 @@ proc: BEGIN
      WHERE ch.chasis_no = chasis_no AND ch.adm_dealer_id = dealer_id AND ch.branch_id = from_branch_id AND ch.status = 'IN_STOCK';
     IF v_chassis IS NULL THEN SET v_result = -2;
     ELSEIF EXISTS (SELECT 1 FROM trn_outward o WHERE o.chasis_no = chasis_no AND o.is_cancelled = 0
-                     AND (o.outward_type IN ('ST', 'STFM') AND o.delivery_status = 'IN_TRANSIT'
-                          OR o.outward_type = 'ALLOT' AND NOT EXISTS (SELECT 1 FROM trn_outward x WHERE x.allotment_id = o.trn_outward_id AND x.is_cancelled = 0))) THEN
+                     AND o.outward_type IN ('ST', 'STFM') AND o.delivery_status = 'IN_TRANSIT')
+        OR EXISTS (SELECT 1 FROM sal_allotment a WHERE a.chasis_no = chasis_no AND a.status = 'ALLOTTED') THEN
       SET v_result = -6;
     ELSEIF v_grn IS NOT NULL AND DATE(v_date) < DATE(v_grn) THEN SET v_result = -8;
     ELSEIF DATE(v_date) > CURDATE() THEN SET v_result = -9;
@@ -1244,7 +1251,7 @@ BEGIN
      AND e.adm_dealer_id = dealer_id AND e.adm_company_id = company_id AND e.is_active = 1 AND e.current_stage <> 'CLOSED'
      AND (IFNULL(branch_id, 0) = 0 OR e.branch_id = branch_id)
      AND (v_sync IS NULL OR IFNULL(e.u_time, e.c_time) >= v_sync
-          OR EXISTS (SELECT 1 FROM trn_sale_order so WHERE so.pre_enquiry_id = e.pre_enquiry_id AND IFNULL(so.u_time, so.c_time) >= v_sync))
+          OR EXISTS (SELECT 1 FROM sal_sales_order so WHERE so.pre_enquiry_id = e.pre_enquiry_id AND IFNULL(so.u_time, so.c_time) >= v_sync))
      AND (v_from IS NULL OR DATE(e.enquiry_date) >= DATE(v_from))
      AND (v_to IS NULL OR DATE(e.enquiry_date) <= DATE(v_to));
 
@@ -1257,7 +1264,7 @@ BEGIN
     FROM tmp_inv_lead t
     JOIN v_pre_enquiry_detail d ON d.pre_enquiry_id = t.pre_enquiry_id
     JOIN pre_enquiry e ON e.pre_enquiry_id = t.pre_enquiry_id
-    LEFT JOIN v_inv_sale_doc s ON s.SalesOrderId = (SELECT MAX(x.trn_sale_order_id) FROM trn_sale_order x
+    LEFT JOIN v_inv_sale_doc s ON s.SalesOrderId = (SELECT MAX(x.sal_sales_order_id) FROM sal_sales_order x
                                    WHERE x.pre_enquiry_id = t.pre_enquiry_id AND x.status <> 'CANCELLED')
     LEFT JOIN mst_customer_consent cc ON cc.mst_customer_id = d.customer_id
    ORDER BY d.pre_enquiry_id DESC;
@@ -1287,16 +1294,16 @@ BEGIN
          IF(s.so_type = 'FM', d.model_name, '') AS machinery_model_name, IF(s.so_type = 'FM', d.model_image, '') AS machinery_model_image,
          IF(s.so_type = 'FM', d.mst_model_id, 0) AS machinery_mst_model_id, IF(s.so_type = 'FM', s.so_grand_total, 0) AS macinery_price_entered,
          IFNULL(cc.is_consent, 'N') AS is_enquiry, IFNULL(cc.consent_image, '') AS consent_image, s.SalesOrderId AS salesorderid,
-         a.trn_outward_id, a.doc_no, a.c_time, a.chasis_no, a.eng_no, a.colour, s.model,
-         IF(s.so_type = 'FM', a.eng_no, '') AS machinery_eng_no, IF(s.so_type = 'FM', a.colour, '') AS machinery_colour,
+         a.sal_allotment_id AS trn_outward_id, a.allotment_no AS doc_no, a.c_time, a.chasis_no, a.engine_no AS eng_no, a.colour, s.model,
+         IF(s.so_type = 'FM', a.engine_no, '') AS machinery_eng_no, IF(s.so_type = 'FM', a.colour, '') AS machinery_colour,
          IF(s.so_type = 'FM', s.model, '') AS machinery_model, IF(s.so_type = 'FM', a.chasis_no, '') AS machinery_chasis_no
     FROM v_inv_sale_doc s
-    JOIN trn_outward a ON a.trn_outward_id = s.AllotmentId
+    JOIN sal_allotment a ON a.sal_allotment_id = s.AllotmentId
     JOIN tmp_inv_lead t ON t.pre_enquiry_id = s.so_enquiry_id
     JOIN v_pre_enquiry_detail d ON d.pre_enquiry_id = s.so_enquiry_id
     LEFT JOIN mst_customer_consent cc ON cc.mst_customer_id = d.customer_id
    WHERE s.so_status <> 'CANCELLED' AND s.DeliverytId IS NULL
-   ORDER BY a.trn_outward_id DESC;
+   ORDER BY a.sal_allotment_id DESC;
   DROP TEMPORARY TABLE IF EXISTS tmp_inv_lead;
 END $$
 
@@ -1381,15 +1388,17 @@ BEGIN
      GROUP BY x.name, x.ord ORDER BY x.ord;
   END IF;
 
-  SELECT 'Sales Orders' AS name, COUNT(*) AS counts FROM trn_sale_order so JOIN tmp_inv_dash_dealer t ON t.adm_dealer_id = so.adm_dealer_id
-   WHERE so.status <> 'CANCELLED' AND DATE(so.order_date) BETWEEN v_start AND v_end
+  SELECT 'Sales Orders' AS name, COUNT(*) AS counts FROM sal_sales_order so JOIN tmp_inv_dash_dealer t ON t.adm_dealer_id = so.adm_dealer_id
+   WHERE so.status <> 'CANCELLED' AND DATE(so.sale_order_date) BETWEEN v_start AND v_end
      AND (IFNULL(NULLIF(branch_id, ''), '0') = '0' OR so.branch_id = CAST(branch_id AS INT))
   UNION ALL
-  SELECT IF(o.outward_type = 'ALLOT', 'Allotments', 'Deliveries'), COUNT(*) FROM trn_outward o
-    JOIN tmp_inv_dash_dealer t ON t.adm_dealer_id = o.adm_dealer_id
-   WHERE o.outward_type IN ('ALLOT', 'DC') AND o.is_cancelled = 0 AND DATE(o.doc_date) BETWEEN v_start AND v_end
-     AND (IFNULL(NULLIF(branch_id, ''), '0') = '0' OR o.branch_id = CAST(branch_id AS INT))
-   GROUP BY o.outward_type
+  SELECT 'Allotments', COUNT(*) FROM sal_allotment a JOIN tmp_inv_dash_dealer t ON t.adm_dealer_id = a.adm_dealer_id
+   WHERE a.status <> 'CANCELLED' AND DATE(a.allotment_date) BETWEEN v_start AND v_end
+     AND (IFNULL(NULLIF(branch_id, ''), '0') = '0' OR a.branch_id = CAST(branch_id AS INT))
+  UNION ALL
+  SELECT 'Deliveries', COUNT(*) FROM sal_delivery_challan dc JOIN tmp_inv_dash_dealer t ON t.adm_dealer_id = dc.adm_dealer_id
+   WHERE dc.status <> 'CANCELLED' AND DATE(dc.delivery_date) BETWEEN v_start AND v_end
+     AND (IFNULL(NULLIF(branch_id, ''), '0') = '0' OR dc.branch_id = CAST(branch_id AS INT))
   UNION ALL
   SELECT 'Invoices', COUNT(*) FROM trn_sale_invoice i JOIN tmp_inv_dash_dealer t ON t.adm_dealer_id = i.adm_dealer_id
    WHERE i.invoice_type IN ('SALE', 'FM') AND i.is_performa = 'N' AND i.is_cancelled = 0 AND DATE(i.invoice_date) BETWEEN v_start AND v_end

@@ -122,11 +122,11 @@ proc: BEGIN
   END IF;
 
   IF v_kind = 'SALE_ORDER' THEN
-    SELECT COUNT(*), MAX(o.order_date), MAX(o.total_amount), MAX(o.mst_customer_id), MAX(o.business)
+    SELECT COUNT(*), MAX(o.sale_order_date), MAX(o.amount), MAX(o.mst_customer_id), MAX(IF(o.order_type = 'FM', 'FM', 'TR'))
       INTO v_found, v_ref_date, v_amount, v_cust, v_business
-      FROM trn_sale_order o
-     WHERE o.trn_sale_order_id = p_ref_id AND o.adm_dealer_id = p_dealer AND o.adm_company_id = p_company
-       AND o.status <> 'CANCELLED' AND (p_business IS NULL OR o.business = p_business);
+      FROM sal_sales_order o
+     WHERE o.sal_sales_order_id = p_ref_id AND o.adm_dealer_id = p_dealer AND o.adm_company_id = p_company
+       AND o.status <> 'CANCELLED' AND (p_business IS NULL OR IF(o.order_type = 'FM', 'FM', 'TR') = p_business);
     IF v_found = 0 THEN SELECT -5 AS result, NULL AS PrvInvoiceDate; LEAVE proc; END IF;
   ELSEIF v_kind = 'SALE_INVOICE' THEN
     SELECT COUNT(*), MAX(i.invoice_date), MAX(i.grand_total), MAX(i.mst_customer_id), MAX(i.business), MAX(i.is_credit)
@@ -147,7 +147,7 @@ proc: BEGIN
   IF v_kind <> 'JOBCARD_INVOICE' AND EXISTS (
        SELECT 1 FROM trn_vehicle_return_customer r JOIN trn_sale_invoice i ON i.trn_sale_invoice_id = r.trn_sale_invoice_id
         WHERE r.status IN ('PENDING', 'APPROVED')
-          AND ((v_kind = 'SALE_INVOICE' AND i.trn_sale_invoice_id = p_ref_id) OR (v_kind = 'SALE_ORDER' AND i.trn_sale_order_id = p_ref_id))) THEN
+          AND ((v_kind = 'SALE_INVOICE' AND i.trn_sale_invoice_id = p_ref_id) OR (v_kind = 'SALE_ORDER' AND i.sal_sales_order_id = p_ref_id))) THEN
     SELECT -9 AS result, NULL AS PrvInvoiceDate; LEAVE proc;
   END IF;
 
@@ -196,7 +196,7 @@ proc: BEGIN
     SELECT -2 AS result; LEAVE proc;
   END IF;
   SELECT t.ref_kind INTO v_kind FROM rcp_reference_type t WHERE t.rcp_reference_type_id = p_ref_type;
-  IF v_kind = 'SALE_ORDER' AND NOT EXISTS (SELECT 1 FROM trn_sale_order o WHERE o.trn_sale_order_id = p_ref_id
+  IF v_kind = 'SALE_ORDER' AND NOT EXISTS (SELECT 1 FROM sal_sales_order o WHERE o.sal_sales_order_id = p_ref_id
        AND o.adm_dealer_id = p_dealer AND o.adm_company_id = p_company) THEN
     SELECT -3 AS result; LEAVE proc;
   END IF;
@@ -251,7 +251,7 @@ proc: BEGIN
          d.name AS dealer_name, IFNULL(d.gstnumber, '') AS dealer_gst,
          CONCAT_WS(', ', d.address1, d.city_name) AS dealer_address, IFNULL(d.city_name, '') AS dealer_location,
          IFNULL(b.name, '') AS branch_location, IFNULL(d.pincode, '') AS dealer_pincode, IFNULL(d.phone, '') AS dealer_phone,
-         IFNULL(CASE t.ref_kind WHEN 'SALE_ORDER' THEN (SELECT o.order_no FROM trn_sale_order o WHERE o.trn_sale_order_id = h.reference_id)
+         IFNULL(CASE t.ref_kind WHEN 'SALE_ORDER' THEN (SELECT o.sale_order_no FROM sal_sales_order o WHERE o.sal_sales_order_id = h.reference_id)
                                 WHEN 'SALE_INVOICE' THEN (SELECT i.invoice_no FROM trn_sale_invoice i WHERE i.trn_sale_invoice_id = h.reference_id)
                                 ELSE (SELECT s.invoice_no FROM srv_invoice s WHERE s.srv_invoice_id = h.reference_id) END, '') AS reference_no,
          IFNULL(l.ref_list_name, '') AS receipt_type, h.document_no AS doc_no,
@@ -366,7 +366,8 @@ END $$
 
 -- ================================================================================ sales returns
 
--- Sold tractors (TR) or machines (FM) of the dealer with their latest return request.
+-- Sold tractors (TR) or machines (FM) of the dealer (their final vehicle invoices; spares' part invoices, which
+-- carry invoice_category, are not sales of a vehicle) with their latest return request.
 -- p_type: 1 those a return can be asked for (none pending), 2 those with a request, else all.
 DROP PROCEDURE IF EXISTS rcp_salertr_chasis $$
 CREATE PROCEDURE rcp_salertr_chasis(IN p_business VARCHAR(5), IN p_user INT, IN p_branch INT, IN p_dealer INT, IN p_company INT,
@@ -394,6 +395,7 @@ proc: BEGIN
     LEFT JOIN trn_vehicle_return_customer r ON r.vehicle_return_customer_id =
          (SELECT MAX(r2.vehicle_return_customer_id) FROM trn_vehicle_return_customer r2 WHERE r2.trn_sale_invoice_id = i.trn_sale_invoice_id)
    WHERE i.adm_dealer_id = p_dealer AND i.adm_company_id = p_company AND i.business = p_business
+     AND i.invoice_category IS NULL AND i.is_performa = 'N'
      AND (IFNULL(p_branch, 0) = 0 OR i.branch_id = p_branch)
      AND i.status <> 'CANCELLED'
      AND (p_search IS NULL OR i.chasis_no LIKE CONCAT('%', p_search, '%') OR c.customer_name LIKE CONCAT('%', p_search, '%')
@@ -428,6 +430,7 @@ proc: BEGIN
     FROM trn_sale_invoice i
    WHERE i.chasis_no = TRIM(p_chasis) AND i.adm_dealer_id = p_dealer AND i.adm_company_id = p_company
      AND i.business = p_business AND i.status NOT IN ('CANCELLED', 'RETURNED')
+     AND i.invoice_category IS NULL AND i.is_performa = 'N'
    ORDER BY i.trn_sale_invoice_id DESC LIMIT 1;
   IF v_inv IS NULL THEN
     SELECT -2 AS result; LEAVE proc;

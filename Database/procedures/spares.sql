@@ -201,7 +201,7 @@ BEGIN
         LEFT JOIN mst_village v ON v.mst_village_id = c.mst_village_id
         LEFT JOIN (SELECT i.mst_customer_id, COUNT(*) AS cnt, SUM(i.grand_total) AS amt
                      FROM trn_sale_invoice i
-                    WHERE i.adm_dealer_id = dealer_id AND i.is_performa = 'N'
+                    WHERE i.adm_dealer_id = dealer_id AND i.is_performa = 'N' AND i.invoice_category IS NOT NULL
                       AND fn_spr_fin_year(i.invoice_date) = fn_spr_fin_year(NOW())
                     GROUP BY i.mst_customer_id) sa ON sa.mst_customer_id = c.mst_customer_id
        WHERE c.adm_dealer_id = dealer_id AND c.is_active = 1
@@ -922,7 +922,8 @@ proc: BEGIN
       ex_mrp DECIMAL(18,2) PATH '$.ex_mrp')) j;
 
   -- an invoice date before the branch's last invoice is refused
-  SELECT MAX(i.invoice_date) INTO v_last FROM trn_sale_invoice i WHERE i.branch_id = branch_id AND i.is_performa = 'N';
+  SELECT MAX(i.invoice_date) INTO v_last FROM trn_sale_invoice i
+   WHERE i.branch_id = branch_id AND i.is_performa = 'N' AND i.invoice_category IS NOT NULL;
   IF v_last IS NOT NULL AND EXISTS (SELECT 1 FROM JSON_TABLE(spares_sales, '$[*]' COLUMNS (d VARCHAR(40) PATH '$.invoice_date', p VARCHAR(5) PATH '$.is_invoice_performa')) x
                                      WHERE DATE(fn_spr_json_date(x.d)) < DATE(v_last) AND UPPER(IFNULL(x.p, 'N')) <> 'Y') THEN
     SELECT -11 AS result, fn_spr_date(v_last) AS PrvInvoiceDate;
@@ -1238,7 +1239,8 @@ BEGIN
   DECLARE v_tax VARCHAR(10);
   IF fn_spr_valid_user(user_id, branch_id, dealer_id, company_id) = 0 THEN
     SELECT -1 AS result, '' AS pdf_name, '' AS dealer_email, '' AS invocie_category, '' AS tax_type;
-  ELSEIF NOT EXISTS (SELECT 1 FROM trn_sale_invoice i WHERE i.trn_sale_invoice_id = invoice_id AND i.adm_dealer_id = dealer_id) THEN
+  ELSEIF NOT EXISTS (SELECT 1 FROM trn_sale_invoice i WHERE i.trn_sale_invoice_id = invoice_id AND i.adm_dealer_id = dealer_id
+                       AND i.invoice_category IS NOT NULL) THEN
     SELECT -2 AS result, '' AS pdf_name, '' AS dealer_email, '' AS invocie_category, '' AS tax_type;
   ELSE
     SET v_tax = fn_spr_tax_type(invoice_id);
@@ -1604,7 +1606,7 @@ proc: BEGIN
     SELECT -2 AS result, '' AS return_no; LEAVE proc;
   END IF;
   IF NOT EXISTS (SELECT 1 FROM trn_sale_invoice i WHERE i.trn_sale_invoice_id = invoice_id AND i.branch_id = branch_id
-                    AND i.adm_dealer_id = dealer_id AND i.is_performa = 'N') THEN
+                    AND i.adm_dealer_id = dealer_id AND i.is_performa = 'N' AND i.invoice_category IS NOT NULL) THEN
     SELECT -3 AS result, '' AS return_no; LEAVE proc;
   END IF;
   IF (SELECT COUNT(*) FROM tmp_spr_srl) <> total_lines OR (SELECT IFNULL(SUM(p.qty), 0) FROM tmp_spr_srl p) <> total_qty

@@ -42,10 +42,13 @@ SELECT 1, x.chasis, REPLACE(x.chasis, 'ZTI', 'ZEI'), m.mst_material_id, m.mst_mo
         UNION ALL SELECT 'ZTI4000006', 'ZT30-4WD-BLU', 1, 1, 'IN_STOCK'
         UNION ALL SELECT 'ZTI4000007', 'ZT55-4WD-RED', 1, 1, 'IN_STOCK'
         UNION ALL SELECT 'ZTI4000008', 'ZT45-2WD-RED', 1, 1, 'ALLOTTED'
-        UNION ALL SELECT 'ZTI4000009', 'ZT30-2WD-RED', 1, 2, 'IN_STOCK') x
+        UNION ALL SELECT 'ZTI4000009', 'ZT30-2WD-RED', 1, 2, 'IN_STOCK'
+        UNION ALL SELECT 'ZTI4000021', 'ZT45-2WD-RED', 1, 1, 'IN_STOCK'
+        UNION ALL SELECT 'ZTI4000022', 'ZT45-2WD-RED', 1, 1, 'IN_STOCK') x
   JOIN mst_material m ON m.material_code = x.mat;
 
--- Leads (pre-sales) that reached a sales order
+-- Leads (pre-sales) that reached a sales order; 4021 (test) and 4022 (curl) with tractors ZTI4000021/22 in
+-- stock go the whole chain: sales order, allotment, challan, invoice, receipt
 INSERT INTO pre_enquiry (pre_enquiry_id, adm_company_id, adm_dealer_id, branch_id, enquiry_no, enquiry_date, enquiry_type,
   mst_customer_id, firstname, lastname, fathername, mob_number, mst_model_id, mst_state_id, mst_district_id, mst_tehsil_id,
   mst_village_id, pincode, address1, mst_employee_id, current_status, current_stage, exp_delivery_date) VALUES
@@ -57,58 +60,74 @@ INSERT INTO pre_enquiry (pre_enquiry_id, adm_company_id, adm_dealer_id, branch_i
  (4006, 1, 1, 1, 'D1001/ENQ/26-27/04006', '2026-11-07', 'TRACTOR', 3, 'Baldev', 'Sandhu', 'Nirmal Sandhu', '9888000003', 1, 1, 1, 1, 2, '141107', 'Main Road', 5, 'W', 'FOLLOWUP', '2026-12-10'),
  (4007, 1, 1, 1, 'D1001/ENQ/26-27/04007', '2026-11-08', 'TRACTOR', 1, 'Harpal', 'Singh', 'Kartar Singh', '9888000001', 2, 1, 1, 1, 1, '141120', 'Ward 4', 5, 'H', 'FOLLOWUP', '2026-11-30'),
  (4008, 1, 1, 1, 'D1001/ENQ/26-27/04008', '2026-11-09', 'FM', 2, 'Jagdeep', 'Gill', 'Sukhdev Gill', '9888000002', 1, 1, 1, 2, 3, '141401', 'Near Gurdwara', 5, 'W', 'ENQUIRY', '2026-12-30'),
- (4009, 1, 1, 1, 'D1001/ENQ/26-27/04009', '2026-11-10', 'TRACTOR', 3, 'Baldev', 'Sandhu', 'Nirmal Sandhu', '9888000003', 2, 1, 1, 1, 2, '141107', 'Main Road', 5, 'H', 'FOLLOWUP', '2026-11-30');
+ (4009, 1, 1, 1, 'D1001/ENQ/26-27/04009', '2026-11-10', 'TRACTOR', 3, 'Baldev', 'Sandhu', 'Nirmal Sandhu', '9888000003', 2, 1, 1, 1, 2, '141107', 'Main Road', 5, 'H', 'FOLLOWUP', '2026-11-30'),
+ (4021, 1, 1, 1, 'D1001/ENQ/26-27/04021', '2026-11-12', 'TRACTOR', 1, 'Harpal', 'Singh', 'Kartar Singh', '9888000001', 2, 1, 1, 1, 1, '141120', 'Ward 4', 5, 'H', 'FOLLOWUP', '2026-12-20'),
+ (4022, 1, 1, 1, 'D1001/ENQ/26-27/04022', '2026-11-12', 'TRACTOR', 3, 'Baldev', 'Sandhu', 'Nirmal Sandhu', '9888000003', 2, 1, 1, 1, 2, '141107', 'Main Road', 5, 'H', 'FOLLOWUP', '2026-12-20');
 
--- Sales orders: 4001, 4002, 4005, 4007, 4009 delivered; 4003 farm machinery delivered; 4004 allotted; 4006 ordered
-INSERT INTO trn_sale_order (trn_sale_order_id, adm_company_id, adm_dealer_id, branch_id, pre_enquiry_id, mst_customer_id, order_no,
-  order_date, business, mst_material_id, payment_mode_id, exp_pay_date, finance_scheme_id, finance_location, exchange_manufacturer_id,
-  exchange_model_id, exchange_price, purchase_year, total_amount, margin_amount, status, c_by)
-SELECT x.id, 1, x.dealer, x.branch, x.id, e.mst_customer_id, CONCAT(d.code, '/SO/26-27/0', x.id), x.dt, IF(x.typ = 'FM', 'FM', 'TR'),
-       m.mst_material_id, x.pm, '2026-11-30',
-       x.fs, x.fl, NULL, NULL, 0, NULL, x.total, x.margin, x.status, 2
-  FROM (SELECT 4001 AS id, 1 AS dealer, 1 AS branch, '2026-11-05' AS dt, 'TRACTOR' AS typ, 'ZT45-2WD-RED' AS mat, 4 AS pm, NULL AS fs, NULL AS fl, 690000 AS total, 50000 AS margin, 'DELIVERED' AS status
-        UNION ALL SELECT 4002, 1, 1, '2026-11-06', 'TRACTOR', 'ZT55-2WD-RED', 8, 4001, 'Ludhiana', 830000, 100000, 'DELIVERED'
-        UNION ALL SELECT 4003, 1, 2, '2026-11-07', 'FM', 'FM-RTV-001', 4, NULL, NULL, 118000, 20000, 'DELIVERED'
-        UNION ALL SELECT 4004, 1, 1, '2026-11-08', 'TRACTOR', 'ZT45-4WD-RED', 4, NULL, NULL, 760000, 60000, 'ALLOTTED'
-        UNION ALL SELECT 4005, 2, 3, '2026-11-08', 'TRACTOR', 'ZT45-2WD-RED', 4, NULL, NULL, 690000, 40000, 'DELIVERED'
-        UNION ALL SELECT 4006, 1, 1, '2026-11-09', 'TRACTOR', 'ZT30-2WD-RED', 5, NULL, NULL, 520000, 30000, 'OPEN'
-        UNION ALL SELECT 4007, 1, 1, '2026-11-10', 'TRACTOR', 'ZT30-2WD-RED', 4, NULL, NULL, 520000, 30000, 'DELIVERED'
-        UNION ALL SELECT 4009, 1, 1, '2026-11-11', 'TRACTOR', 'ZT45-2WD-RED', 4, NULL, NULL, 690000, 30000, 'DELIVERED') x
+-- Sales orders (the sales-order area's tables): 4001, 4002, 4005, 4007, 4009 delivered; 4003 farm
+-- machinery delivered; 4004 allotted; 4006 ordered. The price with the accessories (4001: a canopy).
+INSERT INTO sal_sales_order (sal_sales_order_id, adm_company_id, adm_dealer_id, branch_id, order_type, sale_order_no, sale_order_date,
+  pre_enquiry_id, mst_customer_id, mst_model_id, mst_material_id, amount, expected_payment_date, margin_amount, payment_mode_id,
+  finance_scheme_id, finance_institution_village, customer_name, father_name, customer_address, district_id, tehsil_id, village_id,
+  pincode, status, c_by)
+SELECT x.id, 1, x.dealer, x.branch, x.typ, CONCAT(d.code, '/SO/26-27/0', x.id), x.dt, x.id, e.mst_customer_id, m.mst_model_id,
+       m.mst_material_id, x.total - x.acc, '2026-11-30', x.margin, x.pm, x.fs, x.fl,
+       TRIM(CONCAT(e.firstname, ' ', e.lastname)), e.fathername, e.address1, e.mst_district_id, e.mst_tehsil_id, e.mst_village_id,
+       e.pincode, x.status, 2
+  FROM (SELECT 4001 AS id, 1 AS dealer, 1 AS branch, '2026-11-05' AS dt, 'TRACTOR' AS typ, 'ZT45-2WD-RED' AS mat, 4 AS pm, NULL AS fs, NULL AS fl, 690000 AS total, 10240 AS acc, 50000 AS margin, 'DELIVERED' AS status
+        UNION ALL SELECT 4002, 1, 1, '2026-11-06', 'TRACTOR', 'ZT55-2WD-RED', 8, 4001, 'Ludhiana', 830000, 0, 100000, 'DELIVERED'
+        UNION ALL SELECT 4003, 1, 2, '2026-11-07', 'FM', 'FM-RTV-001', 4, NULL, NULL, 118000, 0, 20000, 'DELIVERED'
+        UNION ALL SELECT 4004, 1, 1, '2026-11-08', 'TRACTOR', 'ZT45-4WD-RED', 4, NULL, NULL, 760000, 0, 60000, 'ALLOTTED'
+        UNION ALL SELECT 4005, 2, 3, '2026-11-08', 'TRACTOR', 'ZT45-2WD-RED', 4, NULL, NULL, 690000, 0, 40000, 'DELIVERED'
+        UNION ALL SELECT 4006, 1, 1, '2026-11-09', 'TRACTOR', 'ZT30-2WD-RED', 5, NULL, NULL, 520000, 0, 30000, 'OPEN'
+        UNION ALL SELECT 4007, 1, 1, '2026-11-10', 'TRACTOR', 'ZT30-2WD-RED', 4, NULL, NULL, 520000, 0, 30000, 'DELIVERED'
+        UNION ALL SELECT 4009, 1, 1, '2026-11-11', 'TRACTOR', 'ZT45-2WD-RED', 4, NULL, NULL, 690000, 0, 30000, 'DELIVERED') x
   JOIN adm_dealer d ON d.adm_dealer_id = x.dealer
   JOIN pre_enquiry e ON e.pre_enquiry_id = x.id
   JOIN mst_material m ON m.material_code = x.mat;
 
-INSERT INTO trn_sale_order_item (trn_sale_order_id, material_id, qty_ordered, amount, discount_type, discount, line_net_amount, tax_id, tax_amount, tax_percent, is_machinery)
-SELECT 4001, m.mst_material_id, 1, 8500, 'F', 500, 10240, 1, 2240, 28, 'N' FROM mst_material m WHERE m.material_code = 'ACC-TOP-001';
+INSERT INTO sal_sales_order_accessory (sal_sales_order_id, mst_material_id, qty, amount, discount_type, discount_value, net_amount, tax_id, tax_amount)
+SELECT 4001, m.mst_material_id, 1, 8500, 'F', 500, 10240, 1, 2240 FROM mst_material m WHERE m.material_code = 'ACC-TOP-001';
 
-INSERT INTO trn_sale_order_file (so_id, id_type_id, image_name, c_by) VALUES (4001, 12, 'so4001_aadhar.jpg', 2);
+INSERT INTO sal_sales_order_file (sal_sales_order_id, adm_company_id, adm_dealer_id, file_name, idtype_id, c_by) VALUES (4001, 1, 1, 'so4001_aadhar.jpg', 12, 2);
 
--- Allotments and delivery challans (dealer 1 numbering ALT / DC)
-INSERT INTO trn_outward (trn_outward_id, outward_type, adm_company_id, adm_dealer_id, branch_id, trn_sale_order_id, allotment_id,
-  pre_enquiry_id, doc_no, doc_date, chassis_id, chasis_no, eng_no, colour, mst_material_id, date_delivered, c_by)
-SELECT x.id, x.typ, 1, so.adm_dealer_id, so.branch_id, so.trn_sale_order_id, x.allot, so.pre_enquiry_id,
-       CONCAT(d.code, '/', x.typ, '/26-27/0', x.id), x.dt, ch.chassis_id, ch.chasis_no, ch.engine_no, col.name,
-       IFNULL(ch.mst_material_id, so.mst_material_id), IF(x.typ = 'DC', x.dt, NULL), 2
-  FROM (SELECT 4001 AS id, 'ALLOT' AS typ, 4001 AS so, NULL AS allot, '2026-11-06' AS dt, 'ZTI4000001' AS chasis
-        UNION ALL SELECT 4002, 'ALLOT', 4002, NULL, '2026-11-07', 'ZTI4000002'
-        UNION ALL SELECT 4003, 'ALLOT', 4003, NULL, '2026-11-08', NULL
-        UNION ALL SELECT 4004, 'ALLOT', 4004, NULL, '2026-11-09', 'ZTI4000004'
-        UNION ALL SELECT 4005, 'ALLOT', 4005, NULL, '2026-11-09', 'ZTI4000005'
-        UNION ALL SELECT 4011, 'DC', 4001, 4001, '2026-11-10', 'ZTI4000001'
-        UNION ALL SELECT 4012, 'DC', 4002, 4002, '2026-11-11', 'ZTI4000002'
-        UNION ALL SELECT 4013, 'DC', 4003, 4003, '2026-11-11', NULL
-        UNION ALL SELECT 4015, 'DC', 4005, 4005, '2026-11-12', 'ZTI4000005'
-        UNION ALL SELECT 4007, 'ALLOT', 4007, NULL, '2026-11-10', 'ZTI4000003'
-        UNION ALL SELECT 4017, 'DC', 4007, 4007, '2026-11-12', 'ZTI4000003'
-        UNION ALL SELECT 4009, 'ALLOT', 4009, NULL, '2026-11-11', 'ZTI4000008'
-        UNION ALL SELECT 4019, 'DC', 4009, 4009, '2026-11-12', 'ZTI4000008') x
-  JOIN trn_sale_order so ON so.trn_sale_order_id = x.so
+-- Allotments (id of the sales order) and delivery challans (id + 10), dealer numbering ALT / DC
+INSERT INTO sal_allotment (sal_allotment_id, adm_company_id, adm_dealer_id, branch_id, allotment_type, allotment_no, allotment_date,
+  sal_sales_order_id, chassis_id, chasis_no, engine_no, colour, material_code, mst_material_id, status, c_by)
+SELECT x.id, 1, so.adm_dealer_id, so.branch_id, so.order_type, CONCAT(d.code, '/ALT/26-27/0', x.id), x.dt, so.sal_sales_order_id,
+       ch.chassis_id, IFNULL(ch.chasis_no, ''), ch.engine_no, col.name, m.material_code, m.mst_material_id,
+       IF(so.status = 'ALLOTTED', 'ALLOTTED', 'DELIVERED'), 2
+  FROM (SELECT 4001 AS id, '2026-11-06' AS dt, 'ZTI4000001' AS chasis
+        UNION ALL SELECT 4002, '2026-11-07', 'ZTI4000002'
+        UNION ALL SELECT 4003, '2026-11-08', NULL
+        UNION ALL SELECT 4004, '2026-11-09', 'ZTI4000004'
+        UNION ALL SELECT 4005, '2026-11-09', 'ZTI4000005'
+        UNION ALL SELECT 4007, '2026-11-10', 'ZTI4000003'
+        UNION ALL SELECT 4009, '2026-11-11', 'ZTI4000008') x
+  JOIN sal_sales_order so ON so.sal_sales_order_id = x.id
   JOIN adm_dealer d ON d.adm_dealer_id = so.adm_dealer_id
   LEFT JOIN trn_chassis ch ON ch.chasis_no = x.chasis
-  LEFT JOIN mst_color col ON col.mst_color_id = ch.mst_color_id;
+  LEFT JOIN mst_color col ON col.mst_color_id = ch.mst_color_id
+  JOIN mst_material m ON m.mst_material_id = IFNULL(ch.mst_material_id, so.mst_material_id);
 
-INSERT INTO trn_delivery_checklist (trn_outward_id, delivery_checklist_id) VALUES (4011, 1), (4011, 2), (4012, 1);
-INSERT INTO trn_outward_file (trn_outward_id, id_type_id, image_name, c_by) VALUES (4011, 12, 'dc4011_photo.jpg', 2), (4001, 13, 'allot4001_pan.jpg', 2);
+INSERT INTO sal_delivery_challan (sal_delivery_challan_id, adm_company_id, adm_dealer_id, branch_id, challan_type, delivery_no,
+  delivery_date, sal_allotment_id, sal_sales_order_id, pre_enquiry_id, mst_customer_id, chassis_id, chasis_no, checklist,
+  customer_name, customer_address, status, c_by)
+SELECT a.sal_allotment_id + 10, 1, a.adm_dealer_id, a.branch_id, a.allotment_type, CONCAT(d.code, '/DC/26-27/0', a.sal_allotment_id + 10),
+       x.dt, a.sal_allotment_id, a.sal_sales_order_id, so.pre_enquiry_id, so.mst_customer_id, a.chassis_id, a.chasis_no, x.checklist,
+       so.customer_name, so.customer_address, 'DELIVERED', 2
+  FROM (SELECT 4001 AS alt, '2026-11-10' AS dt, '1,2' AS checklist
+        UNION ALL SELECT 4002, '2026-11-11', '1'
+        UNION ALL SELECT 4003, '2026-11-11', NULL
+        UNION ALL SELECT 4005, '2026-11-12', NULL
+        UNION ALL SELECT 4007, '2026-11-12', NULL
+        UNION ALL SELECT 4009, '2026-11-12', NULL) x
+  JOIN sal_allotment a ON a.sal_allotment_id = x.alt
+  JOIN sal_sales_order so ON so.sal_sales_order_id = a.sal_sales_order_id
+  JOIN adm_dealer d ON d.adm_dealer_id = a.adm_dealer_id;
+
+INSERT INTO sal_delivery_challan_file (sal_delivery_challan_id, adm_company_id, adm_dealer_id, file_name, c_by) VALUES (4011, 1, 1, 'dc4011_photo.jpg', 2);
+INSERT INTO sal_allotment_file (sal_allotment_id, adm_company_id, adm_dealer_id, file_name, c_by) VALUES (4001, 1, 1, 'allot4001_pan.jpg', 2);
 
 -- Receipts (as the receipts area takes them) against sales order 4001 (booking) and 4002 (margin)
 INSERT INTO rcp_reference_type (rcp_reference_type_id, module_code, ref_kind, name) VALUES

@@ -46,27 +46,28 @@ SELECT x.id, 1, x.chasis, x.engine, m.mst_material_id, m.mst_model_id, m.mst_var
   JOIN mst_material m ON m.material_code = x.mat
   JOIN mst_vendor b ON b.mst_vendor_id = x.branch;
 
-INSERT INTO trn_sale_order (trn_sale_order_id, adm_company_id, adm_dealer_id, branch_id, business, order_no, order_date,
-  mst_customer_id, mst_material_id, total_amount, status)
-SELECT c.chassis_id, 1, c.adm_dealer_id, c.branch_id, IF(m.material_type = 'IMPLEMENT', 'FM', 'TR'),
-       CONCAT('SO/', c.chassis_id), CURDATE() - INTERVAL 30 DAY, c.mst_customer_id, c.mst_material_id,
+-- Their sale orders (the sales-order area's sal_sales_order; no lead behind them here), invoiced
+INSERT INTO sal_sales_order (sal_sales_order_id, adm_company_id, adm_dealer_id, branch_id, order_type, sale_order_no, sale_order_date,
+  pre_enquiry_id, mst_customer_id, mst_material_id, amount, status)
+SELECT c.chassis_id, 1, c.adm_dealer_id, c.branch_id, IF(m.material_type = 'IMPLEMENT', 'FM', 'TRACTOR'),
+       CONCAT('SO/', c.chassis_id), CURDATE() - INTERVAL 30 DAY, 0, c.mst_customer_id, c.mst_material_id,
        ROUND(m.sell_price * (1 + m.tax_percent / 100), 2), 'INVOICED'
   FROM trn_chassis c JOIN mst_material m ON m.mst_material_id = c.mst_material_id
  WHERE c.chassis_id >= 5000;
 
 -- Two open sale orders (sale terms) not yet invoiced: a tractor and a machine
-INSERT INTO trn_sale_order (trn_sale_order_id, adm_company_id, adm_dealer_id, branch_id, business, order_no, order_date,
-  mst_customer_id, mst_material_id, total_amount, status) VALUES
- (5031, 1, 1, 1, 'TR', 'SO/5031', CURDATE() - INTERVAL 10 DAY, 2, 3, 772800.00, 'OPEN'),
- (5032, 1, 1, 1, 'FM', 'SO/5032', CURDATE() - INTERVAL 10 DAY, 3, 5002, 47040.00, 'OPEN');
+INSERT INTO sal_sales_order (sal_sales_order_id, adm_company_id, adm_dealer_id, branch_id, order_type, sale_order_no, sale_order_date,
+  pre_enquiry_id, mst_customer_id, mst_material_id, amount, status) VALUES
+ (5031, 1, 1, 1, 'TRACTOR', 'SO/5031', CURDATE() - INTERVAL 10 DAY, 0, 2, 3, 772800.00, 'OPEN'),
+ (5032, 1, 1, 1, 'FM', 'SO/5032', CURDATE() - INTERVAL 10 DAY, 0, 3, 5002, 47040.00, 'OPEN');
 
--- Invoices; 5008 and 5013 are credit bills
-INSERT INTO trn_sale_invoice (trn_sale_invoice_id, adm_company_id, adm_dealer_id, branch_id, business, trn_sale_order_id, invoice_no,
-  invoice_date, mst_customer_id, chasis_no, grand_total, is_credit, date_delivered, status)
-SELECT c.chassis_id, 1, c.adm_dealer_id, c.branch_id, o.business, o.trn_sale_order_id, c.invoice_no,
-       c.invoice_date, c.mst_customer_id, c.chasis_no, o.total_amount, IF(c.chassis_id IN (5008, 5013), 1, 0),
+-- Invoices (vehicle sale invoices: invoice_type SALE / FM); 5008 and 5013 are credit bills
+INSERT INTO trn_sale_invoice (trn_sale_invoice_id, adm_company_id, adm_dealer_id, branch_id, business, invoice_type, sal_sales_order_id,
+  invoice_no, invoice_date, mst_customer_id, chasis_no, grand_total, is_credit, date_delivered, status)
+SELECT c.chassis_id, 1, c.adm_dealer_id, c.branch_id, IF(o.order_type = 'FM', 'FM', 'TR'), IF(o.order_type = 'FM', 'FM', 'SALE'),
+       o.sal_sales_order_id, c.invoice_no, c.invoice_date, c.mst_customer_id, c.chasis_no, o.amount, IF(c.chassis_id IN (5008, 5013), 1, 0),
        c.sale_date, 'DELIVERED'
-  FROM trn_chassis c JOIN trn_sale_order o ON o.trn_sale_order_id = c.chassis_id
+  FROM trn_chassis c JOIN sal_sales_order o ON o.sal_sales_order_id = c.chassis_id
  WHERE c.chassis_id >= 5000;
 
 -- Job card invoices; 5002 is a credit bill, 5003 a machine's

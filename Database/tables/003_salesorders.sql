@@ -1,5 +1,7 @@
 -- Sales order, allotment and delivery challan tables (jobs J06-J08), beside the core tables.
--- Invoices (J09) read: sal_sales_order (the sale term, status OPEN/ALLOTTED/DELIVERED/CANCELLED),
+-- The one record of these documents: invoices (J09-J12, procedures/invoices.sql), receipts (J14) and
+-- the sync lists read them here.
+-- sal_sales_order (the sale term, status OPEN/ALLOTTED/DELIVERED/INVOICED (a final invoice)/CANCELLED),
 -- sal_allotment (tractor chassis given to a sales order, status ALLOTTED/DELIVERED/CANCELLED) and
 -- sal_delivery_challan (the tractor handed over; trn_chassis moves to SOLD with the customer).
 -- order_type / allotment_type / challan_type: TRACTOR (app) or FM (farm machinery screens).

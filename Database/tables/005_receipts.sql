@@ -1,25 +1,8 @@
 -- Receipts and credit-bill receipts (J14), sales returns (J15).
 
--- Made here only as far as receipts and sales returns read and move them; owned by the sales order
--- area (trn_sale_order). Sale invoices (trn_sale_invoice): 008_spares.sql; job card invoices
--- (srv_invoice): 007_jobcards.sql.
+-- Receipts are taken against sales orders (the sales-order area's sal_sales_order, tables/003_salesorders.sql),
+-- sale invoices (trn_sale_invoice: 008_spares.sql) and job card invoices (srv_invoice: 007_jobcards.sql).
 -- business: TR (tractor) or FM (farm machinery); is_credit: a credit bill (paid later by credit-bill receipts).
-CREATE TABLE IF NOT EXISTS trn_sale_order (
-  trn_sale_order_id INT AUTO_INCREMENT PRIMARY KEY,
-  adm_company_id INT NOT NULL,
-  adm_dealer_id INT NOT NULL,
-  branch_id INT,
-  business VARCHAR(5) NOT NULL DEFAULT 'TR',
-  order_no VARCHAR(50),
-  order_date DATETIME,
-  mst_customer_id INT,
-  mst_material_id INT,
-  total_amount DECIMAL(18,2) NOT NULL DEFAULT 0,
-  status VARCHAR(20) NOT NULL DEFAULT 'OPEN',   -- OPEN, INVOICED, CANCELLED
-  c_by INT, c_time DATETIME DEFAULT CURRENT_TIMESTAMP, u_by INT, u_time DATETIME
-);
-
-
 
 -- Receipt modules (module_code the app sends) and the references a receipt is taken against.
 CREATE TABLE IF NOT EXISTS rcp_module (

@@ -2,7 +2,7 @@
 -- dispatches, spare stock by branch, spare receipts (GRN), counter sales and their invoices,
 -- stock transfers, purchase and sale returns. Job cards (read by the job-card search) belong to
 -- the service area (007_jobcards.sql); stock transfers to the receiving area (006_receiving.sql).
--- trn_sale_invoice (here) also carries the tractor invoice columns the receipts area reads.
+-- trn_sale_invoice (here) also holds the vehicle invoices of the invoices area (see there).
 
 -- Columns the counter-sale customer needs on the core customer table
 ALTER TABLE mst_customer ADD COLUMN IF NOT EXISTS customer_loyalty_id INT;
@@ -172,15 +172,25 @@ CREATE TABLE IF NOT EXISTS trn_inward_line (
   KEY (inward_id)
 );
 
--- Spare sale invoices: counter sales, sales to dealers (SD) and stock transfers to a branch (STB)
--- or a dealer (STD). invoice_category and invoice_pay_type are adm_reference_list ids.
+-- Sale invoices, one table for two kinds kept apart by their columns:
+-- * spare part invoices (this area): counter sales, sales to dealers (SD) and stock transfers to a
+--   branch (STB) or a dealer (STD); invoice_category and invoice_pay_type are adm_reference_list
+--   ids (invoice_category never NULL), invoice_type NULL, lines in trn_sale_invoice_line;
+-- * vehicle invoices (invoices area, J09/J11): invoice_type SALE (tractor), FM (farm machinery) or
+--   ST (stock transfer), invoice_category NULL, lines in trn_sale_invoice_item. A sale invoice
+--   points at the sales-order area's sal_sales_order, sal_allotment and sal_delivery_challan; a
+--   stock transfer invoice at its transfer (trn_outward). The receipts area (J14/J15) reads
+--   business, status, is_credit, chasis_no and date_delivered of the vehicle invoices.
 CREATE TABLE IF NOT EXISTS trn_sale_invoice (
   trn_sale_invoice_id INT AUTO_INCREMENT PRIMARY KEY,
   adm_company_id INT NOT NULL,
   adm_dealer_id INT NOT NULL,
   branch_id INT NOT NULL,
   business VARCHAR(5) NOT NULL DEFAULT 'TR',          -- TR (tractor) or FM (farm machinery)
-  trn_sale_order_id INT,
+  invoice_type VARCHAR(10),                           -- vehicle invoices: SALE, FM, ST
+  sal_sales_order_id INT, sal_allotment_id INT, sal_delivery_challan_id INT,
+  trn_outward_id INT,                                 -- ST: the stock transfer
+  pre_enquiry_id INT,
   invoice_no VARCHAR(40) NOT NULL,
   invoice_date DATETIME NOT NULL,
   invoice_category INT,
@@ -206,8 +216,19 @@ CREATE TABLE IF NOT EXISTS trn_sale_invoice (
   date_delivered DATETIME,
   status VARCHAR(20) NOT NULL DEFAULT 'INVOICED',     -- INVOICED, DELIVERED, RETURNED, CANCELLED
   pdf_name VARCHAR(300),
+  -- vehicle invoices: payment, tax, discount, the buyer as printed, finance, PDFs
+  payment_mode_id INT, tax_id INT,
+  discount_value DECIMAL(18,2) NOT NULL DEFAULT 0, discount DECIMAL(18,2) NOT NULL DEFAULT 0, discount_type VARCHAR(10),
+  net_amount DECIMAL(18,2) NOT NULL DEFAULT 0,
+  customer_name VARCHAR(200), father_name VARCHAR(200), address VARCHAR(300),
+  district_id INT, tehsil_id INT, village_id INT, pincode VARCHAR(10), aadhar_number VARCHAR(20),
+  finance_scheme_id INT, finance_location VARCHAR(200),
+  is_web VARCHAR(5),
+  is_cancelled TINYINT(1) NOT NULL DEFAULT 0,
+  certificate_pdf_name VARCHAR(300),
   c_by INT, c_time DATETIME DEFAULT CURRENT_TIMESTAMP, u_by INT, u_time DATETIME,
-  KEY (adm_dealer_id, branch_id), KEY (mst_customer_id), KEY (chasis_no)
+  KEY (adm_dealer_id, branch_id), KEY (mst_customer_id), KEY (chasis_no), KEY (invoice_no),
+  KEY (adm_dealer_id, invoice_type), KEY (sal_sales_order_id), KEY (sal_delivery_challan_id), KEY (trn_outward_id)
 );
 CREATE TABLE IF NOT EXISTS trn_sale_invoice_line (
   trn_sale_invoice_line_id INT AUTO_INCREMENT PRIMARY KEY,
