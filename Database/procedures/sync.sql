@@ -365,54 +365,76 @@ BEGIN
 END $$
 
 -- Result sets 0-10 of a transaction list for the leads in tmp_sync_lead: 0 the leads; 1 sales orders,
--- 2 allotments, 3 delivery challans, 4 invoices, 5-6 sales order accessories, 7 sales order files,
--- 8 delivery challan files, 9 delivery checklist, 10 allotment files. Sets 1-10 belong to the sales
--- order, allotment, delivery challan and invoice documents, which have no tables in this database
--- yet: they come back with their columns and no rows.
+-- 2 allotments, 3 delivery challans, 4 invoices, 5 sales order accessories, 6 invoice lines, 7 sales order
+-- files, 8 delivery challan files, 9 delivery checklist, 10 allotment files. Sets 1-10 hold the latest
+-- sales order (not cancelled) of each lead with its allotment, challan and invoice: the sales-order area's
+-- sal_* tables and trn_sale_invoice, read through the invoices area's v_inv_sale_doc and inv_emit_set
+-- (procedures/invoices.sql).
 DROP PROCEDURE IF EXISTS sync_transaction_sets $$
 CREATE PROCEDURE sync_transaction_sets()
 BEGIN
   SELECT p.* FROM v_sync_prospect p JOIN tmp_sync_lead t ON t.pre_enquiry_id = p.pre_enquiry_id
    ORDER BY p.enquiry_dt DESC, p.pre_enquiry_id DESC;
-  SELECT CAST(NULL AS SIGNED) AS en_id, CAST(NULL AS SIGNED) AS so_id, '' AS so_code, '' AS so_time,
-         0.0 AS total_amt, 0.0 AS margin_amt, 0.0 AS exchange_amt, 0.0 AS paid_amt, 0 AS payment_mode_id,
-         '' AS payment_mode_name, '' AS exp_pay_date, 0 AS finance_scheme_id, '' AS finance_scheme_name,
-         '' AS finance_location, '' AS exchange_manufacturer_name, '' AS exchange_model_name,
-         0 AS exchange_manufacturer_id, 0 AS exchange_model_id, '' AS purchase_year, 0 AS sync_id,
-         0 AS exchangedTractorModelID, '' AS exchangedTractorModelName, '' AS exchangedTractorModelOther,
-         '' AS machinery_exchange_model_name, '' AS machinery_exchange_manufacturer_name,
-         0 AS machinery_exchange_model_id, 0 AS machinery_exchange_manufacturer_id, '' AS machinery_purchase_year,
-         0.0 AS machinery_exchange_amt
-    FROM tmp_sync_lead t WHERE 1 = 0;
-  SELECT CAST(NULL AS SIGNED) AS enquiry_id, CAST(NULL AS SIGNED) AS trn_outward_id, '' AS doc_no, '' AS c_time,
-         '' AS chasis_no, '' AS eng_no, '' AS colour, '' AS model, '' AS machinery_eng_no, '' AS machinery_colour,
-         '' AS machinery_model, '' AS machinery_chasis_no
-    FROM tmp_sync_lead t WHERE 1 = 0;
-  SELECT CAST(NULL AS SIGNED) AS enquiry_id, CAST(NULL AS SIGNED) AS trn_outward_id, '' AS doc_no, '' AS c_time,
-         '' AS is_trade_plate, 0 AS installer_id, '' AS installer_name, '' AS install_date, 0 AS mst_decision_id,
-         0 AS comm_reason_id, 0 AS non_comm_reason1_id, 0 AS non_comm_reason2_id, 0 AS sync_id,
-         0 AS machinery_installer_id, '' AS machinery_installer_name, '' AS machinery_install_date
-    FROM tmp_sync_lead t WHERE 1 = 0;
-  SELECT CAST(NULL AS SIGNED) AS enquiry_id, CAST(NULL AS SIGNED) AS invoice_id, '' AS doc_no, '' AS c_time,
-         0 AS payment_mode_id, '' AS payment_mode_name, 0 AS finance_scheme_id, '' AS finance_scheme_name,
-         '' AS finance_location, 0 AS tax_id, 0.0 AS tax_amount, '' AS is_performa, 0.0 AS paid_amt, 0.0 AS grand_total
-    FROM tmp_sync_lead t WHERE 1 = 0;
-  SELECT CAST(NULL AS SIGNED) AS enquiry_id, 0 AS material_id, '' AS name, 0 AS qty_ordered, 0.0 AS amount,
-         '' AS discount_type, 0.0 AS discount, 0.0 AS line_net_amount, 0 AS tax_id, 0.0 AS tax_amount,
-         0.0 AS tax_percent, '' AS IsMachinery
-    FROM tmp_sync_lead t WHERE 1 = 0;
-  SELECT CAST(NULL AS SIGNED) AS enquiry_id, 0 AS material_id, '' AS name, 0 AS qty_ordered, 0.0 AS amount,
-         '' AS discount_type, 0.0 AS discount, 0.0 AS line_net_amount, 0 AS tax_id, 0.0 AS tax_amount,
-         0.0 AS tax_percent, '' AS IsMachinery
-    FROM tmp_sync_lead t WHERE 1 = 0;
-  SELECT CAST(NULL AS SIGNED) AS so_id, 0 AS trn_sale_order_file_id, 0 AS id_type_id, '' AS id_type_name, '' AS image_name
-    FROM tmp_sync_lead t WHERE 1 = 0;
-  SELECT CAST(NULL AS SIGNED) AS trn_outward_id, 0 AS trn_outward_file_id, 0 AS id_type_id, '' AS id_type_name, '' AS image_name
-    FROM tmp_sync_lead t WHERE 1 = 0;
-  SELECT CAST(NULL AS SIGNED) AS trn_outward_id, 0 AS trn_delivery_checklist_id, 0 AS delivery_checklist_id
-    FROM tmp_sync_lead t WHERE 1 = 0;
-  SELECT CAST(NULL AS SIGNED) AS trn_outward_id, 0 AS trn_outward_file_id, 0 AS id_type_id, '' AS id_type_name, '' AS image_name
-    FROM tmp_sync_lead t WHERE 1 = 0;
+
+  CALL inv_prepare_tmp();
+  INSERT INTO tmp_inv_so (grp, so_id)
+  SELECT 0, MAX(so.sal_sales_order_id) FROM sal_sales_order so JOIN tmp_sync_lead t ON t.pre_enquiry_id = so.pre_enquiry_id
+   WHERE so.status <> 'CANCELLED'
+   GROUP BY so.pre_enquiry_id;
+
+  SELECT s.so_enquiry_id AS en_id, s.SalesOrderId AS so_id, s.so_doc_no AS so_code, s.so_time,
+         s.so_grand_total AS total_amt, s.margin_amount AS margin_amt, s.exchange_price AS exchange_amt, s.paid_amt,
+         IFNULL(s.payment_mode_id, 0) AS payment_mode_id, IFNULL(s.payment_mode_name, '') AS payment_mode_name,
+         IFNULL(s.exp_pay_date, '') AS exp_pay_date, IFNULL(s.finance_scheme_id, 0) AS finance_scheme_id,
+         IFNULL(s.finance_scheme_name, '') AS finance_scheme_name, IFNULL(s.finance_location, '') AS finance_location,
+         IFNULL(s.exchange_manufacturer_name, '') AS exchange_manufacturer_name, IFNULL(s.exchange_model_name, '') AS exchange_model_name,
+         IFNULL(s.exchange_manufacturer_id, 0) AS exchange_manufacturer_id, IFNULL(s.exchange_model_id, 0) AS exchange_model_id,
+         IFNULL(s.purchase_year, '') AS purchase_year, IFNULL(so.sync_id, 0) AS sync_id,
+         IFNULL(s.exchange_model_id, 0) AS exchangedTractorModelID, IFNULL(so.exchanged_tractor_model_name, '') AS exchangedTractorModelName,
+         IFNULL(so.exchanged_tractor_model_other, '') AS exchangedTractorModelOther,
+         IFNULL(so.machinery_exch_model_name, '') AS machinery_exchange_model_name, '' AS machinery_exchange_manufacturer_name,
+         IFNULL(so.machinery_exchange_model_id, 0) AS machinery_exchange_model_id, 0 AS machinery_exchange_manufacturer_id,
+         IFNULL(so.machinery_exchange_model_year, '') AS machinery_purchase_year, IFNULL(so.machinery_exchange_amount, 0) AS machinery_exchange_amt
+    FROM tmp_inv_so t JOIN v_inv_sale_doc s ON s.SalesOrderId = t.so_id
+    JOIN sal_sales_order so ON so.sal_sales_order_id = t.so_id;
+
+  SELECT s.so_enquiry_id AS enquiry_id, a.sal_allotment_id AS trn_outward_id, a.allotment_no AS doc_no,
+         DATE_FORMAT(a.c_time, '%d-%m-%Y %H:%i') AS c_time, a.chasis_no, IFNULL(a.engine_no, '') AS eng_no, IFNULL(a.colour, '') AS colour,
+         IFNULL(s.model, '') AS model, IF(s.so_type = 'FM', IFNULL(a.engine_no, ''), '') AS machinery_eng_no,
+         IF(s.so_type = 'FM', IFNULL(a.colour, ''), '') AS machinery_colour, IF(s.so_type = 'FM', IFNULL(s.model, ''), '') AS machinery_model,
+         IFNULL(a.machinery_chasis_no, IF(s.so_type = 'FM', a.chasis_no, '')) AS machinery_chasis_no
+    FROM tmp_inv_so t JOIN v_inv_sale_doc s ON s.SalesOrderId = t.so_id
+    JOIN sal_allotment a ON a.sal_allotment_id = s.AllotmentId;
+
+  SELECT s.so_enquiry_id AS enquiry_id, dc.sal_delivery_challan_id AS trn_outward_id, dc.delivery_no AS doc_no,
+         DATE_FORMAT(dc.c_time, '%d-%m-%Y %H:%i') AS c_time, IFNULL(dc.is_trade_plate, 'N') AS is_trade_plate,
+         IFNULL(dc.installer_id, 0) AS installer_id, IFNULL(s.installer_name, '') AS installer_name, IFNULL(s.install_date, '') AS install_date,
+         IFNULL(dc.deliverytype_id, 0) AS mst_decision_id, IFNULL(dc.commreason_id, 0) AS comm_reason_id,
+         IFNULL(dc.noncommreason_id1, 0) AS non_comm_reason1_id, IFNULL(dc.noncommreason_id2, 0) AS non_comm_reason2_id,
+         IFNULL(dc.sync_id, 0) AS sync_id, IFNULL(dc.machinery_installer_id, 0) AS machinery_installer_id,
+         IFNULL(TRIM(CONCAT_WS(' ', mi.name, mi.last_name)), '') AS machinery_installer_name,
+         IFNULL(DATE_FORMAT(dc.machinery_install_date, '%d-%m-%Y'), '') AS machinery_install_date
+    FROM tmp_inv_so t JOIN v_inv_sale_doc s ON s.SalesOrderId = t.so_id
+    JOIN sal_delivery_challan dc ON dc.sal_delivery_challan_id = s.DeliverytId
+    LEFT JOIN mst_employee mi ON mi.mst_employee_id = dc.machinery_installer_id;
+
+  SELECT s.so_enquiry_id AS enquiry_id, i.trn_sale_invoice_id AS invoice_id, i.invoice_no AS doc_no,
+         DATE_FORMAT(i.c_time, '%d-%m-%Y %H:%i') AS c_time, IFNULL(i.payment_mode_id, 0) AS payment_mode_id,
+         IFNULL(pm.ref_list_name, '') AS payment_mode_name, IFNULL(i.finance_scheme_id, 0) AS finance_scheme_id,
+         IFNULL(fs.name, '') AS finance_scheme_name, IFNULL(i.finance_location, '') AS finance_location, IFNULL(i.tax_id, 0) AS tax_id,
+         i.tax_amount, i.is_performa, s.paid_amt, i.grand_total
+    FROM tmp_inv_so t JOIN v_inv_sale_doc s ON s.SalesOrderId = t.so_id
+    JOIN trn_sale_invoice i ON i.trn_sale_invoice_id = s.invoice_id
+    LEFT JOIN adm_reference_list pm ON pm.ref_list_id = i.payment_mode_id
+    LEFT JOIN mst_finance_scheme fs ON fs.finance_scheme_id = i.finance_scheme_id;
+
+  CALL inv_emit_set('SOI');
+  CALL inv_emit_set('INVI');
+  CALL inv_emit_set('SOF');
+  CALL inv_emit_set('DCF');
+  CALL inv_emit_set('CHK');
+  CALL inv_emit_set('ALF');
+  DROP TEMPORARY TABLE IF EXISTS tmp_inv_so;
 END $$
 
 -- Sync/Transactions: the user's leads changed since last_sync_time (sets 0-10), 11 his notifications
