@@ -122,7 +122,11 @@ proc: BEGIN
   END IF;
 
   IF v_kind = 'SALE_ORDER' THEN
-    SELECT COUNT(*), MAX(o.sale_order_date), MAX(o.amount), MAX(o.mst_customer_id), MAX(IF(o.order_type = 'FM', 'FM', 'TR'))
+    -- the order's price with its accessories and machinery (as its PDF and the invoices area total it)
+    SELECT COUNT(*), MAX(o.sale_order_date),
+           MAX(o.amount + IFNULL((SELECT SUM(x.net_amount) FROM sal_sales_order_accessory x WHERE x.sal_sales_order_id = o.sal_sales_order_id), 0)
+               + IFNULL(o.machinery_amount, 0)),
+           MAX(o.mst_customer_id), MAX(IF(o.order_type = 'FM', 'FM', 'TR'))
       INTO v_found, v_ref_date, v_amount, v_cust, v_business
       FROM sal_sales_order o
      WHERE o.sal_sales_order_id = p_ref_id AND o.adm_dealer_id = p_dealer AND o.adm_company_id = p_company
