@@ -119,6 +119,7 @@ CREATE PROCEDURE usp_get_jobcard_report_data(IN from_date DATETIME, IN to_date D
   CALL feeds_jobcard_report(from_date, to_date, `offset`, `limit`, 1) $$
 
 -- ---------------------------------------------------------------- customer-profile feedback
+-- Feedback rows of customers whose latest purchase fell in the previous month.
 DROP PROCEDURE IF EXISTS usp_get_customer_profile_feedback_LM $$
 CREATE PROCEDURE usp_get_customer_profile_feedback_LM()
   SELECT f.Customer_profile_summary_id, f.exe_tenure, f.mst_customer_id, f.customer_name, f.Zone_name AS zone,
