@@ -224,16 +224,18 @@ BEGIN
   CALL wty_claim_history(user_id, branch_id, dealer_id, company_id, failure_type_id, search_by, search, StartDate, EndDate, ReasonCode, 1);
 END $$
 
--- A claim's file (picture): 1 when the claim is the dealer's and the file is stored, 0 otherwise
+-- A claim's file (picture): 1 stored, -1 invalid user, -2 not a claim of the dealer
 DROP PROCEDURE IF EXISTS wty_claim_file_ins $$
 CREATE PROCEDURE wty_claim_file_ins(IN p_claim INT, IN p_dealer INT, IN p_company INT, IN p_user INT, IN p_file VARCHAR(300), IN p_machinery TINYINT)
 BEGIN
-  IF EXISTS (SELECT 1 FROM srv_warranty_claim_hdr WHERE warranty_claim_hdr_id = p_claim AND adm_dealer_id = p_dealer
+  IF srv_user_ok(p_user, p_company, p_dealer) = 0 THEN
+    SELECT -1 AS result;
+  ELSEIF EXISTS (SELECT 1 FROM srv_warranty_claim_hdr WHERE warranty_claim_hdr_id = p_claim AND adm_dealer_id = p_dealer
               AND is_machinery = p_machinery) AND IFNULL(p_file, '') <> '' THEN
     INSERT INTO srv_warranty_claim_file (claim_id, adm_company_id, adm_dealer_id, image_name, c_by) VALUES (p_claim, p_company, p_dealer, p_file, p_user);
     SELECT 1 AS result;
   ELSE
-    SELECT 0 AS result;
+    SELECT -2 AS result;
   END IF;
 END $$
 
@@ -460,16 +462,19 @@ BEGIN
   END IF;
 END $$
 
+-- A process LR's file: 1 stored, -1 invalid user, -2 not a process LR of the dealer
 DROP PROCEDURE IF EXISTS usp_api_process_lr_file_ins $$
 CREATE PROCEDURE usp_api_process_lr_file_ins(IN srv_process_lr_hdr_id INT, IN adm_dealer_id INT, IN adm_company_id INT, IN user_id INT, IN file_name VARCHAR(300))
 BEGIN
-  IF EXISTS (SELECT 1 FROM srv_process_lr_hdr l WHERE l.process_lr_hdr_id = srv_process_lr_hdr_id AND l.adm_dealer_id = adm_dealer_id)
+  IF srv_user_ok(user_id, adm_company_id, adm_dealer_id) = 0 THEN
+    SELECT -1 AS result;
+  ELSEIF EXISTS (SELECT 1 FROM srv_process_lr_hdr l WHERE l.process_lr_hdr_id = srv_process_lr_hdr_id AND l.adm_dealer_id = adm_dealer_id)
      AND IFNULL(file_name, '') <> '' THEN
     INSERT INTO srv_process_lr_file (process_lr_id, adm_company_id, adm_dealer_id, image_name, c_by)
     VALUES (srv_process_lr_hdr_id, adm_company_id, adm_dealer_id, file_name, user_id);
     SELECT 1 AS result;
   ELSE
-    SELECT 0 AS result;
+    SELECT -2 AS result;
   END IF;
 END $$
 
