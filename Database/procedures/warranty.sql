@@ -519,11 +519,12 @@ BEGIN
       LEFT JOIN mst_model mo ON mo.mst_model_id = t.mst_model_id;
 END $$
 
--- One list of follow-ups: p_kind A (any due in the window, type filter), S due from today, N no-show (an
--- appointment passed without a job card), M missed (due date passed with no job card since)
+-- One list of follow-ups, tractors whose next service falls between from and to: p_kind S service due from
+-- today, N no-show (an appointment of it passed without a job card), M missed (due date passed, no job card since).
+-- Result 1: the tractors; 2: their service history (job cards).
 DROP PROCEDURE IF EXISTS wty_followup_list $$
 CREATE PROCEDURE wty_followup_list(IN p_user INT, IN p_branch INT, IN p_dealer INT, IN p_company INT,
-  IN p_from VARCHAR(40), IN p_to VARCHAR(40), IN p_search VARCHAR(200), IN p_type VARCHAR(5), IN p_kind CHAR(1))
+  IN p_from VARCHAR(40), IN p_to VARCHAR(40), IN p_search VARCHAR(200), IN p_kind CHAR(1))
 BEGIN
   DECLARE v_from DATETIME DEFAULT fn_spr_json_date(p_from);
   DECLARE v_to DATETIME DEFAULT fn_spr_json_date(p_to);
@@ -536,7 +537,6 @@ BEGIN
       SELECT f.* FROM tmp_wty_fu2 f
        WHERE (v_from IS NULL OR DATE(f.due_date) >= DATE(v_from)) AND (v_to IS NULL OR DATE(f.due_date) <= DATE(v_to))
          AND CASE p_kind
-               WHEN 'A' THEN IFNULL(p_type, '') = '' OR f.followup_type = p_type
                WHEN 'S' THEN DATE(f.due_date) >= CURDATE()
                WHEN 'N' THEN EXISTS (SELECT 1 FROM srv_appointment a WHERE a.chasis_no = f.chasis_no AND a.adm_dealer_id = p_dealer
                                         AND a.status = 'O' AND DATE(a.appointment_date) < CURDATE())
@@ -561,28 +561,28 @@ DROP PROCEDURE IF EXISTS usp_api_service_get_followups_data $$
 CREATE PROCEDURE usp_api_service_get_followups_data(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
   IN from_date VARCHAR(40), IN to_date VARCHAR(40), IN search_string VARCHAR(200), IN followup_type VARCHAR(5))
 BEGIN
-  CALL wty_followup_list(user_id, branch_id, dealer_id, company_id, from_date, to_date, search_string, followup_type, 'A');
+  CALL wty_followup_list(user_id, branch_id, dealer_id, company_id, from_date, to_date, search_string, UPPER(followup_type));
 END $$
 
 DROP PROCEDURE IF EXISTS usp_api_service_get_followups_data_S $$
 CREATE PROCEDURE usp_api_service_get_followups_data_S(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
   IN from_date VARCHAR(40), IN to_date VARCHAR(40), IN search_string VARCHAR(200))
 BEGIN
-  CALL wty_followup_list(user_id, branch_id, dealer_id, company_id, from_date, to_date, search_string, NULL, 'S');
+  CALL wty_followup_list(user_id, branch_id, dealer_id, company_id, from_date, to_date, search_string, 'S');
 END $$
 
 DROP PROCEDURE IF EXISTS usp_api_service_get_followups_data_N $$
 CREATE PROCEDURE usp_api_service_get_followups_data_N(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
   IN from_date VARCHAR(40), IN to_date VARCHAR(40), IN search_string VARCHAR(200))
 BEGIN
-  CALL wty_followup_list(user_id, branch_id, dealer_id, company_id, from_date, to_date, search_string, NULL, 'N');
+  CALL wty_followup_list(user_id, branch_id, dealer_id, company_id, from_date, to_date, search_string, 'N');
 END $$
 
 DROP PROCEDURE IF EXISTS usp_api_service_get_followups_data_M $$
 CREATE PROCEDURE usp_api_service_get_followups_data_M(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
   IN from_date VARCHAR(40), IN to_date VARCHAR(40), IN search_string VARCHAR(200))
 BEGIN
-  CALL wty_followup_list(user_id, branch_id, dealer_id, company_id, from_date, to_date, search_string, NULL, 'M');
+  CALL wty_followup_list(user_id, branch_id, dealer_id, company_id, from_date, to_date, search_string, 'M');
 END $$
 
 -- A follow-up of a sold tractor of the dealer: result 1 saved, -1 invalid user, -2 not the dealer's tractor
