@@ -749,7 +749,7 @@ BEGIN
   IF v_dealer IS NOT NULL THEN
     SELECT
       (SELECT IFNULL(SUM(i.grand_total), 0) FROM trn_sale_invoice i WHERE i.adm_dealer_id = v_dealer AND i.chasis_no IS NOT NULL AND i.status <> 'CANCELLED' AND i.invoice_date >= v_fy) AS Tractor_Billing,
-      (SELECT COUNT(*) FROM sal_install_process p WHERE p.adm_dealer_id = v_dealer AND p.status = 'DONE' AND p.installation_date >= v_fy) AS Tractor_Installation,
+      (SELECT COUNT(*) FROM sal_install_process p JOIN sal_delivery_challan dc ON dc.sal_delivery_challan_id = p.sal_delivery_challan_id WHERE dc.adm_dealer_id = v_dealer AND p.status = 'DONE' AND p.installation_date >= v_fy) AS Tractor_Installation,
       (SELECT COUNT(*) FROM pre_enquiry e WHERE e.adm_dealer_id = v_dealer AND e.current_status = 'C' AND e.enquiry_date >= v_fy) AS Enquiry_Cold,
       (SELECT COUNT(*) FROM pre_enquiry e WHERE e.adm_dealer_id = v_dealer AND e.current_status = 'W' AND e.enquiry_date >= v_fy) AS Enquiry_Warm,
       (SELECT COUNT(*) FROM pre_enquiry e WHERE e.adm_dealer_id = v_dealer AND e.current_status IN ('WON', 'LOST', 'DROPPED') AND e.enquiry_date >= v_fy) AS Enquiry_Closed,
@@ -758,7 +758,7 @@ BEGIN
       (SELECT IFNULL(SUM(o.line_net_amount), 0) FROM trn_xml_oil_invoice_line o WHERE o.adm_dealer_id = v_dealer AND o.order_invoice_date >= v_fy) AS XM_Oil_Billing,
       (SELECT COUNT(*) FROM trn_chassis c WHERE c.adm_dealer_id = v_dealer AND c.status = 'IN_STOCK') AS Tractor_InStock,
       (SELECT IFNULL(SUM(i.grand_total), 0) FROM trn_sale_invoice i WHERE i.adm_dealer_id = v_dealer AND i.chasis_no IS NOT NULL AND i.status <> 'CANCELLED' AND i.invoice_date >= v_month) AS Tractor_Billing_Current,
-      (SELECT COUNT(*) FROM sal_install_process p WHERE p.adm_dealer_id = v_dealer AND p.status = 'DONE' AND p.installation_date >= v_month) AS Tractor_Installation_Current,
+      (SELECT COUNT(*) FROM sal_install_process p JOIN sal_delivery_challan dc ON dc.sal_delivery_challan_id = p.sal_delivery_challan_id WHERE dc.adm_dealer_id = v_dealer AND p.status = 'DONE' AND p.installation_date >= v_month) AS Tractor_Installation_Current,
       (SELECT COUNT(*) FROM pre_enquiry e WHERE e.adm_dealer_id = v_dealer AND e.current_status = 'C' AND e.enquiry_date >= v_month) AS Enquiry_Cold_Current,
       (SELECT COUNT(*) FROM pre_enquiry e WHERE e.adm_dealer_id = v_dealer AND e.current_status = 'W' AND e.enquiry_date >= v_month) AS Enquiry_Warm_Current,
       (SELECT COUNT(*) FROM pre_enquiry e WHERE e.adm_dealer_id = v_dealer AND e.current_status IN ('WON', 'LOST', 'DROPPED') AND e.enquiry_date >= v_month) AS Enquiry_Closed_Current,
