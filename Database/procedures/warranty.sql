@@ -777,4 +777,185 @@ BEGIN
                      AND IFNULL(d.gstnumber, '') <> ''), 1, 0) AS result;
 END $$
 
+-- ---------------------------------------------------------------- claim, tax invoice and process LR PDFs (J21, J22)
+-- A claim of the dealer for its PDF: result 1 (a PDF is made anew), -2 invalid user, -3 no such claim.
+-- 1: the claim with the dealer and its dispatch; 2: parts; 3: labour; 4: credit/debit notes and 5: SAP
+-- rejections (the maker's answers, none kept here).
+DROP PROCEDURE IF EXISTS wty_claim_dtl $$
+CREATE PROCEDURE wty_claim_dtl(IN p_user INT, IN p_branch INT, IN p_dealer INT, IN p_company INT, IN p_claim INT, IN p_machinery TINYINT)
+BEGIN
+  IF srv_user_ok(p_user, p_company, p_dealer) = 0 THEN
+    SELECT -2 AS result, '' AS pdf_name, '' AS dealer_email;
+  ELSEIF NOT EXISTS (SELECT 1 FROM srv_warranty_claim_hdr h WHERE h.warranty_claim_hdr_id = p_claim AND h.adm_dealer_id = p_dealer
+                      AND h.is_machinery = IFNULL(p_machinery, 0)) THEN
+    SELECT -3 AS result, '' AS pdf_name, '' AS dealer_email;
+  ELSE
+    SELECT 1 AS result, h.pdf_name, COALESCE(NULLIF(d.dealer_email, ''), d.email) AS dealer_email,
+           d.name AS dealer_name, d.description AS dealer_description, d.code AS dealer_code, d.gstnumber AS dealer_gst,
+           d.address1 AS dealer_address, d.city_name AS dealer_location, d.pincode AS dealer_pincode, d.phone AS dealer_phone,
+           h.claim_no, fn_spr_date(h.claim_date) AS claim_date, c.invoice_no, fn_spr_date(c.invoice_date) AS invoice_date,
+           h.tax_invoice_no, fn_spr_date(h.tax_invoice_date) AS tax_invoice_date, '' AS new_tax_invoice_no, '' AS new_tax_invoice_date,
+           d.area_office_name AS ao_name, fn_wty_ref(h.failure_type_id) AS failure_type,
+           COALESCE(j.chasis_no, pj.chasis_no) AS chasis_no, COALESCE(j.engine_no, c.engine_no) AS engine_no, mo.name AS model,
+           cu.customer_name, fn_spr_date(c.sale_date) AS awdd_date, h.hours, fn_wty_ref(h.failure_operation_id) AS failure_operation,
+           COALESCE(j.jobcard_no, pj.jobcard_no) AS jobcard_no, fn_spr_date(h.repair_date) AS repair_date,
+           fn_spr_date(h.complaint_date) AS complaint_date, cu.mob_number AS customer_phone, h.complaint, h.observation, h.comments,
+           lr.lr_no, fn_spr_date(lr.lr_date) AS lr_date, lr.transporter, '' AS receipt_date, IFNULL(lr.cases_no, 0) AS no_of_cases,
+           fn_wty_status(h.status_code) AS claim_status, '' AS rejection_desc, '' AS appr_by, '' AS appr_name, '' AS appr_remarks,
+           '' AS appr_date, '' AS appr_by_2, '' AS appr_name_2, '' AS appr_remarks_2, '' AS appr_date_2,
+           fn_wty_ref(h.gw_reason_id) AS gw_reason, wm.good_will_percent AS gw_share, '' AS CreditNo, '' AS CreditDate, '' AS AddField2,
+           IF(h.is_machinery = 1, 'Y', 'N') AS is_machinery
+      FROM srv_warranty_claim_hdr h JOIN adm_dealer d ON d.adm_dealer_id = h.adm_dealer_id
+      LEFT JOIN srv_jobcard j ON j.srv_jobcard_id = h.jobcard_id AND h.is_pdi_jobcard = 0
+      LEFT JOIN srv_pdi_jobcard pj ON pj.jobcard_id = h.jobcard_id AND h.is_pdi_jobcard = 1
+      LEFT JOIN trn_chassis c ON c.chasis_no = COALESCE(j.chasis_no, pj.chasis_no)
+      LEFT JOIN mst_customer cu ON cu.mst_customer_id = COALESCE(j.cust_id, c.mst_customer_id)
+      LEFT JOIN mst_model mo ON mo.mst_model_id = COALESCE(j.mst_model_id, c.mst_model_id)
+      LEFT JOIN mst_warranty_mapping wm ON wm.mst_warranty_mapping_id = h.gw_share_id
+      LEFT JOIN (SELECT x.claim_id, x.lr_no, x.lr_date, x.transporter, l.cases_no FROM srv_process_lr_dtl x
+                   JOIN srv_process_lr_hdr l ON l.process_lr_hdr_id = x.process_lr_hdr_id WHERE x.claim_id = p_claim
+                  ORDER BY x.process_lr_dtl_id DESC LIMIT 1) lr ON lr.claim_id = h.warranty_claim_hdr_id
+     WHERE h.warranty_claim_hdr_id = p_claim;
+    SELECT m.material_code AS part_no, m.name AS part_desc, p.qty, ROUND(p.qty * p.unit_price, 2) AS amount, mk.code AS make_code,
+           cc.cause_code AS defect_code, p.is_foc AS foc
+      FROM srv_warranty_claim_part p LEFT JOIN mst_material m ON m.mst_material_id = p.part_id
+      LEFT JOIN mst_cause_code cc ON cc.mst_cause_code_id = p.defect_id
+      LEFT JOIN mst_make_code mk ON mk.mst_make_code_id = 1
+     WHERE p.warranty_claim_hdr_id = p_claim ORDER BY p.warranty_claim_part_id;
+    SELECT lb.code AS labour_code, lb.name AS labour_desc, l.labour_amt + l.charges AS amount, cc.cause_code AS defect_code, mk.code AS make_code
+      FROM srv_warranty_claim_labour l LEFT JOIN mst_labour lb ON lb.mst_labour_id = l.labour_id
+      LEFT JOIN mst_cause_code cc ON cc.mst_cause_code_id = l.defect_id
+      LEFT JOIN mst_make_code mk ON mk.mst_make_code_id = 1
+     WHERE l.warranty_claim_hdr_id = p_claim ORDER BY l.warranty_claim_labour_id;
+    SELECT '' AS CredtDebitNo, '' AS CredtDebitDate, 0 AS Amount, 0 AS Qty, '' AS ClaimNo, '' AS ClaimDate, '' AS Part, '' AS PartDescription,
+           '' AS PartialRejectionTaxInvoice LIMIT 0;
+    SELECT '' AS DebitNote, '' AS DebitDate, 0 AS Amount, 0 AS Qty, '' AS ClaimNo, '' AS ClaimDate, '' AS Part, '' AS PartDescription,
+           '' AS RejectedCode, '' AS RejectedReason LIMIT 0;
+  END IF;
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_get_warranty_claim_dtl $$
+CREATE PROCEDURE usp_api_get_warranty_claim_dtl(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT, IN claim_id INT, IN PdfType INT)
+BEGIN
+  CALL wty_claim_dtl(user_id, branch_id, dealer_id, company_id, claim_id, 0);
+END $$
+
+DROP PROCEDURE IF EXISTS usp_api_get_warranty_claim_dtl_fm $$
+CREATE PROCEDURE usp_api_get_warranty_claim_dtl_fm(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT, IN claim_id INT, IN PdfType INT)
+BEGIN
+  CALL wty_claim_dtl(user_id, branch_id, dealer_id, company_id, claim_id, 1);
+END $$
+
+-- The dealer's tax invoice to the maker for a claim (numbered WTI on first request): result 1, -1 invalid
+-- user, -2 no such claim. Tax is CGST+SGST when the dealer is in the company's state, else IGST.
+-- 1: the invoice; 2: parts; 3: labour.
+DROP PROCEDURE IF EXISTS usp_api_get_warranty_tax_invoice_dtl $$
+CREATE PROCEDURE usp_api_get_warranty_tax_invoice_dtl(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT, IN claim_id INT, IN PdfType INT)
+BEGIN
+  DECLARE v_no VARCHAR(40);
+  DECLARE v_intra INT DEFAULT 0;
+  IF srv_user_ok(user_id, company_id, dealer_id) = 0 THEN
+    SELECT -1 AS result, '' AS pdf_name, '' AS dealer_email;
+  ELSEIF NOT EXISTS (SELECT 1 FROM srv_warranty_claim_hdr h WHERE h.warranty_claim_hdr_id = claim_id AND h.adm_dealer_id = dealer_id) THEN
+    SELECT -2 AS result, '' AS pdf_name, '' AS dealer_email;
+  ELSE
+    IF (SELECT h.tax_invoice_no FROM srv_warranty_claim_hdr h WHERE h.warranty_claim_hdr_id = claim_id) IS NULL THEN
+      CALL psl_next_no(dealer_id, 'WTI', NOW(), v_no);
+      UPDATE srv_warranty_claim_hdr h SET h.tax_invoice_no = v_no, h.tax_invoice_date = NOW() WHERE h.warranty_claim_hdr_id = claim_id;
+    END IF;
+    SELECT IF(d.mst_state_id = co.mst_state_id, 1, 0) INTO v_intra
+      FROM srv_warranty_claim_hdr h JOIN adm_dealer d ON d.adm_dealer_id = h.adm_dealer_id JOIN adm_company co ON co.adm_company_id = h.adm_company_id
+     WHERE h.warranty_claim_hdr_id = claim_id;
+    DROP TEMPORARY TABLE IF EXISTS tmp_wty_ti_part;
+    CREATE TEMPORARY TABLE tmp_wty_ti_part AS
+      SELECT p.warranty_claim_part_id AS id, m.material_code AS part_no, m.name AS part_desc, m.hsn_code, p.qty, p.unit_price AS rate,
+             ROUND(p.qty * p.unit_price, 2) AS taxable, p.tax_percent
+        FROM srv_warranty_claim_part p LEFT JOIN mst_material m ON m.mst_material_id = p.part_id
+       WHERE p.warranty_claim_hdr_id = claim_id AND p.is_foc <> 'Y';
+    DROP TEMPORARY TABLE IF EXISTS tmp_wty_ti_lbr;
+    CREATE TEMPORARY TABLE tmp_wty_ti_lbr AS
+      SELECT l.warranty_claim_labour_id AS id, lb.code AS labour_code, lb.name AS labour_desc, lb.sac_code, IFNULL(lb.hours, 0) AS hours,
+             l.labour_amt + l.charges AS amount, IFNULL(lb.tax_percent, 0) AS tax_percent
+        FROM srv_warranty_claim_labour l LEFT JOIN mst_labour lb ON lb.mst_labour_id = l.labour_id
+       WHERE l.warranty_claim_hdr_id = claim_id;
+    SELECT 1 AS result, h.tax_pdf_name AS pdf_name, COALESCE(NULLIF(d.dealer_email, ''), d.email) AS dealer_email,
+           d.name AS dealer_name, d.description AS dealer_description, d.code AS dealer_code, d.gstnumber AS dealer_gst,
+           d.address1 AS dealer_address, d.city_name AS dealer_location, d.pincode AS dealer_pincode, d.phone AS dealer_phone,
+           h.claim_no, fn_spr_date(h.claim_date) AS claim_date, h.tax_invoice_no, fn_spr_date(h.tax_invoice_date) AS tax_invoice_date,
+           fn_wty_ref(h.failure_type_id) AS failure_type, COALESCE(j.chasis_no, pj.chasis_no) AS chasis_no, co.gstnumber AS party_gst,
+           ds.name AS dealer_state, cs.name AS claim_plant_state, co.name AS claim_plant, fn_spr_date(h.complaint_date) AS complaint_date,
+           ROUND((SELECT IFNULL(SUM(taxable * (1 + tax_percent / 100)), 0) FROM tmp_wty_ti_part)
+               + (SELECT IFNULL(SUM(amount * (1 + tax_percent / 100)), 0) FROM tmp_wty_ti_lbr), 2) AS grand_total,
+           '' AS CreditNo, '' AS CreditDate, co.name AS ShipToPartyName, co.gstnumber AS ShipToPartyGST,
+           IF(h.is_machinery = 1, 'Y', 'N') AS is_machinery, 'NA' AS IRN, '' AS AckNo, '' AS AckDate, '' AS SignedQRCode, co.name AS BillToParty
+      FROM srv_warranty_claim_hdr h JOIN adm_dealer d ON d.adm_dealer_id = h.adm_dealer_id
+      JOIN adm_company co ON co.adm_company_id = h.adm_company_id
+      LEFT JOIN mst_state ds ON ds.mst_state_id = d.mst_state_id
+      LEFT JOIN mst_state cs ON cs.mst_state_id = co.mst_state_id
+      LEFT JOIN srv_jobcard j ON j.srv_jobcard_id = h.jobcard_id AND h.is_pdi_jobcard = 0
+      LEFT JOIN srv_pdi_jobcard pj ON pj.jobcard_id = h.jobcard_id AND h.is_pdi_jobcard = 1
+     WHERE h.warranty_claim_hdr_id = claim_id;
+    SELECT t.part_no, t.part_desc, t.hsn_code, t.qty, t.rate, t.taxable,
+           IF(v_intra = 1, t.tax_percent / 2, 0) AS cgst_rate, IF(v_intra = 1, ROUND(t.taxable * t.tax_percent / 200, 2), 0) AS cgst_amt,
+           IF(v_intra = 1, t.tax_percent / 2, 0) AS sgst_rate, IF(v_intra = 1, ROUND(t.taxable * t.tax_percent / 200, 2), 0) AS sgst_amt,
+           IF(v_intra = 1, 0, t.tax_percent) AS igst_rate, IF(v_intra = 1, 0, ROUND(t.taxable * t.tax_percent / 100, 2)) AS igst_amt,
+           ROUND(t.taxable * t.tax_percent / 100, 2) AS tax_amount, ROUND(t.taxable * (1 + t.tax_percent / 100), 2) AS total
+      FROM tmp_wty_ti_part t ORDER BY t.id;
+    SELECT t.labour_code, t.labour_desc, t.sac_code, t.hours, t.amount,
+           IF(v_intra = 1, t.tax_percent / 2, 0) AS cgst_rate, IF(v_intra = 1, ROUND(t.amount * t.tax_percent / 200, 2), 0) AS cgst_amt,
+           IF(v_intra = 1, t.tax_percent / 2, 0) AS sgst_rate, IF(v_intra = 1, ROUND(t.amount * t.tax_percent / 200, 2), 0) AS sgst_amt,
+           IF(v_intra = 1, 0, t.tax_percent) AS igst_rate, IF(v_intra = 1, 0, ROUND(t.amount * t.tax_percent / 100, 2)) AS igst_amt,
+           ROUND(t.amount * t.tax_percent / 100, 2) AS tax_amount, ROUND(t.amount * (1 + t.tax_percent / 100), 2) AS total
+      FROM tmp_wty_ti_lbr t ORDER BY t.id;
+  END IF;
+END $$
+
+-- A process LR of the dealer for its PDF: result 1, -1 invalid user, -2 no such LR.
+-- 1: the LR; 2: its claims' details; 3: their parts.
+DROP PROCEDURE IF EXISTS usp_api_get_warranty_claim_processLR_dtl $$
+CREATE PROCEDURE usp_api_get_warranty_claim_processLR_dtl(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT, IN lr_id INT)
+BEGIN
+  IF srv_user_ok(user_id, company_id, dealer_id) = 0 THEN
+    SELECT -1 AS result, '' AS pdf_name, '' AS dealer_email;
+  ELSEIF NOT EXISTS (SELECT 1 FROM srv_process_lr_hdr l WHERE l.process_lr_hdr_id = lr_id AND l.adm_dealer_id = dealer_id) THEN
+    SELECT -2 AS result, '' AS pdf_name, '' AS dealer_email;
+  ELSE
+    SELECT 1 AS result, l.pdf_name, COALESCE(NULLIF(d.dealer_email, ''), d.email) AS dealer_email, l.lr_no AS LrNo,
+           fn_spr_date(l.lr_date) AS lrdate, l.cases_no AS CasesNo, l.transporter AS Transport,
+           (SELECT MIN(x.claim_id) FROM srv_process_lr_dtl x WHERE x.process_lr_hdr_id = l.process_lr_hdr_id) AS claimId
+      FROM srv_process_lr_hdr l JOIN adm_dealer d ON d.adm_dealer_id = l.adm_dealer_id
+     WHERE l.process_lr_hdr_id = lr_id;
+    SELECT h.pdf_name, COALESCE(NULLIF(d.dealer_email, ''), d.email) AS dealer_email,
+           d.name AS dealer_name, d.description AS dealer_description, d.code AS dealer_code, d.gstnumber AS dealer_gst,
+           d.address1 AS dealer_address, d.city_name AS dealer_location, d.pincode AS dealer_pincode, d.phone AS dealer_phone,
+           h.claim_no, fn_spr_date(h.claim_date) AS claim_date, c.invoice_no, fn_spr_date(c.invoice_date) AS invoice_date,
+           h.tax_invoice_no, fn_spr_date(h.tax_invoice_date) AS tax_invoice_date, '' AS new_tax_invoice_no, '' AS new_tax_invoice_date,
+           d.area_office_name AS ao_name, fn_wty_ref(h.failure_type_id) AS failure_type, COALESCE(j.chasis_no, pj.chasis_no) AS chasis_no,
+           COALESCE(j.engine_no, c.engine_no) AS engine_no, mo.name AS model, cu.customer_name, fn_spr_date(c.sale_date) AS awdd_date, h.hours,
+           fn_wty_ref(h.failure_operation_id) AS failure_operation, COALESCE(j.jobcard_no, pj.jobcard_no) AS jobcard_no,
+           fn_spr_date(h.repair_date) AS repair_date, fn_spr_date(h.complaint_date) AS complaint_date, cu.mob_number AS customer_phone,
+           h.complaint, h.observation, h.comments, x.lr_no, fn_spr_date(x.lr_date) AS lr_date, x.transporter, '' AS receipt_date,
+           l.cases_no AS no_of_cases, fn_wty_status(h.status_code) AS claim_status, '' AS rejection_desc, '' AS appr_by, '' AS appr_name,
+           '' AS appr_remarks, '' AS appr_date, '' AS appr_by_2, '' AS appr_name_2, '' AS appr_remarks_2, '' AS appr_date_2,
+           fn_wty_ref(h.gw_reason_id) AS gw_reason, wm.good_will_percent AS gw_share, h.warranty_claim_hdr_id AS claimId
+      FROM srv_process_lr_dtl x JOIN srv_process_lr_hdr l ON l.process_lr_hdr_id = x.process_lr_hdr_id
+      JOIN srv_warranty_claim_hdr h ON h.warranty_claim_hdr_id = x.claim_id
+      JOIN adm_dealer d ON d.adm_dealer_id = h.adm_dealer_id
+      LEFT JOIN srv_jobcard j ON j.srv_jobcard_id = h.jobcard_id AND h.is_pdi_jobcard = 0
+      LEFT JOIN srv_pdi_jobcard pj ON pj.jobcard_id = h.jobcard_id AND h.is_pdi_jobcard = 1
+      LEFT JOIN trn_chassis c ON c.chasis_no = COALESCE(j.chasis_no, pj.chasis_no)
+      LEFT JOIN mst_customer cu ON cu.mst_customer_id = COALESCE(j.cust_id, c.mst_customer_id)
+      LEFT JOIN mst_model mo ON mo.mst_model_id = COALESCE(j.mst_model_id, c.mst_model_id)
+      LEFT JOIN mst_warranty_mapping wm ON wm.mst_warranty_mapping_id = h.gw_share_id
+     WHERE l.process_lr_hdr_id = lr_id ORDER BY x.process_lr_dtl_id;
+    SELECT m.material_code AS part_no, m.name AS part_desc, p.qty, ROUND(p.qty * p.unit_price, 2) AS amount, mk.code AS make_code,
+           cc.cause_code AS defect_code, p.is_foc AS foc, p.warranty_claim_hdr_id AS claimId, p.unit_price AS untiPrice
+      FROM srv_process_lr_dtl x JOIN srv_warranty_claim_part p ON p.warranty_claim_hdr_id = x.claim_id
+      LEFT JOIN mst_material m ON m.mst_material_id = p.part_id
+      LEFT JOIN mst_cause_code cc ON cc.mst_cause_code_id = p.defect_id
+      LEFT JOIN mst_make_code mk ON mk.mst_make_code_id = 1
+     WHERE x.process_lr_hdr_id = lr_id ORDER BY p.warranty_claim_part_id;
+  END IF;
+END $$
+
 DELIMITER ;
