@@ -778,17 +778,18 @@ BEGIN
 END $$
 
 -- ---------------------------------------------------------------- claim, tax invoice and process LR PDFs (J21, J22)
--- A claim of the dealer for its PDF: result 1 (a PDF is made anew), -2 invalid user, -3 no such claim.
+-- A claim of the dealer for its PDF: result 1 (a PDF is made anew); invalid user -2 (tractor) / -1 (farm
+-- machinery), no such claim -3 / -2, as their callers read them.
 -- 1: the claim with the dealer and its dispatch; 2: parts; 3: labour; 4: credit/debit notes and 5: SAP
 -- rejections (the maker's answers, none kept here).
 DROP PROCEDURE IF EXISTS wty_claim_dtl $$
 CREATE PROCEDURE wty_claim_dtl(IN p_user INT, IN p_branch INT, IN p_dealer INT, IN p_company INT, IN p_claim INT, IN p_machinery TINYINT)
 BEGIN
   IF srv_user_ok(p_user, p_company, p_dealer) = 0 THEN
-    SELECT -2 AS result, '' AS pdf_name, '' AS dealer_email;
+    SELECT IF(p_machinery = 1, -1, -2) AS result, '' AS pdf_name, '' AS dealer_email;
   ELSEIF NOT EXISTS (SELECT 1 FROM srv_warranty_claim_hdr h WHERE h.warranty_claim_hdr_id = p_claim AND h.adm_dealer_id = p_dealer
                       AND h.is_machinery = IFNULL(p_machinery, 0)) THEN
-    SELECT -3 AS result, '' AS pdf_name, '' AS dealer_email;
+    SELECT IF(p_machinery = 1, -2, -3) AS result, '' AS pdf_name, '' AS dealer_email;
   ELSE
     SELECT 1 AS result, h.pdf_name, COALESCE(NULLIF(d.dealer_email, ''), d.email) AS dealer_email,
            d.name AS dealer_name, d.description AS dealer_description, d.code AS dealer_code, d.gstnumber AS dealer_gst,
