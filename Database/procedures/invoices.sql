@@ -4,25 +4,11 @@
 -- Helpers are prefixed fn_inv_ / inv_. Column references are qualified: an unqualified name that
 -- matches a parameter means the parameter.
 -- Reused from the pre-sales area (Database/procedures/presales.sql, resolved when called):
--- fn_psl_date (dates coming in as text), fn_psl_fin_year, fn_psl_valid_user, v_pre_enquiry_detail.
+-- fn_psl_date (dates coming in as text), fn_psl_fin_year, fn_psl_valid_user, psl_next_no (document
+-- numbers), v_pre_enquiry_detail.
 -- Dates go out as dd-mm-yyyy text.
 
 DELIMITER $$
-
--- Next number of a document type of this area for a dealer in the financial year of p_date
-DROP PROCEDURE IF EXISTS inv_next_no $$
-CREATE PROCEDURE inv_next_no(IN p_dealer INT, IN p_type VARCHAR(10), IN p_date DATETIME, OUT p_no VARCHAR(40))
-BEGIN
-  DECLARE v_fy VARCHAR(10);
-  DECLARE v_n INT;
-  SET v_fy = fn_psl_fin_year(IFNULL(p_date, NOW()));
-  INSERT INTO inv_doc_sequence (adm_dealer_id, doc_type, fin_year, last_no) VALUES (p_dealer, p_type, v_fy, 1)
-    ON DUPLICATE KEY UPDATE last_no = last_no + 1;
-  SELECT s.last_no INTO v_n FROM inv_doc_sequence s
-   WHERE s.adm_dealer_id = p_dealer AND s.doc_type = p_type AND s.fin_year = v_fy;
-  SELECT CONCAT(d.code, '/', p_type, '/', v_fy, '/', LPAD(v_n, 5, '0')) INTO p_no
-    FROM adm_dealer d WHERE d.adm_dealer_id = p_dealer;
-END $$
 
 -- 1 when the dealer's state differs from the state of the party (inter-state supply: IGST)
 DROP FUNCTION IF EXISTS fn_inv_is_igst $$
@@ -171,7 +157,7 @@ proc: BEGIN
    WHERE e.pre_enquiry_id = v_enq;
 
   START TRANSACTION;
-  CALL inv_next_no(dealer_id, IF(v_perf = 'Y', 'PINV', 'INV'), v_date, v_doc);
+  CALL psl_next_no(dealer_id, IF(v_perf = 'Y', 'PINV', 'INV'), v_date, v_doc);
   IF IFNULL(invoice_id, 0) > 0 THEN
     SET v_inv_id = invoice_id;
     UPDATE trn_sale_invoice i
@@ -863,7 +849,7 @@ proc: BEGIN
   END IF;
 
   START TRANSACTION;
-  CALL inv_next_no(dealer_id, 'STN', v_date, v_doc);
+  CALL psl_next_no(dealer_id, 'STN', v_date, v_doc);
   INSERT INTO trn_outward (outward_type, adm_company_id, adm_dealer_id, branch_id, doc_no, doc_date, chassis_id, chasis_no, eng_no,
     colour, mst_material_id, to_dealer_id, to_branch_id, date_delivered, delivery_status, c_by)
   SELECT p_type, company_id, dealer_id, from_branch_id, v_doc, v_date, v_chassis, chasis_no, IFNULL(NULLIF(engine_no, ''), ch.engine_no),
@@ -1096,7 +1082,7 @@ proc: BEGIN
   END IF;
 
   START TRANSACTION;
-  CALL inv_next_no(dealer_id, IF(v_perf = 'Y', 'PSTI', 'STI'), v_date, v_doc);
+  CALL psl_next_no(dealer_id, IF(v_perf = 'Y', 'PSTI', 'STI'), v_date, v_doc);
   IF IFNULL(invoice_id, 0) > 0 THEN
     SET v_id = invoice_id;
     UPDATE trn_sale_invoice i

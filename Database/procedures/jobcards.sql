@@ -134,16 +134,7 @@ SELECT i.jobcard_id, i.srv_invoice_id AS trn_sale_invoice_id, i.invoice_no, DATE
        i.labr_discount_nonbill, i.parts_discount_nonbill, i.grand_total
   FROM srv_invoice i;
 -- ---------------------------------------------------------------------------------------------
--- Helpers
-DROP FUNCTION IF EXISTS srv_user_ok;
-DELIMITER $$
-CREATE FUNCTION srv_user_ok(p_user INT, p_company INT, p_dealer INT) RETURNS INT READS SQL DATA
-BEGIN
-  RETURN (SELECT COUNT(*) FROM adm_user u WHERE u.adm_user_id = p_user AND u.adm_company_id = p_company AND u.is_active = 1
-            AND (u.adm_dealer_id = p_dealer OR u.adm_dealer_id IS NULL));
-END$$
-DELIMITER ;
-
+-- Helpers (the user check is presales.sql's fn_psl_valid_user)
 -- Next job card number of a dealer: JC-<dealer code>-<serial>
 DROP FUNCTION IF EXISTS srv_next_jobcard_no;
 DELIMITER $$
@@ -197,7 +188,7 @@ BEGIN
     FETCH cur INTO v_n;
     IF done = 1 THEN LEAVE rd; END IF;
     SELECT COALESCE(jobcard_id, 0), chasis_no INTO v_jc, v_chasis FROM tmp_s1 WHERE n = v_n;
-    IF srv_user_ok(p_user, p_company, p_dealer) = 0 THEN
+    IF fn_psl_valid_user(p_user, p_dealer, p_company) = 0 THEN
       INSERT INTO tmp_s1_res SELECT v_n, v_jc, -1, NULL, 'Invalid user', sync_id FROM tmp_s1 WHERE n = v_n;
     ELSEIF v_jc > 0 THEN
       SELECT jobcard_status INTO v_status FROM srv_jobcard WHERE srv_jobcard_id = v_jc AND adm_dealer_id = p_dealer;
@@ -313,7 +304,7 @@ CREATE PROCEDURE srv_jobcard_work_save(IN p_user INT, IN p_branch INT, IN p_deal
   IN p_hdr LONGTEXT, IN p_obs LONGTEXT, IN p_parts LONGTEXT, IN p_jobs LONGTEXT, IN p_mechanics VARCHAR(300),
   IN p_status VARCHAR(2), IN p_mode INT)
 BEGIN
-  DECLARE v_ok INT DEFAULT srv_user_ok(p_user, p_company, p_dealer);
+  DECLARE v_ok INT DEFAULT fn_psl_valid_user(p_user, p_dealer, p_company);
   DROP TEMPORARY TABLE IF EXISTS tmp_w_hdr;
   CREATE TEMPORARY TABLE tmp_w_hdr AS SELECT * FROM JSON_TABLE(COALESCE(p_hdr, '[]'), '$[*]' COLUMNS (
     jobcard_id INT PATH '$.jobcard_id', mechanic1_id INT PATH '$.mechanic1_id', mechanic2_id INT PATH '$.mechanic2_id',
@@ -523,7 +514,7 @@ BEGIN
   DECLARE v_status VARCHAR(2);
   DECLARE v_id INT DEFAULT COALESCE(p_id, 0);
   SELECT jobcard_status INTO v_status FROM srv_jobcard WHERE srv_jobcard_id = p_jc AND adm_dealer_id = p_dealer;
-  IF srv_user_ok(p_user, p_company, p_dealer) = 0 THEN SELECT -1 AS result;
+  IF fn_psl_valid_user(p_user, p_dealer, p_company) = 0 THEN SELECT -1 AS result;
   ELSEIF v_status IS NULL THEN SELECT -2 AS result;
   ELSEIF (p_stage = 1 AND v_status NOT IN ('1', '2', 'C')) OR (p_stage = 2 AND v_status NOT IN ('1', '2', 'C')) THEN SELECT -3 AS result;
   ELSEIF NOT EXISTS (SELECT 1 FROM srv_mst_complaint WHERE complaint_id = p_cmp AND complaint_group_id = p_grp) THEN SELECT -4 AS result;
@@ -575,7 +566,7 @@ BEGIN
   DECLARE v_status VARCHAR(2);
   DECLARE v_id INT DEFAULT COALESCE(jobcard_accessory_id, 0);
   SELECT j.jobcard_status INTO v_status FROM srv_jobcard j WHERE j.srv_jobcard_id = jobcard_id AND j.adm_dealer_id = dealer_id;
-  IF srv_user_ok(user_id, company_id, dealer_id) = 0 THEN SELECT -1 AS result;
+  IF fn_psl_valid_user(user_id, dealer_id, company_id) = 0 THEN SELECT -1 AS result;
   ELSEIF v_status IS NULL THEN SELECT -2 AS result;
   ELSEIF v_status <> '1' THEN SELECT -3 AS result;
   ELSEIF NOT EXISTS (SELECT 1 FROM mst_material m WHERE m.mst_material_id = checklist_id) THEN SELECT -4 AS result;
@@ -601,7 +592,7 @@ DELIMITER $$
 CREATE PROCEDURE usp_api_service_delete_files(IN company_id INT, IN dealer_id INT, IN branch_id INT, IN user_id INT, IN context VARCHAR(30),
   IN context_id INT, IN context_file_ids VARCHAR(2000), IN is_img VARCHAR(1))
 BEGIN
-  IF srv_user_ok(user_id, company_id, dealer_id) = 0 THEN
+  IF fn_psl_valid_user(user_id, dealer_id, company_id) = 0 THEN
     SELECT -1 AS result;
   ELSE
     UPDATE srv_jobcard_file f JOIN srv_jobcard j ON j.srv_jobcard_id = f.jobcard_id AND j.adm_dealer_id = dealer_id
@@ -619,7 +610,7 @@ DROP PROCEDURE IF EXISTS srv_jobs_at_invoice_save;
 DELIMITER $$
 CREATE PROCEDURE srv_jobs_at_invoice_save(IN p_user INT, IN p_dealer INT, IN p_company INT, IN p_jc INT, IN p_jobs LONGTEXT)
 BEGIN
-  IF srv_user_ok(p_user, p_company, p_dealer) > 0
+  IF fn_psl_valid_user(p_user, p_dealer, p_company) > 0
      AND EXISTS (SELECT 1 FROM srv_jobcard WHERE srv_jobcard_id = p_jc AND adm_dealer_id = p_dealer AND jobcard_status IN ('C', 'P')) THEN
     INSERT INTO srv_jobcard_job_dtl (jobcard_id, jobcard_complaint_id, operation_code_id, job_description_id, sublet, sublet_id,
         oe_related, oe_item_type_id, oe_make_id, oe_description, oe_serialno, units, job_rate, is_fixed, tax_id, tax_percent, tax_amount, total_amount, bill_to)
@@ -670,7 +661,7 @@ BEGIN
   SELECT d.srv_jobcard_job_dtl_id INTO v_job FROM srv_jobcard_job_dtl d JOIN srv_jobcard j ON j.srv_jobcard_id = d.jobcard_id
    WHERE d.jobcard_id = p_jc AND j.adm_dealer_id = p_dealer AND j.jobcard_status IN ('2', 'C', 'P') AND d.is_active = 1
      AND (d.srv_jobcard_job_dtl_id = p_job OR (COALESCE(p_job, 0) = 0 AND d.operation_code_id = p_operation)) LIMIT 1;
-  IF srv_user_ok(p_user, p_company, p_dealer) = 0 THEN SELECT -1 AS result, '' AS detail_no;
+  IF fn_psl_valid_user(p_user, p_dealer, p_company) = 0 THEN SELECT -1 AS result, '' AS detail_no;
   ELSEIF v_job IS NULL THEN SELECT -2 AS result, '' AS detail_no;
   ELSE
     UPDATE srv_jobcard_job_dtl SET is_active = 0 WHERE srv_jobcard_job_dtl_id = v_job;
@@ -718,7 +709,7 @@ BEGIN
   DECLARE v_code VARCHAR(20);
   SELECT j.jobcard_status, d.code INTO v_status, v_code FROM srv_jobcard j JOIN adm_dealer d ON d.adm_dealer_id = j.adm_dealer_id
    WHERE j.srv_jobcard_id = p_jc AND j.adm_dealer_id = p_dealer;
-  IF srv_user_ok(p_user, p_company, p_dealer) = 0 THEN
+  IF fn_psl_valid_user(p_user, p_dealer, p_company) = 0 THEN
     SELECT p_jc AS jobcard_id, 0 AS invoice_id, -1 AS status, 'Invalid user' AS message;
   ELSEIF v_status IS NULL THEN
     SELECT p_jc AS jobcard_id, 0 AS invoice_id, -2 AS status, 'Invalid Jobcard' AS message;
@@ -842,7 +833,7 @@ DROP PROCEDURE IF EXISTS srv_invoice_for_receipt;
 DELIMITER $$
 CREATE PROCEDURE srv_invoice_for_receipt(IN p_user INT, IN p_branch INT, IN p_dealer INT, IN p_company INT, IN p_from DATETIME, IN p_to DATETIME, IN p_machinery TINYINT)
 BEGIN
-  IF srv_user_ok(p_user, p_company, p_dealer) = 0 THEN
+  IF fn_psl_valid_user(p_user, p_dealer, p_company) = 0 THEN
     SELECT -1 AS result;
   ELSE
     SELECT 1 AS result, i.srv_invoice_id AS invoice_id, i.invoice_no, DATE_FORMAT(i.invoice_date, '%d-%m-%Y') AS invoice_date,
@@ -889,7 +880,7 @@ BEGIN
     JOIN mst_material m ON m.mst_material_id = s.mst_material_id
     LEFT JOIN adm_company c ON c.adm_company_id = m.adm_company_id
    WHERE s.adm_dealer_id = dealer_id AND s.branch_id = branch_id AND m.adm_company_id = company_id
-     AND srv_user_ok(user_id, company_id, dealer_id) > 0
+     AND fn_psl_valid_user(user_id, dealer_id, company_id) > 0
    ORDER BY m.material_code;
 END$$
 DELIMITER ;
@@ -907,7 +898,7 @@ BEGIN
   DECLARE v_to INT;
   SELECT o.status, o.to_branch_id INTO v_status, v_to FROM trn_spare_outward o
    WHERE o.trn_outward_id = trn_outward_id AND o.adm_dealer_id = dealer_id;
-  IF srv_user_ok(user_id, company_id, dealer_id) = 0 THEN SELECT -1 AS result;
+  IF fn_psl_valid_user(user_id, dealer_id, company_id) = 0 THEN SELECT -1 AS result;
   ELSEIF v_status IS NULL THEN SELECT -4 AS result;
   ELSEIF v_to <> COALESCE(NULLIF(to_branch_id, 0), branch_id) THEN SELECT -2 AS result;
   ELSEIF v_status = 'RECEIVED' THEN SELECT -3 AS result;
@@ -1209,7 +1200,7 @@ BEGIN
   DECLARE v_chasis VARCHAR(50);
   DECLARE v_prev INT;
   SELECT chasis_no INTO v_chasis FROM srv_jobcard WHERE srv_jobcard_id = p_jc AND adm_dealer_id = p_dealer AND is_machinery = p_machinery;
-  IF srv_user_ok(p_user, p_company, p_dealer) = 0 THEN SELECT -1 AS result, '' AS pdf_name, '' AS dealer_email;
+  IF fn_psl_valid_user(p_user, p_dealer, p_company) = 0 THEN SELECT -1 AS result, '' AS pdf_name, '' AS dealer_email;
   ELSEIF v_chasis IS NULL THEN SELECT -2 AS result, '' AS pdf_name, '' AS dealer_email;
   ELSE
     SELECT MAX(srv_jobcard_id) INTO v_prev FROM srv_jobcard WHERE chasis_no = v_chasis AND srv_jobcard_id < p_jc;
@@ -1312,7 +1303,7 @@ BEGIN
   SELECT i.srv_invoice_id INTO v_inv FROM srv_invoice i
    WHERE i.jobcard_id = p_jc AND i.adm_dealer_id = p_dealer AND (i.srv_invoice_id = p_inv OR COALESCE(p_inv, 0) = 0)
    ORDER BY i.srv_invoice_id DESC LIMIT 1;
-  IF srv_user_ok(p_user, p_company, p_dealer) = 0 THEN SELECT -1 AS result, '' AS pdf_name, '' AS dealer_email;
+  IF fn_psl_valid_user(p_user, p_dealer, p_company) = 0 THEN SELECT -1 AS result, '' AS pdf_name, '' AS dealer_email;
   ELSEIF v_inv IS NULL THEN SELECT -2 AS result, '' AS pdf_name, '' AS dealer_email;
   ELSE
     SELECT 1 AS result, i.pdf_name, COALESCE(NULLIF(d.dealer_email, ''), d.email) AS dealer_email, d.name AS dealer_name, d.description AS dealer_description,

@@ -63,7 +63,7 @@ BEGIN
   RETURN CASE WHEN n <= 7 THEN 'H+' WHEN n <= 15 THEN 'H' WHEN n <= 30 THEN 'W' ELSE 'C' END;
 END $$
 
--- Indian financial year (April-March) as 'yy-yy'
+-- Indian financial year (April-March) as 'yy-yy'; shared by every area's document numbers
 DROP FUNCTION IF EXISTS fn_psl_fin_year $$
 CREATE FUNCTION fn_psl_fin_year(p_date DATETIME) RETURNS VARCHAR(10) DETERMINISTIC
 BEGIN
@@ -72,7 +72,8 @@ BEGIN
   RETURN CONCAT(LPAD(y MOD 100, 2, '0'), '-', LPAD((y + 1) MOD 100, 2, '0'));
 END $$
 
--- 1 when the user is active and belongs to the company and dealer (or is company staff)
+-- 1 when the user is active and belongs to the company and dealer (or is company staff); the user
+-- check of the invoices, jobcards, receipts, spares and sync areas too
 DROP FUNCTION IF EXISTS fn_psl_valid_user $$
 CREATE FUNCTION fn_psl_valid_user(p_user INT, p_dealer INT, p_company INT) RETURNS INT READS SQL DATA
 BEGIN
@@ -98,7 +99,8 @@ BEGIN
   RETURN v;
 END $$
 
--- Next number of a document type for a dealer in the financial year of p_date
+-- Next number of a document type for a dealer in the financial year of p_date: DEALERCODE/TYPE/yy-yy/00001
+-- (pre-sales and install ENQ, FUD, OEM; invoices INV, PINV, STN, STI)
 DROP PROCEDURE IF EXISTS psl_next_no $$
 CREATE PROCEDURE psl_next_no(IN p_dealer INT, IN p_type VARCHAR(10), IN p_date DATETIME, OUT p_no VARCHAR(40))
 BEGIN

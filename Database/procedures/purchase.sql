@@ -121,8 +121,7 @@ proc: BEGIN
   END IF;
   IF IFNULL(companyId, 0) > 0 THEN SET v_company = companyId; END IF;
 
-  SET v_fy = IF(MONTH(NOW()) >= 4, CONCAT(DATE_FORMAT(NOW(), '%y'), '-', DATE_FORMAT(NOW() + INTERVAL 1 YEAR, '%y')),
-                                   CONCAT(DATE_FORMAT(NOW() - INTERVAL 1 YEAR, '%y'), '-', DATE_FORMAT(NOW(), '%y')));
+  SET v_fy = fn_psl_fin_year(NOW());
   INSERT INTO trn_purchase_order_tractor_sequence (adm_company_id, fin_year, last_no) VALUES (v_company, v_fy, LAST_INSERT_ID(1))
   ON DUPLICATE KEY UPDATE last_no = LAST_INSERT_ID(last_no + 1);
   SET v_no = LAST_INSERT_ID();

@@ -1,6 +1,7 @@
 -- Receipts and credit-bill receipts (J14), sales returns (J15). Helpers are prefixed fn_rcp_ / rcp_.
 -- Column references are qualified: an unqualified name that matches a parameter means the parameter.
 -- Dates go out as dd-mm-yyyy text. business: TR (tractor) or FM (farm machinery).
+-- Financial years and the user check come from presales.sql (fn_psl_fin_year, fn_psl_valid_user).
 
 -- fn_rcp_date is made without strict mode, so a date that does not exist reads as NULL instead of failing.
 SET @rcp_sql_mode = @@SESSION.sql_mode;
@@ -28,26 +29,6 @@ DELIMITER ;
 SET SESSION sql_mode = @rcp_sql_mode;
 DELIMITER $$
 
--- Financial year April-March as yy-yy, e.g. 26-27
-DROP FUNCTION IF EXISTS fn_rcp_fin_year $$
-CREATE FUNCTION fn_rcp_fin_year(d DATETIME) RETURNS VARCHAR(10) DETERMINISTIC
-BEGIN
-  DECLARE y INT;
-  SET y = IF(MONTH(d) >= 4, YEAR(d), YEAR(d) - 1);
-  RETURN CONCAT(RIGHT(y, 2), '-', RIGHT(y + 1, 2));
-END $$
-
--- 1 when the user is an active user of the company, of this dealer or of the OEM (no dealer)
-DROP FUNCTION IF EXISTS fn_rcp_user_ok $$
-CREATE FUNCTION fn_rcp_user_ok(p_user INT, p_company INT, p_dealer INT) RETURNS INT READS SQL DATA
-BEGIN
-  DECLARE n INT;
-  SELECT COUNT(*) INTO n FROM adm_user u
-   WHERE u.adm_user_id = p_user AND u.is_active = 1 AND u.adm_company_id = p_company
-     AND (u.adm_dealer_id IS NULL OR u.adm_dealer_id = p_dealer);
-  RETURN IF(n > 0, 1, 0);
-END $$
-
 -- The dealers an OEM user looks after: all of them for an administrator, else those whose territory
 -- manager he is. A dealer user: his own dealer.
 DROP FUNCTION IF EXISTS fn_rcp_user_sees_dealer $$
@@ -69,7 +50,7 @@ CREATE PROCEDURE rcp_next_doc_no(IN p_dealer INT, IN p_type VARCHAR(10), IN p_da
 BEGIN
   DECLARE v_fy VARCHAR(10);
   DECLARE v_n INT;
-  SET v_fy = fn_rcp_fin_year(IFNULL(p_date, NOW()));
+  SET v_fy = fn_psl_fin_year(IFNULL(p_date, NOW()));
   INSERT INTO rcp_doc_sequence (adm_dealer_id, doc_type, fin_year, last_no) VALUES (p_dealer, p_type, v_fy, 1)
     ON DUPLICATE KEY UPDATE last_no = last_no + 1;
   SELECT s.last_no INTO v_n FROM rcp_doc_sequence s
@@ -105,7 +86,7 @@ proc: BEGIN
   DECLARE v_id INT;
   DECLARE EXIT HANDLER FOR SQLEXCEPTION BEGIN ROLLBACK; RESIGNAL; END;
 
-  IF fn_rcp_user_ok(p_user, p_company, p_dealer) = 0 THEN
+  IF fn_psl_valid_user(p_user, p_dealer, p_company) = 0 THEN
     SELECT -1 AS result, NULL AS PrvInvoiceDate; LEAVE proc;
   END IF;
   SELECT m.receipt_type_ref_code INTO v_rt_code FROM rcp_module m WHERE m.module_code = TRIM(p_module);
@@ -193,7 +174,7 @@ CREATE PROCEDURE rcp_list(IN p_kind VARCHAR(10), IN p_business VARCHAR(5), IN p_
 proc: BEGIN
   DECLARE v_kind VARCHAR(20);
   SET p_module = NULLIF(TRIM(p_module), '');
-  IF fn_rcp_user_ok(p_user, p_company, p_dealer) = 0 THEN
+  IF fn_psl_valid_user(p_user, p_dealer, p_company) = 0 THEN
     SELECT -1 AS result; LEAVE proc;
   END IF;
   IF p_module IS NOT NULL AND NOT EXISTS (SELECT 1 FROM rcp_module m WHERE m.module_code = p_module) THEN
@@ -240,7 +221,7 @@ END $$
 DROP PROCEDURE IF EXISTS rcp_detail $$
 CREATE PROCEDURE rcp_detail(IN p_business VARCHAR(5), IN p_user INT, IN p_dealer INT, IN p_company INT, IN p_receipt INT)
 proc: BEGIN
-  IF fn_rcp_user_ok(p_user, p_company, p_dealer) = 0 THEN
+  IF fn_psl_valid_user(p_user, p_dealer, p_company) = 0 THEN
     SELECT -1 AS result, NULL AS pdf_name, NULL AS dealer_email; LEAVE proc;
   END IF;
   IF NOT EXISTS (SELECT 1 FROM rcp_receipt_dncn_hdr h WHERE h.rcp_receipt_dncn_hdr_id = p_receipt
@@ -360,7 +341,7 @@ DROP PROCEDURE IF EXISTS usp_api_upd_sale_receipt_pdf $$
 CREATE PROCEDURE usp_api_upd_sale_receipt_pdf(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT, IN receipt_id INT,
   IN pdf_name VARCHAR(300))
 proc: BEGIN
-  IF fn_rcp_user_ok(user_id, company_id, dealer_id) = 0 THEN
+  IF fn_psl_valid_user(user_id, dealer_id, company_id) = 0 THEN
     SELECT -1 AS result; LEAVE proc;
   END IF;
   UPDATE rcp_receipt_dncn_hdr h SET h.pdf_name = pdf_name, h.u_by = user_id, h.u_time = NOW()
@@ -377,7 +358,7 @@ DROP PROCEDURE IF EXISTS rcp_salertr_chasis $$
 CREATE PROCEDURE rcp_salertr_chasis(IN p_business VARCHAR(5), IN p_user INT, IN p_branch INT, IN p_dealer INT, IN p_company INT,
   IN p_search VARCHAR(100), IN p_type INT, IN p_return_type VARCHAR(20))
 proc: BEGIN
-  IF fn_rcp_user_ok(p_user, p_company, p_dealer) = 0 THEN
+  IF fn_psl_valid_user(p_user, p_dealer, p_company) = 0 THEN
     SELECT -1 AS result; LEAVE proc;
   END IF;
   SET p_search = NULLIF(TRIM(p_search), ''), p_return_type = NULLIF(TRIM(p_return_type), '');
@@ -426,7 +407,7 @@ proc: BEGIN
   DECLARE v_floor DATE;
   DECLARE v_id INT;
   DECLARE v_no VARCHAR(50);
-  IF fn_rcp_user_ok(p_user, p_company, p_dealer) = 0 THEN
+  IF fn_psl_valid_user(p_user, p_dealer, p_company) = 0 THEN
     SELECT -1 AS result; LEAVE proc;
   END IF;
   SELECT i.trn_sale_invoice_id, i.mst_customer_id, i.branch_id, DATE(IFNULL(i.date_delivered, i.invoice_date))
@@ -476,7 +457,7 @@ DROP PROCEDURE IF EXISTS rcp_salertr_list $$
 CREATE PROCEDURE rcp_salertr_list(IN p_business VARCHAR(5), IN p_user INT, IN p_branch INT, IN p_dealer INT, IN p_company INT,
   IN p_start DATETIME, IN p_end DATETIME)
 proc: BEGIN
-  IF fn_rcp_user_ok(p_user, p_company, p_dealer) = 0 THEN
+  IF fn_psl_valid_user(p_user, p_dealer, p_company) = 0 THEN
     SELECT -1 AS result; LEAVE proc;
   END IF;
   SELECT 1 AS result, r.chasis_no, c.customer_name, c.father_name, c.mob_number, ch.engine_no AS eng_no,

@@ -17,6 +17,7 @@ BEGIN
                     AND (u.adm_dealer_id IS NULL OR u.adm_dealer_id = p_dealer));
 END $$
 
+-- A date as dd-mm-yyyy text, '' for none (the spares area's dates go out through it too)
 DROP FUNCTION IF EXISTS fn_rcv_dmy $$
 CREATE FUNCTION fn_rcv_dmy(d DATETIME) RETURNS VARCHAR(10) DETERMINISTIC
 BEGIN

@@ -45,15 +45,13 @@ BEGIN
              AND (u.adm_dealer_id IS NULL OR u.adm_dealer_id = p_dealer)) > 0;
 END $$
 
--- Next document number <dealer code>/<doc type>/<financial year>/nnnnn
+-- Next document number <dealer code>/<doc type>/<financial year (fn_psl_fin_year, presales.sql)>/nnnnn
 DROP PROCEDURE IF EXISTS sal_next_no $$
 CREATE PROCEDURE sal_next_no(IN p_dealer INT, IN p_doc VARCHAR(10), IN p_date DATETIME, OUT p_no VARCHAR(40))
 BEGIN
   DECLARE v_fy VARCHAR(10);
   DECLARE v_n INT;
-  SET v_fy = IF(MONTH(p_date) >= 4,
-                CONCAT(DATE_FORMAT(p_date, '%y'), '-', DATE_FORMAT(p_date + INTERVAL 1 YEAR, '%y')),
-                CONCAT(DATE_FORMAT(p_date - INTERVAL 1 YEAR, '%y'), '-', DATE_FORMAT(p_date, '%y')));
+  SET v_fy = fn_psl_fin_year(p_date);
   INSERT INTO sal_doc_sequence (adm_dealer_id, doc_type, fin_year, last_no) VALUES (p_dealer, p_doc, v_fy, 1)
     ON DUPLICATE KEY UPDATE last_no = last_no + 1;
   SELECT q.last_no INTO v_n FROM sal_doc_sequence q

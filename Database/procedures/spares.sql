@@ -2,18 +2,13 @@
 -- tracking, PDF data), counter-sale customers, job-card search, spare sales and their invoices,
 -- credit bills, stock enquiry, stock transfers, purchase and sale returns.
 -- Helpers are prefixed fn_spr_ / spr_. Column references are qualified: an unqualified name that
--- matches a parameter means the parameter. Dates go out as dd-mm-yyyy text.
+-- matches a parameter means the parameter. Dates go out as dd-mm-yyyy text (fn_rcv_dmy, receiving.sql);
+-- financial years and the user check come from presales.sql (fn_psl_fin_year, fn_psl_valid_user).
 -- Result codes follow what each caller maps: -99 error, -1 invalid user, -2.. the caller's own;
 -- where a caller compares with Common.ResponseCode the enum's values are used (-1 error,
 -- -2 invalid user, -3 invalid, -4 search text required, -5 invalid criteria).
 
 DELIMITER $$
-
-DROP FUNCTION IF EXISTS fn_spr_date $$
-CREATE FUNCTION fn_spr_date(p_date DATETIME) RETURNS VARCHAR(10) DETERMINISTIC
-BEGIN
-  RETURN IF(p_date IS NULL, '', DATE_FORMAT(p_date, '%d-%m-%Y'));
-END $$
 
 -- A date as Newtonsoft writes a DataTable DateTime ("2026-12-13T00:00:00") or as text
 DROP FUNCTION IF EXISTS fn_spr_json_date $$
@@ -32,23 +27,12 @@ BEGIN
   RETURN NULL;
 END $$
 
--- Indian financial year (April-March) as 'yy-yy'
-DROP FUNCTION IF EXISTS fn_spr_fin_year $$
-CREATE FUNCTION fn_spr_fin_year(p_date DATETIME) RETURNS VARCHAR(10) DETERMINISTIC
-BEGIN
-  DECLARE y INT;
-  SET y = YEAR(p_date) - IF(MONTH(p_date) < 4, 1, 0);
-  RETURN CONCAT(LPAD(y MOD 100, 2, '0'), '-', LPAD((y + 1) MOD 100, 2, '0'));
-END $$
-
 -- 1 when the user is active in the company, belongs to the dealer (or is company staff) and the
 -- branch is one of the dealer's
 DROP FUNCTION IF EXISTS fn_spr_valid_user $$
 CREATE FUNCTION fn_spr_valid_user(p_user INT, p_branch INT, p_dealer INT, p_company INT) RETURNS INT READS SQL DATA
 BEGIN
-  RETURN IF(EXISTS (SELECT 1 FROM adm_user u
-                     WHERE u.adm_user_id = p_user AND u.is_active = 1 AND u.adm_company_id = p_company
-                       AND (u.adm_dealer_id IS NULL OR u.adm_dealer_id = p_dealer))
+  RETURN IF(fn_psl_valid_user(p_user, p_dealer, p_company) = 1
             AND EXISTS (SELECT 1 FROM mst_vendor b
                          WHERE b.mst_vendor_id = p_branch AND b.adm_dealer_id = p_dealer AND b.adm_company_id = p_company), 1, 0);
 END $$
@@ -66,7 +50,7 @@ CREATE PROCEDURE spr_next_doc_no(IN p_dealer INT, IN p_type VARCHAR(10), IN p_da
 BEGIN
   DECLARE v_fy VARCHAR(10);
   DECLARE v_n INT;
-  SET v_fy = fn_spr_fin_year(IFNULL(p_date, NOW()));
+  SET v_fy = fn_psl_fin_year(IFNULL(p_date, NOW()));
   INSERT INTO spr_doc_sequence (adm_dealer_id, doc_type, fin_year, last_no) VALUES (p_dealer, p_type, v_fy, 1)
     ON DUPLICATE KEY UPDATE last_no = last_no + 1;
   SELECT q.last_no INTO v_n FROM spr_doc_sequence q WHERE q.adm_dealer_id = p_dealer AND q.doc_type = p_type AND q.fin_year = v_fy;
@@ -130,7 +114,7 @@ BEGIN
                       AND o.mst_material_id = m.mst_material_id AND o.branch_id <> branch_id), 0) AS branch_stock,
              IFNULL((SELECT SUM(o.stock_units) FROM spr_part_stock o WHERE o.adm_dealer_id = dealer_id
                       AND o.mst_material_id = m.mst_material_id), 0) AS total_stock,
-             hs.bin_no, hs.bin_location, m.alt_part_no, fn_spr_date(m.last_effect_date) AS last_effect_date,
+             hs.bin_no, hs.bin_location, m.alt_part_no, fn_rcv_dmy(m.last_effect_date) AS last_effect_date,
              IFNULL(hs.min_stock_qty, 0) AS min_stock_qty,
              ROUND(m.ndp * (1 + IFNULL(m.tax_percent, 0) / 100), 2) AS NdpAndTax, IFNULL(m.tax_percent, 0) AS tax_percent,
              IFNULL(hs.intransit_units, 0) AS Partintransit, m.hsn_code
@@ -147,7 +131,7 @@ BEGIN
         LEFT JOIN mst_district d ON d.mst_district_id = b.mst_district_id
        ORDER BY t.mst_material_id, b.mst_vendor_id;
       -- recent receipts at this branch; balance = received less returned
-      SELECT l.mst_material_id AS material_id, g.grn_type, g.grn_no, fn_spr_date(g.grn_date) AS grn_date, l.invoice_qty AS grn_qty,
+      SELECT l.mst_material_id AS material_id, g.grn_type, g.grn_no, fn_rcv_dmy(g.grn_date) AS grn_date, l.invoice_qty AS grn_qty,
              l.invoice_qty - IFNULL((SELECT SUM(r.qty) FROM trn_purchase_return_order_line r WHERE r.inward_line_id = l.trn_inward_line_id), 0) AS balance_qty,
              IFNULL(l.sell_price, l.ndp) AS sell_price
         FROM tmp_spr_qs t
@@ -155,7 +139,7 @@ BEGIN
         JOIN trn_inward g ON g.trn_inward_id = l.inward_id AND g.branch_id = branch_id
        ORDER BY g.grn_date DESC, g.trn_inward_id DESC;
       -- recent issues (sales and transfers) from this branch
-      SELECT l.mst_material_id AS material_id, i.invoice_no, fn_spr_date(i.invoice_date) AS invoice_date,
+      SELECT l.mst_material_id AS material_id, i.invoice_no, fn_rcv_dmy(i.invoice_date) AS invoice_date,
              IFNULL(c.ref_list_name, '') AS invoice_type, l.qty AS invoice_qty
         FROM tmp_spr_qs t
         JOIN trn_sale_invoice_line l ON l.mst_material_id = t.mst_material_id
@@ -190,7 +174,7 @@ BEGIN
              c.customer_loyalty_id, IFNULL(cl.ref_list_name, '') AS customer_loyalty,
              c.mst_state_id, IFNULL(s.name, '') AS state, c.mst_district_id, IFNULL(d.name, '') AS district,
              c.mst_tehsil_id, IFNULL(t.name, '') AS tehsil, c.mst_village_id, IFNULL(v.name, '') AS village,
-             CONCAT(IFNULL(sa.cnt, 0), ' invoice(s) in ', fn_spr_fin_year(NOW())) AS sale_text,
+             CONCAT(IFNULL(sa.cnt, 0), ' invoice(s) in ', fn_psl_fin_year(NOW())) AS sale_text,
              c.gstin_number AS GSTINNumber, IFNULL(sa.amt, 0) AS sale_amount
         FROM mst_customer c
         LEFT JOIN adm_reference_list ct ON ct.ref_list_id = c.customer_type_id
@@ -202,7 +186,7 @@ BEGIN
         LEFT JOIN (SELECT i.mst_customer_id, COUNT(*) AS cnt, SUM(i.grand_total) AS amt
                      FROM trn_sale_invoice i
                     WHERE i.adm_dealer_id = dealer_id AND i.is_performa = 'N' AND i.invoice_category IS NOT NULL
-                      AND fn_spr_fin_year(i.invoice_date) = fn_spr_fin_year(NOW())
+                      AND fn_psl_fin_year(i.invoice_date) = fn_psl_fin_year(NOW())
                     GROUP BY i.mst_customer_id) sa ON sa.mst_customer_id = c.mst_customer_id
        WHERE c.adm_dealer_id = dealer_id AND c.is_active = 1
          AND (c.customer_name LIKE v_like OR c.mob_number LIKE v_like)
@@ -306,13 +290,13 @@ DROP PROCEDURE IF EXISTS spr_jobcard_sets $$
 CREATE PROCEDURE spr_jobcard_sets(IN p_result INT, IN p_branch INT)
 BEGIN
   SELECT p_result AS result, j.srv_jobcard_id, j.jobcard_no, IFNULL(c.customer_name, '') AS customer_name, j.chasis_no,
-         IFNULL(mo.name, '') AS model, IFNULL(c.mob_number, '') AS mob_number, fn_spr_date(j.job_date) AS jobcard_date,
-         fn_spr_date(ch.sale_date) AS awdd_date, IFNULL(d.name, '') AS customer_district, IFNULL(v.name, '') AS customer_village,
-         IFNULL(j.opr_failure_time_id, 0) AS failure_operation_id, fn_spr_date(j.failure_date) AS failure_date,
+         IFNULL(mo.name, '') AS model, IFNULL(c.mob_number, '') AS mob_number, fn_rcv_dmy(j.job_date) AS jobcard_date,
+         fn_rcv_dmy(ch.sale_date) AS awdd_date, IFNULL(d.name, '') AS customer_district, IFNULL(v.name, '') AS customer_village,
+         IFNULL(j.opr_failure_time_id, 0) AS failure_operation_id, fn_rcv_dmy(j.failure_date) AS failure_date,
          IFNULL(j.failure_hours, 0) AS failure_hours, IFNULL(j.hours_driven, 0) AS hours_driven,
          IFNULL(j.service_type_id, 0) AS service_type_id, IFNULL(j.service_subtype_id, 0) AS service_subtype_id,
          IFNULL(j.defect_type, 0) AS defect_type, IF(ch.chassis_id IS NULL, 0, 1) AS isvalidChasisNo,
-         fn_spr_date(j.jobcard_close_date) AS jobcard_close_date, IF(j.is_warranty = 'Y', 1, 0) AS isClaimAllowed,
+         fn_rcv_dmy(j.jobcard_close_date) AS jobcard_close_date, IF(j.is_warranty = 'Y', 1, 0) AS isClaimAllowed,
          IF(j.is_pdi = 'Y', 1, 0) AS isPDIJobCard
     FROM tmp_spr_jc t
     JOIN srv_jobcard j ON j.srv_jobcard_id = t.srv_jobcard_id
@@ -612,7 +596,7 @@ BEGIN
          AND (order_date IS NULL OR DATE(o.order_date) = DATE(order_date))
          AND (order_no IS NULL OR order_no = '' OR o.doc_no LIKE CONCAT('%', order_no, '%'));
     IF EXISTS (SELECT 1 FROM tmp_spr_po) THEN
-      SELECT o.trn_purchase_order_id, o.doc_no, o.order_type, IFNULL(t.name, '') AS order_type_name, fn_spr_date(o.order_date) AS order_date,
+      SELECT o.trn_purchase_order_id, o.doc_no, o.order_type, IFNULL(t.name, '') AS order_type_name, fn_rcv_dmy(o.order_date) AS order_date,
              IFNULL(o.transport_type, 0) AS transport_type, IFNULL(tt.name, '') AS transport_type_name,
              IFNULL(o.vendor_id, 0) AS vendor_id, co.name AS vendor_name, o.doc_status AS order_status, o.grand_total,
              o.total_lines, o.total_qty, o.chasis_no, o.sap_order_no, o.is_machinery
@@ -654,7 +638,7 @@ BEGIN
          AND (p_no IS NULL OR p_no = '' OR o.doc_no LIKE CONCAT('%', p_no, '%'));
     DELETE FROM tmp_spr_open WHERE open_qty <= 0;
     IF EXISTS (SELECT 1 FROM tmp_spr_open) THEN
-      SELECT o.trn_purchase_order_id, o.doc_no, o.order_type, IFNULL(t.name, '') AS order_type_name, fn_spr_date(o.order_date) AS order_date,
+      SELECT o.trn_purchase_order_id, o.doc_no, o.order_type, IFNULL(t.name, '') AS order_type_name, fn_rcv_dmy(o.order_date) AS order_date,
              IFNULL(o.transport_type, 0) AS transport_type, IFNULL(tt.name, '') AS transport_type_name,
              IFNULL(o.vendor_id, 0) AS vendor_id, co.name AS vendor_name, o.grand_total, o.total_lines, o.total_qty,
              o.chasis_no, o.sap_order_no, x.lapse_qty, x.received_qty, o.is_machinery
@@ -709,7 +693,7 @@ BEGIN
   ELSEIF NOT EXISTS (SELECT 1 FROM trn_purchase_order o WHERE o.trn_purchase_order_id = p_order AND o.adm_dealer_id = p_dealer AND o.doc_status <> 'DL') THEN
     SELECT -2 AS result;
   ELSE
-    SELECT 1 AS result, o.trn_purchase_order_id AS order_id, o.doc_no AS order_no, fn_spr_date(o.order_date) AS order_date,
+    SELECT 1 AS result, o.trn_purchase_order_id AS order_id, o.doc_no AS order_no, fn_rcv_dmy(o.order_date) AS order_date,
            CASE o.doc_status WHEN 'SU' THEN 'Submitted' ELSE 'Draft' END AS order_status, o.sap_order_no,
            o.total_qty, o.total_lines,
            (SELECT COUNT(*) FROM trn_purchase_order_line l WHERE l.purchase_order_id = o.trn_purchase_order_id AND IFNULL(l.confirm_qty, 0) > 0) AS confirm_items,
@@ -727,15 +711,15 @@ BEGIN
     SELECT m.material_code AS part_no, m.name AS part_desc, l.qty - l.confirm_qty AS qty, IFNULL(l.not_confirm_reason, '') AS reason
       FROM trn_purchase_order_line l JOIN mst_material m ON m.mst_material_id = l.mst_material_id
      WHERE l.purchase_order_id = p_order AND l.confirm_qty IS NOT NULL AND l.confirm_qty < l.qty ORDER BY l.trn_purchase_order_line_id;
-    SELECT i.invoice_no, fn_spr_date(i.invoice_date) AS invoice_date, COUNT(il.spr_oem_invoice_line_id) AS items, IFNULL(SUM(il.qty), 0) AS qty
+    SELECT i.invoice_no, fn_rcv_dmy(i.invoice_date) AS invoice_date, COUNT(il.spr_oem_invoice_line_id) AS items, IFNULL(SUM(il.qty), 0) AS qty
       FROM spr_oem_invoice i LEFT JOIN spr_oem_invoice_line il ON il.oem_invoice_id = i.spr_oem_invoice_id
      WHERE i.purchase_order_id = p_order GROUP BY i.spr_oem_invoice_id, i.invoice_no, i.invoice_date ORDER BY i.invoice_date;
     SELECT i.invoice_no, m.material_code AS part_no, m.name AS part_desc, il.qty
       FROM spr_oem_invoice i JOIN spr_oem_invoice_line il ON il.oem_invoice_id = i.spr_oem_invoice_id
       JOIN mst_material m ON m.mst_material_id = il.mst_material_id
      WHERE i.purchase_order_id = p_order;
-    SELECT i.delivery_no, fn_spr_date(i.delivery_date) AS delivery_date, i.invoice_no, fn_spr_date(i.invoice_date) AS invoice_date,
-           fn_spr_date(i.dispatched_date) AS dispatched_date, i.transporter_name, i.lr_no, fn_spr_date(i.lr_date) AS lr_date,
+    SELECT i.delivery_no, fn_rcv_dmy(i.delivery_date) AS delivery_date, i.invoice_no, fn_rcv_dmy(i.invoice_date) AS invoice_date,
+           fn_rcv_dmy(i.dispatched_date) AS dispatched_date, i.transporter_name, i.lr_no, fn_rcv_dmy(i.lr_date) AS lr_date,
            COUNT(il.spr_oem_invoice_line_id) AS items, IFNULL(SUM(il.qty), 0) AS qty
       FROM spr_oem_invoice i LEFT JOIN spr_oem_invoice_line il ON il.oem_invoice_id = i.spr_oem_invoice_id
      WHERE i.purchase_order_id = p_order AND i.dispatched_date IS NOT NULL
@@ -773,7 +757,7 @@ BEGIN
     SELECT IF(IFNULL(o.pdf_name, '') = '', 1, 0) AS result, IFNULL(o.pdf_name, '') AS pdf_name, d.email AS dealer_email,
            d.name AS dealer_name, d.code AS dealer_code, IFNULL(d.gstnumber, '') AS dealer_gst,
            CONCAT_WS(', ', b.address1, b.address2) AS dealer_address, b.city_name AS dealer_location, b.pincode AS dealer_pincode,
-           b.phone AS dealer_phone, o.doc_no AS order_no, fn_spr_date(o.order_date) AS order_date, IFNULL(t.name, o.order_type) AS order_type,
+           b.phone AS dealer_phone, o.doc_no AS order_no, fn_rcv_dmy(o.order_date) AS order_date, IFNULL(t.name, o.order_type) AS order_type,
            IFNULL(tt.name, '') AS transport_type, co.name AS supplier, co.address1 AS supplier_address1,
            CONCAT_WS(' - ', co.city_name, co.pincode) AS supplier_address2, IFNULL(t.show_chasis, 0) AS show_chasis,
            IFNULL(o.chasis_no, '') AS chasis_no, o.grand_total, CONCAT_WS(' ', u.first_name, u.last_name) AS created_by,
@@ -926,7 +910,7 @@ proc: BEGIN
    WHERE i.branch_id = branch_id AND i.is_performa = 'N' AND i.invoice_category IS NOT NULL;
   IF v_last IS NOT NULL AND EXISTS (SELECT 1 FROM JSON_TABLE(spares_sales, '$[*]' COLUMNS (d VARCHAR(40) PATH '$.invoice_date', p VARCHAR(5) PATH '$.is_invoice_performa')) x
                                      WHERE DATE(fn_spr_json_date(x.d)) < DATE(v_last) AND UPPER(IFNULL(x.p, 'N')) <> 'Y') THEN
-    SELECT -11 AS result, fn_spr_date(v_last) AS PrvInvoiceDate;
+    SELECT -11 AS result, fn_rcv_dmy(v_last) AS PrvInvoiceDate;
     LEAVE proc;
   END IF;
 
@@ -1061,7 +1045,7 @@ proc: BEGIN
   SELECT 1 AS result, '' AS PrvInvoiceDate;
   SELECT r.sale_id, r.transfer_id, r.invoice_category_id, IFNULL(r.invoice_type_id, 0) AS invoice_type_id, IFNULL(r.customer_id, 0) AS customer_id,
          COALESCE(c.customer_name, tb.name, td.name, '') AS customer_name, IFNULL(i.invoice_no, '') AS invoice_no,
-         fn_spr_date(i.invoice_date) AS invoice_date, IFNULL(i.grand_total, 0) AS invoice_amount, IFNULL(i.is_performa, '') AS is_performa,
+         fn_rcv_dmy(i.invoice_date) AS invoice_date, IFNULL(i.grand_total, 0) AS invoice_amount, IFNULL(i.is_performa, '') AS is_performa,
          r.message, r.status
     FROM tmp_spr_sr r
     LEFT JOIN trn_sale_invoice i ON i.trn_sale_invoice_id = r.sale_id
@@ -1085,7 +1069,7 @@ BEGIN
          i.invoice_category AS invoice_category_id, fn_spr_category(i.invoice_category) AS invoice_category_code,
          IFNULL(i.invoice_pay_type, 0) AS invoice_type_id, IFNULL(i.mst_customer_id, 0) AS customer_id,
          COALESCE(c.customer_name, tb.name, td.name, '') AS customer_name, IFNULL(c.customer_type_id, 0) AS customer_type_id,
-         IFNULL(ct.ref_list_name, '') AS customer_type, i.invoice_no, fn_spr_date(i.invoice_date) AS invoice_date,
+         IFNULL(ct.ref_list_name, '') AS customer_type, i.invoice_no, fn_rcv_dmy(i.invoice_date) AS invoice_date,
          i.grand_total AS invoice_amount, i.is_performa, c.address1, IFNULL(c.mst_state_id, 0) AS state_id, IFNULL(s.name, '') AS state,
          IFNULL(c.mst_district_id, 0) AS district_id, IFNULL(d.name, '') AS district, IFNULL(c.mst_tehsil_id, 0) AS tehsil_id,
          IFNULL(c.mst_village_id, 0) AS village_id, IFNULL(v.name, '') AS village, 0 AS block_id, 0 AS post_id, i.remarks,
@@ -1200,9 +1184,9 @@ BEGIN
     IF NOT EXISTS (SELECT 1 FROM tmp_spr_inv) THEN
       SELECT 0 AS result;
     ELSE
-      SELECT 1 AS result, i.trn_sale_invoice_id, i.invoice_no, fn_spr_date(i.invoice_date) AS invoice_date,
+      SELECT 1 AS result, i.trn_sale_invoice_id, i.invoice_no, fn_rcv_dmy(i.invoice_date) AS invoice_date,
              COALESCE(c.customer_name, tb.name, td.name, '') AS customer_name, COALESCE(c.city_name, d.name, tb.city_name, td.city_name, '') AS customer_city,
-             IFNULL(v.name, '') AS customer_village, IFNULL(j.jobcard_no, '') AS jobcard_no, fn_spr_date(j.job_date) AS jobcard_date,
+             IFNULL(v.name, '') AS customer_village, IFNULL(j.jobcard_no, '') AS jobcard_no, fn_rcv_dmy(j.job_date) AS jobcard_date,
              IFNULL(i.chasis_no, '') AS chasis_no, i.total_lines, i.total_qty, i.grand_total
         FROM tmp_spr_inv x JOIN trn_sale_invoice i ON i.trn_sale_invoice_id = x.trn_sale_invoice_id
         LEFT JOIN mst_customer c ON c.mst_customer_id = i.mst_customer_id
@@ -1248,7 +1232,7 @@ BEGIN
            fn_spr_category(i.invoice_category) AS invocie_category, v_tax AS tax_type,
            d.name AS dealer_name, IFNULL(d.description, '') AS dealer_description, d.code AS dealer_code, IFNULL(d.gstnumber, '') AS dealer_gst,
            CONCAT_WS(', ', b.address1, b.address2) AS dealer_address, d.city_name AS dealer_location, b.city_name AS branch_location,
-           b.pincode AS dealer_pincode, b.phone AS dealer_phone, i.invoice_no, fn_spr_date(i.invoice_date) AS invoice_date,
+           b.pincode AS dealer_pincode, b.phone AS dealer_phone, i.invoice_no, fn_rcv_dmy(i.invoice_date) AS invoice_date,
            CONCAT(IFNULL(cat.ref_list_name, ''), IF(pt.ref_list_name IS NULL, '', CONCAT(' - ', pt.ref_list_name)), IF(i.is_performa = 'Y', ' (Proforma)', '')) AS invoice_type,
            IFNULL(c.customer_name, '') AS customer_name, IFNULL(c.father_name, '') AS father_name, IFNULL(c.mob_number, '') AS customer_phone,
            IFNULL(c.address1, '') AS customer_address1, IFNULL(c.pincode, '') AS customer_address2, IFNULL(v.name, '') AS customer_village,
@@ -1344,7 +1328,7 @@ BEGIN
              IF(t.transfer_type_id = 1, tb.name, td.name) AS to_name, IF(t.transfer_type_id = 1, tb.city_name, td.city_name) AS to_location,
              IF(t.transfer_type_id = 1, tb.code, td.code) AS to_code, IF(t.transfer_type_id = 1, tb.mobile, td.mobile) AS to_mobile,
              IF(t.transfer_type_id = 1, tb.gst_no, td.gstnumber) AS to_gst, i.trn_sale_invoice_id AS invoice_id, i.invoice_no,
-             fn_spr_date(i.invoice_date) AS invoice_date, IFNULL(cat.ref_list_name, '') AS invoice_type, i.total_qty,
+             fn_rcv_dmy(i.invoice_date) AS invoice_date, IFNULL(cat.ref_list_name, '') AS invoice_type, i.total_qty,
              i.grand_total AS invoice_amount, IFNULL(i.margin_amount, 0) AS margin_amount, IF(t.is_received = 'Y', 'N', 'Y') AS Intransit
         FROM tmp_spr_st x JOIN trn_stock_transfer t ON t.transfer_id = x.transfer_id
         JOIN trn_sale_invoice i ON i.trn_sale_invoice_id = t.sale_invoice_id
@@ -1392,12 +1376,12 @@ BEGIN
            CONCAT_WS(', ', b.address1, b.address2) AS dealer_address, d.city_name AS dealer_location, b.pincode AS dealer_pincode,
            b.phone AS dealer_phone, b.name AS branch_name, b.address1 AS branch_address, b.city_name AS branch_location,
            IF(t.transfer_type_id = 1, 'Branch Transfer', 'Dealer Transfer') AS transfer_type, t.transfer_no,
-           fn_spr_date(t.transfer_date) AS transfer_date,
+           fn_rcv_dmy(t.transfer_date) AS transfer_date,
            IF(t.transfer_type_id = 1, tb.name, td.name) AS st_vendor_name, IF(t.transfer_type_id = 1, tb.gst_no, td.gstnumber) AS st_vendor_gst,
            IF(t.transfer_type_id = 1, tb.address1, td.address1) AS st_vendor_address, IF(t.transfer_type_id = 1, tb.city_name, td.city_name) AS st_vendor_city,
            IFNULL(tc.tnc, '') AS tnc, CONCAT_WS(' ', u.first_name, u.last_name) AS created_by,
            DATE_FORMAT(NOW(), '%d-%m-%Y') AS curr_date, DATE_FORMAT(NOW(), '%H:%i') AS curr_time, i.grand_total,
-           IFNULL(g.grn_no, '') AS grn_no, fn_spr_date(g.grn_date) AS grn_date
+           IFNULL(g.grn_no, '') AS grn_no, fn_rcv_dmy(g.grn_date) AS grn_date
       FROM trn_stock_transfer t
       JOIN trn_sale_invoice i ON i.trn_sale_invoice_id = t.sale_invoice_id
       JOIN adm_dealer d ON d.adm_dealer_id = t.from_dealer_id
@@ -1460,7 +1444,7 @@ BEGIN
          AND (TRIM(IFNULL(invoice_no, '')) = '' OR g.invoice_no LIKE CONCAT('%', TRIM(invoice_no), '%'))
          AND (TRIM(IFNULL(supplier, '')) = '' OR g.supplier LIKE CONCAT('%', TRIM(supplier), '%'));
     SELECT 1 AS result;
-    SELECT g.trn_inward_id, g.grn_no, fn_spr_date(g.grn_date) AS grn_date, g.invoice_no, fn_spr_date(g.invoice_date) AS invoice_date, g.supplier
+    SELECT g.trn_inward_id, g.grn_no, fn_rcv_dmy(g.grn_date) AS grn_date, g.invoice_no, fn_rcv_dmy(g.invoice_date) AS invoice_date, g.supplier
       FROM tmp_spr_grn x JOIN trn_inward g ON g.trn_inward_id = x.trn_inward_id
      ORDER BY g.grn_date DESC, g.trn_inward_id DESC;
     SELECT y.*, y.invoice_qty - y.previous_return_qty AS balance_qty
@@ -1557,8 +1541,8 @@ BEGIN
     SELECT 0 AS result;
   ELSE
     SELECT 1 AS result, r.trn_purchase_return_order_id, IFNULL(rt.ref_list_name, '') AS return_type, r.return_no,
-           fn_spr_date(r.return_date) AS return_date, g.grn_no, fn_spr_date(g.grn_date) AS grn_date, g.invoice_no,
-           fn_spr_date(g.invoice_date) AS invoice_date, g.supplier, r.total_lines, r.total_qty, r.grand_total
+           fn_rcv_dmy(r.return_date) AS return_date, g.grn_no, fn_rcv_dmy(g.grn_date) AS grn_date, g.invoice_no,
+           fn_rcv_dmy(g.invoice_date) AS invoice_date, g.supplier, r.total_lines, r.total_qty, r.grand_total
       FROM trn_purchase_return_order r
       JOIN trn_inward g ON g.trn_inward_id = r.inward_id
       LEFT JOIN adm_reference_list rt ON rt.ref_list_id = r.return_type
@@ -1660,9 +1644,9 @@ BEGIN
       SELECT 0 AS result;
     ELSE
       SELECT 1 AS result, r.trn_sale_return_invoice_id, IFNULL(rt.ref_list_name, '') AS return_type, r.return_no,
-             fn_spr_date(r.return_date) AS return_date, i.invoice_no, fn_spr_date(i.invoice_date) AS invoice_date,
+             fn_rcv_dmy(r.return_date) AS return_date, i.invoice_no, fn_rcv_dmy(i.invoice_date) AS invoice_date,
              COALESCE(c.customer_name, tb.name, td.name, '') AS customer_name, COALESCE(c.city_name, d.name, '') AS customer_city,
-             IFNULL(v.name, '') AS customer_village, IFNULL(j.jobcard_no, '') AS jobcard_no, fn_spr_date(j.job_date) AS jobcard_date,
+             IFNULL(v.name, '') AS customer_village, IFNULL(j.jobcard_no, '') AS jobcard_no, fn_rcv_dmy(j.job_date) AS jobcard_date,
              IFNULL(i.chasis_no, '') AS chasis_no, r.total_lines, r.total_qty, r.grand_total
         FROM tmp_spr_sret x JOIN trn_sale_return_invoice r ON r.trn_sale_return_invoice_id = x.trn_sale_return_invoice_id
         JOIN trn_sale_invoice i ON i.trn_sale_invoice_id = r.sale_invoice_id
@@ -1705,19 +1689,19 @@ BEGIN
            fn_spr_category(i.invoice_category) AS invoice_category, d.name AS dealer_name, IFNULL(d.description, '') AS dealer_description,
            d.code AS dealer_code, IFNULL(d.gstnumber, '') AS dealer_gst, CONCAT_WS(', ', b.address1, b.address2) AS dealer_address,
            d.city_name AS dealer_location, b.city_name AS branch_location, b.pincode AS dealer_pincode, b.phone AS dealer_phone,
-           IFNULL(j.jobcard_no, '') AS jobcard_no, fn_spr_date(j.job_date) AS jobcard_date, r.return_no AS return_invoice_no,
-           fn_spr_date(r.return_date) AS return_invoice_date, CONCAT('Return - ', IFNULL(rt.ref_list_name, '')) AS invoice_type,
+           IFNULL(j.jobcard_no, '') AS jobcard_no, fn_rcv_dmy(j.job_date) AS jobcard_date, r.return_no AS return_invoice_no,
+           fn_rcv_dmy(r.return_date) AS return_invoice_date, CONCAT('Return - ', IFNULL(rt.ref_list_name, '')) AS invoice_type,
            COALESCE(c.customer_name, tb.name, td.name, '') AS customer_name, IFNULL(c.father_name, '') AS father_name,
            COALESCE(c.address1, tb.address1, td.address1, '') AS customer_address1, IFNULL(c.pincode, '') AS customer_address2,
            IFNULL(v.name, '') AS customer_village, IFNULL(t.name, '') AS customer_tehsil, IFNULL(di.name, '') AS customer_district,
            COALESCE(c.mob_number, tb.mobile, td.mobile, '') AS customer_phone, IFNULL(i.chasis_no, '') AS chasis_no,
            IFNULL(ch.engine_no, '') AS engine_no, IFNULL(mo.name, '') AS model, IFNULL(ch.reg_no, '') AS reg_no,
-           fn_spr_date(ch.sale_date) AS delivery_date, IFNULL(j.hours_driven, 0) AS hmr, '' AS job_type, '' AS service_type,
+           fn_rcv_dmy(ch.sale_date) AS delivery_date, IFNULL(j.hours_driven, 0) AS hmr, '' AS job_type, '' AS service_type,
            '' AS service_subtype, r.grand_total, ROUND(r.grand_total, 0) - r.grand_total AS round_off, IFNULL(i.remarks, '') AS remarks,
            CONCAT_WS(' ', u.first_name, u.last_name) AS created_by, DATE_FORMAT(NOW(), '%d-%m-%Y') AS curr_date,
            DATE_FORMAT(NOW(), '%H:%i') AS curr_time, IFNULL(tc.tnc, '') AS tnc, '' AS next_due_date, '' AS next_due_hours,
            IFNULL(c.gstin_number, '') AS CustomerGstIn, COALESCE(c.city_name, tb.city_name, td.city_name, '') AS city_name,
-           0 AS misc_amount, i.invoice_no, fn_spr_date(i.invoice_date) AS date_invoiced
+           0 AS misc_amount, i.invoice_no, fn_rcv_dmy(i.invoice_date) AS date_invoiced
       FROM trn_sale_return_invoice r
       JOIN trn_sale_invoice i ON i.trn_sale_invoice_id = r.sale_invoice_id
       JOIN adm_dealer d ON d.adm_dealer_id = r.adm_dealer_id

@@ -34,7 +34,8 @@ CREATE TABLE IF NOT EXISTS mst_enquiry_reason (
   is_active TINYINT(1) NOT NULL DEFAULT 1
 );
 
--- Document numbers per dealer, document type and financial year (ENQ, FUD).
+-- Document numbers per dealer, document type and financial year (psl_next_no): ENQ, FUD, OEM;
+-- the invoices area's INV, PINV, STN, STI.
 CREATE TABLE IF NOT EXISTS pre_doc_sequence (
   adm_dealer_id INT NOT NULL,
   doc_type VARCHAR(10) NOT NULL,

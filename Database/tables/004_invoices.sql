@@ -51,14 +51,7 @@ CREATE TABLE IF NOT EXISTS mst_finance_scheme (
   is_active TINYINT(1) NOT NULL DEFAULT 1
 );
 
--- Document numbers of this area per dealer, type and financial year (INV, PINV, STN, STI)
-CREATE TABLE inv_doc_sequence (
-  adm_dealer_id INT NOT NULL,
-  doc_type VARCHAR(10) NOT NULL,
-  fin_year VARCHAR(10) NOT NULL,
-  last_no INT NOT NULL DEFAULT 0,
-  PRIMARY KEY (adm_dealer_id, doc_type, fin_year)
-);
+-- Document numbers of this area (INV, PINV, STN, STI) are counted in pre_doc_sequence (psl_next_no).
 
 -- Lines of a sales invoice (J09) or stock transfer invoice (J11); the invoice: trn_sale_invoice
 -- (tables/008_spares.sql).
