@@ -65,5 +65,13 @@ namespace Zalbevan.CDMS.Tests
                 return command.ExecuteScalar();
             }
         }
+
+        /// <summary>Scalar with the values bound in order as @p0, @p1, ...</summary>
+        public static object Db(string sql, params object[] values)
+        {
+            var parameters = new MySqlParameter[values.Length];
+            for (int i = 0; i < values.Length; i++) parameters[i] = new MySqlParameter("@p" + i, values[i]);
+            return Scalar(sql, parameters);
+        }
     }
 }

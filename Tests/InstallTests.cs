@@ -50,11 +50,6 @@ namespace Zalbevan.CDMS.Tests
             return Post("Installer/" + path, new { UserId = 12001, BranchId = 1, DealerId = 1, CompanyId = 1, InstallId = id, InstallDate = date, ServiceDueDate = due });
         }
 
-        static object Db(string sql, object value)
-        {
-            return Api.Scalar(sql, new MySqlParameter("@v", value));
-        }
-
         [Fact]
         public void J37_SaveInstallation_marks_the_installation_done_with_its_checklist_and_drops_it_from_the_list()
         {
@@ -64,8 +59,8 @@ namespace Zalbevan.CDMS.Tests
             var saved = JsonConvert.DeserializeObject<List<M_Install_Process_Response>>(r.Text).Single();
             Assert.Equal(12004, saved.InstallId);
             Assert.Equal(1, saved.Status);
-            Assert.Equal("DONE|12001,12002|4|Y|N", Db("SELECT CONCAT_WS('|', status, check_list, hours_reading, e_install, farmer_kit) FROM sal_install_process WHERE sal_install_process_id = @v", 12004));
-            Assert.Equal(DateTime.Today.AddDays(90), (DateTime)Db("SELECT next_service_due_date FROM sal_install_process WHERE sal_install_process_id = @v", 12004));
+            Assert.Equal("DONE|12001,12002|4|Y|N", Api.Db("SELECT CONCAT_WS('|', status, check_list, hours_reading, e_install, farmer_kit) FROM sal_install_process WHERE sal_install_process_id = @p0", 12004));
+            Assert.Equal(DateTime.Today.AddDays(90), (DateTime)Api.Db("SELECT next_service_due_date FROM sal_install_process WHERE sal_install_process_id = @p0", 12004));
             Assert.DoesNotContain(List("GetInstallListNew").InstallList, i => i.InstallId == 12004);
         }
 
@@ -110,7 +105,7 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal(new[] { "Installation date cannot be a future date", "Invalid Installation",
                                  "Next Service date should be greater than Installation date", "Installation saved" }, rows.Select(x => x.Message).ToArray());
             Assert.Equal(new[] { 0, 0, 0, 1 }, rows.Select(x => x.Status).ToArray());
-            Assert.Equal("PENDING", Db("SELECT status FROM sal_install_process WHERE sal_install_process_id = @v", 12007));
+            Assert.Equal("PENDING", Api.Db("SELECT status FROM sal_install_process WHERE sal_install_process_id = @p0", 12007));
 
             Assert.Equal("$400|Some issue occured", Save("SaveInstallation_old", Row(12003, Day(0), Day(90))).Type);
             Assert.Equal("$400|Some issue occured", Save("FM_SaveInstallationNew", Row(12001, Day(0), Day(90))).Type);
@@ -129,7 +124,7 @@ namespace Zalbevan.CDMS.Tests
             var r = Move("UpdateInstallDate", 12005, Day(4), Day(30));
             Assert.Equal("$200", r.Type);
             Assert.Equal("12005", r.Text);
-            Assert.Equal(DateTime.Today.AddDays(4), (DateTime)Db("SELECT install_date FROM sal_delivery_challan WHERE sal_delivery_challan_id = @v", 12005));
+            Assert.Equal(DateTime.Today.AddDays(4), (DateTime)Api.Db("SELECT install_date FROM sal_delivery_challan WHERE sal_delivery_challan_id = @p0", 12005));
             Assert.Equal(Day(4), List("GetInstallList").InstallList.Single(i => i.InstallId == 12005).InstallDate);
         }
 
@@ -143,7 +138,7 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("$200", r.Type);
             Assert.StartsWith("Lead created: D1001/ENQ/", r.Text);
             Assert.Equal(r.Text.Substring("Lead created: ".Length) + "|2|5|12001|ENQUIRY",
-                Db("SELECT CONCAT_WS('|', enquiry_no, mst_model_id, cc_lead_source_id, cc_reference_id, current_stage) FROM pre_enquiry WHERE mob_number = @v", mobile));
+                Api.Db("SELECT CONCAT_WS('|', enquiry_no, mst_model_id, cc_lead_source_id, cc_reference_id, current_stage) FROM pre_enquiry WHERE mob_number = @p0", mobile));
             Assert.StartsWith("$400|Lead already exists for this Mobile Number: D1001/ENQ/", Post("CCLeads/AddNewDigitalLead", lead).Type);
             Assert.Equal("$400|Invalid Mobile Number", Post("CCLeads/AddNewDigitalLead", new { CustomerName = "X", MobileNumber = "12345", DealerId = 1 }).Type);
             Assert.Equal("$400|Invalid Dealer", Post("CCLeads/AddNewDigitalLead", new { CustomerName = "X", MobileNumber = "9876500000", DealerId = 999 }).Type);
@@ -239,14 +234,14 @@ namespace Zalbevan.CDMS.Tests
             var req = new OEMRequest { ChassisNumber = "ZTI12006", HourMeterReading = 20.5m, OEMPartId = 1, OEMSupplierId = 1, OEMPartSerialNumber = "PC-1",
                 OEMServiceCenterDetails = "Precision, Ludhiana", DealerObservationId = 1, CustomerComplaintId = 1, DealerId = 1, CompanyId = 1, UserId = 2, BranchID = 1 };
             Assert.Equal(1, repo.SaveOEMComplaints(req, ref id));
-            Assert.StartsWith("D1001/OEM/", (string)Db("SELECT complaint_no FROM srv_oem_complaint WHERE srv_oem_complaint_id = @v", id));
-            Assert.Equal("Harpal Singh", Db("SELECT customer_name FROM srv_oem_complaint WHERE srv_oem_complaint_id = @v", id));
+            Assert.StartsWith("D1001/OEM/", (string)Api.Db("SELECT complaint_no FROM srv_oem_complaint WHERE srv_oem_complaint_id = @p0", id));
+            Assert.Equal("Harpal Singh", Api.Db("SELECT customer_name FROM srv_oem_complaint WHERE srv_oem_complaint_id = @p0", id));
 
             req.Id = id; req.OEMPartSerialNumber = "PC-2";
             int again = 0;
             Assert.Equal(1, repo.SaveOEMComplaints(req, ref again));
             Assert.Equal(id, again);
-            Assert.Equal("PC-2", Db("SELECT oem_part_serial_number FROM srv_oem_complaint WHERE srv_oem_complaint_id = @v", id));
+            Assert.Equal("PC-2", Api.Db("SELECT oem_part_serial_number FROM srv_oem_complaint WHERE srv_oem_complaint_id = @p0", id));
 
             req.Id = 0; req.OEMSupplierId = 2;   // supplier 2 does not make part 1
             Assert.Equal(-2, repo.SaveOEMComplaints(req, ref again));

@@ -37,11 +37,6 @@ namespace Zalbevan.CDMS.Tests
             return Convert.ToInt32(Api.Scalar("SELECT mst_material_id FROM mst_material WHERE material_code = @c", new MySqlParameter("@c", code)));
         }
 
-        static object Db(string sql, params object[] values)
-        {
-            return Api.Scalar(sql, values.Select((v, i) => new MySqlParameter("@p" + i, v)).ToArray());
-        }
-
         [Fact]
         public void J09_SaveInvoice2_invoices_a_delivered_sales_order_sells_the_tractor_and_lists_it()
         {
@@ -52,9 +47,9 @@ namespace Zalbevan.CDMS.Tests
             Assert.StartsWith("D1001/INV/", (string)saved["Code"]);
 
             // 600000 less 10000 discount, 12 % tax on 590000
-            Assert.Equal(660800m, Convert.ToDecimal(Db("SELECT grand_total FROM trn_sale_invoice WHERE trn_sale_invoice_id = @p0", id)));
-            Assert.Equal("SOLD", Db("SELECT status FROM trn_chassis WHERE chasis_no = 'ZTI4000001'"));
-            Assert.Equal(saved["Code"].ToString(), Db("SELECT invoice_no FROM trn_chassis WHERE chasis_no = 'ZTI4000001'"));
+            Assert.Equal(660800m, Convert.ToDecimal(Api.Db("SELECT grand_total FROM trn_sale_invoice WHERE trn_sale_invoice_id = @p0", id)));
+            Assert.Equal("SOLD", Api.Db("SELECT status FROM trn_chassis WHERE chasis_no = 'ZTI4000001'"));
+            Assert.Equal(saved["Code"].ToString(), Api.Db("SELECT invoice_no FROM trn_chassis WHERE chasis_no = 'ZTI4000001'"));
 
             var list = JObject.Parse((string)Post("GetInvoices", new { UserId = 2, CompanyId = 1, DealerId = 1 })["Text"]);
             var row = list["GeneratedInvoices"].Single(x => (int)x["InvoiceId"] == id);
@@ -71,12 +66,12 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("$200", (string)first["Type"]);
             var proforma = JObject.Parse((string)first["Text"]);
             Assert.Contains("/PINV/", (string)proforma["Code"]);
-            Assert.Equal("ALLOTTED", Db("SELECT status FROM trn_chassis WHERE chasis_no = 'ZTI4000002'"));
+            Assert.Equal("ALLOTTED", Api.Db("SELECT status FROM trn_chassis WHERE chasis_no = 'ZTI4000002'"));
 
             var final = JObject.Parse((string)Post("SaveInvoice2New", Invoice(4002, "N", invoiceId: (int)proforma["Id"]))["Text"]);
             Assert.Equal((int)proforma["Id"], (int)final["Id"]);
             Assert.Contains("/INV/", (string)final["Code"]);
-            Assert.Equal("SOLD", Db("SELECT status FROM trn_chassis WHERE chasis_no = 'ZTI4000002'"));
+            Assert.Equal("SOLD", Api.Db("SELECT status FROM trn_chassis WHERE chasis_no = 'ZTI4000002'"));
 
             Assert.Equal("$400|Cannot edit Final Invocie", (string)Post("SaveInvoice2New", Invoice(4002, "N", invoiceId: (int)proforma["Id"]))["Type"]);
             Assert.Equal("$400|Invoice already generated for this Delivery Challan", (string)Post("SaveInvoice2New", Invoice(4002, "N"))["Type"]);
@@ -90,7 +85,7 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("$200", (string)Post("SaveInvoice2", Invoice(4009, "N", DateTime.Now.ToString("dd-MM-yyyy")))["Type"]);
             string type = (string)Post("SaveInvoice2", Invoice(4007, "N", "12-11-2026"))["Type"];
             Assert.StartsWith("$400|Invoice Date Cannot be Less Than Previous Invoice Date " + DateTime.Now.ToString("dd-MM-yyyy"), type);
-            Assert.Equal(0L, Convert.ToInt64(Db("SELECT COUNT(*) FROM trn_sale_invoice WHERE sal_delivery_challan_id = 4017")));
+            Assert.Equal(0L, Convert.ToInt64(Api.Db("SELECT COUNT(*) FROM trn_sale_invoice WHERE sal_delivery_challan_id = 4017")));
         }
 
         [Fact]
@@ -100,7 +95,7 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("$400|Invalid Allotment", (string)Post("SaveInvoice2FM", Invoice(4003, "N", allotment: 4001))["Type"]);
             var noMaterial = new { UserId = 2, CompanyId = 1, DealerId = 1, SalesOrderId = 4003, AllotmentId = 4003, DeliveryChallanId = 4013, Items = new[] { new { MaterialId = 0, Qty = 1 } } };
             Assert.Equal("$400|Invalid Document", (string)Post("SaveInvoice2FM", noMaterial)["Type"]);
-            Assert.Equal(0L, Convert.ToInt64(Db("SELECT COUNT(*) FROM trn_sale_invoice WHERE sal_delivery_challan_id = 4013")));
+            Assert.Equal(0L, Convert.ToInt64(Api.Db("SELECT COUNT(*) FROM trn_sale_invoice WHERE sal_delivery_challan_id = 4013")));
         }
 
         [Fact]
@@ -137,8 +132,8 @@ namespace Zalbevan.CDMS.Tests
             var r = Post("SaveStockTransferWithOE", Transfer("ZTI4000006", 2, 0));
             Assert.Equal("$200", (string)r["Type"]);
             int id = int.Parse((string)r["Text"]);
-            Assert.Equal("IN_TRANSIT", Db("SELECT status FROM trn_chassis WHERE chasis_no = 'ZTI4000006'"));
-            Assert.Equal(1L, Convert.ToInt64(Db("SELECT COUNT(*) FROM trn_outward_oe_item WHERE trn_outward_id = @p0", id)));
+            Assert.Equal("IN_TRANSIT", Api.Db("SELECT status FROM trn_chassis WHERE chasis_no = 'ZTI4000006'"));
+            Assert.Equal(1L, Convert.ToInt64(Api.Db("SELECT COUNT(*) FROM trn_outward_oe_item WHERE trn_outward_id = @p0", id)));
 
             var inv = Post("GenerateInvoiceStockTransfer", new { UserId = 2, CompanyId = 1, DealerId = 1, StockTransferId = id, IsPerforma = "N", Discount = 1000m });
             Assert.Equal("$200", (string)inv["Type"]);
@@ -158,7 +153,7 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("$400|Chassis Number not available in stock.", (string)Post("SaveStockTransferWithOE", Transfer("ZTI4000001", 2, 0))["Type"]);
             Assert.Equal("$400|Delivery date cannot be greater than Current Date", (string)Post("SaveStockTransferWithOE", Transfer("ZTI4000007", 1, 2, "01-01-2099"))["Type"]);
             Assert.Equal("$400|From and To Branches cannot be same.", (string)Post("SaveStockTransferWithOE", Transfer("ZTI4000007", 1, 1))["Type"]);
-            Assert.Equal("IN_STOCK", Db("SELECT status FROM trn_chassis WHERE chasis_no = 'ZTI4000007'"));
+            Assert.Equal("IN_STOCK", Api.Db("SELECT status FROM trn_chassis WHERE chasis_no = 'ZTI4000007'"));
         }
 
         [Fact]
@@ -178,7 +173,7 @@ namespace Zalbevan.CDMS.Tests
             Assert.DoesNotContain(dash["ModelDD"], x => (string)x["DDType"] == "Dealer" && (int)x["Id"] == 2);
 
             var counts = Api.Read<JObject>(Api.Post("API/CDMS/Sales/GetFilterPreSalesDashboard", new { UserId = 2, YearId = 4002, BranchId = 2 }));
-            long orders = Convert.ToInt64(Db("SELECT COUNT(*) FROM sal_sales_order WHERE adm_dealer_id = 1 AND branch_id = 2 AND status <> 'CANCELLED'"));
+            long orders = Convert.ToInt64(Api.Db("SELECT COUNT(*) FROM sal_sales_order WHERE adm_dealer_id = 1 AND branch_id = 2 AND status <> 'CANCELLED'"));
             Assert.Equal(orders, (long)counts["Data"]["SaleData"].Single(x => (string)x["Name"] == "Sales Orders")["Counts"]);
         }
 
@@ -220,7 +215,7 @@ namespace Zalbevan.CDMS.Tests
             });
             Assert.Equal("$200", (string)inv["Type"]);
             int invoice = (int)JObject.Parse((string)inv["Text"])["Id"];
-            Assert.Equal("INVOICED|" + challan, Db("SELECT CONCAT(s.status, '|', i.sal_delivery_challan_id) FROM trn_sale_invoice i " +
+            Assert.Equal("INVOICED|" + challan, Api.Db("SELECT CONCAT(s.status, '|', i.sal_delivery_challan_id) FROM trn_sale_invoice i " +
                 "JOIN sal_sales_order s ON s.sal_sales_order_id = i.sal_sales_order_id WHERE i.trn_sale_invoice_id = @p0", invoice));
 
             var receipt = Api.Read<JObject>(Api.Post("API/CDMS/Receipt/SaveReceipt", new
@@ -245,7 +240,7 @@ namespace Zalbevan.CDMS.Tests
                 Warranty = new { Period = "36 months", StartDate = "2026-12-01", EndDate = "2029-11-30", Type = "Extended", Coverage = "Full", ServiceNetwork = "All dealers" }
             }));
             string coupon = (string)saved["couponNumber"];
-            Assert.Equal(36, Convert.ToInt32(Db("SELECT warranty_period_months FROM trn_warranty_coupon WHERE coupon_no = @p0", coupon)));
+            Assert.Equal(36, Convert.ToInt32(Api.Db("SELECT warranty_period_months FROM trn_warranty_coupon WHERE coupon_no = @p0", coupon)));
 
             var read = Api.Read<JObject>(Api.Get("API/CDMS/Sales/Warranty/" + coupon));
             Assert.Equal("Extended", (string)read["Warranty"]["Type"]);

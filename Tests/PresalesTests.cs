@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Net;
-using MySqlConnector;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -51,11 +50,6 @@ namespace Zalbevan.CDMS.Tests
             return (int)Rows(Post("NewProspect", new[] { Prospect(mobile, expInDays) }))[0]["PropId"];
         }
 
-        static object Db(string sql, params object[] values)
-        {
-            return Api.Scalar(sql, values.Select((v, i) => new MySqlParameter("@p" + i, v)).ToArray());
-        }
-
         [Fact]
         public void J02_NewProspect_saves_each_lead_numbered_with_its_temperature_and_salesman()
         {
@@ -68,9 +62,9 @@ namespace Zalbevan.CDMS.Tests
             int first = int.Parse(((string)rows[0]["PropCode"]).Split('/').Last());
             Assert.Equal(first + 1, int.Parse(((string)rows[1]["PropCode"]).Split('/').Last()));
 
-            Assert.Equal("H+", Db("SELECT current_status FROM pre_enquiry WHERE mob_number = @p0 AND mst_employee_id = 2001", m1));
-            Assert.Equal("C", Db("SELECT current_status FROM pre_enquiry WHERE mob_number = @p0 AND mst_model_id = 3", m2));
-            Assert.Equal((string)rows[1]["PropCode"], Db("SELECT enquiry_no FROM pre_enquiry WHERE pre_enquiry_id = @p0", (int)rows[1]["PropId"]));
+            Assert.Equal("H+", Api.Db("SELECT current_status FROM pre_enquiry WHERE mob_number = @p0 AND mst_employee_id = 2001", m1));
+            Assert.Equal("C", Api.Db("SELECT current_status FROM pre_enquiry WHERE mob_number = @p0 AND mst_model_id = 3", m2));
+            Assert.Equal((string)rows[1]["PropCode"], Api.Db("SELECT enquiry_no FROM pre_enquiry WHERE pre_enquiry_id = @p0", (int)rows[1]["PropId"]));
         }
 
         [Fact]
@@ -82,7 +76,7 @@ namespace Zalbevan.CDMS.Tests
             var again = Rows(Post("NewProspect", new[] { prospect }))[0];
             Assert.Equal(id, (int)again["PropId"]);
             Assert.Equal(0, (int)again["IsNew"]);
-            Assert.Equal(1L, Convert.ToInt64(Db("SELECT COUNT(*) FROM pre_enquiry WHERE mob_number = @p0", mobile)));
+            Assert.Equal(1L, Convert.ToInt64(Api.Db("SELECT COUNT(*) FROM pre_enquiry WHERE mob_number = @p0", mobile)));
 
             Assert.Equal("$400|Invalid User", (string)Post("NewProspect", new[] { Prospect(NewMobile(), 10, userId: 99999) })["Type"]);
             Assert.Equal("$400|Invalid input", (string)Post("NewProspect", new object[0])["Type"]);
@@ -93,7 +87,7 @@ namespace Zalbevan.CDMS.Tests
         {
             string mobile = NewMobile();
             var row = Rows(Post("NewProspectFM", new[] { Prospect(mobile, 20) }))[0];
-            Assert.Equal("FM", Db("SELECT enquiry_type FROM pre_enquiry WHERE pre_enquiry_id = @p0 AND mob_number = @p1", (int)row["PropId"], mobile));
+            Assert.Equal("FM", Api.Db("SELECT enquiry_type FROM pre_enquiry WHERE pre_enquiry_id = @p0 AND mob_number = @p1", (int)row["PropId"], mobile));
 
             var masters = Api.Read<JObject>(Api.Get(Url + "NewLeadMasters"));
             var names = masters["Data"]["LeadTypes"].Select(t => (string)t["name"]).ToList();
@@ -113,8 +107,8 @@ namespace Zalbevan.CDMS.Tests
             }));
             Assert.Equal(1, (int)results[0]["status"]);
             Assert.Equal(0, (int)results[1]["status"]);
-            Assert.Equal("WON", Db("SELECT current_status FROM pre_enquiry WHERE pre_enquiry_id = @p0", won));
-            Assert.Equal("ZTC-T-" + won, Db("SELECT end_chasis_no FROM pre_enquiry WHERE pre_enquiry_id = @p0", won));
+            Assert.Equal("WON", Api.Db("SELECT current_status FROM pre_enquiry WHERE pre_enquiry_id = @p0", won));
+            Assert.Equal("ZTC-T-" + won, Api.Db("SELECT end_chasis_no FROM pre_enquiry WHERE pre_enquiry_id = @p0", won));
 
             var closable = Post("GetMyClosableLeads", new
             {
@@ -137,8 +131,8 @@ namespace Zalbevan.CDMS.Tests
 
             var sent = Post("SendMessageOfConsent", new { MobileNumber = mobile });
             Assert.Equal("$200", (string)sent["Type"]);
-            Assert.Equal(1L, Convert.ToInt64(Db("SELECT COUNT(*) FROM adm_sms_log WHERE phone_number = @p0", mobile)));
-            Assert.Contains("CustomerConsent?id=", (string)Db("SELECT url FROM consent_link_log WHERE mobile = @p0", mobile));
+            Assert.Equal(1L, Convert.ToInt64(Api.Db("SELECT COUNT(*) FROM adm_sms_log WHERE phone_number = @p0", mobile)));
+            Assert.Contains("CustomerConsent?id=", (string)Api.Db("SELECT url FROM consent_link_log WHERE mobile = @p0", mobile));
             Assert.Equal("Consent Link Sent", (string)JObject.Parse((string)status(mobile)["Text"])["EnquiryStatus"]);
         }
 
@@ -165,8 +159,8 @@ namespace Zalbevan.CDMS.Tests
             };
             var saved = Rows(Post("SaveFollowupDiscussion", request))[0];
             Assert.True((int)saved["Result"] > 0);
-            Assert.Equal("H+", Db("SELECT current_status FROM pre_enquiry WHERE pre_enquiry_id = @p0", lead));
-            Assert.Equal(DateTime.Today.AddDays(4), (DateTime)Db("SELECT next_visit_date FROM pre_enquiry WHERE pre_enquiry_id = @p0", lead));
+            Assert.Equal("H+", Api.Db("SELECT current_status FROM pre_enquiry WHERE pre_enquiry_id = @p0", lead));
+            Assert.Equal(DateTime.Today.AddDays(4), (DateTime)Api.Db("SELECT next_visit_date FROM pre_enquiry WHERE pre_enquiry_id = @p0", lead));
 
             var diary = Rows(Post("GetFollowupDiscussions", new { UserId = 2001, BranchId = 3, DealerId = 2, CompanyId = 1, EnquiryId = lead }));
             Assert.Single(diary);
@@ -174,7 +168,7 @@ namespace Zalbevan.CDMS.Tests
             Assert.StartsWith("D2001/FUD/", (string)diary[0]["Code"]);
 
             Assert.Equal(0, (int)Rows(Post("SaveFollowupDiscussion", request))[0]["Result"]);
-            Assert.Equal(1L, Convert.ToInt64(Db("SELECT COUNT(*) FROM pre_enquiry_followup_diary WHERE pre_enquiry_id = @p0", lead)));
+            Assert.Equal(1L, Convert.ToInt64(Api.Db("SELECT COUNT(*) FROM pre_enquiry_followup_diary WHERE pre_enquiry_id = @p0", lead)));
         }
 
         [Fact]
@@ -196,7 +190,7 @@ namespace Zalbevan.CDMS.Tests
         {
             var target = Post("SaveEmployeeTarget", new { UserId = 3, BranchId = 3, DealerId = 2, CompanyId = 1, EmployeeId = 2001, EnquiryCount = 40, DeliveryCount = 8 });
             Assert.Equal("$200", (string)target["Type"]);
-            Assert.Equal(40, Convert.ToInt32(Db("SELECT enquiry_target FROM pre_employee_target WHERE mst_employee_id = 2001 AND target_year = YEAR(NOW()) AND target_month = MONTH(NOW())")));
+            Assert.Equal(40, Convert.ToInt32(Api.Db("SELECT enquiry_target FROM pre_employee_target WHERE mst_employee_id = 2001 AND target_year = YEAR(NOW()) AND target_month = MONTH(NOW())")));
 
             var request = new { UserId = 2001, BranchId = 3, DealerId = 2, CompanyId = 1, Year = DateTime.Today.Year, Month = DateTime.Today.Month };
             var before = Rows(Post("GetEmployeeTargetStatistics", request)).Single();
@@ -205,7 +199,7 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal(2001, (int)after["EmployeeId"]);
             Assert.Equal(40, (int)after["EnquiryTarget"]);
             Assert.Equal((int)before["HotPlus"] + 1, (int)after["HotPlus"]);
-            long made = Convert.ToInt64(Db("SELECT COUNT(*) FROM pre_enquiry WHERE mst_employee_id = 2001 AND adm_dealer_id = 2"
+            long made = Convert.ToInt64(Api.Db("SELECT COUNT(*) FROM pre_enquiry WHERE mst_employee_id = 2001 AND adm_dealer_id = 2"
                 + " AND YEAR(enquiry_date) = YEAR(NOW()) AND MONTH(enquiry_date) = MONTH(NOW())"));
             Assert.Equal((int)Math.Round(made * 100 / 40.0, MidpointRounding.AwayFromZero), (int)after["EnquiryRatio"]);
 
@@ -236,12 +230,12 @@ namespace Zalbevan.CDMS.Tests
             int lead = NewLead(NewMobile(), 12);
             var pushed = Post("GenerateVyomLead", new { enquiry_id = lead, adm_dealer_id = 2, model_id = 0 });
             Assert.Equal("$200", (string)pushed["Type"]);
-            string vymoId = (string)Db("SELECT vymo_lead_id FROM trn_vymo_lead WHERE pre_enquiry_id = @p0", lead);
+            string vymoId = (string)Api.Db("SELECT vymo_lead_id FROM trn_vymo_lead WHERE pre_enquiry_id = @p0", lead);
             Assert.StartsWith("VL", vymoId);
-            Assert.Equal("Y", Db("SELECT is_success FROM trn_vymo_push_log WHERE pre_enquiry_id = @p0", lead));
+            Assert.Equal("Y", Api.Db("SELECT is_success FROM trn_vymo_push_log WHERE pre_enquiry_id = @p0", lead));
 
             Assert.Equal("$200", (string)Post("SaveCDMSEnquiryStatus", new { vymo_lead_id = vymoId, status = "Contacted", executive_name = "R. Verma" })["Type"]);
-            Assert.Equal("Contacted", Db("SELECT status FROM trn_vymo_lead WHERE vymo_lead_id = @p0", vymoId));
+            Assert.Equal("Contacted", Api.Db("SELECT status FROM trn_vymo_lead WHERE vymo_lead_id = @p0", vymoId));
 
             Assert.StartsWith("$500", (string)Post("GenerateVyomLead", new { enquiry_id = lead, adm_dealer_id = 1, model_id = 0 })["Type"]);
             Assert.StartsWith("$500", (string)Post("SaveCDMSEnquiryStatus", new { vymo_lead_id = "VL-unknown", status = "Contacted" })["Type"]);
@@ -253,7 +247,7 @@ namespace Zalbevan.CDMS.Tests
             int lead = NewLead(NewMobile(), 12);
             var answer = Api.Read<JObject>(Api.Get(Url + "GenerateVyomLeadInBulk"));
             Assert.Equal("$200", (string)answer["Type"]);
-            Assert.StartsWith("VL", (string)Db("SELECT vymo_lead_id FROM trn_vymo_lead WHERE pre_enquiry_id = @p0", lead));
+            Assert.StartsWith("VL", (string)Api.Db("SELECT vymo_lead_id FROM trn_vymo_lead WHERE pre_enquiry_id = @p0", lead));
         }
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using MySqlConnector;
 using Newtonsoft.Json;
 using Xunit;
 using Zalbevan.CDMS.BusinessModel.Account;
@@ -52,11 +51,6 @@ namespace Zalbevan.CDMS.Tests
             };
         }
 
-        static object Scalar(string sql, string value)
-        {
-            return Api.Scalar(sql, new MySqlParameter("@v", value));
-        }
-
         [Fact]
         public void J14_SaveReceipt_numbers_it_and_GetReceipts_returns_it_with_its_payments_and_balance()
         {
@@ -79,10 +73,10 @@ namespace Zalbevan.CDMS.Tests
             Assert.StartsWith("RCP/D1001/", receipt.ReceiptNo);
             Assert.Equal(Today, receipt.ReceiptDate);
             Assert.Equal(150000m, receipt.ReceiptAmount);
-            var invoiceTotal = Convert.ToDecimal(Scalar("SELECT grand_total FROM trn_sale_invoice WHERE trn_sale_invoice_id = @v", "5005"));
+            var invoiceTotal = Convert.ToDecimal(Api.Db("SELECT grand_total FROM trn_sale_invoice WHERE trn_sale_invoice_id = @p0", "5005"));
             Assert.Equal(invoiceTotal - 150000m, receipt.BalanceAmount);
             Assert.Equal(new[] { "", "CHQ5005" }, receipt.Payments.Select(p => p.PaymentNo));
-            Assert.Equal(2L, Scalar("SELECT COUNT(*) FROM rcp_receipt_dncn_dtl WHERE receipt_dncn_hdr_id = @v", id.ToString()));
+            Assert.Equal(2L, Api.Db("SELECT COUNT(*) FROM rcp_receipt_dncn_dtl WHERE receipt_dncn_hdr_id = @p0", id.ToString()));
         }
 
         [Fact]
@@ -127,7 +121,7 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("$400|Invalid Receipt Type", Post("Receipt/SaveReceipt", Receipt("SRV", 3, 5001, 9, 5000m, jobcard: 5001)).Type);
             Assert.Equal("$400|Invalid Jobcard Invoice", Post("Receipt/SaveReceipt", Receipt("SRV", 3, 5001, 5001, 5000m, jobcard: 5002)).Type);
             Assert.Equal("$200", Post("Receipt/SaveReceipt", Receipt("SRV", 3, 5001, 5001, 5000m, jobcard: 5001)).Type);
-            Assert.Equal(0L, Scalar("SELECT COUNT(*) FROM rcp_receipt_dncn_hdr WHERE reference_type_id = 2 AND reference_id = @v", "5004"));
+            Assert.Equal(0L, Api.Db("SELECT COUNT(*) FROM rcp_receipt_dncn_hdr WHERE reference_type_id = 2 AND reference_id = @p0", "5004"));
         }
 
         [Fact]
@@ -154,7 +148,7 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal(1, Assert.Single(sold).customer_id);
 
             Assert.Equal("$200", Post("SalesReturn/SaveChasisForReturn", Return("ZTR5000001", 1)).Type);
-            Assert.Equal("PENDING", Scalar("SELECT status FROM trn_vehicle_return_customer WHERE chasis_no = @v", "ZTR5000001"));
+            Assert.Equal("PENDING", Api.Db("SELECT status FROM trn_vehicle_return_customer WHERE chasis_no = @p0", "ZTR5000001"));
 
             var list = JsonConvert.DeserializeObject<List<SalesReturnResponse>>(Post("SalesReturn/ChasisForReturnList", new { UserId = 2, BranchId = 1, DealerId = 1, CompanyId = 1 }).Text);
             var asked = Assert.Single(list, r => r.Chassis_no == "ZTR5000001");
@@ -181,9 +175,9 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("Rejected", decide(rejectId, "Reject", 4));
             Assert.Equal("Sales Return already rejected", decide(rejectId, "Approve", 4));
 
-            Assert.Equal("IN_STOCK", Scalar("SELECT status FROM trn_chassis WHERE chasis_no = @v", "ZTR5000007"));
-            Assert.Equal("RETURNED", Scalar("SELECT status FROM trn_sale_invoice WHERE chasis_no = @v", "ZTR5000007"));
-            Assert.Equal("SOLD", Scalar("SELECT status FROM trn_chassis WHERE chasis_no = @v", "ZTR5000009"));
+            Assert.Equal("IN_STOCK", Api.Db("SELECT status FROM trn_chassis WHERE chasis_no = @p0", "ZTR5000007"));
+            Assert.Equal("RETURNED", Api.Db("SELECT status FROM trn_sale_invoice WHERE chasis_no = @p0", "ZTR5000007"));
+            Assert.Equal("SOLD", Api.Db("SELECT status FROM trn_chassis WHERE chasis_no = @p0", "ZTR5000009"));
             var approved = Api.Read<ApiResponse<List<SalesReturnRequestDto>>>(Api.Post("API/CDMS/SalesReturn/list", new { AreaManagerId = 4, Status = "APPROVED" })).Data;
             Assert.Equal("checked", approved.Single(r => r.VehicleReturnCustomerId == approveId).Remarks);
         }
@@ -198,7 +192,7 @@ namespace Zalbevan.CDMS.Tests
                 Post("SalesReturn/SaveChasisForReturn", Return("ZTR5000004", 2, DateTime.Today.AddDays(1).ToString("yyyy-MM-dd"))).Type);
             Assert.StartsWith("$400|Return Date cannot be less than",
                 Post("SalesReturn/SaveChasisForReturn", Return("ZTR5000004", 2, DateTime.Today.AddDays(-19).ToString("yyyy-MM-dd"))).Type);
-            Assert.Equal(0L, Scalar("SELECT COUNT(*) FROM trn_vehicle_return_customer WHERE chasis_no = @v", "ZTR5000004"));
+            Assert.Equal(0L, Api.Db("SELECT COUNT(*) FROM trn_vehicle_return_customer WHERE chasis_no = @p0", "ZTR5000004"));
         }
 
         [Fact]
@@ -223,7 +217,7 @@ namespace Zalbevan.CDMS.Tests
             Assert.True(done.Status);
             Assert.Equal("Vehicle return approved", done.Message);
             Assert.Equal("Vehicle return already approved", decide(5002, "Reject", 1).Message);
-            Assert.Equal("RETURNED", Scalar("SELECT status FROM trn_chassis WHERE chasis_no = @v", "ZTS5000042"));
+            Assert.Equal("RETURNED", Api.Db("SELECT status FROM trn_chassis WHERE chasis_no = @p0", "ZTS5000042"));
 
             var approved = Api.Read<ApiResponse<List<VehicleReturnDTO>>>(Api.Post("API/CDMS/SalesReturn/List/VehicleReturnFromDealer", new { UserId = 2, CompanyId = 1, Status = "APPROVED" })).Data;
             Assert.Equal("Send to plant", Assert.Single(approved, r => r.VehicleReturnId == 5002).RemarkByHO);

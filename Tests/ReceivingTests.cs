@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Net;
-using MySqlConnector;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -38,13 +37,6 @@ namespace Zalbevan.CDMS.Tests
             return JArray.Parse(r.Text);
         }
 
-        static object Db(string sql, params object[] values)
-        {
-            var ps = new MySqlParameter[values.Length];
-            for (int i = 0; i < values.Length; i++) ps[i] = new MySqlParameter("@p" + i, values[i]);
-            return Api.Scalar(sql, ps);
-        }
-
         static string Today => DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 
         static Reply Receive(string endpoint, string chasis, string category, DateTime date, decimal amount = 100000m)
@@ -69,8 +61,8 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("ZTC6000004", (string)row["ChasisNo"]);
             Assert.Equal(1288000m, (decimal)row["TotalAmount"]);
             Assert.Equal(12m, (decimal)row["TaxPercent"]);
-            Assert.Equal("IN_STOCK", Db("SELECT status FROM trn_chassis WHERE chasis_no = 'ZTC6000004'"));
-            Assert.Equal("P", Db("SELECT status FROM srv_pdi WHERE grn_id = @p0", grnId));
+            Assert.Equal("IN_STOCK", Api.Db("SELECT status FROM trn_chassis WHERE chasis_no = 'ZTC6000004'"));
+            Assert.Equal("P", Api.Db("SELECT status FROM srv_pdi WHERE grn_id = @p0", grnId));
         }
 
         [Fact]
@@ -105,8 +97,8 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("$400|Invalid Tractor Receiving.", Receive("SaveTractorReceiving", "ZTC6000006", "OB", DateTime.Today).Type);
             Assert.Equal("$200", Receive("SaveTractorReceiving", "ZTC6000006", "OD", DateTime.Today).Type);
 
-            Assert.Equal("RECEIVED", Db("SELECT status FROM trn_stock_transfer WHERE chasis_no = 'ZTC6000006'"));
-            Assert.Equal(1, Convert.ToInt32(Db("SELECT adm_dealer_id FROM trn_chassis WHERE chasis_no = 'ZTC6000006'")));
+            Assert.Equal("RECEIVED", Api.Db("SELECT status FROM trn_stock_transfer WHERE chasis_no = 'ZTC6000006'"));
+            Assert.Equal(1, Convert.ToInt32(Api.Db("SELECT adm_dealer_id FROM trn_chassis WHERE chasis_no = 'ZTC6000006'")));
             Assert.Equal("$400|No stock transfers found.", Call("GetStockTransfers", Req("GRNCategoryCode", "OD")).Type);
             Assert.Equal("$400|Invalid input", Call("GetStockTransfers", Req()).Type);
         }
@@ -135,7 +127,7 @@ namespace Zalbevan.CDMS.Tests
 
             Assert.Contains(List(Call("GetPDIJobcardList", Req())), r => (int)r["JobcardId"] == jobcardId && (string)r["ChassisNumber"] == "ZTC6000002");
             Assert.Equal(1, (int)Assert.Single(List(Call("GetPDIList", Req("IsDone", "N"))), r => (int)r["PDIId"] == pdiId)["isRePDI"]);
-            Assert.Equal(1L, Convert.ToInt64(Db("SELECT COUNT(*) FROM srv_pdi_jobcard_part WHERE jobcard_id = @p0", jobcardId)));
+            Assert.Equal(1L, Convert.ToInt64(Api.Db("SELECT COUNT(*) FROM srv_pdi_jobcard_part WHERE jobcard_id = @p0", jobcardId)));
         }
 
         [Fact]
@@ -151,7 +143,7 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("$400|PDI Date cannot be less than Current Month and Tractor Receiving Date", save(5, 1, DateTime.Now.AddDays(-40).ToString("yyyy-MM-dd HH:mm:ss")));
             Assert.Equal("$200", save(5, 1, Today));
             Assert.Equal("$400|Invalid Chassis Number", save(5, 1, Today));   // done already
-            Assert.Equal("D", Db("SELECT status FROM srv_pdi WHERE chasis_no = 'ZTC6000001'"));
+            Assert.Equal("D", Api.Db("SELECT status FROM srv_pdi WHERE chasis_no = 'ZTC6000001'"));
             Assert.Equal("$400|Invalid input", Call("SaveServicePDI", Req("ChasisNo", "ZTC6000001", "PDIDate", Today, "PDIStatus", "2")).Type);
         }
 
@@ -186,15 +178,15 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("15-03-2022", (string)found["TractorPurchaseDate"]);
 
             // a service of it, as the job cards (J19, J20) store it
-            Db("INSERT INTO srv_jobcard (adm_company_id, adm_dealer_id, branch_id, jobcard_no, jobcard_status, cust_id, chasis_no, job_date, hours_driven, job_type_id) " +
+            Api.Db("INSERT INTO srv_jobcard (adm_company_id, adm_dealer_id, branch_id, jobcard_no, jobcard_status, cust_id, chasis_no, job_date, hours_driven, job_type_id) " +
                "VALUES (1, 1, 1, 'JC/TEST/6001', 'I', @p0, 'OLD6000001', '2026-10-20 10:00:00', 52, 1)", int.Parse(saved.Text));
-            Db("INSERT INTO srv_invoice (adm_company_id, adm_dealer_id, branch_id, jobcard_id, invoice_no, invoice_date, is_performa, grand_total, paid_amount) " +
+            Api.Db("INSERT INTO srv_invoice (adm_company_id, adm_dealer_id, branch_id, jobcard_id, invoice_no, invoice_date, is_performa, grand_total, paid_amount) " +
                "SELECT 1, 1, 1, j.srv_jobcard_id, 'SI/TEST/6001', '2026-10-20 17:00:00', 'N', 1850, 1000 FROM srv_jobcard j WHERE j.jobcard_no = 'JC/TEST/6001'");
             var withHistory = (JObject)List(Call("GetTractorCustomerDetailsNew", Req("ChasisNo", "OLD6000001")))[0];
             Assert.Equal("JC/TEST/6001", (string)withHistory["History"][0]["JobcardNo"]);
             Assert.Equal("20-10-2026", (string)withHistory["LastServiceDate"]);
             Assert.Equal("850.00", (string)withHistory["PayableAmount"]);
-            long vehicleId = Convert.ToInt64(Db("SELECT chassis_id FROM trn_chassis WHERE chasis_no = 'OLD6000001'"));
+            long vehicleId = Convert.ToInt64(Api.Db("SELECT chassis_id FROM trn_chassis WHERE chasis_no = 'OLD6000001'"));
             Assert.Equal(1850, (int)List(Call("GetServiceHistory", new { VehicleId = vehicleId }))[0]["InvoiceAmount"]);
             Assert.Equal(52, (int)List(Call("GetTractorPastServiceHist", Req("ChasisNo", "OLD6000001")))[0]["Hours"]);
         }
@@ -202,7 +194,7 @@ namespace Zalbevan.CDMS.Tests
         [Fact]
         public void New_customer_with_a_known_mobile_waits_for_save_or_use_and_rules_on_chassis_and_model()
         {
-            int machinery = Convert.ToInt32(Db("SELECT mst_material_id FROM mst_material WHERE material_code = 'ZR150-STD'"));
+            int machinery = Convert.ToInt32(Api.Db("SELECT mst_material_id FROM mst_material WHERE material_code = 'ZR150-STD'"));
             Func<string, string, string, int, Reply> add = (name, chasis, proceed, material) => Call("NewMachineryCustomer", Req("CustomerName", name,
                 "PhoneNumber", "9888106002", "StateId", 1, "DistrictId", 1, "TehsilId", 2, "VillageId", 3, "MaterialId", material,
                 "ChasisNo", chasis, "EngineNo", "NA", "PurchaseDate", "10-01-2024", "Proceed", proceed));
@@ -213,7 +205,7 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("$400|Invalid Machinery Model", add("K Brar", "OLDM600002", "U", 1).Type);
             Assert.Equal("$400|Invalid input", add("K Brar", "OLDM600002", "X", machinery).Type);
             Assert.Equal(first.Text, add("Kuldeep Singh Brar", "OLDM600002", "U", machinery).Text);
-            Assert.Equal("Kuldeep Singh Brar", Db("SELECT customer_name FROM mst_customer WHERE mst_customer_id = @p0", int.Parse(first.Text)));
+            Assert.Equal("Kuldeep Singh Brar", Api.Db("SELECT customer_name FROM mst_customer WHERE mst_customer_id = @p0", int.Parse(first.Text)));
             Assert.NotEqual(first.Text, add("Other Brar", "OLDM600003", "S", machinery).Text);
             Assert.Equal("$400|This Chassis Number is already registered with customer Kuldeep Singh Brar", add("X", "OLDM600001", "S", machinery).Type);
 
@@ -248,8 +240,8 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("$400|Invalid Customer Loyalty", update(1, 1, "9888106004"));
             Assert.Equal("$400|Mobile number already registered with another customer", update(1, 6012, "9896000005"));
             Assert.Equal("$200", update(1, 6012, "9888106004"));
-            Assert.Equal("9888106004", Db("SELECT mob_number FROM mst_customer WHERE mst_customer_id = @p0", customer));
-            Assert.Equal(6012, Convert.ToInt32(Db("SELECT loyalty_id FROM mst_customer WHERE mst_customer_id = @p0", customer)));
+            Assert.Equal("9888106004", Api.Db("SELECT mob_number FROM mst_customer WHERE mst_customer_id = @p0", customer));
+            Assert.Equal(6012, Convert.ToInt32(Api.Db("SELECT loyalty_id FROM mst_customer WHERE mst_customer_id = @p0", customer)));
             Assert.Equal("Mohan Lal Rana", (string)List(Call("GetTractorCustomerDetail", Req("ChasisNo", "OLD6000003")))[0]["CustomerName"]);
         }
 

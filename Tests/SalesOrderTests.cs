@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using MySqlConnector;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -19,11 +18,6 @@ namespace Zalbevan.CDMS.Tests
             var response = Api.Post("API/CDMS/Sales/" + path, body);
             Assert.True(response.IsSuccessStatusCode, path + ": " + response.StatusCode);
             return Api.Read<JObject>(response);
-        }
-
-        static object Db(string sql, params object[] values)
-        {
-            return Api.Scalar(sql, values.Select((v, i) => new MySqlParameter("@p" + i, v)).ToArray());
         }
 
         static object Order(int lead, long sync, decimal amount, params object[] accessories)
@@ -87,9 +81,9 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal(1, (int)row["Status"]);
             int id = (int)row["SaleOrderId"];
             Assert.StartsWith("D1001/SO/", (string)row["SaleOrderNo"]);
-            Assert.Equal((string)row["SaleOrderNo"], Db("SELECT sale_order_no FROM sal_sales_order WHERE sal_sales_order_id = @p0", id));
-            Assert.Equal("Amrik Singh Sidhu|OPEN|690000.00", Db("SELECT CONCAT(customer_name, '|', status, '|', amount) FROM sal_sales_order WHERE sal_sales_order_id = @p0", id));
-            Assert.Equal("16x2=850.00", Db("SELECT CONCAT(mst_material_id, 'x', qty, '=', net_amount) FROM sal_sales_order_accessory WHERE sal_sales_order_id = @p0", id));
+            Assert.Equal((string)row["SaleOrderNo"], Api.Db("SELECT sale_order_no FROM sal_sales_order WHERE sal_sales_order_id = @p0", id));
+            Assert.Equal("Amrik Singh Sidhu|OPEN|690000.00", Api.Db("SELECT CONCAT(customer_name, '|', status, '|', amount) FROM sal_sales_order WHERE sal_sales_order_id = @p0", id));
+            Assert.Equal("16x2=850.00", Api.Db("SELECT CONCAT(mst_material_id, 'x', qty, '=', net_amount) FROM sal_sales_order_accessory WHERE sal_sales_order_id = @p0", id));
         }
 
         [Fact]
@@ -100,12 +94,12 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal(new[] { 1, 0, 0 }, rows.Select(r => (int)r["Status"]).ToArray());
             Assert.Equal("Invalid Lead", (string)rows[1]["Message"]);
             Assert.Equal("Invalid Accessory", (string)rows[2]["Message"]);
-            Assert.Equal(0L, Convert.ToInt64(Db("SELECT COUNT(*) FROM sal_sales_order WHERE pre_enquiry_id = 3003")));
+            Assert.Equal(0L, Convert.ToInt64(Api.Db("SELECT COUNT(*) FROM sal_sales_order WHERE pre_enquiry_id = 3003")));
             int id = (int)rows[0]["SaleOrderId"];
 
             var again = SaveOrders(Order(3002, 813002, 510000m))[0];
             Assert.Equal(id, (int)again["SaleOrderId"]);
-            Assert.Equal(510000m, Convert.ToDecimal(Db("SELECT amount FROM sal_sales_order WHERE sal_sales_order_id = @p0", id)));
+            Assert.Equal(510000m, Convert.ToDecimal(Api.Db("SELECT amount FROM sal_sales_order WHERE sal_sales_order_id = @p0", id)));
 
             var second = SaveOrders(Order(3002, 813202, 520000m))[0];
             Assert.Equal(0, (int)second["Status"]);
@@ -128,12 +122,12 @@ namespace Zalbevan.CDMS.Tests
             var res = Allot(order, "ZTS3001");
             Assert.Equal("$200", (string)res["Type"]);
             int allotment = int.Parse((string)res["Text"]);
-            Assert.Equal("ALLOTTED|ALLOTTED|ALLOTTED|2", Db("SELECT CONCAT(a.status, '|', c.status, '|', s.status, '|', (SELECT COUNT(*) FROM sal_allotment_oe_item o WHERE o.sal_allotment_id = a.sal_allotment_id)) FROM sal_allotment a JOIN trn_chassis c ON c.chassis_id = a.chassis_id JOIN sal_sales_order s ON s.sal_sales_order_id = a.sal_sales_order_id WHERE a.sal_allotment_id = @p0", allotment));
-            Assert.Equal(1L, Convert.ToInt64(Db("SELECT COUNT(*) FROM sal_notification WHERE nc_type = 11 AND ref_id = @p0 AND device_key IS NOT NULL", allotment)));
+            Assert.Equal("ALLOTTED|ALLOTTED|ALLOTTED|2", Api.Db("SELECT CONCAT(a.status, '|', c.status, '|', s.status, '|', (SELECT COUNT(*) FROM sal_allotment_oe_item o WHERE o.sal_allotment_id = a.sal_allotment_id)) FROM sal_allotment a JOIN trn_chassis c ON c.chassis_id = a.chassis_id JOIN sal_sales_order s ON s.sal_sales_order_id = a.sal_sales_order_id WHERE a.sal_allotment_id = @p0", allotment));
+            Assert.Equal(1L, Convert.ToInt64(Api.Db("SELECT COUNT(*) FROM sal_notification WHERE nc_type = 11 AND ref_id = @p0 AND device_key IS NOT NULL", allotment)));
 
             var cancel = Post("CancelSavedAllotment", new { UserId = User, CompanyId = Company, DealerId = Dealer, BranchId = Branch, SalesOrderID = order });
             Assert.Equal("Allotment was successfully canceled", (string)cancel["Text"]);
-            Assert.Equal("CANCELLED|IN_STOCK|OPEN", Db("SELECT CONCAT(a.status, '|', c.status, '|', s.status) FROM sal_allotment a JOIN trn_chassis c ON c.chassis_id = a.chassis_id JOIN sal_sales_order s ON s.sal_sales_order_id = a.sal_sales_order_id WHERE a.sal_allotment_id = @p0", allotment));
+            Assert.Equal("CANCELLED|IN_STOCK|OPEN", Api.Db("SELECT CONCAT(a.status, '|', c.status, '|', s.status) FROM sal_allotment a JOIN trn_chassis c ON c.chassis_id = a.chassis_id JOIN sal_sales_order s ON s.sal_sales_order_id = a.sal_sales_order_id WHERE a.sal_allotment_id = @p0", allotment));
             var again = Post("CancelSavedAllotment", new { UserId = User, CompanyId = Company, DealerId = Dealer, BranchId = Branch, SalesOrderID = order });
             Assert.Equal("$400|Invalid Allotment", (string)again["Type"]);
         }
@@ -148,7 +142,7 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("$400| This tractor chassis no is wrong", details("NOSUCHCHASSIS"));
 
             Assert.StartsWith("$400|Allotment Date should be greater than or equal to Sales Term Date", (string)Allot(order, "ZTS3002", "01-01-2020")["Type"]);
-            Assert.Equal("IN_STOCK", Db("SELECT status FROM trn_chassis WHERE chasis_no = 'ZTS3002'"));
+            Assert.Equal("IN_STOCK", Api.Db("SELECT status FROM trn_chassis WHERE chasis_no = 'ZTS3002'"));
             Assert.Equal("$200", (string)Allot(order, "ZTS3002")["Type"]);
             Assert.Equal("$400|Chassis Number already in use", (string)Allot(other, "ZTS3002")["Type"]);
             Assert.StartsWith("$400|Allotment already exists for this Sales Term", (string)Allot(order, "ZTS3006")["Type"]);
@@ -168,13 +162,13 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("ZES3003", (string)dc["TractorEngineNo"]);
             Assert.Equal("device-installer-3001", (string)dc["PushMessage"]["devicekey"]);
 
-            Assert.Equal((string)dc["DeliveryNo"], Db("SELECT delivery_no FROM sal_delivery_challan WHERE sal_delivery_challan_id = @p0", id));
-            Assert.Equal("SOLD|DELIVERED|DELIVERED|WON|CLOSED|ZTS3003", Db(
+            Assert.Equal((string)dc["DeliveryNo"], Api.Db("SELECT delivery_no FROM sal_delivery_challan WHERE sal_delivery_challan_id = @p0", id));
+            Assert.Equal("SOLD|DELIVERED|DELIVERED|WON|CLOSED|ZTS3003", Api.Db(
                 "SELECT CONCAT(c.status, '|', a.status, '|', s.status, '|', e.current_status, '|', e.current_stage, '|', e.end_chasis_no) " +
                 "FROM sal_delivery_challan d JOIN trn_chassis c ON c.chassis_id = d.chassis_id AND c.mst_customer_id = d.mst_customer_id " +
                 "JOIN sal_allotment a ON a.sal_allotment_id = d.sal_allotment_id JOIN sal_sales_order s ON s.sal_sales_order_id = d.sal_sales_order_id " +
                 "JOIN pre_enquiry e ON e.pre_enquiry_id = d.pre_enquiry_id WHERE d.sal_delivery_challan_id = @p0", id));
-            Assert.Equal(1L, Convert.ToInt64(Db("SELECT COUNT(*) FROM sal_install_process WHERE sal_delivery_challan_id = @p0 AND installer_id = 3001", id)));
+            Assert.Equal(1L, Convert.ToInt64(Api.Db("SELECT COUNT(*) FROM sal_install_process WHERE sal_delivery_challan_id = @p0 AND installer_id = 3001", id)));
 
             var cancel = Post("CancelSavedAllotmentNew", new { UserId = User, CompanyId = Company, DealerId = Dealer, BranchId = Branch, SalesOrderID = order });
             Assert.Equal("$400|This chassis has been already delivered", (string)cancel["Type"]);
@@ -190,8 +184,8 @@ namespace Zalbevan.CDMS.Tests
                 (string)Challan(order, allotment, "ZTS3004", date: "2020-01-01 10:00:00")["Type"]);
             Assert.Equal("$400|Invalid Installer", (string)Challan(order, allotment, "ZTS3004", installer: 999)["Type"]);
             Assert.Equal("$400|Invalid Chasis Number", (string)Challan(order, allotment, "ZTS3005")["Type"]);
-            Assert.Equal(0L, Convert.ToInt64(Db("SELECT COUNT(*) FROM sal_delivery_challan WHERE sal_allotment_id = @p0", allotment)));
-            Assert.Equal("ALLOTTED", Db("SELECT status FROM trn_chassis WHERE chasis_no = 'ZTS3004'"));
+            Assert.Equal(0L, Convert.ToInt64(Api.Db("SELECT COUNT(*) FROM sal_delivery_challan WHERE sal_allotment_id = @p0", allotment)));
+            Assert.Equal("ALLOTTED", Api.Db("SELECT status FROM trn_chassis WHERE chasis_no = 'ZTS3004'"));
 
             int lost = NewOrder(3012);
             int lostAllotment = int.Parse((string)Allot(lost, "ZTS3005")["Text"]);
