@@ -1,32 +1,9 @@
 -- Receipts and credit-bill receipts (J14), sales returns (J15). Helpers are prefixed fn_rcp_ / rcp_.
 -- Column references are qualified: an unqualified name that matches a parameter means the parameter.
 -- Dates go out as dd-mm-yyyy text. business: TR (tractor) or FM (farm machinery).
--- Financial years and the user check come from presales.sql (fn_psl_fin_year, fn_psl_valid_user).
+-- Dates coming in as text, financial years and the user check come from presales.sql (fn_psl_date,
+-- fn_psl_fin_year, fn_psl_valid_user).
 
--- fn_rcp_date is made without strict mode, so a date that does not exist reads as NULL instead of failing.
-SET @rcp_sql_mode = @@SESSION.sql_mode;
-SET SESSION sql_mode = 'NO_ENGINE_SUBSTITUTION';
-
-DELIMITER $$
-
--- A date sent as text: yyyy-mm-dd[Thh:mm:ss] (JSON rows, DateTime parameters) or dd-mm-yyyy.
-DROP FUNCTION IF EXISTS fn_rcp_date $$
-CREATE FUNCTION fn_rcp_date(v VARCHAR(60)) RETURNS DATETIME DETERMINISTIC
-BEGIN
-  DECLARE s VARCHAR(60);
-  DECLARE d DATETIME DEFAULT NULL;
-  SET s = REPLACE(TRIM(IFNULL(v, '')), 'T', ' ');
-  IF s REGEXP '^[0-9]{4}-[0-9]{2}-[0-9]{2}' THEN
-    SET d = STR_TO_DATE(LEFT(s, 10), '%Y-%m-%d');
-  ELSEIF s REGEXP '^[0-9]{1,2}-[0-9]{1,2}-[0-9]{4}' THEN
-    SET d = STR_TO_DATE(SUBSTRING_INDEX(s, ' ', 1), '%d-%m-%Y');
-  END IF;
-  IF d IS NOT NULL AND YEAR(d) < 1901 THEN SET d = NULL; END IF;
-  RETURN d;
-END $$
-
-DELIMITER ;
-SET SESSION sql_mode = @rcp_sql_mode;
 DELIMITER $$
 
 -- The dealers an OEM user looks after: all of them for an administrator, else those whose territory
@@ -155,7 +132,7 @@ proc: BEGIN
   SET v_id = LAST_INSERT_ID();
   INSERT INTO rcp_receipt_dncn_dtl (receipt_dncn_hdr_id, payment_mode_id, payment_no, payment_date, bank_name, bank_location,
       received_amount, remarks)
-    SELECT v_id, j.payment_type_id, j.payment_no, fn_rcp_date(j.payment_date), j.bank_name, j.bank_location,
+    SELECT v_id, j.payment_type_id, j.payment_no, fn_psl_date(j.payment_date), j.bank_name, j.bank_location,
            IFNULL(j.amount_received, 0), j.remarks
       FROM JSON_TABLE(IFNULL(p_rows, '[]'), '$[*]' COLUMNS (
              payment_type_id INT PATH '$.payment_type_id', payment_no VARCHAR(100) PATH '$.payment_no',
