@@ -1,5 +1,5 @@
--- Install area procedures (jobs J37-J39). Uses the sales area's fn_sal_user_ok / fn_sal_date and the
--- pre-sales psl_next_no (document numbers).
+-- Install area procedures (jobs J37-J39). Uses the sales area's fn_sal_date and the pre-sales
+-- fn_psl_valid_user (user check) and psl_next_no (document numbers).
 -- Installations (J37): the installer is the user's employee (sal_install_process.installer_id); a dealer
 -- principal (role DLR) sees and saves all of his dealer's installations. Tractor challans (challan_type
 -- TRACTOR) go through the plain procedures, farm machinery challans (FM) through the _fm ones.
@@ -21,7 +21,7 @@ DROP PROCEDURE IF EXISTS ins_pending_list $$
 CREATE PROCEDURE ins_pending_list(IN p_user INT, IN p_branch INT, IN p_dealer INT, IN p_company INT,
   IN p_type VARCHAR(10), IN p_kind CHAR(1))
 BEGIN
-  IF fn_sal_user_ok(p_user, p_company, p_dealer) = 0 THEN
+  IF fn_psl_valid_user(p_user, p_dealer, p_company) = 0 THEN
     SELECT -1 AS result;
   ELSE
     DROP TEMPORARY TABLE IF EXISTS tmp_ins_list;
@@ -91,7 +91,7 @@ DROP PROCEDURE IF EXISTS usp_api_install_checklist_by_material $$
 CREATE PROCEDURE usp_api_install_checklist_by_material(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
   IN material_id INT)
 BEGIN
-  IF fn_sal_user_ok(user_id, company_id, dealer_id) = 0 THEN
+  IF fn_psl_valid_user(user_id, dealer_id, company_id) = 0 THEN
     SELECT -1 AS result;
   ELSEIF NOT EXISTS (SELECT 1 FROM mst_install_checklist ck JOIN mst_material m ON m.mst_material_id = material_id
                       WHERE ck.is_active = 1 AND ck.adm_company_id = company_id
@@ -121,7 +121,7 @@ BEGIN
   DECLARE v_msg VARCHAR(200);
   DECLARE v_date, v_due, v_delivery DATETIME;
 
-  IF fn_sal_user_ok(p_user, p_company, p_dealer) = 0 THEN
+  IF fn_psl_valid_user(p_user, p_dealer, p_company) = 0 THEN
     SELECT -1 AS result, 0 AS install_id, 0 AS status, 'Invalid Installer' AS message, 0 AS pre_enquiry_id;
   ELSE
     DROP TEMPORARY TABLE IF EXISTS tmp_ins_save;
@@ -191,7 +191,7 @@ END $$
 DROP PROCEDURE IF EXISTS ins_file $$
 CREATE PROCEDURE ins_file(IN p_ip INT, IN p_dealer INT, IN p_company INT, IN p_user INT, IN p_file VARCHAR(300), IN p_type VARCHAR(10))
 BEGIN
-  IF fn_sal_user_ok(p_user, p_company, p_dealer) = 0 THEN
+  IF fn_psl_valid_user(p_user, p_dealer, p_company) = 0 THEN
     SELECT -1 AS result;
   ELSEIF NOT EXISTS (SELECT 1 FROM sal_install_process ip JOIN sal_delivery_challan dc ON dc.sal_delivery_challan_id = ip.sal_delivery_challan_id
                       WHERE ip.sal_install_process_id = p_ip AND dc.adm_dealer_id = p_dealer AND dc.challan_type = p_type) THEN
@@ -239,7 +239,7 @@ BEGIN
     FROM sal_install_process ip JOIN sal_delivery_challan dc ON dc.sal_delivery_challan_id = ip.sal_delivery_challan_id
    WHERE ip.sal_install_process_id = p_ip AND dc.adm_dealer_id = p_dealer AND dc.challan_type = p_type
      AND (p_kind = 'A' OR ip.is_machinery = IF(p_kind = 'M', 'Y', 'N'));
-  IF fn_sal_user_ok(p_user, p_company, p_dealer) = 0 THEN SELECT -1 AS result;
+  IF fn_psl_valid_user(p_user, p_dealer, p_company) = 0 THEN SELECT -1 AS result;
   ELSEIF v_status IS NULL OR fn_ins_installer_ok(p_user, v_inst) = 0 THEN SELECT -2 AS result;
   ELSEIF v_status <> 'PENDING' THEN SELECT -3 AS result;
   ELSEIF DATE(p_date) >= DATE(p_due) THEN SELECT -4 AS result;
@@ -538,7 +538,7 @@ BEGIN
   DECLARE v_no VARCHAR(40);
   SELECT MAX(c.chassis_id), MAX(c.mst_customer_id) INTO v_chassis, v_cust FROM trn_chassis c
    WHERE c.chasis_no = TRIM(ChassisNumber) AND c.adm_dealer_id = DealerId;
-  IF fn_sal_user_ok(UserId, CompanyId, DealerId) = 0 THEN
+  IF fn_psl_valid_user(UserId, DealerId, CompanyId) = 0 THEN
     SELECT -1 AS result, 0 AS id;
   ELSEIF IFNULL(mst_OEM_Complaint_id, 0) > 0 AND NOT EXISTS (SELECT 1 FROM srv_oem_complaint o
            WHERE o.srv_oem_complaint_id = mst_OEM_Complaint_id AND o.adm_dealer_id = DealerId) THEN
@@ -581,7 +581,7 @@ DROP PROCEDURE IF EXISTS usp_api_service_get_oem_complaint $$
 CREATE PROCEDURE usp_api_service_get_oem_complaint(IN DealerId INT, IN CompanyId INT, IN UserId INT, IN BranchId INT,
   IN FromDate VARCHAR(60), IN EndDate VARCHAR(60), IN ComplaintId INT, IN ChassisNumber VARCHAR(50), IN Status VARCHAR(20))
 BEGIN
-  DECLARE v_ok INT DEFAULT fn_sal_user_ok(UserId, CompanyId, DealerId);
+  DECLARE v_ok INT DEFAULT fn_psl_valid_user(UserId, DealerId, CompanyId);
   SELECT o.srv_oem_complaint_id AS ComplaintNumber, DATE_FORMAT(o.complaint_date, '%d-%m-%Y') AS ComplaintDate,
          o.customer_name AS CustomerName, o.mobile AS CustomerMobileNumber, o.chasis_no AS ChassisNumber,
          DATE_FORMAT(o.date_of_sale, '%d-%m-%Y') AS DateOfTheSale, p.complaint_part_name AS OEMPart, s.supplier_name AS OEMMakes,

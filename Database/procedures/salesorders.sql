@@ -1,7 +1,7 @@
 -- Sales order, allotment and delivery challan procedures (jobs J06-J08). Helpers are prefixed
 -- fn_sal_ / sal_. Column references are qualified: an unqualified name that matches a parameter
 -- means the parameter. Dates go out as dd-mm-yyyy text; dates coming in (JSON rows, DateTime or
--- string parameters) are read as text by fn_sal_date.
+-- string parameters) are read as text by fn_sal_date. The user check is presales.sql's fn_psl_valid_user.
 -- Result codes as the controllers read them: -1 invalid user, -2 document not found, others
 -- per procedure (see the controllers' messages).
 
@@ -34,16 +34,6 @@ END $$
 DELIMITER ;
 SET SESSION sql_mode = @sal_sql_mode;
 DELIMITER $$
-
--- 1 when the user is active in the company and belongs to the dealer (or to the company itself).
-DROP FUNCTION IF EXISTS fn_sal_user_ok $$
-CREATE FUNCTION fn_sal_user_ok(p_user INT, p_company INT, p_dealer INT) RETURNS INT READS SQL DATA
-BEGIN
-  RETURN (SELECT COUNT(*) FROM adm_user u
-           WHERE u.adm_user_id = p_user AND u.is_active = 1
-             AND (p_company IS NULL OR u.adm_company_id = p_company)
-             AND (u.adm_dealer_id IS NULL OR u.adm_dealer_id = p_dealer)) > 0;
-END $$
 
 -- Next document number <dealer code>/<doc type>/<financial year (fn_psl_fin_year, presales.sql)>/nnnnn
 DROP PROCEDURE IF EXISTS sal_next_no $$
@@ -104,7 +94,7 @@ BEGIN
   DECLARE v_no VARCHAR(40);
   DECLARE v_msg VARCHAR(200);
 
-  IF fn_sal_user_ok(p_user, p_company, p_dealer) = 0 THEN
+  IF fn_psl_valid_user(p_user, p_dealer, p_company) = 0 THEN
     SELECT -1 AS result;
   ELSE
     DROP TEMPORARY TABLE IF EXISTS tmp_sal_so;
@@ -282,7 +272,7 @@ DROP PROCEDURE IF EXISTS sal_save_so_file $$
 CREATE PROCEDURE sal_save_so_file(IN p_fm INT, IN p_so INT, IN p_dealer INT, IN p_company INT, IN p_user INT,
   IN p_file VARCHAR(300), IN p_no INT, IN p_idtype INT)
 BEGIN
-  IF fn_sal_user_ok(p_user, p_company, p_dealer) = 0 THEN
+  IF fn_psl_valid_user(p_user, p_dealer, p_company) = 0 THEN
     SELECT -1 AS result;
   ELSEIF NOT EXISTS (SELECT 1 FROM sal_sales_order s WHERE s.sal_sales_order_id = p_so AND s.adm_dealer_id = p_dealer
                         AND s.order_type = IF(p_fm = 1, 'FM', 'TRACTOR')) THEN
@@ -322,7 +312,7 @@ BEGIN
   SET v_ctx = UPPER(REPLACE(REPLACE(TRIM(IFNULL(context, '')), '_', ''), ' ', ''));
   SET v_ids = CONCAT(',', REPLACE(IFNULL(context_file_ids, ''), ' ', ''), ',');
   SET v_n = LENGTH(v_ids) - LENGTH(REPLACE(v_ids, ',', '')) - 1;
-  IF fn_sal_user_ok(user_id, company_id, dealer_id) = 0 THEN
+  IF fn_psl_valid_user(user_id, dealer_id, company_id) = 0 THEN
     SELECT -1 AS result;
   ELSEIF v_ctx IN ('SO', 'SALESORDER', 'SALETERM', 'SALESTERM') THEN
     SELECT COUNT(*) INTO v_found FROM sal_sales_order_file f
@@ -366,7 +356,7 @@ DROP PROCEDURE IF EXISTS sal_sale_term_dtl $$
 CREATE PROCEDURE sal_sale_term_dtl(IN p_type VARCHAR(10), IN p_user INT, IN p_dealer INT, IN p_company INT, IN p_so INT)
 BEGIN
   DECLARE v_res INT DEFAULT 1;
-  IF fn_sal_user_ok(p_user, p_company, p_dealer) = 0 THEN
+  IF fn_psl_valid_user(p_user, p_dealer, p_company) = 0 THEN
     SET v_res = -1;
   ELSEIF NOT EXISTS (SELECT 1 FROM sal_sales_order s WHERE s.sal_sales_order_id = p_so AND s.adm_dealer_id = p_dealer) THEN
     SET v_res = -2;
@@ -448,7 +438,7 @@ DROP PROCEDURE IF EXISTS usp_api_upd_sale_term_pdf $$
 CREATE PROCEDURE usp_api_upd_sale_term_pdf(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
   IN sale_term_id INT, IN pdf_name VARCHAR(300))
 BEGIN
-  IF fn_sal_user_ok(user_id, company_id, dealer_id) = 0 THEN
+  IF fn_psl_valid_user(user_id, dealer_id, company_id) = 0 THEN
     SELECT -1 AS result;
   ELSE
     UPDATE sal_sales_order s SET s.pdf_name = pdf_name, s.u_by = user_id, s.u_time = NOW()
@@ -483,7 +473,7 @@ BEGIN
 
   SELECT MAX(c.chassis_id), MAX(c.adm_dealer_id), MAX(c.status) INTO v_chassis, v_ch_dealer, v_ch_status
     FROM trn_chassis c WHERE c.chasis_no = TRIM(p_chasis);
-  IF fn_sal_user_ok(p_user, p_company, p_dealer) = 0 THEN
+  IF fn_psl_valid_user(p_user, p_dealer, p_company) = 0 THEN
     SET v_res = -1;
   ELSEIF NOT EXISTS (SELECT 1 FROM sal_sales_order s WHERE s.sal_sales_order_id = p_so AND s.adm_dealer_id = p_dealer
                         AND s.order_type = p_type AND s.status IN ('OPEN', 'ALLOTTED')) THEN
@@ -593,7 +583,7 @@ BEGIN
   SELECT MAX(a.chassis_id) INTO v_old_chassis FROM sal_allotment a
    WHERE a.sal_allotment_id = p_alt AND a.sal_sales_order_id = p_so AND a.status = 'ALLOTTED';
 
-  IF fn_sal_user_ok(p_user, p_company, p_dealer) = 0 THEN
+  IF fn_psl_valid_user(p_user, p_dealer, p_company) = 0 THEN
     SET v_res = -1;
   ELSEIF v_so_date IS NULL THEN
     SET v_res = -2;
@@ -695,7 +685,7 @@ CREATE PROCEDURE sal_cancel_allotment(IN p_type VARCHAR(10), IN p_user INT, IN p
 BEGIN
   DECLARE v_alt INT;
   DECLARE v_chassis INT;
-  IF fn_sal_user_ok(p_user, p_company, p_dealer) = 0 THEN
+  IF fn_psl_valid_user(p_user, p_dealer, p_company) = 0 THEN
     SELECT -1 AS result;
   ELSEIF EXISTS (SELECT 1 FROM sal_allotment a WHERE a.sal_sales_order_id = p_so AND a.adm_dealer_id = p_dealer
                     AND a.allotment_type = p_type AND a.status = 'DELIVERED') THEN
@@ -740,7 +730,7 @@ DROP PROCEDURE IF EXISTS sal_save_allotment_file $$
 CREATE PROCEDURE sal_save_allotment_file(IN p_fm INT, IN p_alt INT, IN p_dealer INT, IN p_company INT, IN p_user INT,
   IN p_file VARCHAR(300), IN p_no INT)
 BEGIN
-  IF fn_sal_user_ok(p_user, p_company, p_dealer) = 0 THEN
+  IF fn_psl_valid_user(p_user, p_dealer, p_company) = 0 THEN
     SELECT -1 AS result;
   ELSEIF NOT EXISTS (SELECT 1 FROM sal_allotment a WHERE a.sal_allotment_id = p_alt AND a.adm_dealer_id = p_dealer
                         AND a.allotment_type = IF(p_fm = 1, 'FM', 'TRACTOR') AND a.status <> 'CANCELLED') THEN
@@ -817,7 +807,7 @@ BEGIN
   CREATE TEMPORARY TABLE tmp_sal_dc_res (rn INT, dc_id INT, sync_id BIGINT, notify_id INT);
 
   SELECT MIN(x.decision_id) INTO v_decision FROM mst_enquiry_decision x WHERE x.closes_as = 'WON' AND x.is_active = 1;
-  IF fn_sal_user_ok(p_user, p_company, p_dealer) = 0 THEN
+  IF fn_psl_valid_user(p_user, p_dealer, p_company) = 0 THEN
     SET v_res = -1;
   END IF;
   SELECT COUNT(*) INTO n FROM tmp_sal_dc;
@@ -1023,7 +1013,7 @@ DROP PROCEDURE IF EXISTS sal_save_dc_file $$
 CREATE PROCEDURE sal_save_dc_file(IN p_fm INT, IN p_dc INT, IN p_dealer INT, IN p_company INT, IN p_user INT,
   IN p_file VARCHAR(300), IN p_no INT)
 BEGIN
-  IF fn_sal_user_ok(p_user, p_company, p_dealer) = 0 THEN
+  IF fn_psl_valid_user(p_user, p_dealer, p_company) = 0 THEN
     SELECT -1 AS result;
   ELSEIF NOT EXISTS (SELECT 1 FROM sal_delivery_challan dc WHERE dc.sal_delivery_challan_id = p_dc AND dc.adm_dealer_id = p_dealer
                         AND dc.challan_type = IF(p_fm = 1, 'FM', 'TRACTOR')) THEN
@@ -1055,7 +1045,7 @@ DROP PROCEDURE IF EXISTS usp_api_get_delevery_challan_dtl $$
 CREATE PROCEDURE usp_api_get_delevery_challan_dtl(IN user_id INT, IN dealer_id INT, IN company_id INT, IN delivery_challan_id INT)
 BEGIN
   DECLARE v_res INT DEFAULT 1;
-  IF fn_sal_user_ok(user_id, company_id, dealer_id) = 0 THEN
+  IF fn_psl_valid_user(user_id, dealer_id, company_id) = 0 THEN
     SET v_res = -1;
   ELSEIF NOT EXISTS (SELECT 1 FROM sal_delivery_challan dc WHERE dc.sal_delivery_challan_id = delivery_challan_id
                         AND dc.adm_dealer_id = dealer_id) THEN
@@ -1111,7 +1101,7 @@ DROP PROCEDURE IF EXISTS usp_api_upd_delevery_challan_pdf $$
 CREATE PROCEDURE usp_api_upd_delevery_challan_pdf(IN user_id INT, IN dealer_id INT, IN company_id INT,
   IN delivery_challan_id INT, IN pdf_name VARCHAR(300))
 BEGIN
-  IF fn_sal_user_ok(user_id, company_id, dealer_id) = 0 THEN
+  IF fn_psl_valid_user(user_id, dealer_id, company_id) = 0 THEN
     SELECT -1 AS result;
   ELSE
     UPDATE sal_delivery_challan dc SET dc.pdf_name = pdf_name, dc.u_by = user_id, dc.u_time = NOW()
