@@ -1,5 +1,5 @@
--- Warranty area procedures (jobs J21-J24). Uses the job-card area's srv_user_ok, the pre-sales psl_next_no
--- (document numbers WC claim, PS packing slip, LR process LR), the spares fn_spr_json_date / fn_spr_date.
+-- Warranty area procedures (jobs J21-J24). Uses the pre-sales fn_psl_valid_user, the pre-sales psl_next_no
+-- (document numbers WC claim, PS packing slip, LR process LR), the spares fn_spr_json_date and the receiving fn_rcv_dmy.
 -- Tractor claims are on srv_jobcard (or srv_pdi_jobcard for a PDI job card), farm machinery claims
 -- (is_machinery 1) on srv_jobcard rows of machinery. A claim moves SUB (submitted) -> PKD (all its parts
 -- packed on packing slips) -> DSP (dispatched on a process LR).
@@ -31,7 +31,7 @@ BEGIN
   DECLARE cur CURSOR FOR SELECT sync_id, claim_id, jobcard_id, fn_spr_json_date(claim_date), failure_type_id FROM tmp_wty_claim;
   DECLARE CONTINUE HANDLER FOR NOT FOUND SET v_done = 1;
 
-  IF srv_user_ok(p_user, p_company, p_dealer) = 0 THEN
+  IF fn_psl_valid_user(p_user, p_dealer, p_company) = 0 THEN
     SELECT -1 AS retval;
   ELSE
     DROP TEMPORARY TABLE IF EXISTS tmp_wty_claim;
@@ -152,7 +152,7 @@ CREATE PROCEDURE wty_claim_history(IN p_user INT, IN p_branch INT, IN p_dealer I
 BEGIN
   DECLARE v_by VARCHAR(10) DEFAULT LOWER(IFNULL(p_by, ''));
   DECLARE v_n INT;
-  IF srv_user_ok(p_user, p_company, p_dealer) = 0 THEN
+  IF fn_psl_valid_user(p_user, p_dealer, p_company) = 0 THEN
     SELECT -1 AS result;
   ELSEIF IFNULL(p_type, 0) > 0 AND NOT EXISTS (SELECT 1 FROM adm_reference_list WHERE ref_list_id = p_type AND ref_code = 'WARRANTY_TYPE') THEN
     SELECT -2 AS result;
@@ -175,9 +175,9 @@ BEGIN
               OR (v_by = 'wcd' AND DATE(h.claim_date) BETWEEN DATE(fn_spr_json_date(p_start)) AND DATE(fn_spr_json_date(p_end))));
     SELECT COUNT(*) INTO v_n FROM tmp_wty_hist;
     SELECT v_n AS result, h.warranty_claim_hdr_id AS claim_id, h.claim_no, COALESCE(j.chasis_no, pj.chasis_no) AS chasis_no,
-           fn_spr_date(h.claim_date) AS claim_date, fn_spr_date(h.complaint_date) AS complaint_date, fn_spr_date(h.repair_date) AS repair_date,
-           fn_spr_date(c.sale_date) AS awdd_date, h.hours, h.status_code, fn_wty_status(h.status_code) AS status_name,
-           COALESCE(j.jobcard_no, pj.jobcard_no) AS jobcard_no, fn_spr_date(COALESCE(j.job_date, pj.service_start_date)) AS jobcard_date,
+           fn_rcv_dmy(h.claim_date) AS claim_date, fn_rcv_dmy(h.complaint_date) AS complaint_date, fn_rcv_dmy(h.repair_date) AS repair_date,
+           fn_rcv_dmy(c.sale_date) AS awdd_date, h.hours, h.status_code, fn_wty_status(h.status_code) AS status_name,
+           COALESCE(j.jobcard_no, pj.jobcard_no) AS jobcard_no, fn_rcv_dmy(COALESCE(j.job_date, pj.service_start_date)) AS jobcard_date,
            cu.customer_name, d.name AS customer_district, v.name AS customer_village, mo.name AS model, mo.image_name AS model_image,
            h.failure_type_id, fn_wty_ref(h.failure_type_id) AS failure_type, h.failure_operation_id, fn_wty_ref(h.failure_operation_id) AS failure_operation,
            h.service_subtype_id, st.name AS service_subtype, h.complaint, h.observation, h.comments,
@@ -228,7 +228,7 @@ END $$
 DROP PROCEDURE IF EXISTS wty_claim_file_ins $$
 CREATE PROCEDURE wty_claim_file_ins(IN p_claim INT, IN p_dealer INT, IN p_company INT, IN p_user INT, IN p_file VARCHAR(300), IN p_machinery TINYINT)
 BEGIN
-  IF srv_user_ok(p_user, p_company, p_dealer) = 0 THEN
+  IF fn_psl_valid_user(p_user, p_dealer, p_company) = 0 THEN
     SELECT -1 AS result;
   ELSEIF EXISTS (SELECT 1 FROM srv_warranty_claim_hdr WHERE warranty_claim_hdr_id = p_claim AND adm_dealer_id = p_dealer
               AND is_machinery = p_machinery) AND IFNULL(p_file, '') <> '' THEN
@@ -257,12 +257,12 @@ DROP PROCEDURE IF EXISTS usp_api_service_search_claim_with_parts $$
 CREATE PROCEDURE usp_api_service_search_claim_with_parts(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
   IN as_on_date VARCHAR(40), IN claim_no VARCHAR(40), IN ClaimFrom VARCHAR(40), IN ClaimTo VARCHAR(40))
 BEGIN
-  IF srv_user_ok(user_id, company_id, dealer_id) = 0 THEN
+  IF fn_psl_valid_user(user_id, dealer_id, company_id) = 0 THEN
     SELECT -1 AS result;
   ELSE
     DROP TEMPORARY TABLE IF EXISTS tmp_wty_ps;
     CREATE TEMPORARY TABLE tmp_wty_ps AS
-      SELECT h.warranty_claim_hdr_id AS claim_id, p.warranty_claim_part_id AS claim_part_id, h.claim_no, fn_spr_date(h.claim_date) AS claim_date,
+      SELECT h.warranty_claim_hdr_id AS claim_id, p.warranty_claim_part_id AS claim_part_id, h.claim_no, fn_rcv_dmy(h.claim_date) AS claim_date,
              p.part_id, m.material_code AS part_no, m.name AS part_desc, p.qty - p.packed_qty AS qty, p.unit_price,
              ROUND((p.qty - p.packed_qty) * p.unit_price, 2) AS total_price, h.claim_date AS sort_date
         FROM srv_warranty_claim_hdr h JOIN srv_warranty_claim_part p ON p.warranty_claim_hdr_id = h.warranty_claim_hdr_id
@@ -290,7 +290,7 @@ BEGIN
   DECLARE v_ok INT; DECLARE v_msg VARCHAR(200);
   DECLARE cur CURSOR FOR SELECT sync_id, packing_slip_id, fn_spr_json_date(packing_slip_date) FROM tmp_wty_ps_hdr;
   DECLARE CONTINUE HANDLER FOR NOT FOUND SET v_done = 1;
-  IF srv_user_ok(user_id, company_id, dealer_id) = 0 THEN
+  IF fn_psl_valid_user(user_id, dealer_id, company_id) = 0 THEN
     SELECT -1 AS retval;
   ELSE
     DROP TEMPORARY TABLE IF EXISTS tmp_wty_ps_hdr;
@@ -348,11 +348,11 @@ END $$
 DROP PROCEDURE IF EXISTS usp_api_service_packing_slip_history $$
 CREATE PROCEDURE usp_api_service_packing_slip_history(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT)
 BEGIN
-  IF srv_user_ok(user_id, company_id, dealer_id) = 0 THEN
+  IF fn_psl_valid_user(user_id, dealer_id, company_id) = 0 THEN
     SELECT -1 AS result;
   ELSE
     SELECT (SELECT COUNT(*) FROM srv_packing_slip_hdr x WHERE x.adm_dealer_id = dealer_id AND x.branch_id = branch_id) AS result,
-           s.packing_slip_hdr_id AS packing_slip_id, s.packing_slip_no, fn_spr_date(s.packing_slip_date) AS packing_slip_date
+           s.packing_slip_hdr_id AS packing_slip_id, s.packing_slip_no, fn_rcv_dmy(s.packing_slip_date) AS packing_slip_date
       FROM srv_packing_slip_hdr s WHERE s.adm_dealer_id = dealer_id AND s.branch_id = branch_id
      ORDER BY s.packing_slip_hdr_id DESC;
     SELECT d.packing_slip_hdr_id, h.claim_no, d.claim_part_id, d.part_id, m.material_code AS part_no, m.name AS part_desc, d.qty,
@@ -370,12 +370,12 @@ END $$
 DROP PROCEDURE IF EXISTS usp_api_service_search_claim_for_process_lr $$
 CREATE PROCEDURE usp_api_service_search_claim_for_process_lr(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT, IN as_on_date VARCHAR(40))
 BEGIN
-  IF srv_user_ok(user_id, company_id, dealer_id) = 0 THEN
+  IF fn_psl_valid_user(user_id, dealer_id, company_id) = 0 THEN
     SELECT -1 AS result;
   ELSE
     DROP TEMPORARY TABLE IF EXISTS tmp_wty_lr;
     CREATE TEMPORARY TABLE tmp_wty_lr AS
-      SELECT h.warranty_claim_hdr_id AS claim_id, h.claim_no, fn_spr_date(h.claim_date) AS claim_date, fn_wty_ref(h.failure_type_id) AS claim_type
+      SELECT h.warranty_claim_hdr_id AS claim_id, h.claim_no, fn_rcv_dmy(h.claim_date) AS claim_date, fn_wty_ref(h.failure_type_id) AS claim_type
         FROM srv_warranty_claim_hdr h
        WHERE h.adm_dealer_id = dealer_id AND h.branch_id = branch_id
          AND (h.status_code = 'PKD' OR (h.status_code = 'SUB' AND NOT EXISTS (SELECT 1 FROM srv_warranty_claim_part p WHERE p.warranty_claim_hdr_id = h.warranty_claim_hdr_id)))
@@ -396,7 +396,7 @@ BEGIN
   DECLARE v_ok INT; DECLARE v_msg VARCHAR(200);
   DECLARE cur CURSOR FOR SELECT sync_id, process_lr_id, fn_spr_json_date(dispatch_date), no_of_cases FROM tmp_wty_lr_hdr;
   DECLARE CONTINUE HANDLER FOR NOT FOUND SET v_done = 1;
-  IF srv_user_ok(user_id, company_id, dealer_id) = 0 THEN
+  IF fn_psl_valid_user(user_id, dealer_id, company_id) = 0 THEN
     SELECT -1 AS retval;
   ELSE
     DROP TEMPORARY TABLE IF EXISTS tmp_wty_lr_hdr;
@@ -444,16 +444,16 @@ END $$
 DROP PROCEDURE IF EXISTS usp_api_service_process_lr_history $$
 CREATE PROCEDURE usp_api_service_process_lr_history(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT)
 BEGIN
-  IF srv_user_ok(user_id, company_id, dealer_id) = 0 THEN
+  IF fn_psl_valid_user(user_id, dealer_id, company_id) = 0 THEN
     SELECT -1 AS result;
   ELSE
     SELECT (SELECT COUNT(*) FROM srv_process_lr_hdr x WHERE x.adm_dealer_id = dealer_id AND x.branch_id = branch_id) AS result,
-           l.process_lr_hdr_id AS process_lr_id, l.process_lr_code, fn_spr_date(l.process_lr_date) AS process_lr_date, l.cases_no,
+           l.process_lr_hdr_id AS process_lr_id, l.process_lr_code, fn_rcv_dmy(l.process_lr_date) AS process_lr_date, l.cases_no,
            (SELECT f.image_name FROM srv_process_lr_file f WHERE f.process_lr_id = l.process_lr_hdr_id ORDER BY f.process_lr_file_id LIMIT 1) AS Image_name
       FROM srv_process_lr_hdr l WHERE l.adm_dealer_id = dealer_id AND l.branch_id = branch_id
      ORDER BY l.process_lr_hdr_id DESC;
-    SELECT d.process_lr_hdr_id, d.claim_id, h.claim_no, fn_spr_date(h.claim_date) AS claim_date, fn_wty_ref(h.failure_type_id) AS claim_type,
-           d.lr_no, fn_spr_date(d.lr_date) AS lr_date, d.transporter
+    SELECT d.process_lr_hdr_id, d.claim_id, h.claim_no, fn_rcv_dmy(h.claim_date) AS claim_date, fn_wty_ref(h.failure_type_id) AS claim_type,
+           d.lr_no, fn_rcv_dmy(d.lr_date) AS lr_date, d.transporter
       FROM srv_process_lr_dtl d JOIN srv_process_lr_hdr l ON l.process_lr_hdr_id = d.process_lr_hdr_id
       JOIN srv_warranty_claim_hdr h ON h.warranty_claim_hdr_id = d.claim_id
      WHERE l.adm_dealer_id = dealer_id AND l.branch_id = branch_id;
@@ -466,7 +466,7 @@ END $$
 DROP PROCEDURE IF EXISTS usp_api_process_lr_file_ins $$
 CREATE PROCEDURE usp_api_process_lr_file_ins(IN srv_process_lr_hdr_id INT, IN adm_dealer_id INT, IN adm_company_id INT, IN user_id INT, IN file_name VARCHAR(300))
 BEGIN
-  IF srv_user_ok(user_id, adm_company_id, adm_dealer_id) = 0 THEN
+  IF fn_psl_valid_user(user_id, adm_dealer_id, adm_company_id) = 0 THEN
     SELECT -1 AS result;
   ELSEIF EXISTS (SELECT 1 FROM srv_process_lr_hdr l WHERE l.process_lr_hdr_id = srv_process_lr_hdr_id AND l.adm_dealer_id = adm_dealer_id)
      AND IFNULL(file_name, '') <> '' THEN
@@ -502,12 +502,12 @@ BEGIN
     SELECT t.chassis_id AS mst_vehicle_id, cu.customer_name, v.name AS village_name, d.name AS district_name,
            COALESCE(IF(f.c_time >= IFNULL(j.job_date, '1900-01-01'), f.service_due_date, NULL), j.service_due_date,
                     DATE_ADD(COALESCE(j.job_date, t.sale_date), INTERVAL v_days DAY)) AS due_date,
-           cu.mob_number, mo.name AS model_name, mo.image_name, fn_spr_date(t.sale_date) AS sales_date,
-           fn_spr_date(j.job_date) AS jobcard_date, j.hours_driven AS service_hours,
+           cu.mob_number, mo.name AS model_name, mo.image_name, fn_rcv_dmy(t.sale_date) AS sales_date,
+           fn_rcv_dmy(j.job_date) AS jobcard_date, j.hours_driven AS service_hours,
            COALESCE(IF(f.c_time >= IFNULL(j.job_date, '1900-01-01'), f.next_due_hours, NULL), j.service_hours, IFNULL(j.hours_driven, 0) + v_hours) AS next_service_hours,
-           j.last_svc_hours AS last_service_hours, fn_spr_date(j.job_date) AS last_service_date,
+           j.last_svc_hours AS last_service_hours, fn_rcv_dmy(j.job_date) AS last_service_date,
            COALESCE(IF(f.c_time >= IFNULL(j.job_date, '1900-01-01'), f.service_type_id, NULL), j.service_type_id) AS service_type_id,
-           fn_spr_date(f.c_time) AS last_followup_date, f.comments, t.chasis_no, IFNULL(fc.follow_up_count, 0) AS follow_up_count,
+           fn_rcv_dmy(f.c_time) AS last_followup_date, f.comments, t.chasis_no, IFNULL(fc.follow_up_count, 0) AS follow_up_count,
            f.followup_type, j.job_date AS last_job_date
       FROM tmp_wty_fu t
       LEFT JOIN srv_jobcard j ON j.srv_jobcard_id = t.last_job_id
@@ -528,7 +528,7 @@ CREATE PROCEDURE wty_followup_list(IN p_user INT, IN p_branch INT, IN p_dealer I
 BEGIN
   DECLARE v_from DATETIME DEFAULT fn_spr_json_date(p_from);
   DECLARE v_to DATETIME DEFAULT fn_spr_json_date(p_to);
-  IF srv_user_ok(p_user, p_company, p_dealer) = 0 THEN
+  IF fn_psl_valid_user(p_user, p_dealer, p_company) = 0 THEN
     SELECT -1 AS result;
   ELSE
     CALL wty_followup_base(p_branch, p_dealer, p_company, p_search);
@@ -542,13 +542,13 @@ BEGIN
                                         AND a.status = 'O' AND DATE(a.appointment_date) < CURDATE())
                WHEN 'M' THEN DATE(f.due_date) < CURDATE()
              END;
-    SELECT f.mst_vehicle_id, f.customer_name, f.village_name, f.district_name, fn_spr_date(f.due_date) AS next_service_date, f.mob_number,
+    SELECT f.mst_vehicle_id, f.customer_name, f.village_name, f.district_name, fn_rcv_dmy(f.due_date) AS next_service_date, f.mob_number,
            f.model_name, f.image_name, f.sales_date, f.jobcard_date, f.service_hours, f.next_service_hours, f.last_service_hours,
            f.last_service_date, st.name AS service_type, f.last_followup_date, f.comments, f.chasis_no, f.service_type_id, f.follow_up_count
       FROM tmp_wty_fu3 f LEFT JOIN srv_mst_service_type st ON st.service_type_id = f.service_type_id
      ORDER BY f.due_date, f.mst_vehicle_id;
     SELECT f.mst_vehicle_id AS veh_id, jt.name AS job_type, st.name AS service_type, sst.name AS service_subtype,
-           fn_spr_date(j.job_date) AS service_date, j.hours_driven AS service_hours
+           fn_rcv_dmy(j.job_date) AS service_date, j.hours_driven AS service_hours
       FROM tmp_wty_fu3 f JOIN srv_jobcard j ON j.chasis_no = f.chasis_no
       LEFT JOIN mst_job_type jt ON jt.mst_job_type_id = j.job_type_id
       LEFT JOIN srv_mst_service_type st ON st.service_type_id = j.service_type_id
@@ -593,7 +593,7 @@ BEGIN
   DECLARE v_chassis INT;
   SELECT c.chassis_id INTO v_chassis FROM trn_chassis c
    WHERE c.adm_dealer_id = p_dealer AND c.status = 'SOLD' AND (c.chassis_id = p_vehicle OR (IFNULL(p_vehicle, 0) = 0 AND c.chasis_no = p_chasis)) LIMIT 1;
-  IF srv_user_ok(p_user, p_company, p_dealer) = 0 THEN
+  IF fn_psl_valid_user(p_user, p_dealer, p_company) = 0 THEN
     SELECT -1 AS result;
   ELSEIF v_chassis IS NULL THEN
     SELECT -2 AS result;
@@ -642,12 +642,12 @@ CREATE PROCEDURE wty_readiness_list(IN p_user INT, IN p_dealer INT, IN p_branch 
 BEGIN
   DECLARE v_from DATETIME DEFAULT fn_spr_json_date(p_from);
   DECLARE v_to DATETIME DEFAULT fn_spr_json_date(p_to);
-  IF srv_user_ok(p_user, p_company, p_dealer) = 1 THEN
+  IF fn_psl_valid_user(p_user, p_dealer, p_company) = 1 THEN
     DROP TEMPORARY TABLE IF EXISTS tmp_wty_rd;
     CREATE TEMPORARY TABLE tmp_wty_rd AS
       SELECT a.sal_allotment_id AS trn_outward_id, a.sal_sales_order_id, COALESCE(cu.customer_name, so.customer_name) AS customer_name, cu.mob_number,
-             e.enquiry_no, a.chasis_no, fn_spr_date(so.delivery_date) AS date_delivered, fn_spr_date(a.allotment_date) AS date_allotment,
-             DATE_FORMAT(a.allotment_date, '%H:%i') AS time_allotment, fn_spr_date(r.readiness_date) AS readiness_date,
+             e.enquiry_no, a.chasis_no, fn_rcv_dmy(so.delivery_date) AS date_delivered, fn_rcv_dmy(a.allotment_date) AS date_allotment,
+             DATE_FORMAT(a.allotment_date, '%H:%i') AS time_allotment, fn_rcv_dmy(r.readiness_date) AS readiness_date,
              mo.image_name, COALESCE(mo.name, m.name) AS name, v.name AS village, d.name AS district
         FROM sal_allotment a JOIN sal_sales_order so ON so.sal_sales_order_id = a.sal_sales_order_id
         LEFT JOIN mst_customer cu ON cu.mst_customer_id = so.mst_customer_id
@@ -695,7 +695,7 @@ CREATE PROCEDURE wty_save_readiness(IN p_user INT, IN p_dealer INT, IN p_company
 BEGIN
   DECLARE v_list VARCHAR(1000) DEFAULT REPLACE(IFNULL(p_check, ''), ' ', '');
   DECLARE v_item VARCHAR(20);
-  IF srv_user_ok(p_user, p_company, p_dealer) = 0 THEN
+  IF fn_psl_valid_user(p_user, p_dealer, p_company) = 0 THEN
     SELECT -1 AS result;
   ELSEIF NOT EXISTS (SELECT 1 FROM sal_allotment a WHERE a.sal_allotment_id = p_outward AND a.adm_dealer_id = p_dealer AND a.status = 'ALLOTTED'
                       AND a.allotment_type = IF(IFNULL(p_fm, 0) = 1, 'FM', 'TRACTOR')) THEN
@@ -785,7 +785,7 @@ END $$
 DROP PROCEDURE IF EXISTS wty_claim_dtl $$
 CREATE PROCEDURE wty_claim_dtl(IN p_user INT, IN p_branch INT, IN p_dealer INT, IN p_company INT, IN p_claim INT, IN p_machinery TINYINT)
 BEGIN
-  IF srv_user_ok(p_user, p_company, p_dealer) = 0 THEN
+  IF fn_psl_valid_user(p_user, p_dealer, p_company) = 0 THEN
     SELECT IF(p_machinery = 1, -1, -2) AS result, '' AS pdf_name, '' AS dealer_email;
   ELSEIF NOT EXISTS (SELECT 1 FROM srv_warranty_claim_hdr h WHERE h.warranty_claim_hdr_id = p_claim AND h.adm_dealer_id = p_dealer
                       AND h.is_machinery = IFNULL(p_machinery, 0)) THEN
@@ -794,14 +794,14 @@ BEGIN
     SELECT 1 AS result, h.pdf_name, COALESCE(NULLIF(d.dealer_email, ''), d.email) AS dealer_email,
            d.name AS dealer_name, d.description AS dealer_description, d.code AS dealer_code, d.gstnumber AS dealer_gst,
            d.address1 AS dealer_address, d.city_name AS dealer_location, d.pincode AS dealer_pincode, d.phone AS dealer_phone,
-           h.claim_no, fn_spr_date(h.claim_date) AS claim_date, c.invoice_no, fn_spr_date(c.invoice_date) AS invoice_date,
-           h.tax_invoice_no, fn_spr_date(h.tax_invoice_date) AS tax_invoice_date, '' AS new_tax_invoice_no, '' AS new_tax_invoice_date,
+           h.claim_no, fn_rcv_dmy(h.claim_date) AS claim_date, c.invoice_no, fn_rcv_dmy(c.invoice_date) AS invoice_date,
+           h.tax_invoice_no, fn_rcv_dmy(h.tax_invoice_date) AS tax_invoice_date, '' AS new_tax_invoice_no, '' AS new_tax_invoice_date,
            d.area_office_name AS ao_name, fn_wty_ref(h.failure_type_id) AS failure_type,
            COALESCE(j.chasis_no, pj.chasis_no) AS chasis_no, COALESCE(j.engine_no, c.engine_no) AS engine_no, mo.name AS model,
-           cu.customer_name, fn_spr_date(c.sale_date) AS awdd_date, h.hours, fn_wty_ref(h.failure_operation_id) AS failure_operation,
-           COALESCE(j.jobcard_no, pj.jobcard_no) AS jobcard_no, fn_spr_date(h.repair_date) AS repair_date,
-           fn_spr_date(h.complaint_date) AS complaint_date, cu.mob_number AS customer_phone, h.complaint, h.observation, h.comments,
-           lr.lr_no, fn_spr_date(lr.lr_date) AS lr_date, lr.transporter, '' AS receipt_date, IFNULL(lr.cases_no, 0) AS no_of_cases,
+           cu.customer_name, fn_rcv_dmy(c.sale_date) AS awdd_date, h.hours, fn_wty_ref(h.failure_operation_id) AS failure_operation,
+           COALESCE(j.jobcard_no, pj.jobcard_no) AS jobcard_no, fn_rcv_dmy(h.repair_date) AS repair_date,
+           fn_rcv_dmy(h.complaint_date) AS complaint_date, cu.mob_number AS customer_phone, h.complaint, h.observation, h.comments,
+           lr.lr_no, fn_rcv_dmy(lr.lr_date) AS lr_date, lr.transporter, '' AS receipt_date, IFNULL(lr.cases_no, 0) AS no_of_cases,
            fn_wty_status(h.status_code) AS claim_status, '' AS rejection_desc, '' AS appr_by, '' AS appr_name, '' AS appr_remarks,
            '' AS appr_date, '' AS appr_by_2, '' AS appr_name_2, '' AS appr_remarks_2, '' AS appr_date_2,
            fn_wty_ref(h.gw_reason_id) AS gw_reason, wm.good_will_percent AS gw_share, '' AS CreditNo, '' AS CreditDate, '' AS AddField2,
@@ -855,7 +855,7 @@ CREATE PROCEDURE usp_api_get_warranty_tax_invoice_dtl(IN user_id INT, IN branch_
 BEGIN
   DECLARE v_no VARCHAR(40);
   DECLARE v_intra INT DEFAULT 0;
-  IF srv_user_ok(user_id, company_id, dealer_id) = 0 THEN
+  IF fn_psl_valid_user(user_id, dealer_id, company_id) = 0 THEN
     SELECT -1 AS result, '' AS pdf_name, '' AS dealer_email;
   ELSEIF NOT EXISTS (SELECT 1 FROM srv_warranty_claim_hdr h WHERE h.warranty_claim_hdr_id = claim_id AND h.adm_dealer_id = dealer_id) THEN
     SELECT -2 AS result, '' AS pdf_name, '' AS dealer_email;
@@ -882,9 +882,9 @@ BEGIN
     SELECT 1 AS result, h.tax_pdf_name AS pdf_name, COALESCE(NULLIF(d.dealer_email, ''), d.email) AS dealer_email,
            d.name AS dealer_name, d.description AS dealer_description, d.code AS dealer_code, d.gstnumber AS dealer_gst,
            d.address1 AS dealer_address, d.city_name AS dealer_location, d.pincode AS dealer_pincode, d.phone AS dealer_phone,
-           h.claim_no, fn_spr_date(h.claim_date) AS claim_date, h.tax_invoice_no, fn_spr_date(h.tax_invoice_date) AS tax_invoice_date,
+           h.claim_no, fn_rcv_dmy(h.claim_date) AS claim_date, h.tax_invoice_no, fn_rcv_dmy(h.tax_invoice_date) AS tax_invoice_date,
            fn_wty_ref(h.failure_type_id) AS failure_type, COALESCE(j.chasis_no, pj.chasis_no) AS chasis_no, co.gstnumber AS party_gst,
-           ds.name AS dealer_state, cs.name AS claim_plant_state, co.name AS claim_plant, fn_spr_date(h.complaint_date) AS complaint_date,
+           ds.name AS dealer_state, cs.name AS claim_plant_state, co.name AS claim_plant, fn_rcv_dmy(h.complaint_date) AS complaint_date,
            ROUND((SELECT IFNULL(SUM(taxable * (1 + tax_percent / 100)), 0) FROM tmp_wty_ti_part)
                + (SELECT IFNULL(SUM(amount * (1 + tax_percent / 100)), 0) FROM tmp_wty_ti_lbr), 2) AS grand_total,
            '' AS CreditNo, '' AS CreditDate, co.name AS ShipToPartyName, co.gstnumber AS ShipToPartyGST,
@@ -916,26 +916,26 @@ END $$
 DROP PROCEDURE IF EXISTS usp_api_get_warranty_claim_processLR_dtl $$
 CREATE PROCEDURE usp_api_get_warranty_claim_processLR_dtl(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT, IN lr_id INT)
 BEGIN
-  IF srv_user_ok(user_id, company_id, dealer_id) = 0 THEN
+  IF fn_psl_valid_user(user_id, dealer_id, company_id) = 0 THEN
     SELECT -1 AS result, '' AS pdf_name, '' AS dealer_email;
   ELSEIF NOT EXISTS (SELECT 1 FROM srv_process_lr_hdr l WHERE l.process_lr_hdr_id = lr_id AND l.adm_dealer_id = dealer_id) THEN
     SELECT -2 AS result, '' AS pdf_name, '' AS dealer_email;
   ELSE
     SELECT 1 AS result, l.pdf_name, COALESCE(NULLIF(d.dealer_email, ''), d.email) AS dealer_email, l.lr_no AS LrNo,
-           fn_spr_date(l.lr_date) AS lrdate, l.cases_no AS CasesNo, l.transporter AS Transport,
+           fn_rcv_dmy(l.lr_date) AS lrdate, l.cases_no AS CasesNo, l.transporter AS Transport,
            (SELECT MIN(x.claim_id) FROM srv_process_lr_dtl x WHERE x.process_lr_hdr_id = l.process_lr_hdr_id) AS claimId
       FROM srv_process_lr_hdr l JOIN adm_dealer d ON d.adm_dealer_id = l.adm_dealer_id
      WHERE l.process_lr_hdr_id = lr_id;
     SELECT h.pdf_name, COALESCE(NULLIF(d.dealer_email, ''), d.email) AS dealer_email,
            d.name AS dealer_name, d.description AS dealer_description, d.code AS dealer_code, d.gstnumber AS dealer_gst,
            d.address1 AS dealer_address, d.city_name AS dealer_location, d.pincode AS dealer_pincode, d.phone AS dealer_phone,
-           h.claim_no, fn_spr_date(h.claim_date) AS claim_date, c.invoice_no, fn_spr_date(c.invoice_date) AS invoice_date,
-           h.tax_invoice_no, fn_spr_date(h.tax_invoice_date) AS tax_invoice_date, '' AS new_tax_invoice_no, '' AS new_tax_invoice_date,
+           h.claim_no, fn_rcv_dmy(h.claim_date) AS claim_date, c.invoice_no, fn_rcv_dmy(c.invoice_date) AS invoice_date,
+           h.tax_invoice_no, fn_rcv_dmy(h.tax_invoice_date) AS tax_invoice_date, '' AS new_tax_invoice_no, '' AS new_tax_invoice_date,
            d.area_office_name AS ao_name, fn_wty_ref(h.failure_type_id) AS failure_type, COALESCE(j.chasis_no, pj.chasis_no) AS chasis_no,
-           COALESCE(j.engine_no, c.engine_no) AS engine_no, mo.name AS model, cu.customer_name, fn_spr_date(c.sale_date) AS awdd_date, h.hours,
+           COALESCE(j.engine_no, c.engine_no) AS engine_no, mo.name AS model, cu.customer_name, fn_rcv_dmy(c.sale_date) AS awdd_date, h.hours,
            fn_wty_ref(h.failure_operation_id) AS failure_operation, COALESCE(j.jobcard_no, pj.jobcard_no) AS jobcard_no,
-           fn_spr_date(h.repair_date) AS repair_date, fn_spr_date(h.complaint_date) AS complaint_date, cu.mob_number AS customer_phone,
-           h.complaint, h.observation, h.comments, x.lr_no, fn_spr_date(x.lr_date) AS lr_date, x.transporter, '' AS receipt_date,
+           fn_rcv_dmy(h.repair_date) AS repair_date, fn_rcv_dmy(h.complaint_date) AS complaint_date, cu.mob_number AS customer_phone,
+           h.complaint, h.observation, h.comments, x.lr_no, fn_rcv_dmy(x.lr_date) AS lr_date, x.transporter, '' AS receipt_date,
            l.cases_no AS no_of_cases, fn_wty_status(h.status_code) AS claim_status, '' AS rejection_desc, '' AS appr_by, '' AS appr_name,
            '' AS appr_remarks, '' AS appr_date, '' AS appr_by_2, '' AS appr_name_2, '' AS appr_remarks_2, '' AS appr_date_2,
            fn_wty_ref(h.gw_reason_id) AS gw_reason, wm.good_will_percent AS gw_share, h.warranty_claim_hdr_id AS claimId
