@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using MySqlConnector;
 using Newtonsoft.Json.Linq;
 using Xunit;
 using Zalbevan.CDMS.BusinessModel.Account;
@@ -30,14 +29,9 @@ namespace Zalbevan.CDMS.Tests
             return JArray.Parse(r.Text);
         }
 
-        static object Db(string sql, object value)
-        {
-            return Api.Scalar(sql, new MySqlParameter("@v", value));
-        }
-
         static int PartId(int jobcardPart)
         {
-            return Convert.ToInt32(Db("SELECT part_id FROM srv_jobcard_part_dtl WHERE srv_jobcard_part_dtl_id = @v", jobcardPart));
+            return Convert.ToInt32(Api.Db("SELECT part_id FROM srv_jobcard_part_dtl WHERE srv_jobcard_part_dtl_id = @p0", jobcardPart));
         }
 
         static object Claim(long sync, int jobcard, int type, int claimId = 0, int jobcardPart = 0, int qty = 1)
@@ -74,7 +68,7 @@ namespace Zalbevan.CDMS.Tests
             Assert.StartsWith("D1001/WC/", no);
             Assert.NotEqual(no, (string)saved[1]["ClaimNo"]);
             var claimId = (int)saved[0]["ClaimId"];
-            Assert.Equal(3650m, Convert.ToDecimal(Db("SELECT unit_price FROM srv_warranty_claim_part WHERE warranty_claim_hdr_id = @v", claimId)));
+            Assert.Equal(3650m, Convert.ToDecimal(Api.Db("SELECT unit_price FROM srv_warranty_claim_part WHERE warranty_claim_hdr_id = @p0", claimId)));
 
             var found = History("cn", no).Single();
             Assert.Equal(claimId, (int)found["ClaimId"]);
@@ -97,7 +91,7 @@ namespace Zalbevan.CDMS.Tests
             var id = (int)first["ClaimId"];
             var again = Rows(SaveClaims(1, Claim(21105, 13001, 13002, id, 13002, 1))).Single();
             Assert.Equal((string)first["ClaimNo"], (string)again["ClaimNo"]);
-            Assert.Equal(1, Convert.ToInt32(Db("SELECT SUM(qty) FROM srv_warranty_claim_part WHERE warranty_claim_hdr_id = @v", id)));
+            Assert.Equal(1, Convert.ToInt32(Api.Db("SELECT SUM(qty) FROM srv_warranty_claim_part WHERE warranty_claim_hdr_id = @p0", id)));
         }
 
         [Fact]
@@ -122,7 +116,7 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("Invalid job card", (string)saved[1]["Message"]);
             var list = Rows(Post("WarrantyClaimHistoryMachinery", new { UserId = 2, BranchId = 1, DealerId = 1, CompanyId = 1, SearchBy = "cn", Search = (string)saved[0]["ClaimNo"] }));
             Assert.Equal("D1001/JC/13003", (string)list.Single()["JobcardNo"]);
-            Assert.Equal(1, Convert.ToInt32(Db("SELECT is_machinery FROM srv_warranty_claim_hdr WHERE warranty_claim_hdr_id = @v", (int)saved[0]["ClaimId"])));
+            Assert.Equal(1, Convert.ToInt32(Api.Db("SELECT is_machinery FROM srv_warranty_claim_hdr WHERE warranty_claim_hdr_id = @p0", (int)saved[0]["ClaimId"])));
         }
 
         [Fact]
@@ -144,7 +138,7 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("$400|Invalid claim part or quantity beyond the claimed quantity left to pack", pack(2).Type);
             var slip = Rows(pack(1)).Single();
             Assert.StartsWith("D1001/PS/", (string)slip["PackingSlipNo"]);
-            Assert.Equal("PKD", Db("SELECT status_code FROM srv_warranty_claim_hdr WHERE warranty_claim_hdr_id = @v", id));
+            Assert.Equal("PKD", Api.Db("SELECT status_code FROM srv_warranty_claim_hdr WHERE warranty_claim_hdr_id = @p0", id));
             var listed = Rows(Post("PackingSlipHistory", Dealer1)).Single(s => (int)s["PackingSlipId"] == (int)slip["PackingSlipId"]);
             Assert.Equal(no, (string)listed["PartList"][0]["ClaimNo"]);
             Assert.Equal("Carton box", (string)listed["PartList"][0]["PackingType"]);
@@ -158,7 +152,7 @@ namespace Zalbevan.CDMS.Tests
             });
             var lr = Rows(dispatch()).Single();
             Assert.StartsWith("D1001/LR/", (string)lr["ProcessLRNo"]);
-            Assert.Equal("DSP", Db("SELECT status_code FROM srv_warranty_claim_hdr WHERE warranty_claim_hdr_id = @v", id));
+            Assert.Equal("DSP", Api.Db("SELECT status_code FROM srv_warranty_claim_hdr WHERE warranty_claim_hdr_id = @p0", id));
             var hist = Rows(Post("ProcessLRHistory", Dealer1)).Single(l => (int)l["ProcessLRId"] == (int)lr["ProcessLRId"]);
             Assert.Equal(2, (int)hist["NoOfCases"]);
             Assert.Equal("LR-22004", (string)hist["ClaimList"][0]["LRNo"]);
@@ -170,7 +164,7 @@ namespace Zalbevan.CDMS.Tests
         {
             var saved = Post("SaveFollowup", new { UserId = 2, BranchId = 1, DealerId = 1, CompanyId = 1, TractorId = 13001, ChasisNo = "ZTC1300001", ServiceDueDate = Day(7), ServiceType = 1, NextDueHours = 300, Comments = "Will come on Sunday" });
             Assert.Equal("$200", saved.Type);
-            var count = Convert.ToInt32(Db("SELECT IFNULL(MAX(follow_up_count), 0) FROM srv_followup_count WHERE chassis_id = @v", 13001));
+            var count = Convert.ToInt32(Api.Db("SELECT IFNULL(MAX(follow_up_count), 0) FROM srv_followup_count WHERE chassis_id = @p0", 13001));
             Assert.Equal("$200", Post("SaveFollowUpCount", new { TractorId = 13001 }).Type);
 
             var due = Rows(Post("GetServiceFollowUps", new { UserId = 2, BranchId = 1, DealerId = 1, CompanyId = 1, FromDate = "", ToDate = "", SearchString = "ZTC1300001" })).Single();
@@ -210,8 +204,8 @@ namespace Zalbevan.CDMS.Tests
         public void J24_dealer_summary_counts_the_dealers_stock_and_e_invoice_eligibility_follows_the_dealer()
         {
             var summary = JObject.Parse(Post("SummaryReportDetailsByDealerCode", new { UserId = 2, BranchId = 1, DealerId = 1, CompanyId = 1, DealerCode = "D1001" }).Text);
-            Assert.Equal(Convert.ToInt32(Db("SELECT COUNT(*) FROM trn_chassis WHERE adm_dealer_id = @v AND status = 'IN_STOCK'", 1)), (int)summary["Tractor_InStock"]);
-            Assert.Equal(Convert.ToInt32(Db("SELECT COUNT(*) FROM pre_enquiry WHERE adm_dealer_id = @v AND current_status = 'W' AND enquiry_date >= IF(MONTH(CURDATE()) >= 4, MAKEDATE(YEAR(CURDATE()), 1) + INTERVAL 3 MONTH, MAKEDATE(YEAR(CURDATE()) - 1, 1) + INTERVAL 3 MONTH)", 1)), (int)summary["Enquiry_Warm"]);
+            Assert.Equal(Convert.ToInt32(Api.Db("SELECT COUNT(*) FROM trn_chassis WHERE adm_dealer_id = @p0 AND status = 'IN_STOCK'", 1)), (int)summary["Tractor_InStock"]);
+            Assert.Equal(Convert.ToInt32(Api.Db("SELECT COUNT(*) FROM pre_enquiry WHERE adm_dealer_id = @p0 AND current_status = 'W' AND enquiry_date >= IF(MONTH(CURDATE()) >= 4, MAKEDATE(YEAR(CURDATE()), 1) + INTERVAL 3 MONTH, MAKEDATE(YEAR(CURDATE()) - 1, 1) + INTERVAL 3 MONTH)", 1)), (int)summary["Enquiry_Warm"]);
             Assert.Equal("$400|Invalid input", Post("SummaryReportDetailsByDealerCode", new { UserId = 2, BranchId = 1, DealerId = 1, CompanyId = 1, DealerCode = "" }).Type);
 
             Assert.True((bool)JObject.Parse(Post("DealerEligibilityCheck", new { UserId = 2, BranchId = 1, DealerId = 1, CompanyId = 1 }).Text)["IsEligible"]);
