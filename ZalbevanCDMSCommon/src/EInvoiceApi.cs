@@ -1,7 +1,4 @@
-using System;
-using System.IO;
 using System.Net;
-using log4net;
 using Newtonsoft.Json.Linq;
 
 namespace Zalbevan.CDMS.Common
@@ -9,8 +6,6 @@ namespace Zalbevan.CDMS.Common
     /// <summary>The e-invoice (IRN) service: posts JSON to one of its URLs (Common.AuthURL, Common.GenerateIRNURL).</summary>
     public static class EInvoiceApi
     {
-        private static readonly ILog log = LogManager.GetLogger(typeof(EInvoiceApi));
-
         /// <summary>
         /// Posts json to url. master (the dealer's e-invoice credentials; null for the
         /// authentication call) gives the headers: its Token, GSPCode, DealerUser, DealerPassword
@@ -19,41 +14,18 @@ namespace Zalbevan.CDMS.Common
         /// </summary>
         public static string EInvoiceService(object master, string json, string url, ref bool isError, ref string errorMessage)
         {
-            isError = false;
-            try
+            return RestUtility.PostJson("EInvoiceService", url, json, client =>
             {
-                using (var client = new WebClient())
+                if (master != null)
                 {
-                    client.Headers[HttpRequestHeader.ContentType] = "application/json";
-                    if (master != null)
-                    {
-                        JObject m = JObject.FromObject(master);
-                        Header(client, "AuthToken", m["Token"]);
-                        Header(client, "gspcode", m["GSPCode"]);
-                        Header(client, "user_name", m["DealerUser"]);
-                        Header(client, "password", m["DealerPassword"]);
-                        Header(client, "gstin", m["DealerGSTIN"]);
-                    }
-                    return client.UploadString(url, "POST", json ?? string.Empty);
+                    JObject m = JObject.FromObject(master);
+                    Header(client, "AuthToken", m["Token"]);
+                    Header(client, "gspcode", m["GSPCode"]);
+                    Header(client, "user_name", m["DealerUser"]);
+                    Header(client, "password", m["DealerPassword"]);
+                    Header(client, "gstin", m["DealerGSTIN"]);
                 }
-            }
-            catch (WebException ex)
-            {
-                isError = true;
-                errorMessage = ex.Message;
-                if (ex.Response != null)
-                    using (var reader = new StreamReader(ex.Response.GetResponseStream()))
-                        errorMessage = reader.ReadToEnd();
-                log.Error("EInvoiceService " + url, ex);
-                return string.Empty;
-            }
-            catch (Exception ex)
-            {
-                isError = true;
-                errorMessage = ex.Message;
-                log.Error("EInvoiceService " + url, ex);
-                return string.Empty;
-            }
+            }, ref isError, ref errorMessage);
         }
 
         private static void Header(WebClient client, string name, JToken value)

@@ -45,5 +45,41 @@ namespace Zalbevan.CDMS.Common
                 return null;
             }
         }
+
+        /// <summary>
+        /// Posts json to url with the headers that addHeaders sets. Returns the answer; on failure an
+        /// empty string, with isError true and errorMessage holding the service's error body (or the
+        /// reason), logged under the caller's name.
+        /// </summary>
+        internal static string PostJson(string caller, string url, string json, Action<WebClient> addHeaders, ref bool isError, ref string errorMessage)
+        {
+            isError = false;
+            try
+            {
+                using (var client = new WebClient())
+                {
+                    client.Headers[HttpRequestHeader.ContentType] = "application/json";
+                    addHeaders(client);
+                    return client.UploadString(url, "POST", json ?? string.Empty);
+                }
+            }
+            catch (WebException ex)
+            {
+                isError = true;
+                errorMessage = ex.Message;
+                if (ex.Response != null)
+                    using (var reader = new StreamReader(ex.Response.GetResponseStream()))
+                        errorMessage = reader.ReadToEnd();
+                log.Error(caller + " " + url, ex);
+                return string.Empty;
+            }
+            catch (Exception ex)
+            {
+                isError = true;
+                errorMessage = ex.Message;
+                log.Error(caller + " " + url, ex);
+                return string.Empty;
+            }
+        }
     }
 }

@@ -1,8 +1,5 @@
-using System;
 using System.Configuration;
-using System.IO;
 using System.Net;
-using log4net;
 using Newtonsoft.Json.Linq;
 
 namespace Zalbevan.CDMS.Common
@@ -10,8 +7,6 @@ namespace Zalbevan.CDMS.Common
     /// <summary>The lead-management service (Vymo): its token and lead URLs come from appSettings VymoTokenURL and VymoLeadURL.</summary>
     public static class VymoApi
     {
-        private static readonly ILog log = LogManager.GetLogger(typeof(VymoApi));
-
         /// <summary>Asks for an access token with appSettings VymoClientId/VymoClientSecret; returns the service's JSON answer.</summary>
         public static string VymoApiGenerteToken(ref bool isError, ref string errorMessage)
         {
@@ -32,42 +27,19 @@ namespace Zalbevan.CDMS.Common
 
         private static string Post(string url, object header, string json, ref bool isError, ref string errorMessage)
         {
-            isError = false;
-            try
+            return RestUtility.PostJson("Vymo", url, json, client =>
             {
-                using (var client = new WebClient())
+                if (header != null)
                 {
-                    client.Headers[HttpRequestHeader.ContentType] = "application/json";
-                    if (header != null)
-                    {
-                        JObject h = JObject.FromObject(header);
-                        string token = (string)h["Token"];
-                        string clientName = (string)h["Client"];
-                        if (!string.IsNullOrEmpty(token))
-                            client.Headers[HttpRequestHeader.Authorization] = "Bearer " + token;
-                        if (!string.IsNullOrEmpty(clientName))
-                            client.Headers["client"] = clientName;
-                    }
-                    return client.UploadString(url, "POST", json ?? string.Empty);
+                    JObject h = JObject.FromObject(header);
+                    string token = (string)h["Token"];
+                    string clientName = (string)h["Client"];
+                    if (!string.IsNullOrEmpty(token))
+                        client.Headers[HttpRequestHeader.Authorization] = "Bearer " + token;
+                    if (!string.IsNullOrEmpty(clientName))
+                        client.Headers["client"] = clientName;
                 }
-            }
-            catch (WebException ex)
-            {
-                isError = true;
-                errorMessage = ex.Message;
-                if (ex.Response != null)
-                    using (var reader = new StreamReader(ex.Response.GetResponseStream()))
-                        errorMessage = reader.ReadToEnd();
-                log.Error("Vymo " + url, ex);
-                return string.Empty;
-            }
-            catch (Exception ex)
-            {
-                isError = true;
-                errorMessage = ex.Message;
-                log.Error("Vymo " + url, ex);
-                return string.Empty;
-            }
+            }, ref isError, ref errorMessage);
         }
     }
 }
