@@ -22,6 +22,7 @@ namespace Zalbevan.CDMS.Tests
     {
         static readonly DateTime LastMonth = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(-1);
         static readonly string Yesterday = DateTime.Today.AddDays(-1).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
+        static readonly bool FirstOfMonth = DateTime.Today.Day == 1;   // then yesterday's rows (14001, 14003, 14004) fall in last month
 
         static List<XElement> Rows(string path, string element = "Row")
         {
@@ -49,7 +50,7 @@ namespace Zalbevan.CDMS.Tests
         public void J40_CustomerAndDeliveryData_ListLastMonthsDeliveredTractors()
         {
             var customers = Ours(Rows("BigQueryData/CustomerData"));
-            Assert.Equal(new[] { "FDCH14002", "FDCH14007" }, customers.Select(r => (string)r.Element("TractorSerialNumber")).OrderBy(c => c));
+            Assert.Equal(FirstOfMonth ? new[] { "FDCH14001", "FDCH14002", "FDCH14003", "FDCH14007" } : new[] { "FDCH14002", "FDCH14007" }, customers.Select(r => (string)r.Element("TractorSerialNumber")).OrderBy(c => c));
             var paddy = Row(customers, "TractorSerialNumber", "FDCH14002");
             Assert.Equal("14002", (string)paddy.Element("CustomerId"));
             Assert.Equal("Paddy", (string)paddy.Element("CropName"));
@@ -206,9 +207,9 @@ namespace Zalbevan.CDMS.Tests
             // Last month: sold then, and held at its close (tractors sold this month were still in stock)
             var monthly = Ours(Rows("BillingData/DealerTractorCountMonthly"));
             var sirsa = Row(monthly, "DealerCode", "FD14001");
-            Assert.Equal("1|1|3", string.Join("|", new[] { "BillingCount", "DeliveryCount", "TractorInventory" }.Select(f => (string)sirsa.Element(f))));
+            Assert.Equal(FirstOfMonth ? "3|2|2" : "1|1|3", string.Join("|", new[] { "BillingCount", "DeliveryCount", "TractorInventory" }.Select(f => (string)sirsa.Element(f))));
             Assert.Equal(LastMonth.AddMonths(1).AddDays(-1), ((DateTime)sirsa.Element("ClosuerDate")).Date);
-            Assert.Equal("2", (string)Row(monthly, "DealerCode", "FD14002").Element("TractorInventory"));
+            Assert.Equal(FirstOfMonth ? "1" : "2", (string)Row(monthly, "DealerCode", "FD14002").Element("TractorInventory"));
         }
     }
 }
