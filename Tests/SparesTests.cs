@@ -39,7 +39,7 @@ namespace Zalbevan.CDMS.Tests
         static long Num(string sql, params MySqlParameter[] p) => Convert.ToInt64(Api.Scalar(sql, p) ?? 0);
 
         static long Stock(int branch, int material) =>
-            Num("SELECT IFNULL((SELECT stock_units FROM spr_part_stock WHERE branch_id = @b AND mst_material_id = @m), 0)",
+            Num("SELECT IFNULL((SELECT stock FROM trn_spare_stock WHERE branch_id = @b AND mst_material_id = @m), 0)",
                 new MySqlParameter("@b", branch), new MySqlParameter("@m", material));
 
         static int Material(string code) => (int)Num("SELECT mst_material_id FROM mst_material WHERE material_code = @c", new MySqlParameter("@c", code));
@@ -199,6 +199,23 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
+        public void A_counter_sale_lowers_the_stock_the_service_side_reports()
+        {
+            var who = Who(3, 3, 2);
+            int filter = Material("SP-AF-002");
+            Func<long> serviceStock = () =>
+            {
+                foreach (var m in Ok(Api.Read<Resp>(Api.Post("API/CDMS/Service/GetSparesStock", who))))
+                    if ((int)m.Id == filter) return (long)m.Stock;
+                return -1;
+            };
+            long before = serviceStock();
+            Assert.Equal(Stock(3, filter), before);
+            Ok(Post("SaveSparesSalesNew", With(who, new { SparesSales = new[] { Sale(8001, 8011, 4, 0, Part(filter, 820, 2)) } })));
+            Assert.Equal(before - 2, serviceStock());
+        }
+
+        [Fact]
         public void J26_SearchJobcard_and_SearchJobcardMachinery_read_the_job_cards_with_parts_and_complaints()
         {
             var who = Who(2, 1, 1);
@@ -282,10 +299,10 @@ namespace Zalbevan.CDMS.Tests
         {
             var who = Who(5, 2, 1);
             int cp = Material("SP-CP-003");
-            long intransitBefore = Num("SELECT intransit_units FROM spr_part_stock WHERE branch_id = 1 AND mst_material_id = @m", new MySqlParameter("@m", cp));
+            long intransitBefore = Num("SELECT intransit_units FROM trn_spare_stock WHERE branch_id = 1 AND mst_material_id = @m", new MySqlParameter("@m", cp));
             var sale = Ok(Post("SaveSparesSalesNew", With(who, new { SparesSales = new[] { Sale(8004, 0, 0, 1, Part(cp, 3100, 2)) } })));
             Assert.True((int)sale[0].TransferId > 0);
-            Assert.Equal(intransitBefore + 2, Num("SELECT intransit_units FROM spr_part_stock WHERE branch_id = 1 AND mst_material_id = @m", new MySqlParameter("@m", cp)));
+            Assert.Equal(intransitBefore + 2, Num("SELECT intransit_units FROM trn_spare_stock WHERE branch_id = 1 AND mst_material_id = @m", new MySqlParameter("@m", cp)));
 
             var list = Ok(Post("GetStockTransfersNew", With(who, new { TransferTypeId = 1, SearchBy = "tn", Search = (string)sale[0].InvoiceNo, intransit = "Y" })));
             Assert.Equal("Punjab Agro Motors - Ludhiana", (string)list[0].ToName);

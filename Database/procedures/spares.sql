@@ -41,7 +41,7 @@ END $$
 DROP FUNCTION IF EXISTS fn_spr_stock $$
 CREATE FUNCTION fn_spr_stock(p_branch INT, p_material INT) RETURNS INT READS SQL DATA
 BEGIN
-  RETURN IFNULL((SELECT s.stock_units FROM spr_part_stock s WHERE s.branch_id = p_branch AND s.mst_material_id = p_material), 0);
+  RETURN IFNULL((SELECT s.stock FROM trn_spare_stock s WHERE s.branch_id = p_branch AND s.mst_material_id = p_material), 0);
 END $$
 
 -- Next document number of a dealer: <dealer code>/<type>/<financial year>/<running number>
@@ -61,9 +61,9 @@ END $$
 DROP PROCEDURE IF EXISTS spr_move_stock $$
 CREATE PROCEDURE spr_move_stock(IN p_dealer INT, IN p_branch INT, IN p_material INT, IN p_qty INT)
 BEGIN
-  INSERT INTO spr_part_stock (adm_dealer_id, branch_id, mst_material_id, stock_units, u_time)
+  INSERT INTO trn_spare_stock (adm_dealer_id, branch_id, mst_material_id, stock, u_time)
   VALUES (p_dealer, p_branch, p_material, p_qty, NOW())
-  ON DUPLICATE KEY UPDATE stock_units = stock_units + p_qty, u_time = NOW();
+  ON DUPLICATE KEY UPDATE stock = stock + p_qty, u_time = NOW();
 END $$
 
 -- ---------------------------------------------------------------------------------------------
@@ -109,10 +109,10 @@ BEGIN
     ELSE
       SELECT 1 AS result, m.mst_material_id, m.material_code AS part_no, m.name AS part_description, m.mrp,
              m.sell_price AS selling_price, m.ndp,
-             IFNULL(hs.stock_units, 0) AS showroom_stock,
-             IFNULL((SELECT SUM(o.stock_units) FROM spr_part_stock o WHERE o.adm_dealer_id = dealer_id
+             IFNULL(hs.stock, 0) AS showroom_stock,
+             IFNULL((SELECT SUM(o.stock) FROM trn_spare_stock o WHERE o.adm_dealer_id = dealer_id
                       AND o.mst_material_id = m.mst_material_id AND o.branch_id <> branch_id), 0) AS branch_stock,
-             IFNULL((SELECT SUM(o.stock_units) FROM spr_part_stock o WHERE o.adm_dealer_id = dealer_id
+             IFNULL((SELECT SUM(o.stock) FROM trn_spare_stock o WHERE o.adm_dealer_id = dealer_id
                       AND o.mst_material_id = m.mst_material_id), 0) AS total_stock,
              hs.bin_no, hs.bin_location, m.alt_part_no, fn_rcv_dmy(m.last_effect_date) AS last_effect_date,
              IFNULL(hs.min_stock_qty, 0) AS min_stock_qty,
@@ -120,14 +120,14 @@ BEGIN
              IFNULL(hs.intransit_units, 0) AS Partintransit, m.hsn_code
         FROM tmp_spr_qs t
         JOIN mst_material m ON m.mst_material_id = t.mst_material_id
-        LEFT JOIN spr_part_stock hs ON hs.branch_id = branch_id AND hs.mst_material_id = m.mst_material_id
+        LEFT JOIN trn_spare_stock hs ON hs.branch_id = branch_id AND hs.mst_material_id = m.mst_material_id
        ORDER BY m.material_code;
       -- stock at each of the dealer's branches
       SELECT t.mst_material_id AS material_id, IF(b.mst_vendor_id = branch_id, 'Y', 'N') AS is_showroom,
-             b.name AS branch_name, IFNULL(s.stock_units, 0) AS stock, IFNULL(d.name, '') AS district, b.city_name AS city
+             b.name AS branch_name, IFNULL(s.stock, 0) AS stock, IFNULL(d.name, '') AS district, b.city_name AS city
         FROM tmp_spr_qs t
         JOIN mst_vendor b ON b.adm_dealer_id = dealer_id AND b.is_active = 1
-        LEFT JOIN spr_part_stock s ON s.branch_id = b.mst_vendor_id AND s.mst_material_id = t.mst_material_id
+        LEFT JOIN trn_spare_stock s ON s.branch_id = b.mst_vendor_id AND s.mst_material_id = t.mst_material_id
         LEFT JOIN mst_district d ON d.mst_district_id = b.mst_district_id
        ORDER BY t.mst_material_id, b.mst_vendor_id;
       -- recent receipts at this branch; balance = received less returned
@@ -310,13 +310,13 @@ BEGIN
   SELECT p.jobcard_id AS jobcard_id, p.srv_jobcard_part_dtl_id, p.part_id AS part_id, co.name AS supplier_name,
          m.material_code AS part_no, m.name AS part_description, p.qty, IFNULL(p.mrp, m.mrp) AS mrp,
          IFNULL(p.sell_price, m.sell_price) AS sell_price, m.hsn_code, IFNULL(m.tax_percent, 0) AS tax_percent,
-         s.bin_no, s.bin_location, IFNULL(s.stock_units, 0) AS stock_units,
+         s.bin_no, s.bin_location, IFNULL(s.stock, 0) AS stock_units,
          IFNULL(p.total_amount, p.qty * IFNULL(p.sell_price, m.sell_price)) AS total_amount
     FROM tmp_spr_jc t
     JOIN srv_jobcard_part_dtl p ON p.jobcard_id = t.srv_jobcard_id
     JOIN mst_material m ON m.mst_material_id = p.part_id
     LEFT JOIN adm_company co ON co.adm_company_id = m.adm_company_id
-    LEFT JOIN spr_part_stock s ON s.branch_id = p_branch AND s.mst_material_id = p.part_id;
+    LEFT JOIN trn_spare_stock s ON s.branch_id = p_branch AND s.mst_material_id = p.part_id;
 
   SELECT b.jobcard_id AS jobcard_id, b.srv_jobcard_job_dtl_id, b.operation_code_id, b.job_description_id, b.units,
          b.job_rate, b.is_fixed, b.disc_value, b.disc_amount, b.total_amount, b.tax_id, b.tax_amount, b.bill_to,
@@ -1016,10 +1016,10 @@ proc: BEGIN
        WHERE i.trn_sale_invoice_id = v_inv;
       IF v_perf = 'N' THEN
         -- stock out of the branch
-        UPDATE spr_part_stock s
+        UPDATE trn_spare_stock s
           JOIN (SELECT l.mst_material_id, SUM(l.qty) AS q FROM trn_sale_invoice_line l WHERE l.sale_invoice_id = v_inv GROUP BY l.mst_material_id) x
             ON x.mst_material_id = s.mst_material_id
-           SET s.stock_units = s.stock_units - x.q, s.u_time = NOW()
+           SET s.stock = s.stock - x.q, s.u_time = NOW()
          WHERE s.branch_id = branch_id;
         IF v_code IN ('STB', 'STD') THEN
           CALL spr_next_doc_no(dealer_id, 'TR', v_date, v_tno);
@@ -1029,7 +1029,7 @@ proc: BEGIN
             IF(v_code = 'STB', v_to_branch, (SELECT MIN(b.mst_vendor_id) FROM mst_vendor b WHERE b.adm_dealer_id = v_to_dealer AND b.branch_type = 'MAIN')), user_id);
           SET v_tr = LAST_INSERT_ID();
           -- the parts are in transit at the receiving branch until it takes them in
-          INSERT INTO spr_part_stock (adm_dealer_id, branch_id, mst_material_id, intransit_units, u_time)
+          INSERT INTO trn_spare_stock (adm_dealer_id, branch_id, mst_material_id, intransit_units, u_time)
           SELECT t.to_dealer_id, t.to_branch_id, l.mst_material_id, l.qty, NOW()
             FROM trn_sale_invoice_line l JOIN trn_stock_transfer t ON t.transfer_id = v_tr
            WHERE l.sale_invoice_id = v_inv AND t.to_branch_id IS NOT NULL
@@ -1520,9 +1520,9 @@ proc: BEGIN
   UPDATE trn_purchase_return_order r
      SET r.grand_total = (SELECT SUM(x.line_net_amount) FROM trn_purchase_return_order_line x WHERE x.purchase_return_order_id = v_id)
    WHERE r.trn_purchase_return_order_id = v_id;
-  UPDATE spr_part_stock s
+  UPDATE trn_spare_stock s
     JOIN (SELECT p.material_id, SUM(p.qty) AS q FROM tmp_spr_prl p GROUP BY p.material_id) x ON x.material_id = s.mst_material_id
-     SET s.stock_units = s.stock_units - x.q, s.u_time = NOW()
+     SET s.stock = s.stock - x.q, s.u_time = NOW()
    WHERE s.branch_id = branch_id;
   COMMIT;
   DROP TEMPORARY TABLE IF EXISTS tmp_spr_prl;
@@ -1618,9 +1618,9 @@ proc: BEGIN
   UPDATE trn_sale_return_invoice r
      SET r.grand_total = (SELECT SUM(x.line_net_amount) FROM trn_sale_return_invoice_line x WHERE x.sale_return_invoice_id = v_id)
    WHERE r.trn_sale_return_invoice_id = v_id;
-  INSERT INTO spr_part_stock (adm_dealer_id, branch_id, mst_material_id, stock_units, u_time)
+  INSERT INTO trn_spare_stock (adm_dealer_id, branch_id, mst_material_id, stock, u_time)
   SELECT dealer_id, branch_id, p.material_id, SUM(p.qty), NOW() FROM tmp_spr_srl p GROUP BY p.material_id
-  ON DUPLICATE KEY UPDATE stock_units = stock_units + VALUES(stock_units), u_time = NOW();
+  ON DUPLICATE KEY UPDATE stock = stock + VALUES(stock), u_time = NOW();
   COMMIT;
   DROP TEMPORARY TABLE IF EXISTS tmp_spr_srl;
   SELECT v_id AS result, v_no AS return_no;

@@ -36,14 +36,15 @@ INSERT INTO mst_material (mst_material_id, adm_company_id, material_code, name, 
  (8004, 1, 'SP-OS-007', 'Old Seal Kit', 'Seal kit, superseded', 'SPARE', '40169320', 300.00, 250.00, 240.00, 300.00, 18.00, NULL, 1, 0, 'N', '2025-04-01');
 UPDATE mst_material SET alt_part_no = 'ALT-OF-001', min_order_qty = 5 WHERE material_code = 'SP-OF-001';
 
--- Stock at the branches (branch 1, 2 of dealer 1; 3, 4 of dealer 2)
-INSERT INTO spr_part_stock (adm_dealer_id, branch_id, mst_material_id, stock_units, bin_no, bin_location, min_stock_qty)
+-- Stock at the branches (branch 1, 2 of dealer 1; 3, 4 of dealer 2), in the one stock the job cards also move
+INSERT INTO trn_spare_stock (adm_dealer_id, branch_id, mst_material_id, stock, bin_no, bin_location, min_stock_qty)
 SELECT b.adm_dealer_id, b.mst_vendor_id, m.mst_material_id,
        CASE m.material_code WHEN 'SP-OF-001' THEN 200 WHEN 'SP-AF-002' THEN 120 WHEN 'SP-CP-003' THEN 40 WHEN 'SP-FB-004' THEN 150
                             WHEN 'SP-HL-005' THEN 60 WHEN 'SP-RB-006' THEN 300 ELSE 5 END * IF(b.branch_type = 'MAIN', 1, 0.5),
        CONCAT('B', LPAD(m.mst_material_id MOD 100, 2, '0')), CONCAT('Rack ', b.mst_vendor_id), 5
   FROM mst_vendor b CROSS JOIN mst_material m
- WHERE m.material_type = 'SPARE' AND b.mst_vendor_id IN (1, 2, 3, 4);
+ WHERE m.material_type = 'SPARE' AND b.mst_vendor_id IN (1, 2, 3, 4)
+ON DUPLICATE KEY UPDATE stock = VALUES(stock), bin_no = VALUES(bin_no), bin_location = VALUES(bin_location), min_stock_qty = VALUES(min_stock_qty);
 
 -- Submitted orders with the OEM's confirmation, invoices and dispatch
 INSERT INTO trn_purchase_order (trn_purchase_order_id, adm_company_id, adm_dealer_id, branch_id, doc_no, order_type, order_date, vendor_id,

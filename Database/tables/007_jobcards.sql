@@ -47,15 +47,18 @@ CREATE TABLE IF NOT EXISTS srv_mst_checklist (
   name VARCHAR(200) NOT NULL
 );
 
--- Spares stock by branch (moves with job card parts and spare receiving)
+-- The one spares stock of each part at each branch (moves with job card parts, spare receiving and the spares counter)
 CREATE TABLE IF NOT EXISTS trn_spare_stock (
   adm_dealer_id INT NOT NULL,
   branch_id INT NOT NULL,
   mst_material_id INT NOT NULL,
   stock INT NOT NULL DEFAULT 0,
+  intransit_units INT NOT NULL DEFAULT 0,
+  bin_no VARCHAR(30), bin_location VARCHAR(100),
   min_stock_qty INT NOT NULL DEFAULT 0,
   min_order_qty INT NOT NULL DEFAULT 1,
-  PRIMARY KEY (branch_id, mst_material_id)
+  u_time DATETIME,
+  PRIMARY KEY (branch_id, mst_material_id), KEY (adm_dealer_id)
 );
 -- Spares sent from one branch to another, received by SaveSpareReceiving
 CREATE TABLE IF NOT EXISTS trn_spare_outward (

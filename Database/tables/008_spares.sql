@@ -23,20 +23,6 @@ CREATE TABLE IF NOT EXISTS spr_doc_sequence (
   PRIMARY KEY (adm_dealer_id, doc_type, fin_year)
 );
 
--- Stock of each spare part at each branch
-CREATE TABLE IF NOT EXISTS spr_part_stock (
-  spr_part_stock_id INT AUTO_INCREMENT PRIMARY KEY,
-  adm_dealer_id INT NOT NULL,
-  branch_id INT NOT NULL,
-  mst_material_id INT NOT NULL,
-  stock_units INT NOT NULL DEFAULT 0,
-  intransit_units INT NOT NULL DEFAULT 0,
-  bin_no VARCHAR(30), bin_location VARCHAR(100),
-  min_stock_qty INT NOT NULL DEFAULT 0,
-  u_time DATETIME,
-  UNIQUE KEY (branch_id, mst_material_id), KEY (adm_dealer_id)
-);
-
 -- Spare orders to the OEM (doc_status DR draft, SU submitted, DL deleted)
 CREATE TABLE IF NOT EXISTS trn_purchase_order (
   trn_purchase_order_id INT AUTO_INCREMENT PRIMARY KEY,
