@@ -352,7 +352,7 @@ namespace Zalbevan.CDMS.Common
                         AddAddresses(mm.To, to);
                         AddAddresses(mm.Bcc, bcc);
                         if (pdfBytes != null && pdfBytes.Length > 0)
-                            mm.Attachments.Add(new Attachment(new MemoryStream(pdfBytes), Path.GetFileName(pdfFileName ?? "document.pdf"), "application/pdf"));
+                            mm.Attachments.Add(new Attachment(new MemoryStream(pdfBytes), Path.GetFileName(string.IsNullOrEmpty(pdfFileName) ? "document.pdf" : pdfFileName), "application/pdf"));
                         using (SmtpClient smtp = NewSmtpClient())
                             smtp.Send(mm);
                     }
