@@ -586,7 +586,8 @@ BEGIN
 END$$
 DELIMITER ;
 
--- Files of a job card taken off (context_id: the job card); answers the number of files removed
+-- Files of a job card taken off; context_id is the id the files hang on, as uploaded and listed: the job card complaint
+-- (context C), the accessory row (A) or else the job card (F, the fuel pictures); answers the number of files removed
 DROP PROCEDURE IF EXISTS usp_api_service_delete_files;
 DELIMITER $$
 CREATE PROCEDURE usp_api_service_delete_files(IN company_id INT, IN dealer_id INT, IN branch_id INT, IN user_id INT, IN context VARCHAR(30),
@@ -597,8 +598,8 @@ BEGIN
   ELSE
     UPDATE srv_jobcard_file f JOIN srv_jobcard j ON j.srv_jobcard_id = f.jobcard_id AND j.adm_dealer_id = dealer_id
        SET f.is_active = 0
-     WHERE f.jobcard_id = context_id AND f.is_active = 1
-       AND FIND_IN_SET(f.srv_jobcard_file_id, context_file_ids) > 0;
+     WHERE context_id = CASE context WHEN 'C' THEN f.jobcard_complaint_id WHEN 'A' THEN f.jobcard_accessories_id ELSE f.jobcard_id END
+       AND f.is_active = 1 AND FIND_IN_SET(f.srv_jobcard_file_id, context_file_ids) > 0;
     SELECT ROW_COUNT() AS result;
   END IF;
 END$$
@@ -1329,11 +1330,11 @@ BEGIN
      WHERE i.srv_invoice_id = v_inv;
     SELECT code AS part_no, hsn_code, COALESCE(description, name) AS part_desc, qty, sell_price, disc_amount,
            ROUND(qty * sell_price - disc_amount, 2) AS taxable, tax_percent / 2 AS cgst_rate, tax_percent / 2 AS sgst_rate, 0 AS igst_rate,
-           ROUND(tax_amount / 2, 2) AS cgst_amt, ROUND(tax_amount / 2, 2) AS sgst_amt, 0 AS igst_amt, total_amount, IF(bill_to = 1, 'N', 'Y') AS is_free
+           ROUND(tax_amount / 2, 2) AS cgst_amt, ROUND(tax_amount / 2, 2) AS sgst_amt, 0 AS igst_amt, total_amount, IF(bill_to = 1, 0, 1) AS is_free
       FROM v_srv_jc_part WHERE jobcard_id = p_jc ORDER BY srv_jobcard_part_dtl_id;
     SELECT sac_code, operation_name AS job_desc, job_rate, disc_amount, ROUND(units * job_rate - disc_amount, 2) AS taxable,
            tax_percent / 2 AS cgst_rate, tax_percent / 2 AS sgst_rate, 0 AS igst_rate, ROUND(tax_amount / 2, 2) AS cgst_amt,
-           ROUND(tax_amount / 2, 2) AS sgst_amt, 0 AS igst_amt, total_amount, IF(bill_to = 1, 'N', 'Y') AS is_free
+           ROUND(tax_amount / 2, 2) AS sgst_amt, 0 AS igst_amt, total_amount, IF(bill_to = 1, 0, 1) AS is_free
       FROM v_srv_jc_job WHERE jobcard_id = p_jc AND sublet <> 'Y' ORDER BY srv_jobcard_job_dtl_id;
     SELECT o.name AS sublet_name, s.bill_date, s.bill_no, s.bill_amount, s.charge_amount, s.total_amount
       FROM v_srv_jc_sublet s LEFT JOIN srv_mst_operation o ON o.operation_code_id = s.operation_code_id WHERE s.jobcard_id = p_jc;
@@ -1349,8 +1350,8 @@ BEGIN
             SELECT sac_code, units * job_rate - disc_amount, tax_percent, tax_amount, total_amount FROM v_srv_jc_job WHERE jobcard_id = p_jc AND sublet <> 'Y') x
      GROUP BY x.hsn_sac, x.rate;
     SELECT x.tax_percent, SUM(x.tax_amount) AS tax_amount, x.is_hsn
-      FROM (SELECT tax_percent, tax_amount, 'Y' AS is_hsn FROM v_srv_jc_part WHERE jobcard_id = p_jc
-            UNION ALL SELECT tax_percent, tax_amount, 'N' FROM v_srv_jc_job WHERE jobcard_id = p_jc AND sublet <> 'Y') x
+      FROM (SELECT tax_percent, tax_amount, 1 AS is_hsn FROM v_srv_jc_part WHERE jobcard_id = p_jc AND bill_to = 1
+            UNION ALL SELECT tax_percent, tax_amount, 0 FROM v_srv_jc_job WHERE jobcard_id = p_jc AND sublet <> 'Y' AND bill_to = 1) x
      GROUP BY x.tax_percent, x.is_hsn;
     SELECT TRIM(CONCAT(COALESCE(m.name, ''), ' ', COALESCE(m.last_name, ''))) AS Mechanic, h.customer_name AS CustomerName, i.invoice_no AS BillNo,
            DATE_FORMAT(i.invoice_date, '%d-%m-%Y') AS BillDate, h.jobcard_no AS JobCardNo, CONCAT('GP-', i.invoice_no) AS GpNumber,
@@ -1358,7 +1359,8 @@ BEGIN
       FROM srv_invoice i JOIN v_srv_jc_hdr h ON h.srv_jobcard_id = i.jobcard_id
       LEFT JOIN adm_user mu ON mu.adm_user_id = h.mechanic_id LEFT JOIN mst_employee m ON m.mst_employee_id = mu.mst_employee_id
      WHERE i.srv_invoice_id = v_inv;
-    SELECT tax_percent, SUM(tax_amount) AS tax_amount FROM v_srv_jc_part WHERE jobcard_id = p_jc GROUP BY tax_percent;
+    -- parts' value before discount per tax rate (the PDF adds it, takes the parts' discount off and adds the part taxes)
+    SELECT tax_percent, SUM(qty * sell_price) AS tax_amount FROM v_srv_jc_part WHERE jobcard_id = p_jc AND bill_to = 1 GROUP BY tax_percent;
     SELECT compl_description FROM v_srv_jc_complaint WHERE jobcard_id = p_jc;
   END IF;
 END$$

@@ -21,6 +21,8 @@ BEGIN
     SET d = STR_TO_DATE(LEFT(s, 19), '%Y-%m-%d %H:%i:%s');
   ELSEIF s REGEXP '^[0-9]{4}-[0-9]{2}-[0-9]{2}' THEN
     SET d = STR_TO_DATE(LEFT(s, 10), '%Y-%m-%d');
+  ELSEIF s REGEXP '^[0-9]{1,2}-[0-9]{1,2}-[0-9]{4} [0-9]{1,2}:[0-9]{2}' THEN
+    SET d = STR_TO_DATE(s, '%d-%m-%Y %H:%i:%s');
   ELSEIF s REGEXP '^[0-9]{1,2}-[0-9]{1,2}-[0-9]{4}' THEN
     SET d = STR_TO_DATE(SUBSTRING_INDEX(s, ' ', 1), '%d-%m-%Y');
   ELSEIF s REGEXP '^[0-9]{1,2}/[0-9]{1,2}/[0-9]{4}' THEN

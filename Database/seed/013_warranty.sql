@@ -55,5 +55,5 @@ INSERT INTO sal_allotment (sal_allotment_id, adm_company_id, adm_dealer_id, bran
 SELECT x.id, 1, 1, 1, x.typ, x.no, x.dt, x.so, x.chasis, m.mst_material_id, 'ALLOTTED'
   FROM (SELECT 13001 AS id, 'TRACTOR' AS typ, 'D1001/AL/13001' AS no, '2026-12-05 10:30:00' AS dt, 13001 AS so, 'ZTC0000001' AS chasis, 'ZT30-2WD-RED' AS mat
         UNION ALL SELECT 13002, 'TRACTOR', 'D1001/AL/13002', '2026-12-06 11:00:00', 13002, 'ZTC0000002', 'ZT45-2WD-RED'
-        UNION ALL SELECT 13003, 'FM', 'D1001/AL/13003', '2026-12-07 12:00:00', 13003, 'IMP1300001', 'ZT30-2WD-RED') x
+        UNION ALL SELECT 13003, 'FM', 'D1001/AL/13003', '2026-12-07 12:00:00', 13003, 'IMP1300001', 'ZR150-STD') x
   JOIN mst_material m ON m.material_code = x.mat;
