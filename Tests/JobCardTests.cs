@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Web.Http;
 using MySqlConnector;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using Zalbevan.CDMS.BusinessModel.Service;
+using Zalbevan.CDMS.Service.Contracts.Service;
 
 namespace Zalbevan.CDMS.Tests
 {
@@ -52,6 +55,15 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("Harpal Singh", (string)card["CustomerName"]);   // the tractor's owner, from the chassis
             Assert.Equal("Smoke", (string)card["Complaints"][0]["ComplaintName"]);
 
+            // a complaint's picture (uploaded by multipart, which needs the ASP.NET host: put in here) is taken off by the complaint's id
+            int complaint = (int)card["Complaints"][0]["JobCardComplaintId"];
+            Api.Db("INSERT INTO srv_jobcard_file (jobcard_id, jobcard_complaint_id, context, image_name) VALUES (@p0, @p1, 'C', 'smoke.jpg')", id, complaint);
+            int file = Convert.ToInt32(Api.Db("SELECT MAX(srv_jobcard_file_id) FROM srv_jobcard_file WHERE jobcard_id = @p0", id));
+            var deleted = Call("DeleteJocardFile", new { UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1, Context = "C", ContextId = complaint, IsImage = "N",
+                Files = new[] { new { FileId = file, FilePath = "" } } });
+            Assert.Equal("$200", (string)deleted["Type"]);
+            Assert.Equal(0, Convert.ToInt32(Api.Db("SELECT is_active FROM srv_jobcard_file WHERE srv_jobcard_file_id = @p0", file)));
+
             int part = Spare("SP-AF-002");
             int before = Stock(part);
             Assert.Equal(1, (int)Ok(Call("SaveJobcardCloseNew", Close(id, part, 3)))[0]["Status"]);
@@ -82,6 +94,13 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal(2006.00m, (decimal)listed["FinalInvoice"]);
             var receipt = Ok(Call("GetServiceInvoiceReceipts", new { UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1 })).First(x => (int)x["InvoiceId"] == invoiceId);
             Assert.Equal(2006.00m, (decimal)receipt["InvoiceAmount"]);
+
+            // what the invoice PDF is built from: the part's tax (18% of 450) under parts, its rate's slab carrying the part's value
+            int res = 0; string pdf = "", mail = "";
+            var service = (IServiceManagementService)GlobalConfiguration.Configuration.DependencyResolver.GetService(typeof(IServiceManagementService));
+            var data = service.GetInvoiceDetails(new M_JobcardInvoicePDF_Request { UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1, JobcardId = id, InvoiceId = invoiceId }, ref res, ref pdf, ref mail);
+            Assert.Equal(81.00m, data.PartTaxes.Single().TaxAmount);
+            Assert.Equal(450.00m, data.lstLabPartTax.Single().TaxAmount);
         }
 
         [Fact]

@@ -197,7 +197,9 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("$400|Invalid Allotment Id", save("SaveServiceReadiness", 13003, "1").Type);
             Assert.NotEqual("$200", save("SaveServiceReadiness", 13002, "1,999").Type);
             Assert.Equal("$200", save("SaveFMServiceReadiness", 13003, "2").Type);
-            Assert.Equal(2, (int)list("GetFMReadinessList", "Y").Single(a => (int)a["Id"] == 13003)["ReadinessChecklist"][0]["ChecklistId"]);
+            var implement = list("GetFMReadinessList", "Y").Single(a => (int)a["Id"] == 13003);
+            Assert.Equal(2, (int)implement["ReadinessChecklist"][0]["ChecklistId"]);
+            Assert.Equal("ZR 150 Rotavator", (string)implement["ModelName"]);
         }
 
         [Fact]
