@@ -168,6 +168,11 @@ namespace Zalbevan.CDMS.Tests
             Assert.Contains(trans["Allotments"], x => (int)x["AllotmentId"] == 4004 && (string)x["AllotmentTractorChasisNo"] == "ZTI4000004");
             Assert.DoesNotContain(trans["SaleOrders"], x => (int)x["SalesOrderId"] == 4004);
 
+            // the follow-up sync lists the allotment 4004 that has no challan yet
+            var term = Post("GetSaleTermData", new { UserId = 2, BranchId = 1, DealerId = 1, CompanyId = 1, LastSyncTime = "" });
+            Assert.Equal("$200", (string)term["Type"]);
+            Assert.Contains(JObject.Parse((string)term["Text"])["Allotments"], x => (int)x["ProspectId"] == 4004 && (string)x["AllotmentTractorChasisNo"] == "ZTI4000004");
+
             var dash = Api.Read<JObject>(Api.Get("API/CDMS/Sales/Dashboard/2"));
             Assert.Contains(dash["FinancialYears"], x => (bool)x["IsSelected"]);
             Assert.DoesNotContain(dash["ModelDD"], x => (string)x["DDType"] == "Dealer" && (int)x["Id"] == 2);

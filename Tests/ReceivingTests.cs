@@ -87,6 +87,12 @@ namespace Zalbevan.CDMS.Tests
         [Fact]
         public void Inbound_transfers_are_listed_by_category_and_received_only_under_their_own()
         {
+            // the other dealer sends ZTC6000006 to this dealer (no branch named) from the sales screen
+            var sent = Api.Read<Reply>(Api.Post("API/CDMS/Sales/SaveStockTransferWithOE", new { UserId = 3, CompanyId = 1, DealerId = 2, BranchId = 3,
+                FromBranchId = 3, ToDealerId = Dealer, ToBranchId = 0, DeliveryDate = DateTime.Today.ToString("dd-MM-yyyy"), ChasisNo = "ZTC6000006",
+                EngineNo = "ZTE6000006", Material = "ZT55-2WD-RED", Colour = "Red" }));
+            Assert.Equal("$200", sent.Type);
+
             var od = List(Call("GetStockTransfers", Req("GRNCategoryCode", "OD")));
             var t = Assert.Single(od, r => (string)r["ChasisNo"] == "ZTC6000006");
             Assert.Equal("D2001", (string)t["SenderCode"]);
@@ -97,7 +103,7 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("$400|Invalid Tractor Receiving.", Receive("SaveTractorReceiving", "ZTC6000006", "OB", DateTime.Today).Type);
             Assert.Equal("$200", Receive("SaveTractorReceiving", "ZTC6000006", "OD", DateTime.Today).Type);
 
-            Assert.Equal("RECEIVED", Api.Db("SELECT status FROM trn_stock_transfer WHERE chasis_no = 'ZTC6000006'"));
+            Assert.Equal("RECEIVED", Api.Db("SELECT delivery_status FROM trn_outward WHERE trn_outward_id = @p0", int.Parse(sent.Text)));
             Assert.Equal(1, Convert.ToInt32(Api.Db("SELECT adm_dealer_id FROM trn_chassis WHERE chasis_no = 'ZTC6000006'")));
             Assert.Equal("$400|No stock transfers found.", Call("GetStockTransfers", Req("GRNCategoryCode", "OD")).Type);
             Assert.Equal("$400|Invalid input", Call("GetStockTransfers", Req()).Type);

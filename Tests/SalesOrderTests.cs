@@ -7,7 +7,8 @@ namespace Zalbevan.CDMS.Tests
 {
     /// <summary>
     /// Jobs J06-J08: sales orders, allotment of tractors to them, delivery challans. Each test uses
-    /// its own seed leads (3001-3012) and tractors (ZTS3001-ZTS3012) of dealer 1 (Database/seed/003_salesorders.sql).
+    /// its own seed leads (3001-3012) and tractors (ZTS3001-ZTS3012) of dealer 1 (Database/seed/003_salesorders.sql);
+    /// the machine ZMC6000004 is Database/seed/006_receiving.sql's.
     /// </summary>
     public class SalesOrderTests
     {
@@ -130,6 +131,22 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("CANCELLED|IN_STOCK|OPEN", Api.Db("SELECT CONCAT(a.status, '|', c.status, '|', s.status) FROM sal_allotment a JOIN trn_chassis c ON c.chassis_id = a.chassis_id JOIN sal_sales_order s ON s.sal_sales_order_id = a.sal_sales_order_id WHERE a.sal_allotment_id = @p0", allotment));
             var again = Post("CancelSavedAllotment", new { UserId = User, CompanyId = Company, DealerId = Dealer, BranchId = Branch, SalesOrderID = order });
             Assert.Equal("$400|Invalid Allotment", (string)again["Type"]);
+        }
+
+        [Fact]
+        public void J07_a_machine_is_allotted_with_the_colour_GetFMDetailsNew_gives_for_it()
+        {
+            var so = Post("SaveSalesOrderFM", new { UserId = User, CompanyId = Company, DealerId = Dealer, BranchId = Branch,
+                SalesOrders = new[] { Order(3009, 803009, 120000m) } });
+            int order = (int)JArray.Parse((string)so["Text"])[0]["SaleOrderId"];
+            var machine = new { UserId = User, CompanyId = Company, DealerId = Dealer, BranchId = Branch, SalesOrderId = order, ChasisNo = "ZMC6000004" };
+            var details = JObject.Parse((string)Post("GetFMDetailsNew", machine)["Text"]);
+
+            var r = Post("SaveAllotmentFM", new { machine.UserId, machine.CompanyId, machine.DealerId, machine.BranchId, machine.SalesOrderId, machine.ChasisNo,
+                Material = (string)details["MaterialCode"], Colour = (string)details["TractorColor"] });
+            Assert.Equal("$200", (string)r["Type"]);
+            Assert.Equal("Red|ALLOTTED", Api.Db("SELECT CONCAT(a.colour, '|', c.status) FROM sal_allotment a JOIN trn_chassis c ON c.chasis_no = a.chasis_no " +
+                "WHERE a.sal_allotment_id = @p0", int.Parse((string)r["Text"])));
         }
 
         [Fact]

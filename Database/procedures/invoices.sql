@@ -1276,7 +1276,7 @@ BEGIN
    WHERE s.so_status <> 'CANCELLED' AND s.AllotmentId IS NULL
    ORDER BY s.SalesOrderId DESC;
 
-  SELECT a.pre_enquiry_id AS enquiry_id, d.*, d.lead_sync_id AS sync_id,
+  SELECT s.so_enquiry_id AS enquiry_id, d.*, d.lead_sync_id AS sync_id,
          IF(s.so_type = 'FM', d.model_name, '') AS machinery_model_name, IF(s.so_type = 'FM', d.model_image, '') AS machinery_model_image,
          IF(s.so_type = 'FM', d.mst_model_id, 0) AS machinery_mst_model_id, IF(s.so_type = 'FM', s.so_grand_total, 0) AS macinery_price_entered,
          IFNULL(cc.is_consent, 'N') AS is_enquiry, IFNULL(cc.consent_image, '') AS consent_image, s.SalesOrderId AS salesorderid,

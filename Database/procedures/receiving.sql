@@ -5,6 +5,16 @@
 -- Dates go out as dd-mm-yyyy text; dates coming in are read by fn_psl_date (presales.sql).
 -- Column references are qualified: an unqualified name that matches a parameter means the parameter.
 
+-- Inbound tractor (ST) and machinery (STFM) transfers as the sender saved them (trn_outward,
+-- Sales/SaveStockTransferWithOE): OD from another dealer (no to_branch_id: any of its branches),
+-- OB from another branch of the dealer; PENDING while IN_TRANSIT.
+CREATE OR REPLACE VIEW v_rcv_stock_transfer AS
+SELECT o.trn_outward_id AS transfer_id, o.doc_no AS transfer_no, o.doc_date AS transfer_date,
+       IF(o.to_dealer_id = o.adm_dealer_id, 'OB', 'OD') AS transfer_type, o.adm_dealer_id AS from_dealer_id,
+       o.branch_id AS from_branch_id, o.to_dealer_id, o.to_branch_id, o.chasis_no, IF(o.outward_type = 'STFM', 1, 0) AS is_machinery,
+       IF(o.delivery_status = 'IN_TRANSIT', 'PENDING', 'RECEIVED') AS status
+  FROM trn_outward o WHERE o.outward_type IN ('ST', 'STFM') AND o.is_cancelled = 0;
+
 DELIMITER $$
 
 -- 1 when the user is active, of the company and of the dealer (or of no dealer: OEM staff)
@@ -72,7 +82,7 @@ BEGIN
   ELSEIF p_cat IN ('OD', 'OB') THEN
     SELECT t.transfer_id, t.transfer_type, t.to_dealer_id, t.to_branch_id, t.from_dealer_id, t.from_branch_id
       INTO v_tid, v_ttype, v_tdealer, v_tbranch, v_fdealer, v_fbranch
-      FROM trn_stock_transfer t
+      FROM v_rcv_stock_transfer t
      WHERE t.chasis_no = TRIM(p_chasis) AND t.status = 'PENDING' ORDER BY t.transfer_id DESC LIMIT 1;
     IF v_tid IS NULL THEN
       SET v_res = -11;
@@ -184,11 +194,11 @@ BEGIN
   ELSEIF p_cat IN ('OD', 'OB') THEN
     SELECT t.transfer_id, t.transfer_no, t.transfer_date, IF(t.transfer_type = 'OB', fb.name, fd.name), IF(t.transfer_type = 'OB', fb.city_name, fd.city_name)
       INTO v_tid, v_inv, v_inv_date, v_sup, v_city
-      FROM trn_stock_transfer t
+      FROM v_rcv_stock_transfer t
       LEFT JOIN adm_dealer fd ON fd.adm_dealer_id = t.from_dealer_id
       LEFT JOIN mst_vendor fb ON fb.mst_vendor_id = t.from_branch_id
      WHERE t.chasis_no = TRIM(p_chasis) AND t.status = 'PENDING' AND t.transfer_type = p_cat
-       AND t.to_dealer_id = p_dealer AND t.to_branch_id = v_branch
+       AND t.to_dealer_id = p_dealer AND IFNULL(t.to_branch_id, v_branch) = v_branch
      ORDER BY t.transfer_id DESC LIMIT 1;
     SET v_res = IF(v_tid IS NULL, IF(v_status = 'IN_STOCK' AND v_cdealer = p_dealer, -3, -4), 1);
   ELSE
@@ -212,7 +222,7 @@ BEGIN
            c.u_by = p_user, c.u_time = NOW()
      WHERE c.chassis_id = v_chassis_id;
     IF v_tid IS NOT NULL THEN
-      UPDATE trn_stock_transfer t SET t.status = 'RECEIVED', t.grn_id = v_res, t.u_by = p_user, t.u_time = NOW() WHERE t.transfer_id = v_tid;
+      UPDATE trn_outward o SET o.delivery_status = 'RECEIVED', o.u_by = p_user, o.u_time = NOW() WHERE o.trn_outward_id = v_tid;
     END IF;
     INSERT INTO srv_pdi (adm_company_id, adm_dealer_id, branch_id, is_machinery, chasis_no, grn_id, transfer_id, status, c_by)
     VALUES (p_company, p_dealer, v_branch, p_mach, TRIM(p_chasis), v_res, IFNULL(v_tid, 0), 'P', p_user);
@@ -323,7 +333,7 @@ BEGIN
   UNION ALL
   SELECT c.chasis_no, c.engine_no, IFNULL(col.name, ''), IFNULL(md.name, ''),
          t.transfer_no, fd.code, IF(t.transfer_type = 'OB', fb.name, fd.name), t.transfer_date
-    FROM trn_stock_transfer t
+    FROM v_rcv_stock_transfer t
     JOIN trn_chassis c ON c.chasis_no = t.chasis_no
     JOIN adm_dealer fd ON fd.adm_dealer_id = t.from_dealer_id
     LEFT JOIN mst_vendor fb ON fb.mst_vendor_id = t.from_branch_id
@@ -363,8 +373,8 @@ BEGIN
   IF fn_rcv_user_ok(p_user, p_dealer, p_company) = 0 THEN
     SELECT -1 AS result;
   ELSE
-    SELECT COUNT(*) INTO v_cnt FROM trn_stock_transfer t
-     WHERE t.to_dealer_id = p_dealer AND t.to_branch_id = p_branch AND t.status = 'PENDING' AND t.is_machinery = p_mach AND t.chasis_no IS NOT NULL
+    SELECT COUNT(*) INTO v_cnt FROM v_rcv_stock_transfer t
+     WHERE t.to_dealer_id = p_dealer AND IFNULL(t.to_branch_id, p_branch) = p_branch AND t.status = 'PENDING' AND t.is_machinery = p_mach AND t.chasis_no IS NOT NULL
        AND (p_cat IN ('', 'ALL') OR t.transfer_type = p_cat);
     IF v_cnt = 0 THEN
       SELECT 0 AS result;
@@ -377,7 +387,7 @@ BEGIN
              IFNULL(te.name, '') AS village, IFNULL(IF(t.transfer_type = 'OB', fb.mobile, fd.mobile), '') AS contact_no,
              IFNULL(IF(t.transfer_type = 'OB', fb.gst_no, fd.gstnumber), '') AS gst_no,
              IFNULL(lp.hours_used, 0) AS pdi_hours, fn_rcv_dmy(lp.pdi_date) AS pdi_date
-        FROM trn_stock_transfer t
+        FROM v_rcv_stock_transfer t
         LEFT JOIN trn_chassis c ON c.chasis_no = t.chasis_no
         LEFT JOIN mst_material m ON m.mst_material_id = c.mst_material_id
         LEFT JOIN mst_model md ON md.mst_model_id = c.mst_model_id
@@ -387,7 +397,7 @@ BEGIN
         LEFT JOIN mst_district di ON di.mst_district_id = IF(t.transfer_type = 'OB', fb.mst_district_id, fd.mst_district_id)
         LEFT JOIN mst_tehsil te ON te.mst_tehsil_id = IF(t.transfer_type = 'OB', fb.mst_tehsil_id, fd.mst_tehsil_id)
         LEFT JOIN srv_pdi lp ON lp.pdi_id = (SELECT MAX(p.pdi_id) FROM srv_pdi p WHERE p.chasis_no = t.chasis_no AND p.status = 'D')
-       WHERE t.to_dealer_id = p_dealer AND t.to_branch_id = p_branch AND t.status = 'PENDING' AND t.is_machinery = p_mach AND t.chasis_no IS NOT NULL
+       WHERE t.to_dealer_id = p_dealer AND IFNULL(t.to_branch_id, p_branch) = p_branch AND t.status = 'PENDING' AND t.is_machinery = p_mach AND t.chasis_no IS NOT NULL
          AND (p_cat IN ('', 'ALL') OR t.transfer_type = p_cat)
        ORDER BY t.transfer_date DESC, t.transfer_id DESC;
     END IF;
@@ -437,7 +447,7 @@ BEGIN
       JOIN adm_dealer d ON d.adm_dealer_id = g.adm_dealer_id
       LEFT JOIN mst_vendor b ON b.mst_vendor_id = g.branch_id
       LEFT JOIN adm_company co ON co.adm_company_id = g.adm_company_id
-      LEFT JOIN trn_stock_transfer t ON t.transfer_id = g.transfer_id
+      LEFT JOIN v_rcv_stock_transfer t ON t.transfer_id = g.transfer_id
       LEFT JOIN adm_dealer fd ON fd.adm_dealer_id = t.from_dealer_id
       LEFT JOIN mst_vendor fb ON fb.mst_vendor_id = t.from_branch_id
       LEFT JOIN adm_reference_list r ON r.ref_code = 'GRN_CATEGORY' AND r.ref_list_code = g.grn_category_code
@@ -448,7 +458,7 @@ BEGIN
       INTO v_inter
       FROM srv_grn g JOIN adm_dealer d ON d.adm_dealer_id = g.adm_dealer_id
       LEFT JOIN adm_company co ON co.adm_company_id = g.adm_company_id
-      LEFT JOIN trn_stock_transfer t ON t.transfer_id = g.transfer_id
+      LEFT JOIN v_rcv_stock_transfer t ON t.transfer_id = g.transfer_id
       LEFT JOIN adm_dealer fd ON fd.adm_dealer_id = t.from_dealer_id
       LEFT JOIN mst_vendor fb ON fb.mst_vendor_id = t.from_branch_id
      WHERE g.grn_id = inward_id;

@@ -25,9 +25,9 @@ UPDATE mst_variant SET vehicle_class = 'Agricultural Tractor', cubic_capacity = 
  WHERE vehicle_class IS NULL;
 
 -- A farm machinery item
-INSERT INTO mst_material (adm_company_id, material_code, name, description, material_type, hsn_code, uom, mrp, ndp, gndp, sell_price, tax_percent)
-VALUES (1, 'FM-RTV-001', 'Rotavator 7 ft', 'Rotavator 7 feet, 42 blades', 'IMPLEMENT', '84322990', 'NOS', 118000.00, 104000.00, 100000.00, 118000.00, 12.00),
-       (1, 'ACC-TOP-001', 'Tractor Canopy', 'Sun canopy for ZT models', 'SPARE', '87089900', 'NOS', 8500.00, 7200.00, 7000.00, 8500.00, 28.00);
+INSERT INTO mst_material (adm_company_id, material_code, name, description, material_type, mst_color_id, hsn_code, uom, mrp, ndp, gndp, sell_price, tax_percent)
+VALUES (1, 'FM-RTV-001', 'Rotavator 7 ft', 'Rotavator 7 feet, 42 blades', 'IMPLEMENT', 1, '84322990', 'NOS', 118000.00, 104000.00, 100000.00, 118000.00, 12.00),
+       (1, 'ACC-TOP-001', 'Tractor Canopy', 'Sun canopy for ZT models', 'SPARE', NULL, '87089900', 'NOS', 8500.00, 7200.00, 7000.00, 8500.00, 28.00);
 
 -- Tractors of this area: allotted to the sales orders below, and two in stock for transfers
 INSERT INTO trn_chassis (adm_company_id, chasis_no, engine_no, mst_material_id, mst_model_id, mst_variant_id, mst_color_id,

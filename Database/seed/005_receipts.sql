@@ -20,9 +20,9 @@ INSERT INTO rcp_receipt_tnc (adm_company_id, tnc) VALUES
  (1, 'Subject to realisation of cheque/draft.\nThis receipt is valid only with the dealer''s signature and seal.');
 
 -- Farm machinery (implements) sold by serial number
-INSERT INTO mst_material (mst_material_id, adm_company_id, material_code, name, description, material_type, hsn_code, mrp, ndp, gndp, sell_price, tax_percent) VALUES
- (5001, 1, 'FM-ROT-6', 'Rotavator 6 ft', 'Rotavator, 6 feet, 42 blades', 'IMPLEMENT', '84328020', 118000.00, 108000.00, 105000.00, 118000.00, 12.00),
- (5002, 1, 'FM-CUL-9', 'Cultivator 9 tyne', 'Spring cultivator, 9 tynes', 'IMPLEMENT', '84322990', 42000.00, 38500.00, 37500.00, 42000.00, 12.00);
+INSERT INTO mst_material (mst_material_id, adm_company_id, material_code, name, description, material_type, mst_color_id, hsn_code, mrp, ndp, gndp, sell_price, tax_percent) VALUES
+ (5001, 1, 'FM-ROT-6', 'Rotavator 6 ft', 'Rotavator, 6 feet, 42 blades', 'IMPLEMENT', 1, '84328020', 118000.00, 108000.00, 105000.00, 118000.00, 12.00),
+ (5002, 1, 'FM-CUL-9', 'Cultivator 9 tyne', 'Spring cultivator, 9 tynes', 'IMPLEMENT', 1, '84322990', 42000.00, 38500.00, 37500.00, 42000.00, 12.00);
 
 -- Sold tractors and machines: a sale order and an invoice each (dealer 1 unless said otherwise)
 INSERT INTO trn_chassis (chassis_id, adm_company_id, chasis_no, engine_no, mst_material_id, mst_model_id, mst_variant_id, mst_color_id,

@@ -14,8 +14,8 @@ INSERT INTO srv_mst_transporter (transport_id, name) VALUES (1, 'Punjab Roadways
 -- A machinery model (implement) with its material
 INSERT INTO mst_model (mst_model_id, adm_company_id, mst_product_id, code, name, short_name, description, hp, image_name) VALUES
  (6001, 1, 2, 'ZR150', 'ZR 150 Rotavator', 'ZR150', 'Zalbevan rotavator 1.5 m', '', 'zr150.png');
-INSERT INTO mst_material (adm_company_id, material_code, name, description, material_type, mst_model_id, hsn_code, mrp, ndp, gndp, sell_price, tax_percent) VALUES
- (1, 'ZR150-STD', 'ZR 150 Rotavator', 'ZR 150 rotavator, 42 blades', 'IMPLEMENT', 6001, '84323100', 118000.00, 108000.00, 105000.00, 118000.00, 12.00);
+INSERT INTO mst_material (adm_company_id, material_code, name, description, material_type, mst_model_id, mst_color_id, hsn_code, mrp, ndp, gndp, sell_price, tax_percent) VALUES
+ (1, 'ZR150-STD', 'ZR 150 Rotavator', 'ZR 150 rotavator, 42 blades', 'IMPLEMENT', 6001, 1, '84323100', 118000.00, 108000.00, 105000.00, 118000.00, 12.00);
 
 -- Tractors and machines the OEM billed to the dealers, in transit
 INSERT INTO trn_chassis (adm_company_id, chasis_no, engine_no, mst_material_id, mst_model_id, mst_variant_id, mst_color_id,
@@ -30,7 +30,8 @@ SELECT 1, x.chasis, x.engine, m.mst_material_id, m.mst_model_id, m.mst_variant_i
         UNION ALL SELECT 'ZTC6000007', 'ZTE6000007', 'ZT30-4WD-RED', 1
         UNION ALL SELECT 'ZMC6000001', '', 'ZR150-STD', 1
         UNION ALL SELECT 'ZMC6000002', '', 'ZR150-STD', 1
-        UNION ALL SELECT 'ZMC6000003', '', 'ZR150-STD', 2) x
+        UNION ALL SELECT 'ZMC6000003', '', 'ZR150-STD', 2
+        UNION ALL SELECT 'ZMC6000004', '', 'ZR150-STD', 1) x
   JOIN mst_material m ON m.material_code = x.mat;
 
 INSERT INTO srv_oem_billing (adm_company_id, adm_dealer_id, chasis_no, excise_gatepass_no, excise_date, plant_name, plant_city, purchase_cost, tax_percent, is_machinery) VALUES
@@ -43,11 +44,15 @@ INSERT INTO srv_oem_billing (adm_company_id, adm_dealer_id, chasis_no, excise_ga
  (1, 1, 'ZMC6000002', 'ZTL/INV/26/6102', '2026-12-02', 'Zalbevan Tractors Ltd - Implements', 'Mohali', 105000.00, 12, 1),
  (1, 2, 'ZMC6000003', 'ZTL/INV/26/6103', '2026-12-04', 'Zalbevan Tractors Ltd - Implements', 'Mohali', 105000.00, 12, 1);
 
--- Stock transfers sent to Punjab Agro Motors - Ludhiana: one from the other dealer, one from its Khanna branch
-INSERT INTO trn_stock_transfer (adm_company_id, transfer_no, transfer_date, transfer_type, from_dealer_id, from_branch_id,
-  to_dealer_id, to_branch_id, chasis_no, is_machinery, status, c_by) VALUES
- (1, 'STR/D2001/06001', '2026-12-05', 'OD', 2, 3, 1, 1, 'ZTC6000006', 0, 'PENDING', 3),
- (1, 'STR/D1001/06002', '2026-12-06', 'OB', 1, 2, 1, 1, 'ZTC6000007', 0, 'PENDING', 2);
+-- ZTC6000006 in stock at the other dealer's Karnal branch (the receiving test transfers it to Ludhiana);
+-- ZTC6000007 sent to Punjab Agro Motors - Ludhiana from its Khanna branch
+UPDATE trn_chassis SET branch_id = 3, status = 'IN_STOCK' WHERE chasis_no = 'ZTC6000006';
+-- ZMC6000004 in stock at Ludhiana (the sales order tests allot it to a machinery sales order)
+UPDATE trn_chassis SET branch_id = 1, status = 'IN_STOCK' WHERE chasis_no = 'ZMC6000004';
+INSERT INTO trn_outward (outward_type, adm_company_id, adm_dealer_id, branch_id, doc_no, doc_date, chassis_id, chasis_no, eng_no,
+  mst_material_id, to_dealer_id, to_branch_id, date_delivered, delivery_status, c_by)
+SELECT 'ST', 1, 1, 2, 'STR/D1001/06002', '2026-12-06', c.chassis_id, c.chasis_no, c.engine_no, c.mst_material_id, 1, 1, '2026-12-06', 'IN_TRANSIT', 2
+  FROM trn_chassis c WHERE c.chasis_no = 'ZTC6000007';
 
 -- Service masters
 INSERT INTO srv_mst_bay (bay_id, adm_dealer_id, branch_id, name) VALUES

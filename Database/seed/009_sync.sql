@@ -259,9 +259,9 @@ UPDATE mst_material SET supply_line_id = 2, min_order_qty = 2, min_stock_qty = 4
 INSERT INTO mst_model (mst_model_id, adm_company_id, mst_product_id, code, name, short_name, description, hp, image_name,
   is_service, fm_cust_complaint_product_id)
 VALUES (9001, 1, 2, 'ZR7', 'ZR 7 Rotavator', 'ZR7', 'Zalbevan rotavator, 7 feet', NULL, 'zr7.png', 1, 3);
-INSERT INTO mst_material (adm_company_id, material_code, name, description, material_type, mst_model_id, hsn_code,
+INSERT INTO mst_material (adm_company_id, material_code, name, description, material_type, mst_model_id, mst_color_id, hsn_code,
   mrp, ndp, gndp, sell_price, tax_percent)
-VALUES (1, 'ZR7-STD', 'ZR 7 Rotavator', 'ZR 7 rotavator, 42 blades', 'IMPLEMENT', 9001, '84323100', 125000.00, 115000.00, 112000.00, 125000.00, 12.00);
+VALUES (1, 'ZR7-STD', 'ZR 7 Rotavator', 'ZR 7 rotavator, 42 blades', 'IMPLEMENT', 9001, 1, '84323100', 125000.00, 115000.00, 112000.00, 125000.00, 12.00);
 
 -- Mechanics at dealers 1 and 9001
 INSERT INTO mst_employee (mst_employee_id, adm_company_id, adm_dealer_id, branch_id, code, name, last_name, designation,
