@@ -2,8 +2,8 @@
 -- appointments and service masters (J18).
 -- A tractor or machine (trn_chassis) billed by the OEM to a dealer waits IN_TRANSIT with its OEM
 -- invoice (srv_oem_billing); receiving it (srv_grn) puts it IN_STOCK at the branch and opens its
--- PDI (srv_pdi, pending). An inbound stock transfer (trn_stock_transfer) from another dealer (OD) or
--- branch (OB) is received the same way. A PDI done with a defect (pdi_status 0) waits for a PDI
+-- PDI (srv_pdi, pending). An inbound stock transfer (a trn_outward row of type ST/STFM, seen through
+-- v_rcv_stock_transfer) from another dealer (OD) or branch (OB) is received the same way. A PDI done with a defect (pdi_status 0) waits for a PDI
 -- job card (srv_pdi_jobcard). Machinery is told apart by is_machinery (material_type IMPLEMENT).
 
 -- OEM invoices (the OEM's billing of a chassis to a dealer)
@@ -27,29 +27,23 @@ CREATE TABLE IF NOT EXISTS srv_mst_transporter (
   is_active TINYINT(1) NOT NULL DEFAULT 1
 );
 
--- Stock transfers of tractors and machines between dealers (OD) or branches (OB); the sender
--- makes them PENDING, the receiver's GRN marks them RECEIVED.
--- A tractor or machine transfer has its chassis (chasis_no); a spare parts transfer (spares area) is
--- made with its sale invoice (sale_invoice_id), typed by transfer_type_id (1 to a branch, 2 to a dealer)
--- and received when is_received = 'Y'.
+-- Stock transfers of spare parts (spares area), made with their sale invoice (sale_invoice_id), typed by
+-- transfer_type_id (1 to a branch, 2 to a dealer) and received when is_received = 'Y'. Tractor and
+-- machine transfers are trn_outward rows (see v_rcv_stock_transfer).
 CREATE TABLE IF NOT EXISTS trn_stock_transfer (
   transfer_id INT AUTO_INCREMENT PRIMARY KEY,
   adm_company_id INT,
   transfer_no VARCHAR(40) NOT NULL,
   transfer_date DATETIME NOT NULL,
-  transfer_type VARCHAR(5),                          -- OD other dealer, OB other branch
   transfer_type_id INT,                              -- spares: 1 to a branch (STB), 2 to a dealer (STD)
   sale_invoice_id INT,
   from_dealer_id INT NOT NULL, from_branch_id INT NOT NULL,
   to_dealer_id INT, to_branch_id INT,
-  chasis_no VARCHAR(50),
-  is_machinery TINYINT(1) NOT NULL DEFAULT 0,
-  status VARCHAR(10) NOT NULL DEFAULT 'PENDING',    -- PENDING, RECEIVED
   is_received CHAR(1) NOT NULL DEFAULT 'N',
   grn_id INT,
   pdf_name VARCHAR(300),
   c_by INT, c_time DATETIME DEFAULT CURRENT_TIMESTAMP, u_by INT, u_time DATETIME,
-  UNIQUE KEY (transfer_no), KEY (to_dealer_id, status), KEY (chasis_no), KEY (sale_invoice_id), KEY (from_dealer_id, from_branch_id)
+  UNIQUE KEY (transfer_no), KEY (to_dealer_id), KEY (sale_invoice_id), KEY (from_dealer_id, from_branch_id)
 );
 
 -- Goods received notes of tractors and machines
