@@ -136,5 +136,39 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("$400|Invalid Jobcard to delete.", (string)Call("DeleteJobsAtInvoice", del)["Type"]);
             Assert.Equal(1L, Convert.ToInt64(Api.Scalar("SELECT COUNT(*) FROM srv_jobcard_job_dtl WHERE jobcard_id = @id AND is_active = 1", new MySqlParameter("@id", id))));
         }
+
+        [Fact]
+        public void SaveSpareReceiving_takes_a_counter_branch_transfer_out_of_transit_into_stock_once()
+        {
+            // Ludhiana (branch 1) sends two parts to Khanna (branch 2) at the counter as a branch transfer (STB)
+            int rb = Spare("SP-RB-006"), fb = Spare("SP-FB-004");
+            Func<int, int[]> at2 = p => ((string)Api.Db("SELECT CONCAT(stock, '/', intransit_units) FROM trn_spare_stock WHERE branch_id = 2 AND mst_material_id = @p0", p))
+                .Split('/').Select(int.Parse).ToArray();
+            int[] rb0 = at2(rb), fb0 = at2(fb);
+            var from = new { UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1 };
+            int transfer = (int)Ok(Api.Read<JObject>(Api.Post("API/CDMS/Spares/SaveSparesSalesNew", new { from.UserId, from.CompanyId, from.DealerId, from.BranchId,
+                SparesSales = new[] { new { SpareInvoiceId = 0, InvoiceCategoryId = 8004, InvoicePayTypeId = 0, IsInvoicePerforma = "N",
+                    InvoiceDate = DateTime.Today.ToString("yyyy-MM-dd"), CustomerId = 0, ToBranchId = 2, IsFOC = "N", Spares = new[] {
+                        new { SparePartId = rb, SellingPrice = 600m, MRP = 600m, IsLocal = "N", QTY = 3 },
+                        new { SparePartId = fb, SellingPrice = 430m, MRP = 430m, IsLocal = "N", QTY = 2 } } } } })))[0]["TransferId"];
+            Func<string, JObject> listed = y => Api.Read<JObject>(Api.Post("API/CDMS/Spares/GetStockTransfersNew",
+                new { from.UserId, from.CompanyId, from.DealerId, from.BranchId, TransferTypeId = 1, intransit = y }));
+            Assert.Contains(Ok(listed("Y")), t => (int)t["TransferId"] == transfer);
+            Assert.Equal(new[] { rb0[0], rb0[1] + 3 }, at2(rb));
+
+            Func<int, int, int, string> receive = (user, branch, id) => (string)Call("SaveSpareReceiving", new { UserId = user, CompanyId = 1, DealerId = 1,
+                BranchId = branch, transferID = id, GRNCategoryCode = "OB", TransportGRNNo = "LR-77" })["Type"];
+            Assert.Equal("$400|Invalid To Branch", receive(2, 1, transfer));
+            Assert.Equal("$200", receive(5, 2, transfer));
+            Assert.Equal("$400|This record is already received/in stock.", receive(5, 2, transfer));
+            Assert.Equal("$400|Invalid spare Receiving.", receive(5, 2, 999999));
+
+            Assert.Equal(new[] { rb0[0] + 3, rb0[1] }, at2(rb));
+            Assert.Equal(new[] { fb0[0] + 2, fb0[1] }, at2(fb));
+            var inTransit = listed("Y");
+            Assert.True((string)inTransit["Type"] != "$200" || !Ok(inTransit).Any(t => (int)t["TransferId"] == transfer));
+            Assert.Contains(Ok(listed("N")), t => (int)t["TransferId"] == transfer && (string)t["Intransit"] == "N");
+            Assert.Equal("OB", (string)Api.Db("SELECT g.grn_type FROM trn_stock_transfer t JOIN trn_inward g ON g.trn_inward_id = t.grn_id AND g.branch_id = 2 WHERE t.transfer_id = @p0", transfer));
+        }
     }
 }

@@ -886,8 +886,9 @@ BEGIN
 END$$
 DELIMITER ;
 
--- Receiving spares sent from another branch of the dealer: the transfer's lines go into this branch's stock.
--- result: the transfer id, -1 user, -2 not sent to this branch, -3 already received, -4 no such transfer
+-- Receiving a spare parts transfer (Spares/SaveSparesSalesNew, STB/STD; trn_stock_transfer, id as Spares/GetStockTransfers
+-- lists it) at the branch it was sent to: its lines move from in transit to stock there, the receipt is a GRN (trn_inward).
+-- result: the transfer id, -1 user, -2 not sent to this branch, -3 already received, -4 no such transfer to this dealer
 DROP PROCEDURE IF EXISTS usp_api_save_spare_receiving_get_new;
 DELIMITER $$
 CREATE PROCEDURE usp_api_save_spare_receiving_get_new(IN user_id INT, IN dealer_id INT, IN company_id INT, IN branch_id INT, IN to_branch_id INT,
@@ -895,25 +896,29 @@ CREATE PROCEDURE usp_api_save_spare_receiving_get_new(IN user_id INT, IN dealer_
   IN grn_transaport_id INT, IN grn_transaport_reg_no VARCHAR(30), IN grn_address VARCHAR(300), IN purchase_amount DECIMAL(18,2),
   IN tax_id INT, IN tax_amount DECIMAL(18,2), IN total_amount DECIMAL(18,2))
 BEGIN
-  DECLARE v_status VARCHAR(10);
+  DECLARE v_received CHAR(1);
   DECLARE v_to INT;
-  SELECT o.status, o.to_branch_id INTO v_status, v_to FROM trn_spare_outward o
-   WHERE o.trn_outward_id = trn_outward_id AND o.adm_dealer_id = dealer_id;
+  DECLARE v_type INT;
+  DECLARE v_inv INT;
+  DECLARE v_no VARCHAR(40);
+  SELECT t.is_received, t.to_branch_id, t.transfer_type_id, t.sale_invoice_id INTO v_received, v_to, v_type, v_inv FROM trn_stock_transfer t
+   WHERE t.transfer_id = trn_outward_id AND t.to_dealer_id = dealer_id;
   IF fn_psl_valid_user(user_id, dealer_id, company_id) = 0 THEN SELECT -1 AS result;
-  ELSEIF v_status IS NULL THEN SELECT -4 AS result;
+  ELSEIF v_received IS NULL THEN SELECT -4 AS result;
   ELSEIF v_to <> COALESCE(NULLIF(to_branch_id, 0), branch_id) THEN SELECT -2 AS result;
-  ELSEIF v_status = 'RECEIVED' THEN SELECT -3 AS result;
+  ELSEIF v_received = 'Y' THEN SELECT -3 AS result;
   ELSE
-    INSERT INTO trn_spare_stock (adm_dealer_id, branch_id, mst_material_id, stock)
-    SELECT dealer_id, v_to, d.mst_material_id, SUM(d.qty) FROM trn_spare_outward_dtl d WHERE d.trn_outward_id = trn_outward_id GROUP BY d.mst_material_id
-    ON DUPLICATE KEY UPDATE stock = stock + VALUES(stock);
-    UPDATE trn_spare_outward o
-       SET o.status = 'RECEIVED', o.grn_no = CONCAT('GRN-', o.trn_outward_id), o.grn_date = COALESCE(grn_date, NOW()),
-           o.grn_category_id = grn_category_id, o.grn_category_code = grn_category_code, o.grn_transport_no = grn_transport_no,
-           o.grn_transport_id = grn_transaport_id, o.grn_transport_reg_no = grn_transaport_reg_no, o.grn_address = grn_address,
-           o.purchase_amount = purchase_amount, o.tax_id = tax_id, o.tax_amount = tax_amount, o.total_amount = total_amount,
-           o.received_by = user_id, o.received_time = NOW()
-     WHERE o.trn_outward_id = trn_outward_id;
+    INSERT INTO trn_spare_stock (adm_dealer_id, branch_id, mst_material_id, stock, u_time)
+    SELECT dealer_id, v_to, l.mst_material_id, SUM(l.qty), NOW() FROM trn_sale_invoice_line l WHERE l.sale_invoice_id = v_inv GROUP BY l.mst_material_id
+    ON DUPLICATE KEY UPDATE stock = stock + VALUES(stock), intransit_units = intransit_units - VALUES(stock), u_time = NOW();
+    CALL spr_next_doc_no(dealer_id, 'GRN', COALESCE(grn_date, NOW()), v_no);
+    INSERT INTO trn_inward (adm_company_id, adm_dealer_id, branch_id, grn_type, grn_no, grn_date, invoice_no, invoice_date, supplier, transfer_id, c_by)
+    SELECT company_id, dealer_id, v_to, COALESCE(NULLIF(grn_category_code, ''), IF(v_type = 1, 'OB', 'OD')), v_no, COALESCE(grn_date, NOW()),
+           i.invoice_no, i.invoice_date, IF(v_type = 1, b.name, d.name), trn_outward_id, user_id
+      FROM trn_sale_invoice i JOIN adm_dealer d ON d.adm_dealer_id = i.adm_dealer_id JOIN mst_vendor b ON b.mst_vendor_id = i.branch_id
+     WHERE i.trn_sale_invoice_id = v_inv;
+    UPDATE trn_stock_transfer t SET t.is_received = 'Y', t.grn_id = LAST_INSERT_ID(), t.u_by = user_id, t.u_time = NOW()
+     WHERE t.transfer_id = trn_outward_id;
     SELECT trn_outward_id AS result;
   END IF;
 END$$

@@ -31,9 +31,3 @@ SELECT 1, x.chasis, x.engine, m.mst_material_id, m.mst_model_id, m.mst_variant_i
         UNION ALL SELECT 'ZTC7000003', 'ZTE7000003', 'ZT55-4WD-BLU', 'PAM/26-27/7003', '2026-07-20', 1, 'PB10AB7003'
         UNION ALL SELECT 'ZTC7000004', 'ZTE7000004', 'ZT45-2WD-RED', 'PAM/26-27/7004', '2026-08-25', 3, 'PB10AB7004') x
   JOIN mst_material m ON m.material_code = x.mat;
-
--- Spares sent from Khanna (branch 2) to Ludhiana (branch 1), waiting to be received
-INSERT INTO trn_spare_outward (trn_outward_id, adm_dealer_id, from_branch_id, to_branch_id, status) VALUES (7001, 1, 2, 1, 'SENT'), (7002, 1, 2, 1, 'SENT');
-INSERT INTO trn_spare_outward_dtl (trn_outward_id, mst_material_id, qty)
-SELECT x.id, m.mst_material_id, x.qty FROM (SELECT 7001 AS id, 'SP-OF-001' AS code, 4 AS qty UNION ALL SELECT 7001, 'SP-CP-003', 2
-       UNION ALL SELECT 7002, 'SP-AF-002', 3) x JOIN mst_material m ON m.material_code = x.code;

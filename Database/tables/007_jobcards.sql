@@ -60,24 +60,6 @@ CREATE TABLE IF NOT EXISTS trn_spare_stock (
   u_time DATETIME,
   PRIMARY KEY (branch_id, mst_material_id), KEY (adm_dealer_id)
 );
--- Spares sent from one branch to another, received by SaveSpareReceiving
-CREATE TABLE IF NOT EXISTS trn_spare_outward (
-  trn_outward_id INT AUTO_INCREMENT PRIMARY KEY,
-  adm_dealer_id INT NOT NULL,
-  from_branch_id INT NOT NULL,
-  to_branch_id INT NOT NULL,
-  status VARCHAR(10) NOT NULL DEFAULT 'SENT',   -- SENT, RECEIVED
-  grn_no VARCHAR(40), grn_date DATETIME, grn_category_id INT, grn_category_code VARCHAR(20),
-  grn_transport_no VARCHAR(50), grn_transport_id INT, grn_transport_reg_no VARCHAR(30), grn_address VARCHAR(300),
-  purchase_amount DECIMAL(18,2), tax_id INT, tax_amount DECIMAL(18,2), total_amount DECIMAL(18,2),
-  received_by INT, received_time DATETIME
-);
-CREATE TABLE IF NOT EXISTS trn_spare_outward_dtl (
-  trn_outward_dtl_id INT AUTO_INCREMENT PRIMARY KEY,
-  trn_outward_id INT NOT NULL,
-  mst_material_id INT NOT NULL,
-  qty INT NOT NULL
-);
 
 CREATE TABLE IF NOT EXISTS srv_jobcard (
   srv_jobcard_id INT AUTO_INCREMENT PRIMARY KEY,
