@@ -13,8 +13,9 @@ namespace Zalbevan.CDMS.Tests
     /// <summary>
     /// J14 receipts and credit-bill receipts, J15 sales returns. Seed rows of Database/seed/005_receipts.sql:
     /// dealer 1's sold tractors ZTR50000nn on invoices 50nn (5008 a credit bill), machines ZFM50000nn on 50nn
-    /// (5013 a credit bill), open sale orders 5031 (tractor) and 5032 (machine), job card invoice 5001 of job
-    /// card 5001, and the dealers' vehicle returns to the OEM 5001-5004. Each test uses its own rows.
+    /// (5013 a credit bill; ZTR5000007 also allotted and delivered), open sale orders 5031 (tractor), 5032 (machine)
+    /// and 5033 (tractor), job card invoice 5001 of job card 5001, and the dealers' vehicle returns to the OEM
+    /// 5001-5004. Each test uses its own rows.
     /// </summary>
     public class ReceiptTests
     {
@@ -178,6 +179,12 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("IN_STOCK", Api.Db("SELECT status FROM trn_chassis WHERE chasis_no = @p0", "ZTR5000007"));
             Assert.Equal("RETURNED", Api.Db("SELECT status FROM trn_sale_invoice WHERE chasis_no = @p0", "ZTR5000007"));
             Assert.Equal("SOLD", Api.Db("SELECT status FROM trn_chassis WHERE chasis_no = @p0", "ZTR5000009"));
+            // the returned tractor is sold again: order 5033 takes it, its old order, allotment and challan are cancelled
+            Assert.Equal("$200", Post("Sales/SaveAllotmentWithOENew", new { UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1, SalesOrderId = 5033,
+                ChasisNo = "ZTR5000007", EngineNo = "ZTE5000007", Material = "ZT45-2WD-BLU", Colour = "Blue" }).Type);
+            Assert.Equal("CANCELLED|CANCELLED|CANCELLED", Api.Db("SELECT CONCAT(s.status, '|', a.status, '|', dc.status) FROM sal_sales_order s " +
+                "JOIN sal_allotment a ON a.sal_sales_order_id = s.sal_sales_order_id JOIN sal_delivery_challan dc ON dc.sal_allotment_id = a.sal_allotment_id " +
+                "WHERE s.sal_sales_order_id = 5007"));
             var approved = Api.Read<ApiResponse<List<SalesReturnRequestDto>>>(Api.Post("API/CDMS/SalesReturn/list", new { AreaManagerId = 4, Status = "APPROVED" })).Data;
             Assert.Equal("checked", approved.Single(r => r.VehicleReturnCustomerId == approveId).Remarks);
         }

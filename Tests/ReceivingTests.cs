@@ -92,6 +92,13 @@ namespace Zalbevan.CDMS.Tests
                 FromBranchId = 3, ToDealerId = Dealer, ToBranchId = 0, DeliveryDate = DateTime.Today.ToString("dd-MM-yyyy"), ChasisNo = "ZTC6000006",
                 EngineNo = "ZTE6000006", Material = "ZT55-2WD-RED", Colour = "Red" }));
             Assert.Equal("$200", sent.Type);
+            var inv = Api.Read<Reply>(Api.Post("API/CDMS/Sales/GenerateInvoiceStockTransfer", new { UserId = 3, CompanyId = 1, DealerId = 2,
+                StockTransferId = int.Parse(sent.Text), IsPerforma = "N" }));
+            Assert.Equal("$200", inv.Type);
+            var details = JObject.Parse(Call("GetTractorReceivingDetails", Req("ChasisNo", "ZTC6000006", "GRNCategoryCode", "OD")).Text);
+            Assert.Equal(Api.Db("SELECT invoice_no FROM trn_sale_invoice WHERE trn_sale_invoice_id = @p0", int.Parse(inv.Text)), (string)details["InvoiceNumber"]);
+            Assert.StartsWith("D2001/STI/", (string)details["InvoiceNumber"]);
+            Assert.Equal(DateTime.Today.ToString("dd-MM-yyyy"), (string)details["InvoiceDate"]);
 
             var od = List(Call("GetStockTransfers", Req("GRNCategoryCode", "OD")));
             var t = Assert.Single(od, r => (string)r["ChasisNo"] == "ZTC6000006");

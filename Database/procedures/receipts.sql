@@ -527,7 +527,8 @@ BEGIN
    ORDER BY r.c_time DESC, r.vehicle_return_customer_id DESC;
 END $$
 
--- The area manager's decision. Approved: the invoice is returned, the tractor back in the dealer's stock.
+-- The area manager's decision. Approved: the invoice is returned, the tractor back in the dealer's stock,
+-- its sales order, allotment and challan cancelled so the chassis can be allotted and delivered anew.
 DROP PROCEDURE IF EXISTS sp_ApproveReject_SalesReturn $$
 CREATE PROCEDURE sp_ApproveReject_SalesReturn(IN VehicleReturnCustomerId INT, IN Action VARCHAR(20), IN UserId INT, IN Remark VARCHAR(500))
 proc: BEGIN
@@ -559,6 +560,14 @@ proc: BEGIN
    WHERE r.vehicle_return_customer_id = VehicleReturnCustomerId;
   IF v_new = 'APPROVED' THEN
     UPDATE trn_sale_invoice i SET i.status = 'RETURNED', i.u_by = UserId, i.u_time = NOW() WHERE i.trn_sale_invoice_id = v_inv;
+    UPDATE sal_allotment a JOIN trn_sale_invoice i ON i.trn_sale_invoice_id = v_inv
+       SET a.status = 'CANCELLED', a.cancel_date = NOW(), a.u_by = UserId, a.u_time = NOW()
+     WHERE a.sal_sales_order_id = i.sal_sales_order_id AND a.chasis_no = v_chasis AND a.status <> 'CANCELLED';
+    UPDATE sal_delivery_challan dc JOIN trn_sale_invoice i ON i.trn_sale_invoice_id = v_inv
+       SET dc.status = 'CANCELLED', dc.u_by = UserId, dc.u_time = NOW()
+     WHERE dc.sal_sales_order_id = i.sal_sales_order_id AND dc.chasis_no = v_chasis AND dc.status <> 'CANCELLED';
+    UPDATE sal_sales_order s JOIN trn_sale_invoice i ON i.trn_sale_invoice_id = v_inv
+       SET s.status = 'CANCELLED', s.u_by = UserId, s.u_time = NOW() WHERE s.sal_sales_order_id = i.sal_sales_order_id;
     UPDATE trn_chassis ch
        SET ch.status = 'IN_STOCK', ch.mst_customer_id = NULL, ch.sale_date = NULL, ch.invoice_no = NULL, ch.invoice_date = NULL,
            ch.u_by = UserId, ch.u_time = NOW()

@@ -108,7 +108,7 @@ BEGIN
 
   IF v_res > 0 THEN
     SELECT v_res AS result, v_name AS dlr_code,
-           fn_rcv_dmy(ob.excise_date) AS excise_date, IFNULL(ob.excise_gatepass_no, '') AS excise_gatepass_no,
+           fn_rcv_dmy(IFNULL(ti.invoice_date, ob.excise_date)) AS excise_date, IFNULL(IFNULL(ti.invoice_no, ob.excise_gatepass_no), '') AS excise_gatepass_no,
            c.chasis_no, c.engine_no AS eng_no, IFNULL(col.name, '') AS colour, md.name AS name,
            m.material_code, IFNULL(m.hsn_code, '') AS hsn_code,
            IF(p_cat = 'B', IFNULL(ob.plant_city, co.city_name), IFNULL(sd.name, '')) AS districtname,
@@ -122,6 +122,10 @@ BEGIN
       LEFT JOIN mst_model md ON md.mst_model_id = c.mst_model_id
       LEFT JOIN mst_color col ON col.mst_color_id = c.mst_color_id
       LEFT JOIN srv_oem_billing ob ON ob.chasis_no = c.chasis_no
+      -- the sender's transfer invoice (final before proforma) of an OD/OB transfer
+      LEFT JOIN trn_sale_invoice ti ON ti.trn_sale_invoice_id = (SELECT x.trn_sale_invoice_id FROM trn_sale_invoice x
+                  WHERE x.trn_outward_id = v_tid AND x.invoice_type = 'ST' AND x.is_cancelled = 0
+                  ORDER BY x.is_performa, x.trn_sale_invoice_id DESC LIMIT 1)
       LEFT JOIN adm_company co ON co.adm_company_id = c.adm_company_id
       LEFT JOIN adm_dealer fd ON fd.adm_dealer_id = v_fdealer
       LEFT JOIN mst_vendor sb ON sb.mst_vendor_id = v_fbranch

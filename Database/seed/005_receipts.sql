@@ -61,6 +61,19 @@ INSERT INTO sal_sales_order (sal_sales_order_id, adm_company_id, adm_dealer_id, 
  (5031, 1, 1, 1, 'TRACTOR', 'SO/5031', CURDATE() - INTERVAL 10 DAY, 0, 2, 3, 772800.00, 'OPEN'),
  (5032, 1, 1, 1, 'FM', 'SO/5032', CURDATE() - INTERVAL 10 DAY, 0, 3, 5002, 47040.00, 'OPEN');
 
+-- ZTR5000007 went out on an allotment and a delivery challan of its order; order 5033 can take it once returned
+INSERT INTO sal_allotment (sal_allotment_id, adm_company_id, adm_dealer_id, branch_id, allotment_no, allotment_date, sal_sales_order_id,
+  chassis_id, chasis_no, engine_no, mst_material_id, status)
+SELECT c.chassis_id, 1, c.adm_dealer_id, c.branch_id, 'AL/5007', CURDATE() - INTERVAL 25 DAY, c.chassis_id, c.chassis_id, c.chasis_no,
+       c.engine_no, c.mst_material_id, 'DELIVERED' FROM trn_chassis c WHERE c.chassis_id = 5007;
+INSERT INTO sal_delivery_challan (sal_delivery_challan_id, adm_company_id, adm_dealer_id, branch_id, delivery_no, delivery_date,
+  sal_allotment_id, sal_sales_order_id, mst_customer_id, chassis_id, chasis_no)
+SELECT c.chassis_id, 1, c.adm_dealer_id, c.branch_id, 'DC/5007', c.sale_date, c.chassis_id, c.chassis_id, c.mst_customer_id,
+       c.chassis_id, c.chasis_no FROM trn_chassis c WHERE c.chassis_id = 5007;
+INSERT INTO sal_sales_order (sal_sales_order_id, adm_company_id, adm_dealer_id, branch_id, order_type, sale_order_no, sale_order_date,
+  pre_enquiry_id, mst_customer_id, mst_material_id, amount, status) VALUES
+ (5033, 1, 1, 1, 'TRACTOR', 'SO/5033', CURDATE() - INTERVAL 2 DAY, 0, 2, 3, 772800.00, 'OPEN');
+
 -- Invoices (vehicle sale invoices: invoice_type SALE / FM); 5008 and 5013 are credit bills
 INSERT INTO trn_sale_invoice (trn_sale_invoice_id, adm_company_id, adm_dealer_id, branch_id, business, invoice_type, sal_sales_order_id,
   invoice_no, invoice_date, mst_customer_id, chasis_no, grand_total, is_credit, date_delivered, status)
