@@ -788,6 +788,7 @@ BEGIN
   DECLARE v_alt_status, v_so_status, v_lead_stage, v_lead_status VARCHAR(20);
   DECLARE v_date, v_alt_date DATETIME;
   DECLARE v_alt_date_txt VARCHAR(20) DEFAULT '';
+  DECLARE v_ret_date_txt VARCHAR(20) DEFAULT '';
 
   DROP TEMPORARY TABLE IF EXISTS tmp_sal_dc;
   CREATE TEMPORARY TABLE tmp_sal_dc AS
@@ -849,6 +850,10 @@ BEGIN
                            WHERE dc.chassis_id = v_chassis AND dc.status <> 'CANCELLED')) THEN SET v_res = -9;
     ELSEIF DATE(v_date) < DATE(v_alt_date) THEN
       SET v_res = -15, v_alt_date_txt = DATE_FORMAT(v_alt_date, '%d-%m-%Y');
+    ELSEIF v_dc = 0 AND DATE(v_date) < (SELECT DATE(MAX(r.return_date)) FROM trn_vehicle_return_customer r
+                                         WHERE r.chasis_no = v_alt_chasis AND r.status = 'APPROVED') THEN
+      SET v_res = -16, v_ret_date_txt = (SELECT DATE_FORMAT(MAX(r.return_date), '%d-%m-%Y') FROM trn_vehicle_return_customer r
+                                          WHERE r.chasis_no = v_alt_chasis AND r.status = 'APPROVED');
     END IF;
 
     IF v_res = 0 THEN
@@ -925,7 +930,7 @@ BEGIN
 
   IF v_res < 0 THEN
     ROLLBACK;
-    SELECT v_res AS result, v_alt_date_txt AS allotment_date, '' AS return_date;
+    SELECT v_res AS result, v_alt_date_txt AS allotment_date, v_ret_date_txt AS return_date;
   ELSE
     COMMIT;
     SELECT IF(n > 0, n, -2) AS result, '' AS allotment_date, '' AS return_date;
