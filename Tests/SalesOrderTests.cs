@@ -7,7 +7,7 @@ namespace Zalbevan.CDMS.Tests
 {
     /// <summary>
     /// Jobs J06-J08: sales orders, allotment of tractors to them, delivery challans. Each test uses
-    /// its own seed leads (3001-3012) and tractors (ZTS3001-ZTS3012) of dealer 1 (Database/seed/003_salesorders.sql);
+    /// its own seed leads (3001-3012) and tractors (ZTS3001-ZTS3014) of dealer 1 (Database/seed/003_salesorders.sql);
     /// the machine ZMC6000004 is Database/seed/006_receiving.sql's.
     /// </summary>
     public class SalesOrderTests
@@ -118,6 +118,7 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("$200", (string)details["Type"]);
             var tractor = JObject.Parse((string)details["Text"]);
             Assert.Equal("ZES3001", (string)tractor["EngineNo"]);
+            Assert.Equal(DateTime.Today.AddDays(-28).ToString("dd-MM-yyyy"), (string)tractor["PDIDate"]);
             Assert.Equal(3, ((JArray)tractor["OEDetails"]).Count);
 
             var res = Allot(order, "ZTS3001");
@@ -157,6 +158,9 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("$400|This tractor is in Haryana Tractor House stock", details("ZTC0000007"));
             Assert.Equal("$400|This tractor has been transferred to you but pending for Receiving and PDI process", details("ZTS3012"));
             Assert.Equal("$400| This tractor chassis no is wrong", details("NOSUCHCHASSIS"));
+            Assert.Equal("$400|This Tractor received but pending for PDI", details("ZTS3013"));
+            Assert.Equal("$400|Please complete the Re PDI of this chassis number before starting the allotment process", details("ZTS3014"));
+            Assert.Equal("$400|PDI not completed for this Chassis Number", (string)Allot(order, "ZTS3013")["Type"]);
 
             Assert.StartsWith("$400|Allotment Date should be greater than or equal to Sales Term Date", (string)Allot(order, "ZTS3002", "01-01-2020")["Type"]);
             Assert.Equal("IN_STOCK", Api.Db("SELECT status FROM trn_chassis WHERE chasis_no = 'ZTS3002'"));

@@ -12,7 +12,8 @@ namespace Zalbevan.CDMS.Tests
     /// <summary>
     /// Sync jobs J30-J33 on the sync area's own seed rows (Database/seed/009_sync.sql): dealer 9001 with its
     /// principal (user 9001, employee 9003), its sales executive (user 9002, employee 9004), his tractor lead 9001
-    /// and farm machinery lead 9002, and his notifications 9001 (unread) and 9002 (read).
+    /// and farm machinery lead 9002, his invoiced lead 9003 (20,000 received on the order, 5,000 on the invoice), and his
+    /// notifications 9001 (unread) and 9002 (read).
     /// </summary>
     public class SyncTests
     {
@@ -140,6 +141,7 @@ namespace Zalbevan.CDMS.Tests
             var fm = t["Prospects"].Single(p => (string)p["ProspectCode"] == LeadNo(9002));
             Assert.Equal("ZR 7 Rotavator", (string)fm["MachineryModelName"]);
             Assert.Equal("Sukhwinder Mann", (string)fm["CustomerName"]);
+            Assert.Equal(25000m, (decimal)t["Prospects"].Single(p => (string)p["ProspectCode"] == LeadNo(9003))["PaidAmount"]);
             var read = t["NotificationList"].Single(n => (int)n["Id"] == 9002);
             Assert.Equal("Y", (string)read["IsRead"]);
             Assert.Equal(9004, (int)t["TargetList"].Single()["EmployeeId"]);

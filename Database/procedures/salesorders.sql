@@ -459,7 +459,9 @@ DELIMITER $$
 -- Tractor (chassis) details for allotment to a sales order. Result: 1 found and free for this
 -- order; -1 invalid user; -2 invalid sales term; -3 in another dealer's stock (dealercode names
 -- it); -5 allotted to another customer (customerName); -7 delivered to a customer; -9 wrong
--- chassis number; -15 transferred to the dealer, not yet received. Result set 2: its OE items;
+-- chassis number; -15 transferred to the dealer, not yet received; -4 received, its PDI pending;
+-- -12 its PDI failed (srv_pdi pdi_status 0): waits for the PDI job card or the re-PDI after it. A chassis
+-- with no PDI (opening stock) is free. pdi_date: its last PDI's. Result set 2: its OE items;
 -- result set 3 (p_with_mach): the machinery chassis.
 DROP PROCEDURE IF EXISTS sal_tractor_details $$
 CREATE PROCEDURE sal_tractor_details(IN p_type VARCHAR(10), IN p_user INT, IN p_dealer INT, IN p_company INT,
@@ -472,9 +474,14 @@ BEGIN
   DECLARE v_cust VARCHAR(200) DEFAULT '';
   DECLARE v_store VARCHAR(200) DEFAULT '';
   DECLARE v_alt_so INT;
+  DECLARE v_pdi_st CHAR(1);
+  DECLARE v_pdi_ok, v_pdi_cnt INT;
+  DECLARE v_pdi_date DATETIME;
 
   SELECT MAX(c.chassis_id), MAX(c.adm_dealer_id), MAX(c.status) INTO v_chassis, v_ch_dealer, v_ch_status
     FROM trn_chassis c WHERE c.chasis_no = TRIM(p_chasis);
+  SELECT MAX(p.status), MAX(p.pdi_status), MAX(p.pdi_count), MAX(p.pdi_date) INTO v_pdi_st, v_pdi_ok, v_pdi_cnt, v_pdi_date
+    FROM srv_pdi p WHERE p.pdi_id = (SELECT MAX(x.pdi_id) FROM srv_pdi x WHERE x.chasis_no = TRIM(p_chasis));
   IF fn_psl_valid_user(p_user, p_dealer, p_company) = 0 THEN
     SET v_res = -1;
   ELSEIF NOT EXISTS (SELECT 1 FROM sal_sales_order s WHERE s.sal_sales_order_id = p_so AND s.adm_dealer_id = p_dealer
@@ -498,11 +505,15 @@ BEGIN
     IF IFNULL(v_alt_so, 0) <> p_so THEN SET v_res = -5; END IF;
   ELSEIF v_ch_status <> 'IN_STOCK' THEN
     SET v_res = -9;
+  ELSEIF v_pdi_st = 'P' AND v_pdi_cnt = 0 THEN
+    SET v_res = -4;
+  ELSEIF v_pdi_st = 'P' OR v_pdi_ok = 0 THEN
+    SET v_res = -12;
   END IF;
 
   SELECT v_res AS result, IFNULL(v_cust, '') AS customerName, IFNULL(v_store, '') AS dealercode,
          c.chasis_no, c.engine_no AS eng_no, mo.name, c.mst_model_id, c.mst_material_id, m.material_code,
-         co.name AS colour, DATE_FORMAT(c.grn_date, '%d-%m-%Y') AS pdi_date,
+         co.name AS colour, DATE_FORMAT(v_pdi_date, '%d-%m-%Y') AS pdi_date,
          DATE_FORMAT(c.grn_date, '%d-%m-%Y') AS ReceivingDate, DATE_FORMAT(s.sale_order_date, '%d-%m-%Y') AS sale_term_date
     FROM (SELECT 1) x
     LEFT JOIN trn_chassis c ON c.chassis_id = v_chassis AND v_res > 0
@@ -521,7 +532,8 @@ BEGIN
 
   IF p_with_mach = 1 THEN
     SELECT c.chasis_no, c.engine_no AS eng_no, mo.name, c.mst_model_id, c.mst_material_id, m.material_code,
-           co.name AS colour, DATE_FORMAT(c.grn_date, '%d-%m-%Y') AS pdi_date
+           co.name AS colour, DATE_FORMAT((SELECT p.pdi_date FROM srv_pdi p WHERE p.pdi_id = (SELECT MAX(x.pdi_id) FROM srv_pdi x
+             WHERE x.chasis_no = c.chasis_no)), '%d-%m-%Y') AS pdi_date
       FROM trn_chassis c
       LEFT JOIN mst_model mo ON mo.mst_model_id = c.mst_model_id
       LEFT JOIN mst_material m ON m.mst_material_id = c.mst_material_id
@@ -556,7 +568,8 @@ END $$
 -- ALLOTTED, and the lead's salesman gets a notification. Result: the allotment id; -1 invalid
 -- user; -2 invalid sales term or allotment; -3 delivery challan already done; -4 chassis allotted
 -- elsewhere; -5 unknown chassis; -6 chassis not in this dealer's stock; -8 the order already has
--- an allotment; -10 allotment date before the sales term date or the tractor's receiving date.
+-- an allotment; -7 its last PDI pending or failed (srv_pdi); -10 allotment date before the sales
+-- term date or the tractor's receiving date.
 DROP PROCEDURE IF EXISTS sal_save_allotment $$
 CREATE PROCEDURE sal_save_allotment(IN p_type VARCHAR(10), IN p_user INT, IN p_branch INT, IN p_dealer INT,
   IN p_company INT, IN p_so INT, IN p_chasis VARCHAR(50), IN p_colour VARCHAR(50), IN p_engine VARCHAR(50),
@@ -602,6 +615,9 @@ BEGIN
     SET v_res = -4;
   ELSEIF IFNULL(v_ch_dealer, 0) <> p_dealer OR (v_ch_status <> 'IN_STOCK' AND v_chassis <> IFNULL(v_old_chassis, 0)) THEN
     SET v_res = -6;
+  ELSEIF EXISTS (SELECT 1 FROM srv_pdi p WHERE p.pdi_id = (SELECT MAX(x.pdi_id) FROM srv_pdi x WHERE x.chasis_no = TRIM(p_chasis))
+                    AND (p.status = 'P' OR p.pdi_status = 0)) THEN
+    SET v_res = -7;
   ELSEIF DATE(v_date) < DATE(v_so_date) OR (v_grn IS NOT NULL AND DATE(v_date) < DATE(v_grn)) THEN
     SET v_res = -10;
   END IF;

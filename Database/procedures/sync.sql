@@ -369,7 +369,8 @@ END $$
 -- files, 8 delivery challan files, 9 delivery checklist, 10 allotment files. Sets 1-10 hold the latest
 -- sales order (not cancelled) of each lead with its allotment, challan and invoice: the sales-order area's
 -- sal_* tables and trn_sale_invoice, read through the invoices area's v_inv_sale_doc and inv_emit_set
--- (procedures/invoices.sql).
+-- (procedures/invoices.sql). paid_amt: in set 1 the receipts against the sales order, in set 4 those against
+-- its invoices (the repository adds the two).
 DROP PROCEDURE IF EXISTS sync_transaction_sets $$
 CREATE PROCEDURE sync_transaction_sets()
 BEGIN
@@ -383,7 +384,11 @@ BEGIN
    GROUP BY so.pre_enquiry_id;
 
   SELECT s.so_enquiry_id AS en_id, s.SalesOrderId AS so_id, s.so_doc_no AS so_code, s.so_time,
-         s.so_grand_total AS total_amt, s.margin_amount AS margin_amt, s.exchange_price AS exchange_amt, s.paid_amt,
+         s.so_grand_total AS total_amt, s.margin_amount AS margin_amt, s.exchange_price AS exchange_amt,
+         IFNULL((SELECT SUM(rd.received_amount) FROM rcp_receipt_dncn_hdr rh
+           JOIN rcp_reference_type rt ON rt.rcp_reference_type_id = rh.reference_type_id AND rt.ref_kind = 'SALE_ORDER'
+           JOIN rcp_receipt_dncn_dtl rd ON rd.receipt_dncn_hdr_id = rh.rcp_receipt_dncn_hdr_id
+          WHERE rh.adm_dealer_id = s.so_dealer_id AND rh.reference_id = s.SalesOrderId), 0) AS paid_amt,
          IFNULL(s.payment_mode_id, 0) AS payment_mode_id, IFNULL(s.payment_mode_name, '') AS payment_mode_name,
          IFNULL(s.exp_pay_date, '') AS exp_pay_date, IFNULL(s.finance_scheme_id, 0) AS finance_scheme_id,
          IFNULL(s.finance_scheme_name, '') AS finance_scheme_name, IFNULL(s.finance_location, '') AS finance_location,
@@ -422,7 +427,10 @@ BEGIN
          DATE_FORMAT(i.c_time, '%d-%m-%Y %H:%i') AS c_time, IFNULL(i.payment_mode_id, 0) AS payment_mode_id,
          IFNULL(pm.ref_list_name, '') AS payment_mode_name, IFNULL(i.finance_scheme_id, 0) AS finance_scheme_id,
          IFNULL(fs.name, '') AS finance_scheme_name, IFNULL(i.finance_location, '') AS finance_location, IFNULL(i.tax_id, 0) AS tax_id,
-         i.tax_amount, i.is_performa, s.paid_amt, i.grand_total
+         i.tax_amount, i.is_performa, s.paid_amt - IFNULL((SELECT SUM(rd.received_amount) FROM rcp_receipt_dncn_hdr rh
+           JOIN rcp_reference_type rt ON rt.rcp_reference_type_id = rh.reference_type_id AND rt.ref_kind = 'SALE_ORDER'
+           JOIN rcp_receipt_dncn_dtl rd ON rd.receipt_dncn_hdr_id = rh.rcp_receipt_dncn_hdr_id
+          WHERE rh.adm_dealer_id = s.so_dealer_id AND rh.reference_id = s.SalesOrderId), 0) AS paid_amt, i.grand_total
     FROM tmp_inv_so t JOIN v_inv_sale_doc s ON s.SalesOrderId = t.so_id
     JOIN trn_sale_invoice i ON i.trn_sale_invoice_id = s.invoice_id
     LEFT JOIN adm_reference_list pm ON pm.ref_list_id = i.payment_mode_id

@@ -56,8 +56,15 @@ SELECT x.id, 1, CONCAT('ZTS', x.id), CONCAT('ZES', x.id), m.mst_material_id, m.m
         UNION ALL SELECT 3005, 'ZT45-4WD-BLU', 1, 'IN_STOCK' UNION ALL SELECT 3006, 'ZT45-2WD-RED', 1, 'IN_STOCK'
         UNION ALL SELECT 3007, 'ZT30-2WD-BLU', 1, 'IN_STOCK' UNION ALL SELECT 3008, 'ZT45-2WD-RED', 1, 'IN_STOCK'
         UNION ALL SELECT 3009, 'ZT30-4WD-RED', 1, 'IN_STOCK' UNION ALL SELECT 3010, 'ZT45-2WD-BLU', 1, 'IN_STOCK'
-        UNION ALL SELECT 3011, 'ZT45-2WD-RED', 1, 'IN_STOCK' UNION ALL SELECT 3012, 'ZT45-2WD-RED', 1, 'IN_TRANSIT') x
+        UNION ALL SELECT 3011, 'ZT45-2WD-RED', 1, 'IN_STOCK' UNION ALL SELECT 3012, 'ZT45-2WD-RED', 1, 'IN_TRANSIT'
+        UNION ALL SELECT 3013, 'ZT45-2WD-RED', 1, 'IN_STOCK' UNION ALL SELECT 3014, 'ZT45-2WD-RED', 1, 'IN_STOCK') x
   JOIN mst_material m ON m.material_code = x.mat;
+-- Their PDIs (the rest came as opening stock, without one): ZTS3001 passed two days after receiving, ZTS3013
+-- waits for its PDI, ZTS3014 failed it and had its PDI job card: it waits for the re-PDI
+INSERT INTO srv_pdi (adm_company_id, adm_dealer_id, branch_id, chasis_no, grn_id, status, pdi_no, pdi_date, pdi_count, pdi_status, c_by)
+VALUES (1, 1, 1, 'ZTS3001', 0, 'D', 'PDI/D1001/03001', CURDATE() - INTERVAL 28 DAY, 0, 1, 2),
+       (1, 1, 1, 'ZTS3013', 0, 'P', NULL, NULL, 0, NULL, 2),
+       (1, 1, 1, 'ZTS3014', 0, 'P', 'PDI/D1001/03014', CURDATE() - INTERVAL 28 DAY, 1, 0, 2);
 INSERT INTO trn_chassis_oe_item (chassis_id, make_group_id, make_id, tyre_type_id, serial_no, specification)
 SELECT c.chassis_id, g.grp, g.mk, g.tt, CONCAT(g.pfx, c.chassis_id), g.spec
   FROM trn_chassis c

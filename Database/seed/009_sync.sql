@@ -321,8 +321,26 @@ SELECT 9002, 1, 9001, 9001, CONCAT('D9001/ENQ/', fn_psl_fin_year(CURDATE() - INT
        CURDATE() - INTERVAL 2 DAY, 'FM', 'Sukhwinder', 'Mann', 'Joginder Mann', '9888009002', NULL, 3, 9001,
        CURDATE() + INTERVAL 40 DAY, 'Khanna', 'Near Mandi', 1, 1, 2, 3, 2, 2, '141401', NULL, 0, 9004,
        'N', NULL, 4, 1700000009002, 6, 'C', 'ENQUIRY', 9002;
+-- and a tractor lead of his won and invoiced: 20,000 received against its sales order, 5,000 against its invoice
+INSERT INTO pre_enquiry (pre_enquiry_id, adm_company_id, adm_dealer_id, branch_id, enquiry_no, enquiry_date, enquiry_type,
+  firstname, lastname, fathername, mob_number, mst_language_id, mst_model_id, address1, mst_state_id, mst_district_id,
+  mst_tehsil_id, mst_village_id, pincode, mst_employee_id, current_status, current_stage, c_by)
+SELECT 9003, 1, 9001, 9001, CONCAT('D9001/ENQ/', fn_psl_fin_year(CURDATE() - INTERVAL 20 DAY), '/00003'), CURDATE() - INTERVAL 20 DAY,
+       'TRACTOR', 'Paramjit', 'Grewal', 'Ajit Grewal', '9888009003', 3, 3, 'Ward 7', 1, 1, 2, 3, '141401', 9004, 'WON', 'CLOSED', 9002;
 INSERT INTO pre_doc_sequence (adm_dealer_id, doc_type, fin_year, last_no)
-SELECT 9001, 'ENQ', fn_psl_fin_year(CURDATE()), 2;
+SELECT 9001, 'ENQ', fn_psl_fin_year(CURDATE()), 3;
+INSERT INTO sal_sales_order (sal_sales_order_id, adm_company_id, adm_dealer_id, branch_id, order_type, sale_order_no, sale_order_date,
+  pre_enquiry_id, mst_model_id, amount, customer_name, status, c_by)
+VALUES (9001, 1, 9001, 9001, 'TRACTOR', 'D9001/SO/00001', CURDATE() - INTERVAL 15 DAY, 9003, 3, 700000, 'Paramjit Grewal', 'INVOICED', 9002);
+INSERT INTO trn_sale_invoice (trn_sale_invoice_id, adm_company_id, adm_dealer_id, branch_id, invoice_type, sal_sales_order_id,
+  pre_enquiry_id, invoice_no, invoice_date, grand_total, customer_name, c_by)
+VALUES (9001, 1, 9001, 9001, 'SALE', 9001, 9003, 'D9001/INV/00001', CURDATE() - INTERVAL 5 DAY, 700000, 'Paramjit Grewal', 9002);
+INSERT INTO rcp_receipt_dncn_hdr (rcp_receipt_dncn_hdr_id, adm_company_id, adm_dealer_id, branch_id, module_code, document_no,
+  document_date, reference_type_id, reference_id, invoice_amount, total_amount, payable_amount, c_by)
+VALUES (9001, 1, 9001, 9001, 'SAL', 'D9001/REC/00001', CURDATE() - INTERVAL 15 DAY, 1, 9001, 700000, 20000, 680000, 9002),
+       (9002, 1, 9001, 9001, 'SAL', 'D9001/REC/00002', CURDATE() - INTERVAL 5 DAY, 2, 9001, 700000, 5000, 675000, 9002);
+INSERT INTO rcp_receipt_dncn_dtl (receipt_dncn_hdr_id, payment_mode_id, payment_date, received_amount) VALUES
+ (9001, 4, CURDATE() - INTERVAL 15 DAY, 20000), (9002, 4, CURDATE() - INTERVAL 5 DAY, 5000);
 
 -- Notifications of the sales executive: one unread, one read
 INSERT INTO pre_notification (notify_id, adm_company_id, adm_dealer_id, mst_employee_id, pre_enquiry_id, nc_type, nc_content,
