@@ -62,6 +62,11 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("DONE|12001,12002|4|Y|N", Api.Db("SELECT CONCAT_WS('|', status, check_list, hours_reading, e_install, farmer_kit) FROM sal_install_process WHERE sal_install_process_id = @p0", 12004));
             Assert.Equal(DateTime.Today.AddDays(90), (DateTime)Api.Db("SELECT next_service_due_date FROM sal_install_process WHERE sal_install_process_id = @p0", 12004));
             Assert.DoesNotContain(List("GetInstallListNew").InstallList, i => i.InstallId == 12004);
+            // the service side: install hours on the tractor's lookup, the next service due in the follow-ups
+            var tractor = JArray.Parse(Post("Service/GetTractorCustomerDetailsNew", new { UserId = 2, BranchId = 1, DealerId = 1, CompanyId = 1, ChasisNo = "ZTI12003" }).Text)[0];
+            Assert.Equal(4, (int)tractor["InstallHours"]);
+            var due = JArray.Parse(Post("Service/GetServiceFollowUps", new { UserId = 2, BranchId = 1, DealerId = 1, CompanyId = 1, FromDate = "", ToDate = "", SearchString = "ZTI12003" }).Text);
+            Assert.Equal(Day(90), (string)due.Single()["ServiceDueDate"]);
         }
 
         [Fact]

@@ -45,6 +45,8 @@ namespace Zalbevan.CDMS.Tests
         [Fact]
         public void J19_job_card_opened_listed_and_closed_with_parts_out_of_stock()
         {
+            Api.Post("API/CDMS/Sales/SaveWarrantyCoupon", new { UserId = 2, CompanyId = 1, DealerId = 1, Remarks = "", Vehicle = new { Vin = "ZTC7000001" },
+                Warranty = new { Period = "48 months", StartDate = "2026-05-10", EndDate = "2030-05-09", Type = "Extended", Coverage = "Full", ServiceNetwork = "All" } });
             var saved = Ok(Call("SaveServiceJobCardStage1New", Card("ZTC7000001", 19001)))[0];
             int id = (int)saved["JobCardId"];
             Assert.Equal(19001L, (long)saved["SyncId"]);
@@ -54,6 +56,16 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("1", (string)card["Stage"]);
             Assert.Equal("Harpal Singh", (string)card["CustomerName"]);   // the tractor's owner, from the chassis
             Assert.Equal("Smoke", (string)card["Complaints"][0]["ComplaintName"]);
+            Assert.Equal(1, (int)card["ExtendedWarranty"]);                  // the tractor's extended-warranty coupon
+            Assert.Equal("09-05-2030", (string)card["WarrantyDate"]);
+
+            // accessories (multipart, which needs the ASP.NET host: through the service), in the controller's result codes
+            var service = (IServiceManagementService)GlobalConfiguration.Configuration.DependencyResolver.GetService(typeof(IServiceManagementService));
+            Func<int, int, int> accessory = (material, row) => service.AddServiceJobCardStage1Accessory(new M_AddServiceJobCardStage1Accessory {
+                UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1, JobCardId = id, AccessoryId = material, QTY = 1, Context = "A", JobCardAccessoryId = row });
+            int toolkit = Spare("SP-AF-002");
+            Assert.True(accessory(toolkit, 0) > 0);
+            Assert.Equal(new[] { -6, -5, -4 }, new[] { accessory(toolkit, 0), accessory(999999, 0), accessory(toolkit, 999999) });
 
             // a complaint's picture (uploaded by multipart, which needs the ASP.NET host: put in here) is taken off by the complaint's id
             int complaint = (int)card["Complaints"][0]["JobCardComplaintId"];
@@ -79,6 +91,8 @@ namespace Zalbevan.CDMS.Tests
             int id = (int)Ok(Call("SaveServiceJobCardStage1New", Card("ZTC7000002", 20001)))[0]["JobCardId"];
             Ok(Call("SaveJobcardCloseNew", Close(id, Spare("SP-OF-001"), 1)));
             int jobId = (int)Api.Scalar("SELECT srv_jobcard_job_dtl_id FROM srv_jobcard_job_dtl WHERE jobcard_id = @id AND is_active = 1", new MySqlParameter("@id", id));
+            Ok(Call("SaveJobcardJobsAtInvoiceNew", new object[] { new { UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1, JobcardId = id,
+                Jobs = new[] { new { OperationCodeId = 7003, JobDescriptionId = 7003, Sublet = "N" } } } }));   // a warranty job (the operation's bill-to)
             var inv = Ok(Call("SaveServiceInvoiceNew", new object[] { new {
                 UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1, JobcardId = id, InvoiceDate = "2026-12-10T16:00:00", IsPerforma = "N",
                 BillRegLab = 1700, BillTaxLab = 306, TotalValue = 2006, FinalInvoice = 2006, ModeOfPaymentId = 4,
@@ -101,6 +115,13 @@ namespace Zalbevan.CDMS.Tests
             var data = service.GetInvoiceDetails(new M_JobcardInvoicePDF_Request { UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1, JobcardId = id, InvoiceId = invoiceId }, ref res, ref pdf, ref mail);
             Assert.Equal(81.00m, data.PartTaxes.Single().TaxAmount);
             Assert.Equal(450.00m, data.lstLabPartTax.Single().TaxAmount);
+            Assert.Equal(531.00m + 2006.00m, data.Tot_HsnSac_Total);   // the HSN/SAC summary leaves the warranty job out
+
+            // the service lookup and history: hours driven at this visit (not the next due hours), the sub-type's name
+            var lookup = JArray.Parse((string)Call("GetTractorCustomerDetailsNew", new { UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1, ChasisNo = "ZTC7000002" })["Text"])[0];
+            Assert.Equal(300, (int)lookup["LastServiceHours"]);
+            long vehicle = Convert.ToInt64(Api.Db("SELECT chassis_id FROM trn_chassis WHERE chasis_no = 'ZTC7000002'"));
+            Assert.Equal("Periodic Service", (string)Ok(Call("GetServiceHistory", new { VehicleId = vehicle }))[0]["ServiceSubType"]);
         }
 
         [Fact]

@@ -23,12 +23,12 @@ SELECT j.srv_jobcard_id, j.jobcard_no, j.is_inside, j.jobcard_status, j.cust_id,
        j.brought_by, j.brought_by_phone,
        DATE_FORMAT(ch.sale_date, '%d-%m-%Y') AS purchase_date, DATE_FORMAT(ch.sale_date, '%d-%m-%Y') AS sales_date,
        j.job_type_id, j.service_type_id, CAST(SUBSTRING_INDEX(NULLIF(j.service_subtypes, ''), ',', 1) AS INT) AS service_subtype_id,
-       j.service_class_id, j.branch_id, NULL AS install_hours, NULL AS pdi_hours,
+       j.service_class_id, j.branch_id, ch.install_hours, NULL AS pdi_hours,
        DATE_FORMAT(j.service_due_date, '%d-%m-%Y') AS service_due_date, j.service_hours,
        j.isRepairAlongService, j.appointment_no, j.warranty_type_id,
-       DATE_FORMAT(DATE_ADD(ch.sale_date, INTERVAL 2 YEAR), '%d-%m-%Y') AS warranty_date,
+       DATE_FORMAT(GREATEST(DATE_ADD(ch.sale_date, INTERVAL 2 YEAR), IFNULL(wc.end_date, ch.sale_date)), '%d-%m-%Y') AS warranty_date,
        p.hours_driven AS prev_service_hours, DATE_FORMAT(p.failure_date, '%d-%m-%Y') AS prev_failure_date, p.failure_hours AS prev_failure_hours,
-       'N' AS ExtendedWarranty,
+       IF(wc.end_date > DATE_ADD(ch.sale_date, INTERVAL 2 YEAR), 1, 0) AS ExtendedWarranty,
        (SELECT COUNT(*) FROM srv_jobcard x WHERE x.chasis_no = j.chasis_no AND x.srv_jobcard_id < j.srv_jobcard_id AND x.job_type_id = 2) AS PostSeasonServiceCount,
        (SELECT COUNT(*) FROM srv_jobcard x WHERE x.chasis_no = j.chasis_no AND x.srv_jobcard_id < j.srv_jobcard_id AND x.service_type_id = 1) AS FreeServicesCount,
        IF(j.job_type_id = 2, 'Y', 'N') AS isPostSeason, IF(j.service_type_id = 1, 'Y', 'N') AS isFreeServices,
@@ -43,6 +43,8 @@ SELECT j.srv_jobcard_id, j.jobcard_no, j.is_inside, j.jobcard_status, j.cust_id,
   LEFT JOIN mst_village v ON v.mst_village_id = c.mst_village_id
   LEFT JOIN mst_model m ON m.mst_model_id = j.mst_model_id
   LEFT JOIN trn_chassis ch ON ch.chasis_no = j.chasis_no
+  LEFT JOIN (SELECT w.vin, MAX(COALESCE(w.warranty_end_date, w.warranty_start_date + INTERVAL w.warranty_period_months MONTH)) AS end_date
+               FROM trn_warranty_coupon w GROUP BY w.vin) wc ON wc.vin = j.chasis_no
   LEFT JOIN srv_jobcard p ON p.srv_jobcard_id = (SELECT MAX(y.srv_jobcard_id) FROM srv_jobcard y
                                                   WHERE y.chasis_no = j.chasis_no AND y.srv_jobcard_id < j.srv_jobcard_id);
 
@@ -557,7 +559,8 @@ BEGIN
 END$$
 DELIMITER ;
 
--- An accessory (checklist item: a material) on a stage I job card, with its pictures; result: the accessory row id
+-- An accessory (checklist item: a material) on a stage I job card, with its pictures; result: the accessory row id,
+-- -4 an accessory row not on the job card, -5 an unknown material, -6 the material already on the job card
 DROP PROCEDURE IF EXISTS usp_api_save_jobcard_stage1_accessory_get;
 DELIMITER $$
 CREATE PROCEDURE usp_api_save_jobcard_stage1_accessory_get(IN user_id INT, IN dealer_id INT, IN company_id INT, IN jobcard_id INT,
@@ -569,7 +572,9 @@ BEGIN
   IF fn_psl_valid_user(user_id, dealer_id, company_id) = 0 THEN SELECT -1 AS result;
   ELSEIF v_status IS NULL THEN SELECT -2 AS result;
   ELSEIF v_status <> '1' THEN SELECT -3 AS result;
-  ELSEIF NOT EXISTS (SELECT 1 FROM mst_material m WHERE m.mst_material_id = checklist_id) THEN SELECT -4 AS result;
+  ELSEIF v_id > 0 AND NOT EXISTS (SELECT 1 FROM srv_jobcard_accessories a WHERE a.srv_jobcard_accessories_id = v_id AND a.jobcard_id = jobcard_id) THEN SELECT -4 AS result;
+  ELSEIF NOT EXISTS (SELECT 1 FROM mst_material m WHERE m.mst_material_id = checklist_id) THEN SELECT -5 AS result;
+  ELSEIF EXISTS (SELECT 1 FROM srv_jobcard_accessories a WHERE a.jobcard_id = jobcard_id AND a.material_id = checklist_id AND a.is_active = 1 AND a.srv_jobcard_accessories_id <> v_id) THEN SELECT -6 AS result;
   ELSE
     IF v_id > 0 THEN
       UPDATE srv_jobcard_accessories a SET a.material_id = checklist_id, a.qty = COALESCE(checklist_qty, 1), a.context = checklist_context
@@ -1350,9 +1355,9 @@ BEGIN
     SELECT x.hsn_sac, SUM(x.taxable) AS taxable, x.rate / 2 AS cgst_rate, x.rate / 2 AS sgst_rate, 0 AS igst_rate,
            ROUND(SUM(x.tax) / 2, 2) AS cgst_amt, ROUND(SUM(x.tax) / 2, 2) AS sgst_amt, 0 AS igst_amt, SUM(x.total) AS total_amount
       FROM (SELECT hsn_code AS hsn_sac, qty * sell_price - disc_amount AS taxable, tax_percent AS rate, tax_amount AS tax, total_amount AS total
-              FROM v_srv_jc_part WHERE jobcard_id = p_jc
+              FROM v_srv_jc_part WHERE jobcard_id = p_jc AND bill_to = 1
             UNION ALL
-            SELECT sac_code, units * job_rate - disc_amount, tax_percent, tax_amount, total_amount FROM v_srv_jc_job WHERE jobcard_id = p_jc AND sublet <> 'Y') x
+            SELECT sac_code, units * job_rate - disc_amount, tax_percent, tax_amount, total_amount FROM v_srv_jc_job WHERE jobcard_id = p_jc AND sublet <> 'Y' AND bill_to = 1) x
      GROUP BY x.hsn_sac, x.rate;
     SELECT x.tax_percent, SUM(x.tax_amount) AS tax_amount, x.is_hsn
       FROM (SELECT tax_percent, tax_amount, 1 AS is_hsn FROM v_srv_jc_part WHERE jobcard_id = p_jc AND bill_to = 1

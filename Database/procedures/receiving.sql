@@ -1039,19 +1039,19 @@ BEGIN
            IFNULL(cu.father_name, '') AS fathername, IFNULL(ap.appointment_no, '') AS appointment_no, fn_rcv_dmy(ap.appointment_date) AS appointment_date,
            IFNULL(cu.mob_number, '') AS mob_number, c.chasis_no, IFNULL(c.engine_no, '') AS engine_no, IFNULL(c.reg_no, '') AS reg_no,
            fn_rcv_dmy(c.sale_date) AS sale_date, IFNULL(md.name, '') AS model_no, IFNULL(c.mst_model_id, 0) AS mst_model_id,
-           IFNULL(col.name, '') AS vehicle_color, IFNULL(IFNULL(lj.service_hours, lj.hours_driven), 0) AS last_service_hours,
+           IFNULL(col.name, '') AS vehicle_color, IFNULL(lj.hours_driven, 0) AS last_service_hours,
            IFNULL(st.name, '') AS state, IFNULL(di.name, '') AS district, IFNULL(te.name, '') AS tehsil, IFNULL(vi.name, '') AS village,
            '' AS block, IFNULL(pc.post, '') AS post, IFNULL(cu.pincode, '') AS pincode,
            fn_rcv_dmy(lj.job_date) AS last_service_date, IFNULL(lst.name, '') AS last_service_type, IFNULL(c.install_hours, 0) AS install_hours,
            IFNULL(m.material_code, '') AS material_code, IFNULL(c.mst_material_id, 0) AS material_id,
-           fn_rcv_dmy(c.sale_date + INTERVAL 2 YEAR) AS warranty_date,
+           fn_rcv_dmy(GREATEST(c.sale_date + INTERVAL 2 YEAR, IFNULL(wc.end_date, c.sale_date))) AS warranty_date,
            IFNULL(pj.hours_driven, 0) AS prev_service_hours, IFNULL(fj.failure_hours, 0) AS prev_failure_hours,
            fn_rcv_dmy(fj.failure_date) AS prev_failure_date, IFNULL(lj.hours_driven, 0) AS hours_driven,
            fn_rcv_dmy(lj.service_due_date) AS service_due_date, IFNULL(lj.service_hours, 0) AS service_hours,
            IFNULL(ap.appointment_no, '') AS Service_Booking_No,
            IFNULL(cu.mst_state_id, 0) AS mst_state_id, IFNULL(cu.mst_district_id, 0) AS mst_district_id,
            IFNULL(cu.mst_tehsil_id, 0) AS mst_tehsil_id, IFNULL(cu.mst_village_id, 0) AS mst_village_id,
-           IFNULL(c.pdi_hours, 0) AS pdi_hours, 'N' AS ExtendedWarranty,
+           IFNULL(c.pdi_hours, 0) AS pdi_hours, IF(wc.end_date > c.sale_date + INTERVAL 2 YEAR, 1, 0) AS ExtendedWarranty,
            x.post_season AS PostSeasonServiceCount, x.free_services AS FreeServicesCount,
            IF(x.post_season = 0, 1, 0) AS isPostSeason, IF(x.free_services < 3 AND c.sale_date + INTERVAL 2 YEAR >= CURDATE(), 1, 0) AS isFreeServices,
            2000 AS WarrantyHours, fn_rcv_dmy(c.sale_date + INTERVAL 1 YEAR) AS PostSeasonWarrantyDate
@@ -1066,6 +1066,8 @@ BEGIN
       LEFT JOIN mst_material m ON m.mst_material_id = c.mst_material_id
       LEFT JOIN mst_model md ON md.mst_model_id = c.mst_model_id
       LEFT JOIN mst_color col ON col.mst_color_id = c.mst_color_id
+      LEFT JOIN (SELECT w.vin, MAX(COALESCE(w.warranty_end_date, w.warranty_start_date + INTERVAL w.warranty_period_months MONTH)) AS end_date
+                   FROM trn_warranty_coupon w WHERE w.vin = TRIM(p_chasis) GROUP BY w.vin) wc ON wc.vin = c.chasis_no
       LEFT JOIN srv_appointment ap ON ap.appointment_id = (SELECT a.appointment_id FROM srv_appointment a
                 WHERE a.chasis_no = c.chasis_no AND a.adm_dealer_id = p_dealer AND a.status = 'O' ORDER BY a.appointment_date DESC LIMIT 1)
       LEFT JOIN tmp_rcv_jc lj ON lj.jobcard_id = (SELECT MAX(j.jobcard_id) FROM tmp_rcv_jc j WHERE j.jobcard_status NOT IN ('1', '2'))
@@ -1076,7 +1078,7 @@ BEGIN
               FROM tmp_rcv_jc j JOIN srv_mst_service_type s ON s.service_type_id = j.service_type_id) x
      WHERE c.chassis_id = v_id;
     SELECT j.jobcard_id, CASE j.job_type_id WHEN 1 THEN 'Service' WHEN 2 THEN 'Repair' WHEN 3 THEN 'PDI' ELSE 'Other' END AS job_type,
-           IFNULL(s.name, '') AS service_type, IFNULL(j.service_subtypes, '') AS service_subtype, fn_rcv_dmy(j.job_date) AS service_date,
+           IFNULL(s.name, '') AS service_type, IFNULL((SELECT GROUP_CONCAT(sst.name ORDER BY FIND_IN_SET(sst.service_subtype_id, j.service_subtypes) SEPARATOR ', ') FROM srv_mst_service_subtype sst WHERE FIND_IN_SET(sst.service_subtype_id, j.service_subtypes)), '') AS service_subtype, fn_rcv_dmy(j.job_date) AS service_date,
            IFNULL(j.hours_driven, 0) AS service_hours, j.jobcard_no, IFNULL(i.invoice_no, '') AS invoice_no, fn_rcv_dmy(i.invoice_date) AS invoice_date,
            IFNULL(i.grand_total, 0) AS invoice_amount, IFNULL(j.service_type_id, 0) AS service_subtype_id
       FROM tmp_rcv_jc j
@@ -1294,7 +1296,7 @@ DROP PROCEDURE IF EXISTS usp_api_service_get_followups_data_HISTORY $$
 CREATE PROCEDURE usp_api_service_get_followups_data_HISTORY(IN vehicleid INT)
 BEGIN
   SELECT CASE j.job_type_id WHEN 1 THEN 'Service' WHEN 2 THEN 'Repair' WHEN 3 THEN 'PDI' ELSE 'Other' END AS job_type,
-         IFNULL(s.name, '') AS service_type, IFNULL(j.service_subtypes, '') AS service_subtype, j.jobcard_no,
+         IFNULL(s.name, '') AS service_type, IFNULL((SELECT GROUP_CONCAT(sst.name ORDER BY FIND_IN_SET(sst.service_subtype_id, j.service_subtypes) SEPARATOR ', ') FROM srv_mst_service_subtype sst WHERE FIND_IN_SET(sst.service_subtype_id, j.service_subtypes)), '') AS service_subtype, j.jobcard_no,
          fn_rcv_dmy(j.job_date) AS service_date, IFNULL(j.hours_driven, 0) AS service_hours,
          IFNULL((SELECT SUM(i.grand_total) FROM srv_invoice i WHERE i.jobcard_id = j.srv_jobcard_id AND i.is_performa = 'N'), 0) AS invoice_amount,
          j.srv_jobcard_id AS jobcard_id
