@@ -157,15 +157,10 @@ BEGIN
                ip.farmer_kit = NULLIF(LEFT(t.farmer_kit, 1), CHAR(0)), ip.check_list = t.check_list,
                ip.done_time = NOW(), ip.u_by = p_user, ip.u_time = NOW()
          WHERE ip.sal_install_process_id = v_ip;
-        -- the service side reads the install hours off the chassis and the next service due from its follow-ups
+        -- the service side reads the install hours off the chassis
         UPDATE sal_install_process ip JOIN sal_delivery_challan dc ON dc.sal_delivery_challan_id = ip.sal_delivery_challan_id
           JOIN trn_chassis c ON c.chasis_no = IF(ip.is_machinery = 'Y', COALESCE(dc.machinery_chasis_no, dc.chasis_no), dc.chasis_no)
            SET c.install_hours = IF(ip.hours_reading REGEXP '^[0-9]+([.][0-9]+)?$', ROUND(ip.hours_reading), c.install_hours)
-         WHERE ip.sal_install_process_id = v_ip;
-        INSERT INTO srv_service_followup (adm_company_id, adm_dealer_id, branch_id, chassis_id, chasis_no, followup_type, service_due_date, comments, c_by)
-        SELECT p_company, p_dealer, dc.branch_id, c.chassis_id, c.chasis_no, 'I', v_due, 'Installation', p_user
-          FROM sal_install_process ip JOIN sal_delivery_challan dc ON dc.sal_delivery_challan_id = ip.sal_delivery_challan_id
-          JOIN trn_chassis c ON c.chasis_no = IF(ip.is_machinery = 'Y', COALESCE(dc.machinery_chasis_no, dc.chasis_no), dc.chasis_no)
          WHERE ip.sal_install_process_id = v_ip;
         SET v_status = 1, v_msg = 'Installation saved', v_saved = v_saved + 1;
       END IF;

@@ -492,7 +492,9 @@ BEGIN
     SELECT c.chassis_id, c.chasis_no, c.sale_date, c.mst_customer_id, c.mst_model_id,
            (SELECT j.srv_jobcard_id FROM srv_jobcard j WHERE j.chasis_no = c.chasis_no ORDER BY j.job_date DESC, j.srv_jobcard_id DESC LIMIT 1) AS last_job_id,
            (SELECT f.srv_service_followup_id FROM srv_service_followup f WHERE f.chassis_id = c.chassis_id AND f.is_active = 'Y'
-             ORDER BY f.c_time DESC, f.srv_service_followup_id DESC LIMIT 1) AS last_fu_id
+             ORDER BY f.c_time DESC, f.srv_service_followup_id DESC LIMIT 1) AS last_fu_id,
+           (SELECT MAX(ip.next_service_due_date) FROM sal_install_process ip JOIN sal_delivery_challan dc ON dc.sal_delivery_challan_id = ip.sal_delivery_challan_id
+             WHERE ip.status = 'DONE' AND c.chasis_no IN (dc.chasis_no, dc.machinery_chasis_no)) AS install_due
       FROM trn_chassis c LEFT JOIN mst_customer cu ON cu.mst_customer_id = c.mst_customer_id
      WHERE c.adm_dealer_id = p_dealer AND c.branch_id = p_branch AND c.status = 'SOLD' AND c.mst_customer_id IS NOT NULL
        AND (IFNULL(p_search, '') = '' OR c.chasis_no LIKE CONCAT('%', p_search, '%') OR cu.customer_name LIKE CONCAT('%', p_search, '%')
@@ -501,7 +503,7 @@ BEGIN
   CREATE TEMPORARY TABLE tmp_wty_fu2 AS
     SELECT t.chassis_id AS mst_vehicle_id, cu.customer_name, v.name AS village_name, d.name AS district_name,
            COALESCE(IF(f.c_time >= IFNULL(j.job_date, '1900-01-01'), f.service_due_date, NULL), j.service_due_date,
-                    DATE_ADD(COALESCE(j.job_date, t.sale_date), INTERVAL v_days DAY)) AS due_date,
+                    IF(j.job_date IS NULL, t.install_due, NULL), DATE_ADD(COALESCE(j.job_date, t.sale_date), INTERVAL v_days DAY)) AS due_date,
            cu.mob_number, mo.name AS model_name, mo.image_name, fn_rcv_dmy(t.sale_date) AS sales_date,
            fn_rcv_dmy(j.job_date) AS jobcard_date, j.hours_driven AS service_hours,
            COALESCE(IF(f.c_time >= IFNULL(j.job_date, '1900-01-01'), f.next_due_hours, NULL), j.service_hours, IFNULL(j.hours_driven, 0) + v_hours) AS next_service_hours,
