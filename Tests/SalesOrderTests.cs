@@ -125,7 +125,7 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("$200", (string)res["Type"]);
             int allotment = int.Parse((string)res["Text"]);
             Assert.Equal("ALLOTTED|ALLOTTED|ALLOTTED|2", Api.Db("SELECT CONCAT(a.status, '|', c.status, '|', s.status, '|', (SELECT COUNT(*) FROM sal_allotment_oe_item o WHERE o.sal_allotment_id = a.sal_allotment_id)) FROM sal_allotment a JOIN trn_chassis c ON c.chassis_id = a.chassis_id JOIN sal_sales_order s ON s.sal_sales_order_id = a.sal_sales_order_id WHERE a.sal_allotment_id = @p0", allotment));
-            Assert.Equal(1L, Convert.ToInt64(Api.Db("SELECT COUNT(*) FROM sal_notification WHERE nc_type = 11 AND ref_id = @p0 AND device_key IS NOT NULL", allotment)));
+            Assert.Equal(1L, Convert.ToInt64(Api.Db("SELECT COUNT(*) FROM pre_notification n JOIN sal_allotment a ON a.sal_allotment_id = @p0 JOIN sal_sales_order s ON s.sal_sales_order_id = a.sal_sales_order_id WHERE n.nc_type = 11 AND n.pre_enquiry_id = s.pre_enquiry_id AND n.device_key IS NOT NULL", allotment)));
 
             var cancel = Post("CancelSavedAllotment", new { UserId = User, CompanyId = Company, DealerId = Dealer, BranchId = Branch, SalesOrderID = order });
             Assert.Equal("Allotment was successfully canceled", (string)cancel["Text"]);

@@ -659,8 +659,8 @@ BEGIN
       FROM sal_sales_order s JOIN pre_enquiry e ON e.pre_enquiry_id = s.pre_enquiry_id
       LEFT JOIN mst_employee em ON em.mst_employee_id = e.mst_employee_id
      WHERE s.sal_sales_order_id = p_so;
-    INSERT INTO sal_notification (adm_company_id, adm_dealer_id, mst_employee_id, nc_type, nc_content, device_key, ref_id, c_by)
-    VALUES (p_company, p_dealer, v_emp, 11, v_content, v_key, v_res, p_user);
+    INSERT INTO pre_notification (adm_company_id, adm_dealer_id, mst_employee_id, pre_enquiry_id, nc_type, nc_content, device_key, c_by)
+    VALUES (p_company, p_dealer, v_emp, (SELECT s.pre_enquiry_id FROM sal_sales_order s WHERE s.sal_sales_order_id = p_so), 11, v_content, v_key, p_user);
     SET v_notify = LAST_INSERT_ID();
     COMMIT;
   END IF;
@@ -933,10 +933,10 @@ BEGIN
       IF v_inst > 0 THEN
         INSERT INTO sal_install_process (sal_delivery_challan_id, installer_id, installation_date, status, c_by)
         SELECT v_dc, v_inst, fn_sal_date(t.installdate), 'PENDING', p_user FROM tmp_sal_dc t WHERE t.rn = i;
-        INSERT INTO sal_notification (adm_company_id, adm_dealer_id, mst_employee_id, nc_type, nc_content, device_key, ref_id, c_by)
-        SELECT p_company, p_dealer, v_inst, 12,
+        INSERT INTO pre_notification (adm_company_id, adm_dealer_id, mst_employee_id, pre_enquiry_id, nc_type, nc_content, device_key, c_by)
+        SELECT p_company, p_dealer, v_inst, dc.pre_enquiry_id, 12,
                CONCAT('Install tractor ', dc.chasis_no, ' for ', IFNULL(dc.customer_name, ''), ' on ',
-                      IFNULL(DATE_FORMAT(dc.install_date, '%d-%m-%Y'), '')), em.device_key, LAST_INSERT_ID(), p_user
+                      IFNULL(DATE_FORMAT(dc.install_date, '%d-%m-%Y'), '')), em.device_key, p_user
           FROM sal_delivery_challan dc JOIN mst_employee em ON em.mst_employee_id = v_inst
          WHERE dc.sal_delivery_challan_id = v_dc;
         UPDATE tmp_sal_dc_res r SET r.notify_id = LAST_INSERT_ID() WHERE r.rn = i;
@@ -991,7 +991,7 @@ BEGIN
       FROM tmp_sal_dc_res r
       JOIN sal_delivery_challan dc ON dc.sal_delivery_challan_id = r.dc_id
       JOIN sal_install_process ip ON ip.sal_delivery_challan_id = dc.sal_delivery_challan_id AND ip.status = 'PENDING'
-      LEFT JOIN sal_notification n ON n.notify_id = r.notify_id
+      LEFT JOIN pre_notification n ON n.notify_id = r.notify_id
       LEFT JOIN pre_enquiry e ON e.pre_enquiry_id = dc.pre_enquiry_id
       LEFT JOIN trn_chassis c ON c.chassis_id = dc.chassis_id
       LEFT JOIN mst_model mo ON mo.mst_model_id = c.mst_model_id

@@ -146,8 +146,8 @@ CREATE TABLE IF NOT EXISTS pre_employee_target (
   UNIQUE KEY (mst_employee_id, target_year, target_month)
 );
 
--- Push notifications made by pre-sales saves (nc_type: 1 new prospect, 2 follow-up,
--- 3 end result, 4 target, 5 manager alert)
+-- Push notifications made by pre-sales and sales saves (nc_type: 1 new prospect, 2 follow-up,
+-- 3 end result, 4 target, 5 manager alert, 11 allotment, 12 installation), listed and read through Sync
 CREATE TABLE IF NOT EXISTS pre_notification (
   notify_id INT AUTO_INCREMENT PRIMARY KEY,
   adm_company_id INT, adm_dealer_id INT,

@@ -244,14 +244,3 @@ CREATE TABLE IF NOT EXISTS sal_install_process (
   KEY (sal_delivery_challan_id), KEY (installer_id)
 );
 
--- Notifications these saves make (nc_type 11 readiness/allotment, 12 installation)
-CREATE TABLE IF NOT EXISTS sal_notification (
-  notify_id INT AUTO_INCREMENT PRIMARY KEY,
-  adm_company_id INT, adm_dealer_id INT,
-  mst_employee_id INT,
-  nc_type INT NOT NULL,
-  nc_content VARCHAR(1000) NOT NULL,
-  device_key VARCHAR(500),
-  ref_id INT,
-  c_by INT, c_time DATETIME DEFAULT CURRENT_TIMESTAMP
-);
