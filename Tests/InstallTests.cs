@@ -86,6 +86,7 @@ namespace Zalbevan.CDMS.Tests
             var all = List("GetInstallListNew");
             Assert.Equal("Y", all.InstallList.Single(i => i.InstallId == 12002).IsMachinery);
             Assert.Equal("N", all.InstallList.Single(i => i.InstallId == 12001).IsMachinery);
+            Assert.Equal(3, all.InstallList.Single(i => i.InstallId == 12001).PDIHours);
 
             var fm = List("FM_GetInstallListNew");
             Assert.Equal(new[] { 12006 }, fm.InstallList.Select(i => i.InstallId).Where(id => id >= 12001 && id <= 12008).ToArray());

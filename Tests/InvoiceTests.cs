@@ -198,6 +198,8 @@ namespace Zalbevan.CDMS.Tests
                 UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1, SalesOrderId = order, ChasisNo = "ZTI4000021", EngineNo = "ZEI4000021",
                 Material = "ZT45-2WD-RED", Colour = "Red"
             })["Text"]);
+            Assert.Equal("$200", (string)Api.Read<JObject>(Api.Post("API/CDMS/Service/SaveServiceReadiness", new { UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1,
+                Id = allotment, ReadinessDate = today, IsAccessoriesFit = "Y", CheckList = "1", AccessoriesList = "" }))["Type"]);
             string now = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
             var dc = Post("SaveDeliveryChallanNew", new
             {

@@ -56,6 +56,13 @@ namespace Zalbevan.CDMS.Tests
             });
         }
 
+        static void Ready(int allotment)
+        {
+            var res = Api.Read<JObject>(Api.Post("API/CDMS/Service/SaveServiceReadiness", new { UserId = User, CompanyId = Company, DealerId = Dealer, BranchId = Branch,
+                Id = allotment, ReadinessDate = DateTime.Today.ToString("dd-MM-yyyy"), IsAccessoriesFit = "Y", CheckList = "1,2", AccessoriesList = "" }));
+            Assert.Equal("$200", (string)res["Type"]);
+        }
+
         static JObject Challan(int order, int allotment, string chassis, int installer = 3001, string date = null)
         {
             date = date ?? DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
@@ -175,6 +182,8 @@ namespace Zalbevan.CDMS.Tests
         {
             int order = NewOrder(3007);
             int allotment = int.Parse((string)Allot(order, "ZTS3003")["Text"]);
+            Assert.Equal("$400|Tractor Readiness should be done before doing Delivery Challan", (string)Challan(order, allotment, "ZTS3003")["Type"]);
+            Ready(allotment);
             var res = Challan(order, allotment, "ZTS3003");
             Assert.Equal("$200", (string)res["Type"]);
             var dc = JArray.Parse((string)res["Text"])[0];
@@ -201,6 +210,7 @@ namespace Zalbevan.CDMS.Tests
         {
             int order = NewOrder(3008);
             int allotment = int.Parse((string)Allot(order, "ZTS3004")["Text"]);
+            Ready(allotment);
             Assert.StartsWith("$400|Delivery Challan Date should be greater than or equal to Allotment Date (",
                 (string)Challan(order, allotment, "ZTS3004", date: "2020-01-01 10:00:00")["Type"]);
             Assert.Equal("$400|Invalid Installer", (string)Challan(order, allotment, "ZTS3004", installer: 999)["Type"]);

@@ -195,7 +195,7 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal(new[] { 1, 2 }, done["ReadinessChecklist"].Select(c => (int)c["ChecklistId"]).OrderBy(c => c).ToArray());
 
             Assert.Equal("$400|Invalid Allotment Id", save("SaveServiceReadiness", 13003, "1").Type);
-            Assert.NotEqual("$200", save("SaveServiceReadiness", 13002, "1,999").Type);
+            Assert.Equal("$400|Error occurred, please try again", save("SaveServiceReadiness", 13002, "1,999").Type);
             Assert.Equal("$200", save("SaveFMServiceReadiness", 13003, "2").Type);
             var implement = list("GetFMReadinessList", "Y").Single(a => (int)a["Id"] == 13003);
             Assert.Equal(2, (int)implement["ReadinessChecklist"][0]["ChecklistId"]);

@@ -30,7 +30,7 @@ BEGIN
              DATE_FORMAT(dc.delivery_date, '%d-%m-%Y') AS delivery_date, dc.customer_name, e.mob_number AS phone,
              c.mst_material_id AS material_id, IFNULL(mo.name, m.name) AS model_name, v.name AS village, di.name AS district,
              dc.pre_enquiry_id AS npcc_id, e.enquiry_no AS npcc_no, e.current_status AS npcc_status,
-             c.chasis_no, CAST(NULL AS SIGNED) AS pdi_hours, IFNULL(mo.image_name, '') AS model_image,
+             c.chasis_no, c.pdi_hours, IFNULL(mo.image_name, '') AS model_image,
              IF(m.material_type = 'IMPLEMENT', 'Y', 'N') AS IsMachinery, ip.installation_date AS sort_date
         FROM sal_install_process ip
         JOIN sal_delivery_challan dc ON dc.sal_delivery_challan_id = ip.sal_delivery_challan_id

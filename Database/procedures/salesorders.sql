@@ -789,7 +789,8 @@ DELIMITER $$
 -- -1 invalid user; -2 challan not found; -3 allotment not found; -4 no "won" lead decision; -5
 -- invalid lead; -6 invalid sales term; -7 allotment not of this sales term; -8 invalid
 -- installer; -9 chassis already delivered; -10 chassis not the allotted one; -11 lead already
--- closed otherwise; -12 challan update changes its allotment; -15 challan date before the
+-- closed otherwise; -12 challan update changes its allotment; -13 new challan without readiness
+-- (srv_readiness); -15 challan date before the
 -- allotment date (allotment_date). Result sets 2-4: the challans, their accessories
 -- (outward_id), their installations (delivery_challan_id).
 DROP PROCEDURE IF EXISTS sal_save_challans $$
@@ -864,6 +865,7 @@ BEGIN
     ELSEIF v_chasis IS NOT NULL AND v_chasis <> '' AND v_chasis <> v_alt_chasis THEN SET v_res = -10;
     ELSEIF v_dc = 0 AND (v_alt_status = 'DELIVERED' OR EXISTS (SELECT 1 FROM sal_delivery_challan dc
                            WHERE dc.chassis_id = v_chassis AND dc.status <> 'CANCELLED')) THEN SET v_res = -9;
+    ELSEIF v_dc = 0 AND NOT EXISTS (SELECT 1 FROM srv_readiness r WHERE r.sal_allotment_id = v_alt) THEN SET v_res = -13;
     ELSEIF DATE(v_date) < DATE(v_alt_date) THEN
       SET v_res = -15, v_alt_date_txt = DATE_FORMAT(v_alt_date, '%d-%m-%Y');
     ELSEIF v_dc = 0 AND DATE(v_date) < (SELECT DATE(MAX(r.return_date)) FROM trn_vehicle_return_customer r

@@ -690,7 +690,8 @@ BEGIN
 END $$
 
 -- Readiness of an allotment (check_list: comma separated mst_readiness_checklist ids): result 1 saved,
--- -1 invalid user, -2 no such pending allotment of the dealer, -3 an unknown checklist id
+-- -1 invalid user, -2 no such pending allotment of the dealer, -99 an unknown checklist id (the controllers'
+-- "Error occurred": they map no other code)
 DROP PROCEDURE IF EXISTS wty_save_readiness $$
 CREATE PROCEDURE wty_save_readiness(IN p_user INT, IN p_dealer INT, IN p_company INT, IN p_branch INT, IN p_outward INT,
   IN p_fit VARCHAR(5), IN p_check VARCHAR(1000), IN p_acc VARCHAR(1000), IN p_date VARCHAR(40), IN p_fm TINYINT)
@@ -712,7 +713,7 @@ BEGIN
     END WHILE;
     IF EXISTS (SELECT 1 FROM tmp_wty_chk t LEFT JOIN mst_readiness_checklist m ON m.mst_readiness_checklist_id = t.checklist_id
                 WHERE m.mst_readiness_checklist_id IS NULL) THEN
-      SELECT -3 AS result;
+      SELECT -99 AS result;
     ELSE
       INSERT INTO srv_readiness (sal_allotment_id, is_fm, adm_company_id, adm_dealer_id, branch_id, is_accessories_fit, accessories_list, readiness_date, c_by)
       VALUES (p_outward, IFNULL(p_fm, 0), p_company, p_dealer, p_branch, p_fit, p_acc, IFNULL(fn_spr_json_date(p_date), NOW()), p_user)

@@ -31,6 +31,7 @@ SELECT x.id, 1, x.chasis, CONCAT('ZEI', x.id), m.mst_material_id, m.mst_model_id
         UNION ALL SELECT 12101, 'ZRI12101', 'FM-ROT-6', 1, 1, 1 UNION ALL SELECT 12102, 'ZRI12102', 'FM-ROT-6', 1, 1, 1
         UNION ALL SELECT 12103, 'ZRI12103', 'FM-ROT-6', 1, 1, 1) x
   JOIN mst_material m ON m.material_code = x.mat;
+UPDATE trn_chassis SET pdi_hours = 3 WHERE chassis_id = 12001;
 
 INSERT INTO pre_enquiry (pre_enquiry_id, adm_company_id, adm_dealer_id, branch_id, enquiry_no, enquiry_date, enquiry_type,
   firstname, lastname, mob_number, mst_model_id, mst_state_id, mst_district_id, mst_tehsil_id, mst_village_id, mst_employee_id,
