@@ -176,8 +176,22 @@ namespace Zalbevan.CDMS.Tests
             var credit = Ok(Post("GetCreditBillSparesSales", With(who, new { SearchBy = "in", Search = (string)saved[0].InvoiceNo })));
             Assert.Equal(1546m, (decimal)credit[0].BalanceAmount);
             Assert.Equal(2, (int)credit[0].Items.Count);
+            // a credit bill takes credit-bill receipts, and what they pay comes off its balance
+            var receipt = Api.Read<Resp>(Api.Post("API/CDMS/Receipt/SaveCreditBillReceipt", With(who, new { Module = "SAL", ReceiptDate = Today,
+                ReferenceId = id, ReferenceTypeId = 2, ReceiptTypeId = 11, ReceiptAmount = 1000m, Remarks = "", JobcardId = 0,
+                Payments = new[] { new { PaymentTypeId = 4, PaymentNo = "", PaymentDate = "", BankName = "", BankLocation = "", Amount = 1000m, Remarks = "" } } })));
+            Assert.Equal("$200", receipt.Type);
+            credit = Ok(Post("GetCreditBillSparesSales", With(who, new { SearchBy = "in", Search = (string)saved[0].InvoiceNo })));
+            Assert.Equal(546m, (decimal)credit[0].BalanceAmount);
             Assert.Equal("$400|No data found", Post("GetFMCreditBillSparesSales", With(who, new { SearchBy = "in", Search = (string)saved[0].InvoiceNo })).Type);
             Assert.Equal("$400|Invalid Search Criteria", Post("GetCreditBillSparesSales", With(who, new { SearchBy = "xx", Search = "1" })).Type);
+
+            // a workshop sale against job card 8003, whose closing took its 1 x SP-AF-002 out of stock already, takes out only the extra one
+            int af = Material("SP-AF-002");
+            Api.Db("UPDATE srv_jobcard_part_dtl SET stock_issued = 1 WHERE jobcard_id = 8003 AND part_id = @p0", af);
+            long afBefore = Stock(3, af);
+            Ok(Post("SaveSparesSalesNew", With(who, new { SparesSales = new[] { With(Sale(8002, 8011, 4, 0, Part(af, 980, 2)), new { JobcardId = 8003 }) } })));
+            Assert.Equal(afBefore - 1, Stock(3, af));
         }
 
         [Fact]
@@ -312,6 +326,12 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("$400|Invalid Transfer Type Input", Post("GetStockTransfers", With(who, new { TransferTypeId = 5 })).Type);
             Assert.Equal("$400|Invalid From/To Date", Post("GetStockTransfersNew", With(who, new { TransferTypeId = 1, FromDate = Today, ToDate = DateTime.Today.AddDays(-1).ToString("dd-MM-yyyy") })).Type);
             Assert.Equal("$400|Invalid Stock Transfer", Post("GetStockTransferPDFNew", With(who, new { TransferId = 999999 })).Type);
+
+            // receiving the transfer drops its PDF made before (put in here, as GetStockTransferPDFNew keeps it), so the next one shows the GRN
+            int transfer = sale[0].TransferId;
+            Api.Db("UPDATE trn_stock_transfer SET pdf_name = 'transfer.pdf' WHERE transfer_id = @p0", transfer);
+            Assert.Equal("$200", Api.Read<Resp>(Api.Post("API/CDMS/Service/SaveSpareReceiving", With(Who(2, 1, 1), new { transferID = transfer, GRNCategoryCode = "OB" }))).Type);
+            Assert.Equal(0L, Num("SELECT COUNT(pdf_name) FROM trn_stock_transfer WHERE transfer_id = @t", new MySqlParameter("@t", transfer)));
         }
 
         [Fact]

@@ -922,7 +922,7 @@ BEGIN
            i.invoice_no, i.invoice_date, IF(v_type = 1, b.name, d.name), trn_outward_id, user_id
       FROM trn_sale_invoice i JOIN adm_dealer d ON d.adm_dealer_id = i.adm_dealer_id JOIN mst_vendor b ON b.mst_vendor_id = i.branch_id
      WHERE i.trn_sale_invoice_id = v_inv;
-    UPDATE trn_stock_transfer t SET t.is_received = 'Y', t.grn_id = LAST_INSERT_ID(), t.u_by = user_id, t.u_time = NOW()
+    UPDATE trn_stock_transfer t SET t.is_received = 'Y', t.grn_id = LAST_INSERT_ID(), t.pdf_name = NULL, t.u_by = user_id, t.u_time = NOW()
      WHERE t.transfer_id = trn_outward_id;
     SELECT trn_outward_id AS result;
   END IF;

@@ -139,6 +139,9 @@ proc: BEGIN
              payment_date VARCHAR(60) PATH '$.payment_date', bank_name VARCHAR(200) PATH '$.bank_name',
              bank_location VARCHAR(200) PATH '$.bank_location', amount_received DECIMAL(18,2) PATH '$.amount_received',
              remarks VARCHAR(500) PATH '$.remarks')) j;
+  -- the invoice keeps what has been paid against it
+  UPDATE trn_sale_invoice i SET i.paid_amount = i.paid_amount + p_total WHERE v_kind = 'SALE_INVOICE' AND i.trn_sale_invoice_id = p_ref_id;
+  UPDATE srv_invoice s SET s.paid_amount = s.paid_amount + p_total WHERE v_kind = 'JOBCARD_INVOICE' AND s.srv_invoice_id = p_ref_id;
   COMMIT;
   SELECT v_id AS result, NULL AS PrvInvoiceDate;
 END $$

@@ -1012,14 +1012,16 @@ proc: BEGIN
              i.misc_is_discount = v_misc_disc, i.misc_desc = JSON_VALUE(v_row, '$.misc_desc'), i.misc_is_fixed = v_misc_fixed,
              i.misc_entered = v_mentered, i.misc_calculated = v_misc,
              i.total_lines = v_lines, i.total_qty = v_qty, i.taxable_amount = v_taxable, i.tax_amount = v_tax,
-             i.round_off = v_round, i.grand_total = v_total + v_round, i.pdf_name = NULL
+             i.round_off = v_round, i.grand_total = v_total + v_round, i.pdf_name = NULL,
+             i.is_credit = IF(EXISTS (SELECT 1 FROM adm_reference_list pt WHERE pt.ref_list_id = v_pay AND pt.ref_list_code = 'CREDIT'), 1, 0)
        WHERE i.trn_sale_invoice_id = v_inv;
       IF v_perf = 'N' THEN
-        -- stock out of the branch
+        -- stock out of the branch, less what the sale's job card has taken out already
         UPDATE trn_spare_stock s
           JOIN (SELECT l.mst_material_id, SUM(l.qty) AS q FROM trn_sale_invoice_line l WHERE l.sale_invoice_id = v_inv GROUP BY l.mst_material_id) x
             ON x.mst_material_id = s.mst_material_id
-           SET s.stock = s.stock - x.q, s.u_time = NOW()
+           SET s.stock = s.stock - GREATEST(x.q - IFNULL((SELECT SUM(d.qty) FROM srv_jobcard_part_dtl d WHERE d.jobcard_id = v_jc
+                                                           AND d.part_id = x.mst_material_id AND d.stock_issued = 1), 0), 0), s.u_time = NOW()
          WHERE s.branch_id = branch_id;
         IF v_code IN ('STB', 'STD') THEN
           CALL spr_next_doc_no(dealer_id, 'TR', v_date, v_tno);
