@@ -58,6 +58,7 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("Smoke", (string)card["Complaints"][0]["ComplaintName"]);
             Assert.Equal(1, (int)card["ExtendedWarranty"]);                  // the tractor's extended-warranty coupon
             Assert.Equal("09-05-2030", (string)card["WarrantyDate"]);
+            Assert.NotEqual("$200", (string)Call("GetServiceJobCardsById", new { UserId = 3, CompanyId = 1, DealerId = 1, BranchId = 1, JobcardId = id })["Type"]);   // another dealer's user
 
             // accessories (multipart, which needs the ASP.NET host: through the service), in the controller's result codes
             var service = (IServiceManagementService)GlobalConfiguration.Configuration.DependencyResolver.GetService(typeof(IServiceManagementService));
