@@ -67,6 +67,8 @@ namespace Zalbevan.CDMS.Tests
             var proforma = JObject.Parse((string)first["Text"]);
             Assert.Contains("/PINV/", (string)proforma["Code"]);
             Assert.Equal("ALLOTTED", Api.Db("SELECT status FROM trn_chassis WHERE chasis_no = 'ZTI4000002'"));
+            var again = JObject.Parse((string)Post("SaveInvoice2New", Invoice(4002, "Y", invoiceId: (int)proforma["Id"]))["Text"]);
+            Assert.Equal((string)proforma["Code"], (string)again["Code"]);   // a proforma re-saved keeps its number
 
             var final = JObject.Parse((string)Post("SaveInvoice2New", Invoice(4002, "N", invoiceId: (int)proforma["Id"]))["Text"]);
             Assert.Equal((int)proforma["Id"], (int)final["Id"]);

@@ -81,6 +81,10 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal(1, (int)Ok(Call("SaveJobcardCloseNew", Close(id, part, 3)))[0]["Status"]);
             Assert.Equal(before - 3, Stock(part));
             Assert.Equal("C", (string)Api.Scalar("SELECT jobcard_status FROM srv_jobcard WHERE srv_jobcard_id = @id", new MySqlParameter("@id", id)));
+            // a late repeat of the stage-1 post (same sync id) returns the saved card, adding no card or complaint
+            Assert.Equal(id, (int)Ok(Call("SaveServiceJobCardStage1New", Card("ZTC7000001", 19001)))[0]["JobCardId"]);
+            Assert.Equal("1/1", (string)Api.Db("SELECT CONCAT(COUNT(DISTINCT j.srv_jobcard_id), '/', COUNT(k.jobcard_complaint_id)) FROM srv_jobcard j " +
+                "LEFT JOIN srv_jobcard_complaint k ON k.jobcard_id = j.srv_jobcard_id WHERE j.sync_id = 19001"));
             // 2 hours x 900 + 18% tax, from the operation master
             Assert.Equal(2124.00m, (decimal)Api.Scalar("SELECT total_amount FROM srv_jobcard_job_dtl WHERE jobcard_id = @id AND is_active = 1", new MySqlParameter("@id", id)));
         }
@@ -122,6 +126,13 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal(300, (int)lookup["LastServiceHours"]);
             long vehicle = Convert.ToInt64(Api.Db("SELECT chassis_id FROM trn_chassis WHERE chasis_no = 'ZTC7000002'"));
             Assert.Equal("Periodic Service", (string)Ok(Call("GetServiceHistory", new { VehicleId = vehicle }))[0]["ServiceSubType"]);
+
+            // another closed card of the tractor may not re-save this card's invoice
+            int other = (int)Ok(Call("SaveServiceJobCardStage1New", Card("ZTC7000002", 20002)))[0]["JobCardId"];
+            Ok(Call("SaveJobcardCloseNew", Close(other, Spare("SP-OF-001"), 1)));
+            Assert.Equal("$400|Invalid Invoice", (string)Call("SaveServiceInvoiceNew", new object[] { new { UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1,
+                JobcardId = other, InvoiceId = invoiceId, IsPerforma = "N", TotalValue = 1, FinalInvoice = 1, Jobs = new object[0], Parts = new object[0], Sublets = new object[0] } })["Type"]);
+            Assert.Equal(id + "/2006.00", (string)Api.Db("SELECT CONCAT(jobcard_id, '/', grand_total) FROM srv_invoice WHERE srv_invoice_id = @p0", invoiceId));
         }
 
         [Fact]

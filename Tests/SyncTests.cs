@@ -145,6 +145,11 @@ namespace Zalbevan.CDMS.Tests
             var read = t["NotificationList"].Single(n => (int)n["Id"] == 9002);
             Assert.Equal("Y", (string)read["IsRead"]);
             Assert.Equal(9004, (int)t["TargetList"].Single()["EmployeeId"]);
+
+            // a change to the lead's sales order after this sync comes in the next delta with the lead
+            Api.Db("UPDATE sal_sales_order SET u_time = NOW() WHERE sal_sales_order_id = 9001");
+            var delta = Text(Post("Transactions", new { UserId = 9002, BranchId = 9001, DealerId = 9001, CompanyId = 1, LastSyncTime = (string)t["Date"] }));
+            Assert.Contains(LeadNo(9003), Codes(delta["Prospects"]));
         }
 
         [Fact]

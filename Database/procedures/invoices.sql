@@ -157,7 +157,11 @@ proc: BEGIN
    WHERE e.pre_enquiry_id = v_enq;
 
   START TRANSACTION;
-  CALL psl_next_no(dealer_id, IF(v_perf = 'Y', 'PINV', 'INV'), v_date, v_doc);
+  IF IFNULL(invoice_id, 0) = 0 OR v_perf = 'N' THEN
+    CALL psl_next_no(dealer_id, IF(v_perf = 'Y', 'PINV', 'INV'), v_date, v_doc);
+  ELSE
+    SELECT i.invoice_no INTO v_doc FROM trn_sale_invoice i WHERE i.trn_sale_invoice_id = invoice_id;
+  END IF;
   IF IFNULL(invoice_id, 0) > 0 THEN
     SET v_inv_id = invoice_id;
     UPDATE trn_sale_invoice i

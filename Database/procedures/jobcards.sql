@@ -211,6 +211,10 @@ BEGIN
         INSERT INTO tmp_s1_res SELECT v_n, v_jc, 1, jobcard_no, 'Jobcard updated', (SELECT sync_id FROM tmp_s1 WHERE n = v_n)
           FROM srv_jobcard WHERE srv_jobcard_id = v_jc;
       END IF;
+    ELSEIF EXISTS (SELECT 1 FROM srv_jobcard j JOIN tmp_s1 t ON t.n = v_n AND t.sync_id <> 0 AND j.sync_id = t.sync_id WHERE j.adm_dealer_id = p_dealer) THEN
+      -- a sync id already saved means the app sends the same job card again: the saved one is returned
+      INSERT INTO tmp_s1_res SELECT v_n, j.srv_jobcard_id, 1, j.jobcard_no, 'Jobcard already saved', j.sync_id
+        FROM srv_jobcard j JOIN tmp_s1 t ON t.n = v_n AND j.sync_id = t.sync_id WHERE j.adm_dealer_id = p_dealer ORDER BY j.srv_jobcard_id LIMIT 1;
     ELSE
       SELECT COUNT(*) INTO v_existing FROM srv_jobcard WHERE chasis_no = v_chasis AND jobcard_status IN ('1', '2', 'C', 'P');
       SELECT MAX(mst_customer_id) INTO v_cust FROM trn_chassis WHERE chasis_no = v_chasis;
@@ -247,7 +251,7 @@ BEGIN
   CLOSE cur;
 
   -- complaints: a new one goes to the batch's (first) saved job card, an existing one is updated
-  SELECT MIN(jobcard_id) INTO v_jc FROM tmp_s1_res WHERE status > 0;
+  SELECT MIN(jobcard_id) INTO v_jc FROM tmp_s1_res WHERE status > 0 AND message <> 'Jobcard already saved';
   IF v_jc IS NOT NULL AND p_complaints IS NOT NULL THEN
     INSERT INTO srv_jobcard_complaint (jobcard_id, is_cust_complaint, complaint_group_id, complaint_id, complaint_desc, repeat_compl, created_stage, c_by)
     SELECT v_jc, 'Y', c.grp, c.cmp, c.descr, COALESCE(c.rep, 'N'), 1, p_user
@@ -698,7 +702,7 @@ DELIMITER ;
 -- Service invoice of a closed job card: the job, part and sublet lines take the invoiced rates and
 -- discounts, the invoice gets its number (INV-<dealer code>-<serial>; a proforma gets PRF-...), and the
 -- card moves to 'I' (or 'P' for a proforma). An existing invoice_id re-saves that invoice.
--- Answers (jobcard_id, invoice_id, status, message): status -1 user, -2 job card, -3 stage.
+-- Answers (jobcard_id, invoice_id, status, message): status -1 user, -2 job card (or an invoice not of this card), -3 stage.
 DROP PROCEDURE IF EXISTS srv_invoice_save;
 DELIMITER $$
 CREATE PROCEDURE srv_invoice_save(IN p_user INT, IN p_branch INT, IN p_dealer INT, IN p_company INT, IN p_jc INT, IN p_inv INT,
@@ -721,6 +725,8 @@ BEGIN
     SELECT p_jc AS jobcard_id, 0 AS invoice_id, -2 AS status, 'Invalid Jobcard' AS message;
   ELSEIF v_status NOT IN ('C', 'P') THEN
     SELECT p_jc AS jobcard_id, 0 AS invoice_id, -3 AS status, 'Jobcard should be closed before invoicing' AS message;
+  ELSEIF v_inv > 0 AND NOT EXISTS (SELECT 1 FROM srv_invoice i WHERE i.srv_invoice_id = v_inv AND i.jobcard_id = p_jc) THEN
+    SELECT p_jc AS jobcard_id, 0 AS invoice_id, -2 AS status, 'Invalid Invoice' AS message;
   ELSE
     -- job lines
     UPDATE srv_jobcard_job_dtl d
@@ -772,7 +778,7 @@ BEGIN
            i.labr_redo_nonbill = COALESCE(p_nrl, 0), i.parts_redo_nonbill = COALESCE(p_nrp, 0), i.labr_tax_nonbill = COALESCE(p_ntl, 0), i.parts_tax_nonbill = COALESCE(p_ntp, 0),
            i.labr_discount_nonbill = COALESCE(p_ndl, 0), i.parts_discount_nonbill = COALESCE(p_ndp, 0),
            i.grand_total = COALESCE(NULLIF(p_final, 0), p_total, 0), i.pay_type = p_paymode, i.u_by = p_user, i.u_time = NOW()
-     WHERE i.srv_invoice_id = v_inv;
+     WHERE i.srv_invoice_id = v_inv AND i.jobcard_id = p_jc;
     UPDATE srv_jobcard SET jobcard_status = IF(v_perf = 'Y', 'P', 'I'), u_by = p_user, u_time = NOW() WHERE srv_jobcard_id = p_jc;
     SELECT p_jc AS jobcard_id, v_inv AS invoice_id, 1 AS status,
            CONCAT(IF(v_perf = 'Y', 'Proforma invoice ', 'Invoice '), (SELECT invoice_no FROM srv_invoice WHERE srv_invoice_id = v_inv), ' saved') AS message;

@@ -333,7 +333,7 @@ END $$
 
 -- The leads a transaction list returns, into tmp_sync_lead: those of the user's dealer he may see
 -- (all for a dealer or manager, his own for a sales executive), of the kind asked (ALL, FM),
--- changed since p_since, made in p_from..p_to, matching p_search; none for an invalid user.
+-- changed since p_since (the lead, its follow-ups, or its orders, allotments, challans, invoices and receipts), made in p_from..p_to, matching p_search; none for an invalid user.
 DROP PROCEDURE IF EXISTS sync_pick_leads $$
 CREATE PROCEDURE sync_pick_leads(IN p_user INT, IN p_dealer INT, IN p_company INT, IN p_kind VARCHAR(10),
   IN p_since DATETIME, IN p_from DATETIME, IN p_to DATETIME, IN p_search VARCHAR(200))
@@ -353,7 +353,17 @@ BEGIN
      AND (p_kind = 'ALL' OR e.enquiry_type = p_kind)
      AND (p_since IS NULL OR GREATEST(COALESCE(e.u_time, e.c_time),
             IFNULL((SELECT MAX(f.c_time) FROM pre_enquiry_followup_diary f WHERE f.pre_enquiry_id = e.pre_enquiry_id),
-                   '1900-01-01')) >= p_since)
+                   '1900-01-01')) >= p_since
+          OR EXISTS (SELECT 1 FROM sal_sales_order so WHERE so.pre_enquiry_id = e.pre_enquiry_id
+                      AND (IFNULL(so.u_time, so.c_time) >= p_since
+                           OR EXISTS (SELECT 1 FROM sal_allotment x WHERE x.sal_sales_order_id = so.sal_sales_order_id AND IFNULL(x.u_time, x.c_time) >= p_since)
+                           OR EXISTS (SELECT 1 FROM sal_delivery_challan x WHERE x.sal_sales_order_id = so.sal_sales_order_id AND IFNULL(x.u_time, x.c_time) >= p_since)
+                           OR EXISTS (SELECT 1 FROM trn_sale_invoice x WHERE x.sal_sales_order_id = so.sal_sales_order_id AND IFNULL(x.u_time, x.c_time) >= p_since)
+                           OR EXISTS (SELECT 1 FROM rcp_receipt_dncn_hdr rh JOIN rcp_reference_type rt ON rt.rcp_reference_type_id = rh.reference_type_id
+                                       WHERE IFNULL(rh.u_time, rh.c_time) >= p_since
+                                         AND ((rt.ref_kind = 'SALE_ORDER' AND rh.reference_id = so.sal_sales_order_id)
+                                              OR (rt.ref_kind = 'SALE_INVOICE' AND rh.reference_id IN (SELECT x.trn_sale_invoice_id FROM trn_sale_invoice x
+                                                    WHERE x.sal_sales_order_id = so.sal_sales_order_id)))))))
      AND (p_from IS NULL OR e.enquiry_date >= DATE(p_from))
      AND (p_to IS NULL OR e.enquiry_date < DATE(p_to) + INTERVAL 1 DAY)
      AND (IFNULL(p_search, '') = ''
