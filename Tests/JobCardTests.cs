@@ -105,6 +105,7 @@ namespace Zalbevan.CDMS.Tests
                 Parts = new object[0], Sublets = new object[0] } }))[0];
             int invoiceId = (int)inv["InvoiceId"];
             Assert.Equal("I", (string)Api.Scalar("SELECT jobcard_status FROM srv_jobcard WHERE srv_jobcard_id = @id", new MySqlParameter("@id", id)));
+            Assert.Equal(1L, Convert.ToInt64(Api.Db("SELECT COUNT(*) FROM srv_invoice i JOIN srv_jobcard j ON j.srv_jobcard_id = i.jobcard_id WHERE i.srv_invoice_id = @p0 AND i.mst_customer_id = j.cust_id AND i.business = 'TR'", invoiceId)));   // the receipt's customer
             Assert.Equal(2006.00m, (decimal)Api.Scalar("SELECT total_amount FROM srv_jobcard_job_dtl WHERE srv_jobcard_job_dtl_id = @j", new MySqlParameter("@j", jobId)));
 
             var listed = Ok(Call("GetServiceInvoicesNew", new { UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1 })).First(x => (int)x["JobCardId"] == id);

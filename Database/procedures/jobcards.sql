@@ -760,8 +760,9 @@ BEGIN
       SELECT i.srv_invoice_id INTO v_inv FROM srv_invoice i WHERE i.jobcard_id = p_jc AND i.is_performa = 'Y' LIMIT 1;
     END IF;
     IF COALESCE(v_inv, 0) = 0 THEN
-      INSERT INTO srv_invoice (adm_company_id, adm_dealer_id, branch_id, jobcard_id, invoice_date, is_performa, c_by)
-      VALUES (p_company, p_dealer, p_branch, p_jc, COALESCE(p_date, NOW()), v_perf, p_user);
+      INSERT INTO srv_invoice (adm_company_id, adm_dealer_id, branch_id, business, mst_customer_id, jobcard_id, invoice_date, is_performa, c_by)
+      SELECT p_company, p_dealer, p_branch, IF(j.is_machinery = 1, 'FM', 'TR'), j.cust_id, p_jc, COALESCE(p_date, NOW()), v_perf, p_user
+        FROM srv_jobcard j WHERE j.srv_jobcard_id = p_jc;
       SET v_inv = LAST_INSERT_ID();
     END IF;
     UPDATE srv_invoice i
