@@ -463,6 +463,9 @@ DELIMITER $$
 -- -12 its PDI failed (srv_pdi pdi_status 0): waits for the PDI job card or the re-PDI after it. A chassis
 -- with no PDI (opening stock) is free. pdi_date: its last PDI's. Result set 2: its OE items;
 -- result set 3 (p_with_mach): the machinery chassis.
+CREATE OR REPLACE VIEW v_sal_last_pdi AS
+SELECT p.* FROM srv_pdi p WHERE p.pdi_id = (SELECT MAX(x.pdi_id) FROM srv_pdi x WHERE x.chasis_no = p.chasis_no) $$
+
 DROP PROCEDURE IF EXISTS sal_tractor_details $$
 CREATE PROCEDURE sal_tractor_details(IN p_type VARCHAR(10), IN p_user INT, IN p_dealer INT, IN p_company INT,
   IN p_so INT, IN p_chasis VARCHAR(50), IN p_with_mach INT, IN p_mach_chasis VARCHAR(50))
@@ -481,7 +484,7 @@ BEGIN
   SELECT MAX(c.chassis_id), MAX(c.adm_dealer_id), MAX(c.status) INTO v_chassis, v_ch_dealer, v_ch_status
     FROM trn_chassis c WHERE c.chasis_no = TRIM(p_chasis);
   SELECT MAX(p.status), MAX(p.pdi_status), MAX(p.pdi_count), MAX(p.pdi_date) INTO v_pdi_st, v_pdi_ok, v_pdi_cnt, v_pdi_date
-    FROM srv_pdi p WHERE p.pdi_id = (SELECT MAX(x.pdi_id) FROM srv_pdi x WHERE x.chasis_no = TRIM(p_chasis));
+    FROM v_sal_last_pdi p WHERE p.chasis_no = TRIM(p_chasis);
   IF fn_psl_valid_user(p_user, p_dealer, p_company) = 0 THEN
     SET v_res = -1;
   ELSEIF NOT EXISTS (SELECT 1 FROM sal_sales_order s WHERE s.sal_sales_order_id = p_so AND s.adm_dealer_id = p_dealer
@@ -532,8 +535,7 @@ BEGIN
 
   IF p_with_mach = 1 THEN
     SELECT c.chasis_no, c.engine_no AS eng_no, mo.name, c.mst_model_id, c.mst_material_id, m.material_code,
-           co.name AS colour, DATE_FORMAT((SELECT p.pdi_date FROM srv_pdi p WHERE p.pdi_id = (SELECT MAX(x.pdi_id) FROM srv_pdi x
-             WHERE x.chasis_no = c.chasis_no)), '%d-%m-%Y') AS pdi_date
+           co.name AS colour, DATE_FORMAT((SELECT p.pdi_date FROM v_sal_last_pdi p WHERE p.chasis_no = c.chasis_no), '%d-%m-%Y') AS pdi_date
       FROM trn_chassis c
       LEFT JOIN mst_model mo ON mo.mst_model_id = c.mst_model_id
       LEFT JOIN mst_material m ON m.mst_material_id = c.mst_material_id
@@ -615,8 +617,7 @@ BEGIN
     SET v_res = -4;
   ELSEIF IFNULL(v_ch_dealer, 0) <> p_dealer OR (v_ch_status <> 'IN_STOCK' AND v_chassis <> IFNULL(v_old_chassis, 0)) THEN
     SET v_res = -6;
-  ELSEIF EXISTS (SELECT 1 FROM srv_pdi p WHERE p.pdi_id = (SELECT MAX(x.pdi_id) FROM srv_pdi x WHERE x.chasis_no = TRIM(p_chasis))
-                    AND (p.status = 'P' OR p.pdi_status = 0)) THEN
+  ELSEIF EXISTS (SELECT 1 FROM v_sal_last_pdi p WHERE p.chasis_no = TRIM(p_chasis) AND (p.status = 'P' OR p.pdi_status = 0)) THEN
     SET v_res = -7;
   ELSEIF DATE(v_date) < DATE(v_so_date) OR (v_grn IS NOT NULL AND DATE(v_date) < DATE(v_grn)) THEN
     SET v_res = -10;
@@ -806,6 +807,7 @@ BEGIN
   DECLARE v_date, v_alt_date DATETIME;
   DECLARE v_alt_date_txt VARCHAR(20) DEFAULT '';
   DECLARE v_ret_date_txt VARCHAR(20) DEFAULT '';
+  DECLARE v_ret_date DATETIME;
 
   DROP TEMPORARY TABLE IF EXISTS tmp_sal_dc;
   CREATE TEMPORARY TABLE tmp_sal_dc AS
@@ -843,6 +845,7 @@ BEGIN
     SELECT MAX(a.sal_sales_order_id), MAX(a.status), MAX(a.chasis_no), MAX(a.allotment_date), MAX(a.chassis_id)
       INTO v_alt_so, v_alt_status, v_alt_chasis, v_alt_date, v_chassis
       FROM sal_allotment a WHERE a.sal_allotment_id = v_alt AND a.adm_dealer_id = p_dealer AND a.allotment_type = p_type;
+    SELECT MAX(r.return_date) INTO v_ret_date FROM trn_vehicle_return_customer r WHERE r.chasis_no = v_alt_chasis AND r.status = 'APPROVED';
     SELECT MAX(s.status), MAX(s.pre_enquiry_id) INTO v_so_status, v_enq
       FROM sal_sales_order s WHERE s.sal_sales_order_id = v_so AND s.adm_dealer_id = p_dealer AND s.order_type = p_type;
     SELECT MAX(e.current_stage), MAX(e.current_status), MAX(e.mst_customer_id) INTO v_lead_stage, v_lead_status, v_cust
@@ -868,10 +871,8 @@ BEGIN
     ELSEIF v_dc = 0 AND NOT EXISTS (SELECT 1 FROM srv_readiness r WHERE r.sal_allotment_id = v_alt) THEN SET v_res = -13;
     ELSEIF DATE(v_date) < DATE(v_alt_date) THEN
       SET v_res = -15, v_alt_date_txt = DATE_FORMAT(v_alt_date, '%d-%m-%Y');
-    ELSEIF v_dc = 0 AND DATE(v_date) < (SELECT DATE(MAX(r.return_date)) FROM trn_vehicle_return_customer r
-                                         WHERE r.chasis_no = v_alt_chasis AND r.status = 'APPROVED') THEN
-      SET v_res = -16, v_ret_date_txt = (SELECT DATE_FORMAT(MAX(r.return_date), '%d-%m-%Y') FROM trn_vehicle_return_customer r
-                                          WHERE r.chasis_no = v_alt_chasis AND r.status = 'APPROVED');
+    ELSEIF v_dc = 0 AND DATE(v_date) < DATE(v_ret_date) THEN
+      SET v_res = -16, v_ret_date_txt = DATE_FORMAT(v_ret_date, '%d-%m-%Y');
     END IF;
 
     IF v_res = 0 THEN
