@@ -53,11 +53,15 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("Baldev Singh", (string)read["CustomerName"]);
             Assert.Equal(new[] { "C4301", "N/A" }, read["ModelManufacture"].Select(m => (string)m["ChassisNumber"]));
 
-            Assert.Equal("$200", (string)Post("API/CDMS/CustomerConnectCompetitor/SaveCustomerConnectCompetitor", new
+            var owner = new
             {
                 CustomerMobileNumber = "9800004302", CustomerName = "Jagtar", UserRoleid = 4301, NumberOfTractor = "3", HaveZalbevan = true,
                 SelectedBrands = new[] { new { BrandId = 2 }, new { BrandId = 3 } }
-            })["Type"]);
+            };
+            var first = Post("API/CDMS/CustomerConnectCompetitor/SaveCustomerConnectCompetitor", owner);
+            Assert.Equal("$200", (string)first["Type"]);
+            Assert.Equal("Customer details saved successfully.", (string)first["Text"]);
+            Assert.Equal("Customer details updated successfully.", (string)Post("API/CDMS/CustomerConnectCompetitor/SaveCustomerConnectCompetitor", owner)["Text"]);
             var competitor = Get("API/CDMS/CustomerConnectCompetitor/GetCustomerConnectCompetitor?CustomerMobileNumber=9800004302");
             Assert.Equal(new[] { 2, 3 }, competitor["SelectedBrands"].Select(b => (int)b["BrandId"]));
             var history = Get("API/CDMS/CustomerConnectCompetitor/GetCustomerConnectCompetitorList?UserRoleId=4301");

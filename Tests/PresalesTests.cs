@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Net;
 using Newtonsoft.Json.Linq;
@@ -244,10 +245,18 @@ namespace Zalbevan.CDMS.Tests
         [Fact]
         public void J05_GenerateVyomLeadInBulk_pushes_the_open_leads_not_yet_pushed()
         {
-            int lead = NewLead(NewMobile(), 12);
+            string mobile = NewMobile();
+            int lead = NewLead(mobile, 12), second = NewLead(mobile, 30);
             var answer = Api.Read<JObject>(Api.Get(Url + "GenerateVyomLeadInBulk"));
             Assert.Equal("$200", (string)answer["Type"]);
             Assert.StartsWith("VL", (string)Api.Db("SELECT vymo_lead_id FROM trn_vymo_lead WHERE pre_enquiry_id = @p0", lead));
+
+            // Two leads of one phone get one Vymo lead id, yet each keeps its own row and is not sent again
+            Assert.Equal(Api.Db("SELECT vymo_lead_id FROM trn_vymo_lead WHERE pre_enquiry_id = @p0", lead),
+                Api.Db("SELECT vymo_lead_id FROM trn_vymo_lead WHERE pre_enquiry_id = @p0", second));
+            Api.Get(Url + "GenerateVyomLeadInBulk");
+            string vymo = Path.Combine(Environment.GetEnvironmentVariable("CDMS_STUBS_DIR") ?? "/tmp/cdms-outside", "vymo");
+            Assert.Equal(2, Directory.GetFiles(vymo).Count(f => File.ReadAllText(f).Contains(mobile)));
         }
     }
 }

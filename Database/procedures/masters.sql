@@ -144,20 +144,21 @@ BEGIN
   WHERE c.mobile_number = CustomerMobileNumber ORDER BY t.id;
 END //
 
--- A competitor-brand owner: saved, or updated for a known mobile number, with the brands he owns.
+-- A competitor-brand owner: saved (retval 1), or updated for a known mobile number (retval 2), with the brands he owns.
 DROP PROCEDURE IF EXISTS usp_api_save_customer_connect_competitor //
 CREATE PROCEDURE usp_api_save_customer_connect_competitor(IN CustomerMobileNumber VARCHAR(15), IN CustomerName VARCHAR(150),
   IN UserRoleid INT, IN UserRole VARCHAR(50), IN UserName VARCHAR(100), IN UserMobile VARCHAR(15), IN Remarks VARCHAR(500),
   IN AlternateMobileNumber VARCHAR(15), IN NumberOfTractor VARCHAR(10), IN HaveZalbevan VARCHAR(1), IN tbl_TractorBrand LONGTEXT)
 proc: BEGIN
   DECLARE v_id INT;
+  DECLARE v_ret INT DEFAULT 2;
   IF CustomerMobileNumber IS NULL OR CustomerMobileNumber NOT REGEXP '^[0-9]{10}$' THEN
     SELECT -1 AS retval, 'Customer mobile number must have 10 digits.' AS ErrorMessage; LEAVE proc;
   END IF;
   SELECT customer_connect_competitor_id INTO v_id FROM cc_customer_connect_competitor WHERE mobile_number = CustomerMobileNumber;
   IF v_id IS NULL THEN
     INSERT INTO cc_customer_connect_competitor (mobile_number) VALUES (CustomerMobileNumber);
-    SET v_id = LAST_INSERT_ID();
+    SET v_id = LAST_INSERT_ID(), v_ret = 1;
   END IF;
   UPDATE cc_customer_connect_competitor SET customer_name = CustomerName, user_role_id = UserRoleid, user_role = UserRole,
     user_name = UserName, user_mobile = UserMobile, remarks = Remarks, alternate_mobile_number = AlternateMobileNumber,
@@ -167,7 +168,7 @@ proc: BEGIN
   INSERT IGNORE INTO cc_customer_connect_competitor_brand (customer_connect_competitor_id, brand_id)
   SELECT v_id, b.id FROM JSON_TABLE(COALESCE(tbl_TractorBrand, '[]'), '$[*]' COLUMNS (BrandId INT PATH '$.BrandId')) t
   JOIN mst_tractor_brand b ON b.id = t.BrandId;
-  SELECT v_id AS retval, '' AS ErrorMessage;
+  SELECT v_ret AS retval, '' AS ErrorMessage;
 END //
 
 DROP PROCEDURE IF EXISTS usp_api_get_customer_connect_competitor //

@@ -1057,9 +1057,10 @@ BEGIN
    LIMIT 100;
 END $$
 
--- CDMSEnquiry (SaveCDMSEnquiryStatus, and after a push): the Vymo record of a lead, found by
--- vymo_lead_id, else by the lead (enquiry_id, else enquiry number in field3); given values replace
--- stored ones. Returns the record id; 0 when neither the Vymo lead nor the enquiry is known.
+-- CDMSEnquiry (SaveCDMSEnquiryStatus, and after a push): the Vymo record of a lead, found by the
+-- lead (enquiry_id, else enquiry number in field3) when known, else by vymo_lead_id (leads of one
+-- phone share it); given values replace stored ones. Returns the record id; 0 when neither the
+-- Vymo lead nor the enquiry is known.
 DROP PROCEDURE IF EXISTS usp_Vymo_lead $$
 CREATE PROCEDURE usp_Vymo_lead(IN vymo_lead_id VARCHAR(100), IN status VARCHAR(50), IN status_date VARCHAR(30),
   IN executive_name VARCHAR(200), IN executive_sap_code VARCHAR(50), IN enquiry_id BIGINT, IN field1 VARCHAR(100),
@@ -1072,9 +1073,9 @@ BEGIN
     SET v_enq = (SELECT e.pre_enquiry_id FROM pre_enquiry e WHERE e.enquiry_no = field3);
   END IF;
   SET v_row = (SELECT vl.trn_vymo_lead_id FROM trn_vymo_lead vl
-                WHERE IFNULL(vymo_lead_id, '') <> '' AND vl.vymo_lead_id = vymo_lead_id
+                WHERE v_enq IS NULL AND IFNULL(vymo_lead_id, '') <> '' AND vl.vymo_lead_id = vymo_lead_id
                 ORDER BY vl.trn_vymo_lead_id DESC LIMIT 1);
-  IF v_row IS NULL AND v_enq IS NOT NULL THEN
+  IF v_enq IS NOT NULL THEN
     SET v_row = (SELECT vl.trn_vymo_lead_id FROM trn_vymo_lead vl WHERE vl.pre_enquiry_id = v_enq
                   ORDER BY vl.trn_vymo_lead_id DESC LIMIT 1);
   END IF;
