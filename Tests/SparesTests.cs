@@ -140,6 +140,17 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
+        public void A_draft_re_ordering_lapsed_units_can_be_edited_to_more_of_them()
+        {
+            var who = Who(2, 1, 1);
+            Ok(Post("FM_SaveSpareOrder", With(who, new { OrderList = new[] { Order(940003, "STK", Today, "DR", Line(Material("SP-OF-001"), 2, 380, 8001)) } })));
+            var again = Ok(Post("FM_SaveSpareOrder", With(who, new { OrderList = new[] { Order(940003, "STK", Today, "DR", Line(Material("SP-OF-001"), 3, 380, 8001)) } })));
+            Assert.Equal("Order updated", (string)again[0].Message);
+            Assert.Equal(3, Num("SELECT total_qty FROM trn_purchase_order WHERE sync_id = 940003"));
+            Assert.Equal("$200", Post("DeleteSpareOrder", With(who, new { SpareOrderId = (int)again[0].PurchaseOrderId })).Type);
+        }
+
+        [Fact]
         public void J26_SaveCustomer_stores_a_customer_that_SearchCustomer_finds_and_refuses_bad_ones()
         {
             var who = Who(6, 4, 2);

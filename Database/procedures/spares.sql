@@ -500,7 +500,8 @@ proc: BEGIN
     ELSEIF v_order_id IS NOT NULL AND (SELECT o.doc_status FROM trn_purchase_order o WHERE o.trn_purchase_order_id = v_order_id) <> 'DR' THEN
       SET v_ok = 0; SET v_msg = 'Order already submitted';
     ELSEIF EXISTS (SELECT 1 FROM tmp_spr_ol l WHERE l.spare_order_id = v_id AND l.sync_id = v_sync AND IFNULL(l.lapse_id, 0) > 0
-                      AND (l.qty > fn_spr_lapse_open(l.lapse_id)
+                      AND (l.qty > fn_spr_lapse_open(l.lapse_id) + IFNULL((SELECT SUM(r.qty) FROM trn_purchase_order_line r
+                                                                            WHERE r.purchase_order_id = v_order_id AND r.lapse_id = l.lapse_id), 0)
                            OR NOT EXISTS (SELECT 1 FROM trn_purchase_order_line x JOIN trn_purchase_order xo ON xo.trn_purchase_order_id = x.purchase_order_id
                                            WHERE x.trn_purchase_order_line_id = l.lapse_id AND x.mst_material_id = l.material_id AND xo.adm_dealer_id = dealer_id))) THEN
       SET v_ok = 0; SET v_msg = 'Lapse quantity exceeded';
