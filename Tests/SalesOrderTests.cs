@@ -118,6 +118,19 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
+        public void SaveSalesOrderNew_stores_the_colour_sent_with_the_first_order_on_that_order_only()
+        {
+            object Coloured(int lead, int variant, int colour) => new { SaleOrderId = 0, SaleOrderDate = DateTime.Today.ToString("dd-MM-yyyy"),
+                EnquiryId = lead, ModelId = 2, VariantId = variant, VariantColorId = colour, Amount = 700000m, PaymentModeId = 4, SyncId = 810000L + lead,
+                DelveryDate = DateTime.Today.AddDays(7), ExpectedPaymentDate = DateTime.Today.AddDays(5) };
+            var res = Post("SaveSalesOrderNew", new { UserId = User, CompanyId = Company, DealerId = Dealer, BranchId = Branch,
+                SalesOrders = new[] { Coloured(3010, 3, 13), Coloured(3011, 4, 22) } });
+            Assert.Equal("$200", (string)res["Type"]);
+            Assert.Equal("3:13|4:-", Api.Db("SELECT GROUP_CONCAT(mst_variant_id, ':', IFNULL(variant_color_id, '-') ORDER BY pre_enquiry_id SEPARATOR '|') " +
+                "FROM sal_sales_order WHERE pre_enquiry_id IN (3010, 3011)"));
+        }
+
+        [Fact]
         public void J07_SaveAllotmentWithOE_allots_the_chassis_and_cancel_returns_it_to_stock()
         {
             int order = NewOrder(3004);

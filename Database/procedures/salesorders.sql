@@ -157,7 +157,7 @@ BEGIN
           SELECT IFNULL(MAX(s.sal_sales_order_id), 0) INTO v_so FROM sal_sales_order s
            WHERE s.adm_dealer_id = p_dealer AND s.sync_id = v_sync AND s.order_type = p_type;
         END IF;
-        -- the tractor (material) sold: the variant colour chosen, else the variant, else the model
+        -- the tractor (material) sold: the variant colour chosen (p_vc, the first order's), else the variant, else the model
         IF IFNULL(p_vc, 0) > 0 AND i = 1 THEN
           SELECT MIN(m.mst_material_id) INTO v_mat FROM mst_variant_color_price vc
             JOIN mst_material m ON m.mst_variant_id = vc.mst_variant_id AND m.mst_color_id = vc.mst_color_id
@@ -179,7 +179,7 @@ BEGIN
           ELSE
             UPDATE sal_sales_order s JOIN tmp_sal_so t ON t.rn = i
                SET s.sale_order_date = v_date, s.pre_enquiry_id = v_enq, s.mst_model_id = t.model_id,
-                   s.mst_variant_id = IF(p_vc IS NULL, s.mst_variant_id, t.material_id), s.variant_color_id = IFNULL(p_vc, s.variant_color_id),
+                   s.mst_variant_id = IF(p_vc IS NULL, s.mst_variant_id, t.material_id), s.variant_color_id = IFNULL(IF(i = 1, p_vc, NULL), s.variant_color_id),
                    s.mst_material_id = IFNULL(v_mat, s.mst_material_id), s.amount = t.amount,
                    s.delivery_date = fn_sal_date(t.delvery_date), s.expected_payment_date = fn_sal_date(t.expected_payment_date),
                    s.margin_amount = t.margin_amount, s.payment_mode_id = t.payment_mode_id, s.finance_scheme_id = t.finance_scheme_id,
@@ -215,7 +215,7 @@ BEGIN
             machinery_exchange_amount, machinery_exchange_model_year, customer_name, father_name, customer_address,
             district_id, tehsil_id, village_id, block_id, post_id, aadhar_number, pincode, sync_id, is_web, status, c_by)
           SELECT p_company, p_dealer, IFNULL(p_branch, e.branch_id), p_type, v_no, v_date,
-                 v_enq, v_cust, IFNULL(t.model_id, e.mst_model_id), IF(p_vc IS NULL, NULL, t.material_id), p_vc, v_mat, t.amount,
+                 v_enq, v_cust, IFNULL(t.model_id, e.mst_model_id), IF(p_vc IS NULL, NULL, t.material_id), IF(i = 1, p_vc, NULL), v_mat, t.amount,
                  fn_sal_date(t.delvery_date), fn_sal_date(t.expected_payment_date), t.margin_amount, t.payment_mode_id,
                  t.finance_scheme_id, t.finance_institution_id, t.finance_institution_village, t.exchange_model_id,
                  t.exchange_amount, t.exchange_model_year, t.x_model_ref, t.x_model_name, t.x_model_other,
