@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading;
 using System.Web;
 using System.Web.Hosting;
 using log4net;
@@ -37,12 +39,21 @@ namespace Zalbevan.CDMS.Common
 
         #region PDF
 
-        /// <summary>The PDF of an HTML page as bytes; null (and the reason in msg) when it fails.</summary>
+        private const string Token = @"\[[A-Za-z0-9_]+\]";
+
+        // The tokens ("[name]") of the page templates (~/Templates/*.html). Builders sharing a template fill only
+        // their own; the page's others are dropped before it becomes a PDF, other bracketed text (as in values) stays.
+        private static readonly Lazy<HashSet<string>> templateTokens = new Lazy<HashSet<string>>(() => new HashSet<string>(
+            Directory.GetFiles(MapPath("~/Templates"), "*.html").SelectMany(f => Regex.Matches(File.ReadAllText(f), Token).Cast<Match>().Select(m => m.Value))),
+            LazyThreadSafetyMode.PublicationOnly);
+
+        /// <summary>The PDF of an HTML page as bytes, the template tokens left unfilled dropped; null (and the reason in msg) when it fails.</summary>
         public static byte[] ConvertHtmlToPdfBytes(string html, ref string msg)
         {
             try
             {
                 var converter = new SelectPdf.HtmlToPdf();
+                html = Regex.Replace(html ?? string.Empty, Token, m => templateTokens.Value.Contains(m.Value) ? string.Empty : m.Value);
                 SelectPdf.PdfDocument doc = converter.ConvertHtmlString(html);
                 using (var ms = new MemoryStream())
                 {
