@@ -1,9 +1,12 @@
 using System;
 using System.Linq;
 using System.Net;
+using System.Web.Http;
 using MySqlConnector;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using Zalbevan.CDMS.BusinessModel.Sales;
+using Zalbevan.CDMS.Service.Contracts.Sales;
 
 namespace Zalbevan.CDMS.Tests
 {
@@ -101,6 +104,27 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
+        public void J09_Once_its_tractor_is_returned_an_invoice_gives_its_return_invoice_not_its_stored_sale_PDF()
+        {
+            // invoice 5002 of ZTR5000002 (Database/seed/005_receipts.sql) with its sale PDF made: the name put in here, as GetInvoicePDF stores it
+            var pdf = new { UserId = 2, CompanyId = 1, DealerId = 1, SaleInvoiceId = 5002 };
+            Api.Db("UPDATE trn_sale_invoice SET pdf_name = 'sale.pdf' WHERE trn_sale_invoice_id = 5002");
+            Assert.EndsWith("/SalesInvoice/1/1/sale.pdf", (string)Post("GetInvoicePDF", pdf)["Text"]);
+            Assert.Equal("$200", (string)Api.Read<JObject>(Api.Post("API/CDMS/SalesReturn/SaveChasisForReturn", new { UserId = 2, BranchId = 1, DealerId = 1,
+                CompanyId = 1, Chassis_no = "ZTR5000002", customer_id = 2, srvMgr_remarks = "returned", sales_return_date = DateTime.Today.ToString("yyyy-MM-dd") }))["Type"]);
+            Api.Post("API/CDMS/SalesReturn/ApproveOrReject", new { VehicleReturnCustomerId = Api.Db("SELECT vehicle_return_customer_id FROM trn_vehicle_return_customer " +
+                "WHERE chasis_no = 'ZTR5000002'"), Action = "Approve", UserId = 4, Remark = "ok" });
+
+            // what both return invoice PDFs are built from (rendering needs the ASP.NET host): the invoice to build (1), not the sale PDF
+            int result = 0; string name = null, mail = null;
+            var service = (ISalesService)GlobalConfiguration.Configuration.DependencyResolver.GetService(typeof(ISalesService));
+            var details = service.GeSalesInvoiceDetails(new M_GetSalesInvoicePDF { UserId = 2, CompanyId = 1, DealerId = 1, SaleInvoiceId = 5002 }, ref result, ref name, ref mail);
+            Assert.Equal(1, result);
+            Assert.Equal("", name);
+            Assert.Equal("PAM/INV/5002", details.InvoiceNo);
+        }
+
+        [Fact]
         public void J10_Collections_list_what_was_received_against_each_delivered_sales_order()
         {
             var dealer2 = JObject.Parse((string)Post("GetInvoicesCollection", new { UserId = 3, CompanyId = 1, DealerId = 2 })["Text"]);
@@ -156,6 +180,15 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("$400|Delivery date cannot be greater than Current Date", (string)Post("SaveStockTransferWithOE", Transfer("ZTI4000007", 1, 2, "01-01-2099"))["Type"]);
             Assert.Equal("$400|From and To Branches cannot be same.", (string)Post("SaveStockTransferWithOE", Transfer("ZTI4000007", 1, 1))["Type"]);
             Assert.Equal("IN_STOCK", Api.Db("SELECT status FROM trn_chassis WHERE chasis_no = 'ZTI4000007'"));
+        }
+
+        [Fact]
+        public void A_stock_transfer_waits_for_the_tractors_pending_PDI()
+        {
+            // ZTS3013 (Database/seed/003_salesorders.sql) was received and waits for its PDI
+            Assert.Equal("$400|PDI is not completed for this Chassis Number.",
+                (string)Post("SaveStockTransferWithOE", Transfer("ZTS3013", 1, 2, DateTime.Today.ToString("dd-MM-yyyy")))["Type"]);
+            Assert.Equal("IN_STOCK", Api.Db("SELECT status FROM trn_chassis WHERE chasis_no = 'ZTS3013'"));
         }
 
         [Fact]

@@ -566,8 +566,9 @@ DELIMITER $$
 -- ============================================================================================
 
 -- Header and lines of a sales invoice for its PDF. result: 1 build the PDF, 0 the PDF exists
--- (pdf_name), -1 invalid user, -2 invalid invoice. p_main: the line type of the main item
--- (TR tractor invoice, IM farm machinery invoice); other lines are ACC.
+-- (pdf_name), -1 invalid user, -2 invalid invoice. A returned invoice is asked for its return invoice,
+-- whose PDF name is not stored: always 1, never the sale invoice's PDF. p_main: the line type of the
+-- main item (TR tractor invoice, IM farm machinery invoice); other lines are ACC.
 DROP PROCEDURE IF EXISTS inv_invoice_dtl $$
 CREATE PROCEDURE inv_invoice_dtl(IN p_main VARCHAR(5), IN p_user INT, IN p_dealer INT, IN p_company INT, IN p_invoice INT)
 BEGIN
@@ -580,7 +581,7 @@ BEGIN
                       AND i.adm_company_id = p_company AND i.is_cancelled = 0 AND i.invoice_type IN ('SALE', 'FM')) THEN
     SET v_result = -2;
   ELSE
-    SELECT i.pdf_name, IFNULL(c.mst_state_id, dis.mst_state_id) INTO v_pdf, v_state
+    SELECT IF(i.status = 'RETURNED', NULL, i.pdf_name), IFNULL(c.mst_state_id, dis.mst_state_id) INTO v_pdf, v_state
       FROM trn_sale_invoice i
       LEFT JOIN mst_customer c ON c.mst_customer_id = i.mst_customer_id
       LEFT JOIN mst_district dis ON dis.mst_district_id = i.district_id
@@ -592,7 +593,7 @@ BEGIN
   IF v_result < 0 THEN
     SELECT v_result AS result, '' AS pdf_name, '' AS dealer_email;
   ELSE
-    SELECT v_result AS result, IFNULL(i.pdf_name, '') AS pdf_name,
+    SELECT v_result AS result, IFNULL(v_pdf, '') AS pdf_name,
            d.name AS dealer_name, IFNULL(d.description, d.short_name) AS dealer_description, IFNULL(d.gstnumber, '') AS dealer_gst,
            CONCAT_WS(', ', d.address1, d.address2) AS dealer_address, d.city_name AS dealer_location,
            IFNULL(b.name, '') AS branch_location, d.pincode AS dealer_pincode, d.phone AS dealer_phone,
@@ -809,9 +810,9 @@ DELIMITER $$
 
 -- Sends a chassis in stock at a branch of the dealer to another branch of the dealer or to another
 -- dealer: numbers the transfer (STN), keeps its OE items, puts the chassis IN_TRANSIT.
--- result: transfer id, or -1 user, -2 chassis not in stock at the branch, -4 from branch,
--- -5 to dealer, -6 chassis in another open transaction, -7 to branch, -8 date before the
--- receiving date, -9 date after today, -99 error.
+-- result: transfer id, or -1 user, -2 chassis not in stock at the branch, -3 its PDI pending,
+-- -4 from branch, -5 to dealer, -6 chassis in another open transaction, -7 to branch, -8 date
+-- before the receiving date, -9 date after today, -99 error.
 DROP PROCEDURE IF EXISTS inv_save_stock_transfer $$
 CREATE PROCEDURE inv_save_stock_transfer(IN p_type VARCHAR(10), IN user_id INT, IN branch_id INT, IN dealer_id INT,
   IN company_id INT, IN to_dealer_id INT, IN from_branch_id INT, IN to_branch_id INT, IN deliverydate VARCHAR(60),
@@ -839,6 +840,7 @@ proc: BEGIN
     SELECT ch.chassis_id, ch.mst_material_id, ch.grn_date INTO v_chassis, v_material, v_grn FROM trn_chassis ch
      WHERE ch.chasis_no = chasis_no AND ch.adm_dealer_id = dealer_id AND ch.branch_id = from_branch_id AND ch.status = 'IN_STOCK';
     IF v_chassis IS NULL THEN SET v_result = -2;
+    ELSEIF EXISTS (SELECT 1 FROM v_sal_last_pdi p WHERE p.chasis_no = chasis_no AND p.status = 'P') THEN SET v_result = -3;
     ELSEIF EXISTS (SELECT 1 FROM trn_outward o WHERE o.chasis_no = chasis_no AND o.is_cancelled = 0
                      AND o.outward_type IN ('ST', 'STFM') AND o.delivery_status = 'IN_TRANSIT')
         OR EXISTS (SELECT 1 FROM sal_allotment a WHERE a.chasis_no = chasis_no AND a.status = 'ALLOTTED') THEN
