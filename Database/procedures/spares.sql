@@ -1673,7 +1673,8 @@ BEGIN
 END $$
 
 -- Return invoice data for its PDF (return_type_id: the type the return was saved with). The
--- caller compares with Common.ResponseCode: 1 make, 0 made, -2 invalid user, -3 invalid invoice
+-- caller compares with Common.ResponseCode: 1 make, 0 made, -2 invalid user, -3 invalid invoice.
+-- The PDF's grand total is the sum of the lines' total_amount (the repository adds them), so no round-off goes beside it.
 DROP PROCEDURE IF EXISTS usp_api_get_spare_return_invoice_dtl $$
 CREATE PROCEDURE usp_api_get_spare_return_invoice_dtl(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
   IN return_type_id INT, IN return_id INT)
@@ -1700,7 +1701,7 @@ BEGIN
            COALESCE(c.mob_number, tb.mobile, td.mobile, '') AS customer_phone, IFNULL(i.chasis_no, '') AS chasis_no,
            IFNULL(ch.engine_no, '') AS engine_no, IFNULL(mo.name, '') AS model, IFNULL(ch.reg_no, '') AS reg_no,
            fn_rcv_dmy(ch.sale_date) AS delivery_date, IFNULL(j.hours_driven, 0) AS hmr, '' AS job_type, '' AS service_type,
-           '' AS service_subtype, r.grand_total, ROUND(r.grand_total, 0) - r.grand_total AS round_off, IFNULL(i.remarks, '') AS remarks,
+           '' AS service_subtype, r.grand_total, 0 AS round_off, IFNULL(i.remarks, '') AS remarks,
            CONCAT_WS(' ', u.first_name, u.last_name) AS created_by, DATE_FORMAT(NOW(), '%d-%m-%Y') AS curr_date,
            DATE_FORMAT(NOW(), '%H:%i') AS curr_time, IFNULL(tc.tnc, '') AS tnc, '' AS next_due_date, '' AS next_due_hours,
            IFNULL(c.gstin_number, '') AS CustomerGstIn, COALESCE(c.city_name, tb.city_name, td.city_name, '') AS city_name,
