@@ -354,5 +354,20 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("$400|Invalid Stock Transfer", Post("SendStockTransferEmail", With(who, new { TransferId = 999999 })).Type);
             Assert.Equal("$400|Invalid input", Post("SendSpareOrderEmail", With(who, new { OrderId = 0 })).Type);
         }
+
+        // J51 older order endpoints
+        [Fact]
+        public void J51_SaveSpareOrder_saves_a_job_card_order_that_GetSpareOrders_and_FM_GetSpareOrders_list()
+        {
+            var who = Who(2, 1, 1);
+            var order = With(Order(951001, "STK", Today, "DR", Line(Material("SP-AF-002"), 2, 820), Line(Material("SP-FB-004"), 1, 430)), new { JobCardId = 8001 });
+            string no = Ok(Post("SaveSpareOrder", With(who, new { OrderList = new[] { order } })))[0].PurchaseOrderNo;
+
+            var listed = Ok(Post("GetSpareOrders", With(who, new { OrderNo = no })));
+            Assert.Equal(2, (int)listed[0].LineItems.Count);
+            Assert.Equal("D1001/JC/26-27/0801", (string)listed[0].JobcardNumber);
+            Assert.Equal(2070m, (decimal)Ok(Post("FM_GetSpareOrders", With(who, new { OrderNo = no })))[0].GrandTotal);
+            Assert.Equal("$400|Invalid user", Post("SaveSpareOrder", With(Who(2, 3, 1), new { OrderList = new[] { order } })).Type);
+        }
     }
 }

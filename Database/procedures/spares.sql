@@ -514,10 +514,11 @@ proc: BEGIN
       IF v_order_id IS NULL THEN
         CALL spr_next_doc_no(dealer_id, 'SO', v_date, v_no);
         INSERT INTO trn_purchase_order (adm_company_id, adm_dealer_id, branch_id, doc_no, order_type, order_date, vendor_id, plant_code,
-          chasis_no, remarks, total_lines, total_qty, transport_type, grand_total, doc_status, sync_id, is_machinery, c_by)
+          chasis_no, remarks, total_lines, total_qty, transport_type, grand_total, doc_status, sync_id, is_machinery, jobcard_id, c_by)
         VALUES (company_id, dealer_id, branch_id, v_no, v_type, v_date, NULLIF(CAST(JSON_VALUE(v_row, '$.vendor_id') AS INT), 0),
           JSON_VALUE(v_row, '$.plant_code'), JSON_VALUE(v_row, '$.chasis_no'), JSON_VALUE(v_row, '$.remarks'), v_lines, v_qty,
-          CAST(JSON_VALUE(v_row, '$.transport_type') AS INT), v_total, v_status, v_sync, IF(UPPER(IFNULL(is_machinery, 'N')) = 'Y', 'Y', 'N'), user_id);
+          CAST(JSON_VALUE(v_row, '$.transport_type') AS INT), v_total, v_status, v_sync, IF(UPPER(IFNULL(is_machinery, 'N')) = 'Y', 'Y', 'N'),
+          NULLIF(CAST(JSON_VALUE(v_row, '$.jobcard_id') AS INT), 0), user_id);
         SET v_order_id = LAST_INSERT_ID();
       ELSE
         UPDATE trn_purchase_order o
@@ -525,7 +526,8 @@ proc: BEGIN
                o.plant_code = JSON_VALUE(v_row, '$.plant_code'), o.chasis_no = JSON_VALUE(v_row, '$.chasis_no'),
                o.remarks = JSON_VALUE(v_row, '$.remarks'), o.total_lines = v_lines, o.total_qty = v_qty,
                o.transport_type = CAST(JSON_VALUE(v_row, '$.transport_type') AS INT), o.grand_total = v_total,
-               o.doc_status = v_status, o.pdf_name = NULL, o.u_by = user_id, o.u_time = NOW()
+               o.doc_status = v_status, o.jobcard_id = NULLIF(CAST(JSON_VALUE(v_row, '$.jobcard_id') AS INT), 0),
+               o.pdf_name = NULL, o.u_by = user_id, o.u_time = NOW()
          WHERE o.trn_purchase_order_id = v_order_id;
         DELETE FROM trn_purchase_order_line WHERE purchase_order_id = v_order_id;
         SET v_msg = 'Order updated';
@@ -600,8 +602,10 @@ BEGIN
       SELECT o.trn_purchase_order_id, o.doc_no, o.order_type, IFNULL(t.name, '') AS order_type_name, fn_rcv_dmy(o.order_date) AS order_date,
              IFNULL(o.transport_type, 0) AS transport_type, IFNULL(tt.name, '') AS transport_type_name,
              IFNULL(o.vendor_id, 0) AS vendor_id, co.name AS vendor_name, o.doc_status AS order_status, o.grand_total,
-             o.total_lines, o.total_qty, o.chasis_no, o.sap_order_no, o.is_machinery
+             o.total_lines, o.total_qty, o.chasis_no, o.sap_order_no, IFNULL(o.jobcard_id, 0) AS jobcard_id,
+             IFNULL(j.jobcard_no, '') AS jobcard_no, o.is_machinery
         FROM tmp_spr_po p JOIN trn_purchase_order o ON o.trn_purchase_order_id = p.trn_purchase_order_id
+        LEFT JOIN srv_jobcard j ON j.srv_jobcard_id = o.jobcard_id
         LEFT JOIN spr_order_type t ON t.code = o.order_type
         LEFT JOIN spr_transport_type tt ON tt.spr_transport_type_id = o.transport_type
         LEFT JOIN adm_company co ON co.adm_company_id = o.adm_company_id
@@ -617,6 +621,23 @@ BEGIN
     END IF;
     DROP TEMPORARY TABLE IF EXISTS tmp_spr_po;
   END IF;
+END $$
+
+-- The older app's order save (SaveSpareOrder): the same batch save; its orders also name a job card
+DROP PROCEDURE IF EXISTS usp_api_spare_order_ins_upd_get_landing $$
+CREATE PROCEDURE usp_api_spare_order_ins_upd_get_landing(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN tbl_order LONGTEXT, IN tbl_order_line LONGTEXT, IN is_machinery VARCHAR(5))
+BEGIN
+  CALL usp_api_spare_order_ins_upd_get_landing_fm(user_id, branch_id, dealer_id, company_id, tbl_order, tbl_order_line, is_machinery);
+END $$
+
+-- The older app's order list (GetSpareOrders), under the name its repository calls
+DROP PROCEDURE IF EXISTS cc $$
+CREATE PROCEDURE cc(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN from_date DATETIME, IN to_date DATETIME, IN order_type VARCHAR(10), IN order_date DATETIME, IN order_no VARCHAR(40),
+  IN is_machinery VARCHAR(5))
+BEGIN
+  CALL usp_api_get_spare_orders_fm(user_id, branch_id, dealer_id, company_id, from_date, to_date, order_type, order_date, order_no, is_machinery);
 END $$
 
 -- Orders with lines still open for re-ordering (p_kind L, lapse) or confirmed by the OEM but
