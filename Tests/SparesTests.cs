@@ -354,5 +354,17 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("$400|Invalid Stock Transfer", Post("SendStockTransferEmail", With(who, new { TransferId = 999999 })).Type);
             Assert.Equal("$400|Invalid input", Post("SendSpareOrderEmail", With(who, new { OrderId = 0 })).Type);
         }
+
+        // J51 older part lookup
+        [Fact]
+        public void J51_GetSparePart_finds_a_part_by_code_and_by_name()
+        {
+            var who = Who(5, 2, 1);
+            var byCode = Ok(Post("GetSparePart", With(who, new { SparePartCode = "SP-FB-004" })));
+            Assert.Equal(Material("SP-FB-004"), (int)byCode[0].SparePartId);
+            Assert.Equal(Stock(2, Material("SP-FB-004")), (long)byCode[0].StockUnits);
+            Assert.Equal("SP-RB-006", (string)Ok(Post("GetSparePart", With(who, new { SparePartCode = "rotavator" })))[0].PartNo);
+            Assert.Equal("$400|Please Enter Part Code/Name", Post("GetSparePart", With(who, new { SparePartCode = " " })).Type);
+        }
     }
 }

@@ -151,6 +151,45 @@ BEGIN
   END IF;
 END $$
 
+-- Older part lookup (Spares/GetSparePart): parts whose number, alternate number, name or
+-- description matches spare_part_code, with prices, tax and the branch's stock. in_stock Y keeps
+-- parts in stock at the branch; is_machinery Y/N keeps machinery or tractor parts (any when not
+-- given); max_order_qty is the caller's max_ord_qty. Result: 1 (no rows when none match),
+-- -1 invalid user, -2 part code/name missing. The repository maps every row whatever its result,
+-- so a failure row carries all the columns.
+DROP PROCEDURE IF EXISTS usp_api_spare_part_get $$
+CREATE PROCEDURE usp_api_spare_part_get(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN spare_part_code VARCHAR(200), IN in_stock VARCHAR(10), IN is_machinery VARCHAR(10), IN max_ord_qty INT)
+BEGIN
+  DECLARE v_like VARCHAR(210);
+  DECLARE v_result INT DEFAULT 1;
+  IF fn_spr_valid_user(user_id, branch_id, dealer_id, company_id) = 0 THEN
+    SET v_result = -1;
+  ELSEIF TRIM(IFNULL(spare_part_code, '')) = '' THEN
+    SET v_result = -2;
+  END IF;
+  IF v_result < 0 THEN
+    SELECT v_result AS result, NULL AS spare_part_id, NULL AS supplier_name, NULL AS part_description, NULL AS part_no,
+           NULL AS mrp, NULL AS selling_price, NULL AS ndp, NULL AS stock_units, NULL AS hsn_code, NULL AS tax_percent,
+           NULL AS min_order_qty, NULL AS max_order_qty, NULL AS bin_no, NULL AS bin_location, NULL AS min_stock_qty, NULL AS NdpAndTax;
+  ELSE
+    SET v_like = CONCAT('%', TRIM(spare_part_code), '%');
+    SELECT 1 AS result, m.mst_material_id AS spare_part_id, co.name AS supplier_name, m.name AS part_description,
+           m.material_code AS part_no, m.mrp, m.sell_price AS selling_price, m.ndp, fn_spr_stock(branch_id, m.mst_material_id) AS stock_units,
+           m.hsn_code, IFNULL(m.tax_percent, 0) AS tax_percent, m.min_order_qty,
+           IFNULL(max_ord_qty, 0) AS max_order_qty, s.bin_no, s.bin_location, IFNULL(s.min_stock_qty, 0) AS min_stock_qty,
+           ROUND(m.ndp * (1 + IFNULL(m.tax_percent, 0) / 100), 2) AS NdpAndTax
+      FROM mst_material m
+      LEFT JOIN adm_company co ON co.adm_company_id = m.adm_company_id
+      LEFT JOIN trn_spare_stock s ON s.branch_id = branch_id AND s.mst_material_id = m.mst_material_id
+     WHERE m.adm_company_id = company_id AND m.material_type = 'SPARE' AND m.is_active = 1
+       AND (IFNULL(is_machinery, '') NOT IN ('Y', 'N') OR m.is_machinery = is_machinery)
+       AND (IFNULL(in_stock, '') <> 'Y' OR fn_spr_stock(branch_id, m.mst_material_id) > 0)
+       AND (m.material_code LIKE v_like OR IFNULL(m.alt_part_no, '') LIKE v_like OR m.name LIKE v_like OR IFNULL(m.description, '') LIKE v_like)
+     ORDER BY m.material_code;
+  END IF;
+END $$
+
 -- ---------------------------------------------------------------------------------------------
 -- J26 counter-sale customers
 -- ---------------------------------------------------------------------------------------------
