@@ -369,5 +369,17 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal(2070m, (decimal)Ok(Post("FM_GetSpareOrders", With(who, new { OrderNo = no })))[0].GrandTotal);
             Assert.Equal("$400|Invalid user", Post("SaveSpareOrder", With(Who(2, 3, 1), new { OrderList = new[] { order } })).Type);
         }
+
+        // J51 older part lookup
+        [Fact]
+        public void J51_GetSparePart_finds_a_part_by_code_and_by_name()
+        {
+            var who = Who(5, 2, 1);
+            var byCode = Ok(Post("GetSparePart", With(who, new { SparePartCode = "SP-FB-004" })));
+            Assert.Equal(Material("SP-FB-004"), (int)byCode[0].SparePartId);
+            Assert.Equal(Stock(2, Material("SP-FB-004")), (long)byCode[0].StockUnits);
+            Assert.Equal("SP-RB-006", (string)Ok(Post("GetSparePart", With(who, new { SparePartCode = "rotavator" })))[0].PartNo);
+            Assert.Equal("$400|Please Enter Part Code/Name", Post("GetSparePart", With(who, new { SparePartCode = " " })).Type);
+        }
     }
 }
