@@ -354,5 +354,23 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("$400|Invalid Stock Transfer", Post("SendStockTransferEmail", With(who, new { TransferId = 999999 })).Type);
             Assert.Equal("$400|Invalid input", Post("SendSpareOrderEmail", With(who, new { OrderId = 0 })).Type);
         }
+
+        // J51 older counter sales
+        [Fact]
+        public void J51_SaveSparesSales_takes_a_cash_counter_sale_out_of_stock_and_GetSparesSales_lists_it_with_its_lines()
+        {
+            var who = Who(6, 4, 2);
+            int rb = Material("SP-RB-006");
+            long before = Stock(4, rb);
+            // its answer is not read: the invoice mail it sends after saving renders a PDF, which needs the ASP.NET host
+            Post("SaveSparesSales", With(who, new { SparesSales = new[] { Sale(8001, 8011, 5, 0, Part(rb, 300, 3)) } }));
+            Assert.Equal(before - 3, Stock(4, rb));
+
+            var list = Ok(Post("GetSparesSales", With(who, new { SearchBy = "mn", Search = "9896000005", FromDate = Today, ToDate = Today, TranType = "CS" })));
+            Assert.Equal("SP-RB-006", (string)list[0].Items[0].PartNo);
+            Assert.Equal(3, (int)list[0].Items[0].Qty);
+            Assert.Equal(before - 3, (long)list[0].Items[0].Stock);
+            Assert.Equal("$400|Invalid user", Post("GetSparesSales", With(Who(2, 4, 2), new { })).Type);
+        }
     }
 }

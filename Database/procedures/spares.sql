@@ -1155,6 +1155,52 @@ BEGIN
   CALL spr_credit_sales('Y', user_id, branch_id, dealer_id, company_id, search_by, search, from_date, to_date, tran_type);
 END $$
 
+-- Older save of spare sales (SaveSparesSales): the same as usp_api_save_spares_sales_get_new
+DROP PROCEDURE IF EXISTS usp_api_save_spares_sales_get $$
+CREATE PROCEDURE usp_api_save_spares_sales_get(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN spares_sales LONGTEXT, IN spares LONGTEXT)
+BEGIN
+  CALL usp_api_save_spares_sales_get_new(user_id, branch_id, dealer_id, company_id, spares_sales, spares);
+END $$
+
+-- Older sales list (GetSparesSales): the branch's spare invoices (cash and credit, proforma too),
+-- with their lines. search_by: in invoice no, cn customer name, mn mobile; tran_type an invoice
+-- category code (CS, WS, SD, STB, STD), empty or A for all. Result: 1, 0 none, -1 user, -2 dates,
+-- -3 criterion
+DROP PROCEDURE IF EXISTS usp_api_spares_sales_get $$
+CREATE PROCEDURE usp_api_spares_sales_get(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN search_by VARCHAR(10), IN search VARCHAR(200), IN from_date DATETIME, IN to_date DATETIME, IN tran_type VARCHAR(10))
+BEGIN
+  DECLARE v_by VARCHAR(10);
+  SET v_by = LOWER(TRIM(IFNULL(search_by, '')));
+  IF fn_spr_valid_user(user_id, branch_id, dealer_id, company_id) = 0 THEN
+    SELECT -1 AS result;
+  ELSEIF from_date IS NOT NULL AND to_date IS NOT NULL AND from_date > to_date THEN
+    SELECT -2 AS result;
+  ELSEIF v_by NOT IN ('', 'in', 'cn', 'mn') OR (v_by <> '' AND TRIM(IFNULL(search, '')) = '') THEN
+    SELECT -3 AS result;
+  ELSE
+    DROP TEMPORARY TABLE IF EXISTS tmp_spr_inv;
+    CREATE TEMPORARY TABLE tmp_spr_inv AS
+      SELECT i.trn_sale_invoice_id FROM trn_sale_invoice i
+        LEFT JOIN mst_customer c ON c.mst_customer_id = i.mst_customer_id
+       WHERE i.adm_dealer_id = dealer_id AND i.branch_id = branch_id AND i.invoice_category IS NOT NULL
+         AND (UPPER(TRIM(IFNULL(tran_type, ''))) IN ('', 'A') OR fn_spr_category(i.invoice_category) = UPPER(TRIM(tran_type)))
+         AND (from_date IS NULL OR i.invoice_date >= DATE(from_date))
+         AND (to_date IS NULL OR i.invoice_date < DATE(to_date) + INTERVAL 1 DAY)
+         AND CASE v_by WHEN '' THEN 1
+                       WHEN 'in' THEN i.invoice_no LIKE CONCAT('%', TRIM(search), '%')
+                       WHEN 'cn' THEN c.customer_name LIKE CONCAT('%', TRIM(search), '%')
+                       WHEN 'mn' THEN c.mob_number LIKE CONCAT('%', TRIM(search), '%') END;
+    IF EXISTS (SELECT 1 FROM tmp_spr_inv) THEN
+      CALL spr_sales_sets(branch_id);
+    ELSE
+      SELECT 0 AS result;
+    END IF;
+    DROP TEMPORARY TABLE IF EXISTS tmp_spr_inv;
+  END IF;
+END $$
+
 -- Invoices of a category (invoice_type: the category id) to pick for a sale return, with what is
 -- left to return on each line. search_by: in invoice no, id invoice date, jn job card no,
 -- jd job card date, cn customer name, mn mobile, ch chassis. Result: 1, 0 none, -1, -2 criterion
