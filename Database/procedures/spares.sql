@@ -1163,7 +1163,9 @@ END $$
 
 -- Credit-bill sales of the branch. search_by: in invoice no, cn customer name, mn mobile;
 -- tran_type A lists all credit bills, otherwise those with a balance. p_machinery Y keeps
--- invoices with machinery parts, N the others. Result: 1, 0 none, -1 user, -2 dates, -3 criterion
+-- invoices with machinery parts, N the others; NULL lists all the branch's spare invoices (cash
+-- and credit, proforma too) and takes tran_type as an invoice category code (CS, WS, SD, STB,
+-- STD), empty or A for all. Result: 1, 0 none, -1 user, -2 dates, -3 criterion
 DROP PROCEDURE IF EXISTS spr_credit_sales $$
 CREATE PROCEDURE spr_credit_sales(IN p_machinery CHAR(1), IN p_user INT, IN p_branch INT, IN p_dealer INT, IN p_company INT,
   IN p_by VARCHAR(10), IN p_search VARCHAR(200), IN p_from DATETIME, IN p_to DATETIME, IN p_tran VARCHAR(10))
@@ -1180,14 +1182,16 @@ BEGIN
     DROP TEMPORARY TABLE IF EXISTS tmp_spr_inv;
     CREATE TEMPORARY TABLE tmp_spr_inv AS
       SELECT i.trn_sale_invoice_id FROM trn_sale_invoice i
-        JOIN adm_reference_list pt ON pt.ref_list_id = i.invoice_pay_type AND pt.ref_list_code = 'CREDIT'
+        LEFT JOIN adm_reference_list pt ON pt.ref_list_id = i.invoice_pay_type
         LEFT JOIN mst_customer c ON c.mst_customer_id = i.mst_customer_id
-       WHERE i.adm_dealer_id = p_dealer AND i.branch_id = p_branch AND i.is_performa = 'N'
-         AND (UPPER(IFNULL(p_tran, '')) = 'A' OR i.grand_total - i.paid_amount > 0)
+       WHERE i.adm_dealer_id = p_dealer AND i.branch_id = p_branch
+         AND IF(p_machinery IS NULL,
+                i.invoice_category IS NOT NULL AND (UPPER(TRIM(IFNULL(p_tran, ''))) IN ('', 'A') OR fn_spr_category(i.invoice_category) = UPPER(TRIM(p_tran))),
+                pt.ref_list_code = 'CREDIT' AND i.is_performa = 'N' AND (UPPER(IFNULL(p_tran, '')) = 'A' OR i.grand_total - i.paid_amount > 0)
+                AND IF(EXISTS (SELECT 1 FROM trn_sale_invoice_line l JOIN mst_material m ON m.mst_material_id = l.mst_material_id
+                                WHERE l.sale_invoice_id = i.trn_sale_invoice_id AND m.is_machinery = 'Y'), 'Y', 'N') = p_machinery)
          AND (p_from IS NULL OR i.invoice_date >= DATE(p_from))
          AND (p_to IS NULL OR i.invoice_date < DATE(p_to) + INTERVAL 1 DAY)
-         AND IF(EXISTS (SELECT 1 FROM trn_sale_invoice_line l JOIN mst_material m ON m.mst_material_id = l.mst_material_id
-                         WHERE l.sale_invoice_id = i.trn_sale_invoice_id AND m.is_machinery = 'Y'), 'Y', 'N') = p_machinery
          AND CASE v_by WHEN '' THEN 1
                        WHEN 'in' THEN i.invoice_no LIKE CONCAT('%', TRIM(p_search), '%')
                        WHEN 'cn' THEN c.customer_name LIKE CONCAT('%', TRIM(p_search), '%')
@@ -1213,6 +1217,22 @@ CREATE PROCEDURE usp_enhance_api_spares_sales_Credit_get_fm(IN user_id INT, IN b
   IN search_by VARCHAR(10), IN search VARCHAR(200), IN from_date DATETIME, IN to_date DATETIME, IN tran_type VARCHAR(10))
 BEGIN
   CALL spr_credit_sales('Y', user_id, branch_id, dealer_id, company_id, search_by, search, from_date, to_date, tran_type);
+END $$
+
+-- Older save of spare sales (SaveSparesSales): the same as usp_api_save_spares_sales_get_new
+DROP PROCEDURE IF EXISTS usp_api_save_spares_sales_get $$
+CREATE PROCEDURE usp_api_save_spares_sales_get(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN spares_sales LONGTEXT, IN spares LONGTEXT)
+BEGIN
+  CALL usp_api_save_spares_sales_get_new(user_id, branch_id, dealer_id, company_id, spares_sales, spares);
+END $$
+
+-- Older sales list (GetSparesSales): the branch's spare invoices with their lines (spr_credit_sales)
+DROP PROCEDURE IF EXISTS usp_api_spares_sales_get $$
+CREATE PROCEDURE usp_api_spares_sales_get(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
+  IN search_by VARCHAR(10), IN search VARCHAR(200), IN from_date DATETIME, IN to_date DATETIME, IN tran_type VARCHAR(10))
+BEGIN
+  CALL spr_credit_sales(NULL, user_id, branch_id, dealer_id, company_id, search_by, search, from_date, to_date, tran_type);
 END $$
 
 -- Invoices of a category (invoice_type: the category id) to pick for a sale return, with what is
