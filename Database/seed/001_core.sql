@@ -143,6 +143,9 @@ INSERT INTO adm_user (adm_user_id, adm_company_id, adm_dealer_id, branch_id, adm
 
 INSERT INTO mst_email_template (code, subject_heading, email_body, email_cc, email_bcc, display_name) VALUES
  ('DLR_LOGIN_OTP', 'CDMS login OTP', 'Dear Dealer,<br/>Your one-time password for CDMS login is <b>@OTP@</b>. It is valid for 10 minutes.', '', '', 'Zalbevan CDMS');
+-- The monthly dealer report mail, id 2 as the report asks; [DealerName], [ReportName] and [Date] are filled in when it is sent
+INSERT INTO mst_email_template (mst_email_template_id, code, subject_heading, email_body, email_cc, email_bcc, display_name) VALUES
+ (2, 'DLR_MONTHLY_REPORT', 'Monthly Dealer Report', 'Dear [DealerName],<br/>Please find attached the [ReportName] sent on [Date].<br/><br/>Regards,<br/>Zalbevan CDMS', '', '', 'Zalbevan CDMS');
 
 -- Products, models, variants, colours, materials
 INSERT INTO mst_product (mst_product_id, code, name) VALUES (1, 'TRACTOR', 'Tractor'), (2, 'IMPLEMENT', 'Implement');
