@@ -465,7 +465,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         }
                         // MyMemoryStream never has the workbook written to it, so this copies zero
                         // bytes to the output.
-                        MyMemoryStream.WriteTo(HttpContext.Current.Response.OutputStream);
+                        if (MyMemoryStream.Length > 0) MyMemoryStream.WriteTo(HttpContext.Current.Response.OutputStream); // Mono's response stream refuses an empty write
                         // The saved file is reopened here only to fill `result`, which is never
                         // returned. The stream is closed a few lines later.
                         FileStream objfilestream = File.Open(pdfpath, FileMode.Open, FileAccess.Read);
