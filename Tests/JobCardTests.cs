@@ -204,5 +204,31 @@ namespace Zalbevan.CDMS.Tests
             Assert.Contains(Ok(listed("N")), t => (int)t["TransferId"] == transfer && (string)t["Intransit"] == "N");
             Assert.Equal("OB", (string)Api.Db("SELECT g.grn_type FROM trn_stock_transfer t JOIN trn_inward g ON g.trn_inward_id = t.grn_id AND g.branch_id = 2 WHERE t.transfer_id = @p0", transfer));
         }
+
+        // J52 service monthly report (its Excel and mail need the ASP.NET host, HttpContext.Current: not run in memory)
+        [Fact]
+        public void J52_service_monthly_report_counts_the_days_job_cards_and_spare_sales()
+        {
+            string today = DateTime.Today.ToString("yyyy-MM-dd");
+            Func<JObject> report = () => (JObject)JObject.Parse((string)Call("ServiceMonthlyReport", new { UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1,
+                StartDate = today, EndDate = today, Duration = "M", Role = "DLR" })["Text"])["objLstResponse"][0];
+            var before = report();
+            // a door-step repair with a stand-by tractor and a workshop service, on tractors not sold here (so past warranty)
+            long run = DateTime.Now.Ticks % 100000000;
+            Action<string, int, string> open = (inside, type, standBy) => Ok(Call("SaveServiceJobCardStage1New", new object[] { new { UserId = 2, CompanyId = 1,
+                DealerId = 1, BranchId = 1, JobcardId = 0, CustomerId = 1, ChasisNo = "ZMR" + run + type, JobCardDate = today + "T10:00:00", HoursDriven = 900,
+                JobTypeId = 1, ServiceTypeId = type, ServiceSubTypes = new int[0], IsInsideWorkshop = inside, IsStandByTractor = standBy, SyncId = run * 10 + type,
+                isWeb = "N", Complaints = new object[0] } }));
+            open("N", 3, "Y");
+            open("Y", 2, "N");
+            var sale = Ok(Api.Read<JObject>(Api.Post("API/CDMS/Spares/SaveSparesSalesNew", new { UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1,
+                SparesSales = new[] { new { SpareInvoiceId = 0, InvoiceCategoryId = 8001, InvoicePayTypeId = 8011, IsInvoicePerforma = "N", InvoiceDate = today,
+                    CustomerId = 1, ToBranchId = 0, IsFOC = "N", Spares = new[] { new { SparePartId = Spare("SP-OF-001"), SellingPrice = 450m, MRP = 450m, IsLocal = "N", QTY = 1 } } } } })))[0];
+            var after = report();
+            Func<string, decimal> added = k => (decimal)after[k] - (decimal)before[k];
+            Assert.Equal(new[] { 2m, 1m, 1m, 1m, 1m, 0m }, new[] { "TotalJobs", "DoorSteps", "NoTransaction", "PW_Repair", "PW_Service", "FreeServices" }.Select(added));
+            Assert.Equal(new[] { 531m, 531m }, new[] { (decimal)sale["GrandTotal"], added("Spares_Actual") });   // 450 + 18%
+            Assert.Equal(531m, added("Spares_Retail_Amount"));
+        }
     }
 }
