@@ -1423,55 +1423,51 @@ DELIMITER $$
 CREATE PROCEDURE usp_Monthly_Dealer_Report_for_Srv_Mgr(IN DealerID INT, IN StartDate DATETIME, IN EndDate DATETIME, IN Duration VARCHAR(20),
   IN User_ID INT, IN Role VARCHAR(50), IN Branch_ID INT)
 BEGIN
-  SELECT 0 AS Spares_Plan,
-         (SELECT IFNULL(SUM(i.grand_total), 0) FROM trn_sale_invoice i
-           WHERE i.adm_dealer_id = DealerID AND (IFNULL(Branch_ID, 0) = 0 OR i.branch_id = Branch_ID) AND i.is_performa = 'N'
-             AND i.status <> 'CANCELLED' AND fn_spr_category(i.invoice_category) IN ('CS', 'WS', 'SD')
-             AND DATE(i.invoice_date) BETWEEN DATE(StartDate) AND DATE(EndDate)) AS Spares_Actual,
-         (SELECT IFNULL(SUM(i.grand_total), 0) FROM trn_sale_invoice i
-           WHERE i.adm_dealer_id = DealerID AND (IFNULL(Branch_ID, 0) = 0 OR i.branch_id = Branch_ID) AND i.is_performa = 'N'
-             AND i.status <> 'CANCELLED' AND fn_spr_category(i.invoice_category) IN ('CS', 'WS')
-             AND DATE(i.invoice_date) BETWEEN DATE(StartDate) AND DATE(EndDate)) AS Spares_Retail_Amount,
-         0 AS Oil_Plan,
-         (SELECT IFNULL(SUM(IF(o.is_return = 1, -1, 1) * o.line_net_amount), 0) FROM trn_xml_oil_invoice_line o
-           WHERE o.adm_dealer_id = DealerID AND (IFNULL(Branch_ID, 0) = 0 OR o.branch_id = Branch_ID)
-             AND o.order_invoice_date BETWEEN DATE(StartDate) AND DATE(EndDate)) AS XM_Oil_actual,
-         (SELECT IFNULL(SUM(IF(o.is_return = 1, -1, 1) * o.qty_invoiced * o.capacity), 0) / 1000 FROM trn_xml_oil_invoice_line o
-           WHERE o.adm_dealer_id = DealerID AND (IFNULL(Branch_ID, 0) = 0 OR o.branch_id = Branch_ID)
-             AND o.order_invoice_date BETWEEN DATE(StartDate) AND DATE(EndDate)) AS XM_Oil_Retail_Unit,
-         IFNULL(SUM(j.is_repair = 0 AND j.in_warranty = 1), 0) AS Free_Services,
-         IFNULL(SUM(j.is_repair = 1 AND j.in_warranty = 1), 0) AS Under_Warranty_Repair,
-         COUNT(j.srv_jobcard_id) AS Total_Jobs,
-         IFNULL(SUM(j.is_inside = 'N'), 0) AS Door_Steps,
-         IFNULL(SUM(DATE(j.close_datetime) = DATE(j.job_datetime)), 0) AS Same_Day_Service,
-         IFNULL(SUM(j.overhaul_amount), 0) AS Engine_OverHaul_Billing,
-         COUNT(j.overhaul_amount) AS No_Engine_OverHaul,
-         0 AS No_SfS_Count,
-         IFNULL(SUM(j.is_repeat), 0) AS Repeat_Jobs,
+  SELECT 0 AS Spares_Plan, s.Spares_Actual, s.Spares_Retail_Amount, 0 AS Oil_Plan, o.XM_Oil_actual, o.XM_Oil_Retail_Unit,
+         j.Free_Services, j.Under_Warranty_Repair, j.Total_Jobs, j.Door_Steps, j.Same_Day_Service, j.Engine_OverHaul_Billing,
+         j.No_Engine_OverHaul, 0 AS No_SfS_Count, j.Repeat_Jobs,
          0 AS Sfs_Spare_Retail, 0 AS SFS_XM_Oil_Retail, 0 AS No_SfS_Cust,
          0 AS `No_SC@5_Count`, 0 AS `No_SC@5_Cust`, 0 AS `SC@5_Spares_Retail`, 0 AS `SC@5_XMOil_Retail`, 0 AS FDFL,
-         IFNULL(SUM(j.is_repair = 0 AND j.in_warranty = 0), 0) AS PW_Service,
-         IFNULL(SUM(j.is_repair = 1 AND j.in_warranty = 0), 0) AS PW_Repair,
-         IFNULL(SUM(j.stand_by = 'Y'), 0) AS No_Transaction,
-         (SELECT COUNT(*) FROM mst_vendor b WHERE b.adm_dealer_id = DealerID AND b.branch_type = 'BRANCH'
-             AND DATE(b.c_time) BETWEEN DATE(StartDate) AND DATE(EndDate)) AS BranchCount,
-         (SELECT IFNULL(GROUP_CONCAT(b.city_name ORDER BY b.mst_vendor_id SEPARATOR ', '), '') FROM mst_vendor b
-           WHERE b.adm_dealer_id = DealerID AND b.branch_type = 'BRANCH' AND DATE(b.c_time) BETWEEN DATE(StartDate) AND DATE(EndDate)) AS BranchLocation,
-         (SELECT COUNT(*) FROM srv_warranty_claim_hdr w
-           WHERE w.adm_dealer_id = DealerID AND (IFNULL(Branch_ID, 0) = 0 OR w.branch_id = Branch_ID)
-             AND DATE(w.claim_date) BETWEEN DATE(StartDate) AND DATE(EndDate)) AS Warranty
+         j.PW_Service, j.PW_Repair, j.No_Transaction, b.BranchCount, b.BranchLocation, w.Warranty
     FROM adm_dealer d
-    LEFT JOIN (SELECT h.srv_jobcard_id, h.is_inside, h.stand_by, h.job_datetime, h.close_datetime,
-                      IF(IFNULL(h.service_type_id, 0) = 3, 1, 0) AS is_repair,
-                      IFNULL(STR_TO_DATE(h.warranty_date, '%d-%m-%Y') >= DATE(h.job_datetime), 0) AS in_warranty,
-                      EXISTS (SELECT 1 FROM srv_jobcard_complaint k WHERE k.jobcard_id = h.srv_jobcard_id AND k.repeat_compl = 'Y' AND k.is_active = 1) AS is_repeat,
-                      (SELECT SUM(jd.total_amount) FROM srv_jobcard_job_dtl jd JOIN srv_mst_operation o ON o.operation_code_id = jd.operation_code_id
-                        WHERE jd.jobcard_id = h.srv_jobcard_id AND jd.is_active = 1 AND o.name LIKE '%overhaul%') AS overhaul_amount
-                 FROM v_srv_jc_hdr h
-                WHERE h.adm_dealer_id = DealerID AND (IFNULL(Branch_ID, 0) = 0 OR h.branch_id = Branch_ID)
-                  AND DATE(h.job_datetime) BETWEEN DATE(StartDate) AND DATE(EndDate)) j ON 1 = 1
-   WHERE d.adm_dealer_id = DealerID AND fn_psl_valid_user(User_ID, DealerID, d.adm_company_id) = 1
-   GROUP BY d.adm_dealer_id;
+    JOIN (SELECT IFNULL(SUM(i.grand_total), 0) AS Spares_Actual,
+                 IFNULL(SUM(IF(fn_spr_category(i.invoice_category) IN ('CS', 'WS'), i.grand_total, 0)), 0) AS Spares_Retail_Amount
+            FROM trn_sale_invoice i
+           WHERE i.adm_dealer_id = DealerID AND (IFNULL(Branch_ID, 0) = 0 OR i.branch_id = Branch_ID) AND i.is_performa = 'N'
+             AND i.status <> 'CANCELLED' AND fn_spr_category(i.invoice_category) IN ('CS', 'WS', 'SD')
+             AND DATE(i.invoice_date) BETWEEN DATE(StartDate) AND DATE(EndDate)) s
+    JOIN (SELECT IFNULL(SUM(IF(l.is_return = 1, -1, 1) * l.line_net_amount), 0) AS XM_Oil_actual,
+                 IFNULL(SUM(IF(l.is_return = 1, -1, 1) * l.qty_invoiced * l.capacity), 0) / 1000 AS XM_Oil_Retail_Unit
+            FROM trn_xml_oil_invoice_line l
+           WHERE l.adm_dealer_id = DealerID AND (IFNULL(Branch_ID, 0) = 0 OR l.branch_id = Branch_ID)
+             AND l.order_invoice_date BETWEEN DATE(StartDate) AND DATE(EndDate)) o
+    JOIN (SELECT COUNT(*) AS BranchCount, IFNULL(GROUP_CONCAT(v.city_name ORDER BY v.mst_vendor_id SEPARATOR ', '), '') AS BranchLocation
+            FROM mst_vendor v
+           WHERE v.adm_dealer_id = DealerID AND v.branch_type = 'BRANCH' AND DATE(v.c_time) BETWEEN DATE(StartDate) AND DATE(EndDate)) b
+    JOIN (SELECT COUNT(*) AS Warranty FROM srv_warranty_claim_hdr c
+           WHERE c.adm_dealer_id = DealerID AND (IFNULL(Branch_ID, 0) = 0 OR c.branch_id = Branch_ID)
+             AND DATE(c.claim_date) BETWEEN DATE(StartDate) AND DATE(EndDate)) w
+    JOIN (SELECT IFNULL(SUM(h.is_repair = 0 AND h.in_warranty = 1), 0) AS Free_Services,
+                 IFNULL(SUM(h.is_repair = 1 AND h.in_warranty = 1), 0) AS Under_Warranty_Repair,
+                 COUNT(*) AS Total_Jobs,
+                 IFNULL(SUM(h.is_inside = 'N'), 0) AS Door_Steps,
+                 IFNULL(SUM(DATE(h.close_datetime) = DATE(h.job_datetime)), 0) AS Same_Day_Service,
+                 IFNULL(SUM(h.overhaul_amount), 0) AS Engine_OverHaul_Billing,
+                 COUNT(h.overhaul_amount) AS No_Engine_OverHaul,
+                 IFNULL(SUM(h.is_repeat), 0) AS Repeat_Jobs,
+                 IFNULL(SUM(h.is_repair = 0 AND h.in_warranty = 0), 0) AS PW_Service,
+                 IFNULL(SUM(h.is_repair = 1 AND h.in_warranty = 0), 0) AS PW_Repair,
+                 IFNULL(SUM(h.stand_by = 'Y'), 0) AS No_Transaction
+            FROM (SELECT h.srv_jobcard_id, h.is_inside, h.stand_by, h.job_datetime, h.close_datetime,
+                         IF(IFNULL(h.service_type_id, 0) = 3, 1, 0) AS is_repair,
+                         IFNULL(STR_TO_DATE(h.warranty_date, '%d-%m-%Y') >= DATE(h.job_datetime), 0) AS in_warranty,
+                         EXISTS (SELECT 1 FROM srv_jobcard_complaint k WHERE k.jobcard_id = h.srv_jobcard_id AND k.repeat_compl = 'Y' AND k.is_active = 1) AS is_repeat,
+                         (SELECT SUM(jd.total_amount) FROM srv_jobcard_job_dtl jd JOIN srv_mst_operation op ON op.operation_code_id = jd.operation_code_id
+                           WHERE jd.jobcard_id = h.srv_jobcard_id AND jd.is_active = 1 AND op.name LIKE '%overhaul%') AS overhaul_amount
+                    FROM v_srv_jc_hdr h
+                   WHERE h.adm_dealer_id = DealerID AND (IFNULL(Branch_ID, 0) = 0 OR h.branch_id = Branch_ID)
+                     AND DATE(h.job_datetime) BETWEEN DATE(StartDate) AND DATE(EndDate)) h) j
+   WHERE d.adm_dealer_id = DealerID AND fn_psl_valid_user(User_ID, DealerID, d.adm_company_id) = 1;
 END$$
 DELIMITER ;
 -- A dealer's code, location, name, e-mail and phone (the report's heading and its mail; Admin reads it too)
