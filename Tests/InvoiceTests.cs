@@ -161,7 +161,14 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("IN_TRANSIT", Api.Db("SELECT status FROM trn_chassis WHERE chasis_no = 'ZTI4000006'"));
             Assert.Equal(1L, Convert.ToInt64(Api.Db("SELECT COUNT(*) FROM trn_outward_oe_item WHERE trn_outward_id = @p0", id)));
 
-            var inv = Post("GenerateInvoiceStockTransfer", new { UserId = 2, CompanyId = 1, DealerId = 1, StockTransferId = id, IsPerforma = "N", Discount = 1000m });
+            // a proforma keeps its number when it is saved again as a proforma; the final invoice takes an STI number
+            int invoiceId = int.Parse((string)Post("GenerateInvoiceStockTransfer", new { UserId = 2, CompanyId = 1, DealerId = 1, StockTransferId = id, IsPerforma = "Y" })["Text"]);
+            var proformaNo = (string)Api.Db("SELECT invoice_no FROM trn_sale_invoice WHERE trn_sale_invoice_id = @p0", invoiceId);
+            Assert.StartsWith("D1001/PSTI/", proformaNo);
+            Assert.Equal("$200", (string)Post("GenerateInvoiceStockTransfer", new { UserId = 2, CompanyId = 1, DealerId = 1, StockTransferId = id, IsPerforma = "Y", Discount = 500m, InvoiceId = invoiceId })["Type"]);
+            Assert.Equal(proformaNo, Api.Db("SELECT invoice_no FROM trn_sale_invoice WHERE trn_sale_invoice_id = @p0", invoiceId));
+
+            var inv = Post("GenerateInvoiceStockTransfer", new { UserId = 2, CompanyId = 1, DealerId = 1, StockTransferId = id, IsPerforma = "N", Discount = 1000m, InvoiceId = invoiceId });
             Assert.Equal("$200", (string)inv["Type"]);
             var row = JArray.Parse((string)Post("GetStockTransfers", new { UserId = 2, CompanyId = 1, DealerId = 1 })["Text"]).Single(x => (int)x["StockTransferId"] == id);
             Assert.Equal("Rajesh Malik", (string)row["ToDealerName"]);

@@ -1088,7 +1088,11 @@ proc: BEGIN
   END IF;
 
   START TRANSACTION;
-  CALL psl_next_no(dealer_id, IF(v_perf = 'Y', 'PSTI', 'STI'), v_date, v_doc);
+  IF IFNULL(invoice_id, 0) = 0 OR v_perf = 'N' THEN
+    CALL psl_next_no(dealer_id, IF(v_perf = 'Y', 'PSTI', 'STI'), v_date, v_doc);
+  ELSE
+    SELECT i.invoice_no INTO v_doc FROM trn_sale_invoice i WHERE i.trn_sale_invoice_id = invoice_id;
+  END IF;
   IF IFNULL(invoice_id, 0) > 0 THEN
     SET v_id = invoice_id;
     UPDATE trn_sale_invoice i
