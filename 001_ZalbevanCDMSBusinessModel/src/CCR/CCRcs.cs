@@ -83,7 +83,7 @@ namespace Zalbevan.CDMS.BusinessModel.CCR
         /// accept.
         /// </summary>
         [Required(ErrorMessage = "Please enter reason")]
-        [RegularExpression(@"^[a-zA-Z0-9-,'.\n ]*$", ErrorMessage = "Special characters are not allowed")]
+        [RegularExpression(@"^[a-zA-Z0-9-,'.\r\n ]*$", ErrorMessage = "Special characters are not allowed")]
         public string OtherReason { get; set; }
 
         
@@ -106,11 +106,11 @@ namespace Zalbevan.CDMS.BusinessModel.CCR
         public int TotalNoOfcases { get; set; }
 
         [Required(ErrorMessage = "Please enter complaint reported by customer")]
-        [RegularExpression(@"^[a-zA-Z0-9-,'.\n ]*$", ErrorMessage = "Special characters are not allowed")]
+        [RegularExpression(@"^[a-zA-Z0-9-,'.\r\n ]*$", ErrorMessage = "Special characters are not allowed")]
         public string ComplaintReportedByCustomer { get; set; }
 
         [Required(ErrorMessage = "Please enter dealer observation and action")]
-        [RegularExpression(@"^[a-zA-Z0-9-,'.\n ]*$", ErrorMessage = "Special characters are not allowed")]
+        [RegularExpression(@"^[a-zA-Z0-9-,'.\r\n ]*$", ErrorMessage = "Special characters are not allowed")]
         public string DealerObservationAndAction { get; set; }
 
         [Required(ErrorMessage = "Please select applications relevant to failure")]
@@ -152,7 +152,7 @@ namespace Zalbevan.CDMS.BusinessModel.CCR
         public string Objective { get; set; }
 
         [Required(ErrorMessage = "Please enter Remark")]
-        [RegularExpression(@"^[a-zA-Z0-9-,'.\n ]*$", ErrorMessage = "Special characters are not allowed")]
+        [RegularExpression(@"^[a-zA-Z0-9-,'.\r\n ]*$", ErrorMessage = "Special characters are not allowed")]
         public string Remark { get; set; }
 
         [Required(ErrorMessage = "Please select Status")]
