@@ -166,10 +166,9 @@ namespace Zalbevan.CDMS.Repository.Contracts.Master
         List<CommonObject> GetDealers(int? ZoneId, string AreaOfficeCode, string Search);
 
         /// <summary>
-        /// The defaults for UserId and Role are compiled into each caller that omits them. Callers
-        /// acting for a different user must pass both explicitly.
+        /// UserId and Role have no defaults. Callers must pass both for the user they act for.
         /// </summary>
-        List<SparePartEntity> GetSparePartsList(DateTime? FromDate, DateTime? ToDate, int? ZoneId, int? AreaOfficeId, string DealerCode, string StatusCode, int? StateId, int? DealerId, string Search, int UserId = 1625,string Role = "SCCM");
+        List<SparePartEntity> GetSparePartsList(DateTime? FromDate, DateTime? ToDate, int? ZoneId, int? AreaOfficeId, string DealerCode, string StatusCode, int? StateId, int? DealerId, string Search, int UserId,string Role);
 
         /// <summary>
         /// Same filters as GetSparePartsList but without the user and role parameters.
