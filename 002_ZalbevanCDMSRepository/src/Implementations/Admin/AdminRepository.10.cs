@@ -276,8 +276,8 @@ namespace Zalbevan.CDMS.Repository.Implementations.Admin
                     rootInvRequest.BuyerDtls.Ph = Db.ToString(dr["BuyerDtlsPh"]) != "" ? Db.ToString(dr["BuyerDtlsPh"]) : null;
                     rootInvRequest.BuyerDtls.Em = Db.ToString(dr["BuyerDtlsEm"]) != "" ? Db.ToString(dr["BuyerDtlsEm"]) : null;
 
-                    // Amounts are clamped at zero: a negative value from the database is sent as
-                    // 0. For example, a round-off of -0.40 goes out as 0, not -0.40.
+                    // Amounts other than the round-off are clamped at zero: a negative value from
+                    // the database is sent as 0. The round-off keeps its sign, so -0.40 goes out as -0.40.
                     rootInvRequest.ValDtls.AssVal = Db.ToDouble(dr["ValDtlsAssVal"]) > 0 ? Db.ToDouble(dr["ValDtlsAssVal"]) : 0;
                     rootInvRequest.ValDtls.CgstVal = Db.ToDouble(dr["ValDtlsCgstVal"]) > 0 ? Db.ToDouble(dr["ValDtlsCgstVal"]) : 0;
                     rootInvRequest.ValDtls.SgstVal = Db.ToDouble(dr["ValDtlsSgstVal"]) > 0 ? Db.ToDouble(dr["ValDtlsSgstVal"]) : 0;
@@ -286,7 +286,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Admin
                     rootInvRequest.ValDtls.StCesVal = Db.ToDouble(dr["ValDtlsStCesVal"]) > 0 ? Db.ToDouble(dr["ValDtlsStCesVal"]) : 0;
                     rootInvRequest.ValDtls.Discount = Db.ToDouble(dr["ValDtlsDiscount"]) > 0 ? Db.ToDouble(dr["ValDtlsDiscount"]) : 0;
                     rootInvRequest.ValDtls.OthChrg = Db.ToDouble(dr["ValDtlsOthChrg"]) > 0 ? Db.ToDouble(dr["ValDtlsOthChrg"]) : 0;
-                    rootInvRequest.ValDtls.RndOffAmt = Db.ToDouble(dr["ValDtlsRndOffAmt"]) > 0 ? Db.ToDouble(dr["ValDtlsRndOffAmt"]) : 0;
+                    rootInvRequest.ValDtls.RndOffAmt = Db.ToDouble(dr["ValDtlsRndOffAmt"]);
                     rootInvRequest.ValDtls.TotInvVal = Db.ToDouble(dr["ValDtlsTotInvVal"]) > 0 ? Db.ToDouble(dr["ValDtlsTotInvVal"]) : 0;
                     rootInvRequest.ValDtls.TotInvValFc = Db.ToDouble(dr["ValDtlsTotInvValFc"]) > 0 ? Db.ToDouble(dr["ValDtlsTotInvValFc"]) : 0;
                     // EwbDtls and AddlDocDtls are taken as plain strings from the row, with empty
