@@ -496,7 +496,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Admin
 
         /// <summary>
         /// Stores the generated invoice file path for an invoice and may e-mail the file. The
-        /// return value is 1 on every path.
+        /// return value is 1 on success and 0 when saving or mailing throws.
         /// </summary>
         public int SaveInvoiceDetailsByInvoiceNo(int DealerId, int CompanyId, int UserId, string url,string invoiceno)
         {
@@ -531,8 +531,10 @@ namespace Zalbevan.CDMS.Repository.Implementations.Admin
 
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                log.Error("Error in SaveInvoiceDetailsByInvoiceNo", ex);
+                return 0;
 
             }
             return 1;
