@@ -25,9 +25,8 @@ namespace Zalbevan.CDMS.Repository.Implementations.Admin
             // search form means no bound on that side of the range.
             parms[0] = new DbParam("@StartDate", (obj.StartDate == null || obj.StartDate == DateTime.MinValue) ? (object)System.DBNull.Value : obj.StartDate, SqlDbType.DateTime);
             parms[1] = new DbParam("@EndDate", (obj.EndDate == null || obj.EndDate == DateTime.MinValue) ? (object)System.DBNull.Value : obj.EndDate, SqlDbType.DateTime);
-            // CodeOrLocation is read with ToString() and no null check, so a null value throws
-            // here before the procedure is called.
-            parms[2] = new DbParam("@DealerLocationOrCode",  obj.CodeOrLocation.ToString(), SqlDbType.VarChar);
+            // A null CodeOrLocation is sent as an empty string, like the other text filters.
+            parms[2] = new DbParam("@DealerLocationOrCode",  obj.CodeOrLocation == null ? "" : obj.CodeOrLocation.ToString(), SqlDbType.VarChar);
             // Empty or null text filters are sent as an empty string rather than NULL, while the
             // numeric filters below send NULL for zero; the procedure sees the two kinds of "no
             // filter" differently.
