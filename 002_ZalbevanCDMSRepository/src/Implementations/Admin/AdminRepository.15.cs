@@ -229,8 +229,8 @@ namespace Zalbevan.CDMS.Repository.Implementations.Admin
                 new DbParam("@user_id", userId, SqlDbType.Int)
             };
             DataSet ds = Db.GetDataSet("usp_mst_areaoffice_list_paging", sqlParam);
-            // Only the rows table is read; totalRecords is left at 0 even when the second table is
-            // present.
+            // The rows table is read first; totalRecords is taken from the second table when it
+            // has a row.
             if (ds != null && ds.Tables.Count == 2)
             {
                 foreach (DataRow row in ds.Tables[0].Rows)
@@ -246,6 +246,12 @@ namespace Zalbevan.CDMS.Repository.Implementations.Admin
                         CountryName = Db.ToString(row["mst_country_name"])
                     };
                     list.Add(areaOffice);
+                }
+
+                DataTable totalTable = ds.Tables[1];
+                if (totalTable.Rows.Count > 0)
+                {
+                    totalRecords = Db.ToInteger(totalTable.Rows[0]["TotalCount"]);
                 }
             }
             return list;
