@@ -393,8 +393,8 @@ namespace Zalbevan.CDMS.Repository.Implementations.Admin
         {
             ResponseVM<DashboardResult> responsee = new ResponseVM<DashboardResult>();
             var paramColl = new DbParam[]{
-                   new DbParam("@user_id",Convert.ToInt16( preSalesDasboardFilter.UserId),SqlDbType.Int),
-                   new DbParam("@year_id",Convert.ToInt16( preSalesDasboardFilter.YearId),SqlDbType.Int), 
+                   new DbParam("@user_id",Convert.ToInt32( preSalesDasboardFilter.UserId),SqlDbType.Int),
+                   new DbParam("@year_id",Convert.ToInt32( preSalesDasboardFilter.YearId),SqlDbType.Int), 
                    new DbParam("@search_by",Convert.ToString( preSalesDasboardFilter.SearchBy),SqlDbType.NVarChar),
                    new DbParam("@page_name",Convert.ToString( preSalesDasboardFilter.PageName),SqlDbType.NVarChar),
                    new DbParam("@zone_id",Convert.ToInt16( preSalesDasboardFilter.ZoneId),SqlDbType.NVarChar),
