@@ -355,9 +355,9 @@ namespace Zalbevan.CDMS.Repository.Implementations.Admin
 
                 DataSet ds = Db.GetDataSet("sp_GetVariants", dbParam);
 
-                // Tables 1 and 2 are read only after this check, but table 3 (fuels) is also read
-                // below without a check of its own, so the procedure has to return at least four
-                // result sets on this path: variants, total count, colours, fuels.
+                // Tables 1 and 2 are read only after this check, and table 3 (fuels) is read below
+                // only when it is returned, so the procedure has to return at least three result
+                // sets on this path: variants, total count, colours, and optionally fuels.
                 if (ds != null && ds.Tables.Count >= 3)
                 {
                     var variants = new List<VariantSearchItem>();
@@ -409,6 +409,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Admin
                     }
 
                     //  3. FuelMapping data
+                    if (ds.Tables.Count > 3)
                     foreach (DataRow row in ds.Tables[3].Rows)
                     {
                         // Fuel rows are matched to variants by VariantId in the same way as colour
@@ -458,9 +459,8 @@ namespace Zalbevan.CDMS.Repository.Implementations.Admin
     };
 
             DataSet ds = Db.GetDataSet("sp_GetPOById", dbParam);
-            // The guard asks for three tables, yet tables 2 and 3 (colours and fuels) are read for
-            // every line, so the procedure must return four result sets: header, lines, colour
-            // prices and fuels.
+            // The guard asks for three tables: header, lines and colour prices. Table 3 (fuels) is
+            // read for every line only when the procedure returns it.
             if (ds == null || ds.Tables.Count < 3 || ds.Tables[0].Rows.Count == 0)
                 return null;
 
@@ -527,7 +527,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Admin
                 }
 
                 //   Add fuels for this variant
-                var filteredFuels = ds.Tables[3].Select($"VariantId = {model.VariantId}");
+                var filteredFuels = ds.Tables.Count > 3 ? ds.Tables[3].Select($"VariantId = {model.VariantId}") : new DataRow[0];
                 foreach (DataRow fuelRow in filteredFuels)
                 {
                     model.VariantFuels.Add(new VariantFuels
@@ -593,8 +593,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Admin
         public IList<PurchaseOrderDtoNew> GetPurchaseOrderTractorListServerSide(CommonSearchCriteria criteria, out int totalRecords)
         {
             var lstPurchaseOrder = new List<PurchaseOrderDtoNew>();
-            // The role is taken from the session user here, whereas the report method below takes
-            // it from criteria.RoleCode.
+            // The role is taken from the session user here, as in the report method below.
             string roleCode = GetRoleCodeFromUserId(Common.Common.Session_UserId());
 
             // Ensure ColumnFilters is not null
@@ -710,8 +709,8 @@ namespace Zalbevan.CDMS.Repository.Implementations.Admin
         }
 
         /// <summary>
-        /// Same shape as the tractor list, but the role comes from the caller through
-        /// criteria.RoleCode rather than from the session.
+        /// Same shape as the tractor list; the role is taken from the session user, not from
+        /// criteria.RoleCode.
         /// </summary>
         public IList<PurchaseOrderDtoNew> GetVehiclePOReportServerSide(CommonSearchCriteria criteria, out int totalRecords)
         {
@@ -734,7 +733,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Admin
         new DbParam("@sort_column", criteria.SortColumn, SqlDbType.VarChar),
         new DbParam("@sort_direction", criteria.SortDirection, SqlDbType.VarChar),
         new DbParam("@column_filters", SerializeColumnFilters(columnFilters), SqlDbType.VarChar),
-        new DbParam("@role", criteria.RoleCode, SqlDbType.VarChar)
+        new DbParam("@role", GetRoleCodeFromUserId(Common.Common.Session_UserId()), SqlDbType.VarChar)
     };
 
             DataSet ds = Db.GetDataSet("usp_mst_get_vehicle_purchase_order_report_list_paging", parameters);
