@@ -450,8 +450,8 @@ namespace Zalbevan.CDMS.Repository.Implementations.Admin
 
                 var ds = Db.GetDataSet("usp_save_dispatch", parameters);
 
-                // StatusId is 1 whenever the procedure returns at least one row, and Message
-                // carries that row's text. Only the first row is read.
+                // StatusId is 1 when the returned row's MessageType is Success and -1 otherwise,
+                // and Message carries that row's text. Only the first row is read.
                 if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
                 {
                     var row = ds.Tables[0].Rows[0];
@@ -459,7 +459,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Admin
                     string message = row["Message"].ToString();
 
                     result.Message = message;
-                    result.StatusId = 1;
+                    result.StatusId = string.Equals(msgType, "Success", StringComparison.OrdinalIgnoreCase) ? 1 : -1;
                     return result;
                 }
 
