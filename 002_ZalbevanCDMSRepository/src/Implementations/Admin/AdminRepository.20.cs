@@ -87,6 +87,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Admin
         public IList<ManPower> GetDealerMasterReportServerSide(CommonSearchCriteria criteria, out int totalRecords)
         {
             IList<ManPower> reportdealer = new List<ManPower>();
+            string roleCode = GetRoleCodeFromUserId(Common.Common.Session_UserId());
             var columnFilters = criteria.ColumnFilters ?? new Dictionary<string, string>();
 
             DbParam[] parameters =
@@ -97,7 +98,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Admin
                 new DbParam("@company_id", criteria.CompanyId,SqlDbType.Int),
                 new DbParam("@dealer_id", criteria.DealerId,SqlDbType.Int),
 
-                new DbParam("@loginrole", criteria.RoleCode,SqlDbType.VarChar),
+                new DbParam("@loginrole", roleCode,SqlDbType.VarChar),
                 new DbParam("@from_date", criteria.FromDate, SqlDbType.DateTime),
                 new DbParam("@to_date", criteria.ToDate, SqlDbType.DateTime),
 
