@@ -492,9 +492,9 @@ namespace Zalbevan.CDMS.Repository.Implementations.Admin
                 rcnm.BirthDate = Db.ToString(row["birthdate"]);
                 rcnm.BloodGroup = Db.ToString(row["blood_group"]);
                 rcnm.ImageName = Db.ToString(row["image_name"]);
-                // This first ImageUrl uses EmployeeRetPath as a plain prefix, while ImageName
-                // below treats the same setting as a format string with company and dealer ids.
-                rcnm.ImageUrl = Common.Common.EmployeeRetPath + Db.ToString(row["image_name"]);
+                // ImageUrl, like ImageName below, treats EmployeeRetPath as a format string with
+                // company and dealer ids.
+                rcnm.ImageUrl = string.Format(Common.Common.EmployeeRetPath, companyId, dealerId) + Db.ToString(row["image_name"]);
 
                 rcnm.Dealer.DealerId = Db.ToInteger(row["adm_dealer_id"]);
                 rcnm.Dealer.Company.CompanyId = Db.ToInteger(row["adm_company_id"]);
