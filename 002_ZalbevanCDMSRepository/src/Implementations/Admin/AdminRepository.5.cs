@@ -164,10 +164,13 @@ namespace Zalbevan.CDMS.Repository.Implementations.Admin
                 enddate = year + "-" + day + "-30";
             }
 
-            // Sets the end day to 31 for the 31-day months. The other months keep day 30, so
-            // February also ends on "-30" here.
+            // Sets the end day to 31 for the 31-day months and to the last day of February for
+            // month 2. The other months keep day 30.
             switch (DayWise)
             {
+                case 2:
+                    enddate = year + "-02-" + DateTime.DaysInMonth(Convert.ToInt32(year), 2);
+                    break;
                 case 1:
                 case 3:
                 case 5:
