@@ -42,6 +42,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Admin
 
             catch (Exception)
             {
+                return 0;
             }
 
             return 1;
