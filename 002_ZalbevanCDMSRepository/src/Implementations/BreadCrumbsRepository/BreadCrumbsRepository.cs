@@ -56,8 +56,8 @@ namespace Zalbevan.CDMS.Repository.Implementations.BreadCrumbsRepository
 
         /// <summary>
         /// Fetches monthly accessory sales per material for a company, dealer and year, plus target
-        /// progress values. On error, or when there are no rows, it returns an object with whatever
-        /// was filled before that point.
+        /// progress values. When there are no rows it returns an empty object; errors are passed on
+        /// to the caller.
         /// </summary>
         public TargetVM GetAccessoriesSalesStatistics(int compnayId,int dealerId, int yearId)
         {
@@ -85,8 +85,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.BreadCrumbsRepository
                     foreach (DataRow item in result_target.Tables[0].Rows)
                     {
                         // This assumes TargetVM creates its ActualTargets and TargetProgress
-                        // lists. If not, the exception is swallowed and an empty object is
-                        // returned.
+                        // lists. If not, the exception is passed on to the caller.
                         objTargetDetails.ActualTargets.Add(new ActualTargets
                         {
                             MaterialName = Db.ToString(item["mt_name"]),                           
@@ -123,7 +122,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.BreadCrumbsRepository
             }
             catch (Exception ex)
             {
-
+                throw;
             }
             // Return accessories sales statistics
             return objTargetDetails;
