@@ -213,8 +213,8 @@ namespace Zalbevan.CDMS.Repository.Implementations.CCR
                 else
                 {
                     // Rows whose is_draft is not 0 are skipped here, after paging. A page can
-                    // therefore hold fewer rows than PageSize. The complaint Id is not read in
-                    // this branch.
+                    // therefore hold fewer rows than PageSize. The complaint Id is read in this
+                    // branch too.
                     foreach (DataRow dr in ds.Tables[0].Rows)
                     {
                         if (Db.ToInteger(dr["is_draft"]) == 0)
@@ -223,6 +223,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.CCR
                             complaint.Aggregate = Db.ToString(dr["Aggregate"]);
                             complaint.Complaint = Db.ToString(dr["Complaint"]);
                             complaint.HMR = Db.ToString(dr["HMR"]);
+                            complaint.Id = Db.ToInteger(dr["complaints_id"]);
                             complaint.DealerCode = Db.ToString(dr["Dealer"]);
                             complaint.TotalNoOfCases = Db.ToLong(dr["TotalNoOfCases"]);
                             complaint.CCMName = Db.ToString(dr["CCMName"]);
