@@ -203,9 +203,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Installer
                 });
             }
 
-            // Any exception from the database call or the row mapping is swallowed. The method
-            // then returns null, and output keeps the caller's value unless it was assigned before
-            // the failure.
+            // Any exception from the database call or the row mapping is passed on to the caller.
             try
             {
                 DbParam[] objDbParams =
@@ -246,6 +244,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Installer
             }
             catch (Exception)
             {
+                throw;
             }
 
             return obj;
@@ -439,7 +438,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Installer
         public List<M_Install_Process_Response> SaveInstallationNew(M_Install_Process_List_Request request, ref int output)
         {
             // Same table and the same procedure as SaveInstallation, but with no try. Database and
-            // mapping errors propagate to the caller instead of producing null.
+            // mapping errors propagate to the caller.
             List<M_Install_Process_Response> obj = null;
 
             var dt = new DataTable();
@@ -752,9 +751,8 @@ namespace Zalbevan.CDMS.Repository.Implementations.Installer
                 });
             }
 
-            // The outer catch covers the save call and the mapping. If either fails, the method
-            // returns null, and output keeps the caller's value unless it was assigned before the
-            // failure.
+            // The outer catch covers the save call and the mapping. If either fails, the exception
+            // is passed on to the caller.
             try
             {
                 DbParam[] objDbParams =
@@ -809,6 +807,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Installer
             }
             catch (Exception)
             {
+                throw;
             }
 
             return obj;
