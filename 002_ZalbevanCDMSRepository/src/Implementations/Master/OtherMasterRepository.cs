@@ -2008,7 +2008,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Master
             new DbParam("@adm_dealer_id", Common.Common.Session_DealerId(),SqlDbType.Int),
             new DbParam("@adm_company_id", Common.Common.Session_CompanyId(),SqlDbType.Int),
             new DbParam("@c_by", Common.Common.Session_UserId(),SqlDbType.Int),
-            new DbParam("@mst_insurance_coverage_type_id", insurance.CoverageType , SqlDbType.Int)
+            new DbParam("@mst_insurance_coverage_type_id", insurance.CoverageTypeId , SqlDbType.Int)
         };
 
                 return Db.Insert("usp_mst_insurance_ins_upd", dbparams, true);
@@ -2692,7 +2692,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Master
         {
             var dbparams = new[]
             {
-                new DbParam("@adm_reference_list_id", designation.Id, SqlDbType.Int),
+                new DbParam("@adm_reference_list_id", designation.AdmReferenceListId, SqlDbType.Int),
                 new DbParam("@name", designation.Name, SqlDbType.VarChar),
                 new DbParam("@description", designation.Description, SqlDbType.VarChar),
                 new DbParam("@mst_department_id", designation.DepartmentId, SqlDbType.Int),
