@@ -1790,7 +1790,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Master
             IList<ReturnReason> returnReasonList = new List<ReturnReason>();
 
             DbParam[] DbParams = new DbParam[]{
-                new DbParam("@page_index",1,SqlDbType.Int),
+                new DbParam("@page_index",pageIndex,SqlDbType.Int),
                 new DbParam("@page_size",pageSize,SqlDbType.Int),
                 new DbParam("@search_string",filter,SqlDbType.VarChar),
                 new DbParam("@dealer_id",dealerIdSession,SqlDbType.Int),
