@@ -181,7 +181,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Master
                 new DbParam("@gender", employee.Gender, SqlDbType.VarChar),
                 new DbParam("@marriagedate",employee.MarriageDate, SqlDbType.VarChar),
                 new DbParam("@adm_user_id",employee.UserId, SqlDbType.Int),
-                new DbParam("@phone",employee.PPhone, SqlDbType.VarChar),
+                new DbParam("@phone",employee.Phone, SqlDbType.VarChar),
                 new DbParam("@email", employee.Email, SqlDbType.VarChar),
                 new DbParam("@adm_dealer_id", employee.Dealer.DealerId, SqlDbType.Int),
                 new DbParam("@adm_company_id", employee.Dealer.Company.CompanyId, SqlDbType.Int),
