@@ -285,7 +285,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Master
                 Id = Db.ToInteger(row["pre_enquiry_alternate_customer_id"]),
                 EnquiryId = Db.ToInteger(row["pre_enquiry_id"]),
                 EnquiryNo = Db.ToString(row["enquiry_no"]),
-                EnquiryDate = Db.ToDateTime(row["enquiry_no"]),
+                EnquiryDate = Db.ToDateTime(row["enquiry_date"]),
                 AlternateCustomerName = Db.ToString(row["alt_customer_name"]),
                 CBy = Db.ToInteger(row["c_by"]),
                 CTime = Db.ToDateTime(row["c_time"]),
