@@ -344,7 +344,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Master
             // The get procedure must return three result sets in this order: the scheme row, its
             // checklist rows, then its village rows. With fewer than three tables the method
             // returns null rather than a partly filled scheme.
-            if (ds != null && ds.Tables.Count > 2)
+            if (ds != null && ds.Tables.Count > 2 && ds.Tables[0].Rows.Count > 0)
             {
                 // Only the first row of the first table is read. Any further rows in that table
                 // are ignored, so the procedure is expected to return a single scheme.
@@ -504,6 +504,9 @@ namespace Zalbevan.CDMS.Repository.Implementations.Master
                     // Dealer and Company on each village are dereferenced directly, so each one
                     // must be populated.
                     dt.Rows.Add(fsv.Id, fsv.FinancialSchemeId, fsv.VillageId, fsv.VillageCode, fsv.Dealer.DealerId, fsv.Dealer.Company.CompanyId, fsv.CBy);
+                }
+                if (dt.Rows.Count > 0)
+                {
                     DbParam[] parameters = new DbParam[1];
                     // The whole DataTable is passed as a table-valued parameter, using
                     // SqlDbType.Structured.
