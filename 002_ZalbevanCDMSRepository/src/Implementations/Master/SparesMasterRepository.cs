@@ -1307,19 +1307,18 @@ namespace Zalbevan.CDMS.Repository.Implementations.Master
                     sparesGroup.Month11Target = Db.ToDouble(datatable.Tables[1].Rows[0]["month_11_target"]);
                     sparesGroup.Month12Target = Db.ToDouble(datatable.Tables[1].Rows[0]["month_12_target"]);
                     sparesGroup.Month1Achieved = Db.ToDouble(datatable.Tables[1].Rows[0]["month_1_achieved"]);
-                    // Every MonthNAchieved from 2 to 12 reads month_1_achieved, so all twelve hold
-                    // the same value.
-                    sparesGroup.Month2Achieved = Db.ToDouble(datatable.Tables[1].Rows[0]["month_1_achieved"]);
-                    sparesGroup.Month3Achieved = Db.ToDouble(datatable.Tables[1].Rows[0]["month_1_achieved"]);
-                    sparesGroup.Month4Achieved = Db.ToDouble(datatable.Tables[1].Rows[0]["month_1_achieved"]);
-                    sparesGroup.Month5Achieved = Db.ToDouble(datatable.Tables[1].Rows[0]["month_1_achieved"]);
-                    sparesGroup.Month6Achieved = Db.ToDouble(datatable.Tables[1].Rows[0]["month_1_achieved"]);
-                    sparesGroup.Month7Achieved = Db.ToDouble(datatable.Tables[1].Rows[0]["month_1_achieved"]);
-                    sparesGroup.Month8Achieved = Db.ToDouble(datatable.Tables[1].Rows[0]["month_1_achieved"]);
-                    sparesGroup.Month9Achieved = Db.ToDouble(datatable.Tables[1].Rows[0]["month_1_achieved"]);
-                    sparesGroup.Month10Achieved = Db.ToDouble(datatable.Tables[1].Rows[0]["month_1_achieved"]);
-                    sparesGroup.Month11Achieved = Db.ToDouble(datatable.Tables[1].Rows[0]["month_1_achieved"]);
-                    sparesGroup.Month12Achieved = Db.ToDouble(datatable.Tables[1].Rows[0]["month_1_achieved"]);
+                    // Each MonthNAchieved from 2 to 12 reads its own month_N_achieved column.
+                    sparesGroup.Month2Achieved = Db.ToDouble(datatable.Tables[1].Rows[0]["month_2_achieved"]);
+                    sparesGroup.Month3Achieved = Db.ToDouble(datatable.Tables[1].Rows[0]["month_3_achieved"]);
+                    sparesGroup.Month4Achieved = Db.ToDouble(datatable.Tables[1].Rows[0]["month_4_achieved"]);
+                    sparesGroup.Month5Achieved = Db.ToDouble(datatable.Tables[1].Rows[0]["month_5_achieved"]);
+                    sparesGroup.Month6Achieved = Db.ToDouble(datatable.Tables[1].Rows[0]["month_6_achieved"]);
+                    sparesGroup.Month7Achieved = Db.ToDouble(datatable.Tables[1].Rows[0]["month_7_achieved"]);
+                    sparesGroup.Month8Achieved = Db.ToDouble(datatable.Tables[1].Rows[0]["month_8_achieved"]);
+                    sparesGroup.Month9Achieved = Db.ToDouble(datatable.Tables[1].Rows[0]["month_9_achieved"]);
+                    sparesGroup.Month10Achieved = Db.ToDouble(datatable.Tables[1].Rows[0]["month_10_achieved"]);
+                    sparesGroup.Month11Achieved = Db.ToDouble(datatable.Tables[1].Rows[0]["month_11_achieved"]);
+                    sparesGroup.Month12Achieved = Db.ToDouble(datatable.Tables[1].Rows[0]["month_12_achieved"]);
                 }
                 if (datatable.Tables.Count > 2 && datatable.Tables[2].Rows.Count > 0)
                 {
@@ -1881,10 +1880,9 @@ namespace Zalbevan.CDMS.Repository.Implementations.Master
             return rs;
         }
         /// <summary>
-        /// The UserId and Role arguments are accepted but not used. The procedure always receives
-        /// 1625 and "SCCM" from the literals below.
+        /// The UserId and Role arguments are passed to the procedure as given.
         /// </summary>
-        public List<SparePartEntity> GetSparePartsList(DateTime? FromDate, DateTime? ToDate, int? ZoneId, int? AreaOfficeId, string DealerCode, string StatusCode, int? StateId, int? DealerId, string Search, int UserId=1625,string Role="SCCM")
+        public List<SparePartEntity> GetSparePartsList(DateTime? FromDate, DateTime? ToDate, int? ZoneId, int? AreaOfficeId, string DealerCode, string StatusCode, int? StateId, int? DealerId, string Search, int UserId,string Role)
         {            
             List<SparePartEntity> rs = new List<SparePartEntity>();                        
             try
@@ -1902,8 +1900,8 @@ namespace Zalbevan.CDMS.Repository.Implementations.Master
                     new DbParam("@state_id", StateId, SqlDbType.Int),
                     new DbParam("@dealer_id", DealerId, SqlDbType.Int),
                     new DbParam("@Search", Search, SqlDbType.VarChar),
-                    new DbParam("@UserId", 1625, SqlDbType.Int),
-                    new DbParam("@role", "SCCM", SqlDbType.VarChar)
+                    new DbParam("@UserId", UserId, SqlDbType.Int),
+                    new DbParam("@role", Role, SqlDbType.VarChar)
                 };                
                 DataSet ds = Db.GetDataSet("usp_spd_get_all_orders_list", dbParams);
                 if (ds!=null && ds.Tables != null && ds.Tables.Count > 0 && 
@@ -2090,7 +2088,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Master
                     DataRow dr = ds.Tables[0].Rows[0];
                     rs = Db.ToInteger(dr["ResultId"]);
                     // The dealer is emailed only when the procedure returns ResultId 1. If the
-                    // send throws, the catch below turns the result into -1 even though the delete
+                    // send throws, the error is ignored and the result stays 1, since the delete
                     // has already run in the database.
                     if (rs == 1)
                     {
@@ -2108,6 +2106,8 @@ namespace Zalbevan.CDMS.Repository.Implementations.Master
                             // funds as the reason, whatever status led to the deletion.
                             string body = "Hi " + dealerName + "<br/><br/> Your order " + docNo + " has been deleted due to insufficient funds by HO Spare Division Team. For more information please contact your CCM.<br/><br/>"
                            + "This is system generated email, please do not reply.<br/><br/>Thanks,<br/>Support Team";
+                            try
+                            {
                             using (MailMessage mm = new MailMessage())
                             {                                
                                 mm.From = new MailAddress(Common.Common.FromEmail, Common.Common.EmailDisplayName);                                
@@ -2117,7 +2117,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Master
                                 {
                                     // CcEmails is a comma-separated list. Blank entries are
                                     // skipped and each address is trimmed. A malformed address
-                                    // makes MailAddress throw, and the method then returns -1.
+                                    // makes MailAddress throw, and no mail is sent.
                                     string[] ccList = ccEmails.Split(',');
                                     foreach (var email in ccList)
                                     {
@@ -2141,6 +2141,10 @@ namespace Zalbevan.CDMS.Repository.Implementations.Master
                                     smtp.Timeout = Common.Common.SMTPTimeout;
                                     smtp.Send(mm);
                                 }
+                            }
+                            }
+                            catch (Exception)
+                            {
                             }
                         }                        
                     }
