@@ -17,8 +17,8 @@ namespace Zalbevan.CDMS.Repository.Implementations.MstConfiguration
     public class ConfigurationRepository : IConfigurationRepository
     {
         /// <summary>
-        /// Declared async but never awaits, so it runs synchronously and always returns 0, whatever
-        /// the procedure returns.
+        /// Declared async but never awaits, so it runs synchronously and returns the CompanyID from
+        /// the procedure's row, or 0 when no row comes back.
         /// </summary>
         public async Task<int> AddOrUpdateConfigurationAsync(
     int companyId,
@@ -71,9 +71,9 @@ namespace Zalbevan.CDMS.Repository.Implementations.MstConfiguration
 
             if (iRow != null)
             {
-                // The returned CompanyID is read but never handed back to the caller.
+                // The returned CompanyID is handed back to the caller.
                 var _val = Db.ToString(iRow["CompanyID"]);
-                result = 0;
+                result = Db.ToInteger(iRow["CompanyID"]);
             }
 
             return result;
@@ -175,7 +175,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.MstConfiguration
         }
 
         /// <summary>
-        /// Errors are swallowed, so the caller cannot tell whether the permission was saved.
+        /// Errors are passed on to the caller, so a failed save is not mistaken for success.
         /// </summary>
         public void UpdateMenuPermission(SideBarPermitions sideBarPermitions)
         {
@@ -190,6 +190,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.MstConfiguration
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
