@@ -300,7 +300,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Presales
                         // The audio path is formatted from the row's own dealer and company ids,
                         // because one call covers many dealers. It stays empty when there is no
                         // file.
-                        prospect.AudioFile = (modelImage != "" ? String.Format(Common.Common.NPCCRetPath, Db.ToInteger(row["adm_dealer_id"]), Db.ToInteger(row["adm_company_id"])) + modelImage : "");
+                        prospect.AudioFile = (modelImage != "" ? String.Format(Common.Common.NPCCRetPath, Db.ToInteger(row["adm_company_id"]), Db.ToInteger(row["adm_dealer_id"])) + modelImage : "");
                         // These fields are not returned by this procedure and are sent as empty
                         // strings.
                         prospect.SalesOrderCode = "";
