@@ -147,12 +147,15 @@ namespace Zalbevan.CDMS.Repository.Implementations.Presales
                         // DefaultView.
                         dtAll.DefaultView.RowFilter = "mst_customer_id=" + oEnquiry.CustomerId;
                         dtAll = dtAll.DefaultView.ToTable();
-                        // Both implement ids are set only when the customer has at least two rows,
-                        // taken in result order. With exactly one row neither is set, and rows
-                        // past the second are ignored.
-                        if (dtAll.Rows.Count > 1)
+                        // The first implement id is set when the customer has at least one row and
+                        // the second when it has at least two, taken in result order. Rows past
+                        // the second are ignored.
+                        if (dtAll.Rows.Count > 0)
                         {
                             oEnquiry.ImplementId1 = Db.ToInteger(dtAll.Rows[0]["mst_implement_id"]);
+                        }
+                        if (dtAll.Rows.Count > 1)
+                        {
                             oEnquiry.ImplementId2 = Db.ToInteger(dtAll.Rows[1]["mst_implement_id"]);
                         }
                         // Crops are read only inside the implement branch, so when the implement
