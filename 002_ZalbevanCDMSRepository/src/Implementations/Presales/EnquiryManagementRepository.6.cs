@@ -36,7 +36,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Presales
 					  new DbParam ("@pincode",customerAddress.Address.Pincode,SqlDbType.VarChar),
                       new DbParam ("@mst_village_id",customerAddress.Address.VillageId,SqlDbType.Int),
 					  new DbParam ("@mst_city_id",customerAddress.Address.CityId,SqlDbType.Int),
-					  new DbParam ("@mst_block_id",customerAddress.Address.CityId,SqlDbType.Int),
+					  new DbParam ("@mst_block_id",customerAddress.Address.BlockId,SqlDbType.Int),
 					  new DbParam ("@mst_post_id",customerAddress.Address.PostId,SqlDbType.Int),
 					  new DbParam ("@mst_district_id",customerAddress.Address.DistrictId,SqlDbType.Int),
 					  new DbParam ("@mst_state_id",customerAddress.Address.StateId,SqlDbType.Int),
