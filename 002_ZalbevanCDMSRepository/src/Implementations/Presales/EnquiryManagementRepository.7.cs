@@ -547,9 +547,9 @@ namespace Zalbevan.CDMS.Repository.Implementations.Presales
                             {
                                 // The {0} placeholder becomes the consent URL with the customer id
                                 // as id and the language id as l, for example "?id=42&l=3".
-                                template.SMS_Text = template.SMS_Text.Replace("{0}", Common.Common.CustomerConsentCallCenterUrl + "?id=" + row["customerid"].ToString() + "&l=" + row["LanguageId"].ToString());
-                                Common.Common.SendSMS_DLT(row["mobile"].ToString(), template.SMS_Text, "1");
-                                SMSUtility.SaveSMSLogUrlApi(row["mobile"].ToString(), template.SMS_Text, row["LanguageType"].ToString(), apptype);
+                                string smsText = template.SMS_Text.Replace("{0}", Common.Common.CustomerConsentCallCenterUrl + "?id=" + row["customerid"].ToString() + "&l=" + row["LanguageId"].ToString());
+                                Common.Common.SendSMS_DLT(row["mobile"].ToString(), smsText, "1");
+                                SMSUtility.SaveSMSLogUrlApi(row["mobile"].ToString(), smsText, row["LanguageType"].ToString(), apptype);
 
                                 SMSUtility.SaveSMSLog(row["mobile"].ToString(), template.SMS_Template_Id, template.SMS_Template_Name, apptype, "EnquiryManagmentRepository");
                             }
@@ -599,9 +599,9 @@ namespace Zalbevan.CDMS.Repository.Implementations.Presales
 
                             if (template != null && template.SMS_Text != null)
                             {
-                                template.SMS_Text = template.SMS_Text.Replace("{0}", Common.Common.CustomerConsentCallCenterUrl + "?id=" + row["customerid"].ToString() + "&l=" + row["LanguageId"].ToString());
-                                Common.Common.SendSMS_DLT(row["mobile"].ToString(), template.SMS_Text, "1");
-                                SMSUtility.SaveSMSLogUrl(row["mobile"].ToString(), template.SMS_Text);
+                                string smsText = template.SMS_Text.Replace("{0}", Common.Common.CustomerConsentCallCenterUrl + "?id=" + row["customerid"].ToString() + "&l=" + row["LanguageId"].ToString());
+                                Common.Common.SendSMS_DLT(row["mobile"].ToString(), smsText, "1");
+                                SMSUtility.SaveSMSLogUrl(row["mobile"].ToString(), smsText);
                                 SMSUtility.SaveSMSLog(row["mobile"].ToString(), template.SMS_Template_Id, template.SMS_Template_Name, "Mobile Api", "EnquiryManagmentRepository");
                             }
                         }
