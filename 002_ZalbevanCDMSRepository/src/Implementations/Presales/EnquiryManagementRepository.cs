@@ -369,9 +369,9 @@ namespace Zalbevan.CDMS.Repository.Implementations.Presales
 
 
                                 param[0] = new DbParam("@PhNum", res.PhNum, SqlDbType.VarChar);
-                                // The consent image sent here comes from the first prospect in the
-                                // batch.
-                                param[1] = new DbParam("@consent_image", prospect[0].ConsentImage, SqlDbType.VarChar);
+                                // The consent image sent here comes from the prospect in the batch
+                                // with the same sync id as this response row.
+                                param[1] = new DbParam("@consent_image", prospect.First(p => p.SyncId == res.SyncId).ConsentImage, SqlDbType.VarChar);
                                 param[2] = new DbParam("@custId", Db.ToInteger(row["customer_id"]), SqlDbType.Int);
 
                                 var customerRes = Db.GetDataSet("usp_customer_consent_table", param);
@@ -386,7 +386,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Presales
                                     // returns a non-empty isconsent value.
                                     if (!String.IsNullOrEmpty(pros.Is_Consent))
                                     {
-                                        followupRuleMasterId.Add(res.PropId.ToString());
+                                        followupRuleMasterId = new List<string> { res.PropId.ToString() };
                                         SendConsent(followupRuleMasterId, "New Prospect Lead");
                                     }
                                 }
