@@ -140,10 +140,9 @@ namespace Zalbevan.CDMS.Repository.Implementations.SAP
                         sapRecord.Name2 = Db.ToString(sapReq["name_2"]);
                         sapRecord.Name3 = Db.ToString(sapReq["name_3"]);
                         sapRecord.Name4 = Db.ToString(sapReq["name_4"]);
-                        // Field1 is assigned from field_1 and then again from field_2 on the next
-                        // line, so Field1 ends up holding field_2 and Field2 is never set here.
+                        // Field1 and Field2 are read from field_1 and field_2 respectively.
                         sapRecord.Field1 = Db.ToString(sapReq["field_1"]);
-                        sapRecord.Field1 = Db.ToString(sapReq["field_2"]);
+                        sapRecord.Field2 = Db.ToString(sapReq["field_2"]);
                         sapRecord.Field3 = Db.ToString(sapReq["field_3"]);
                         sapRecord.Division = Db.ToString(sapReq["Division"]);
                         sapRecord.sales_date = Db.ToString(sapReq["sales_date"]);
@@ -649,14 +648,14 @@ namespace Zalbevan.CDMS.Repository.Implementations.SAP
 
                 foreach (var v_item in scr)
                 {
-                    // The last three values are passed as Feild1, Feild3, Feild2, so Feild3 lands
-                    // in the Feild2 column and Feild2 in the Feild3 column.
+                    // The last three values are passed as Feild1, Feild2, Feild3, matching the
+                    // column order above.
                     _list.Rows.Add(new object[]{
                     v_item.BillT,v_item.BillDoc, v_item.Payer,v_item.BillingDate,v_item.Dv,v_item.DChl,
                     v_item.Plnt, v_item.Val_Type, v_item.Material, v_item.Curr, v_item.Sales_Doc, v_item.QTY,v_item.NetVal_O,v_item.SubTOT1_O,
                     v_item.SubTOT2_O,v_item.SubTOT6_O,v_item.Tax_O,v_item.NetVal,v_item.SubTOT1,v_item.SubTOT2,v_item.SubTOT6,v_item.Tax,v_item.Ship_to_party,
                     v_item.RG, v_item.CancBillDc, v_item.Sold_to_pt, v_item.CGrp, v_item.CreatedOn, v_item.Time, v_item.RevPlant, v_item.REJ1,v_item.Profit_Ctr,
-                    v_item.CCAR,v_item.PONO,v_item.LastUpdateDate,v_item.Feild1,v_item.Feild3,v_item.Feild2
+                    v_item.CCAR,v_item.PONO,v_item.LastUpdateDate,v_item.Feild1,v_item.Feild2,v_item.Feild3
                     });
                 }
 
