@@ -172,7 +172,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.SAP
             catch(Exception ex)
             {
                 log.Error("Error in SAP.wty", ex);
-                return "200 OK";
+                throw;
             }
 
         }
@@ -439,6 +439,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.SAP
                             }
                             catch (Exception ex)
                             {                                
+                                log.Error("Error in SAP.wty GenerateEinvoiceCDMS for invoice " + Convert.ToString(dr["tax_invoice_id"]), ex);
                             }
                         }
                     }
