@@ -241,10 +241,9 @@ namespace Zalbevan.CDMS.Repository.Implementations.Sales
                     mResponse.ExchangeMachineryModelYear= Db.ToInteger(dr["machinery_purchase_year"]);
                     mResponse.ExchangeMachineryAmount= Db.ToDecimal(dr["machinery_exchange_amt"]);
                 }
-                // The attachment and accessory tables are read whenever the first table has a row,
-                // whatever the result code is. Their loops write into mResponse, which is created
-                // only when output > 0.
-                if (ds.Tables.Count > 1 && ds.Tables[1].Rows.Count > 0)
+                // The attachment and accessory tables are read only when mResponse was created,
+                // since their loops write into it and it is created only when output > 0.
+                if (mResponse != null && ds.Tables.Count > 1 && ds.Tables[1].Rows.Count > 0)
                 {
                     foreach (DataRow drData in ds.Tables[1].Rows)
                     {
@@ -258,7 +257,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Sales
                         mResponse.m_SalesOrderAttachment = attachment;
                     }
                 }
-                if (ds.Tables.Count > 2 && ds.Tables[2].Rows.Count > 0)
+                if (mResponse != null && ds.Tables.Count > 2 && ds.Tables[2].Rows.Count > 0)
                 {
                     foreach (DataRow drData in ds.Tables[2].Rows)
                     {
