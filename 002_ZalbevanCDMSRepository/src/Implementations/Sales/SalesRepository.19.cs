@@ -358,10 +358,10 @@ namespace Zalbevan.CDMS.Repository.Implementations.Sales
                         respSaleOrder.exchangedTractorModelOther = Db.ToString(dr["exchangedTractorModelOther"]);
 
                         //machinsry data
-                        respSaleOrder.MachineryExchangeBrandName = Db.ToString(dr["machinery_exchange_model_name"]);
-                        respSaleOrder.MachineryExchangeModelName = Db.ToString(dr["machinery_exchange_manufacturer_name"]);
-                        respSaleOrder.MachineryExchangeBrandId = Db.ToInteger(dr["machinery_exchange_model_id"]);
-                        respSaleOrder.MachineryExchangeModelId = Db.ToInteger(dr["machinery_exchange_manufacturer_id"]);
+                        respSaleOrder.MachineryExchangeBrandName = Db.ToString(dr["machinery_exchange_manufacturer_name"]);
+                        respSaleOrder.MachineryExchangeModelName = Db.ToString(dr["machinery_exchange_model_name"]);
+                        respSaleOrder.MachineryExchangeBrandId = Db.ToInteger(dr["machinery_exchange_manufacturer_id"]);
+                        respSaleOrder.MachineryExchangeModelId = Db.ToInteger(dr["machinery_exchange_model_id"]);
                         respSaleOrder.MachineryPurchaseYear = Db.ToInteger(dr["machinery_purchase_year"]);
                         respSaleOrder.MachineryExchangeAmount = Db.ToDecimal(dr["machinery_exchange_amt"]);
 
