@@ -235,9 +235,14 @@ namespace Zalbevan.CDMS.Repository.Implementations.Sales
                 }
             }
 
-            // The count returned is the number of rows on this page, not a total across all pages,
-            // so a pager built on it sees at most one page of results.
-            return (list, list.Count);
+            // The total comes from a TotalRecords column when the procedure supplies one, either in
+            // a count table or on the data rows; otherwise it is the number of rows on this page.
+            int totalRecords = list.Count;
+            if (dataSet != null && dataSet.Tables.Count > 1 && dataSet.Tables[1].Rows.Count > 0 && dataSet.Tables[1].Columns.Contains("TotalRecords"))
+                totalRecords = Convert.ToInt32(dataSet.Tables[1].Rows[0]["TotalRecords"]);
+            else if (dataSet != null && dataSet.Tables.Count > 0 && dataSet.Tables[0].Rows.Count > 0 && dataSet.Tables[0].Columns.Contains("TotalRecords"))
+                totalRecords = Convert.ToInt32(dataSet.Tables[0].Rows[0]["TotalRecords"]);
+            return (list, totalRecords);
         }
 
         /// <summary>
