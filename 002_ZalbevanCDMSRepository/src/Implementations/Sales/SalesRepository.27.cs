@@ -222,8 +222,8 @@ namespace Zalbevan.CDMS.Repository.Implementations.Sales
 
         public (IList<EnquiryReportModel> List, int TotalRecords) GetEnquiryAnalyticReport(RequestModel model)
         {
-            // The total is never read from the result set in this method, so it is always returned
-            // as 0.
+            // The total is read from the second result table. With no such table, or an empty one,
+            // it is returned as 0.
             int totalCount = 0;
             List<EnquiryReportModel> enquiryReports = new List<EnquiryReportModel>();
 
@@ -280,6 +280,11 @@ namespace Zalbevan.CDMS.Repository.Implementations.Sales
                         enquiryReports.Add(enquiry);
                     }
 
+                }
+
+                if (dataSet != null && dataSet.Tables.Count > 1 && dataSet.Tables[1].Rows.Count > 0)
+                {
+                    totalCount = Db.ToInt(dataSet.Tables[1].Rows[0]["TotalRecords"]);
                 }
 
 
