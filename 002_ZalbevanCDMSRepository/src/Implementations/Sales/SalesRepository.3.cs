@@ -86,9 +86,9 @@ namespace Zalbevan.CDMS.Repository.Implementations.Sales
                     int tr_qty = 0;
                     decimal tr_price = 0, tr_totalAmt = 0, tr_discount = 0, tr_catx = 0, tr_satx = 0, tr_iatx = 0, tr_taxable=0;
 
-                    // The filter takes rows of type 'TR', 'AP' or 'ACM', so a non-tractor row of
-                    // type 'AP' or 'ACM' is also counted in the TR_ totals.
-                    DataRow[] trdr = ds.Tables[1].Select("material_type in('TR', 'AP', 'ACM')");
+                    // The filter takes only rows of type 'TR'; every other row is handled under
+                    // accessories below.
+                    DataRow[] trdr = ds.Tables[1].Select("material_type = 'TR'");
                     // When no rows match, the TR_ totals are never assigned and keep whatever the
                     // model's own initial values are.
                     if (trdr != null && trdr.Any())
@@ -144,9 +144,8 @@ namespace Zalbevan.CDMS.Repository.Implementations.Sales
                     int acc_qty = 0;
                     decimal acc_price = 0, acc_totalAmt = 0, acc_discount = 0, acc_catx = 0, acc_satx = 0, acc_iatx = 0, acc_taxable=0;
 
-                    // Every row that is not 'TR' lands here, so 'AP' and 'ACM' rows, which the
-                    // tractor filter above also takes, are listed and totalled in both Materials
-                    // and Accessories.
+                    // Every row that is not 'TR' lands here, so 'AP' and 'ACM' rows are listed
+                    // and totalled only in Accessories.
                     DataRow[] accdr = ds.Tables[1].Select("material_type <> 'TR'");
                     if (accdr != null && accdr.Any())
                     {
