@@ -337,10 +337,11 @@ namespace Zalbevan.CDMS.Repository.Implementations.Sales
                         returnView.InvoiceId = Db.ToInteger(headerRow["InvoiceId"]);
                        returnView.InvoiceNo = Db.ToString(headerRow["InvoiceNo"]);
                                 returnView.InvoiceDate = Db.ToString(headerRow["InvoiceDate"]);
-                                // The return date is the server's current date and not a stored
-                                // value, so this screen always shows today's date whatever the
-                                // document's real return date.
-                                returnView.ReturnDate = DateTime.Now.ToString("dd/MM/yyyy"); // Current date
+                                // The return date is read from the header row; only when that
+                                // column is absent does it fall back to the server's current date.
+                                returnView.ReturnDate = headerRow.Table.Columns.Contains("ReturnDate")
+                                    ? Db.ToString(headerRow["ReturnDate"])
+                                    : DateTime.Now.ToString("dd/MM/yyyy"); // Current date
                                returnView.VehicleDeliveryFrom = Db.ToString(headerRow["VehicleDeliveryFrom"]);
                        returnView.SalesPerson = Db.ToString(headerRow["SalesPerson"]);
                        returnView.CustomerId = Db.ToInteger(headerRow["CustomerId"]);
