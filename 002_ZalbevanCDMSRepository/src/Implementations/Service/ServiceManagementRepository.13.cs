@@ -96,7 +96,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                     _objres.LastServiceDate = Db.ToString(_r["last_svc_date"]);
                     _objres.LastServiceHours = Db.ToInteger(_r["last_svc_hours"]);
                     _objres.NextDueDate = Db.ToString(_r["next_due_date"]);
-                    _objres.NextDueHours = Db.ToInteger(_r["last_svc_hours"]);
+                    _objres.NextDueHours = Db.ToInteger(_r["service_hours"]);
                     _objres.EstCost = Db.ToDecimal(_r["est_amount"]);
                     _objres.StandBy = Db.ToString(_r["stand_by"]);
                     _objres.DelayReasonId = Db.ToInteger(_r["delay_reason_id"]);
