@@ -368,6 +368,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
             }
             catch (Exception ex)
             {
+                throw;
             }
             return response;
         }
