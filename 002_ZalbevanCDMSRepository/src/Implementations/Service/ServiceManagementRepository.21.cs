@@ -101,7 +101,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                     jc.LastServiceDate = Db.ToString(dr["last_svc_date"]);
                     jc.LastServiceHours = Db.ToInteger(dr["last_svc_hours"]);
                     jc.NextDueDate = Db.ToString(dr["next_due_date"]);
-                    jc.NextDueHours = Db.ToInteger(dr["last_svc_hours"]);
+                    jc.NextDueHours = Db.ToInteger(dr["service_hours"]);
                     jc.EstCost = Db.ToDecimal(dr["est_amount"]);
                     jc.StandBy = Db.ToString(dr["stand_by"]);
                     jc.DelayReasonId = Db.ToInteger(dr["delay_reason_id"]);
