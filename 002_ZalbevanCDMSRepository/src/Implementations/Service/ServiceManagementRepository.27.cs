@@ -550,10 +550,10 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
             }
             catch(Exception ex)
             {
-
+                throw;
             }
-            // Exceptions are swallowed, so a failure partway through returns the complaints built
-            // so far, possibly an empty list, never null.
+            // Exceptions reach the caller, so a failure partway through never returns the
+            // complaints built so far; the list returned here is never null.
             return response;
         }
     }
