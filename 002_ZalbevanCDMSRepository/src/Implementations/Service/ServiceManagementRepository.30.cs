@@ -108,8 +108,10 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                log.Error("GetPODetailsByDocNo failed for DocNo " + docNo, ex);
+                result = null;
             }
 
             // Null means no headers, too few tables, or a swallowed exception. Callers cannot tell
