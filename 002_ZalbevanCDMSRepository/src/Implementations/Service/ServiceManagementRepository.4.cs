@@ -386,7 +386,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                     new DbParam("@chasis_no", request.ChasisNo, SqlDbType.VarChar),
                     new DbParam("@pdi_date", request.PDIDate,SqlDbType.DateTime),
                     new DbParam("@hours_used", request.HoursUsed, SqlDbType.Int),
-                    new DbParam("@checklist_ids",string.Join(",",request.CheckListIds),SqlDbType.VarChar),
+                    new DbParam("@checklist_ids",request.CheckListIds != null ? string.Join(",",request.CheckListIds) : "",SqlDbType.VarChar),
                      new DbParam("@remarks", request.Remarks, SqlDbType.VarChar),
                      new DbParam("@mechanic_id", request.MechanicId, SqlDbType.Int),
                       new DbParam("@bay_id", request.BayId, SqlDbType.Int),
