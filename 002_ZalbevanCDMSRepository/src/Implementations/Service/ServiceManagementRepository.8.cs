@@ -658,7 +658,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
             }
             catch (Exception)
             {
-
+                throw;
             }
 
 
