@@ -111,7 +111,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                     obj.LastServiceDate = Db.ToString(dr["last_svc_date"]);
                     obj.LastServiceHours = Db.ToInteger(dr["last_svc_hours"]);
                     obj.NextDueDate = Db.ToString(dr["next_due_date"]);
-                    obj.NextDueHours = Db.ToInteger(dr["last_svc_hours"]);
+                    obj.NextDueHours = Db.ToInteger(dr["next_due_hours"]);
 
                     obj.EstCost = Db.ToDecimal(dr["est_amount"]);
 
