@@ -807,7 +807,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Spares
             param[5] = new DbParam("@invoice_items", model.InvoiceItems, System.Data.SqlDbType.Int);
             param[6] = new DbParam("@dealer_id", dealerId, System.Data.SqlDbType.Int);
             param[7] = new DbParam("@company_id", companyId, System.Data.SqlDbType.Int);
-            param[8] = new DbParam("@user_id ", userId, System.Data.SqlDbType.Int);
+            param[8] = new DbParam("@user_id", userId, System.Data.SqlDbType.Int);
             param[9] = new DbParam("@tbl_spares_return_invoice_line", dt, System.Data.SqlDbType.Structured);
 
             DataSet ds = Db.GetDataSet("usp_spr_return_invoice_ins_upd", param);
