@@ -566,9 +566,8 @@ namespace Zalbevan.CDMS.Repository.Implementations.Spares
                     // ChargeAmount here is filled from the charge_percent column.
                     line.ChargeAmount = Db.ToDecimal(dr["charge_percent"]);
                     line.LineNetAmt = Db.ToDecimal(dr["line_net_amount"]);
-                    // The cast yields the character's code, not its digit: '1' becomes 49 and '0'
-                    // becomes 48.
-                    line.foc = (int)Db.ToChar(dr["is_foc"]);
+                    // The flag character maps to 1 for '1' and to 0 otherwise.
+                    line.foc = Db.ToChar(dr["is_foc"]) == '1' ? 1 : 0;
                     orderReceiving.OrderReceivingLineList.Add(line);
                 }
 
