@@ -247,7 +247,7 @@ namespace Zalbevan.CDMS.Tests
             var cards = Ok(Post("SearchJobcard", With(who, new { SearchBy = "ch", Search = "ZTC9000001" })));
             Assert.Equal("D1001/JC/26-27/0801", (string)cards[0].JobcardNo);
             Assert.Equal(2, (int)cards[0].Spares.Count);
-            Assert.Equal(3, (int)cards[0].Complaints.Count);
+            Assert.Equal(2, (int)cards[0].Complaints.Count);
             Assert.Equal("$400|Invalid Search Criteria", Post("SearchJobcard", With(who, new { SearchBy = "zz", Search = "1" })).Type);
             Assert.Equal("$400|Invalid input", Post("SearchJobcard", With(who, new { SearchBy = "jd", Search = "2026-11-20" })).Type);
 

@@ -287,7 +287,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Spares
                                 }
                             }                            
                             //For Complaints and Observations
-                            DataRow[] dr = dsData.Tables[3].Select("jobcard_id=" + jobcard.JobcardId);
+                            DataRow[] dr = dsData.Tables[3].Select(string.Format("jobcard_id={0} AND ISNULL(is_cust_complaint,'')<>'N'", jobcard.JobcardId));
                             if (dr != null && dr.Any())
                             {
                                 foreach (DataRow row in dr)
@@ -348,9 +348,9 @@ namespace Zalbevan.CDMS.Repository.Implementations.Spares
                                 }
                             }
                             // Second pass over the complaint table: rows with is_cust_complaint
-                            // 'N' are read again with the cust_complaint_* columns and one inline
-                            // observation per row. They were already added in the loop above, so
-                            // each such row gives two complaint entries on the jobcard.
+                            // 'N' are read here with the cust_complaint_* columns and one inline
+                            // observation per row. The loop above skips them, so each such row
+                            // gives one complaint entry on the jobcard.
                             dr = dsData.Tables[3].Select(string.Format("jobcard_id={0} AND is_cust_complaint='N'", jobcard.JobcardId));
                             if (dr != null && dr.Any())
                             {
