@@ -102,9 +102,8 @@ namespace Zalbevan.CDMS.Repository.Implementations.Spares
                             // Without the doubling, a number containing an apostrophe would throw
                             // or match the wrong rows. A null number becomes an empty string,
                             // which matches only rows whose invoice_no is also empty. Table 4 is
-                            // read whenever table 3 has rows, even though only Tables.Count > 3
-                            // was checked.
-                            DataRow[] rows = dataSet.Tables[4].Select("invoice_no = '" + (invM.InvoiceNo ?? string.Empty).Replace("'", "''") + "'");
+                            // read only when the procedure returns it.
+                            DataRow[] rows = dataSet.Tables.Count > 4 ? dataSet.Tables[4].Select("invoice_no = '" + (invM.InvoiceNo ?? string.Empty).Replace("'", "''") + "'") : null;
                             if (rows != null && rows.Any())
                             {
                                 foreach (DataRow rwInvI in rows)
@@ -144,8 +143,8 @@ namespace Zalbevan.CDMS.Repository.Implementations.Spares
                             // delivery number. Two deliveries that share an invoice therefore both
                             // receive all of that invoice's part rows. Quotes are doubled for
                             // DataTable.Select, as for the invoice lines above. Table 6 is indexed
-                            // as soon as table 5 has rows.
-                            DataRow[] rows = dataSet.Tables[6].Select("invoice_no = '" + (disM.InvoiceNo ?? string.Empty).Replace("'", "''") + "'");
+                            // only when the procedure returns it.
+                            DataRow[] rows = dataSet.Tables.Count > 6 ? dataSet.Tables[6].Select("invoice_no = '" + (disM.InvoiceNo ?? string.Empty).Replace("'", "''") + "'") : null;
                             if (rows != null && rows.Any())
                             {
                                 foreach (DataRow rwDisI in rows)
