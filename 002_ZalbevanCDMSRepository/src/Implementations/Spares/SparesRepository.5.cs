@@ -456,9 +456,9 @@ namespace Zalbevan.CDMS.Repository.Implementations.Spares
 
                     // return qty
                     int i = 1;
-                    // Line rows are numbered from 1 in the order they are returned. Only
-                    // total_amount is summed; the per-line tax and discount amounts are copied but
-                    // not added into the totals.
+                    // Line rows are numbered from 1 in the order they are returned. Quantity,
+                    // sell price, discount, taxable, tax amounts and total_amount are summed into
+                    // the totals.
                     if (ds.Tables.Count > 1 && ds.Tables[1].Rows.Count > 0)
                     {
                         foreach (DataRow drj in ds.Tables[1].Rows)
@@ -484,6 +484,13 @@ namespace Zalbevan.CDMS.Repository.Implementations.Spares
                             part.Total = Db.ToDecimal(drj["total_amount"]);
 
                             tsellprice += part.Total;
+                            tqty += part.Qty;
+                            ttotal += part.SellPrice;
+                            tdisc += part.Discount;
+                            ttax += part.Taxable;
+                            tcgst += part.CGSTAmount;
+                            tsgst += part.SGSTAmount;
+                            tigst += part.IGSTAmount;
 
                             i = i + 1;
                             response.Parts.Add(part);
@@ -499,9 +506,8 @@ namespace Zalbevan.CDMS.Repository.Implementations.Spares
                         response.Tot_Part_IGST = tigst;
 
                         // The part totals written to the response come only from this loop's
-                        // accumulator; every Tot_Part_* except Tot_Part_Total is assigned a
-                        // running variable that nothing here adds to, so those stay zero unless
-                        // the tax result set below replaces them. For two rows with total_amount
+                        // accumulators; the tax result set below may replace some of them.
+                        // For two rows with total_amount
                         // 118.00 and 59.00, Tot_Part_Total and InvGrossTotal are both 177.00.
                         InvGrossTotal = tsellprice;
                     }
