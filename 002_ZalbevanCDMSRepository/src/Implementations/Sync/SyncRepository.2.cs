@@ -197,10 +197,10 @@ namespace Zalbevan.CDMS.Repository.Implementations.Sync
                                 prospect.exchangedTractorModelName = Db.ToString(salesOrder["exchangedTractorModelName"]);
                                 prospect.exchangedTractorModelOther = Db.ToString(salesOrder["exchangedTractorModelOther"]);
 
-                                prospect.MachineryExchangeBrandName = Db.ToString(salesOrder["machinery_exchange_model_name"]);
-                                prospect.MachineryExchangeModelName = Db.ToString(salesOrder["machinery_exchange_manufacturer_name"]);
-                                prospect.MachineryExchangeBrandId = Db.ToInteger(salesOrder["machinery_exchange_model_id"]);
-                                prospect.MachineryExchangeModelId = Db.ToInteger(salesOrder["machinery_exchange_manufacturer_id"]);
+                                prospect.MachineryExchangeBrandName = Db.ToString(salesOrder["machinery_exchange_manufacturer_name"]);
+                                prospect.MachineryExchangeModelName = Db.ToString(salesOrder["machinery_exchange_model_name"]);
+                                prospect.MachineryExchangeBrandId = Db.ToInteger(salesOrder["machinery_exchange_manufacturer_id"]);
+                                prospect.MachineryExchangeModelId = Db.ToInteger(salesOrder["machinery_exchange_model_id"]);
                                 prospect.MachineryPurchaseYear = Db.ToInteger(salesOrder["machinery_purchase_year"]);
                                 prospect.MachineryExchangeAmount = Db.ToDecimal(salesOrder["machinery_exchange_amt"]);
                             }
