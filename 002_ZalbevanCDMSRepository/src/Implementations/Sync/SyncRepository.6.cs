@@ -224,10 +224,10 @@ namespace Zalbevan.CDMS.Repository.Implementations.Sync
                                     prospect.exchangedTractorModelOther = Db.ToString(drSO["exchangedTractorModelOther"]);
                                     #endregion
                                     #region Machinery exchange Vehicle fields
-                                    prospect.MachineryExchangeBrandName = Db.ToString(drSO["machinery_exchange_model_name"]);
-                                    prospect.MachineryExchangeModelName = Db.ToString(drSO["machinery_exchange_manufacturer_name"]);
-                                    prospect.MachineryExchangeBrandId = Db.ToInteger(drSO["machinery_exchange_model_id"]);
-                                    prospect.MachineryExchangeModelId = Db.ToInteger(drSO["machinery_exchange_manufacturer_id"]);
+                                    prospect.MachineryExchangeBrandName = Db.ToString(drSO["machinery_exchange_manufacturer_name"]);
+                                    prospect.MachineryExchangeModelName = Db.ToString(drSO["machinery_exchange_model_name"]);
+                                    prospect.MachineryExchangeBrandId = Db.ToInteger(drSO["machinery_exchange_manufacturer_id"]);
+                                    prospect.MachineryExchangeModelId = Db.ToInteger(drSO["machinery_exchange_model_id"]);
                                     prospect.MachineryPurchaseYear = Db.ToInteger(drSO["machinery_purchase_year"]);
                                     prospect.MachineryExchangeAmount = Db.ToDecimal(drSO["machinery_exchange_amt"]);
                                     #endregion
