@@ -157,10 +157,10 @@ namespace Zalbevan.CDMS.Repository.Implementations.Sync
                                 data.exchangedTractorModelID = Db.ToString(drSo["exchangedTractorModelID"]);
                                 data.exchangedTractorModelName = Db.ToString(drSo["exchangedTractorModelName"]);
                                 data.exchangedTractorModelOther = Db.ToString(drSo["exchangedTractorModelOther"]);
-                                data.MachineryExchangeBrandName = Db.ToString(drSo["machinery_exchange_model_name"]);
-                                data.MachineryExchangeModelName = Db.ToString(drSo["machinery_exchange_manufacturer_name"]);
-                                data.MachineryExchangeBrandId = Db.ToInteger(drSo["machinery_exchange_model_id"]);
-                                data.MachineryExchangeModelId = Db.ToInteger(drSo["machinery_exchange_manufacturer_id"]);
+                                data.MachineryExchangeBrandName = Db.ToString(drSo["machinery_exchange_manufacturer_name"]);
+                                data.MachineryExchangeModelName = Db.ToString(drSo["machinery_exchange_model_name"]);
+                                data.MachineryExchangeBrandId = Db.ToInteger(drSo["machinery_exchange_manufacturer_id"]);
+                                data.MachineryExchangeModelId = Db.ToInteger(drSo["machinery_exchange_model_id"]);
                                 data.MachineryPurchaseYear = Db.ToInteger(drSo["machinery_purchase_year"]);
                                 data.MachineryExchangeAmount = Db.ToDecimal(drSo["machinery_exchange_amt"]);
                             }
