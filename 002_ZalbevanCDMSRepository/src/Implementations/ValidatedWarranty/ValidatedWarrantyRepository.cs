@@ -75,8 +75,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.ValidatedWarranty
 
         }
         /// <summary>
-        /// Any exception is only logged, so the caller gets a ReturnValue of 0 and an empty
-        /// IssueLog, which looks the same as "no result".
+        /// Any exception is logged and then passed on to the caller.
         /// </summary>
         public VWExcelUploadResponse ValidateValidatedWarranty(string FileContent, int dealerId, int CompanyId, int adm_user_id, int BranchId)
         {
@@ -116,6 +115,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.ValidatedWarranty
             catch (Exception ex)
             {
                 log.Info("STEP 5  Error -02 : - " + ex.Message);
+                throw;
             }
 
             return returnResult;
