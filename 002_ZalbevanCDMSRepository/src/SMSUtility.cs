@@ -173,9 +173,9 @@ namespace Zalbevan.CDMS.Repository
                         smsApi.Append(MMWorldSMSPushURL);
                         if (smsApi.Length > 0)
                         {
-                            // Only '&' is escaped, so the text cannot split the query string. For
-                            // example, "A&B" becomes "A%26B".
-                            SMSText = SMSText.Replace("&", "%26");
+                            // '%', '&', '#' and '+' are escaped, so the text cannot split or alter
+                            // the query string. For example, "A&B" becomes "A%26B".
+                            SMSText = SMSText.Replace("%", "%25").Replace("&", "%26").Replace("#", "%23").Replace("+", "%2B");
                             smsApi.Replace("SMS_Contact_No", PhoneNumbers);
                             smsApi.Replace("Language_type", MMWorldSMSPushLanguageType);
                             // The text is substituted last, so literal tokens such as
