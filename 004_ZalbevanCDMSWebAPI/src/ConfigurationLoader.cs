@@ -15,9 +15,8 @@ namespace Zalbevan.CDMS.WebAPI
             string dealerlogo = _common.GetDealerLogoFileNameById(dealerId);
             if (!string.IsNullOrEmpty(dealerlogo))
             {
-                 // The host and port are fixed here and not taken from BaseUrl; the joined string
-                 // has a double slash before Content.
-                 DealerLogoConfiguration.DealerLogoSrc = "http://localhost:3797/"+ "/Content/DealerLogo/" + dealerlogo;
+                 // The host and port are taken from the BaseUrl setting.
+                 DealerLogoConfiguration.DealerLogoSrc = ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + dealerlogo;
             }
 
 
