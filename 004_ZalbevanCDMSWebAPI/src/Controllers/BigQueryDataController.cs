@@ -65,6 +65,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 response.Type = String.Format(Common.Common.FailResponseFormat,
                     ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in CustomerProfileData", ex);
+                result.StatusCode = System.Net.HttpStatusCode.InternalServerError;
             }
             return result;
         }
@@ -110,6 +111,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 response.Type = String.Format(Common.Common.FailResponseFormat,
                     ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in CustomerProfileData", ex);
+                result.StatusCode = System.Net.HttpStatusCode.InternalServerError;
             }
             return result;
         }
@@ -155,6 +157,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 response.Type = String.Format(Common.Common.FailResponseFormat,
                     ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in DeliveryReportData", ex);
+                result.StatusCode = System.Net.HttpStatusCode.InternalServerError;
             }
             return result;
         }
@@ -200,6 +203,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 response.Type = String.Format(Common.Common.FailResponseFormat,
                     ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in DeliveryReportData", ex);
+                result.StatusCode = System.Net.HttpStatusCode.InternalServerError;
             }
             return result;
         }
@@ -245,6 +249,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 response.Type = String.Format(Common.Common.FailResponseFormat,
                     ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in DeliveryReportData", ex);
+                result.StatusCode = System.Net.HttpStatusCode.InternalServerError;
             }
             return result;
         }
@@ -286,6 +291,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 response.Type = String.Format(Common.Common.FailResponseFormat,
                     ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in JobcardReportData", ex);
+                result.StatusCode = System.Net.HttpStatusCode.InternalServerError;
             }
             return result;
         }
@@ -327,6 +333,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 response.Type = String.Format(Common.Common.FailResponseFormat,
                     ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in JobcardReportData", ex);
+                result.StatusCode = System.Net.HttpStatusCode.InternalServerError;
             }
             return result;
         }
@@ -368,6 +375,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 response.Type = String.Format(Common.Common.FailResponseFormat,
                     ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in JobcardReportData", ex);
+                result.StatusCode = System.Net.HttpStatusCode.InternalServerError;
             }
             return result;
         }
@@ -419,6 +427,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 response.Type = String.Format(Common.Common.FailResponseFormat,
                     ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in CustomerProfileFeedback", ex);
+                result.StatusCode = System.Net.HttpStatusCode.InternalServerError;
             }
             return result;
         }
