@@ -214,7 +214,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
 
                     var localFilePath = Path.GetFullPath(file.LocalFileName);
                     File.Move(file.LocalFileName, fileSaveLocation);
-                    Picture += fileName;
+                    Picture += (Picture.Length > 0 ? "," : "") + fileName;
 
                 }
 
@@ -330,7 +330,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
 
                     var localFilePath = Path.GetFullPath(file.LocalFileName);
                     File.Move(file.LocalFileName, fileSaveLocation);
-                    Picture += fileName;
+                    Picture += (Picture.Length > 0 ? "," : "") + fileName;
 
                 }
 
@@ -414,7 +414,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             XmlOilDatarequest PostVehiclelistobj = RestUtility.CallService<XmlOilDatarequest>(WebApiBaseUrl + "id1=" + Currentdate + "&id2=" + Currentdate + "&Username=<API_USERNAME>&password=<API_PASSWORD>", string.Empty, null, "GET", string.Empty, string.Empty, false) as XmlOilDatarequest;
             try
             {
-                _IXmlOilData.SaveXmlOilData(PostVehiclelistobj.Table.Take(2).ToList());
+                _IXmlOilData.SaveXmlOilData(PostVehiclelistobj.Table.ToList());
                 resultobj.Type = Common.Common.SuccessResponse;
                 System.Web.Script.Serialization.JavaScriptSerializer serializer = new System.Web.Script.Serialization.JavaScriptSerializer();
                 serializer.MaxJsonLength = Int32.MaxValue;
