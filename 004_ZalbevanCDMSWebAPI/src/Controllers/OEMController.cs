@@ -59,6 +59,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     if (req.Files.Count > 0)
                     {
                         Upload_OEMImage = FileUploadHelper.ValidateMultiFiles(HttpContext.Current, Common.Common.ImageExtensions(), Common.Common.ImageSizeLimit, Common.Common.ImageSizeLimitText);
+                        if (!string.IsNullOrEmpty(Upload_OEMImage))
+                        {
+                            response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, Upload_OEMImage);
+                            return response;
+                        }
                     }
                 }
                 if (OEMRequestobj != null)
@@ -360,7 +365,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else if (!string.IsNullOrEmpty(msg))
                     {
-                        response.Type = Common.Common.SuccessResponse;
+                        response.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, CDMS.Common.ResponseMessage.ErrorOccured);
                         response.Text = msg;
                     }
                     else
