@@ -849,9 +849,15 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                             }
                         }
                     }
-                    if (httpRequest.Files.Count > 0)
+                    string msg = string.Empty;
+                    if (FileNames.Count > 0)
                     {
-                        Common.FileUploadHelper.ValidateMultiFiles(HttpContext.Current, Common.Common.ImageExtensions(), Common.Common.ImageSizeLimit, Common.Common.ImageSizeLimitText);
+                        msg = Common.FileUploadHelper.ValidateMultiFiles(HttpContext.Current, Common.Common.ImageExtensions(), Common.Common.ImageSizeLimit, Common.Common.ImageSizeLimitText);
+                    }
+                    if (!string.IsNullOrEmpty(msg))
+                    {
+                        result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, msg);
+                        return result;
                     }
                     if (FileNames.Count > 0)
                     {
