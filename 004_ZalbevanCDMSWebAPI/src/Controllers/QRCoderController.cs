@@ -23,8 +23,8 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
         public HttpResponseMessage GetQRCode(string plainText)
         {
             Bitmap QRimage;
-            // If generation throws, this empty 200 response is returned as it is, so a caller sees
-            // success with no image body.
+            // If generation throws, this response is replaced by an error response, so a caller
+            // does not see success without an image body.
             HttpResponseMessage result = new HttpResponseMessage(System.Net.HttpStatusCode.OK);
             try
             {
@@ -34,13 +34,13 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 {
                     plainText = "Welcome to Zalbevan";
                 }
-                QRCodeGenerator qrGenerator = new QRCodeGenerator();
+                using (QRCodeGenerator qrGenerator = new QRCodeGenerator())
                 // ECC level Q lets the code tolerate some damage at the cost of a larger symbol.
-                QRCodeData qrCodeData = qrGenerator.CreateQrCode(plainText, QRCodeGenerator.ECCLevel.Q);
-                QRCode qrCode = new QRCode(qrCodeData);
+                using (QRCodeData qrCodeData = qrGenerator.CreateQrCode(plainText, QRCodeGenerator.ECCLevel.Q))
+                using (QRCode qrCode = new QRCode(qrCodeData))
                 // 10 is the pixel size of each module, so the image width grows with the symbol
                 // size.
-                QRimage = qrCode.GetGraphic(10);
+                using (QRimage = qrCode.GetGraphic(10))
 
                 using (MemoryStream ms = new MemoryStream())
                 {
@@ -56,6 +56,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             {
 
                 log.Error("Error in /QRCoder/GetQRCode", ex);
+                result = new HttpResponseMessage(HttpStatusCode.InternalServerError);
             }
             return result;
         }
