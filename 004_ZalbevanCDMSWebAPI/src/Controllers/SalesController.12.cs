@@ -231,7 +231,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     string msg = string.Empty;
                     string email = string.Empty;
                     string pdf_name = string.Empty;
-                    GetSOPDFUrl(req, ref msg, ref email, ref pdf_name);
+                    GetSOPDFUrlFM(req, ref msg, ref email, ref pdf_name);
                     if (string.IsNullOrEmpty(msg) && !string.IsNullOrEmpty(pdf_name) && !string.IsNullOrEmpty(email))
                     {
                         var subject = Common.Common.SaleOrderSubject;
@@ -404,6 +404,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (Exception ex)
             {
+                msg = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Error, Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetSOPDFUrlFM", ex);
             }
             return url;
