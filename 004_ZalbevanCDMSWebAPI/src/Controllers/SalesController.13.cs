@@ -24,8 +24,8 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
         /// <summary>
         /// Builds the delivery challan PDF and returns its relative URL, or an empty string when
         /// nothing was produced. Failures are reported through msg as a FailResponseFormat string.
-        /// email and pdf_name are filled in by GetDeliveryChallanDetails. Any exception is only
-        /// logged, so the caller sees an empty URL with an empty msg.
+        /// email and pdf_name are filled in by GetDeliveryChallanDetails. Any exception is
+        /// logged and reported through msg as an error.
         /// </summary>
         private string GetDCPDFUrlFM(M_GetDeliveryChallanPDF req, ref string msg, ref string email, ref string pdf_name)
         {
@@ -46,12 +46,13 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         string oeStr = string.Empty;
                         int dealerId = req.DealerId;
                         string logoName = _configurationService.GetDealerLogoFileNameById(dealerId);
+                        string dealerLogoSrc = string.Empty;
                         if (!string.IsNullOrEmpty(logoName))
                         {
-                            // DealerLogoSrc is static and is only assigned when this dealer has a
-                            // logo. Otherwise the value left by an earlier request is used in the
-                            // template below.
-                            DealerLogoConfiguration.DealerLogoSrc = ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + logoName;
+                            // DealerLogoSrc is static, so the template below uses the local value,
+                            // which stays empty when this dealer has no logo.
+                            dealerLogoSrc = ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + logoName;
+                            DealerLogoConfiguration.DealerLogoSrc = dealerLogoSrc;
 
                         }
 
@@ -61,14 +62,13 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         // The logo and brand values go into the template without HtmlEncode. They
                         // come from app configuration rather than from the challan details.
                         file_text = file_text.Replace("[OEMlogo]", AppConfiguration.LogoSrc);
-                        file_text = file_text.Replace("[Dealerlogo]", DealerLogoConfiguration.DealerLogoSrc);
+                        file_text = file_text.Replace("[Dealerlogo]", dealerLogoSrc);
                         file_text = file_text.Replace("[brand_name]", AppConfiguration.CompanyName);
 
                         file_text = file_text.Replace("[dlr_name]", HttpUtility.HtmlEncode(details.DealerName));
                         file_text = file_text.Replace("[dlr_loc]", HttpUtility.HtmlEncode(details.DealerLocation));
-                        // ToUpper on DealerGST throws if it is null. The exception is caught
-                        // below, which leaves an empty URL and an empty msg.
-                        file_text = file_text.Replace("[dlr_gst]", HttpUtility.HtmlEncode(details.DealerGST.ToUpper()));
+                        // A null DealerGST is treated as an empty string.
+                        file_text = file_text.Replace("[dlr_gst]", HttpUtility.HtmlEncode((details.DealerGST ?? string.Empty).ToUpper()));
                         file_text = file_text.Replace("[dlr_adrs]", HttpUtility.HtmlEncode(details.DealerAddress));
                         file_text = file_text.Replace("[dlr_pin]", HttpUtility.HtmlEncode(details.DealerPincode));
                         file_text = file_text.Replace("[dlr_phno]", HttpUtility.HtmlEncode(details.DealerPhoneNo));
@@ -99,9 +99,8 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
 
                         // The text is encoded first and line breaks are converted afterwards, so
                         // the inserted <br /> tags survive. Each of "\r\n", "\r" and "\n" becomes
-                        // a single <br />. A null TNC reaches Regex.Replace, which throws on null
-                        // input.
-                        file_text = file_text.Replace("[tnc]", Regex.Replace(details.TNC == null ? null : HttpUtility.HtmlEncode(details.TNC), @"\r\n?|\n", "<br />"));
+                        // a single <br />. A null TNC is treated as an empty string.
+                        file_text = file_text.Replace("[tnc]", Regex.Replace(details.TNC == null ? string.Empty : HttpUtility.HtmlEncode(details.TNC), @"\r\n?|\n", "<br />"));
 
                         // The row template is read once and then copied for each material. With no
                         // materials, [mtrls] is replaced by an empty string, so the placeholder
@@ -206,6 +205,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (Exception ex)
             {
+                msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetDCPDFUrlFM", ex);
             }
             return pdf_url;
@@ -233,8 +233,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     // The URL is ignored. Success is judged by an empty msg together with a
                     // non-empty pdf_name and email.
                     GetDCPDFUrlFM(req, ref msg, ref email, ref pdf_name);
-                    // If GetDCPDFUrlFM throws, it leaves msg empty. pdf_name or email may then
-                    // still be set from the service call, and the attachment may not exist.
+                    // If GetDCPDFUrlFM hits an exception, it sets msg, so no mail is sent.
                     if (string.IsNullOrEmpty(msg) && !string.IsNullOrEmpty(pdf_name) && !string.IsNullOrEmpty(email))
                     {
                         string subject = Common.Common.DeliveryChallanSubject;
