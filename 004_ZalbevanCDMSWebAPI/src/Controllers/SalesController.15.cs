@@ -215,8 +215,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else
                     {
-                        // Reached when the helper caught an exception. In that case it logs but
-                        // leaves both url and msg empty.
+                        // Reached when the helper returns neither a URL nor a failure message.
                         result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, "Some issue occured");
                     }
                 }
@@ -237,8 +236,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
         /// Builds or finds the transfer PDF and returns its public URL. It returns an empty string
         /// on any failure, with msg set to a formatted failure where one applies. The service fills
         /// pdf_name and email through ref. pdf_name is overwritten when a new file is generated.
-        /// Exceptions are logged and swallowed, so the caller must treat an empty url with an empty
-        /// msg as an error.
+        /// Exceptions are logged and reported through msg as a formatted error.
         /// </summary>
         private string GetSTPDFUrlFM(M_GetStockTransferPDF req, ref string msg, ref string email, ref string pdf_name)
         {
@@ -268,7 +266,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
 
                         html = html.Replace("[dlr_name]", comp_dtls.DealerName);
                         html = html.Replace("[dlr_loc]", comp_dtls.DealerLocation);
-                        html = html.Replace("[dlr_gst]", comp_dtls.DealerGST.ToUpper());
+                        html = html.Replace("[dlr_gst]", (comp_dtls.DealerGST ?? string.Empty).ToUpper());
                         html = html.Replace("[dlr_adrs]", comp_dtls.DealerAddress);
                         html = html.Replace("[dlr_pin]", comp_dtls.DealerPincode);
                         html = html.Replace("[dlr_phno]", comp_dtls.DealerPhoneNo);
@@ -291,7 +289,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         html = html.Replace("[brot_by]", comp_dtls.BroughtBy);
                         // Line breaks in the terms text become HTML breaks so they survive
                         // rendering. For example, "A\r\nB\nC" becomes "A<br />B<br />C".
-                        html = html.Replace("[tnc]", Regex.Replace(comp_dtls.TNC, @"\r\n?|\n", "<br />"));
+                        html = html.Replace("[tnc]", Regex.Replace(comp_dtls.TNC ?? string.Empty, @"\r\n?|\n", "<br />"));
                         html = html.Replace("[date]", comp_dtls.Date);
                         html = html.Replace("[time]", comp_dtls.Time);
                         html = html.Replace("[user]", comp_dtls.CreatedBy);
@@ -395,8 +393,8 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (Exception ex)
             {
-                // msg is left as it was, so callers cannot tell an exception from a silent failure
-                // except through the log.
+                // msg is set so that callers do not mistake an exception for a success.
+                msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetSTPDFUrlFM", ex);
             }
             return url;
@@ -461,8 +459,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else if (string.IsNullOrEmpty(filename))
                     {
-                        // Reached when the helper caught an exception before naming a file, as
-                        // well as when no file exists.
+                        // Reached when no file exists.
                         result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, "Stock Transfer PDF not found");
                     }
                     else
