@@ -284,9 +284,9 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                             // The placeholders are whatever tokens the configuration holds; every
                             // occurrence of each one is replaced.
                             sb.Replace(sms.SMS_Contact_No, PhoneNumbers);
-                            // "&" is encoded before the text goes into the URL, because a bare "&"
-                            // would end the text parameter early in the query string.
-                            SMSText = SMSText.Replace("&", "%26");
+                            // The text is percent-encoded before it goes into the URL, because
+                            // characters such as "&" would otherwise break the query string.
+                            SMSText = Uri.EscapeDataString(SMSText);
                             sb.Replace(sms.SMS_Text, SMSText);
                             sb.Replace(sms.SMS_Template_Id, Templateid);
 
