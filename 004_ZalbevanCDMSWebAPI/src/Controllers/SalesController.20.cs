@@ -123,10 +123,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 string emailTemplate = File.ReadAllText(htmlPath);
 
                 ConfigurationLoader.LoadAppConfiguration();
+                string dealerLogoFile = _configurationService.GetDealerLogoFileNameById(req.DealerId);
 
                 emailTemplate = emailTemplate
                     .Replace("[OEMlogo]", AppConfiguration.LogoSrc)
-                    .Replace("[Dealerlogo]", DealerLogoConfiguration.DealerLogoSrc) 
+                    .Replace("[Dealerlogo]", string.IsNullOrEmpty(dealerLogoFile) ? string.Empty : ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + dealerLogoFile) 
                     .Replace("[dlr_name]", HttpUtility.HtmlEncode(req.DealerName.ToString()))
                     .Replace("[brand_name]", AppConfiguration.CompanyName)          
                     .Replace("[demo_no]", HttpUtility.HtmlEncode(req.DemoNo ?? ""))
@@ -251,6 +252,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 string emailTemplate = File.ReadAllText(htmlPath);
 
                 ConfigurationLoader.LoadAppConfiguration();
+                string dealerLogoFile = _configurationService.GetDealerLogoFileNameById(req.AdmDealerId);
 
                 string address = String.Join(", ", new[]
                 {
@@ -269,7 +271,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
 
                 emailTemplate = emailTemplate
                     .Replace("[OEMlogo]", AppConfiguration.LogoSrc)
-                    .Replace("[Dealerlogo]", DealerLogoConfiguration.DealerLogoSrc)
+                    .Replace("[Dealerlogo]", string.IsNullOrEmpty(dealerLogoFile) ? string.Empty : ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + dealerLogoFile)
                     .Replace("[BrandName]", AppConfiguration.CompanyName)
                     .Replace("[DealerName]", HttpUtility.HtmlEncode(req.BranchName ?? "Unknown Dealer"))
                     .Replace("[DealerGST]", HttpUtility.HtmlEncode(req.GSTNumber?.ToUpper() ?? "GSTIN-XXXXXXXXXXXXXXX"))
@@ -479,14 +481,15 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 int dealerId = req.DealerId;
                 string dealerLogoimgPath = _configurationService.GetDealerLogoFileNameById(dealerId);
 
+                string dealerLogoSrc = string.Empty;
                 if (!string.IsNullOrEmpty(dealerLogoimgPath))
                 {
-                    DealerLogoConfiguration.DealerLogoSrc = ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + dealerLogoimgPath;
+                    dealerLogoSrc = ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + dealerLogoimgPath;
                 }
 
                 emailTemplate = emailTemplate
                     .Replace("[OEMlogo]", AppConfiguration.LogoSrc)
-                    .Replace("[Dealerlogo]", DealerLogoConfiguration.DealerLogoSrc)
+                    .Replace("[Dealerlogo]", dealerLogoSrc)
                     .Replace("[GatePassNumber]", HttpUtility.HtmlEncode(req.GatePassNumber ?? ""))
                     .Replace("[GatePassDate]", req.GatePassDateTime.ToString("dd-MM-yyyy"))
                     .Replace("[GatePassTime]", req.GatePassDateTime.ToString("HH:mm"))
