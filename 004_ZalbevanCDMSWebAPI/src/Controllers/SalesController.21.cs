@@ -25,13 +25,14 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 {
                     string htmlContent = System.IO.File.ReadAllText(HttpContext.Current.Server.MapPath(Common.Common.DeliveryChallanHtmlPath));
                     string dealerLogoFileName = _configurationService.GetDealerLogoFileNameById(req.DealerId);
+                    string dealerLogoSrc = string.Empty;
                     if (!string.IsNullOrEmpty(dealerLogoFileName))
                     {
-                        DealerLogoConfiguration.DealerLogoSrc = System.Configuration.ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + dealerLogoFileName;
+                        dealerLogoSrc = System.Configuration.ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + dealerLogoFileName;
                     }
                     ConfigurationLoader.LoadAppConfiguration();
                     htmlContent = htmlContent.Replace("[OEMlogo]", AppConfiguration.LogoSrc);
-                    htmlContent = htmlContent.Replace("[Dealerlogo]", DealerLogoConfiguration.DealerLogoSrc);
+                    htmlContent = htmlContent.Replace("[Dealerlogo]", dealerLogoSrc);
                     htmlContent = htmlContent.Replace("[brand_name]", AppConfiguration.CompanyName);
                     htmlContent = htmlContent.Replace("[dlr_name]", HttpUtility.HtmlEncode(dc_details.DealerName));
                     htmlContent = htmlContent.Replace("[dlr_loc]", HttpUtility.HtmlEncode(dc_details.DealerLocation));
@@ -186,14 +187,15 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         string hsnSacString = string.Empty;
                         int dealerId = req.DealerId;
                         string dealerLogoFileName = _configurationService.GetDealerLogoFileNameById(dealerId);
+                        string dealerLogoSrc = string.Empty;
                         if (!string.IsNullOrEmpty(dealerLogoFileName))
                         {
-                            DealerLogoConfiguration.DealerLogoSrc = System.Configuration.ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + dealerLogoFileName;
+                            dealerLogoSrc = System.Configuration.ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + dealerLogoFileName;
                         }
 
                         ConfigurationLoader.LoadAppConfiguration();
                         htmlContent = htmlContent.Replace("[OEMlogo]", AppConfiguration.LogoSrc);
-                        htmlContent = htmlContent.Replace("[Dealerlogo]", DealerLogoConfiguration.DealerLogoSrc);
+                        htmlContent = htmlContent.Replace("[Dealerlogo]", dealerLogoSrc);
                         htmlContent = htmlContent.Replace("[brand_name]", AppConfiguration.CompanyName);
                         htmlContent = htmlContent.Replace("[dlr_name]", HttpUtility.HtmlEncode(dc_details.DealerName));
                         htmlContent = htmlContent.Replace("[dlr_desc]", HttpUtility.HtmlEncode(dc_details.DealerDescription));
