@@ -40,6 +40,13 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
 
 
                     var fileResponse = GetFinalPaymentReceiptFileBytes(req, ref msg, ref email, ref pdf_name);
+                    if (!fileResponse.Success)
+                    {
+                        response.Success = false;
+                        response.StatusCode = fileResponse.StatusCode;
+                        response.Message = string.IsNullOrEmpty(fileResponse.Message) ? msg : fileResponse.Message;
+                        return response;
+                    }
                     byte[] pdfBytes = fileResponse.Data;
 
                     var orderDetails = _SalesService.GetFinalPaymentReceiptDTL(req.CustomerId, req.ChasisNo);
@@ -140,17 +147,18 @@ Best regards,
 
                         int id = req.DealerId;
                         string storedFileName = _configurationService.GetDealerLogoFileNameById(id);
+                        string dealerLogoSrc = string.Empty;
                         ConfigurationLoader.LoadAppConfiguration();
                         if (!string.IsNullOrEmpty(storedFileName))
                         {
                             string relativePath = $"{ConfigurationManager.AppSettings["BaseUrl"]}/Content/DealerLogo/{storedFileName}";
-                            DealerLogoConfiguration.DealerLogoSrc = relativePath;
+                            dealerLogoSrc = relativePath;
 
                         }
                         FileLogger("genmrating file start");
                         string updatedHtmlContent = htmlContent
                             .Replace("[OEMlogo]", AppConfiguration.LogoSrc)
-                            .Replace("[Dealerlogo]", DealerLogoConfiguration.DealerLogoSrc)
+                            .Replace("[Dealerlogo]", dealerLogoSrc)
                             .Replace("[brand_name]", AppConfiguration.CompanyName)
                             .Replace("[dlr_name]", HttpUtility.HtmlEncode(SODTL.DealerName))
                             .Replace("[OEMlogo]", AppConfiguration.LogoSrc)
@@ -240,10 +248,11 @@ Best regards,
 
                     int id = Convert.ToInt32(dealerIdHeader);
                     string storedFileName = _configurationService.GetDealerLogoFileNameById(id);
+                    string dealerLogoSrc = string.Empty;
 
                     if (!string.IsNullOrEmpty(storedFileName))
                     {
-                        DealerLogoConfiguration.DealerLogoSrc =
+                        dealerLogoSrc =
                             $"{ConfigurationManager.AppSettings["BaseUrl"]}/Content/DealerLogo/{storedFileName}";
                     }
                     ConfigurationLoader.LoadAppConfiguration();
@@ -286,7 +295,7 @@ Best regards,
                         .Replace("{{coupon_number}}", HttpUtility.HtmlEncode(record.CouponNumber ?? ""))
                         .Replace("{{qr_code}}", Convert.ToBase64String(record.QrCodeImage ?? new byte[0]))
                         .Replace("{{oem_logo}}", AppConfiguration.LogoSrc ?? "")
-                        .Replace("{{dealer_logo}}", DealerLogoConfiguration.DealerLogoSrc ?? "")
+                        .Replace("{{dealer_logo}}", dealerLogoSrc ?? "")
                         .Replace("{{dealer_email}}",
                             HttpUtility.HtmlEncode(dealerEmail ?? "dealer@mail.example"));
 
@@ -432,9 +441,10 @@ The {(AppConfiguration.CompanyName ?? "Service")} Team";
 
                 // 🔹 Step 2: Dealer logo configuration
                 string storedFileName = _configurationService.GetDealerLogoFileNameById(dealerId);
+                string dealerLogoSrc = string.Empty;
                 if (!string.IsNullOrEmpty(storedFileName))
                 {
-                    DealerLogoConfiguration.DealerLogoSrc =
+                    dealerLogoSrc =
                         $"{ConfigurationManager.AppSettings["BaseUrl"]}/Content/DealerLogo/{storedFileName}";
                 }
 
@@ -462,7 +472,7 @@ The {(AppConfiguration.CompanyName ?? "Service")} Team";
                     .Replace("{{qr_code}}", Convert.ToBase64String(couponDetails.QrCodeImage ?? new byte[0]))
                     .Replace("{{oem_logo}}", AppConfiguration.LogoSrc ?? "")
                     .Replace("{{brand_name}}", AppConfiguration.CompanyName)
-                    .Replace("{{dealer_logo}}", DealerLogoConfiguration.DealerLogoSrc ?? "")
+                    .Replace("{{dealer_logo}}", dealerLogoSrc ?? "")
                     .Replace("{{dealer_email}}", HttpUtility.HtmlEncode(couponDetails.Customer?.Email ?? "dealer@mail.example"));
 
                 // 🔹 Step 3: Convert HTML → PDF → Bytes
