@@ -33,9 +33,9 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     string email = string.Empty;
                     string pdf_name = string.Empty;
 
-                    // Any exception inside GetDCPDFUrl is logged there and swallowed, so it comes
-                    // back as an empty url. If msg is also empty, the caller falls through to the
-                    // generic "Some issue occured" reply.
+                    // Any exception inside GetDCPDFUrl is logged there and comes back as an empty
+                    // url with msg set to an error. If msg is empty, the caller falls through to
+                    // the generic "Some issue occured" reply.
                     string url = GetDCPDFUrl(req, ref msg, ref email, ref pdf_name);
 
                     if (!string.IsNullOrEmpty(url))
@@ -88,12 +88,14 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         string html_oe_rows = string.Empty;
                         int dealer_id = req.DealerId;
                         string logo_fileName = _configurationService.GetDealerLogoFileNameById(dealer_id);
+                        string dealer_logo_src = string.Empty;
 
                         if (!string.IsNullOrEmpty(logo_fileName))
                         {
-                            // DealerLogoSrc is static and is only assigned when this dealer has a
-                            // logo file name. Otherwise it keeps whatever value it held before.
-                            DealerLogoConfiguration.DealerLogoSrc = System.Configuration.ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + logo_fileName;
+                            // DealerLogoSrc is static, so the template below uses the local value,
+                            // which stays empty when this dealer has no logo file name.
+                            dealer_logo_src = System.Configuration.ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + logo_fileName;
+                            DealerLogoConfiguration.DealerLogoSrc = dealer_logo_src;
                         }
 
                         // Must run before the AppConfiguration values below are read into the
@@ -101,7 +103,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         ConfigurationLoader.LoadAppConfiguration();
 
                         html_body = html_body.Replace("[OEMlogo]", AppConfiguration.LogoSrc);
-                        html_body = html_body.Replace("[Dealerlogo]", DealerLogoConfiguration.DealerLogoSrc);
+                        html_body = html_body.Replace("[Dealerlogo]", dealer_logo_src);
                         html_body = html_body.Replace("[brand_name]", AppConfiguration.CompanyName);
                         html_body = html_body.Replace("[dlr_name]", HttpUtility.HtmlEncode(dc.DealerName));
                         html_body = html_body.Replace("[dlr_loc]", HttpUtility.HtmlEncode(dc.DealerLocation));
@@ -281,6 +283,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (Exception ex)
             {
+                msg = string.Format(Zalbevan.CDMS.Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetDCPDFUrl", ex);
             }
 
