@@ -37,14 +37,15 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         string hsnsacs = string.Empty;
                     int dealerID = req.DealerId;
                     string logoFileName = _configurationService.GetDealerLogoFileNameById(dealerID);
+                    string dealerLogoSrc = string.Empty;
 
                     if (!string.IsNullOrEmpty(logoFileName))
                     {
-                        DealerLogoConfiguration.DealerLogoSrc = System.Configuration.ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + logoFileName;
+                        dealerLogoSrc = System.Configuration.ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + logoFileName;
                     }
                         ConfigurationLoader.LoadAppConfiguration();
                         html = html.Replace("[OEMlogo]", AppConfiguration.LogoSrc);
-                        html = html.Replace("[Dealerlogo]", DealerLogoConfiguration.DealerLogoSrc);
+                        html = html.Replace("[Dealerlogo]", dealerLogoSrc);
                         html = html.Replace("[brand_name]", AppConfiguration.CompanyName);
                         html = html.Replace("[dlr_name]", HttpUtility.HtmlEncode(data.DealerName));
                         html = html.Replace("[dlr_desc]", HttpUtility.HtmlEncode(data.DealerDescription));
@@ -278,6 +279,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (Exception ex)
             {
+                msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetInvoicePDFUrl", ex);
             }
             return url;
@@ -342,15 +344,16 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     {
                          int dealerID = req.DealerId;
                          string logoFileName = _configurationService.GetDealerLogoFileNameById(dealerID);
+                         string dealerLogoSrc = string.Empty;
 
                          if (!string.IsNullOrEmpty(logoFileName))
                          {
-                             DealerLogoConfiguration.DealerLogoSrc = System.Configuration.ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + logoFileName;
+                             dealerLogoSrc = System.Configuration.ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + logoFileName;
                          }
                         ConfigurationLoader.LoadAppConfiguration();
                         string html = System.IO.File.ReadAllText(HttpContext.Current.Server.MapPath(Common.Common.SalesCertificateHtmlPath));
                         html = html.Replace("[OEMlogo]", AppConfiguration.LogoSrc);
-                        html = html.Replace("[Dealerlogo]",DealerLogoConfiguration.DealerLogoSrc);
+                        html = html.Replace("[Dealerlogo]", dealerLogoSrc);
                         html = html.Replace("[logo]", Common.Common.LogoPath);
                         html = html.Replace("[dlr_name]", HttpUtility.HtmlEncode(data.DealerName));
                         html = html.Replace("[brand_name]", AppConfiguration.CompanyName);
@@ -452,6 +455,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (Exception ex)
             {
+                msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetCertificatePDFUrl", ex);
             }
             return url;
