@@ -19,8 +19,8 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
         /// <summary>
         /// Renders the sales return invoice PDF and returns its URL path. It returns empty when
         /// nothing was produced. On failure, msg receives a coded fail or error message. The
-        /// service fills email and pdf_name through the ref parameters. An exception is only
-        /// logged, so msg can stay empty while the return value is empty.
+        /// service fills email and pdf_name through the ref parameters. An exception is
+        /// logged, and msg receives an error message.
         /// </summary>
         private string GetReturnInvoicePDFUrl(M_GetSalesInvoicePDF req, ref string msg, ref string email, ref string pdf_name)
         {
@@ -266,6 +266,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (Exception e)
             {
+                msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetInvoicePDFUrl", e);
             }
             return pdfpath;
