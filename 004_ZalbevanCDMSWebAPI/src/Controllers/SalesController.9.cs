@@ -30,12 +30,12 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
 
             try
             {
-                if (req.SalesOrders.Any(dt => DateTime.ParseExact(dt.SaleOrderDate, Common.Common.DD_MM_YYYY, CultureInfo.InvariantCulture) > dt.DelveryDate))
+                if (req.SalesOrders.Any(dt => !string.IsNullOrWhiteSpace(dt.SaleOrderDate) && DateTime.ParseExact(dt.SaleOrderDate, Common.Common.DD_MM_YYYY, CultureInfo.InvariantCulture) > dt.DelveryDate))
                 {
                     result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, "Expected Delivery Date cannot be less than Sales Term Date.");
                     return result;
                 }
-                if (req.SalesOrders.Any(dt => DateTime.ParseExact(dt.SaleOrderDate, Common.Common.DD_MM_YYYY, CultureInfo.InvariantCulture) > dt.ExpectedPaymentDate))
+                if (req.SalesOrders.Any(dt => !string.IsNullOrWhiteSpace(dt.SaleOrderDate) && DateTime.ParseExact(dt.SaleOrderDate, Common.Common.DD_MM_YYYY, CultureInfo.InvariantCulture) > dt.ExpectedPaymentDate))
                 {
                     result.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, "Expected Payment Date cannot be less than Sales Term Date.");
                     return result;
