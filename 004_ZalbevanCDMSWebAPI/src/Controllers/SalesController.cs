@@ -232,11 +232,10 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         string fileName = _configurationService.GetDealerLogoFileNameById(dealerId);
                         if (!string.IsNullOrEmpty(fileName))
                         {
-                            DealerLogoConfiguration.DealerLogoSrc = ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + fileName;
+                            dealerLogo = ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + fileName;
                         }
                         ConfigurationLoader.LoadAppConfiguration();
                         emailerLogo = AppConfiguration.LogoSrc;
-                        dealerLogo = !string.IsNullOrEmpty(DealerLogoConfiguration.DealerLogoSrc) ? DealerLogoConfiguration.DealerLogoSrc : String.Empty;
 
                         template = template.Replace("[OEMlogo]", emailerLogo);
                         template = template.Replace("[Dealerlogo]", dealerLogo);
@@ -370,6 +369,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (Exception ex)
             {
+                msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetSOPDFUrl", ex);
             }
             return url;
