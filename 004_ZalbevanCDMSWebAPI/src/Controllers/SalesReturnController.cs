@@ -395,19 +395,21 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (SqlException ex)
             {
+                log.Error("Error in GetSalesReturnRequests", ex);
                 var response = new ApiResponse<string>
                 {
                     Status = false,
-                    Message = ex.Message
+                    Message = "An error occurred while processing the request."
                 };
                 return Content(System.Net.HttpStatusCode.InternalServerError, response);
             }
             catch (Exception ex)
             {
+                log.Error("Error in GetSalesReturnRequests", ex);
                 var response = new ApiResponse<string>
                 {
                     Status = false,
-                    Message = ex.Message
+                    Message = "An error occurred while processing the request."
                 };
 
                 return Content(System.Net.HttpStatusCode.InternalServerError, response);
@@ -439,20 +441,22 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (SqlException ex)
             {
+                log.Error("Error in ApproveRejectSalesReturn", ex);
                 var response = new ApiResponse<string>
                 {
                     Status = false,
-                    Message = ex.Message
+                    Message = "An error occurred while processing the request."
                 };
 
                 return Content(System.Net.HttpStatusCode.InternalServerError, response);
             }
             catch (Exception ex)
             {
+                log.Error("Error in ApproveRejectSalesReturn", ex);
                 var response = new ApiResponse<string>
                 {
                     Status = false,
-                    Message = ex.Message
+                    Message = "An error occurred while processing the request."
                 };
 
                 return Content(System.Net.HttpStatusCode.InternalServerError, response);
@@ -483,19 +487,21 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (SqlException ex)
             {
+                log.Error("Error in GetDealerToOEMVehicleReturns", ex);
                 var response = new ApiResponse<string>
                 {
                     Status = false,
-                    Message = ex.Message
+                    Message = "An error occurred while processing the request."
                 };
                 return Content(System.Net.HttpStatusCode.InternalServerError, response);
             }
             catch (Exception ex)
             {
+                log.Error("Error in GetDealerToOEMVehicleReturns", ex);
                 var response = new ApiResponse<string>
                 {
                     Status = false,
-                    Message = ex.Message
+                    Message = "An error occurred while processing the request."
                 };
 
                 return Content(System.Net.HttpStatusCode.InternalServerError, response);
@@ -529,20 +535,22 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (SqlException ex)
             {
+                log.Error("Error in ApproveRejectSalesReturnFromDealer", ex);
                 var response = new ApiResponse<string>
                 {
                     Status = false,
-                    Message = ex.Message
+                    Message = "An error occurred while processing the request."
                 };
 
                 return Content(System.Net.HttpStatusCode.InternalServerError, response);
             }
             catch (Exception ex)
             {
+                log.Error("Error in ApproveRejectSalesReturnFromDealer", ex);
                 var response = new ApiResponse<string>
                 {
                     Status = false,
-                    Message = ex.Message
+                    Message = "An error occurred while processing the request."
                 };
 
                 return Content(System.Net.HttpStatusCode.InternalServerError, response);
