@@ -181,12 +181,13 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
 
                         int Dealer_Id = req.DealerId;
                         string granted_logo = _configurationService.GetDealerLogoFileNameById(Dealer_Id);
-                        // DealerLogoSrc is only set when this dealer has a logo. Otherwise it
-                        // keeps whatever value it last held, which may be another dealer's logo
-                        // from an earlier request.
+                        // The logo source is only filled when this dealer has a logo. Otherwise
+                        // it stays empty for this request.
+                        string dealer_logo_src = "";
                         if (granted_logo != "" && granted_logo != null)
                         {
-                            DealerLogoConfiguration.DealerLogoSrc = ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + granted_logo;
+                            dealer_logo_src = ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + granted_logo;
+                            DealerLogoConfiguration.DealerLogoSrc = dealer_logo_src;
                         }
 
                         // Loads LogoSrc and CompanyName for the OEM logo and brand name
@@ -194,7 +195,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         ConfigurationLoader.LoadAppConfiguration();
 
                         html_text = html_text.Replace("[OEMlogo]", AppConfiguration.LogoSrc);
-                        html_text = html_text.Replace("[Dealerlogo]", DealerLogoConfiguration.DealerLogoSrc);
+                        html_text = html_text.Replace("[Dealerlogo]", dealer_logo_src);
                         html_text = html_text.Replace("[brand_name]", AppConfiguration.CompanyName);
                         html_text = html_text.Replace("[dlr_name]", HttpUtility.HtmlEncode(claim_details.DealerName));
                         html_text = html_text.Replace("[dlr_loc]", HttpUtility.HtmlEncode(claim_details.DealerLocation));
@@ -455,10 +456,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         html_text = html_text.Replace("[Sap_Rejection_Details]", strSapRejectionPart);
 
                         html_text = html_text.Replace("[AddField2Tr]", addField2Display);
-                        // The same placeholder is replaced twice, so the second call only sees
-                        // placeholders left over from the first; after line 400 no "[AddField2Tr]"
-                        // remains and AddField2 is never written.
-                        html_text = html_text.Replace("[AddField2Tr]", claim_details.AddField2);
+                        html_text = html_text.Replace("[AddField2]", claim_details.AddField2);
 
                         #endregion
 
@@ -512,6 +510,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (Exception ex)
             {
+                msg = string.Format(Zalbevan.CDMS.Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetClaimPDFUrl", ex);
             }
 
