@@ -126,6 +126,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (Exception ex)
             {
+                msg = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Error, Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetMachineryPDIDetails", ex);
             }
             return pdf_path;
