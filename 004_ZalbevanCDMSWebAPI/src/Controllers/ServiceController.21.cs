@@ -58,18 +58,20 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
 
                         int DealerId = req.DealerId;
                         string dealerLogoFileName = this._configurationService.GetDealerLogoFileNameById(DealerId);
+                        string dealerLogoSrc = string.Empty;
                         if (!string.IsNullOrEmpty(dealerLogoFileName))
                         {
                             // The logo URL goes into a static setting shared across requests. It
                             // is only set when the dealer has a logo file name.
-                            DealerLogoConfiguration.DealerLogoSrc = System.Configuration.ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + dealerLogoFileName;
+                            dealerLogoSrc = System.Configuration.ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + dealerLogoFileName;
+                            DealerLogoConfiguration.DealerLogoSrc = dealerLogoSrc;
 
                         }
                         // App settings are loaded before the OEM logo and brand name are read from
                         // AppConfiguration.
                         ConfigurationLoader.LoadAppConfiguration();
                         filehtml = filehtml.Replace("[OEMlogo]", AppConfiguration.LogoSrc);
-                        filehtml = filehtml.Replace("[Dealerlogo]", DealerLogoConfiguration.DealerLogoSrc);
+                        filehtml = filehtml.Replace("[Dealerlogo]", dealerLogoSrc);
                         filehtml = filehtml.Replace("[brand_name]", AppConfiguration.CompanyName);
                         filehtml = filehtml.Replace("[dlr_name]", HttpUtility.HtmlEncode(data.DealerName));
                         filehtml = filehtml.Replace("[dlr_loc]", HttpUtility.HtmlEncode(data.DealerLocation));
@@ -117,7 +119,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         filehtml = filehtml.Replace("[user]", HttpUtility.HtmlEncode(data.CreatedBy));
                         // Encoding is done before newlines become <br /> tags. If the order were
                         // swapped, the added tags would be escaped and show up as text.
-                        filehtml = filehtml.Replace("[tnc]", System.Text.RegularExpressions.Regex.Replace(HttpUtility.HtmlEncode(data.TNC), "\r\n?|\n", "<br />"));
+                        filehtml = filehtml.Replace("[tnc]", System.Text.RegularExpressions.Regex.Replace(HttpUtility.HtmlEncode(data.TNC ?? string.Empty), "\r\n?|\n", "<br />"));
 
                         filehtml = filehtml.Replace("[CustomerGstIn]", HttpUtility.HtmlEncode(data.CustomerGstIn));
                         if (data.Parts != null && data.Parts.Any())
@@ -437,7 +439,8 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             catch (Exception ex)
             {
                 // Any exception is logged and url is returned as it stands, which is empty unless
-                // it was already set. msg is not set in this case.
+                // it was already set. msg is set to an error response.
+                msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetInvoicePDFUrl", ex);
             }
             return url;
