@@ -66,20 +66,21 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
 
                         int DealerId = req.DealerId;
 
-                        // The dealer logo source is replaced only when a logo file name is found.
-                        // Otherwise the last value stored in DealerLogoConfiguration is used
-                        // unchanged.
+                        // The dealer logo source is filled only when a logo file name is found.
+                        // Otherwise it stays empty for this request.
                         string dealerLogoFileName = _configurationService.GetDealerLogoFileNameById(DealerId);
+                        string dealerLogoSrc = string.Empty;
                         if (!string.IsNullOrEmpty(dealerLogoFileName))
                         {
-                            DealerLogoConfiguration.DealerLogoSrc = ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + dealerLogoFileName;
+                            dealerLogoSrc = ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + dealerLogoFileName;
+                            DealerLogoConfiguration.DealerLogoSrc = dealerLogoSrc;
                         }
 
                         // Configuration is loaded before AppConfiguration values are read into the
                         // template.
                         ConfigurationLoader.LoadAppConfiguration();
                         html = html.Replace("[OEMlogo]", AppConfiguration.LogoSrc);
-                        html = html.Replace("[Dealerlogo]", DealerLogoConfiguration.DealerLogoSrc);
+                        html = html.Replace("[Dealerlogo]", dealerLogoSrc);
                         html = html.Replace("[brand_name]", AppConfiguration.CompanyName);
 
                         html = html.Replace("[dlr_name]", HttpUtility.HtmlEncode(JobcardData.DealerName));
@@ -251,16 +252,16 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         html = html.Replace("[prev_srv_tot_amt]", Common.Common.FormatAmountWithComma(JobcardData.PrevTotalAmt));
 
 
-                        // The snippet is loaded only when PrevComplList has items, but the rows
-                        // are built from GenChkList. Each row takes its complaint name from a
-                        // GenChkList item.
+                        // The snippet is loaded only when PrevComplList has items, and the rows
+                        // are built from PrevComplList. Each row takes its complaint name from a
+                        // PrevComplList item.
                         if (JobcardData.PrevComplList != null && JobcardData.PrevComplList.Any())
                         {
                             StringBuilder sb_prevcompl = new StringBuilder();
 
                             PrevSrvHtml = File.ReadAllText(HttpContext.Current.Server.MapPath(Common.Common.JobcardPrevComplHtmlPath));
 
-                            foreach (M_Jobcard_Gen_Chklst item in JobcardData.GenChkList)
+                            foreach (var item in JobcardData.PrevComplList)
                             {
                                 sb_prevcompl.Append(
                                     PrevSrvHtml.Replace("[compl_name]", HttpUtility.HtmlEncode(item.Name))
