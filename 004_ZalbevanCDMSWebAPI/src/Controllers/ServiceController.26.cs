@@ -57,17 +57,19 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
 
                         int DealerId = req.DealerId;
                         string DealerLogo_filename = _configurationService.GetDealerLogoFileNameById(DealerId);
+                        string dealerLogoSrc = string.Empty;
                         if (!string.IsNullOrEmpty(DealerLogo_filename))
                         {
-                            // This writes to shared static state. When a dealer has no logo file,
-                            // the value set by an earlier request is kept and reused.
-                            DealerLogoConfiguration.DealerLogoSrc = System.Configuration.ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + DealerLogo_filename;
+                            // This also writes to shared static state, but the PDF uses the
+                            // per-request value, which stays empty when a dealer has no logo file.
+                            dealerLogoSrc = System.Configuration.ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + DealerLogo_filename;
+                            DealerLogoConfiguration.DealerLogoSrc = dealerLogoSrc;
                         }
                         // The configuration is loaded before the OEM logo and brand name are read,
                         // so those two values reflect the current settings.
                         ConfigurationLoader.LoadAppConfiguration();
                         htmlContent = htmlContent.Replace("[OEMlogo]", AppConfiguration.LogoSrc);
-                        htmlContent = htmlContent.Replace("[Dealerlogo]", DealerLogoConfiguration.DealerLogoSrc);
+                        htmlContent = htmlContent.Replace("[Dealerlogo]", dealerLogoSrc);
                         htmlContent = htmlContent.Replace("[brand_name]", AppConfiguration.CompanyName);
 
                         //Dealer details
