@@ -53,14 +53,16 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         //Dealer Logo Support Fix for Multiple Dealer
                         int dealerId = req.DealerId;
                         string dealerLogo = _configurationService.GetDealerLogoFileNameById(dealerId);
+                        string dealerLogoSrc = string.Empty;
                         if (!string.IsNullOrEmpty(dealerLogo))
                         {
-                            DealerLogoConfiguration.DealerLogoSrc = ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + dealerLogo;
+                            dealerLogoSrc = ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + dealerLogo;
+                            DealerLogoConfiguration.DealerLogoSrc = dealerLogoSrc;
                         }
                         ConfigurationLoader.LoadAppConfiguration();
 
                         htmlText = htmlText.Replace("[OEMlogo]", AppConfiguration.LogoSrc);
-                        htmlText = htmlText.Replace("[Dealerlogo]", DealerLogoConfiguration.DealerLogoSrc);
+                        htmlText = htmlText.Replace("[Dealerlogo]", dealerLogoSrc);
                         htmlText = htmlText.Replace("[brand_name]", AppConfiguration.CompanyName);
 
                         htmlText = htmlText.Replace("[dlr_name]", HttpUtility.HtmlEncode(ClaimDetails.DealerName));
@@ -275,7 +277,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         htmlText = htmlText.Replace("[Sap_Rejection_Details]", SapRejectionDetails);
 
                         htmlText = htmlText.Replace("[AddField2Tr]", AddField2TrDisplay);
-                        htmlText = htmlText.Replace("[AddField2Tr]", HttpUtility.HtmlEncode(ClaimDetails.AddField2));
+                        htmlText = htmlText.Replace("[AddField2]", HttpUtility.HtmlEncode(ClaimDetails.AddField2));
 
                         string claimFileSavePath = string.Format(Zalbevan.CDMS.Common.Common.WarrantyClaimSavePath, req.CompanyId, req.DealerId);
                         string claimFileGetPath = string.Format(Zalbevan.CDMS.Common.Common.WarrantyClaimGetPath, req.CompanyId, req.DealerId);
