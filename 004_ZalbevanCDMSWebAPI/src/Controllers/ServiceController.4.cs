@@ -16,8 +16,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
         /// <summary>
         /// Builds the PDI PDF from the HTML templates, or reuses the one already stored, and
         /// returns its public URL. Errors are reported through msg; email and pdf_name are filled
-        /// by the service call. On an exception it returns an empty string and leaves msg as it
-        /// was.
+        /// by the service call. On an exception it sets msg to an error response.
         /// </summary>
         private string GetPDIPDFUrl(M_GetPDIPDF req, ref string msg, ref string email, ref string pdf_name)
         {
@@ -40,7 +39,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         html = html.Replace("[logo]", Common.Common.LogoPath);
                         html = html.Replace("[dlr_name]", HttpUtility.HtmlEncode(res.DealerName));
                         html = html.Replace("[dlr_loc]", HttpUtility.HtmlEncode(res.DealerLocation));
-                        html = html.Replace("[dlr_gst]", HttpUtility.HtmlEncode(res.DealerGST.ToUpper()));
+                        html = html.Replace("[dlr_gst]", HttpUtility.HtmlEncode((res.DealerGST ?? string.Empty).ToUpper()));
                         html = html.Replace("[dlr_adrs]", HttpUtility.HtmlEncode(res.DealerAddress));
                         html = html.Replace("[dlr_pin]", HttpUtility.HtmlEncode(res.DealerPincode));
                         html = html.Replace("[dlr_phno]", HttpUtility.HtmlEncode(res.DealerPhoneNo));
@@ -72,7 +71,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         html = html.Replace("[pdi_hours]", HttpUtility.HtmlEncode(res.PDIHours));
                         // The text is encoded before line breaks become <br />. Done the other way
                         // round, the tags would be escaped and show up as literal text.
-                        html = html.Replace("[observations]", System.Text.RegularExpressions.Regex.Replace(HttpUtility.HtmlEncode(res.Observations), "\r\n?|\n", "<br />"));
+                        html = html.Replace("[observations]", System.Text.RegularExpressions.Regex.Replace(HttpUtility.HtmlEncode(res.Observations ?? string.Empty), "\r\n?|\n", "<br />"));
 
                         if (res.CheckList != null && res.CheckList.Any())
                         {
@@ -143,6 +142,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (Exception ex)
             {
+                msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetPDIPDFUrl", ex);
             }
             return retVal;
