@@ -61,19 +61,20 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
 
                                 int dealerId = req.DealerId;
                                 string logo = _configurationService.GetDealerLogoFileNameById(dealerId);
+                                string dealerLogoSrc = string.Empty;
                                 if (!string.IsNullOrEmpty(logo))
                                 {
                                     // Only set when the dealer has a logo file name. Otherwise the
-                                    // [Dealerlogo] placeholder gets whatever
-                                    // DealerLogoConfiguration.DealerLogoSrc already holds.
-                                    DealerLogoConfiguration.DealerLogoSrc = ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + logo;
+                                    // [Dealerlogo] placeholder is left empty.
+                                    dealerLogoSrc = ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + logo;
+                                    DealerLogoConfiguration.DealerLogoSrc = dealerLogoSrc;
                                 }
 
                                 // AppConfiguration values are read straight after this, so the
                                 // load must come first.
                                 ConfigurationLoader.LoadAppConfiguration();
                                 contents = contents.Replace("[OEMlogo]", AppConfiguration.LogoSrc);
-                                contents = contents.Replace("[Dealerlogo]", DealerLogoConfiguration.DealerLogoSrc);
+                                contents = contents.Replace("[Dealerlogo]", dealerLogoSrc);
                                 contents = contents.Replace("[brand_name]", AppConfiguration.CompanyName);
                         // string.Replace swaps every occurrence, so a placeholder used more than
                         // once in the template is filled everywhere. Free text fields are
@@ -230,7 +231,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         {
                             StringBuilder sb = new StringBuilder();
                             string prevComplistContent = File.ReadAllText(HttpContext.Current.Server.MapPath(Common.Common.JobcardPrevComplHtmlPath));
-                            foreach (M_Jobcard_Gen_Chklst item in res.GenChkList)
+                            foreach (var item in res.PrevComplList)
                             {
                                 sb.Append(prevComplistContent.Replace("[compl_name]", HttpUtility.HtmlEncode(item.Name)));
                             }
@@ -334,8 +335,8 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (Exception ex)
             {
-                // Exceptions are logged only. The method then returns an empty path and leaves msg
-                // as it was.
+                // Exceptions are logged and msg is set to an error response.
+                msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetJobcardPDFUrl", ex);
             }
             return jobcardPDFPath;
