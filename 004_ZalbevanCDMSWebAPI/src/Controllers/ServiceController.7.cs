@@ -61,18 +61,20 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         string labPart_Taxable = string.Empty;
                         int dealerId = req.DealerId;
                         string logoFileName = _configurationService.GetDealerLogoFileNameById(dealerId);
-                        // DealerLogoSrc is static and shared across requests. When this dealer has
-                        // no logo file name, it is left at whatever value it already held.
+                        // DealerLogoSrc is static and shared across requests. This invoice uses its
+                        // own local value, which stays empty when this dealer has no logo file name.
+                        string dealerLogoSrc = string.Empty;
                         if (!string.IsNullOrEmpty(logoFileName))
                         {
-                            DealerLogoConfiguration.DealerLogoSrc = ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + logoFileName;
+                            dealerLogoSrc = ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + logoFileName;
+                            DealerLogoConfiguration.DealerLogoSrc = dealerLogoSrc;
                         }
                         // Configuration is loaded before LogoSrc and CompanyName are read on the
                         // next lines.
                         ConfigurationLoader.LoadAppConfiguration();
 
                         TableStart = TableStart.Replace("[OEMlogo]", AppConfiguration.LogoSrc);
-                        TableStart = TableStart.Replace("[Dealerlogo]", DealerLogoConfiguration.DealerLogoSrc);
+                        TableStart = TableStart.Replace("[Dealerlogo]", dealerLogoSrc);
                         TableStart = TableStart.Replace("[brand_name]", AppConfiguration.CompanyName);
                         TableStart = TableStart.Replace("[dlr_name]", HttpUtility.HtmlEncode(res.DealerName));
 
@@ -474,6 +476,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (Exception ex)
             {
+                msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetInvoicePDFUrl", ex);
             }
             return url;
