@@ -163,7 +163,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
         /// <summary>
         /// Builds the goods-receipt PDF for req.GRNId and returns its URL, or an empty string when
         /// nothing was produced. On failure msg carries a formatted fail response, and any
-        /// exception is logged and yields an empty string with msg left as it was. email, pdf_name
+        /// exception is logged and yields an empty string with msg set to an error. email, pdf_name
         /// and rcv_ctg are filled from the service call so that SendTractorReceiveEmail can reuse
         /// them without a second lookup.
         /// </summary>
@@ -211,25 +211,25 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
 
                         int DealerId = req.DealerId;
                         string DealerLogoFileName = _configurationService.GetDealerLogoFileNameById(DealerId);
+                        string dealerLogoSrc = string.Empty;
 
                         if (!string.IsNullOrEmpty(DealerLogoFileName))
                         {
-                            // The dealer logo URL is written into shared configuration and is not
-                            // reset when the dealer has no logo file. In that case [Dealerlogo]
-                            // receives whatever value was set there last.
-                            DealerLogoConfiguration.DealerLogoSrc = System.Configuration.ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + DealerLogoFileName;
+                            // [Dealerlogo] takes this request's own value. When the dealer has no
+                            // logo file, it receives an empty value.
+                            dealerLogoSrc = System.Configuration.ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + DealerLogoFileName;
+                            DealerLogoConfiguration.DealerLogoSrc = dealerLogoSrc;
                         }
                         // Must run before the replacements below, which read
                         // AppConfiguration.LogoSrc and CompanyName.
                         ConfigurationLoader.LoadAppConfiguration();
                         htmlFilePath = htmlFilePath.Replace("[OEMlogo]", AppConfiguration.LogoSrc);
-                        htmlFilePath = htmlFilePath.Replace("[Dealerlogo]", DealerLogoConfiguration.DealerLogoSrc);
+                        htmlFilePath = htmlFilePath.Replace("[Dealerlogo]", dealerLogoSrc);
                         htmlFilePath = htmlFilePath.Replace("[brand_name]", AppConfiguration.CompanyName);
                         htmlFilePath = htmlFilePath.Replace("[dlr_name]", data.DealerName);
                         htmlFilePath = htmlFilePath.Replace("[dlr_loc]", data.DealerLocation);
                         // ToUpper throws if DealerGST is null. The catch then logs it and the
-                        // method returns an empty URL with no msg, so the caller reports the
-                        // generic issue message.
+                        // method returns an empty URL with an error msg.
                         htmlFilePath = htmlFilePath.Replace("[dlr_gst]", data.DealerGST.ToUpper());
                         htmlFilePath = htmlFilePath.Replace("[dlr_adrs]", data.DealerAddress);
                         htmlFilePath = htmlFilePath.Replace("[dlr_pin]", data.DealerPincode);
@@ -401,6 +401,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (Exception ex)
             {
+                msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetTractorReceivePDFUrl", ex);
             }
 
