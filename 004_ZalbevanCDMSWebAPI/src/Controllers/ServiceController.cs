@@ -397,19 +397,15 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                             js.MaxJsonLength = int.MaxValue;
 
                             //Email Send to user
-                            foreach (var user in req)
+                            foreach (var inv in lstRes)
                             {
                                 req_jobcard.BranchId = req[0].BranchId;
                                 req_jobcard.DealerId = req[0].DealerId;
                                 req_jobcard.CompanyId = req[0].CompanyId;
                                 req_jobcard.UserId = req[0].UserId;
-                                req_jobcard.JobcardId = req[0].JobcardId;
-
-                                foreach (var inv in lstRes)
-                                {
-                                    req_jobcard.InvoiceId = inv.InvoiceId;
-                                    resEmail = SendJobcardInvoiceEmail(req_jobcard);
-                                }
+                                req_jobcard.JobcardId = inv.JobCardId;
+                                req_jobcard.InvoiceId = inv.InvoiceId;
+                                resEmail = SendJobcardInvoiceEmail(req_jobcard);
                             }
 
                             res.Text = js.Serialize(lstRes) + " Email: " + resEmail.Text;
