@@ -172,8 +172,9 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (Exception ex)
             {
-                // Exceptions are only logged. The caller sees an empty URL and whatever msg held
-                // at the time, so it must treat an empty result as failure even when msg is empty.
+                // Exceptions are logged and msg is set to an error response, so the caller does
+                // not treat the partly filled file name as a usable PDF.
+                msg = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Error, Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetOrderPDFUrl", ex);
             }
             return retValue;
