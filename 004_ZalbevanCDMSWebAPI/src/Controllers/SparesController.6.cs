@@ -214,8 +214,9 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             catch (Exception ex)
             {
                 // Any exception, including a null field hit by ToUpper or Regex.Replace above,
-                // ends here. url stays empty and msg keeps whatever it held, so callers fall back
-                // to their generic failure text.
+                // ends here. url stays empty and msg is set to an error response, so callers
+                // report the error and no mail is sent.
+                msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetSTPDFUrl", ex);
             }
 
