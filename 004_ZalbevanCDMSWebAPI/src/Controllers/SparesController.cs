@@ -162,14 +162,15 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                                 foreach (var Res in sparesSalesResult)
                                 {
                                     Pdfreq.InvoiceId = Res.SaleId;
-                                    result = SendSpareInvoiceEmail(Pdfreq);
+                                    Response emailResult = SendSpareInvoiceEmail(Pdfreq);
+                                    if (emailResult == null || emailResult.Type != "$200")
+                                    {
+                                        log.Error(String.Format("Invoice email failed for SaleId {0}: {1}", Res.SaleId, emailResult == null ? "" : emailResult.Type));
+                                    }
                                 }
 
-                                if(result.Type == "$200")
-                                {
-                                    result.Type = Common.Common.SuccessResponse;
-                                    result.Text = js.Serialize(sparesSalesResult);
-                                }
+                                result.Type = Common.Common.SuccessResponse;
+                                result.Text = js.Serialize(sparesSalesResult);
                             }
                         }
                         else if (status == -99)
