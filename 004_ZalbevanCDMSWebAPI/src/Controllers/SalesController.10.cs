@@ -210,9 +210,15 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                             _Filenames.Add(filename);
                         }
                     }
+                    string msg = string.Empty;
                     if (httpRequest.Files.Count > 0)
                     {
-                        FileUploadHelper.ValidateMultiFiles(HttpContext.Current, Common.Common.ImageExtensions(), Common.Common.ImageSizeLimit, Common.Common.ImageSizeLimitText);
+                        msg = FileUploadHelper.ValidateMultiFiles(HttpContext.Current, Common.Common.ImageExtensions(), Common.Common.ImageSizeLimit, Common.Common.ImageSizeLimitText);
+                    }
+                    if (!string.IsNullOrEmpty(msg))
+                    {
+                        objresult.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, msg);
+                        return objresult;
                     }
                     if (_Filenames.Count > 0)
                     {
