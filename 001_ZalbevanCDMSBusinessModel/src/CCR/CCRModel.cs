@@ -76,7 +76,7 @@ namespace Zalbevan.CDMS.BusinessModel.CCR
     /// </summary>
     public class SuggestionDetils
     {
-        [RegularExpression("^[a-zA-Z0-9-,'.\n ]*$", ErrorMessage = "Special characters are not allowed")]
+        [RegularExpression("^[a-zA-Z0-9-,'.\r\n ]*$", ErrorMessage = "Special characters are not allowed")]
         public string Description { get; set; }
     }
 

@@ -16,7 +16,7 @@ namespace Zalbevan.CDMS.UI.Areas.Admin.Models
         /// Allows letters, digits, hyphen, comma, apostrophe, period, newline and space; an empty
         /// description passes because the pattern uses *.
         /// </summary>
-        [RegularExpression(@"^[a-zA-Z0-9-,'.\n ]*$", ErrorMessage = "Special characters are not allowed")]
+        [RegularExpression(@"^[a-zA-Z0-9-,'.\r\n ]*$", ErrorMessage = "Special characters are not allowed")]
         public string Description { get; set; } = "";
         /// <summary>
         /// Required rejects null or empty; the regex then limits the name to letters, digits and
@@ -35,7 +35,7 @@ namespace Zalbevan.CDMS.UI.Areas.Admin.Models
         [Required(ErrorMessage = "End Date is required")]
         public DateTime? EndDate { get; set; }
         [Required(ErrorMessage = "Location is required")]
-        [RegularExpression(@"^[a-zA-Z0-9-,'.\n ]*$", ErrorMessage = "Special characters are not allowed")]
+        [RegularExpression(@"^[a-zA-Z0-9-,'.\r\n ]*$", ErrorMessage = "Special characters are not allowed")]
         public string Location { get; set; }
         /// <summary>
         /// StringLength checks only the length, so any ten characters pass, digits or not.
