@@ -269,7 +269,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.SAP
                                     InvReq.ValDtls.StCesVal = Db.ToDouble(invoicedr["ValDtlsStCesVal"]) > 0 ? Db.ToDouble(invoicedr["ValDtlsStCesVal"]) : 0;
                                     InvReq.ValDtls.Discount = Db.ToDouble(invoicedr["ValDtlsDiscount"]) > 0 ? Db.ToDouble(invoicedr["ValDtlsDiscount"]) : 0;
                                     InvReq.ValDtls.OthChrg = Db.ToDouble(invoicedr["ValDtlsOthChrg"]) > 0 ? Db.ToDouble(invoicedr["ValDtlsOthChrg"]) : 0;
-                                    InvReq.ValDtls.RndOffAmt = Db.ToDouble(invoicedr["ValDtlsRndOffAmt"]) > 0 ? Db.ToDouble(invoicedr["ValDtlsRndOffAmt"]) : 0;
+                                    InvReq.ValDtls.RndOffAmt = Db.ToDouble(invoicedr["ValDtlsRndOffAmt"]);
                                     InvReq.ValDtls.TotInvVal = Db.ToDouble(invoicedr["ValDtlsTotInvVal"]) > 0 ? Db.ToDouble(invoicedr["ValDtlsTotInvVal"]) : 0;
                                     InvReq.ValDtls.TotInvValFc = Db.ToDouble(invoicedr["ValDtlsTotInvValFc"]) > 0 ? Db.ToDouble(invoicedr["ValDtlsTotInvValFc"]) : 0;
 

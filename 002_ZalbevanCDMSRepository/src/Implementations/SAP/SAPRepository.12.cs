@@ -92,9 +92,8 @@ namespace Zalbevan.CDMS.Repository.Implementations.SAP
                                 invreq.BuyerDtls.Ph = Db.ToString(drEinv["BuyerDtlsPh"]) != "" ? Db.ToString(drEinv["BuyerDtlsPh"]) : null;
                                 invreq.BuyerDtls.Em = Db.ToString(drEinv["BuyerDtlsEm"]) != "" ? Db.ToString(drEinv["BuyerDtlsEm"]) : null;
 
-                                // Amounts use the same clamp as the PIN. A negative value, such as
-                                // a negative round-off of -0.4, is sent as 0 rather than as its
-                                // signed amount.
+                                // Amounts other than the round-off use the same clamp as the PIN: a
+                                // negative value is sent as 0. The round-off keeps its sign.
                                 invreq.ValDtls.AssVal = Db.ToDouble(drEinv["ValDtlsAssVal"]) > 0 ? Db.ToDouble(drEinv["ValDtlsAssVal"]) : 0;
                                 invreq.ValDtls.CgstVal = Db.ToDouble(drEinv["ValDtlsCgstVal"]) > 0 ? Db.ToDouble(drEinv["ValDtlsCgstVal"]) : 0;
                                 invreq.ValDtls.SgstVal = Db.ToDouble(drEinv["ValDtlsSgstVal"]) > 0 ? Db.ToDouble(drEinv["ValDtlsSgstVal"]) : 0;
@@ -103,7 +102,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.SAP
                                 invreq.ValDtls.StCesVal = Db.ToDouble(drEinv["ValDtlsStCesVal"]) > 0 ? Db.ToDouble(drEinv["ValDtlsStCesVal"]) : 0;
                                 invreq.ValDtls.Discount = Db.ToDouble(drEinv["ValDtlsDiscount"]) > 0 ? Db.ToDouble(drEinv["ValDtlsDiscount"]) : 0;
                                 invreq.ValDtls.OthChrg = Db.ToDouble(drEinv["ValDtlsOthChrg"]) > 0 ? Db.ToDouble(drEinv["ValDtlsOthChrg"]) : 0;
-                                invreq.ValDtls.RndOffAmt = Db.ToDouble(drEinv["ValDtlsRndOffAmt"]) > 0 ? Db.ToDouble(drEinv["ValDtlsRndOffAmt"]) : 0;
+                                invreq.ValDtls.RndOffAmt = Db.ToDouble(drEinv["ValDtlsRndOffAmt"]);
                                 invreq.ValDtls.TotInvVal = Db.ToDouble(drEinv["ValDtlsTotInvVal"]) > 0 ? Db.ToDouble(drEinv["ValDtlsTotInvVal"]) : 0;
                                 invreq.ValDtls.TotInvValFc = Db.ToDouble(drEinv["ValDtlsTotInvValFc"]) > 0 ? Db.ToDouble(drEinv["ValDtlsTotInvValFc"]) : 0;
 

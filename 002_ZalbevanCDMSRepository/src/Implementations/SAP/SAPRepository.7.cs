@@ -154,8 +154,8 @@ namespace Zalbevan.CDMS.Repository.Implementations.SAP
                         requestobj.BuyerDtls.Ph = Db.ToString(eleTrnDtls["BuyerDtlsPh"]) != "" ? Db.ToString(eleTrnDtls["BuyerDtlsPh"]) : null;
                         requestobj.BuyerDtls.Em = Db.ToString(eleTrnDtls["BuyerDtlsEm"]) != "" ? Db.ToString(eleTrnDtls["BuyerDtlsEm"]) : null;
 
-                        // Any amount of zero or below is sent as 0. Negative values from the
-                        // procedure, such as a negative round-off, never reach the request.
+                        // Any amount other than the round-off is sent as 0 when it is zero or
+                        // below. The round-off keeps its sign.
                         requestobj.ValDtls.AssVal = Db.ToDouble(eleTrnDtls["ValDtlsAssVal"]) > 0 ? Db.ToDouble(eleTrnDtls["ValDtlsAssVal"]) : 0;
                         requestobj.ValDtls.CgstVal = Db.ToDouble(eleTrnDtls["ValDtlsCgstVal"]) > 0 ? Db.ToDouble(eleTrnDtls["ValDtlsCgstVal"]) : 0;
                         requestobj.ValDtls.SgstVal = Db.ToDouble(eleTrnDtls["ValDtlsSgstVal"]) > 0 ? Db.ToDouble(eleTrnDtls["ValDtlsSgstVal"]) : 0;
@@ -164,7 +164,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.SAP
                         requestobj.ValDtls.StCesVal = Db.ToDouble(eleTrnDtls["ValDtlsStCesVal"]) > 0 ? Db.ToDouble(eleTrnDtls["ValDtlsStCesVal"]) : 0;
                         requestobj.ValDtls.Discount = Db.ToDouble(eleTrnDtls["ValDtlsDiscount"]) > 0 ? Db.ToDouble(eleTrnDtls["ValDtlsDiscount"]) : 0;
                         requestobj.ValDtls.OthChrg = Db.ToDouble(eleTrnDtls["ValDtlsOthChrg"]) > 0 ? Db.ToDouble(eleTrnDtls["ValDtlsOthChrg"]) : 0;
-                        requestobj.ValDtls.RndOffAmt = Db.ToDouble(eleTrnDtls["ValDtlsRndOffAmt"]) > 0 ? Db.ToDouble(eleTrnDtls["ValDtlsRndOffAmt"]) : 0;
+                        requestobj.ValDtls.RndOffAmt = Db.ToDouble(eleTrnDtls["ValDtlsRndOffAmt"]);
                         requestobj.ValDtls.TotInvVal = Db.ToDouble(eleTrnDtls["ValDtlsTotInvVal"]) > 0 ? Db.ToDouble(eleTrnDtls["ValDtlsTotInvVal"]) : 0;
                         requestobj.ValDtls.TotInvValFc = Db.ToDouble(eleTrnDtls["ValDtlsTotInvValFc"]) > 0 ? Db.ToDouble(eleTrnDtls["ValDtlsTotInvValFc"]) : 0;
                         requestobj.EwbDtls = Db.ToString(eleTrnDtls["EwbDtls"]) != "" ? Db.ToString(eleTrnDtls["EwbDtls"]) : null;
