@@ -263,8 +263,9 @@ namespace Zalbevan.CDMS.Repository.Implementations.SAP
                                 }
                             }
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
+                            log.Error("Error in SAP.wty GenerateEinvoicePF04 for invoice " + Convert.ToString(dr["tax_invoice_id"]), ex);
                         }
                     }
                 }
