@@ -394,7 +394,7 @@ namespace Zalbevan.CDMS.Common
                 var sb = new StringBuilder(url);
                 sb.Replace("SMS_Contact_No", PhoneNumbers);
                 sb.Replace("Language_type", languageType ?? string.Empty);
-                sb.Replace("SMS_Text", (SMSText ?? string.Empty).Replace("&", "%26"));
+                sb.Replace("SMS_Text", (SMSText ?? string.Empty).Replace("%", "%25").Replace("&", "%26").Replace("#", "%23").Replace("+", "%2B"));
                 using (var client = new WebClient())
                     return client.DownloadString(sb.ToString());
             }

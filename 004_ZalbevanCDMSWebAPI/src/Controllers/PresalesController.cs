@@ -677,7 +677,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         if (urlHSIndia.Length > 0)
                         {
                             urlHSIndia.Replace(objBM.SMS_Contact_No, PhoneNumbers);
-                            SMSText = SMSText.Replace("&", "%26");
+                            SMSText = SMSText.Replace("%", "%25").Replace("&", "%26").Replace("#", "%23").Replace("+", "%2B");
                             urlHSIndia.Replace(objBM.SMS_Text, SMSText);
                             urlHSIndia.Replace(objBM.SMS_Template_Id, Templateid);
                             // Make the request
