@@ -337,10 +337,9 @@ namespace Zalbevan.CDMS.Service.Master
             return _sparesMasterRepository.GetDealers(ZoneId, AreaOfficeCode, Search);
         }
         /// <summary>
-        /// UserId and Role have defaults, so a caller that leaves them out gets those default
-        /// values instead of the signed-in user's.
+        /// UserId and Role have no defaults. Callers must pass both for the user they act for.
         /// </summary>
-        public List<SparePartEntity> GetSparePartsList(DateTime? FromDate, DateTime? ToDate, int? ZoneId, int? AreaOfficeId, string DealerCode, string StatusCode, int? StateId, int? DealerId, string Search, int UserId = 1625, string Role = "SCCM")
+        public List<SparePartEntity> GetSparePartsList(DateTime? FromDate, DateTime? ToDate, int? ZoneId, int? AreaOfficeId, string DealerCode, string StatusCode, int? StateId, int? DealerId, string Search, int UserId, string Role)
         {
             return _sparesMasterRepository.GetSparePartsList(FromDate, ToDate, ZoneId, AreaOfficeId, DealerCode, StatusCode, StateId, DealerId, Search, UserId, Role);
         }

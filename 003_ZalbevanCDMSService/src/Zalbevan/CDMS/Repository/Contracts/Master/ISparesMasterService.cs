@@ -159,11 +159,10 @@ namespace Zalbevan.CDMS.Repository.Contracts.Master
         List<CommonObject> GetDealers(int? ZoneId, string AreaOfficeCode, string Search);
 
         /// <summary>
-        /// Callers that omit UserId and Role get the fixed defaults 1625 and "SCCM", not the
-        /// current user. Any call made on behalf of another user must pass both values explicitly.
+        /// UserId and Role have no defaults. Callers must pass both for the user they act for.
         /// </summary>
         List<SparePartEntity> GetSparePartsList(DateTime? FromDate, DateTime? ToDate, int? ZoneId, int? AreaOfficeId, string DealerCode, string StatusCode, int? StateId, int? DealerId, string Search,
-            int UserId = 1625, string Role = "SCCM");
+            int UserId, string Role);
 
         List<SparePartEntity> GetSparePartsListExcel(DateTime? FromDate, DateTime? ToDate, int? ZoneId, int? AreaOfficeId, string DealerCode, string StatusCode, int? StateId, int? DealerId, string Search);
 
