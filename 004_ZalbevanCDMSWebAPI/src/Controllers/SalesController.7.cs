@@ -23,8 +23,8 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
         /// <summary>
         /// Returns the URL of the stock transfer invoice PDF, or an empty string when it cannot. On
         /// failure msg holds a formatted response. email and pdf_name are filled by the service and
-        /// by the generation step. An exception is only logged: it leaves msg unchanged and returns
-        /// an empty string.
+        /// by the generation step. An exception is logged, sets msg to an error and returns an empty
+        /// string.
         /// </summary>
         private string GetSTIPDFUrl(M_GetStockTransferInvoicePDF req, ref string msg, ref string email, ref string pdf_name)
         {
@@ -159,6 +159,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (Exception ex)
             {
+                msg = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetSTIPDFUrl", ex);
             }
             return pdfserverpath;

@@ -31,7 +31,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
         /// PDF's public URL, or an empty string when nothing was produced. Results also flow back
         /// through the ref parameters: msg holds a formatted failure response (left empty on
         /// success), while email and pdf_name are filled by the service call. Any exception is
-        /// logged and swallowed, so callers see an empty URL with an empty msg in that case.
+        /// logged and comes back as an empty URL with msg set to an error.
         /// </summary>
         private string GetTaxInvoicePDFUrl(M_Get_Warranty_Tax_Invoice_PDF req, ref string msg, ref string email, ref string pdf_name)
         {
@@ -266,6 +266,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (Exception ex)
             {
+                msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetTaxInvoicePDFUrl", ex);
             }
             return PDF_Url;
