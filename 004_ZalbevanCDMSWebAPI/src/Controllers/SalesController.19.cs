@@ -374,13 +374,14 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         int DealerId = req.DealerId;
                         string dealerLogofileName = _configurationService.GetDealerLogoFileNameById(DealerId);
                         ConfigurationLoader.LoadAppConfiguration();
+                        string dealerLogoSrc = string.Empty;
                         if (!string.IsNullOrEmpty(dealerLogofileName))
                         {
-                            DealerLogoConfiguration.DealerLogoSrc = ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + dealerLogofileName;
+                            dealerLogoSrc = ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + dealerLogofileName;
                         }
                         FileLogger("genmrating file start");
                         string data1 = html.Replace("[OEMlogo]", AppConfiguration.LogoSrc)
-                            .Replace("[Dealerlogo]", DealerLogoConfiguration.DealerLogoSrc)
+                            .Replace("[Dealerlogo]", dealerLogoSrc)
                             .Replace("[brand_name]", AppConfiguration.CompanyName)
                             .Replace("[dlr_name]", HttpUtility.HtmlEncode(data.DealerName))
                             .Replace("[OEMlogo]", AppConfiguration.LogoSrc)
@@ -469,9 +470,10 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 int DealerId=Convert.ToInt32(dealerId);
                 string dealerLogoFile = _configurationService.GetDealerLogoFileNameById(DealerId);
                 ConfigurationLoader.LoadAppConfiguration();
+                string dealerLogoSrc = string.Empty;
                 if (!string.IsNullOrEmpty(dealerLogoFile))
                 {
-                    DealerLogoConfiguration.DealerLogoSrc = ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + dealerLogoFile;
+                    dealerLogoSrc = ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + dealerLogoFile;
                 }
                 var coupon = _SalesService.GetCouponDetails(couponNo);
                 if (coupon == null)
@@ -503,7 +505,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     .Replace("{{qr_code}}", Convert.ToBase64String(coupon.QrCodeImage ?? new byte[0]))
                     .Replace("{{brand_name}}", AppConfiguration.CompanyName)
                     .Replace("{{oem_logo}}", AppConfiguration.LogoSrc ?? "")
-                    .Replace("{{dealer_logo}}", DealerLogoConfiguration.DealerLogoSrc ?? "")
+                    .Replace("{{dealer_logo}}", dealerLogoSrc)
                     .Replace("{{dealer_email}}", HttpUtility.HtmlEncode(email ?? "dealer.contact@mail.example"));
 
                 var htmlToPdf = new SelectPdf.HtmlToPdf();

@@ -49,12 +49,12 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
 
                         // Dealer logo
                         string fileName = _configurationService.GetDealerLogoFileNameById(req.DealerId);
-                        // When no logo file name is found, DealerLogoSrc is not reset and keeps
-                        // whatever value it already held.
+                        // When no logo file name is found, the logo stays empty for this request.
+                        string dealerLogoSrc = string.Empty;
                         if (!string.IsNullOrEmpty(fileName))
                         {
                             string baseUrl = ConfigurationManager.AppSettings["BaseUrl"];
-                            DealerLogoConfiguration.DealerLogoSrc = $"{baseUrl}/Content/DealerLogo/{fileName}";
+                            dealerLogoSrc = $"{baseUrl}/Content/DealerLogo/{fileName}";
                         }
 
                         // The application configuration is loaded before AppConfiguration.LogoSrc
@@ -62,7 +62,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         ConfigurationLoader.LoadAppConfiguration();
 
                         htmlCode = htmlCode.Replace("[OEMlogo]", AppConfiguration.LogoSrc);
-                        htmlCode = htmlCode.Replace("[Dealerlogo]", DealerLogoConfiguration.DealerLogoSrc);
+                        htmlCode = htmlCode.Replace("[Dealerlogo]", dealerLogoSrc);
                         htmlCode = htmlCode.Replace("[brand_name]", AppConfiguration.CompanyName);
                         htmlCode = htmlCode.Replace("[dlr_name]", HttpUtility.HtmlEncode(dcDetails.DealerName));
                         htmlCode = htmlCode.Replace("[dlr_loc]", HttpUtility.HtmlEncode(dcDetails.DealerLocation));
@@ -399,12 +399,12 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
 
                 // Dealer logo path
                 string fileName = _configurationService.GetDealerLogoFileNameById(req.DealerId);
-                // When no logo file name is found, DealerLogoSrc is not reset and keeps whatever
-                // value it already held.
+                // When no logo file name is found, the logo stays empty for this request.
+                string dealerLogoSrc = string.Empty;
                 if (!string.IsNullOrEmpty(fileName))
                 {
                     string baseUrl = ConfigurationManager.AppSettings["BaseUrl"];
-                    DealerLogoConfiguration.DealerLogoSrc = $"{baseUrl}/Content/DealerLogo/{fileName}";
+                    dealerLogoSrc = $"{baseUrl}/Content/DealerLogo/{fileName}";
                 }
 
                 // Certificate HTML template
@@ -415,7 +415,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 // Placeholder replacement
                 htmlTemplate = htmlTemplate
                     .Replace("[OEMlogo]", AppConfiguration.LogoSrc)
-                    .Replace("[Dealerlogo]", DealerLogoConfiguration.DealerLogoSrc)
+                    .Replace("[Dealerlogo]", dealerLogoSrc)
                     .Replace("[brand_name]", AppConfiguration.CompanyName)
                     .Replace("[logo]", Common.Common.LogoPath)
                     .Replace("[dlr_name]", HttpUtility.HtmlEncode(certificateDetails.DealerName ?? ""))
@@ -593,17 +593,17 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         // The logo is looked up by DealerId, which is stored in branchId here.
                         int branchId = req.DealerId;
                         string fileName = _configurationService.GetDealerLogoFileNameById(branchId);
-                        // When no logo file name is found, DealerLogoSrc is not reset and keeps
-                        // whatever value it already held.
+                        // When no logo file name is found, the logo stays empty for this request.
+                        string dealerLogoSrc = string.Empty;
                         if (!string.IsNullOrEmpty(fileName))
                         {
                             string baseUrl = ConfigurationManager.AppSettings["BaseUrl"];
-                            DealerLogoConfiguration.DealerLogoSrc = $"{baseUrl}/Content/DealerLogo/{fileName}";
+                            dealerLogoSrc = $"{baseUrl}/Content/DealerLogo/{fileName}";
                         }
 
                         ConfigurationLoader.LoadAppConfiguration();
                         htmlCode = htmlCode.Replace("[OEMlogo]", AppConfiguration.LogoSrc);
-                        htmlCode = htmlCode.Replace("[Dealerlogo]", DealerLogoConfiguration.DealerLogoSrc);
+                        htmlCode = htmlCode.Replace("[Dealerlogo]", dealerLogoSrc);
                         htmlCode = htmlCode.Replace("[brand_name]", AppConfiguration.CompanyName);
                         htmlCode = htmlCode.Replace("[dlr_name]", HttpUtility.HtmlEncode(saleOrderDetails.DealerName));
                         htmlCode = htmlCode.Replace("[dlr_loc]", HttpUtility.HtmlEncode(saleOrderDetails.DealerLocation));

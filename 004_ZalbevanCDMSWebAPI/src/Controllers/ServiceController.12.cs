@@ -79,18 +79,16 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         string labsData = string.Empty;
                         int dealerId = req.DealerId;                       
                         string fileName = _configurationService.GetDealerLogoFileNameById(dealerId);
+                        string dealerLogoSrc = string.Empty;
                         if (!string.IsNullOrEmpty(fileName))
                         {
-                            // This writes a static value, so a dealer without a logo file name
-                            // gets whatever logo source was set by an earlier request in the same
-                            // process.
-                            DealerLogoConfiguration.DealerLogoSrc = ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + fileName;
+                            dealerLogoSrc = ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + fileName;
                         }
                         // The configuration must be loaded before AppConfiguration.LogoSrc and
                         // CompanyName are read just below.
                         ConfigurationLoader.LoadAppConfiguration();
                         html_path = html_path.Replace("[OEMlogo]", AppConfiguration.LogoSrc);
-                        html_path = html_path.Replace("[Dealerlogo]", DealerLogoConfiguration.DealerLogoSrc);
+                        html_path = html_path.Replace("[Dealerlogo]", dealerLogoSrc);
 
                         html_path = html_path.Replace("[brand_name]", AppConfiguration.CompanyName);
                         html_path = html_path.Replace("[dlr_name]", detail.DealerName);

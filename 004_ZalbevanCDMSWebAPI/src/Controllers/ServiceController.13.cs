@@ -41,15 +41,16 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         string strTransaction = string.Empty;
                         int DealerId = req.DealerId;
                         var DealerLogoFileName = _configurationService.GetDealerLogoFileNameById(DealerId);
+                        string dealerLogoSrc = string.Empty;
                         if (!string.IsNullOrEmpty(DealerLogoFileName))
                         {
                             string baseUrl = ConfigurationManager.AppSettings["BaseUrl"];
-                            DealerLogoConfiguration.DealerLogoSrc = baseUrl + "/Content/DealerLogo/" + DealerLogoFileName;
+                            dealerLogoSrc = baseUrl + "/Content/DealerLogo/" + DealerLogoFileName;
                         }
 
                         ConfigurationLoader.LoadAppConfiguration();
                         str = str.Replace("[OEMlogo]", AppConfiguration.LogoSrc);
-                        str = str.Replace("[Dealerlogo]", DealerLogoConfiguration.DealerLogoSrc);
+                        str = str.Replace("[Dealerlogo]", dealerLogoSrc);
                         str = str.Replace("[brand_name]", AppConfiguration.CompanyName);
 
 
