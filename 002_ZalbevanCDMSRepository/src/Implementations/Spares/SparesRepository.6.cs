@@ -168,13 +168,12 @@ namespace Zalbevan.CDMS.Repository.Implementations.Spares
                             }
                         }
                         // Complaints are read here in two passes over Tables[3]. The first takes
-                        // every row with its own observation and image child rows. The second
-                        // takes again only the rows with is_cust_complaint 'N' and maps the cust_*
-                        // columns, using an observation held in the same row. A row marked 'N' is
-                        // therefore added twice, once from each pass.
+                        // the rows not marked is_cust_complaint 'N', with their own observation and
+                        // image child rows. The second takes the rows marked 'N' and maps the cust_*
+                        // columns, using an observation held in the same row. Each row is added once.
                         if (vaildImage)
                         {
-                            DataRow[] rows = dataSet.Tables[3].Select("jobcard_id=" + jobcard.JobcardId);
+                            DataRow[] rows = dataSet.Tables[3].Select(string.Format("jobcard_id={0} AND ISNULL(is_cust_complaint,'')<>'N'", jobcard.JobcardId));
 
                             if (rows != null && rows.Any())
                             {
