@@ -347,7 +347,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Spares
                     new DbParam("@total_items", model.TotalItems, SqlDbType.Int),
                     new DbParam("@dealer_id", dealerId, SqlDbType.Int),
                     new DbParam("@company_id", companyId, SqlDbType.Int),
-                    new DbParam("@user_id ", userId, SqlDbType.Int),
+                    new DbParam("@user_id", userId, SqlDbType.Int),
                     new DbParam("@tbl_trn_spares_invoice_line", dtParts, SqlDbType.Structured),
                     new DbParam("@tbl_spares_sale_order_labour", dtLaobrs, SqlDbType.Structured),
                     new DbParam("@address_id", model.AddressId, SqlDbType.Int),

@@ -282,7 +282,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Spares
 
                 paramsArray[12] = new DbParam("@dealer_id", dealerId, SqlDbType.Int);
                 paramsArray[13] = new DbParam("@company_id", companyId, SqlDbType.Int);
-                paramsArray[14] = new DbParam("@user_id ", userId, SqlDbType.Int);
+                paramsArray[14] = new DbParam("@user_id", userId, SqlDbType.Int);
 
                 paramsArray[15] = new DbParam("@tbl_trn_spares_invoice_line", dt, SqlDbType.Structured);
                 paramsArray[16] = new DbParam("@tbl_spares_sale_order_labour", ldt, SqlDbType.Structured);
