@@ -573,7 +573,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Spares
                             DiscountPer = Db.ToDecimal(row["discount_percent"]),
                             ChargeAmount = Db.ToDecimal(row["charge_percent"]),
                             LineNetAmt = Db.ToDecimal(row["line_net_amount"]),
-                            foc= Db.ToChar(row["is_foc"]),
+                            foc= Db.ToChar(row["is_foc"]) == '1' ? 1 : 0,
                         };
                         orderReceiving.OrderReceivingLineList.Add(orderReceivingLine);
                     }
