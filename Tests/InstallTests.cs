@@ -202,7 +202,7 @@ namespace Zalbevan.CDMS.Tests
             using (var web = new System.Net.WebClient())
             {
                 web.UploadString(stand.Replace("xmloildata?", "xmloildata/invoice"), JsonConvert.SerializeObject(lines));
-                // the controller books the first two lines the supplier returns for yesterday
+                // the controller books the lines the supplier returns for yesterday
                 string day = DateTime.Today.AddDays(-1).ToString("MM-dd-yyyy", CultureInfo.InvariantCulture);
                 var feed = JObject.Parse(web.DownloadString(stand + "id1=" + day + "&id2=" + day + "&Username=u&password=p"))["Table"].Take(2).ToList();
                 var r = Post("CCLeads/SaveXmlOilData", new { });
@@ -255,6 +255,26 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal(-2, repo.SaveOEMComplaints(req, ref again));
             req.UserId = 3;
             Assert.Equal(-1, repo.SaveOEMComplaints(req, ref again));
+        }
+
+        [Fact]
+        public void SaveXmlOilData_books_all_of_the_days_lines_not_only_two()
+        {
+            string stand = System.Configuration.ConfigurationManager.AppSettings["WebApiBaseUrl"];
+            long reference = long.Parse("9" + DateTime.Now.ToString("ddHHmmss", CultureInfo.InvariantCulture));
+            var lines = new[] { (reference, "SAV-15W40-5"), (reference, "SAV-GEAR90-10"), (reference + 1, "SAV-15W40-5") }.Select(l => new
+            {
+                total_lines = 1, grand_total = 4248, order_invoice_reference = l.Item1, order_invoice_date = Day(-1), invoice_amount = 3600,
+                tax_amount = 648, total_qty = 2, supply_line_id = 1, material_id = l.Item2, qty_invoiced = 2, purchase_price = 1800, qty_accepted = 2,
+                tax_id = "18@GST", tax_percent = 18, capacity = 5, dealer_code = "D1001", line_amount = 3600, line_tax_amount = 648,
+                material_name = l.Item2, is_return = false
+            }).ToArray();
+            using (var web = new System.Net.WebClient())
+                web.UploadString(stand.Replace("xmloildata?", "xmloildata/invoice"), JsonConvert.SerializeObject(lines));
+
+            Assert.Equal("$200", Post("CCLeads/SaveXmlOilData", new { }).Type);
+            Assert.Equal(3L, Convert.ToInt64(Api.Scalar("SELECT COUNT(*) FROM trn_xml_oil_invoice_line WHERE order_invoice_reference IN (@r, @r + 1) AND adm_dealer_id = 1",
+                new MySqlParameter("@r", reference))));
         }
     }
 }

@@ -299,5 +299,64 @@ namespace Zalbevan.CDMS.Tests
 
             Assert.Equal(HttpStatusCode.NotFound, Api.Get("API/CDMS/Sales/Warranty/WRC-NONE").StatusCode);
         }
+
+        [Fact]
+        public void GetFilterPreSalesDashboard_serves_a_user_whose_id_is_above_32767()
+        {
+            // a second login of dealer 1 (as dealer1, user 2) with a large user id
+            long next = Convert.ToInt64(Api.Db("SELECT AUTO_INCREMENT FROM information_schema.TABLES WHERE TABLE_SCHEMA = DATABASE() AND TABLE_NAME = 'adm_user'"));
+            Api.Db("INSERT INTO adm_user (adm_user_id, adm_company_id, adm_dealer_id, branch_id, adm_role_id, username, email, password, usertype) " +
+                   "SELECT 40000, adm_company_id, adm_dealer_id, branch_id, adm_role_id, 'dealer1b', 'dealer1b@zalbevan.test', password, usertype FROM adm_user WHERE adm_user_id = 2");
+            try
+            {
+                Func<int, long> salesOrders = user => (long)Post("GetFilterPreSalesDashboard", new { UserId = user, YearId = 4002, BranchId = 2 })["Data"]["SaleData"]
+                    .Single(x => (string)x["Name"] == "Sales Orders")["Counts"];
+                Assert.Equal(salesOrders(2), salesOrders(40000));
+            }
+            finally
+            {
+                Api.Db("DELETE FROM adm_user WHERE adm_user_id = 40000");
+                Api.Db("ALTER TABLE adm_user AUTO_INCREMENT = " + next);
+            }
+        }
+
+        [Fact]
+        public void SaveSalesOrderNew_takes_an_order_without_a_sale_order_date_to_the_service()
+        {
+            // Lead 4001 has its sales order (seed), so the service answers for the row and stores nothing.
+            var res = Post("SaveSalesOrderNew", new { UserId = 5, CompanyId = 1, DealerId = 1, BranchId = 1,
+                SalesOrders = new[] { new { SaleOrderId = 0, SaleOrderDate = "", EnquiryId = 4001, ModelId = 2, Amount = 690000m, PaymentModeId = 4,
+                    SyncId = 954001L, DelveryDate = DateTime.Today.AddDays(7), ExpectedPaymentDate = DateTime.Today.AddDays(5) } } });
+            Assert.Equal("$200", (string)res["Type"]);
+            Assert.Equal("Sales Term already exists for this Lead", (string)JArray.Parse((string)res["Text"])[0]["Message"]);
+        }
+
+        [Fact]
+        public void GetSaleTermData_gives_a_machinery_orders_exchange_brand_and_model_each_in_its_own_field()
+        {
+            // a farm machinery lead of its own in follow-up, like the sales order tests' 3009
+            int lead = Convert.ToInt32(Api.Db("SELECT MAX(pre_enquiry_id) + 1 FROM pre_enquiry"));
+            Api.Db("INSERT INTO pre_enquiry (pre_enquiry_id, adm_company_id, adm_dealer_id, branch_id, enquiry_no, enquiry_date, enquiry_type, " +
+                "firstname, lastname, fathername, mob_number, mst_model_id, exp_delivery_date, address1, mst_state_id, mst_district_id, mst_tehsil_id, " +
+                "mst_village_id, pincode, mst_employee_id, is_assigned, current_status, current_stage, c_by) " +
+                "SELECT @p0, 1, 1, 1, CONCAT('D1001/ENQ/X/', @p0), CURDATE() - INTERVAL 5 DAY, 'FM', 'Mehar', 'Sidhu', 'Mohinder Sidhu', '9888004444', " +
+                "1, CURDATE() + INTERVAL 10 DAY, 'Village Road', 1, 1, 1, 1, '141120', 5, 'Y', 'H', 'FOLLOWUP', 2", lead);
+            // the tractor given in exchange: a model of another maker
+            int model = Convert.ToInt32(Api.Db("SELECT MAX(mst_model_id) + 1 FROM mst_model"));
+            Api.Db("INSERT INTO mst_model (mst_model_id, adm_company_id, mst_product_id, code, name, short_name, description, mst_manufacturer_id) " +
+                "VALUES (@p0, 1, 1, CONCAT('X', @p0), CONCAT('Exchange ', @p0), CONCAT('X', @p0), 'Tractor taken in exchange', 3)", model);
+            var so = Post("SaveSalesOrderFM", new { UserId = 5, CompanyId = 1, DealerId = 1, BranchId = 1, SalesOrders = new[] { new {
+                SaleOrderId = 0, EnquiryId = lead, ModelId = 1, Amount = 120000m, PaymentModeId = 4, SyncId = 840000L + lead,
+                DelveryDate = DateTime.Today.AddDays(7), ExpectedPaymentDate = DateTime.Today.AddDays(5),
+                ExchangeModelId = model, ExchangeAmount = 30000m, ExchangeModelYear = 2018, SalesOrderAccessories = new object[0] } } });
+            int order = (int)JArray.Parse((string)so["Text"])[0]["SaleOrderId"];
+
+            var term = Post("GetSaleTermData", new { UserId = 2, BranchId = 1, DealerId = 1, CompanyId = 1, LastSyncTime = "" });
+            var delivery = JObject.Parse((string)term["Text"])["Deliveries"].Single(x => (int)x["SalesOrderId"] == order);
+            Assert.Equal(Api.Db("SELECT name FROM mst_manufacturer WHERE manufacturer_id = 3"), (string)delivery["MachineryExchangeBrandName"]);
+            Assert.Equal("Exchange " + model, (string)delivery["MachineryExchangeModelName"]);
+            Assert.Equal(3, (int)delivery["MachineryExchangeBrandId"]);
+            Assert.Equal(model, (int)delivery["MachineryExchangeModelId"]);
+        }
     }
 }

@@ -230,5 +230,22 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal(new[] { 531m, 531m }, new[] { (decimal)sale["GrandTotal"], added("Spares_Actual") });   // 450 + 18%
             Assert.Equal(531m, added("Spares_Retail_Amount"));
         }
+
+        [Fact]
+        public void Job_card_list_gives_the_next_due_hours_set_at_close()
+        {
+            // a sold tractor of its own, a copy of ZTC7000004
+            Api.Db("INSERT INTO trn_chassis (adm_company_id, chasis_no, engine_no, mst_material_id, mst_model_id, mst_variant_id, mst_color_id, plant_code, " +
+                "manufacturing_month, manufacturing_year, adm_dealer_id, branch_id, status, grn_date, invoice_no, invoice_date, mst_customer_id, sale_date, reg_no) " +
+                "SELECT adm_company_id, 'ZTC7000071', 'ZTE7000071', mst_material_id, mst_model_id, mst_variant_id, mst_color_id, plant_code, manufacturing_month, " +
+                "manufacturing_year, adm_dealer_id, branch_id, status, grn_date, 'PAM/26-27/7071', invoice_date, mst_customer_id, sale_date, 'PB10AB7071' " +
+                "FROM trn_chassis WHERE chasis_no = 'ZTC7000004'");
+            int id = (int)Ok(Call("SaveServiceJobCardStage1New", Card("ZTC7000071", 71001)))[0]["JobCardId"];
+            Ok(Call("SaveJobcardCloseNew", Close(id, Spare("SP-OF-001"), 1)));
+
+            var card = Ok(Call("GetServiceJobCardsNew", new { UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1, Search = "ZTC7000071" }))
+                .First(c => (int)c["JobCardId"] == id);
+            Assert.Equal(550, (int)card["NextDueHours"]);   // the service due hours given at close, not the last service's hours
+        }
     }
 }

@@ -389,8 +389,8 @@ namespace Zalbevan.CDMS.Tests
             var who = Who(6, 4, 2);
             int rb = Material("SP-RB-006");
             long before = Stock(4, rb);
-            // its answer is not read: the invoice mail it sends after saving renders a PDF, which needs the ASP.NET host
-            Post("SaveSparesSales", With(who, new { SparesSales = new[] { Sale(8001, 8011, 5, 0, Part(rb, 300, 3)) } }));
+            // the invoice mail it sends after saving renders a PDF, which needs the ASP.NET host: the mail fails, the sale is still saved
+            Assert.Equal("$200", Post("SaveSparesSales", With(who, new { SparesSales = new[] { Sale(8001, 8011, 5, 0, Part(rb, 300, 3)) } })).Type);
             Assert.Equal(before - 3, Stock(4, rb));
 
             var list = Ok(Post("GetSparesSales", With(who, new { SearchBy = "mn", Search = "9896000005", FromDate = Today, ToDate = Today, TranType = "CS" })));

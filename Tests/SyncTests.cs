@@ -314,5 +314,35 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal(before, (string)Sql("SELECT password FROM adm_user WHERE adm_user_id = 9001"));
             Assert.Equal("$400|Invalid input", (string)Api.Read<JObject>(Api.Post("API/CDMS/Sync/ResetPwd?code=0", new { }))["Type"]);
         }
+
+        [Fact]
+        public void J33_SendSMS_delivers_percent_plus_and_hash_as_written()
+        {
+            string text = "Dealer meet " + Guid.NewGuid().ToString("N") + " 20% off + kit #5";
+            long code = long.Parse(ConfigurationManager.AppSettings["SMSCode"] ?? "0");
+            Assert.Equal(Ok, (string)Post("SendSMS?code=" + code + "&sms=" + Uri.EscapeDataString(text), new { })["Type"]);
+            string sms = WaitForRecord("sms", text.Substring(0, 44));
+            Assert.NotNull(sms);
+            Assert.Equal(text, (string)JObject.Parse(sms)["query"]["text"]);
+        }
+
+        [Fact]
+        public void Transactions_gives_the_machinery_exchange_model_as_model_not_as_brand()
+        {
+            // the invoiced lead 9003 takes an old machine in exchange on its sales order 9001
+            Api.Db("UPDATE sal_sales_order SET machinery_exch_model_name = 'Old Rotavator', machinery_exchange_model_id = 9001 WHERE sal_sales_order_id = 9001");
+            try
+            {
+                var lead = Text(Post("Transactions", new { UserId = 9002, BranchId = 9001, DealerId = 9001, CompanyId = 1, LastSyncTime = "" }))["Prospects"]
+                    .Single(p => (string)p["ProspectCode"] == LeadNo(9003));
+                Assert.Equal("Old Rotavator", (string)lead["MachineryExchangeModelName"]);
+                Assert.Equal(9001, (int)lead["MachineryExchangeModelId"]);
+                Assert.Equal("", (string)lead["MachineryExchangeBrandName"]);
+            }
+            finally
+            {
+                Api.Db("UPDATE sal_sales_order SET machinery_exch_model_name = NULL, machinery_exchange_model_id = NULL WHERE sal_sales_order_id = 9001");
+            }
+        }
     }
 }
