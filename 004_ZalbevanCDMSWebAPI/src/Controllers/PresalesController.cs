@@ -677,7 +677,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         if (urlHSIndia.Length > 0)
                         {
                             urlHSIndia.Replace(objBM.SMS_Contact_No, PhoneNumbers);
-                            SMSText = SMSText.Replace("&", "%26");
+                            SMSText = SMSText.Replace("%", "%25").Replace("&", "%26").Replace("#", "%23").Replace("+", "%2B");
                             urlHSIndia.Replace(objBM.SMS_Text, SMSText);
                             urlHSIndia.Replace(objBM.SMS_Template_Id, Templateid);
                             // Make the request
@@ -849,9 +849,15 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                             }
                         }
                     }
-                    if (httpRequest.Files.Count > 0)
+                    string msg = string.Empty;
+                    if (FileNames.Count > 0)
                     {
-                        Common.FileUploadHelper.ValidateMultiFiles(HttpContext.Current, Common.Common.ImageExtensions(), Common.Common.ImageSizeLimit, Common.Common.ImageSizeLimitText);
+                        msg = Common.FileUploadHelper.ValidateMultiFiles(HttpContext.Current, Common.Common.ImageExtensions(), Common.Common.ImageSizeLimit, Common.Common.ImageSizeLimitText);
+                    }
+                    if (!string.IsNullOrEmpty(msg))
+                    {
+                        result.Type = String.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, msg);
+                        return result;
                     }
                     if (FileNames.Count > 0)
                     {

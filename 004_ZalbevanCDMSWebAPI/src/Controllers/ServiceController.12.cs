@@ -31,7 +31,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
         /// PDF's public URL, or an empty string when nothing was produced. Results also flow back
         /// through the ref parameters: msg holds a formatted failure response (left empty on
         /// success), while email and pdf_name are filled by the service call. Any exception is
-        /// logged and swallowed, so callers see an empty URL with an empty msg in that case.
+        /// logged and comes back as an empty URL with msg set to an error.
         /// </summary>
         private string GetTaxInvoicePDFUrl(M_Get_Warranty_Tax_Invoice_PDF req, ref string msg, ref string email, ref string pdf_name)
         {
@@ -79,18 +79,16 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         string labsData = string.Empty;
                         int dealerId = req.DealerId;                       
                         string fileName = _configurationService.GetDealerLogoFileNameById(dealerId);
+                        string dealerLogoSrc = string.Empty;
                         if (!string.IsNullOrEmpty(fileName))
                         {
-                            // This writes a static value, so a dealer without a logo file name
-                            // gets whatever logo source was set by an earlier request in the same
-                            // process.
-                            DealerLogoConfiguration.DealerLogoSrc = ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + fileName;
+                            dealerLogoSrc = ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + fileName;
                         }
                         // The configuration must be loaded before AppConfiguration.LogoSrc and
                         // CompanyName are read just below.
                         ConfigurationLoader.LoadAppConfiguration();
                         html_path = html_path.Replace("[OEMlogo]", AppConfiguration.LogoSrc);
-                        html_path = html_path.Replace("[Dealerlogo]", DealerLogoConfiguration.DealerLogoSrc);
+                        html_path = html_path.Replace("[Dealerlogo]", dealerLogoSrc);
 
                         html_path = html_path.Replace("[brand_name]", AppConfiguration.CompanyName);
                         html_path = html_path.Replace("[dlr_name]", detail.DealerName);
@@ -266,6 +264,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (Exception ex)
             {
+                msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetTaxInvoicePDFUrl", ex);
             }
             return PDF_Url;

@@ -172,7 +172,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.SAP
             catch(Exception ex)
             {
                 log.Error("Error in SAP.wty", ex);
-                return "200 OK";
+                throw;
             }
 
         }
@@ -269,7 +269,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.SAP
                                     InvReq.ValDtls.StCesVal = Db.ToDouble(invoicedr["ValDtlsStCesVal"]) > 0 ? Db.ToDouble(invoicedr["ValDtlsStCesVal"]) : 0;
                                     InvReq.ValDtls.Discount = Db.ToDouble(invoicedr["ValDtlsDiscount"]) > 0 ? Db.ToDouble(invoicedr["ValDtlsDiscount"]) : 0;
                                     InvReq.ValDtls.OthChrg = Db.ToDouble(invoicedr["ValDtlsOthChrg"]) > 0 ? Db.ToDouble(invoicedr["ValDtlsOthChrg"]) : 0;
-                                    InvReq.ValDtls.RndOffAmt = Db.ToDouble(invoicedr["ValDtlsRndOffAmt"]) > 0 ? Db.ToDouble(invoicedr["ValDtlsRndOffAmt"]) : 0;
+                                    InvReq.ValDtls.RndOffAmt = Db.ToDouble(invoicedr["ValDtlsRndOffAmt"]);
                                     InvReq.ValDtls.TotInvVal = Db.ToDouble(invoicedr["ValDtlsTotInvVal"]) > 0 ? Db.ToDouble(invoicedr["ValDtlsTotInvVal"]) : 0;
                                     InvReq.ValDtls.TotInvValFc = Db.ToDouble(invoicedr["ValDtlsTotInvValFc"]) > 0 ? Db.ToDouble(invoicedr["ValDtlsTotInvValFc"]) : 0;
 
@@ -439,6 +439,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.SAP
                             }
                             catch (Exception ex)
                             {                                
+                                log.Error("Error in SAP.wty GenerateEinvoiceCDMS for invoice " + Convert.ToString(dr["tax_invoice_id"]), ex);
                             }
                         }
                     }
