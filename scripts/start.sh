@@ -1,11 +1,11 @@
 #!/bin/sh
 # Starts the CDMS Web API on this machine: MariaDB (database cdms loaded by Database/load.sh),
-# fastcgi-mono-server4 serving 004_ZalbevanCDMSWebAPI on 127.0.0.1, and nginx in front of it.
+# fastcgi-mono-server4 serving ZalbevanCDMSWebAPI on 127.0.0.1, and nginx in front of it.
 # Settings (environment): CDMS_PORT (nginx, default 8049), CDMS_FASTCGI_PORT (default 9049),
 # CDMS_RUN_DIR (pid and log files, default /tmp/cdms-run).
 set -e
 ROOT="$(cd "$(dirname "$0")/.." && pwd)"
-APP_DIR="$ROOT/004_ZalbevanCDMSWebAPI"
+APP_DIR="$ROOT/ZalbevanCDMSWebAPI"
 RUN_DIR="${CDMS_RUN_DIR:-/tmp/cdms-run}"
 PORT="${CDMS_PORT:-8049}"
 FASTCGI_PORT="${CDMS_FASTCGI_PORT:-9049}"

@@ -205,7 +205,7 @@ namespace OutsideServices
         /// <summary>The web application's folder (beside stubs/ in the repository).</summary>
         static string WebApp
         {
-            get { return Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "004_ZalbevanCDMSWebAPI")); }
+            get { return Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "ZalbevanCDMSWebAPI")); }
         }
 
         /// <summary>An appSettings value of the web application's Web.config.</summary>
