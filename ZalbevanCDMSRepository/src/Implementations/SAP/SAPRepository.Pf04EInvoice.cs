@@ -175,13 +175,13 @@ namespace Zalbevan.CDMS.Repository.Implementations.SAP
                                     // the request therefore follow JavaScriptSerializer's rules,
                                     // not Newtonsoft attributes.
                                     string jsonRequest = new System.Web.Script.Serialization.JavaScriptSerializer().Serialize(invreq);
-                                    var success = false;
+                                    var isError = false;
                                     string Invoice_errorJson = String.Empty;
-                                    // success and Invoice_errorJson are set by the call through
+                                    // isError and Invoice_errorJson are set by the call through
                                     // ref. The returned string and the error JSON are read
                                     // separately below.
-                                    string strResponse = Zalbevan.CDMS.Common.EInvoiceApi.EInvoiceService(objmaster, jsonRequest, Zalbevan.CDMS.Common.Common.GenerateIRNURL, ref success, ref Invoice_errorJson);
-                                    if (!success)
+                                    string strResponse = Zalbevan.CDMS.Common.EInvoiceApi.EInvoiceService(objmaster, jsonRequest, Zalbevan.CDMS.Common.Common.GenerateIRNURL, ref isError, ref Invoice_errorJson);
+                                    if (!isError)
                                     {
                                         RootEInvoiceRespons rootres = Newtonsoft.Json.JsonConvert.DeserializeObject<RootEInvoiceRespons>(strResponse);
                                         res = Newtonsoft.Json.JsonConvert.DeserializeObject<EInvoiceRespons>(rootres.data.ToString());
