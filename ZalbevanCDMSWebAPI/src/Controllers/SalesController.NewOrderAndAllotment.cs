@@ -338,7 +338,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
         [HttpPost]
         [Route("CancelSavedAllotmentNew")]
         [ResponseType(typeof(Zalbevan.CDMS.BusinessModel.Account.Response))]
-        public BusinessModel.Account.Response GetStockTransferPDFNew(BusinessModel.Sales.M_CancelAllotmentRequest req)
+        public BusinessModel.Account.Response CancelSavedAllotmentNew(BusinessModel.Sales.M_CancelAllotmentRequest req)
         {
 
             Zalbevan.CDMS.BusinessModel.Account.Response result = new Zalbevan.CDMS.BusinessModel.Account.Response();

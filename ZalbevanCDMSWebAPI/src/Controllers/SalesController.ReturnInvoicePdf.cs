@@ -361,7 +361,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
         [HttpPost]
         [ResponseType(typeof(BusinessModel.Account.Response))]
         [Route("CancelSavedAllotment")]
-        public Response GetStockTransferPDF(M_CancelAllotmentRequest req)
+        public Response CancelSavedAllotment(M_CancelAllotmentRequest req)
         {
             Response response = new Response();
             response.Text = "";
