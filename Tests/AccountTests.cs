@@ -9,7 +9,7 @@ using Xunit;
 namespace Zalbevan.CDMS.Tests
 {
     /// <summary>
-    /// The mobile app's login OTP (Account/GetOTP), whose dealer Sync/GetModelVariants (J30) reads from the web cache.
+    /// The mobile app's login OTP (Account/GetOTP), whose dealer Sync/GetModelVariants reads from the web cache.
     /// </summary>
     public class AccountTests
     {
@@ -19,7 +19,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J30_GetModelVariants_after_GetOTP_lists_the_variants_for_the_users_dealer()
+        public void GetModelVariants_after_GetOTP_lists_the_variants_for_the_users_dealer()
         {
             // The actions use HttpContext.Current (its Cache); Mono's System.Web swaps in its web configuration when a
             // context is first made, so the program's own settings are put back, and the Cache, which outside the

@@ -12,7 +12,7 @@ using Zalbevan.CDMS.BusinessModel.BillingData;
 namespace Zalbevan.CDMS.Tests
 {
     /// <summary>
-    /// J40 data feeds (customer, delivery, job card, feedback), J41 billing data. Seed rows of
+    /// Data feeds (customer, delivery, job card, feedback) and billing data. Seed rows of
     /// Database/seed/014_feeds.sql: dealers FD14001 and FD14002 with tractors FDCH140nn billed and delivered
     /// yesterday (14001, 14003), last month (14002, 14007), the month before (14008); 14004 billed yesterday
     /// and returned (approved yesterday); invoice FDINV14009 cancelled; job cards 14001, 14002 closed and
@@ -47,7 +47,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J40_CustomerAndDeliveryData_ListLastMonthsDeliveredTractors()
+        public void CustomerAndDeliveryData_ListLastMonthsDeliveredTractors()
         {
             var customers = Ours(Rows("BigQueryData/CustomerData"));
             Assert.Equal(FirstOfMonth ? new[] { "FDCH14001", "FDCH14002", "FDCH14003", "FDCH14007" } : new[] { "FDCH14002", "FDCH14007" }, customers.Select(r => (string)r.Element("TractorSerialNumber")).OrderBy(c => c));
@@ -70,7 +70,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J40_MonthOutOfRange_MeansJanuary1900_AndGivesThePlaceholderRow()
+        public void MonthOutOfRange_MeansJanuary1900_AndGivesThePlaceholderRow()
         {
             var rows = Rows("BigQueryData/CustomerData?Month=13&Year=2026");
             Assert.Single(rows);
@@ -80,7 +80,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J40_JobcardData_InvoicedJobCardsClosedLastMonth_PagedWithTotal()
+        public void JobcardData_InvoicedJobCardsClosedLastMonth_PagedWithTotal()
         {
             var all = Rows("BigQueryData/JobcardData");
             var ours = all.Where(r => ((string)r.Element("ChasisNumber")).StartsWith("FDCH")).Select(r => (string)r.Element("JobcardId")).ToList();
@@ -104,7 +104,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J40_JobcardDataMonthly_CarriesTheInvoice()
+        public void JobcardDataMonthly_CarriesTheInvoice()
         {
             var doc = PostXml("BigQueryData/JobcardDataMonthly", new { Offset = 0, Limit = 20000, Month = LastMonth.Month, Year = LastMonth.Year });
             var card = Row(doc.Descendants("JobcardReport"), "JobcardId", "14001");
@@ -116,7 +116,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J40_CustomerProfileFeedback_BulkUploadStoresTheServicesRows()
+        public void CustomerProfileFeedback_BulkUploadStoresTheServicesRows()
         {
             string buy = LastMonth.AddDays(19).ToString("yyyy-MM-ddT00:00:00");
             Func<string, object[]> feed = status => new object[]
@@ -158,7 +158,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J41_SVDWise_CountsYesterdaysTractorInvoicesByStateDealerAndVariant()
+        public void SVDWise_CountsYesterdaysTractorInvoicesByStateDealerAndVariant()
         {
             var rows = Ours(Rows("BillingData/SVDWise"));
             Assert.Equal(2, rows.Count);
@@ -177,7 +177,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J41_DealerBillingData_InvoiceLinesAndReturnsOfYesterday()
+        public void DealerBillingData_InvoiceLinesAndReturnsOfYesterday()
         {
             var lines = Ours(Rows("BillingData/DealerBillingData"));
             Assert.Equal(new[] { "FDINV14001", "FDINV14003", "FDINV14004" }, lines.Select(r => (string)r.Element("InvoiceNumber")).OrderBy(n => n));
@@ -195,7 +195,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J41_DealerTractorCount_DailyAndMonthly()
+        public void DealerTractorCount_DailyAndMonthly()
         {
             var daily = Ours(Rows("BillingData/DealerTractorCount"));
             Assert.Equal("2|1|2", string.Join("|", new[] { "BillingCount", "DeliveryCount", "TractorInventory" }.Select(f => (string)Row(daily, "DealerCode", "FD14001").Element(f))));

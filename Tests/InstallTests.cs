@@ -15,7 +15,7 @@ using Zalbevan.CDMS.Repository.Implementations.Service;
 namespace Zalbevan.CDMS.Tests
 {
     /// <summary>
-    /// J37 installations, J38 call-centre leads, complaints and oil invoices, J39 OEM complaints. Seed rows of
+    /// Installations, call-centre leads, complaints and oil invoices, OEM complaints. Seed rows of
     /// Database/seed/012_install.sql: installer user 12001 (employee 3001); pending installations 12001 (tractor)
     /// and 12002 (its rotavator) of challan 12001, 12003-12005 tractors, 12006 an FM challan's implement,
     /// 12007/12008 another installer's; complaints 12001-12008; OEM complaint 12001. Each test uses its own rows.
@@ -51,7 +51,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J37_SaveInstallation_marks_the_installation_done_with_its_checklist_and_drops_it_from_the_list()
+        public void SaveInstallation_marks_the_installation_done_with_its_checklist_and_drops_it_from_the_list()
         {
             Assert.Contains(List("GetInstallListNew").InstallList, i => i.InstallId == 12004);
             var r = Save("SaveInstallation", Row(12004, Day(0), Day(90), 12001, 12002));
@@ -135,7 +135,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J38_AddNewDigitalLead_opens_a_numbered_lead_once_per_mobile()
+        public void AddNewDigitalLead_opens_a_numbered_lead_once_per_mobile()
         {
             string mobile = "9" + DateTime.Now.ToString("HHmmss", CultureInfo.InvariantCulture) + "123";
             var lead = new { CustomerName = "Navdeep Singh", MobileNumber = mobile, LeadSource = "Digital Campaign", StateId = 1, DistrictId = 1,
@@ -215,7 +215,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J39_GetOEMComplaint_lists_the_dealers_complaints_by_chassis_and_date()
+        public void GetOEMComplaint_lists_the_dealers_complaints_by_chassis_and_date()
         {
             var r = Post("OEM/GetOEMComplaint", new { UserId = 2, BranchID = 1, DealerId = 1, CompanyId = 1, ChassisNumber = "ZTI12003" });
             var c = JsonConvert.DeserializeObject<List<OEMGet>>(r.Text).Single();

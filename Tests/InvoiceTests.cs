@@ -11,7 +11,7 @@ using Zalbevan.CDMS.Service.Contracts.Sales;
 namespace Zalbevan.CDMS.Tests
 {
     /// <summary>
-    /// Jobs J09-J12 and J50 (invoices area) on the seed rows of Database/seed/004_invoices.sql: sales
+    /// The invoices area's jobs on the seed rows of Database/seed/004_invoices.sql: sales
     /// orders 4001-4009 at each stage, their allotments (same id) and challans (id + 10), tractors
     /// ZTI40000xx. Each test works on its own sales order or chassis; final invoices are dated today
     /// (or not dated), so no test's invoice makes another's date too early.
@@ -41,7 +41,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J09_SaveInvoice2_invoices_a_delivered_sales_order_sells_the_tractor_and_lists_it()
+        public void SaveInvoice2_invoices_a_delivered_sales_order_sells_the_tractor_and_lists_it()
         {
             var r = Post("SaveInvoice2", Invoice(4001, "N"));
             Assert.Equal("$200", (string)r["Type"]);
@@ -104,7 +104,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J09_Once_its_tractor_is_returned_an_invoice_gives_its_return_invoice_not_its_stored_sale_PDF()
+        public void Once_its_tractor_is_returned_an_invoice_gives_its_return_invoice_not_its_stored_sale_PDF()
         {
             // invoice 5002 of ZTR5000002 (Database/seed/005_receipts.sql) with its sale PDF made: the name put in here, as GetInvoicePDF stores it
             var pdf = new { UserId = 2, CompanyId = 1, DealerId = 1, SaleInvoiceId = 5002 };
@@ -125,7 +125,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J10_Collections_list_what_was_received_against_each_delivered_sales_order()
+        public void Collections_list_what_was_received_against_each_delivered_sales_order()
         {
             var dealer2 = JObject.Parse((string)Post("GetInvoicesCollection", new { UserId = 3, CompanyId = 1, DealerId = 2 })["Text"]);
             var pending = dealer2["PendingInvoices"].Single(x => (int)x["SalesOrderId"] == 4005);
@@ -153,7 +153,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J11_A_stock_transfer_puts_the_tractor_in_transit_and_is_invoiced_once()
+        public void A_stock_transfer_puts_the_tractor_in_transit_and_is_invoiced_once()
         {
             var r = Post("SaveStockTransferWithOE", Transfer("ZTI4000006", 2, 0));
             Assert.Equal("$200", (string)r["Type"]);
@@ -199,7 +199,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J12_Lead_and_transaction_lists_split_leads_by_their_sales_stage()
+        public void Lead_and_transaction_lists_split_leads_by_their_sales_stage()
         {
             var fmLeads = JObject.Parse((string)Post("getMachineryLeads", new { UserId = 2, CompanyId = 1, DealerId = 1 })["Text"]);
             Assert.Contains(fmLeads["Prospects"], x => (int)x["ProspectId"] == 4008);
@@ -225,7 +225,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J09_An_order_saved_allotted_and_delivered_through_the_sales_screens_is_invoiced_and_paid_against()
+        public void An_order_saved_allotted_and_delivered_through_the_sales_screens_is_invoiced_and_paid_against()
         {
             string today = DateTime.Today.ToString("dd-MM-yyyy");
             var so = Post("SaveSalesOrderNew", new
@@ -280,7 +280,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J50_A_saved_warranty_coupon_is_read_back_with_its_tractor_and_customer()
+        public void A_saved_warranty_coupon_is_read_back_with_its_tractor_and_customer()
         {
             var saved = Api.Read<JObject>(Api.Post("API/CDMS/Sales/SaveWarrantyCoupon", new
             {

@@ -10,7 +10,7 @@ using Zalbevan.CDMS.Service.Contracts.Service;
 
 namespace Zalbevan.CDMS.Tests
 {
-    // Service job cards (J19) and service invoices (J20); each test works on its own seeded sold tractor.
+    // Service job cards and service invoices; each test works on its own seeded sold tractor.
     public class JobCardTests
     {
         static JObject Call(string endpoint, object body)
@@ -43,7 +43,7 @@ namespace Zalbevan.CDMS.Tests
         static int Stock(int part) => (int)Api.Scalar("SELECT stock FROM trn_spare_stock WHERE branch_id = 1 AND mst_material_id = @p", new MySqlParameter("@p", part));
 
         [Fact]
-        public void J19_job_card_opened_listed_and_closed_with_parts_out_of_stock()
+        public void job_card_opened_listed_and_closed_with_parts_out_of_stock()
         {
             Api.Post("API/CDMS/Sales/SaveWarrantyCoupon", new { UserId = 2, CompanyId = 1, DealerId = 1, Remarks = "", Vehicle = new { Vin = "ZTC7000001" },
                 Warranty = new { Period = "48 months", StartDate = "2026-05-10", EndDate = "2030-05-09", Type = "Extended", Coverage = "Full", ServiceNetwork = "All" } });
@@ -91,7 +91,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J20_closed_job_card_invoiced_numbered_listed_and_offered_for_receipt()
+        public void closed_job_card_invoiced_numbered_listed_and_offered_for_receipt()
         {
             int id = (int)Ok(Call("SaveServiceJobCardStage1New", Card("ZTC7000002", 20001)))[0]["JobCardId"];
             Ok(Call("SaveJobcardCloseNew", Close(id, Spare("SP-OF-001"), 1)));
@@ -205,9 +205,9 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("OB", (string)Api.Db("SELECT g.grn_type FROM trn_stock_transfer t JOIN trn_inward g ON g.trn_inward_id = t.grn_id AND g.branch_id = 2 WHERE t.transfer_id = @p0", transfer));
         }
 
-        // J52 service monthly report (its Excel and mail need the ASP.NET host, HttpContext.Current: not run in memory)
+        // The service monthly report (its Excel and mail need the ASP.NET host, HttpContext.Current: not run in memory)
         [Fact]
-        public void J52_service_monthly_report_counts_the_days_job_cards_and_spare_sales()
+        public void service_monthly_report_counts_the_days_job_cards_and_spare_sales()
         {
             string today = DateTime.Today.ToString("yyyy-MM-dd");
             Func<JObject> report = () => (JObject)JObject.Parse((string)Call("ServiceMonthlyReport", new { UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1,

@@ -15,7 +15,7 @@ namespace Zalbevan.CDMS.Tests
         static JToken Get(string path) { return Api.Read<JToken>(Api.Get(path)); }
 
         [Fact]
-        public void J42_Chassis_upsert_numbers_new_chassis_that_list_and_delete_see()
+        public void Chassis_upsert_numbers_new_chassis_that_list_and_delete_see()
         {
             var saved = Post("API/CDMS/Chassis/Upsert", new { ModelId = 2, MaterialId = 5, FuelId = 1, PlantCode = "T042", ManufacturingYear = 2026, ManufacturingMonth = 3, Quantity = 2, UserId = 1 });
             Assert.True((bool)saved["Status"]);
@@ -41,7 +41,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J43_Customer_connect_and_competitor_records_are_saved_and_read_back()
+        public void Customer_connect_and_competitor_records_are_saved_and_read_back()
         {
             var saved = Post("API/CDMS/CustomerConnect/SaveCustomerConnect", new
             {
@@ -84,7 +84,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J44_Consent_count_of_links_consents_and_deliveries_in_the_range()
+        public void Consent_count_of_links_consents_and_deliveries_in_the_range()
         {
             var count = Post("API/CDMS/CustomerConsent/GetCount", new { FromDate = "2025-05-01", ToDate = "2025-05-31" });
             Assert.Equal(new[] { 1, 1, 2, 1, 1, 1 }, new[] { "TotalConsentSent", "ConsentApproved", "TotalDelivery", "DeliveryConsentApproved", "PrivateBank", "PrivateBankConsentApproved" }.Select(k => (int)count[k]));
@@ -95,7 +95,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J45_VIN_lookup_logs_in_to_DigiSense_and_searches_with_the_token()
+        public void VIN_lookup_logs_in_to_DigiSense_and_searches_with_the_token()
         {
             var answer = Api.Post("API/CDMS/DigiSense/GetVinByChasisNumber", new { ChasisNumber = "ZTC0000001" });
             Assert.Equal(HttpStatusCode.OK, answer.StatusCode);
@@ -107,7 +107,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J46_EInvoice_dealers_employees_and_the_password_that_decrypts_back()
+        public void EInvoice_dealers_employees_and_the_password_that_decrypts_back()
         {
             var dealers = Get("API/CDMS/EInvoiceDealers/GetAll");
             var dealer = dealers.Single(d => (string)d["DealerCode"] == "D1001");
@@ -124,7 +124,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J47_QR_code_is_a_png_image()
+        public void QR_code_is_a_png_image()
         {
             var response = Api.Get("API/CDMS/QRCoder/GetQRCode?plainText=ZTC0000001");
             Assert.Equal("image/png", response.Content.Headers.ContentType.MediaType);
@@ -133,7 +133,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J48_Variant_details_priced_for_the_dealer_state_and_variants_by_filter()
+        public void Variant_details_priced_for_the_dealer_state_and_variants_by_filter()
         {
             var details = Api.Read<JToken>(Api.Client.PostAsync("API/CDMS/ProductDetails/GetVariantDetails?req=ZT45-4WD&dealerid=2", null).Result);
             Assert.Equal("$200", (string)details["Type"]);

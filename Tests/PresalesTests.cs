@@ -8,7 +8,7 @@ using Xunit;
 namespace Zalbevan.CDMS.Tests
 {
     /// <summary>
-    /// Presales jobs J02-J05, as the sales executive dse2 (user and employee 2001, dealer 2, branch 3, seeded for
+    /// Presales jobs, as the sales executive dse2 (user and employee 2001, dealer 2, branch 3, seeded for
     /// these tests) and the principal of dealer 2 (user 3). Each test makes its own leads with fresh mobiles.
     /// </summary>
     public class PresalesTests
@@ -52,7 +52,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J02_NewProspect_saves_each_lead_numbered_with_its_temperature_and_salesman()
+        public void NewProspect_saves_each_lead_numbered_with_its_temperature_and_salesman()
         {
             string m1 = NewMobile(), m2 = NewMobile();
             var rows = Rows(Post("NewProspect", new[] { Prospect(m1, 3), Prospect(m2, 60, modelId: 3) }));
@@ -84,7 +84,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J02_NewProspectFM_saves_a_farm_machinery_lead_and_NewLeadMasters_offers_only_the_app_sources()
+        public void NewProspectFM_saves_a_farm_machinery_lead_and_NewLeadMasters_offers_only_the_app_sources()
         {
             string mobile = NewMobile();
             var row = Rows(Post("NewProspectFM", new[] { Prospect(mobile, 20) }))[0];
@@ -97,7 +97,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J02_SaveEndResult_closes_own_leads_only_and_GetMyClosableLeads_lists_the_open_ones_due_in_the_range()
+        public void SaveEndResult_closes_own_leads_only_and_GetMyClosableLeads_lists_the_open_ones_due_in_the_range()
         {
             int won = NewLead(NewMobile(), 5), open = NewLead(NewMobile(), 6), later = NewLead(NewMobile(), 40);
             var results = Rows(Post("SaveEndResult", new object[]
@@ -123,7 +123,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J02_SendMessageOfConsent_texts_the_link_and_GetConsentEnquiryStatus_follows_it()
+        public void SendMessageOfConsent_texts_the_link_and_GetConsentEnquiryStatus_follows_it()
         {
             string mobile = NewMobile();
             NewLead(mobile, 15);
@@ -147,7 +147,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J03_SaveFollowupDiscussion_keeps_the_diary_and_moves_the_lead_then_GetFollowupDiscussions_lists_it()
+        public void SaveFollowupDiscussion_keeps_the_diary_and_moves_the_lead_then_GetFollowupDiscussions_lists_it()
         {
             int lead = NewLead(NewMobile(), 40);
             long sync = NewSync();
@@ -187,7 +187,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J04_SaveEmployeeTarget_sets_the_month_and_the_statistics_count_against_it()
+        public void SaveEmployeeTarget_sets_the_month_and_the_statistics_count_against_it()
         {
             var target = Post("SaveEmployeeTarget", new { UserId = 3, BranchId = 3, DealerId = 2, CompanyId = 1, EmployeeId = 2001, EnquiryCount = 40, DeliveryCount = 8 });
             Assert.Equal("$200", (string)target["Type"]);
@@ -226,7 +226,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J05_GenerateVyomLead_pushes_the_lead_and_SaveCDMSEnquiryStatus_records_what_Vymo_sends_back()
+        public void GenerateVyomLead_pushes_the_lead_and_SaveCDMSEnquiryStatus_records_what_Vymo_sends_back()
         {
             int lead = NewLead(NewMobile(), 12);
             var pushed = Post("GenerateVyomLead", new { enquiry_id = lead, adm_dealer_id = 2, model_id = 0 });
@@ -243,7 +243,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J05_GenerateVyomLeadInBulk_pushes_the_open_leads_not_yet_pushed()
+        public void GenerateVyomLeadInBulk_pushes_the_open_leads_not_yet_pushed()
         {
             string mobile = NewMobile();
             int lead = NewLead(mobile, 12), second = NewLead(mobile, 30);

@@ -11,7 +11,7 @@ using Zalbevan.CDMS.BusinessModel.SalesReturn;
 namespace Zalbevan.CDMS.Tests
 {
     /// <summary>
-    /// J14 receipts and credit-bill receipts, J15 sales returns. Seed rows of Database/seed/005_receipts.sql:
+    /// Receipts and credit-bill receipts, sales returns. Seed rows of Database/seed/005_receipts.sql:
     /// dealer 1's sold tractors ZTR50000nn on invoices 50nn (5008 a credit bill), machines ZFM50000nn on 50nn
     /// (5013 a credit bill; ZTR5000007 also allotted and delivered), open sale orders 5031 (tractor), 5032 (machine)
     /// and 5033 (tractor), job card invoice 5001 of job card 5001, and the dealers' vehicle returns to the OEM
@@ -53,7 +53,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J14_SaveReceipt_numbers_it_and_GetReceipts_returns_it_with_its_payments_and_balance()
+        public void SaveReceipt_numbers_it_and_GetReceipts_returns_it_with_its_payments_and_balance()
         {
             var body = new
             {
@@ -81,7 +81,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J14_SaveCreditBillReceipt_takes_only_credit_bills_and_lists_apart_from_receipts()
+        public void SaveCreditBillReceipt_takes_only_credit_bills_and_lists_apart_from_receipts()
         {
             var saved = Post("Receipt/SaveCreditBillReceipt", Receipt("SAL", 2, 5008, 11, 200000m));
             Assert.Equal("$200", saved.Type);
@@ -93,7 +93,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J14_SaveReceiptFM_takes_machine_references_only_and_GetReceiptsFM_lists_them()
+        public void SaveReceiptFM_takes_machine_references_only_and_GetReceiptsFM_lists_them()
         {
             Assert.Equal("$200", Post("Receipt/SaveReceiptFM", Receipt("SAL", 1, 5032, 9, 10000m)).Type);
             var receipt = Assert.Single(List("Receipt/GetReceiptsFM", "SAL", 1, 5032));
@@ -142,7 +142,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J15_SaveChasisForReturn_asks_for_a_return_that_the_list_shows_pending()
+        public void SaveChasisForReturn_asks_for_a_return_that_the_list_shows_pending()
         {
             var before = Post("SalesReturn/GetChasisForReturn", new { UserId = 2, BranchId = 1, DealerId = 1, CompanyId = 1, Search_string = "ZTR5000001", Type = 1 });
             var sold = JsonConvert.DeserializeObject<List<SalesReturnResponse>>(before.Text);
@@ -160,7 +160,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J15_ApproveOrReject_by_the_area_manager_returns_the_tractor_to_stock_or_keeps_it_sold()
+        public void ApproveOrReject_by_the_area_manager_returns_the_tractor_to_stock_or_keeps_it_sold()
         {
             Assert.Equal("$200", Post("SalesReturn/SaveChasisForReturn", Return("ZTR5000007", 1)).Type);
             Assert.Equal("$200", Post("SalesReturn/SaveChasisForReturn", Return("ZTR5000009", 3)).Type);
@@ -203,7 +203,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J15_SaveFMForReturn_asks_for_a_machine_return_listed_by_FMForReturnList()
+        public void SaveFMForReturn_asks_for_a_machine_return_listed_by_FMForReturnList()
         {
             Assert.Equal("$200", Post("SalesReturn/SaveFMForReturn", Return("ZFM5000013", 3)).Type);
             var list = JsonConvert.DeserializeObject<List<SalesReturnResponse>>(Post("SalesReturn/FMForReturnList", new { UserId = 2, BranchId = 1, DealerId = 1, CompanyId = 1 }).Text);
@@ -211,7 +211,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J15_VehicleReturnFromDealer_lists_the_dealers_returns_and_head_office_approves_them()
+        public void VehicleReturnFromDealer_lists_the_dealers_returns_and_head_office_approves_them()
         {
             var pending = Api.Read<ApiResponse<List<VehicleReturnDTO>>>(Api.Post("API/CDMS/SalesReturn/List/VehicleReturnFromDealer", new { UserId = 4, CompanyId = 1, Status = "PENDING" })).Data;
             Assert.Contains(pending, r => r.VehicleReturnId == 5002 && r.MaterialName == "ZT 55 4WD Blue" && r.Condition == "Defective");

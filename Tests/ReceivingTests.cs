@@ -8,7 +8,7 @@ using Xunit;
 namespace Zalbevan.CDMS.Tests
 {
     /// <summary>
-    /// Receiving from the OEM and by transfer (J16), PDI (J17), service customers (J18). Each test
+    /// Receiving from the OEM and by transfer, PDI, service customers. Each test
     /// works on chassis of its own from Database/seed/006_receiving.sql.
     /// </summary>
     public class ReceivingTests
@@ -46,7 +46,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J16_tractor_billed_by_the_OEM_is_received_into_stock_and_listed()
+        public void tractor_billed_by_the_OEM_is_received_into_stock_and_listed()
         {
             var details = Call("GetTractorReceivingDetails", Req("ChasisNo", "ZTC6000004", "GRNCategoryCode", "B"));
             Assert.Equal("$200", details.Type);
@@ -117,7 +117,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J17_failed_PDI_gets_a_PDI_job_card_and_comes_back_for_re_PDI()
+        public void failed_PDI_gets_a_PDI_job_card_and_comes_back_for_re_PDI()
         {
             Assert.Equal("$200", Receive("SaveTractorReceiving", "ZTC6000002", "B", DateTime.Today).Type);
             var pending = List(Call("GetPDIList", Req("IsDone", "N")));
@@ -178,7 +178,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J18_new_service_customer_and_tractor_are_found_by_chassis_with_history()
+        public void new_service_customer_and_tractor_are_found_by_chassis_with_history()
         {
             var saved = Call("NewTractorCustomer", Req("CustomerName", "Amrik Singh", "FatherName", "Jagir Singh", "PhoneNumber", "9888106001",
                 "StateId", 1, "DistrictId", 1, "TehsilId", 1, "VillageId", 1, "Address", "Near school", "Pincode", "141120",
@@ -190,7 +190,7 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("Amrik Singh", (string)found["CustomerName"]);
             Assert.Equal("15-03-2022", (string)found["TractorPurchaseDate"]);
 
-            // a service of it, as the job cards (J19, J20) store it
+            // a service of it, as the job cards store it
             Api.Db("INSERT INTO srv_jobcard (adm_company_id, adm_dealer_id, branch_id, jobcard_no, jobcard_status, cust_id, chasis_no, job_date, hours_driven, job_type_id) " +
                "VALUES (1, 1, 1, 'JC/TEST/6001', 'I', @p0, 'OLD6000001', '2026-10-20 10:00:00', 52, 1)", int.Parse(saved.Text));
             Api.Db("INSERT INTO srv_invoice (adm_company_id, adm_dealer_id, branch_id, jobcard_id, invoice_no, invoice_date, is_performa, grand_total, paid_amount) " +

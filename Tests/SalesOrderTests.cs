@@ -6,7 +6,7 @@ using Xunit;
 namespace Zalbevan.CDMS.Tests
 {
     /// <summary>
-    /// Jobs J06-J08: sales orders, allotment of tractors to them, delivery challans. Each test uses
+    /// Sales orders, allotment of tractors to them, delivery challans. Each test uses
     /// its own seed leads (3001-3012) and tractors (ZTS3001-ZTS3014) of dealer 1 (Database/seed/003_salesorders.sql);
     /// the machine ZMC6000004 is Database/seed/006_receiving.sql's.
     /// </summary>
@@ -75,7 +75,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J06_SaveSalesOrder_numbers_and_stores_the_order_with_its_accessories()
+        public void SaveSalesOrder_numbers_and_stores_the_order_with_its_accessories()
         {
             var row = SaveOrders(new
             {
@@ -131,7 +131,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J07_SaveAllotmentWithOE_allots_the_chassis_and_cancel_returns_it_to_stock()
+        public void SaveAllotmentWithOE_allots_the_chassis_and_cancel_returns_it_to_stock()
         {
             int order = NewOrder(3004);
             var details = Post("GetTractorDetails", new { UserId = User, CompanyId = Company, DealerId = Dealer, BranchId = Branch, SalesOrderId = order, ChasisNo = "ZTS3001" });
@@ -155,7 +155,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J07_a_machine_is_allotted_with_the_colour_GetFMDetailsNew_gives_for_it()
+        public void a_machine_is_allotted_with_the_colour_GetFMDetailsNew_gives_for_it()
         {
             var so = Post("SaveSalesOrderFM", new { UserId = User, CompanyId = Company, DealerId = Dealer, BranchId = Branch,
                 SalesOrders = new[] { Order(3009, 803009, 120000m) } });
@@ -191,7 +191,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J08_SaveDeliveryChallan_hands_the_tractor_over_and_closes_the_lead()
+        public void SaveDeliveryChallan_hands_the_tractor_over_and_closes_the_lead()
         {
             int order = NewOrder(3007);
             int allotment = int.Parse((string)Allot(order, "ZTS3003")["Text"]);

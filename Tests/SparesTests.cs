@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Zalbevan.CDMS.Tests
 {
-    /// <summary>Spares jobs J25-J29 through the in-memory pipeline, on the spares seed rows (Database/seed/008_spares.sql).</summary>
+    /// <summary>Spares jobs through the in-memory pipeline, on the spares seed rows (Database/seed/008_spares.sql).</summary>
     public class SparesTests
     {
         class Resp { public string Type; public string Text; }
@@ -65,7 +65,7 @@ namespace Zalbevan.CDMS.Tests
             new { LapseId = lapse, MaterialId = material, Qty = qty, NDP = ndp, SellPrice = "0", MRP = ndp, LineNetAmount = qty * ndp };
 
         [Fact]
-        public void J25_FM_SaveSpareOrder_numbers_a_draft_that_FM_GetSpareOrders_lists_and_DeleteSpareOrder_removes()
+        public void FM_SaveSpareOrder_numbers_a_draft_that_FM_GetSpareOrders_lists_and_DeleteSpareOrder_removes()
         {
             var who = Who(5, 2, 1);
             var saved = Ok(Post("FM_SaveSpareOrder", With(who, new { is_machinery = "N", OrderList = new[] {
@@ -115,7 +115,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J25_OrderTrack_GetBackOrders_and_GetLapseOrders_follow_the_OEM_confirmation()
+        public void OrderTrack_GetBackOrders_and_GetLapseOrders_follow_the_OEM_confirmation()
         {
             var who = Who(2, 1, 1);
             var track = Ok(Post("OrderTrack", With(who, new { OrderId = 8001 })));
@@ -151,7 +151,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J26_SaveCustomer_stores_a_customer_that_SearchCustomer_finds_and_refuses_bad_ones()
+        public void SaveCustomer_stores_a_customer_that_SearchCustomer_finds_and_refuses_bad_ones()
         {
             var who = Who(6, 4, 2);
             var body = new { CustomerId = 0, CustomerName = "Naresh Kadian", FatherName = "Ram Kadian", PhoneNumber = "9896777001", StateId = 2,
@@ -169,7 +169,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J26_SaveSparesSalesNew_prices_numbers_and_takes_stock_and_the_invoice_lists_find_it()
+        public void SaveSparesSalesNew_prices_numbers_and_takes_stock_and_the_invoice_lists_find_it()
         {
             var who = Who(3, 3, 2);
             int filter = Material("SP-OF-001"), belt = Material("SP-FB-004");
@@ -241,7 +241,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J26_SearchJobcard_and_SearchJobcardMachinery_read_the_job_cards_with_parts_and_complaints()
+        public void SearchJobcard_and_SearchJobcardMachinery_read_the_job_cards_with_parts_and_complaints()
         {
             var who = Who(2, 1, 1);
             var cards = Ok(Post("SearchJobcard", With(who, new { SearchBy = "ch", Search = "ZTC9000001" })));
@@ -258,7 +258,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J27_GetPartStock_and_GetQuickStockSpares_show_the_branch_and_dealer_stock()
+        public void GetPartStock_and_GetQuickStockSpares_show_the_branch_and_dealer_stock()
         {
             var who = Who(5, 2, 1);
             int rb = Material("SP-RB-006");
@@ -274,7 +274,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J28_SavePurchaseReturn_returns_received_parts_out_of_stock_and_PurchaseReturns_lists_it()
+        public void SavePurchaseReturn_returns_received_parts_out_of_stock_and_PurchaseReturns_lists_it()
         {
             var who = Who(3, 3, 2);
             var grn = Ok(Post("SearchSparesReceived", With(who, new { InvoiceNo = "ZTL/INV/88002" })));
@@ -298,7 +298,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J28_SaveSaleReturn_puts_parts_back_in_stock_and_SaleReturns_lists_it()
+        public void SaveSaleReturn_puts_parts_back_in_stock_and_SaleReturns_lists_it()
         {
             var who = Who(6, 4, 2);
             int belt = Material("SP-FB-004");
@@ -320,7 +320,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J29_a_branch_transfer_sale_is_listed_in_transit_by_GetStockTransfersNew_and_GetStockTransfers()
+        public void a_branch_transfer_sale_is_listed_in_transit_by_GetStockTransfersNew_and_GetStockTransfers()
         {
             var who = Who(5, 2, 1);
             int cp = Material("SP-CP-003");
@@ -355,9 +355,9 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("$400|Invalid input", Post("SendSpareOrderEmail", With(who, new { OrderId = 0 })).Type);
         }
 
-        // J51 older order endpoints
+        // older order endpoints
         [Fact]
-        public void J51_SaveSpareOrder_saves_a_job_card_order_that_GetSpareOrders_and_FM_GetSpareOrders_list()
+        public void SaveSpareOrder_saves_a_job_card_order_that_GetSpareOrders_and_FM_GetSpareOrders_list()
         {
             var who = Who(2, 1, 1);
             var order = With(Order(951001, "STK", Today, "DR", Line(Material("SP-AF-002"), 2, 820), Line(Material("SP-FB-004"), 1, 430)), new { JobCardId = 8001 });
@@ -370,9 +370,9 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("$400|Invalid user", Post("SaveSpareOrder", With(Who(2, 3, 1), new { OrderList = new[] { order } })).Type);
         }
 
-        // J51 older part lookup
+        // older part lookup
         [Fact]
-        public void J51_GetSparePart_finds_a_part_by_code_and_by_name()
+        public void GetSparePart_finds_a_part_by_code_and_by_name()
         {
             var who = Who(5, 2, 1);
             var byCode = Ok(Post("GetSparePart", With(who, new { SparePartCode = "SP-FB-004" })));
@@ -382,9 +382,9 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("$400|Please Enter Part Code/Name", Post("GetSparePart", With(who, new { SparePartCode = " " })).Type);
         }
 
-        // J51 older counter sales
+        // older counter sales
         [Fact]
-        public void J51_SaveSparesSales_takes_a_cash_counter_sale_out_of_stock_and_GetSparesSales_lists_it_with_its_lines()
+        public void SaveSparesSales_takes_a_cash_counter_sale_out_of_stock_and_GetSparesSales_lists_it_with_its_lines()
         {
             var who = Who(6, 4, 2);
             int rb = Material("SP-RB-006");

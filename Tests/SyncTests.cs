@@ -10,7 +10,7 @@ using Xunit;
 namespace Zalbevan.CDMS.Tests
 {
     /// <summary>
-    /// Sync jobs J30-J33 on the sync area's own seed rows (Database/seed/009_sync.sql): dealer 9001 with its
+    /// Sync jobs on the sync area's own seed rows (Database/seed/009_sync.sql): dealer 9001 with its
     /// principal (user 9001, employee 9003), its sales executive (user 9002, employee 9004), his tractor lead 9001
     /// and farm machinery lead 9002, his invoiced lead 9003 (20,000 received on the order, 5,000 on the invoice), and his
     /// notifications 9001 (unread) and 9002 (read).
@@ -46,10 +46,10 @@ namespace Zalbevan.CDMS.Tests
             return (string)Sql("SELECT enquiry_no FROM pre_enquiry WHERE pre_enquiry_id = @id", new MySqlParameter("@id", id));
         }
 
-        // ---------------------------------------------------------------- J30 masters
+        // ---------------------------------------------------------------- masters
 
         [Fact]
-        public void J30_Masters_returns_the_master_lists_of_the_users_dealer()
+        public void Masters_returns_the_master_lists_of_the_users_dealer()
         {
             var m = Text(Post("Masters", new { UserId = 9002, BranchId = 9001, DealerId = 9001, CompanyId = 1, LastSyncTime = "" }));
 
@@ -80,7 +80,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J30_Masters_New_adds_the_machinery_lists_and_GetUpdates_keeps_only_changes()
+        public void Masters_New_adds_the_machinery_lists_and_GetUpdates_keeps_only_changes()
         {
             var all = Text(Post("Masters_New", new { UserId = 9002, BranchId = 9001, DealerId = 9001, CompanyId = 1, LastSyncTime = "01-01-2099 00:00:00", GetUpdates = false }));
             Assert.Contains(all["MachineryModels"], m => (string)m["Name"] == "ZR 7 Rotavator");
@@ -93,7 +93,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J30_ProductFab_lists_the_models_with_brochures_or_videos_and_checks_type_and_user()
+        public void ProductFab_lists_the_models_with_brochures_or_videos_and_checks_type_and_user()
         {
             var brochures = Text(Post("ProductFab", new { UserId = 9002, BranchId = 9001, DealerId = 9001, CompanyId = 1, FabType = "B" }));
             var zt45 = brochures["Models"].Single(x => (int)x["Id"] == 2);
@@ -109,7 +109,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J30_GetLocations_lists_the_children_of_the_parent_and_checks_the_type()
+        public void GetLocations_lists_the_children_of_the_parent_and_checks_the_type()
         {
             var villages = Text(Post("GetLocations", new { UserId = 9002, BranchId = 9001, DealerId = 9001, CompanyId = 1, Type = "VILLAGE", ParentId = 1 }));
             Assert.Equal(new[] { "Dehlon", "Sahnewal" }, villages.Select(v => (string)v["Name"]).ToArray());
@@ -119,7 +119,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J30_Masters_ProductDetils_gives_the_options_of_one_model()
+        public void Masters_ProductDetils_gives_the_options_of_one_model()
         {
             var response = Api.Read<JObject>(Api.Post("API/CDMS/Sync/Masters_ProductDetils?modelId=2", new { }));
             Assert.Equal(Ok, (string)response["Type"]);
@@ -130,10 +130,10 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal(new[] { "2WD", "4WD" }, d["WD"].Select(v => (string)v["WD"]).ToArray());
         }
 
-        // ---------------------------------------------------------------- J31 transactions
+        // ---------------------------------------------------------------- transactions
 
         [Fact]
-        public void J31_Transactions_returns_the_salesmans_leads_notifications_and_targets()
+        public void Transactions_returns_the_salesmans_leads_notifications_and_targets()
         {
             var t = Text(Post("Transactions", new { UserId = 9002, BranchId = 9001, DealerId = 9001, CompanyId = 1, LastSyncTime = "" }));
 
@@ -170,7 +170,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J31_TransactionsFM_returns_only_the_farm_machinery_leads()
+        public void TransactionsFM_returns_only_the_farm_machinery_leads()
         {
             var t = Text(Post("TransactionsFM", new { UserId = 9002, BranchId = 9001, DealerId = 9001, CompanyId = 1, LastSyncTime = "" }));
             Assert.Equal(new[] { LeadNo(9002) }, Codes(t["Prospects"]));
@@ -178,7 +178,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J31_Search_finds_leads_by_mobile_or_name_and_needs_a_search_text()
+        public void Search_finds_leads_by_mobile_or_name_and_needs_a_search_text()
         {
             var byMobile = Text(Post("Search", new { UserId = 9001, BranchId = 9001, DealerId = 9001, CompanyId = 1, Search = "9888009001" }));
             Assert.Equal(new[] { LeadNo(9001) }, Codes(byMobile["Prospects"]));
@@ -189,7 +189,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J31_GetSalesManEnquiries_lists_the_salesmens_open_leads_in_the_period()
+        public void GetSalesManEnquiries_lists_the_salesmens_open_leads_in_the_period()
         {
             string from = DateTime.Today.AddDays(-30).ToString("yyyy-MM-dd HH:mm:ss");
             string to = DateTime.Today.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss");
@@ -203,10 +203,10 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("$400|Invalid input", (string)Post("GetSalesManEnquiries", new { UserId = 9001, BranchId = 9001, DealerId = 9001, CompanyId = 1, Fromdate = "01-12-2026", ToDate = "" })["Type"]);
         }
 
-        // ---------------------------------------------------------------- J32 my leads
+        // ---------------------------------------------------------------- my leads
 
         [Fact]
-        public void J32_UpdateLeadScore_stores_the_score_and_MyLeads_shows_its_priority()
+        public void UpdateLeadScore_stores_the_score_and_MyLeads_shows_its_priority()
         {
             Api.Post("API/CDMS/Sync/UpdateLeadScore", new { ProspectId = 9001, Score = 82.5m, IsLeadConverted = "N" });
             Assert.Equal(82.5m, Convert.ToDecimal(Sql("SELECT lead_score FROM pre_enquiry WHERE pre_enquiry_id = 9001")));
@@ -233,10 +233,10 @@ namespace Zalbevan.CDMS.Tests
                 new { UserId = 9002, BranchId = 9001, DealerId = 9001, CompanyId = 1, IsExportExcel = 0 }))["Type"]);
         }
 
-        // ---------------------------------------------------------------- J33 user and notification actions
+        // ---------------------------------------------------------------- user and notification actions
 
         [Fact]
-        public void J33_UserActiveUpdate_records_each_activity_of_a_valid_user()
+        public void UserActiveUpdate_records_each_activity_of_a_valid_user()
         {
             var before = Convert.ToInt32(Sql("SELECT IFNULL(MAX(active_count), 0) FROM adm_user_active_log WHERE adm_user_id = 9001"));
             Assert.Equal(Ok, (string)Post("UserActiveUpdate", new { UserId = 9001, BranchId = 9001, DealerId = 9001, CompanyId = 1 })["Type"]);
@@ -246,7 +246,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J33_UpdateNotificationRead_marks_only_the_users_own_notification_read()
+        public void UpdateNotificationRead_marks_only_the_users_own_notification_read()
         {
             Assert.Equal(Ok, (string)Post("UpdateNotificationRead", new { UserId = 9002, BranchId = 9001, DealerId = 9001, CompanyId = 1, LogId = 9001 })["Type"]);
             Assert.Equal(1, Convert.ToInt32(Sql("SELECT is_read FROM pre_notification WHERE notify_id = 9001")));
@@ -278,7 +278,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J33_SendTestMail_mails_the_addresses_given_and_only_with_the_test_ids()
+        public void SendTestMail_mails_the_addresses_given_and_only_with_the_test_ids()
         {
             string subject = "CDMS test mail " + Guid.NewGuid().ToString("N");
             var body = new { UserId = 999, BranchId = 999, DealerId = 999, CompanyId = 999, EmailId = "dealer9@zalbevan.test,dse9@zalbevan.test", CCList = "tm1@zalbevan.test", Subject = subject, Body = "<p>Mail check</p>" };
@@ -292,7 +292,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J33_SendSMS_with_the_right_code_texts_the_dealer_principals()
+        public void SendSMS_with_the_right_code_texts_the_dealer_principals()
         {
             string text = "Dealer meet " + Guid.NewGuid().ToString("N");
             long code = long.Parse(ConfigurationManager.AppSettings["SMSCode"] ?? "0");
@@ -316,7 +316,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J33_SendSMS_delivers_percent_plus_and_hash_as_written()
+        public void SendSMS_delivers_percent_plus_and_hash_as_written()
         {
             string text = "Dealer meet " + Guid.NewGuid().ToString("N") + " 20% off + kit #5";
             long code = long.Parse(ConfigurationManager.AppSettings["SMSCode"] ?? "0");

@@ -12,7 +12,7 @@ using Zalbevan.CDMS.WebAPI;
 
 namespace Zalbevan.CDMS.Tests
 {
-    /// <summary>Tractor purchase: catalogue, cart and orders (J34), approval and chassis (J35), the SAP exchange (J36).</summary>
+    /// <summary>Tractor purchase: catalogue, cart and orders, approval and chassis, the SAP exchange.</summary>
     public class TractorPurchaseTests
     {
         const string P = "API/CDMS/TractorPurchase/";
@@ -43,7 +43,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J34_Cart_items_are_ordered_and_the_order_is_listed_in_my_orders()
+        public void Cart_items_are_ordered_and_the_order_is_listed_in_my_orders()
         {
             int before = (int)Text(Get("CartCount?dealerId=1"));
             Assert.True((int)Text(Get("AddToCart?sapId=1&modelCode=ZT30-2WD-RED&quantity=2&modelMasterCode=ZT%2030&dealerId=1")) > 0);
@@ -110,7 +110,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J35_Approved_order_is_listed_as_a_PO_and_gets_chassis_in_transit_to_the_dealer()
+        public void Approved_order_is_listed_as_a_PO_and_gets_chassis_in_transit_to_the_dealer()
         {
             var order = NewOrder(2, 4, (3, 2), (10, 1));
             Assert.Equal("Order approved successfully.", (string)Approve(order.id, 4, true, "Planned")["Text"]);
@@ -198,7 +198,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J36_Approved_order_goes_to_SAP_signed_and_encrypted_and_SAPs_answer_confirms_it()
+        public void Approved_order_goes_to_SAP_signed_and_encrypted_and_SAPs_answer_confirms_it()
         {
             var order = NewOrder(1, 1, (13, 2), (14, 1));
             Assert.DoesNotContain(order.docNo, PushedOrders());

@@ -14,7 +14,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J01_CheckLogin_accepts_the_right_password_and_hashes_it()
+        public void CheckLogin_accepts_the_right_password_and_hashes_it()
         {
             Assert.True(CheckLogin(new { Email = "dse1@zalbevan.test", Password = "Dse1@123" }));
             var stored = (string)Api.Scalar("SELECT password FROM adm_user WHERE email = @e", new MySqlParameter("@e", "dse1@zalbevan.test"));

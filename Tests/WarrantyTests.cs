@@ -8,8 +8,8 @@ using Zalbevan.CDMS.BusinessModel.Account;
 namespace Zalbevan.CDMS.Tests
 {
     /// <summary>
-    /// J21 warranty claims and their tax invoices, J22 packing slips and process LRs, J23 follow-ups and
-    /// readiness, J24 dealer report and e-invoice eligibility. Seed rows of Database/seed/013_warranty.sql:
+    /// Warranty claims and their tax invoices, packing slips and process LRs, follow-ups and
+    /// readiness, dealer report and e-invoice eligibility. Seed rows of Database/seed/013_warranty.sql:
     /// job cards 13001, 13002 (tractor) and 13003 (farm machinery) of dealer 1, branch 1; warranty types
     /// 13001-13003; sold tractors 13001 and 13002; allotments 13001, 13002 (tractor) and 13003 (implement).
     /// A claim is one per job card and warranty type, so each test claims its own pair.
@@ -58,7 +58,7 @@ namespace Zalbevan.CDMS.Tests
         static readonly object Dealer1 = new { UserId = 2, BranchId = 1, DealerId = 1, CompanyId = 1 };
 
         [Fact]
-        public void J21_SaveWarrantyClaim_numbers_the_claims_prices_their_parts_and_history_returns_them()
+        public void SaveWarrantyClaim_numbers_the_claims_prices_their_parts_and_history_returns_them()
         {
             var saved = Rows(SaveClaims(1, Claim(21001, 13001, 13003, 0, 13001, 1), Claim(21002, 13002, 13003, 0, 13003, 1)));
 
@@ -108,7 +108,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J21_SaveWarrantyClaimMachinery_takes_only_machinery_job_cards_and_its_history_lists_them()
+        public void SaveWarrantyClaimMachinery_takes_only_machinery_job_cards_and_its_history_lists_them()
         {
             var saved = Rows(Post("SaveWarrantyClaimMachinery", new { UserId = 2, BranchId = 1, DealerId = 1, CompanyId = 1, ClaimList = new[] { Claim(21201, 13003, 13001, 0, 13004, 1), Claim(21202, 13002, 13002) } }));
 
@@ -120,7 +120,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J22_packing_a_claims_parts_and_dispatching_it_on_a_process_LR_moves_it_and_both_histories_show_it()
+        public void packing_a_claims_parts_and_dispatching_it_on_a_process_LR_moves_it_and_both_histories_show_it()
         {
             var claim = Rows(SaveClaims(1, Claim(22001, 13002, 13001, 0, 13003, 1))).Single();
             var no = (string)claim["ClaimNo"];
@@ -160,7 +160,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J23_a_follow_up_sets_the_next_service_and_its_count_and_a_past_due_date_makes_the_tractor_missed()
+        public void a_follow_up_sets_the_next_service_and_its_count_and_a_past_due_date_makes_the_tractor_missed()
         {
             var saved = Post("SaveFollowup", new { UserId = 2, BranchId = 1, DealerId = 1, CompanyId = 1, TractorId = 13001, ChasisNo = "ZTC1300001", ServiceDueDate = Day(7), ServiceType = 1, NextDueHours = 300, Comments = "Will come on Sunday" });
             Assert.Equal("$200", saved.Type);
@@ -183,7 +183,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J23_readiness_saved_for_an_allotment_moves_it_to_the_done_list_with_its_checklist()
+        public void readiness_saved_for_an_allotment_moves_it_to_the_done_list_with_its_checklist()
         {
             Func<string, int, string, Response> save = (path, id, checks) => Post(path, new { UserId = 2, BranchId = 1, DealerId = 1, CompanyId = 1, Id = id, ReadinessDate = Day(1), IsAccessoriesFit = "Y", CheckList = checks, AccessoriesList = "" });
             Func<string, string, JArray> list = (path, done) => Rows(Post(path, new { UserId = 2, BranchId = 1, DealerId = 1, CompanyId = 1, FromDate = "", ToDate = "", IsDone = done }));
@@ -203,7 +203,7 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
-        public void J24_dealer_summary_counts_the_dealers_stock_and_e_invoice_eligibility_follows_the_dealer()
+        public void dealer_summary_counts_the_dealers_stock_and_e_invoice_eligibility_follows_the_dealer()
         {
             var summary = JObject.Parse(Post("SummaryReportDetailsByDealerCode", new { UserId = 2, BranchId = 1, DealerId = 1, CompanyId = 1, DealerCode = "D1001" }).Text);
             Assert.Equal(Convert.ToInt32(Api.Db("SELECT COUNT(*) FROM trn_chassis WHERE adm_dealer_id = @p0 AND status = 'IN_STOCK'", 1)), (int)summary["Tractor_InStock"]);
