@@ -502,7 +502,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Admin
                     authRequest.password = Db.ToString(dr["password"]);
                     authRequest.handleType = Db.ToString(dr["HandelType"]);
                     // The duration is sent as a string because AuthRequest declares it that way.
-                    authRequest.tokenDurationInMins = Convert.ToString(Db.ToString(dr["tokenDurationInMins"]));
+                    authRequest.tokenDurationInMins = Db.ToString(dr["tokenDurationInMins"]);
 
                     string contentJson = new JavaScriptSerializer().Serialize(authRequest);
                     bool IsError = false;

@@ -567,7 +567,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Admin
             {
                 foreach (var item in dataSet.Tables[0].Rows)
                 {
-                    var test = Convert.ToInt32(((DataRow)item)["result"]);
+                    var rowResult = Convert.ToInt32(((DataRow)item)["result"]);
                 }
             }
             return 1;

@@ -156,9 +156,9 @@ namespace Zalbevan.CDMS.Repository.Implementations.Admin
             string startdate = year + "-0" + day + "-01";
             string enddate = year + "-0" + day + "-30";
 
-            int DayWise = Convert.ToInt32(day);
+            int month = Convert.ToInt32(day);
             // Months from 10 to 12 drop the leading zero that the defaults above added.
-            if (Convert.ToInt32(DayWise) > 9)
+            if (month > 9)
             {
                 startdate = year + "-" + day + "-01";
                 enddate = year + "-" + day + "-30";
@@ -166,7 +166,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Admin
 
             // Sets the end day to 31 for the 31-day months and to the last day of February for
             // month 2. The other months keep day 30.
-            switch (DayWise)
+            switch (month)
             {
                 case 2:
                     enddate = year + "-02-" + DateTime.DaysInMonth(Convert.ToInt32(year), 2);
@@ -181,7 +181,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Admin
                     enddate = year + "-" + day + "-31";
                     // Months 1 to 9 need the zero-padded form so the 31-day end date matches the
                     // start-date format.
-                    if (DayWise <= 9)
+                    if (month <= 9)
                     {
                         enddate = year + "-0" + day + "-31";
                     }

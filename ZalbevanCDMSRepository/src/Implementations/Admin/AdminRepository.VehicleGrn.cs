@@ -394,9 +394,9 @@ namespace Zalbevan.CDMS.Repository.Implementations.Admin
             ResponseVM<DashboardResult> responsee = new ResponseVM<DashboardResult>();
             var paramColl = new DbParam[]{
                    new DbParam("@user_id",Convert.ToInt32( preSalesDasboardFilter.UserId),SqlDbType.Int),
-                   new DbParam("@year_id",Convert.ToInt32( preSalesDasboardFilter.YearId),SqlDbType.Int), 
-                   new DbParam("@search_by",Convert.ToString( preSalesDasboardFilter.SearchBy),SqlDbType.NVarChar),
-                   new DbParam("@page_name",Convert.ToString( preSalesDasboardFilter.PageName),SqlDbType.NVarChar),
+                   new DbParam("@year_id",preSalesDasboardFilter.YearId,SqlDbType.Int), 
+                   new DbParam("@search_by",preSalesDasboardFilter.SearchBy,SqlDbType.NVarChar),
+                   new DbParam("@page_name",preSalesDasboardFilter.PageName,SqlDbType.NVarChar),
                    new DbParam("@zone_id",Convert.ToInt16( preSalesDasboardFilter.ZoneId),SqlDbType.NVarChar),
                    new DbParam("@area_office_id",Convert.ToString( preSalesDasboardFilter.AreaOfficeId),SqlDbType.NVarChar),
                    new DbParam("@dealer_id",Convert.ToString( preSalesDasboardFilter.DealerId),SqlDbType.NVarChar),

@@ -654,8 +654,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.CCR
         public IList<ComplaintSummary> GetComplaintSummaryRecordsExcel(string from_date, string to_date, int userId, out int recordsCount)
         {
             recordsCount = 0;
-            IList<ComplaintSummary> retValue = null;
-            return retValue;
+            return null;
         }
 
         /// <summary>

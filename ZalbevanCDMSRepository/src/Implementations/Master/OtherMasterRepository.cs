@@ -2334,7 +2334,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Master
         /// </summary>
         public IList<BaseData> GetInsuranceCoverageType()
         {
-            var lsits = new List<BaseData>
+            var coverageTypes = new List<BaseData>
             {
 
             };
@@ -2356,7 +2356,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Master
                             Id = Db.ToInteger(dr["mst_insurance_coverage_type_id"]),
                             Name = Db.ToString(dr["name"])
                         };
-                        lsits.Add(item);
+                        coverageTypes.Add(item);
                     }
                 }
             }
@@ -2364,7 +2364,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Master
             {
 
             }
-            return lsits;
+            return coverageTypes;
         }
         /* Language master implementation */
         public IList<Language> GetLanguageListNew(int pageIndex, int pageSize, string filter, int dealerId, int companyId, int userId, out int recordsCount)

@@ -123,13 +123,13 @@ namespace Zalbevan.CDMS.Repository.Implementations.SAP
                     }
                 }
                 // Both bulk inserts always run, even when one of the tables has no rows.
-                int xx = DbPf04.BulkInstert2("usp_sap_free_coupon_credit_note_ins_upd", dt,
+                int pf04RowsAffected = DbPf04.BulkInstert2("usp_sap_free_coupon_credit_note_ins_upd", dt,
                     "@tbl_free_coupon_credit_note", Common.Common.CmdTimeout);
                 int result = Db.BulkInstert2("usp_sap_free_coupon_credit_note_ins_upd", dtVST,
                   "@tbl_free_coupon_credit_note", Common.Common.CmdTimeout);
                 // DbPf04 emails go out only when its insert reported rows and the
                 // SendServiceCouonEmail setting is "1".
-                if (xx > 0)
+                if (pf04RowsAffected > 0)
                 {
                     if (Common.Common.SendServiceCouonEmail == "1")
                     {
@@ -325,7 +325,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.SAP
                 }
                 // The return value reflects only the DbPf04 insert. A run where only dtVST had
                 // rows can therefore return 0 or less even though data was saved.
-                return xx;
+                return pf04RowsAffected;
             }
             catch (Exception ex)
             {

@@ -80,30 +80,30 @@ namespace Zalbevan.CDMS.Repository.Implementations.SAP
                                 }
                                 var SMSText = lstText.ToList();
                                 //Due Service Followup SMS in the customer's language
-                                var things = SMSText.Where(x => x.SMS_Template_Name.Contains("Due Service Followup SMS " + item.language)).FirstOrDefault();
-                                if (things != null)
+                                var smsTemplate = SMSText.Where(x => x.SMS_Template_Name.Contains("Due Service Followup SMS " + item.language)).FirstOrDefault();
+                                if (smsTemplate != null)
                                 {
-                                    if (things.SMS_Text != null)
+                                    if (smsTemplate.SMS_Text != null)
                                     {
                                         // Placeholders are plain text replacements, not
                                         // string.Format: {0} is the model name, {1} the chassis
                                         // number and {2} the formatted due date. For example,
                                         // "Your {0} ({1}) is due on {2}" becomes "Your X1 (ABC123)
                                         // is due on 05/03/2024".
-                                        things.SMS_Text = things.SMS_Text.Replace("{0}", item.modelname).Replace("{1}", item.chasis_no).Replace("{2}", item.service_due_date).ToString();
+                                        smsTemplate.SMS_Text = smsTemplate.SMS_Text.Replace("{0}", item.modelname).Replace("{1}", item.chasis_no).Replace("{2}", item.service_due_date);
                                         // The template id is sent with the text because the DLT
                                         // send call takes the registered template alongside the
                                         // message body.
-                                        SMSUtility.SendSMS_DLT(item.mob_number, things.SMS_Text, things.SMS_Template_Id);
+                                        SMSUtility.SendSMS_DLT(item.mob_number, smsTemplate.SMS_Text, smsTemplate.SMS_Template_Id);
                                     }
                                 }
                                 else
                                 {
-                                    var thingsENG = SMSText.Where(x => x.SMS_Template_Name.Contains("Due Service Followup SMS English")).FirstOrDefault();
-                                    if (thingsENG != null && thingsENG.SMS_Text != null)
+                                    var englishSmsTemplate = SMSText.Where(x => x.SMS_Template_Name.Contains("Due Service Followup SMS English")).FirstOrDefault();
+                                    if (englishSmsTemplate != null && englishSmsTemplate.SMS_Text != null)
                                     {
-                                        thingsENG.SMS_Text = thingsENG.SMS_Text.Replace("{0}", item.modelname).Replace("{1}", item.chasis_no).Replace("{2}", item.service_due_date).ToString();
-                                        SMSUtility.SendSMS_DLT(item.mob_number, thingsENG.SMS_Text, thingsENG.SMS_Template_Id);
+                                        englishSmsTemplate.SMS_Text = englishSmsTemplate.SMS_Text.Replace("{0}", item.modelname).Replace("{1}", item.chasis_no).Replace("{2}", item.service_due_date);
+                                        SMSUtility.SendSMS_DLT(item.mob_number, englishSmsTemplate.SMS_Text, englishSmsTemplate.SMS_Template_Id);
                                     }
                                 }
                             }
@@ -152,22 +152,22 @@ namespace Zalbevan.CDMS.Repository.Implementations.SAP
                                 }
                                 var SMSText = lstText.ToList();
                                 //Due Service Followup SMS in the customer's language
-                                var things = SMSText.Where(x => x.SMS_Template_Name.Contains("Due Service Followup SMS " + item.language)).FirstOrDefault();
-                                if (things != null)
+                                var smsTemplate = SMSText.Where(x => x.SMS_Template_Name.Contains("Due Service Followup SMS " + item.language)).FirstOrDefault();
+                                if (smsTemplate != null)
                                 {
-                                    if (things.SMS_Text != null)
+                                    if (smsTemplate.SMS_Text != null)
                                     {
-                                        things.SMS_Text = things.SMS_Text.Replace("{0}", item.modelname).Replace("{1}", item.chasis_no).Replace("{2}", item.service_due_date).ToString();
-                                        SMSUtility.SendSMS_DLT(item.mob_number, things.SMS_Text,things.SMS_Template_Id);
+                                        smsTemplate.SMS_Text = smsTemplate.SMS_Text.Replace("{0}", item.modelname).Replace("{1}", item.chasis_no).Replace("{2}", item.service_due_date);
+                                        SMSUtility.SendSMS_DLT(item.mob_number, smsTemplate.SMS_Text,smsTemplate.SMS_Template_Id);
                                     }
                                 }
                                 else
                                 {
-                                    var thingsENG = SMSText.Where(x => x.SMS_Template_Name.Contains("Due Service Followup SMS English")).FirstOrDefault();
-                                    if (thingsENG != null && thingsENG.SMS_Text != null)
+                                    var englishSmsTemplate = SMSText.Where(x => x.SMS_Template_Name.Contains("Due Service Followup SMS English")).FirstOrDefault();
+                                    if (englishSmsTemplate != null && englishSmsTemplate.SMS_Text != null)
                                     {
-                                        thingsENG.SMS_Text = thingsENG.SMS_Text.Replace("{0}", item.modelname).Replace("{1}", item.chasis_no).Replace("{2}", item.service_due_date).ToString();
-                                        SMSUtility.SendSMS_DLT(item.mob_number, thingsENG.SMS_Text, thingsENG.SMS_Template_Id);
+                                        englishSmsTemplate.SMS_Text = englishSmsTemplate.SMS_Text.Replace("{0}", item.modelname).Replace("{1}", item.chasis_no).Replace("{2}", item.service_due_date);
+                                        SMSUtility.SendSMS_DLT(item.mob_number, englishSmsTemplate.SMS_Text, englishSmsTemplate.SMS_Template_Id);
                                     }
                                 }
                             }
@@ -218,24 +218,24 @@ namespace Zalbevan.CDMS.Repository.Implementations.SAP
                                 }
                                 var SMSText = lstText.ToList();
                                 //Missed Service Followup SMS in the customer's language
-                                var things = SMSText.Where(x => x.SMS_Template_Name.Contains("Missed Service Followup SMS " + item.language)).FirstOrDefault();
-                                if (things != null)
+                                var smsTemplate = SMSText.Where(x => x.SMS_Template_Name.Contains("Missed Service Followup SMS " + item.language)).FirstOrDefault();
+                                if (smsTemplate != null)
                                 {
-                                    if (things.SMS_Text != null)
+                                    if (smsTemplate.SMS_Text != null)
                                     {
                                         // Only {0} (model name) and {1} (chassis number) are
                                         // filled for the language template here.
-                                        things.SMS_Text = things.SMS_Text.Replace("{0}", item.modelname).Replace("{1}", item.chasis_no).ToString();
-                                        SMSUtility.SendSMS_DLT(item.mob_number, things.SMS_Text,things.SMS_Template_Id);
+                                        smsTemplate.SMS_Text = smsTemplate.SMS_Text.Replace("{0}", item.modelname).Replace("{1}", item.chasis_no);
+                                        SMSUtility.SendSMS_DLT(item.mob_number, smsTemplate.SMS_Text,smsTemplate.SMS_Template_Id);
                                     }
                                 }
                                 else
                                 {
-                                    var thingsENG = SMSText.Where(x => x.SMS_Template_Name.Contains("Missed Service Followup SMS English")).FirstOrDefault();
-                                    if (thingsENG != null && thingsENG.SMS_Text != null)
+                                    var englishSmsTemplate = SMSText.Where(x => x.SMS_Template_Name.Contains("Missed Service Followup SMS English")).FirstOrDefault();
+                                    if (englishSmsTemplate != null && englishSmsTemplate.SMS_Text != null)
                                     {
-                                        thingsENG.SMS_Text = thingsENG.SMS_Text.Replace("{0}", item.modelname).Replace("{1}", item.chasis_no).Replace("{2}", item.service_due_date).ToString();
-                                        SMSUtility.SendSMS_DLT(item.mob_number, thingsENG.SMS_Text, thingsENG.SMS_Template_Id);
+                                        englishSmsTemplate.SMS_Text = englishSmsTemplate.SMS_Text.Replace("{0}", item.modelname).Replace("{1}", item.chasis_no).Replace("{2}", item.service_due_date);
+                                        SMSUtility.SendSMS_DLT(item.mob_number, englishSmsTemplate.SMS_Text, englishSmsTemplate.SMS_Template_Id);
                                     }
                                 }
                             }

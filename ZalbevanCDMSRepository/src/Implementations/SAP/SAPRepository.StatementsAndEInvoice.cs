@@ -507,7 +507,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.SAP
                     objAuthRequest.password = Db.ToString(drEInvoiceMaster["password"]);
                     // The column name is spelled HandelType in the procedure's result.
                     objAuthRequest.handleType = Db.ToString(drEInvoiceMaster["HandelType"]);
-                    objAuthRequest.tokenDurationInMins = Convert.ToString(Db.ToString(drEInvoiceMaster["tokenDurationInMins"]));
+                    objAuthRequest.tokenDurationInMins = Db.ToString(drEInvoiceMaster["tokenDurationInMins"]);
 
                     var js = new JavaScriptSerializer();
                     string jsonAuthRequest = js.Serialize(objAuthRequest);

@@ -281,7 +281,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Sales
                         }
                         try
                         {
-                            List<string> premappenq = new List<string>();
+                            List<string> preEnquiryIds = new List<string>();
                             DbParam[] parameters1 = new DbParam[3];
                             parameters1[0] = new DbParam("@PhNum", dreturn.CustomerContactNo, SqlDbType.VarChar);
                             parameters1[1] = new DbParam("@consent_image", request.ConsnetImage, SqlDbType.VarChar);
@@ -308,9 +308,9 @@ namespace Zalbevan.CDMS.Repository.Implementations.Sales
                                     // by the pre-enquiry id.
                                     if (dreturn.Is_Consent == "N")
                                     {
-                                        premappenq.Add(row["pre_enquiry_id"].ToString());
+                                        preEnquiryIds.Add(row["pre_enquiry_id"].ToString());
 
-                                        _enquiryManagementRepository.SendConsent(premappenq, "Save Delivery Challan API");
+                                        _enquiryManagementRepository.SendConsent(preEnquiryIds, "Save Delivery Challan API");
 
                                     }
 

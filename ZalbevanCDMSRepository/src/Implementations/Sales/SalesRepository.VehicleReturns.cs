@@ -512,7 +512,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Sales
             int totalRecords = 0;
             // The role and login user come from the current session, not from the model, so this
             // method needs a request context with a logged-in user.
-            string roleCode = GetRoleCodeFromUserId((int)Common.Common.Session_UserId());
+            string roleCode = GetRoleCodeFromUserId(Common.Common.Session_UserId());
 
             var dbParams = new List<DbParam>()
             {
@@ -610,7 +610,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Sales
             int totalRecords = 0;
             // The role and login user come from the current session, not from the model, so this
             // method needs a request context with a logged-in user.
-            string roleCode = GetRoleCodeFromUserId((int)Common.Common.Session_UserId());
+            string roleCode = GetRoleCodeFromUserId(Common.Common.Session_UserId());
 
             var dbParams = new List<DbParam>()
             {

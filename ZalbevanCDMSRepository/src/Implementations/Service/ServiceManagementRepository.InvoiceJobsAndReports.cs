@@ -273,10 +273,8 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                     model.Spares_Retail_Amount = Db.ToDecimal(dataSet.Tables[0].Rows[0]["Spares_Retail_Amount"]);
 
                     model.OilPlan = Db.ToDecimal(dataSet.Tables[0].Rows[0]["Oil_Plan"]);
-                    // Db.ToDecimal already returns a decimal, so Convert.ToDecimal here does not
-                    // change the value.
-                    model.XM_Oil_actual = Convert.ToDecimal(Db.ToDecimal(dataSet.Tables[0].Rows[0]["XM_Oil_actual"]));
-                    model.XM_Oil_Retail_Unit = Convert.ToDecimal(Db.ToDecimal(dataSet.Tables[0].Rows[0]["XM_Oil_Retail_Unit"]));
+                    model.XM_Oil_actual = Db.ToDecimal(dataSet.Tables[0].Rows[0]["XM_Oil_actual"]);
+                    model.XM_Oil_Retail_Unit = Db.ToDecimal(dataSet.Tables[0].Rows[0]["XM_Oil_Retail_Unit"]);
 
                     model.FreeServices = Db.ToInteger(dataSet.Tables[0].Rows[0]["Free_Services"]);
                     model.UnderWarrantyRepair = Db.ToInteger(dataSet.Tables[0].Rows[0]["Under_Warranty_Repair"]);

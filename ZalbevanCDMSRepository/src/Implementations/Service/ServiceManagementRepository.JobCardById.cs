@@ -217,27 +217,27 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                                     // The OE lookup filters by job card only and takes the first
                                     // row, so every job on the card gets the same OE details
                                     // whatever its own id.
-                                    DataRow okDrWP = ds.Tables[3].Select("jobcard_id=" + rowData.JobCardId).FirstOrDefault();
-                                    if (okDrWP != null)
+                                    DataRow oeRow = ds.Tables[3].Select("jobcard_id=" + rowData.JobCardId).FirstOrDefault();
+                                    if (oeRow != null)
                                     {
                                         // A null tyre type marks a make-group item, flagged "Y"
                                         // with the make group as item type; any tyre type flags
                                         // "T" and uses the tyre type instead. DBNull is checked
                                         // directly because a converted value could not tell null
                                         // apart from zero.
-                                        if (DBNull.Value.Equals(okDrWP["tyre_type_id"]))
+                                        if (DBNull.Value.Equals(oeRow["tyre_type_id"]))
                                         {
                                             job.OERelated = "Y";
-                                            job.OEItemTypeId = Db.ToInteger(okDrWP["make_group_id"]);
+                                            job.OEItemTypeId = Db.ToInteger(oeRow["make_group_id"]);
                                         }
                                         else
                                         {
                                             job.OERelated = "T";
-                                            job.OEItemTypeId = Db.ToInteger(okDrWP["tyre_type_id"]);
+                                            job.OEItemTypeId = Db.ToInteger(oeRow["tyre_type_id"]);
                                         }
-                                        job.OEMakeId = Db.ToInteger(okDrWP["make_id"]);
-                                        job.OEDescription = Db.ToString(okDrWP["labour_description"]);
-                                        job.OESerialNo = Db.ToString(okDrWP["serial_no"]);
+                                        job.OEMakeId = Db.ToInteger(oeRow["make_id"]);
+                                        job.OEDescription = Db.ToString(oeRow["labour_description"]);
+                                        job.OESerialNo = Db.ToString(oeRow["serial_no"]);
                                     }
                                     else
                                     {
@@ -329,22 +329,22 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                                 job.Sublet = Db.ToString(dr["sublet"]);
                                 job.SubletId = Db.ToInteger(dr["sublet_id"]);
 
-                                DataRow okDrWP = ds.Tables[3].Select("jobcard_id=" + rowData.JobCardId).FirstOrDefault();
-                                if (okDrWP != null)
+                                DataRow oeRow = ds.Tables[3].Select("jobcard_id=" + rowData.JobCardId).FirstOrDefault();
+                                if (oeRow != null)
                                 {
-                                    if (DBNull.Value.Equals(okDrWP["tyre_type_id"]))
+                                    if (DBNull.Value.Equals(oeRow["tyre_type_id"]))
                                     {
                                         job.OERelated = "Y";
-                                        job.OEItemTypeId = Db.ToInteger(okDrWP["make_group_id"]);
+                                        job.OEItemTypeId = Db.ToInteger(oeRow["make_group_id"]);
                                     }
                                     else
                                     {
                                         job.OERelated = "T";
-                                        job.OEItemTypeId = Db.ToInteger(okDrWP["tyre_type_id"]);
+                                        job.OEItemTypeId = Db.ToInteger(oeRow["tyre_type_id"]);
                                     }
-                                    job.OEMakeId = Db.ToInteger(okDrWP["make_id"]);
-                                    job.OEDescription = Db.ToString(okDrWP["labour_description"]);
-                                    job.OESerialNo = Db.ToString(okDrWP["serial_no"]);
+                                    job.OEMakeId = Db.ToInteger(oeRow["make_id"]);
+                                    job.OEDescription = Db.ToString(oeRow["labour_description"]);
+                                    job.OESerialNo = Db.ToString(oeRow["serial_no"]);
                                 }
                                 else
                                 {

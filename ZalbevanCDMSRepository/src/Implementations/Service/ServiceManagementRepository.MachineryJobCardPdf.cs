@@ -567,7 +567,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                         if (output > 0)
                         {
                             response = new List<M_ServiceInvoiceReceipt>();
-                            string ext = "";
+                            string modelImage = "";
 
                             foreach (DataRow result in dataset.Tables[0].Rows)
                             {
@@ -598,8 +598,8 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
 
                                 // An empty model_image falls back to the default image. Otherwise
                                 // the file name is appended to the image base path.
-                                ext = Db.ToString(result["model_image"]);
-                                objResult.ModelImage = ext != "" ? Common.Common.ModelImageGetPath + ext : Common.Common.DefaultModelImage;
+                                modelImage = Db.ToString(result["model_image"]);
+                                objResult.ModelImage = modelImage != "" ? Common.Common.ModelImageGetPath + modelImage : Common.Common.DefaultModelImage;
 
                                 response.Add(objResult);
                             }
@@ -622,7 +622,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
         /// </summary>
         public List<M_GetReadinessDetailsResponse> GetFMReadinessList(M_GetReadinessDetails request)
         {
-            string ext = "";
+            string modelImage = "";
 
             List<M_GetReadinessDetailsResponse> lstResponse = new List<M_GetReadinessDetailsResponse>();
 
@@ -646,10 +646,10 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                         // The checklist result set is read only when a third table exists, so a
                         // procedure that returns two tables still yields rows with accessories and
                         // no checklist entries.
-                        bool isChecklistModify = false;
+                        bool hasChecklistTable = false;
                         if(dataset.Tables.Count > 2)
                         {
-                            isChecklistModify = true;
+                            hasChecklistTable = true;
                         }
 
                         foreach (DataRow result in dataset.Tables[0].Rows)
@@ -664,8 +664,8 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                             objResult.AllotmentDate = Db.ToString(result["date_allotment"]);
                             objResult.AllotmentTime = Db.ToString(result["time_allotment"]);
                             objResult.ReadinessDate = Db.ToString(result["readiness_date"]);
-                            ext = Db.ToString(result["image_name"]);
-                            objResult.Img = ext != "" ? Zalbevan.CDMS.Common.Common.ModelImageGetPath + ext : Zalbevan.CDMS.Common.Common.DefaultModelImage;
+                            modelImage = Db.ToString(result["image_name"]);
+                            objResult.Img = modelImage != "" ? Zalbevan.CDMS.Common.Common.ModelImageGetPath + modelImage : Zalbevan.CDMS.Common.Common.DefaultModelImage;
 
                             objResult.ModelName = Db.ToString(result["name"]);
                             objResult.Village = Db.ToString(result["village"]);
@@ -696,7 +696,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                                     }
                                 }
                             }
-                            if (isChecklistModify)
+                            if (hasChecklistTable)
                             {
                                 DataRow[] drChecklists = dataset.Tables[2].Select("trn_outward_id = " + objResult.Id);
                                 if (drChecklists != null)

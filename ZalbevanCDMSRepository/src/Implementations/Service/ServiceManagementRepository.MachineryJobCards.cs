@@ -198,27 +198,27 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                                     // job on the card gets the first table-3 row for that card.
                                     // When there is no row, the OE fields are reset to empty
                                     // strings and zeros rather than left null.
-                                    DataRow r5 = ds.Tables[3].Select("jobcard_id=" + jc.JobCardId.ToString()).FirstOrDefault<DataRow>();
-                                    if (r5 != null)
+                                    DataRow oeRow = ds.Tables[3].Select("jobcard_id=" + jc.JobCardId.ToString()).FirstOrDefault<DataRow>();
+                                    if (oeRow != null)
                                     {
                                         // A null tyre_type_id marks a non-tyre OE item: OERelated
                                         // is "Y" and the item type comes from make_group_id.
                                         // Otherwise OERelated is "T" and the item type is the tyre
                                         // type id. DBNull must be tested here, because the integer
                                         // conversion would hide null as a number.
-                                        if (DBNull.Value.Equals(r5["tyre_type_id"]))
+                                        if (DBNull.Value.Equals(oeRow["tyre_type_id"]))
                                         {
                                             job.OERelated = "Y";
-                                            job.OEItemTypeId = Db.ToInteger(r5["make_group_id"]);
+                                            job.OEItemTypeId = Db.ToInteger(oeRow["make_group_id"]);
                                         }
                                         else
                                         {
                                             job.OERelated = "T";
-                                            job.OEItemTypeId = Db.ToInteger(r5["tyre_type_id"]);
+                                            job.OEItemTypeId = Db.ToInteger(oeRow["tyre_type_id"]);
                                         }
-                                        job.OEMakeId = Db.ToInteger(r5["make_id"]);
-                                        job.OEDescription = Db.ToString(r5["labour_description"]);
-                                        job.OESerialNo = Db.ToString(r5["serial_no"]);
+                                        job.OEMakeId = Db.ToInteger(oeRow["make_id"]);
+                                        job.OEDescription = Db.ToString(oeRow["labour_description"]);
+                                        job.OESerialNo = Db.ToString(oeRow["serial_no"]);
                                     }
                                     else
                                     {
@@ -307,22 +307,22 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                                 job.JobDescriptionId = Db.ToInteger(ro["job_description_id"]);
                                 job.Sublet = Db.ToString(ro["sublet"]);
                                 job.SubletId = Db.ToInteger(ro["sublet_id"]);
-                                DataRow r5 = ds.Tables[3].Select("jobcard_id=" + jc.JobCardId.ToString()).FirstOrDefault<DataRow>();
-                                if (r5 != null)
+                                DataRow oeRow = ds.Tables[3].Select("jobcard_id=" + jc.JobCardId.ToString()).FirstOrDefault<DataRow>();
+                                if (oeRow != null)
                                 {
-                                    if (DBNull.Value.Equals(r5["tyre_type_id"]))
+                                    if (DBNull.Value.Equals(oeRow["tyre_type_id"]))
                                     {
                                         job.OERelated = "Y";
-                                        job.OEItemTypeId = Db.ToInteger(r5["make_group_id"]);
+                                        job.OEItemTypeId = Db.ToInteger(oeRow["make_group_id"]);
                                     }
                                     else
                                     {
                                         job.OERelated = "T";
-                                        job.OEItemTypeId = Db.ToInteger(r5["tyre_type_id"]);
+                                        job.OEItemTypeId = Db.ToInteger(oeRow["tyre_type_id"]);
                                     }
-                                    job.OEMakeId = Db.ToInteger(r5["make_id"]);
-                                    job.OEDescription = Db.ToString(r5["labour_description"]);
-                                    job.OESerialNo = Db.ToString(r5["serial_no"]);
+                                    job.OEMakeId = Db.ToInteger(oeRow["make_id"]);
+                                    job.OEDescription = Db.ToString(oeRow["labour_description"]);
+                                    job.OESerialNo = Db.ToString(oeRow["serial_no"]);
                                 }
                                 else
                                 {

@@ -337,14 +337,14 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                 // SearchString is sent as given, including when it is empty or null.
                 dbParams[6] = new DbParam("@search_string", request.SearchString, System.Data.SqlDbType.VarChar);
 
-                DataSet dspercentage = Db.GetDataSet("usp_api_service_get_followups_data_S", dbParams);
+                DataSet dsFollowups = Db.GetDataSet("usp_api_service_get_followups_data_S", dbParams);
 
 
-                if (dspercentage != null && dspercentage.Tables.Count > 0 && dspercentage.Tables[0].Rows.Count > 0)
+                if (dsFollowups != null && dsFollowups.Tables.Count > 0 && dsFollowups.Tables[0].Rows.Count > 0)
                 {
                     followUp = new List<M_GetFollowupsDetailsResponse>();
 
-                    foreach (DataRow dataRow in dspercentage.Tables[0].Rows)
+                    foreach (DataRow dataRow in dsFollowups.Tables[0].Rows)
                     {
                         M_GetFollowupsDetailsResponse serviceDetails = new M_GetFollowupsDetailsResponse();
 
@@ -415,14 +415,14 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                 dbParams[5] = new DbParam("@to_date", request.ToDate == "" ? (object)(null) : request.ToDate, System.Data.SqlDbType.DateTime);
                 dbParams[6] = new DbParam("@search_string", request.SearchString, System.Data.SqlDbType.VarChar);
 
-                DataSet dspercentage = Db.GetDataSet("usp_api_service_get_followups_data_N", dbParams);
+                DataSet dsFollowups = Db.GetDataSet("usp_api_service_get_followups_data_N", dbParams);
 
 
-                if (dspercentage != null && dspercentage.Tables.Count > 0 && dspercentage.Tables[0].Rows.Count > 0)
+                if (dsFollowups != null && dsFollowups.Tables.Count > 0 && dsFollowups.Tables[0].Rows.Count > 0)
                 {
                     followUp = new List<M_GetFollowupsDetailsResponse>();
 
-                    foreach (DataRow dataRow in dspercentage.Tables[0].Rows)
+                    foreach (DataRow dataRow in dsFollowups.Tables[0].Rows)
                     {
                         M_GetFollowupsDetailsResponse serviceDetails = new M_GetFollowupsDetailsResponse();
 
@@ -488,14 +488,14 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                 dbParams[5] = new DbParam("@to_date", request.ToDate == "" ? (object)(null) : request.ToDate, System.Data.SqlDbType.DateTime);
                 dbParams[6] = new DbParam("@search_string", request.SearchString, System.Data.SqlDbType.VarChar);
 
-                DataSet dspercentage = Db.GetDataSet("usp_api_service_get_followups_data_M", dbParams);
+                DataSet dsFollowups = Db.GetDataSet("usp_api_service_get_followups_data_M", dbParams);
 
 
-                if (dspercentage != null && dspercentage.Tables.Count > 0 && dspercentage.Tables[0].Rows.Count > 0)
+                if (dsFollowups != null && dsFollowups.Tables.Count > 0 && dsFollowups.Tables[0].Rows.Count > 0)
                 {
                     followUp = new List<M_GetFollowupsDetailsResponse>();
 
-                    foreach (DataRow dataRow in dspercentage.Tables[0].Rows)
+                    foreach (DataRow dataRow in dsFollowups.Tables[0].Rows)
                     {
                         M_GetFollowupsDetailsResponse serviceDetails = new M_GetFollowupsDetailsResponse();
 
@@ -554,14 +554,14 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                 // are not passed to this procedure.
                 dbParams[0] = new DbParam("@vehicleid", request.VehicleId, System.Data.SqlDbType.Int);
 
-                DataSet dspercentage = Db.GetDataSet("usp_api_service_get_followups_data_HISTORY", dbParams);
+                DataSet dsFollowups = Db.GetDataSet("usp_api_service_get_followups_data_HISTORY", dbParams);
 
 
-                if (dspercentage != null && dspercentage.Tables.Count > 0 && dspercentage.Tables[0].Rows.Count > 0)
+                if (dsFollowups != null && dsFollowups.Tables.Count > 0 && dsFollowups.Tables[0].Rows.Count > 0)
                 {
                     followUp = new List<M_ServiceHistory>();
 
-                    foreach (DataRow dataRow in dspercentage.Tables[0].Rows)
+                    foreach (DataRow dataRow in dsFollowups.Tables[0].Rows)
                     {
                         M_ServiceHistory serviceDetails = new M_ServiceHistory();
 

@@ -1265,9 +1265,9 @@ namespace Zalbevan.CDMS.Repository.Implementations.Spares
             total = 0;
             if (ds?.Tables.Count > 0)
             {
-                // Purchase-return rows are mapped into LostSales objects through FillSales.
+                // Purchase-return rows are mapped into LostSales objects through FillPurchaseReturnRow.
                 foreach (DataRow dr in ds.Tables[0].Rows)
-                    list.Add(FillSales(dr));
+                    list.Add(FillPurchaseReturnRow(dr));
                 if (ds.Tables.Count > 1)
                     total = Db.ToInteger(ds.Tables[1].Rows[0]["TotalCount"]);
             }
@@ -1278,7 +1278,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Spares
         /// date_ordered is formatted without a blank check, unlike FillLostsales and
         /// FillPurchaseReturn.
         /// </summary>
-        private LostSales FillSales(DataRow r)
+        private LostSales FillPurchaseReturnRow(DataRow r)
         {
             return new LostSales()
             {

@@ -455,7 +455,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Spares
                     // Each charge amount is subtracted from the running net amount. For example, a
                     // grand total of 1000 with charges of 50 and 30 leaves 920. A negative charge
                     // amount raises the figure instead.
-                    model.NetPartAmount = Convert.ToDecimal(Convert.ToDecimal(model.NetPartAmount) - Convert.ToDecimal(charges.ChargeAmount));
+                    model.NetPartAmount = model.NetPartAmount - charges.ChargeAmount;
                     ChargesList.Add(charges);
                 }
             }
@@ -892,7 +892,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Spares
                     charges.SubCategoryName = Convert.ToString(row["ref_list_name"]);
                     // Charges reduce NetPartAmount, which here starts at 0 because grand_total is
                     // not copied into it. Charges of 50 and 30 leave -80.
-                    model.NetPartAmount = Convert.ToDecimal(Convert.ToDecimal(model.NetPartAmount) - Convert.ToDecimal(charges.ChargeAmount));
+                    model.NetPartAmount = model.NetPartAmount - charges.ChargeAmount;
                     ChargesList.Add(charges);
                 }
             }

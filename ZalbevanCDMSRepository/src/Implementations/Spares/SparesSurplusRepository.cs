@@ -186,8 +186,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Spares
         /// </summary>
         public IList<BaseData> GetSaleOrderTypesList()
         {
-            IList<BaseData> refList = new List<BaseData>();
-            return refList;
+            return new List<BaseData>();
         }
 
         public int Save(SpareSaleOrder model, int dealerId, int companyId, int userId)

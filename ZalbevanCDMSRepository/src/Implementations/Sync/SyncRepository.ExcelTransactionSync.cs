@@ -119,9 +119,9 @@ namespace Zalbevan.CDMS.Repository.Implementations.Sync
                         data.ExchangeBrandName = "";
                         data.LeadTypeName = Db.ToString(dr["lead_type_name"]);
                         data.MachineryModelName = Db.ToString(dr["machinery_model_name"]);
-                        string machimageechineryImage = Db.ToString(dr["machinery_model_image"]);
+                        string machineryImage = Db.ToString(dr["machinery_model_image"]);
                         // Uses the same empty-means-default rule as the tractor model image.
-                        data.MachineryModelImage = machimageechineryImage != "" ? Common.Common.ModelImageGetPath + machimageechineryImage : Common.Common.DefaultModelImage;
+                        data.MachineryModelImage = machineryImage != "" ? Common.Common.ModelImageGetPath + machineryImage : Common.Common.DefaultModelImage;
                         data.MachineryModelId = Db.ToInteger(dr["machinery_mst_model_id"]);
                         data.MachineryAmount = Db.ToDecimal(dr["macinery_price_entered"]);
 

@@ -380,12 +380,12 @@ namespace Zalbevan.CDMS.Repository.Implementations.Sync
             {
                 System.Threading.Thread taskThread = new System.Threading.Thread(delegate ()
                 {
-                    RstDlrLgnAcc();
+                    ResetDealerLoginPasswords();
                 });
                 taskThread.Start();
             }
         }
-        private void RstDlrLgnAcc()
+        private void ResetDealerLoginPasswords()
         {
             DataTable dt = Db.GetDataTable("usp_tmp_get_dealer_login_user");
             if (dt != null && dt.Rows.Count > 0)
