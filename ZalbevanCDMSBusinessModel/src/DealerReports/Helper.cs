@@ -5,10 +5,9 @@ namespace Zalbevan.CDMS.BusinessModel.DealerReports
     public class Helper
     {
         /// <summary>
-        /// Read once, when the type is first used. Convert.ToString turns a missing key into an
-        /// empty string, not null.
+        /// Read once, when the type is first used; null when the key is missing.
         /// </summary>
-        public static string CDMS = Convert.ToString(System.Web.Configuration.WebConfigurationManager.AppSettings.Get("CDMS"));
+        public static string CDMS = System.Web.Configuration.WebConfigurationManager.AppSettings.Get("CDMS");
 
         /// <summary>
         /// Reads a day-first string and returns the same day as a DateTime. Blank or unparseable
@@ -16,16 +15,16 @@ namespace Zalbevan.CDMS.BusinessModel.DealerReports
         /// </summary>
         public static DateTime? FormatDate(string str)
         {
-            string Destdate = "dd/MM/yyyy";
-            string SrcDate = "MM/dd/yyyy";
+            string inputFormat = "dd/MM/yyyy";
+            string monthFirstFormat = "MM/dd/yyyy";
             DateTime _dt = DateTime.MinValue;
             if (!String.IsNullOrWhiteSpace(str))
             {
-                DateTime.TryParseExact(str, Destdate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out _dt);
+                DateTime.TryParseExact(str, inputFormat, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out _dt);
             }
             // The value goes through a month-first string and back. With the invariant culture,
             // "25/12/2020" becomes "12/25/2020" and then 25 December again.
-            string date = _dt.ToString(SrcDate, System.Globalization.CultureInfo.InvariantCulture);
+            string date = _dt.ToString(monthFirstFormat, System.Globalization.CultureInfo.InvariantCulture);
             return Convert.ToDateTime(date, System.Globalization.CultureInfo.InvariantCulture);
         }
 

@@ -558,10 +558,9 @@ namespace Zalbevan.CDMS.Service.Admin
         /// </summary>
         public SatkarEventsModel GetSatkarEventByID(int UserID, int EventID)
         {
-            var events = _adminRepository.GetSatkarEvents(UserID, EventID, null, null, null, null);
             // Returns null both when the repository returns null and when it returns an empty
             // list. An id with no match is indistinguishable from a missing result.
-            return events?.FirstOrDefault();
+            return _adminRepository.GetSatkarEvents(UserID, EventID, null, null, null, null)?.FirstOrDefault();
         }
         /// <summary>
         /// The EventID slot is always null here, so every gallery entry for the mobile (and UserID,
@@ -577,10 +576,9 @@ namespace Zalbevan.CDMS.Service.Admin
         /// </summary>
         public SatkarEventGallery GetSatkarEventGalleryByID( int EventID,  string mobile)
         {
-            var gallery = _adminRepository.GetSatkarEventGallery(EventID, mobile, null);
             // Same null-or-empty rule as GetSatkarEventByID: no matching gallery gives null, not
             // an exception.
-            return gallery?.FirstOrDefault();
+            return _adminRepository.GetSatkarEventGallery(EventID, mobile, null)?.FirstOrDefault();
         }
         public ResultResponse UploadSatkarEventImages( int EventID,  string Attachments, int UserID)
         {
@@ -1225,21 +1223,19 @@ namespace Zalbevan.CDMS.Service.Admin
         #region Menus
         public IList<SideBarPermitions> GetMenuListByDealerTypeAndRole(int companyId, int dealerId)      
         {
-            // The doubled semicolon is an empty statement and has no effect. The same applies in
-            // the two methods below.
-            return _adminRepository.GetMenuListByDealerTypeAndRole(companyId, dealerId); ;
+            return _adminRepository.GetMenuListByDealerTypeAndRole(companyId, dealerId);
 
         }
         public int UpdateDealerTypeMenuPermissions(SideBarPermitions sidebarPermissions)
         {
-            return _adminRepository.UpdateDealerTypeMenuPermissions(sidebarPermissions); ;
+            return _adminRepository.UpdateDealerTypeMenuPermissions(sidebarPermissions);
 
         }
         #endregion
 
         public IList<DealerWiseEnquirySummaryViewModel> GetDealerWiseEnquirySummaryList(DealerWiseEnquirySummaryRequest request, out int recordsCount)
         {
-            return _adminRepository.GetDealerWiseEnquirySummaryList(request, out recordsCount); ;
+            return _adminRepository.GetDealerWiseEnquirySummaryList(request, out recordsCount);
 
         }
 

@@ -22,15 +22,9 @@ namespace Zalbevan.CDMS.Service.DealerFeedback
             return _DealerFeedbackRepository.Getcomplaintsmaster(ComplaintGroupId);
         }
 
-        /// <summary>
-        /// Routes the repository's list through a DealerCompFeedback object and returns the same
-        /// list unchanged.
-        /// </summary>
         public List<CompalitGroup> GetComplaitGroup()
         {
-            List<CompalitGroup> CompalitGroupList = new DealerCompFeedback() {CompalitGroupList= _DealerFeedbackRepository.GetComplaitGroup() }.CompalitGroupList;
-               
-            return CompalitGroupList;
+            return _DealerFeedbackRepository.GetComplaitGroup();
         }
 
         /// <summary>

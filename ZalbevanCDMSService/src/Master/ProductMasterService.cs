@@ -75,13 +75,9 @@ namespace Zalbevan.CDMS.Service.Master
             return _productMasterRepository.GetMaterialList(dealerId, companyId, true);
         }
 
-        /// <summary>
-        /// The parameter is named materialTypeAttributeId but is passed through as the material
-        /// key.
-        /// </summary>
-        public Material GetMaterialById(int dealerId, int companyId, int materialTypeAttributeId)
+        public Material GetMaterialById(int dealerId, int companyId, int materialId)
         {
-            return _productMasterRepository.GetMaterialById(dealerId, companyId, materialTypeAttributeId);
+            return _productMasterRepository.GetMaterialById(dealerId, companyId, materialId);
         }
 
         public int SaveMaterial(Material Material)

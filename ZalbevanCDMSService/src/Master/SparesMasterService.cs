@@ -126,16 +126,16 @@ namespace Zalbevan.CDMS.Service.Master
         public int SavePartMaster(int Id, string SupplierId, string PartNo, string HSNNo, string Desc, string GroupId, string IntroDate, string MOQ, string UOM, string SalesDate, string MSQ, string ObsaluteVal, string NonMovingVal, string GSBCategoryVal, string NSP, string NSPDate, string MRP,
             string PSP, string PSPDate, string GNDP, string SaleTaxId, string PurchaseTaxId, string MinStock, string MaxStock, string BDTQty, string ROLQty, string RationQty, string BinLocation, string BinCatdNo, string ROQQty, int DealerId, int CompanyId, int UsrId, string AltPartids, string Is_active)
         {
-            // d1 to d4 line up with IntroDate, SalesDate, NSPDate and PSPDate. The positions in
+            // The parsed dates line up with IntroDate, SalesDate, NSPDate and PSPDate. The positions in
             // the repository call below must keep that order, because all four have the same type
             // and a swap would still compile.
-            DateTime? d1 = TryParseDate(IntroDate);
-            DateTime? d2 = TryParseDate(SalesDate);
-            DateTime? d3 = TryParseDate(NSPDate);
-            DateTime? d4 = TryParseDate(PSPDate);
+            DateTime? parsedIntroDate = TryParseDate(IntroDate);
+            DateTime? parsedSalesDate = TryParseDate(SalesDate);
+            DateTime? parsedNspDate = TryParseDate(NSPDate);
+            DateTime? parsedPspDate = TryParseDate(PSPDate);
             return _sparesMasterRepository.SavePartMaster(Id, SupplierId, PartNo, HSNNo, Desc, GroupId,
-            d1, MOQ, UOM, d2, MSQ,
-            ObsaluteVal, NonMovingVal, GSBCategoryVal, NSP, d3, MRP, PSP, d4, GNDP,
+            parsedIntroDate, MOQ, UOM, parsedSalesDate, MSQ,
+            ObsaluteVal, NonMovingVal, GSBCategoryVal, NSP, parsedNspDate, MRP, PSP, parsedPspDate, GNDP,
             SaleTaxId, PurchaseTaxId, MinStock, MaxStock,
             BDTQty, ROLQty, RationQty, BinLocation, BinCatdNo, ROQQty,
             DealerId, CompanyId, UsrId, AltPartids, Is_active);
@@ -201,12 +201,12 @@ namespace Zalbevan.CDMS.Service.Master
         }
 
         /// <summary>
-        /// The service signature takes branchId before userId, and the repository call names them
-        /// in the opposite order. Check the repository signature before reordering either one.
+        /// The parameters follow the interface (userId, then branchId); the repository call passes
+        /// branchId where the repository names userId, and userId where it names branchId.
         /// </summary>
-        public IList<PartList> GetECartList(int pageIndex, int pageSize, string filter, int dealerId, int companyId, int branchId, int userId, out int recordsCount)
+        public IList<PartList> GetECartList(int pageIndex, int pageSize, string filter, int dealerId, int companyId, int userId, int branchId, out int recordsCount)
         {
-            return _sparesMasterRepository.GetECartList(pageIndex, pageSize, filter, dealerId, companyId, userId, branchId, out recordsCount);
+            return _sparesMasterRepository.GetECartList(pageIndex, pageSize, filter, dealerId, companyId, branchId, userId, out recordsCount);
         }
 
         public IList<BackLapseOrder> BackOrderList(int pageIndex, int pageSize, string filter, int dealerId, int companyId, int userId, out int recordsCount)
@@ -415,9 +415,9 @@ namespace Zalbevan.CDMS.Service.Master
             return _sparesMasterRepository.GetPartMasterListServerSide(criteria, out totalRecords);
         }
 
-        public IList<LostSales> GetLostSalesServerSide(CommonSearchCriteria c, out int total)
+        public IList<LostSales> GetLostSalesServerSide(CommonSearchCriteria criteria, out int total)
         {
-            return _sparesMasterRepository.GetLostSalesServerSide(c, out total);
+            return _sparesMasterRepository.GetLostSalesServerSide(criteria, out total);
         }
     }
 }

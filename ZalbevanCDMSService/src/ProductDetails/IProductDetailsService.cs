@@ -16,7 +16,7 @@ namespace Zalbevan.CDMS.Service.ProductDetails
         /// <summary>
         /// Dates are passed as strings, so their format must match what the implementation parses.
         /// </summary>
-        List<GetSlaesProductDetails> GetSalesProductDetails(string fromdate,string todate,int pagenumber,int pagesize,out int rowcoun);
+        List<GetSlaesProductDetails> GetSalesProductDetails(string fromdate,string todate,int pagenumber,int pagesize,out int rowcount);
         List<GetDetails> GetReport();
         List<ModelList> GetModel();
         /// <summary>

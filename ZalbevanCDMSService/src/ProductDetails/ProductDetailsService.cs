@@ -54,10 +54,10 @@ namespace Zalbevan.CDMS.Service.ProductDetails
         /// The repository takes the dates after the paging arguments, an order that differs from
         /// this signature.
         /// </summary>
-        public List<GetSlaesProductDetails> GetSalesProductDetails(string fromdat, string enddate, int pagenumber, int pagesize, out int rowcount)
+        public List<GetSlaesProductDetails> GetSalesProductDetails(string fromdate, string todate, int pagenumber, int pagesize, out int rowcount)
         {
             rowcount = 0;
-            return _productDetailsRepository.GetSalesProductDetails(pagenumber, pagesize, out rowcount, fromdat, enddate);
+            return _productDetailsRepository.GetSalesProductDetails(pagenumber, pagesize, out rowcount, fromdate, todate);
         }
         public List<GetDetails> GetReport()
         {

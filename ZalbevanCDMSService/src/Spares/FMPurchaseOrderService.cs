@@ -84,9 +84,9 @@ namespace Zalbevan.CDMS.Service.Spares
             return _purchaseOrderRepository.DeleteLostSales(Id, dealerId, companyId, userId);
         }
 
-        public LostSales GetLostSalesById(int Id, int dealerId, int companyId, int userId)
+        public LostSales GetLostSalesById(int lostSaleId, int dealerId, int companyId, int userId)
         {
-            return _purchaseOrderRepository.GetLostSalesById(Id, dealerId, companyId, userId);
+            return _purchaseOrderRepository.GetLostSalesById(lostSaleId, dealerId, companyId, userId);
         }
         public PartsExcelUploadResponse ValidateParts(string FileContent, int DealerId, int CompanyId, int UserId)
         {

@@ -25,7 +25,7 @@ namespace Zalbevan.CDMS.Service.Spares
         IList<PurchaseOrder> GetPurchaseOrderList(string fromDate, string toDate, int pageIndex, int pageSize, string filter, string srchkey, int dealerId, int companyId, int userId, out int recordsCount);
         PurchaseOrder GetPurchaseOrderById(int purchaseOrderId, int dealerId, int companyId, int userId);
         IList<PurchaseOrderLine> GetAutoOrderParts(int branchId, int dealerId, int companyId, int userId);
-        LostSales GetLostSalesById(int purchaseOrderId, int dealerId, int companyId, int userId);
+        LostSales GetLostSalesById(int lostSaleId, int dealerId, int companyId, int userId);
 
         /// <summary>
         /// po_no, ord_type_code and dealer_final_outstanding_amount are ref outputs set by the

@@ -38,6 +38,6 @@ namespace Zalbevan.CDMS.Service.Spares
         /// Paging and filters travel in CommonSearchCriteria. The total comes back through the out
         /// value.
         /// </summary>
-        IList<SpareSaleOrder> GetSparesSaleOrderListServerSide(CommonSearchCriteria c, out int total);
+        IList<SpareSaleOrder> GetSparesSaleOrderListServerSide(CommonSearchCriteria criteria, out int total);
     }
 }

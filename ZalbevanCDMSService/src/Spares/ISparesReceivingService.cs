@@ -44,6 +44,6 @@ namespace Zalbevan.CDMS.Service.Spares
 
         OrderReceiving GetOrderReceivingById(int Id, int dealerId, int companyId, int userId);
 
-        IList<SpareReceivingList> GetSpareReceivingListServerSide(CommonSearchCriteria c, out int total);
+        IList<SpareReceivingList> GetSpareReceivingListServerSide(CommonSearchCriteria criteria, out int total);
     }
 }

@@ -82,9 +82,9 @@ namespace Zalbevan.CDMS.Service.Spares
         {
             return _purchaseOrderRepository.DeleteLostSales(Id, dealerId, companyId, userId);
         }
-        LostSales IPurchaseOrderService.GetLostSalesById(int Id, int dealerId, int companyId, int userId)
+        LostSales IPurchaseOrderService.GetLostSalesById(int lostSaleId, int dealerId, int companyId, int userId)
         {
-            return _purchaseOrderRepository.GetLostSalesById(Id, dealerId, companyId, userId);
+            return _purchaseOrderRepository.GetLostSalesById(lostSaleId, dealerId, companyId, userId);
         }
         public PartsExcelUploadResponse ValidateParts(string FileContent, int DealerId, int CompanyId, int UserId)
         {
@@ -163,21 +163,21 @@ namespace Zalbevan.CDMS.Service.Spares
             return _purchaseOrderRepository.GetSpecificGRNPart(grnId, partNumber, excludeIds, dealerId, companyId, userId);
         }
         /// <summary>
-        /// Server-side paging: t is the out total the repository reports for the criteria, used by
+        /// Server-side paging: totalRecords is the out total the repository reports for the criteria, used by
         /// grids to size their pages.
         /// </summary>
-        public IList<PurchaseOrder> GetSparePOListServerSide(Zalbevan.CDMS.BusinessModel.SearchCriteria.CommonSearchCriteria c, out int t)
+        public IList<PurchaseOrder> GetSparePOListServerSide(Zalbevan.CDMS.BusinessModel.SearchCriteria.CommonSearchCriteria criteria, out int totalRecords)
         {
-            return _purchaseOrderRepository.GetSparePOListServerSide(c, out t);
+            return _purchaseOrderRepository.GetSparePOListServerSide(criteria, out totalRecords);
         }
 
         /// <summary>
         /// Returns LostSales items for purchase returns, exactly as the repository contract
         /// declares; no mapping happens here.
         /// </summary>
-        public IList<LostSales> GetPurchaseReturnServerSide(Zalbevan.CDMS.BusinessModel.SearchCriteria.CommonSearchCriteria c, out int t)
+        public IList<LostSales> GetPurchaseReturnServerSide(Zalbevan.CDMS.BusinessModel.SearchCriteria.CommonSearchCriteria criteria, out int total)
         {
-            return _purchaseOrderRepository.GetPurchaseReturnServerSide(c, out t);
+            return _purchaseOrderRepository.GetPurchaseReturnServerSide(criteria, out total);
         }
     }
 }

@@ -95,9 +95,9 @@ namespace Zalbevan.CDMS.Service.Spares
         }
 
 
-        public IList<SpareSaleOrder> GetSparesSaleOrderListServerSide(CommonSearchCriteria c, out int total)
+        public IList<SpareSaleOrder> GetSparesSaleOrderListServerSide(CommonSearchCriteria criteria, out int total)
         {
-            return _quatationrepository.GetSparesSaleOrderListServerSide(c, out total);
+            return _quatationrepository.GetSparesSaleOrderListServerSide(criteria, out total);
         }
     }
 }

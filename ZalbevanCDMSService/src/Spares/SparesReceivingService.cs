@@ -92,9 +92,9 @@ namespace Zalbevan.CDMS.Service.Spares
         /// repository.
         /// </summary>
         public IList<SpareReceivingList> GetSpareReceivingListServerSide(
-            CommonSearchCriteria c, out int total)
+            CommonSearchCriteria criteria, out int total)
         {
-            return _sparesreceivingrepository.GetSpareReceivingListServerSide(c, out total);
+            return _sparesreceivingrepository.GetSpareReceivingListServerSide(criteria, out total);
         }
     }
 }

@@ -15,19 +15,18 @@ namespace Zalbevan.CDMS.Service.Spares
     public class SparesSurplusService : ISparesSurplusService
     {
         /// <summary>
-        /// Holds the surplus repository despite the field name; every member below calls through
-        /// it.
+        /// Every member below calls through the spares surplus repository.
         /// </summary>
-        private ISparesSurplusRepository _quatationrepository;
+        private ISparesSurplusRepository _sparesSurplusRepository;
 
-        public SparesSurplusService(ISparesSurplusRepository quatationrepository)
+        public SparesSurplusService(ISparesSurplusRepository sparesSurplusRepository)
         {
-            _quatationrepository = quatationrepository;
+            _sparesSurplusRepository = sparesSurplusRepository;
         }
         public IList<SpareSaleOrder> GetSparesSaleOrderList(int pageIndex, int pageSize, string filter
             , string fromdate, string todate, int dealerId, int companyId, int userId, out int recordsCount)
         {
-            return _quatationrepository.GetSparesSaleOrderList(pageIndex, pageSize, filter
+            return _sparesSurplusRepository.GetSparesSaleOrderList(pageIndex, pageSize, filter
            , fromdate, todate, dealerId, companyId, userId, out recordsCount);
         }
 
@@ -38,29 +37,29 @@ namespace Zalbevan.CDMS.Service.Spares
         public IList<Sale_Order_Customer> GetSaleOrderCustomerList(int pageIndex, int pageSize, string filter
             , int dealerId, int companyId, int userId, out int recordsCount,string type)
         {
-            return _quatationrepository.GetSaleOrderCustomerList(pageIndex, pageSize, filter, dealerId
+            return _sparesSurplusRepository.GetSaleOrderCustomerList(pageIndex, pageSize, filter, dealerId
                 , companyId, userId, out recordsCount,type);
         }
         public IList<Sale_Order_Labour> GetSaleOrderLabourList(int pageIndex, int pageSize, string filter
            , int dealerId, int companyId, int userId, out int recordsCount)
         {
-            return _quatationrepository.GetSaleOrderLabourList(pageIndex, pageSize, filter, dealerId
+            return _sparesSurplusRepository.GetSaleOrderLabourList(pageIndex, pageSize, filter, dealerId
                 , companyId, userId, out recordsCount);
         }
         public IList<TaxElement> GetServiceTaxList(int pageIndex, int pageSize, string filter
            , int dealerId, int companyId, int userId, out int recordsCount)
         {
-            return _quatationrepository.GetServiceTaxList(pageIndex, pageSize, filter, dealerId
+            return _sparesSurplusRepository.GetServiceTaxList(pageIndex, pageSize, filter, dealerId
                 , companyId, userId, out recordsCount);
         }
 
         public int Save(SpareSaleOrder model, int dealerId, int companyId, int userId)
         {
-            return _quatationrepository.Save(model, dealerId, companyId, userId);
+            return _sparesSurplusRepository.Save(model, dealerId, companyId, userId);
         }
         public SpareSaleOrder SparesSaleOrderView(int DocId, int dealerId, int companyId, int userId)
         {
-            return _quatationrepository.SparesSaleOrderView(DocId, dealerId, companyId, userId);
+            return _sparesSurplusRepository.SparesSaleOrderView(DocId, dealerId, companyId, userId);
         }
 
         /// <summary>
@@ -69,12 +68,12 @@ namespace Zalbevan.CDMS.Service.Spares
         /// </summary>
         public IList<M_SparesSurplus> GetSparesSurplus(int pageIndex, int pageSize, string filter, int dealerId, int companyId, int userId, int branchId, out int recordsCount)
         {
-            return _quatationrepository.GetSparesSurplus(pageIndex, pageSize, filter, dealerId, companyId, userId, branchId, out recordsCount);
+            return _sparesSurplusRepository.GetSparesSurplus(pageIndex, pageSize, filter, dealerId, companyId, userId, branchId, out recordsCount);
         }
 
         public List<M_PartNumber> GetPartNumber(string filter, int dealerId, int companyId, int branchId, int userId)
         {
-            return _quatationrepository.GetPartNumber(filter, dealerId, companyId, branchId, userId);
+            return _sparesSurplusRepository.GetPartNumber(filter, dealerId, companyId, branchId, userId);
         }
 
         /// <summary>
@@ -83,7 +82,7 @@ namespace Zalbevan.CDMS.Service.Spares
         /// </summary>
         public IList<M_SurplusPanIndia> GetSurplusAllDealer(string filter, int companyId, int userId,int state_id)
         {
-            return _quatationrepository.GetSurplusAllDealer(filter, companyId, userId, state_id);
+            return _sparesSurplusRepository.GetSurplusAllDealer(filter, companyId, userId, state_id);
         }
 
         /// <summary>
@@ -92,7 +91,7 @@ namespace Zalbevan.CDMS.Service.Spares
         /// </summary>
         public bool ValidatePartNumber(string partnumber, int dealerId, int companyId, int userId)
         {
-            return _quatationrepository.ValidatePartNumber(partnumber, dealerId, companyId, userId);
+            return _sparesSurplusRepository.ValidatePartNumber(partnumber, dealerId, companyId, userId);
         }
 
         /// <summary>
@@ -101,12 +100,12 @@ namespace Zalbevan.CDMS.Service.Spares
         /// </summary>
         public int Delete(int Id, int dealerid, int companyId, int branch_id, int userid)
         {
-            return _quatationrepository.Delete(Id, dealerid, companyId, branch_id, userid);
+            return _sparesSurplusRepository.Delete(Id, dealerid, companyId, branch_id, userid);
         }
 
         public int SaveSparesSurplus(M_SparesSurplus surplus, int dealerId, int companyId, int branch_id, int userId)
         {
-            return _quatationrepository.SaveSparesSurplus(surplus, dealerId, companyId, branch_id, userId);
+            return _sparesSurplusRepository.SaveSparesSurplus(surplus, dealerId, companyId, branch_id, userId);
         }
     }
 }
