@@ -1,4 +1,4 @@
--- Admin area procedures: login (job J01) and the user/password/lock procedures it calls.
+-- Admin area procedures: login and the user/password/lock procedures it calls.
 -- Column references inside procedures are always qualified: an unqualified name that matches a
 -- parameter (email, password) would mean the parameter.
 

@@ -1,4 +1,4 @@
--- Data feeds (J40) and billing data (J41): read-only reports over what other areas store, and the
+-- Data feeds and billing data: read-only reports over what other areas store, and the
 -- customer-profile feedback rows fetched from the feedback service. Helpers are prefixed feeds_.
 -- Periods: "previous month n" is the calendar month n months before the current one; a from/to pair is
 -- the half-open range [from_date, to_date); the parameterless billing feeds cover yesterday.

@@ -1,6 +1,6 @@
--- Install area procedures (jobs J37-J39). Uses the sales area's fn_sal_date and the pre-sales
+-- Install area procedures. Uses the sales area's fn_sal_date and the pre-sales
 -- fn_psl_valid_user (user check) and psl_next_no (document numbers).
--- Installations (J37): the installer is the user's employee (sal_install_process.installer_id); a dealer
+-- Installations: the installer is the user's employee (sal_install_process.installer_id); a dealer
 -- principal (role DLR) sees and saves all of his dealer's installations. Tractor challans (challan_type
 -- TRACTOR) go through the plain procedures, farm machinery challans (FM) through the _fm ones.
 
@@ -282,7 +282,7 @@ BEGIN
 END $$
 
 -- ---------------------------------------------------------------------------------------------
--- J38 Call-centre digital leads, complaints, XML oil data
+-- Call-centre digital leads, complaints, XML oil data
 -- ---------------------------------------------------------------------------------------------
 
 -- A digital lead the call centre passes to a dealer: a new pre_enquiry (numbered ENQ) unless the dealer
@@ -526,7 +526,7 @@ BEGIN
 END $$
 
 -- ---------------------------------------------------------------------------------------------
--- J39 OEM complaints
+-- OEM complaints
 -- ---------------------------------------------------------------------------------------------
 
 -- Saves (mst_OEM_Complaint_id 0: raises, numbered OEM) an OEM part complaint on a tractor of the dealer:

@@ -1,4 +1,4 @@
--- Invoices area procedures (jobs J09-J13, J50): sales invoices (save, lists, PDF data, sale
+-- Invoices area procedures: sales invoices (save, lists, PDF data, sale
 -- certificate, return), collections and the final payment receipt, vehicle stock transfers and
 -- their invoices, sales leads/transactions lists, the pre-sales dashboard, warranty coupons.
 -- Helpers are prefixed fn_inv_ / inv_. Column references are qualified: an unqualified name that
@@ -67,7 +67,7 @@ SELECT so.sal_sales_order_id AS SalesOrderId, so.pre_enquiry_id AS so_enquiry_id
 DELIMITER $$
 
 -- ============================================================================================
--- J09 Sales invoices: save (tractor, new, farm machinery)
+-- Sales invoices: save (tractor, new, farm machinery)
 -- ============================================================================================
 
 -- Saves an invoice made from a delivered sales order: checks user, sales order, lead, allotment,
@@ -277,7 +277,7 @@ DELIMITER ;
 DELIMITER $$
 
 -- ============================================================================================
--- Lists of sales documents (J09 invoices, J10 collections, J12 transactions): the caller fills
+-- Lists of sales documents (invoices, collections, transactions): the caller fills
 -- the temporary table tmp_inv_so (grp, so_id) and inv_emit_* return the result sets.
 -- ============================================================================================
 
@@ -407,7 +407,7 @@ BEGIN
   DROP TEMPORARY TABLE IF EXISTS tmp_inv_so;
 END $$
 
--- J09 tractor invoices of a dealer in a date range (invoice date; challan date for pending)
+-- Tractor invoices of a dealer in a date range (invoice date; challan date for pending)
 DROP PROCEDURE IF EXISTS usp_api_invoice_list $$
 CREATE PROCEDURE usp_api_invoice_list(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
   IN from_date VARCHAR(60), IN to_date VARCHAR(60))
@@ -415,14 +415,14 @@ BEGIN
   CALL inv_invoice_lists('INVOICED', 'PENDING', 'TRACTOR', user_id, dealer_id, branch_id, company_id, from_date, to_date);
 END $$
 
--- J09 farm machinery invoices of a dealer
+-- Farm machinery invoices of a dealer
 DROP PROCEDURE IF EXISTS usp_api_fm_invoice_list $$
 CREATE PROCEDURE usp_api_fm_invoice_list(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT)
 BEGIN
   CALL inv_invoice_lists('INVOICED', 'PENDING', 'FM', user_id, dealer_id, branch_id, company_id, NULL, NULL);
 END $$
 
--- J10 collections: final invoices not yet fully paid (0) and delivered, not invoiced sales
+-- Collections: final invoices not yet fully paid (0) and delivered, not invoiced sales
 -- orders not yet fully paid (1); paid_amt is what was received against the sales order.
 DROP PROCEDURE IF EXISTS usp_api_fm_collection_list $$
 CREATE PROCEDURE usp_api_fm_collection_list(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
@@ -446,7 +446,7 @@ BEGIN
   CALL inv_invoice_lists('DUE', 'DUE_PENDING', NULL, user_id, dealer_id, branch_id, company_id, from_date, to_date);
 END $$
 
--- Transaction lists (J12): 0 ordered, 1 allotted, 2 delivered, 3 checklist, 4 sales order
+-- Transaction lists: 0 ordered, 1 allotted, 2 delivered, 3 checklist, 4 sales order
 -- lines, 5 invoice lines, 6 sales order files, 7 challan files, 8 allotment files
 DROP PROCEDURE IF EXISTS inv_transaction_lists $$
 CREATE PROCEDURE inv_transaction_lists(IN p_type VARCHAR(10), IN p_user INT, IN p_dealer INT, IN p_branch INT,
@@ -483,7 +483,7 @@ BEGIN
   CALL inv_transaction_lists('TRACTOR', user_id, dealer_id, branch_id, company_id, from_date, to_date);
 END $$
 
--- Leads (J12): open leads of a dealer (branch when given) by enquiry date; FM leads for machinery
+-- Leads: open leads of a dealer (branch when given) by enquiry date; FM leads for machinery
 DROP PROCEDURE IF EXISTS inv_lead_list $$
 CREATE PROCEDURE inv_lead_list(IN p_type VARCHAR(10), IN p_user INT, IN p_dealer INT, IN p_branch INT, IN p_company INT,
   IN p_from VARCHAR(60), IN p_to VARCHAR(60))
@@ -520,7 +520,7 @@ BEGIN
   CALL inv_lead_list('TRACTOR', user_id, dealer_id, branch_id, company_id, from_date, to_date);
 END $$
 
--- Closed sales (J09): final invoices of a dealer in a date range; mst_customer_id of the first
+-- Closed sales: final invoices of a dealer in a date range; mst_customer_id of the first
 -- row is read as the status (-1 invalid user).
 DROP PROCEDURE IF EXISTS usp_api_closed_enquiry $$
 CREATE PROCEDURE usp_api_closed_enquiry(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
@@ -562,7 +562,7 @@ DELIMITER ;
 DELIMITER $$
 
 -- ============================================================================================
--- J09 Invoice PDF data, sale certificate, PDF names
+-- Invoice PDF data, sale certificate, PDF names
 -- ============================================================================================
 
 -- Header and lines of a sales invoice for its PDF. result: 1 build the PDF, 0 the PDF exists
@@ -756,7 +756,7 @@ DELIMITER ;
 DELIMITER $$
 
 -- ============================================================================================
--- J10 Final payment receipt: the sale of a chassis to a customer with what was received
+-- Final payment receipt: the sale of a chassis to a customer with what was received
 -- ============================================================================================
 
 -- The delivered sales order of the chassis (for the customer when given): invoice price (the
@@ -805,7 +805,7 @@ DELIMITER ;
 DELIMITER $$
 
 -- ============================================================================================
--- J11 Vehicle stock transfers (outward_type ST tractors, STFM farm machinery) and their invoices
+-- Vehicle stock transfers (outward_type ST tractors, STFM farm machinery) and their invoices
 -- ============================================================================================
 
 -- Sends a chassis in stock at a branch of the dealer to another branch of the dealer or to another
@@ -1228,7 +1228,7 @@ DELIMITER ;
 DELIMITER $$
 
 -- ============================================================================================
--- J12 Sale term data (follow-up sync): open leads (0), their sales orders not yet allotted (1)
+-- Sale term data (follow-up sync): open leads (0), their sales orders not yet allotted (1)
 -- and their allotments not yet delivered (2), changed since the last sync, in a date range
 -- ============================================================================================
 DROP PROCEDURE IF EXISTS usp_api_sync_transaction_list_FOLLOW_UP $$
@@ -1304,7 +1304,7 @@ BEGIN
 END $$
 
 -- ============================================================================================
--- J12 Pre-sales dashboard: filter lists, financial years, counts
+-- Pre-sales dashboard: filter lists, financial years, counts
 -- ============================================================================================
 
 -- The dealers a user sees: his dealer, or every dealer of the company for company staff
@@ -1407,7 +1407,7 @@ DELIMITER ;
 DELIMITER $$
 
 -- ============================================================================================
--- J50 Warranty registration coupons
+-- Warranty registration coupons
 -- ============================================================================================
 
 -- Saves a coupon (a new number, or the details of an existing one)

@@ -1,4 +1,4 @@
--- Service job cards (J19) and service invoices with receipts (J20)
+-- Service job cards and service invoices with receipts
 -- Views the job card and invoice lists read (one per result-set kind; each list picks its columns)
 CREATE OR REPLACE VIEW v_srv_jc_hdr AS
 SELECT j.srv_jobcard_id, j.jobcard_no, j.is_inside, j.jobcard_status, j.cust_id,
@@ -1410,7 +1410,7 @@ DELIMITER ;
 -- sp_GetCompanyIdByUserId and GetDealerLogoById, read by the PDFs: salesorders.sql.
 
 -- ---------------------------------------------------------------------------------------------
--- J52 service monthly dealer report (Service/ServiceMonthlyReport)
+-- Service monthly dealer report (Service/ServiceMonthlyReport)
 -- The dealer's figures for the days StartDate..EndDate (of one branch when Branch_ID is given; Duration and
 -- Role are not used): job cards by their date, split into service and repair (service type 3) within and past
 -- the tractor's warranty date (v_srv_jc_hdr), door-step (outside the workshop), closed the same day, with a

@@ -1,4 +1,4 @@
--- Chassis master (J42), customer connect (J43), consent count (J44), e-invoice dealers (J46), product variants (J48).
+-- Chassis master, customer connect, consent count, e-invoice dealers, product variants.
 DELIMITER //
 
 -- One page of chassis, filtered; then the total; then status and message.

@@ -1,4 +1,4 @@
--- Pre-sales procedures (jobs J02-J05): prospects/leads, attachments, end results, closable leads,
+-- Pre-sales procedures: prospects/leads, attachments, end results, closable leads,
 -- follow-up discussions, employee targets and statistics, employee photo, customer consent and
 -- its SMS, Vymo lead push. Helpers are prefixed fn_psl_ / psl_.
 -- Column references are qualified: an unqualified name that matches a parameter means the parameter.

@@ -1,4 +1,4 @@
--- Tractor purchase procedures (jobs J34-J36): catalogue, cart, purchase orders, approval, chassis
+-- Tractor purchase procedures: catalogue, cart, purchase orders, approval, chassis
 -- generation and the SAP order exchange. Column references are qualified where a parameter shares
 -- the name.
 

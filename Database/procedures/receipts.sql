@@ -1,4 +1,4 @@
--- Receipts and credit-bill receipts (J14), sales returns (J15). Helpers are prefixed fn_rcp_ / rcp_.
+-- Receipts and credit-bill receipts, sales returns. Helpers are prefixed fn_rcp_ / rcp_.
 -- Column references are qualified: an unqualified name that matches a parameter means the parameter.
 -- Dates go out as dd-mm-yyyy text. business: TR (tractor) or FM (farm machinery).
 -- Dates coming in as text, financial years and the user check come from presales.sql (fn_psl_date,

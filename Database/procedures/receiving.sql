@@ -1,4 +1,4 @@
--- Receiving procedures (jobs J16-J18): tractor and machinery receiving from the OEM and inbound
+-- Receiving procedures: tractor and machinery receiving from the OEM and inbound
 -- stock transfers, quick stock, PDI and PDI job cards, service customers, service history,
 -- appointments and service masters. Helpers are prefixed fn_rcv_ / rcv_; a machinery procedure
 -- calls the tractor one's helper with p_mach = 1.
@@ -35,7 +35,7 @@ BEGIN
 END $$
 
 -- ---------------------------------------------------------------------------------------------
--- J16 Receiving
+-- Receiving
 -- ---------------------------------------------------------------------------------------------
 
 -- What the scanned chassis is, for receiving under a GRN category (B billed by the OEM,
@@ -544,7 +544,7 @@ DELIMITER ;
 DELIMITER $$
 
 -- ---------------------------------------------------------------------------------------------
--- J17 PDI
+-- PDI
 -- ---------------------------------------------------------------------------------------------
 
 -- PDIs of the branch: pending (is_done not Y; by receiving date) or done (by PDI date), with
@@ -961,7 +961,7 @@ DELIMITER ;
 DELIMITER $$
 
 -- ---------------------------------------------------------------------------------------------
--- J18 Service customers, history, appointments, masters
+-- Service customers, history, appointments, masters
 -- ---------------------------------------------------------------------------------------------
 
 -- A sold tractor (p_mach 0) or machine (1) with its customer, service facts and history, for

@@ -1,4 +1,4 @@
--- Sales order, allotment and delivery challan procedures (jobs J06-J08). Helpers are prefixed
+-- Sales order, allotment and delivery challan procedures. Helpers are prefixed
 -- fn_sal_ / sal_. Column references are qualified: an unqualified name that matches a parameter
 -- means the parameter. Dates go out as dd-mm-yyyy text; dates coming in (JSON rows, DateTime or
 -- string parameters) are read as text by fn_sal_date. The user check is presales.sql's fn_psl_valid_user.
@@ -76,7 +76,7 @@ BEGIN
 END $$
 
 -- ---------------------------------------------------------------------------------------------
--- J06 Sales orders
+-- Sales orders
 -- ---------------------------------------------------------------------------------------------
 
 -- Saves a batch of sales orders (tbl_order rows, accessories in tbl_order_accessory joined by
@@ -453,7 +453,7 @@ DELIMITER ;
 DELIMITER $$
 
 -- ---------------------------------------------------------------------------------------------
--- J07 Allotment of tractors to sales orders
+-- Allotment of tractors to sales orders
 -- ---------------------------------------------------------------------------------------------
 
 -- Tractor (chassis) details for allotment to a sales order. Result: 1 found and free for this
@@ -779,7 +779,7 @@ DELIMITER ;
 DELIMITER $$
 
 -- ---------------------------------------------------------------------------------------------
--- J08 Delivery challans
+-- Delivery challans
 -- ---------------------------------------------------------------------------------------------
 
 -- Saves a batch of delivery challans (tbl_delivery_challan rows) in one transaction: each hands

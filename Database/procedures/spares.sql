@@ -1,4 +1,4 @@
--- Spares procedures (jobs J25-J29): orders to the OEM (save, delete, list, lapse and back orders,
+-- Spares procedures: orders to the OEM (save, delete, list, lapse and back orders,
 -- tracking, PDF data), counter-sale customers, job-card search, spare sales and their invoices,
 -- credit bills, stock enquiry, stock transfers, purchase and sale returns.
 -- Helpers are prefixed fn_spr_ / spr_. Column references are qualified: an unqualified name that
@@ -67,7 +67,7 @@ BEGIN
 END $$
 
 -- ---------------------------------------------------------------------------------------------
--- J27 stock enquiry
+-- Stock enquiry
 -- ---------------------------------------------------------------------------------------------
 
 DROP PROCEDURE IF EXISTS usp_api_part_stock_get $$
@@ -191,7 +191,7 @@ BEGIN
 END $$
 
 -- ---------------------------------------------------------------------------------------------
--- J26 counter-sale customers
+-- Counter-sale customers
 -- ---------------------------------------------------------------------------------------------
 
 DROP PROCEDURE IF EXISTS usp_api_search_customer $$
@@ -282,7 +282,7 @@ BEGIN
 END $$
 
 -- ---------------------------------------------------------------------------------------------
--- J26 job-card search (tractor and machinery job cards the spares desk bills against)
+-- Job-card search (tractor and machinery job cards the spares desk bills against)
 -- ---------------------------------------------------------------------------------------------
 
 -- Finds the job cards into tmp_spr_jc. search_by: jn job card no, ch chassis, cn customer name,
@@ -433,7 +433,7 @@ DELIMITER ;
 DELIMITER $$
 
 -- ---------------------------------------------------------------------------------------------
--- J25 spare orders to the OEM
+-- Spare orders to the OEM
 -- ---------------------------------------------------------------------------------------------
 
 -- Lapsed quantity of an order line still open: what the OEM did not confirm on a lapsed line,
@@ -892,7 +892,7 @@ DELIMITER ;
 DELIMITER $$
 
 -- ---------------------------------------------------------------------------------------------
--- J26 spare sales, J29 stock transfers
+-- Spare sales, stock transfers
 -- ---------------------------------------------------------------------------------------------
 
 -- Code of an invoice category (adm_reference_list SPARE_INVOICE_CATEGORY): CS counter sale,
@@ -1506,7 +1506,7 @@ DELIMITER ;
 DELIMITER $$
 
 -- ---------------------------------------------------------------------------------------------
--- J28 purchase returns and sale returns
+-- Purchase returns and sale returns
 -- ---------------------------------------------------------------------------------------------
 
 -- Receipts (GRN) of the branch by supplier invoice no or supplier, with what is left to return.

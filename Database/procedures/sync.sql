@@ -1,4 +1,4 @@
--- Sync area procedures (jobs J30-J33): the mobile app's master and transaction sync, search, salesman
+-- Sync area procedures: the mobile app's master and transaction sync, search, salesman
 -- enquiries, my leads (list and Excel), lead score, user activity, notification read, SMS to dealers,
 -- dealer login reset, product fabs, locations, product details and model variants.
 -- Helpers are prefixed fn_sync_ / sync_. Column references are qualified: an unqualified name that matches

@@ -1,4 +1,4 @@
--- Warranty area procedures (jobs J21-J24). Uses the pre-sales fn_psl_valid_user, the pre-sales psl_next_no
+-- Warranty area procedures. Uses the pre-sales fn_psl_valid_user, the pre-sales psl_next_no
 -- (document numbers WC claim, PS packing slip, LR process LR), the spares fn_spr_json_date and the receiving fn_rcv_dmy.
 -- Tractor claims are on srv_jobcard (or srv_pdi_jobcard for a PDI job card), farm machinery claims
 -- (is_machinery 1) on srv_jobcard rows of machinery. A claim moves SUB (submitted) -> PKD (all its parts
@@ -478,7 +478,7 @@ BEGIN
   END IF;
 END $$
 
--- ---------------------------------------------------------------- follow-ups (J23)
+-- ---------------------------------------------------------------- follow-ups
 -- The dealer's sold tractors with their service state: the last job card, the next service due (the latest
 -- follow-up's date, else the last job card's due date, else the last service or the sale plus the company's
 -- service_due_days) and the follow-up count. Kept in tmp_wty_fu for the lists below.
@@ -635,7 +635,7 @@ BEGIN
   END IF;
 END $$
 
--- ---------------------------------------------------------------- readiness (J23)
+-- ---------------------------------------------------------------- readiness
 -- Allotments (tractor, or FM implement) of the branch not yet delivered, allotted between from and to,
 -- is_done Y those with readiness saved, N those without. 1: allotments; 2: their accessories; 3: checklist.
 DROP PROCEDURE IF EXISTS wty_readiness_list $$
@@ -740,7 +740,7 @@ BEGIN
   CALL wty_save_readiness(user_id, dealer_id, company_id, branch_id, outward_id, is_accessories_fit, check_list, accessories_list, readiness_date, 1);
 END $$
 
--- ---------------------------------------------------------------- dealer report and e-invoice (J24)
+-- ---------------------------------------------------------------- dealer report and e-invoice
 -- The dealer's (by code) figures for the financial year so far and, *_Current, for the current month
 DROP PROCEDURE IF EXISTS usp_SummaryReportDetails_By_DealerCode $$
 CREATE PROCEDURE usp_SummaryReportDetails_By_DealerCode(IN user_id INT, IN dealer_id INT, IN company_id INT, IN branch_id INT, IN DealerCode VARCHAR(20))
@@ -780,7 +780,7 @@ BEGIN
                      AND IFNULL(d.gstnumber, '') <> ''), 1, 0) AS result;
 END $$
 
--- ---------------------------------------------------------------- claim, tax invoice and process LR PDFs (J21, J22)
+-- ---------------------------------------------------------------- claim, tax invoice and process LR PDFs
 -- A claim of the dealer for its PDF: result 1 (a PDF is made anew); invalid user -2 (tractor) / -1 (farm
 -- machinery), no such claim -3 / -2, as their callers read them.
 -- 1: the claim with the dealer and its dispatch; 2: parts; 3: labour; 4: credit/debit notes and 5: SAP

@@ -1,4 +1,4 @@
--- Pre-sales seed rows (jobs J02-J05): lead sources, end-result decisions and reasons, SMS templates,
+-- Pre-sales seed rows: lead sources, end-result decisions and reasons, SMS templates,
 -- a sales executive of dealer 2 for the tests, employees' device keys and managers, Vymo mappings,
 -- leads of both dealers (open, due and won), a follow-up discussion, this month's targets and one consent.
 -- Lead dates are relative to the load day so the month's statistics have data.

@@ -1,4 +1,4 @@
--- Sales order, allotment and delivery challan seed rows (jobs J06-J08): OE lookups, finance
+-- Sales order, allotment and delivery challan seed rows: OE lookups, finance
 -- institutions, the documents' terms, the delivery SMS template, an installer, a dealer logo, and
 -- leads and tractors (ids 3001 and up) that the sales order tests and curl runs use.
 

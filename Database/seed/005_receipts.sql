@@ -1,4 +1,4 @@
--- Seed rows for receipts (J14) and sales returns (J15). Ids in rows of tables other areas own: 5000 and up.
+-- Seed rows for receipts and sales returns. Ids in rows of tables other areas own: 5000 and up.
 -- Dates are relative to the day of loading, so the return-date and receipt-date rules hold on any day.
 
 INSERT INTO rcp_module (module_code, name, receipt_type_ref_code) VALUES

@@ -1,4 +1,4 @@
--- Seed rows for receiving, PDI and service customers (J16-J18). Ids of rows in tables of other
+-- Seed rows for receiving, PDI and service customers. Ids of rows in tables of other
 -- areas are in 6000-6999 or left to AUTO_INCREMENT.
 
 -- GRN categories (read by Sync as GRNCategories)

@@ -1,4 +1,4 @@
--- Service job cards and invoices (J19, J20): service masters, spares stock, sold tractors that come for service
+-- Service job cards and invoices: service masters, spares stock, sold tractors that come for service
 INSERT INTO srv_mst_complaint_group (complaint_group_id, name) VALUES (7001, 'Engine'), (7002, 'Hydraulics'), (7003, 'Electrical');
 INSERT INTO srv_mst_complaint (complaint_id, complaint_group_id, name) VALUES
  (7001, 7001, 'Engine overheating'), (7002, 7001, 'Black smoke'), (7003, 7002, 'Lift not holding load'),

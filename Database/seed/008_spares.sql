@@ -1,4 +1,4 @@
--- Spares seed rows (jobs J25-J29). Ids in tables other areas share are 8000 and up.
+-- Spares seed rows. Ids in tables other areas share are 8000 and up.
 
 -- Lookups
 INSERT INTO adm_reference_list (ref_list_id, adm_company_id, ref_code, ref_list_code, ref_list_name, sort_order) VALUES

@@ -1,4 +1,4 @@
--- Sync area seed rows (jobs J30-J33): the masters of tables/009_sync.sql, new reference lists (ids 9001 up),
+-- Sync area seed rows: the masters of tables/009_sync.sql, new reference lists (ids 9001 up),
 -- a mechanic, product fabs and product details.
 
 INSERT INTO mst_city (mst_city_id, mst_state_id, code, name) VALUES

@@ -1,4 +1,4 @@
--- Tractor purchase (jobs J34-J36): the catalogue tree the app browses and the SAP order data.
+-- Tractor purchase: the catalogue tree the app browses and the SAP order data.
 
 INSERT INTO mst_tractor_model_en (mst_tractor_model_en_id, mst_model_name, mst_parent_id, mst_model_id, image_name, sort_order) VALUES
  (1, 'Up to 40 HP', 0, NULL, 'range-40.png', 1),

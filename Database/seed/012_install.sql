@@ -1,4 +1,4 @@
--- Install area seed rows (jobs J37-J39), ids 12001 and up: an installer's login (employee 3001 of the sales
+-- Install area seed rows, ids 12001 and up: an installer's login (employee 3001 of the sales
 -- seed), installation checklists, delivered tractors and implements with their pending installations,
 -- reference services, complaints the call centre registered, complaint remarks, the oil supplier's
 -- material codes and document.

@@ -1,4 +1,4 @@
--- Warranty area seed rows (jobs J21-J24), ids 13001 and up: warranty types, identifications and goodwill
+-- Warranty area seed rows, ids 13001 and up: warranty types, identifications and goodwill
 -- reasons; job cards of sold tractors (with job and part lines) to claim warranty on, one of farm machinery;
 -- sold tractors to follow up, one with a missed appointment; allotments (tractor and implement) awaiting
 -- delivery readiness; dealer 1 is e-invoice eligible.

@@ -1,4 +1,4 @@
--- Seed rows for the data feeds (J40) and billing data (J41): two dealers of their own (FD14001, FD14002)
+-- Seed rows for the data feeds and billing data: two dealers of their own (FD14001, FD14002)
 -- with customers, tractors, sales orders, allotments, delivery challans, tractor sale invoices, a customer
 -- sale return, job cards with invoices and customer-profile feedback rows. Ids 14001 and up.
 -- Dates are relative to the day of loading: yesterday (the billing feeds), the 10th of last month (the

@@ -1,4 +1,4 @@
--- Pre-sales tables (jobs J02-J05): prospects/leads (pre_enquiry), their attachments, fleet rows,
+-- Pre-sales tables: prospects/leads (pre_enquiry), their attachments, fleet rows,
 -- follow-up discussions, employee targets, notifications, customer consent, SMS templates/logs
 -- and the Vymo lead service records.
 -- Tables are created IF NOT EXISTS (other areas may share some, e.g. the SMS templates and logs).

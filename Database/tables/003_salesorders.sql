@@ -1,5 +1,5 @@
--- Sales order, allotment and delivery challan tables (jobs J06-J08), beside the core tables.
--- The one record of these documents: invoices (J09-J12, procedures/invoices.sql), receipts (J14) and
+-- Sales order, allotment and delivery challan tables, beside the core tables.
+-- The one record of these documents: invoices (procedures/invoices.sql), receipts and
 -- the sync lists read them here.
 -- sal_sales_order (the sale term, status OPEN/ALLOTTED/DELIVERED/INVOICED (a final invoice)/CANCELLED),
 -- sal_allotment (tractor chassis given to a sales order, status ALLOTTED/DELIVERED/CANCELLED) and

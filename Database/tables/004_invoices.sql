@@ -1,4 +1,4 @@
--- Invoices area tables (jobs J09-J13, J50): sales invoice lines, vehicle stock transfers between
+-- Invoices area tables: sales invoice lines, vehicle stock transfers between
 -- branches, warranty registration coupons, financial years. A dealer's logo file: 003_salesorders.sql.
 -- An invoice is made from the sales-order area's documents (tables/003_salesorders.sql):
 -- sal_sales_order, sal_allotment, sal_delivery_challan (and their _file, _accessory tables).
@@ -6,7 +6,7 @@
 -- invoices; tractor, machinery and transfer invoices carry invoice_type, spares' invoice_category).
 -- Receipts (rcp_*): tables/005_receipts.sql.
 
--- Vehicle stock transfers between branches or to another dealer (J11): outward_type ST (tractor),
+-- Vehicle stock transfers between branches or to another dealer: outward_type ST (tractor),
 -- STFM (farm machinery). Allotments and challans are the sales-order area's (sal_allotment,
 -- sal_delivery_challan).
 CREATE TABLE IF NOT EXISTS trn_outward (
@@ -53,7 +53,7 @@ CREATE TABLE IF NOT EXISTS mst_finance_scheme (
 
 -- Document numbers of this area (INV, PINV, STN, STI) are counted in pre_doc_sequence (psl_next_no).
 
--- Lines of a sales invoice (J09) or stock transfer invoice (J11); the invoice: trn_sale_invoice
+-- Lines of a sales invoice or stock transfer invoice; the invoice: trn_sale_invoice
 -- (tables/008_spares.sql).
 CREATE TABLE IF NOT EXISTS trn_sale_invoice_item (
   trn_sale_invoice_item_id INT AUTO_INCREMENT PRIMARY KEY,
@@ -73,7 +73,7 @@ CREATE TABLE IF NOT EXISTS trn_sale_invoice_item (
   KEY (trn_sale_invoice_id)
 );
 
--- Warranty registration coupons (J50)
+-- Warranty registration coupons
 CREATE TABLE trn_warranty_coupon (
   trn_warranty_coupon_id INT AUTO_INCREMENT PRIMARY KEY,
   coupon_no VARCHAR(50) NOT NULL,

@@ -1,4 +1,4 @@
--- Receipts and credit-bill receipts (J14), sales returns (J15).
+-- Receipts and credit-bill receipts, sales returns.
 
 -- Receipts are taken against sales orders (the sales-order area's sal_sales_order, tables/003_salesorders.sql),
 -- sale invoices (trn_sale_invoice: 008_spares.sql) and job card invoices (srv_invoice: 007_jobcards.sql).

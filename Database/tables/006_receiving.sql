@@ -1,5 +1,5 @@
--- Tractor and machinery receiving (J16), pre-delivery inspection (J17), service customers,
--- appointments and service masters (J18).
+-- Tractor and machinery receiving, pre-delivery inspection, service customers,
+-- appointments and service masters.
 -- A tractor or machine (trn_chassis) billed by the OEM to a dealer waits IN_TRANSIT with its OEM
 -- invoice (srv_oem_billing); receiving it (srv_grn) puts it IN_STOCK at the branch and opens its
 -- PDI (srv_pdi, pending). An inbound stock transfer (a trn_outward row of type ST/STFM, seen through

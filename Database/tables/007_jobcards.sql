@@ -1,4 +1,4 @@
--- Service job cards (J19) and service invoices with their receipts (J20).
+-- Service job cards and service invoices with their receipts.
 -- Job card stages (jobcard_status): '1' stage I (opened), '2' stage II (jobs/parts), 'C' closed,
 -- 'P' proforma invoice, 'I' invoiced.
 

@@ -1,4 +1,4 @@
--- Spares tables (jobs J25-J29): orders to the OEM with the OEM's confirmations, invoices and
+-- Spares tables: orders to the OEM with the OEM's confirmations, invoices and
 -- dispatches, spare stock by branch, spare receipts (GRN), counter sales and their invoices,
 -- stock transfers, purchase and sale returns. Job cards (read by the job-card search) belong to
 -- the service area (007_jobcards.sql); stock transfers to the receiving area (006_receiving.sql).
@@ -162,10 +162,10 @@ CREATE TABLE IF NOT EXISTS trn_inward_line (
 -- * spare part invoices (this area): counter sales, sales to dealers (SD) and stock transfers to a
 --   branch (STB) or a dealer (STD); invoice_category and invoice_pay_type are adm_reference_list
 --   ids (invoice_category never NULL), invoice_type NULL, lines in trn_sale_invoice_line;
--- * vehicle invoices (invoices area, J09/J11): invoice_type SALE (tractor), FM (farm machinery) or
+-- * vehicle invoices (invoices area): invoice_type SALE (tractor), FM (farm machinery) or
 --   ST (stock transfer), invoice_category NULL, lines in trn_sale_invoice_item. A sale invoice
 --   points at the sales-order area's sal_sales_order, sal_allotment and sal_delivery_challan; a
---   stock transfer invoice at its transfer (trn_outward). The receipts area (J14/J15) reads
+--   stock transfer invoice at its transfer (trn_outward). The receipts area reads
 --   business, status, is_credit, chasis_no and date_delivered of the vehicle invoices.
 CREATE TABLE IF NOT EXISTS trn_sale_invoice (
   trn_sale_invoice_id INT AUTO_INCREMENT PRIMARY KEY,

@@ -1,4 +1,4 @@
--- Sync area (jobs J30-J33): the masters the mobile app syncs (Sync/Masters, Sync/Masters_New) that no other
+-- Sync area: the masters the mobile app syncs (Sync/Masters, Sync/Masters_New) that no other
 -- area has, product fabs (brochures and videos), product details, user activity, lead scores.
 -- Every master carries is_active and c_time/u_time: a sync returns the rows changed since the app's last sync.
 

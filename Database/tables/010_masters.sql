@@ -1,10 +1,10 @@
--- Chassis master (J42): the chassis records the plant makes live in trn_chassis.
+-- Chassis master: the chassis records the plant makes live in trn_chassis.
 ALTER TABLE trn_chassis
   ADD COLUMN IF NOT EXISTS fuel_id INT,
   ADD COLUMN IF NOT EXISTS key_number VARCHAR(30),
   ADD COLUMN IF NOT EXISTS hsn_code VARCHAR(20);
 
--- Customer connect (J43): tractor owners met in the field, with their tractors, and competitor-brand owners.
+-- Customer connect: tractor owners met in the field, with their tractors, and competitor-brand owners.
 CREATE TABLE IF NOT EXISTS cc_customer_connect (
   customer_connect_id INT AUTO_INCREMENT PRIMARY KEY,
   mobile_number VARCHAR(15) NOT NULL, customer_name VARCHAR(150),
@@ -37,7 +37,7 @@ CREATE TABLE IF NOT EXISTS cc_customer_connect_competitor_brand (
   PRIMARY KEY (customer_connect_competitor_id, brand_id)
 );
 
--- E-invoice dealers (J46): each dealer's login at the e-invoice portal and the company staff over it.
+-- E-invoice dealers: each dealer's login at the e-invoice portal and the company staff over it.
 ALTER TABLE adm_dealer
   ADD COLUMN IF NOT EXISTS einvoice_username VARCHAR(100),
   ADD COLUMN IF NOT EXISTS einvoice_password VARCHAR(200),
@@ -48,7 +48,7 @@ ALTER TABLE adm_dealer
   ADD COLUMN IF NOT EXISTS state_head_id INT,
   ADD COLUMN IF NOT EXISTS zonal_head_id INT;
 
--- Product details (J48): the specification and state-wise price of each tractor variant.
+-- Product details: the specification and state-wise price of each tractor variant.
 CREATE TABLE IF NOT EXISTS mst_product_details (
   id INT AUTO_INCREMENT PRIMARY KEY,
   mst_state_id INT, model VARCHAR(100) NOT NULL, varient_code VARCHAR(30) NOT NULL,
@@ -59,11 +59,11 @@ CREATE TABLE IF NOT EXISTS mst_product_details (
   KEY (varient_code)
 );
 
--- DigiSense (J45): the tokens the telematics service issued.
+-- DigiSense: the tokens the telematics service issued.
 CREATE TABLE IF NOT EXISTS digisense_token (
   id INT AUTO_INCREMENT PRIMARY KEY, token VARCHAR(500) NOT NULL,
   c_time DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP, e_time DATETIME NOT NULL
 );
 
--- Customer consent count (J44): which finance institutions are private banks.
+-- Customer consent count: which finance institutions are private banks.
 ALTER TABLE mst_finance_institution ADD COLUMN IF NOT EXISTS is_private_bank TINYINT(1) NOT NULL DEFAULT 0;

@@ -1,4 +1,4 @@
--- Tractor purchase by dealers from the company (jobs J34-J36): the catalogue tree, the dealer's cart,
+-- Tractor purchase by dealers from the company: the catalogue tree, the dealer's cart,
 -- purchase orders with their lines, the SAP order exchange and the chassis sequence.
 
 -- The catalogue as the app browses it: groups (parent 0), then models (linked to mst_model), whose

@@ -1,4 +1,4 @@
--- Install area (jobs J37-J39): machinery installations (the installations a delivery challan opens in
+-- Install area: machinery installations (the installations a delivery challan opens in
 -- sal_install_process, extended here), their checklists and files; call-centre digital leads (pre_enquiry),
 -- customer complaints and their remarks, the supplier's oil invoice feed (XML oil data); OEM complaints.
 

@@ -1,4 +1,4 @@
--- Warranty area (jobs J21-J24): warranty claims of job cards (tractor and farm machinery) with their labour,
+-- Warranty area: warranty claims of job cards (tractor and farm machinery) with their labour,
 -- parts and files, the claim's tax invoice; packing slips of claimed parts; process LR (lorry receipt)
 -- dispatches of claims and their files; service follow-ups (due, no-show, missed) and their counts;
 -- delivery readiness of allotted tractors and implements; the dealer's e-invoice eligibility.

@@ -1,4 +1,4 @@
--- Data feeds (J40) and billing data (J41). The feeds read what other areas store: customers and tractors
+-- Data feeds and billing data. The feeds read what other areas store: customers and tractors
 -- (001_core.sql), sales orders and delivery challans (003_salesorders.sql), sale invoices (008_spares.sql,
 -- tractor invoices have invoice_category NULL), customer sale returns (005_receipts.sql), job cards and their
 -- invoices (007_jobcards.sql). Only the customer-profile feedback, fetched from the feedback service, is kept here.
