@@ -11,8 +11,8 @@ namespace Zalbevan.CDMS.WebAPI
         /// </summary>
         public static void LoadDealerLogo(int dealerId)
         {
-            ConfigurationRepository _common = new ConfigurationRepository();
-            string dealerlogo = _common.GetDealerLogoFileNameById(dealerId);
+            ConfigurationRepository configurationRepository = new ConfigurationRepository();
+            string dealerlogo = configurationRepository.GetDealerLogoFileNameById(dealerId);
             if (!string.IsNullOrEmpty(dealerlogo))
             {
                  // The host and port are taken from the BaseUrl setting.
@@ -27,9 +27,9 @@ namespace Zalbevan.CDMS.WebAPI
         /// </summary>
         public static void LoadAppConfiguration()
         {
-            ConfigurationRepository _common = new ConfigurationRepository();
+            ConfigurationRepository configurationRepository = new ConfigurationRepository();
             // Always loads the configuration of user 1 for the DMS module.
-            var configData = _common.GetConfigurationByUserIdAsync(1, "DMS");
+            var configData = configurationRepository.GetConfigurationByUserIdAsync(1, "DMS");
             //convert this service method as synchronous
             configData.Wait();
             ConfigurationViewModel configViewModel = configData.Result;

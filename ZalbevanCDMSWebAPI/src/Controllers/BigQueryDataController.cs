@@ -39,26 +39,26 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 {
                     DateTime date = DateTime.Now;
                     var yesterday = date.AddDays(-1).ToString("dd/MM/yyyy");
-                    var customertypes = new CustomerProfile();
-                    customertypes.CustomerId = 0;
-                    customertypes.Zone = "null";
-                    customertypes.State = "null";
-                    customertypes.District = "null";
-                    customertypes.Tehsil = "null";
-                    customertypes.Village = "null";
-                    customertypes.DealerCode = "null";
-                    customertypes.DealerLocation = "null";
-                    customertypes.AreaOffice = "null";
-                    customertypes.TractorSerialNumber = "null";
-                    customertypes.CropName = "null";
-                    customertypes.LandSize = 0;
+                    var placeholderRow = new CustomerProfile();
+                    placeholderRow.CustomerId = 0;
+                    placeholderRow.Zone = "null";
+                    placeholderRow.State = "null";
+                    placeholderRow.District = "null";
+                    placeholderRow.Tehsil = "null";
+                    placeholderRow.Village = "null";
+                    placeholderRow.DealerCode = "null";
+                    placeholderRow.DealerLocation = "null";
+                    placeholderRow.AreaOffice = "null";
+                    placeholderRow.TractorSerialNumber = "null";
+                    placeholderRow.CropName = "null";
+                    placeholderRow.LandSize = 0;
 
-                    customerprofile.Add(customertypes);
+                    customerprofile.Add(placeholderRow);
                 }
-                var sacrMasterCT = XmlConvert.Serialization(XmlConvert.Trim(customerprofile));
-                sacrMasterCT = sacrMasterCT.Replace("CustomerProfile", "Row");
-                sacrMasterCT = XmlConvert.FormatXml(sacrMasterCT);
-                result.Content = new StringContent(sacrMasterCT, Encoding.UTF8, "application/xml");
+                var xmlBody = XmlConvert.Serialization(XmlConvert.Trim(customerprofile));
+                xmlBody = xmlBody.Replace("CustomerProfile", "Row");
+                xmlBody = XmlConvert.FormatXml(xmlBody);
+                result.Content = new StringContent(xmlBody, Encoding.UTF8, "application/xml");
             }
             catch (Exception ex)
             {
@@ -85,26 +85,26 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 {
                     DateTime date = DateTime.Now;
                     var yesterday = date.AddDays(-1).ToString("dd/MM/yyyy");
-                    var customertypes = new CustomerProfile();
-                    customertypes.CustomerId = 0;
-                    customertypes.Zone = "null";
-                    customertypes.State = "null";
-                    customertypes.District = "null";
-                    customertypes.Tehsil = "null";
-                    customertypes.Village = "null";
-                    customertypes.DealerCode = "null";
-                    customertypes.DealerLocation = "null";
-                    customertypes.AreaOffice = "null";
-                    customertypes.TractorSerialNumber = "null";
-                    customertypes.CropName = "null";
-                    customertypes.LandSize = 0;
+                    var placeholderRow = new CustomerProfile();
+                    placeholderRow.CustomerId = 0;
+                    placeholderRow.Zone = "null";
+                    placeholderRow.State = "null";
+                    placeholderRow.District = "null";
+                    placeholderRow.Tehsil = "null";
+                    placeholderRow.Village = "null";
+                    placeholderRow.DealerCode = "null";
+                    placeholderRow.DealerLocation = "null";
+                    placeholderRow.AreaOffice = "null";
+                    placeholderRow.TractorSerialNumber = "null";
+                    placeholderRow.CropName = "null";
+                    placeholderRow.LandSize = 0;
 
-                    customerprofile.Add(customertypes);
+                    customerprofile.Add(placeholderRow);
                 }
-                var sacrMasterCT = XmlConvert.Serialization(XmlConvert.Trim(customerprofile));
-                sacrMasterCT = sacrMasterCT.Replace("CustomerProfile", "Row");
-                sacrMasterCT = XmlConvert.FormatXml(sacrMasterCT);
-                result.Content = new StringContent(sacrMasterCT, Encoding.UTF8, "application/xml");
+                var xmlBody = XmlConvert.Serialization(XmlConvert.Trim(customerprofile));
+                xmlBody = xmlBody.Replace("CustomerProfile", "Row");
+                xmlBody = XmlConvert.FormatXml(xmlBody);
+                result.Content = new StringContent(xmlBody, Encoding.UTF8, "application/xml");
             }
             catch (Exception ex)
             {
@@ -130,27 +130,27 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     DateTime date = DateTime.Now;
                     
                     var yesterday = date.AddDays(-1);
-                    var customertypes = new DeliveryReport();
-                    customertypes.CustomerId = 0;
-                    customertypes.Zone = "null";
-                    customertypes.State = "null";
-                    customertypes.DealerCode = "null";
-                    customertypes.DealerLocation = "null";
-                    customertypes.AreaOffice = "null";
-                    customertypes.TractorSerialNumber = "null";
-                    customertypes.ModelName = "null";
-                    customertypes.HPCategory = "null";
-                    customertypes.DateDelivered = yesterday;
-                    customertypes.PaymentMode = "null";
-                    customertypes.CustomerType = "null";
-                    customertypes.CustomerName = "null";
+                    var placeholderRow = new DeliveryReport();
+                    placeholderRow.CustomerId = 0;
+                    placeholderRow.Zone = "null";
+                    placeholderRow.State = "null";
+                    placeholderRow.DealerCode = "null";
+                    placeholderRow.DealerLocation = "null";
+                    placeholderRow.AreaOffice = "null";
+                    placeholderRow.TractorSerialNumber = "null";
+                    placeholderRow.ModelName = "null";
+                    placeholderRow.HPCategory = "null";
+                    placeholderRow.DateDelivered = yesterday;
+                    placeholderRow.PaymentMode = "null";
+                    placeholderRow.CustomerType = "null";
+                    placeholderRow.CustomerName = "null";
 
-                    deliveryReport.Add(customertypes);
+                    deliveryReport.Add(placeholderRow);
                 }
-                var sacrMasterCT = XmlConvert.Serialization(XmlConvert.Trim(deliveryReport));
-                sacrMasterCT = sacrMasterCT.Replace("DeliveryReport", "Row");
-                sacrMasterCT = XmlConvert.FormatXml(sacrMasterCT);
-                result.Content = new StringContent(sacrMasterCT, Encoding.UTF8, "application/xml");
+                var xmlBody = XmlConvert.Serialization(XmlConvert.Trim(deliveryReport));
+                xmlBody = xmlBody.Replace("DeliveryReport", "Row");
+                xmlBody = XmlConvert.FormatXml(xmlBody);
+                result.Content = new StringContent(xmlBody, Encoding.UTF8, "application/xml");
             }
             catch (Exception ex)
             {
@@ -176,27 +176,27 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     DateTime date = DateTime.Now;
                     
                     var yesterday = date.AddDays(-1);
-                    var customertypes = new DeliveryReport();
-                    customertypes.CustomerId = 0;
-                    customertypes.Zone = "null";
-                    customertypes.State = "null";
-                    customertypes.DealerCode = "null";
-                    customertypes.DealerLocation = "null";
-                    customertypes.AreaOffice = "null";
-                    customertypes.TractorSerialNumber = "null";
-                    customertypes.ModelName = "null";
-                    customertypes.HPCategory = "null";
-                    customertypes.DateDelivered = yesterday;
-                    customertypes.PaymentMode = "null";
-                    customertypes.CustomerType = "null";
-                    customertypes.CustomerName = "null";
+                    var placeholderRow = new DeliveryReport();
+                    placeholderRow.CustomerId = 0;
+                    placeholderRow.Zone = "null";
+                    placeholderRow.State = "null";
+                    placeholderRow.DealerCode = "null";
+                    placeholderRow.DealerLocation = "null";
+                    placeholderRow.AreaOffice = "null";
+                    placeholderRow.TractorSerialNumber = "null";
+                    placeholderRow.ModelName = "null";
+                    placeholderRow.HPCategory = "null";
+                    placeholderRow.DateDelivered = yesterday;
+                    placeholderRow.PaymentMode = "null";
+                    placeholderRow.CustomerType = "null";
+                    placeholderRow.CustomerName = "null";
 
-                    deliveryReport.Add(customertypes);
+                    deliveryReport.Add(placeholderRow);
                 }
-                var sacrMasterCT = XmlConvert.Serialization(XmlConvert.Trim(deliveryReport));
-                sacrMasterCT = sacrMasterCT.Replace("DeliveryReport", "Row");
-                sacrMasterCT = XmlConvert.FormatXml(sacrMasterCT);
-                result.Content = new StringContent(sacrMasterCT, Encoding.UTF8, "application/xml");
+                var xmlBody = XmlConvert.Serialization(XmlConvert.Trim(deliveryReport));
+                xmlBody = xmlBody.Replace("DeliveryReport", "Row");
+                xmlBody = XmlConvert.FormatXml(xmlBody);
+                result.Content = new StringContent(xmlBody, Encoding.UTF8, "application/xml");
             }
             catch (Exception ex)
             {
@@ -222,27 +222,27 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     DateTime date = DateTime.Now;
                     
                     var yesterday = date.AddDays(-1);
-                    var customertypes = new DeliveryReport();
-                    customertypes.CustomerId = 0;
-                    customertypes.Zone = "null";
-                    customertypes.State = "null";
-                    customertypes.DealerCode = "null";
-                    customertypes.DealerLocation = "null";
-                    customertypes.AreaOffice = "null";
-                    customertypes.TractorSerialNumber = "null";
-                    customertypes.ModelName = "null";
-                    customertypes.HPCategory = "null";
-                    customertypes.DateDelivered = yesterday;
-                    customertypes.PaymentMode = "null";
-                    customertypes.CustomerType = "null";
-                    customertypes.CustomerName = "null";
+                    var placeholderRow = new DeliveryReport();
+                    placeholderRow.CustomerId = 0;
+                    placeholderRow.Zone = "null";
+                    placeholderRow.State = "null";
+                    placeholderRow.DealerCode = "null";
+                    placeholderRow.DealerLocation = "null";
+                    placeholderRow.AreaOffice = "null";
+                    placeholderRow.TractorSerialNumber = "null";
+                    placeholderRow.ModelName = "null";
+                    placeholderRow.HPCategory = "null";
+                    placeholderRow.DateDelivered = yesterday;
+                    placeholderRow.PaymentMode = "null";
+                    placeholderRow.CustomerType = "null";
+                    placeholderRow.CustomerName = "null";
 
-                    deliveryReport.Add(customertypes);
+                    deliveryReport.Add(placeholderRow);
                 }
-                var sacrMasterCT = XmlConvert.Serialization(XmlConvert.Trim(deliveryReport));
-                sacrMasterCT = sacrMasterCT.Replace("DeliveryReport", "Row");
-                sacrMasterCT = XmlConvert.FormatXml(sacrMasterCT);
-                result.Content = new StringContent(sacrMasterCT, Encoding.UTF8, "application/xml");
+                var xmlBody = XmlConvert.Serialization(XmlConvert.Trim(deliveryReport));
+                xmlBody = xmlBody.Replace("DeliveryReport", "Row");
+                xmlBody = XmlConvert.FormatXml(xmlBody);
+                result.Content = new StringContent(xmlBody, Encoding.UTF8, "application/xml");
             }
             catch (Exception ex)
             {
@@ -267,24 +267,24 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 {
                     DateTime date = DateTime.Now;
                     var yesterday = date.AddDays(-1);
-                    var customertypes = new JobcardReport();
-                    customertypes.CustomerId = 0;
-                    customertypes.JobcardId = 0;
-                    customertypes.ChasisNumber = "null";
-                    customertypes.CreationDate = yesterday;
-                    customertypes.CloseDate = yesterday;
-                    customertypes.AreaOffice = "null";
-                    customertypes.ServiceHours = 0;
-                    customertypes.EstimatedCost =0;
-                    customertypes.SparesAmount = 0;
-                    customertypes.TotalInvoicedToCustomer = 0;
+                    var placeholderRow = new JobcardReport();
+                    placeholderRow.CustomerId = 0;
+                    placeholderRow.JobcardId = 0;
+                    placeholderRow.ChasisNumber = "null";
+                    placeholderRow.CreationDate = yesterday;
+                    placeholderRow.CloseDate = yesterday;
+                    placeholderRow.AreaOffice = "null";
+                    placeholderRow.ServiceHours = 0;
+                    placeholderRow.EstimatedCost =0;
+                    placeholderRow.SparesAmount = 0;
+                    placeholderRow.TotalInvoicedToCustomer = 0;
 
-                    jobcardReport.Add(customertypes);
+                    jobcardReport.Add(placeholderRow);
                 }
-                var sacrMasterCT = XmlConvert.Serialization(XmlConvert.Trim(jobcardReport));
-                sacrMasterCT = sacrMasterCT.Replace("JobcardReport", "Row");
-                sacrMasterCT = XmlConvert.FormatXml(sacrMasterCT);
-                result.Content = new StringContent(sacrMasterCT, Encoding.UTF8, "application/xml");
+                var xmlBody = XmlConvert.Serialization(XmlConvert.Trim(jobcardReport));
+                xmlBody = xmlBody.Replace("JobcardReport", "Row");
+                xmlBody = XmlConvert.FormatXml(xmlBody);
+                result.Content = new StringContent(xmlBody, Encoding.UTF8, "application/xml");
             }
             catch (Exception ex)
             {
@@ -309,24 +309,24 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 {
                     DateTime date = DateTime.Now;
                     var yesterday = date.AddDays(-1);
-                    var customertypes = new JobcardReport();
-                    customertypes.CustomerId = 0;
-                    customertypes.JobcardId = 0;
-                    customertypes.ChasisNumber = "null";
-                    customertypes.CreationDate = yesterday;
-                    customertypes.CloseDate = yesterday;
-                    customertypes.InvoicedDate = yesterday;
-                    customertypes.AreaOffice = "null";
-                    customertypes.ServiceHours = 0;
-                    customertypes.EstimatedCost =0;
-                    customertypes.SparesAmount = 0;
-                    customertypes.TotalInvoicedToCustomer = 0;
+                    var placeholderRow = new JobcardReport();
+                    placeholderRow.CustomerId = 0;
+                    placeholderRow.JobcardId = 0;
+                    placeholderRow.ChasisNumber = "null";
+                    placeholderRow.CreationDate = yesterday;
+                    placeholderRow.CloseDate = yesterday;
+                    placeholderRow.InvoicedDate = yesterday;
+                    placeholderRow.AreaOffice = "null";
+                    placeholderRow.ServiceHours = 0;
+                    placeholderRow.EstimatedCost =0;
+                    placeholderRow.SparesAmount = 0;
+                    placeholderRow.TotalInvoicedToCustomer = 0;
 
-                    jobcardReportResponse.JobcardReports.Add(customertypes);
+                    jobcardReportResponse.JobcardReports.Add(placeholderRow);
                 }
-                var sacrMasterCT = XmlConvert.Serialization(jobcardReportResponse);
-                sacrMasterCT = XmlConvert.FormatXml(sacrMasterCT);
-                result.Content = new StringContent(sacrMasterCT, Encoding.UTF8, "application/xml");
+                var xmlBody = XmlConvert.Serialization(jobcardReportResponse);
+                xmlBody = XmlConvert.FormatXml(xmlBody);
+                result.Content = new StringContent(xmlBody, Encoding.UTF8, "application/xml");
             }
             catch (Exception ex)
             {
@@ -351,24 +351,24 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 {
                     DateTime date = DateTime.Now;
                     var yesterday = date.AddDays(-1);
-                    var customertypes = new JobcardReport();
-                    customertypes.CustomerId = 0;
-                    customertypes.JobcardId = 0;
-                    customertypes.ChasisNumber = "null";
-                    customertypes.CreationDate = yesterday;
-                    customertypes.CloseDate = yesterday;
-                    customertypes.InvoicedDate = yesterday;
-                    customertypes.AreaOffice = "null";
-                    customertypes.ServiceHours = 0;
-                    customertypes.EstimatedCost =0;
-                    customertypes.SparesAmount = 0;
-                    customertypes.TotalInvoicedToCustomer = 0;
+                    var placeholderRow = new JobcardReport();
+                    placeholderRow.CustomerId = 0;
+                    placeholderRow.JobcardId = 0;
+                    placeholderRow.ChasisNumber = "null";
+                    placeholderRow.CreationDate = yesterday;
+                    placeholderRow.CloseDate = yesterday;
+                    placeholderRow.InvoicedDate = yesterday;
+                    placeholderRow.AreaOffice = "null";
+                    placeholderRow.ServiceHours = 0;
+                    placeholderRow.EstimatedCost =0;
+                    placeholderRow.SparesAmount = 0;
+                    placeholderRow.TotalInvoicedToCustomer = 0;
 
-                    jobcardReportResponse.JobcardReports.Add(customertypes);
+                    jobcardReportResponse.JobcardReports.Add(placeholderRow);
                 }
-                var sacrMasterCT = XmlConvert.Serialization(jobcardReportResponse);
-                sacrMasterCT = XmlConvert.FormatXml(sacrMasterCT);
-                result.Content = new StringContent(sacrMasterCT, Encoding.UTF8, "application/xml");
+                var xmlBody = XmlConvert.Serialization(jobcardReportResponse);
+                xmlBody = XmlConvert.FormatXml(xmlBody);
+                result.Content = new StringContent(xmlBody, Encoding.UTF8, "application/xml");
             }
             catch (Exception ex)
             {
@@ -417,10 +417,10 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
 
                     customerprofilefeedback.Add(customerfeedbacks);
                 }
-                var sacrMasterCT = XmlConvert.Serialization(XmlConvert.Trim(customerprofilefeedback));
-                sacrMasterCT = sacrMasterCT.Replace("CustomerProfileFeedback", "Row");
-                sacrMasterCT = XmlConvert.FormatXml(sacrMasterCT);
-                result.Content = new StringContent(sacrMasterCT, Encoding.UTF8, "application/xml");
+                var xmlBody = XmlConvert.Serialization(XmlConvert.Trim(customerprofilefeedback));
+                xmlBody = xmlBody.Replace("CustomerProfileFeedback", "Row");
+                xmlBody = XmlConvert.FormatXml(xmlBody);
+                result.Content = new StringContent(xmlBody, Encoding.UTF8, "application/xml");
             }
             catch (Exception ex)
             {

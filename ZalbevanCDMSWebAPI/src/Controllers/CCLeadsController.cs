@@ -222,10 +222,10 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 {
                     foreach (string val in provider.FormData.GetValues(key))
                     {
-                        int result12 = 0;
+                        int parsedComplaintId = 0;
                         if (key.ToUpper() == "COMPLAINTID")
                         {
-                            ComplaintID = int.TryParse(val, out result12) ? Convert.ToInt32(val) : 0;
+                            ComplaintID = int.TryParse(val, out parsedComplaintId) ? parsedComplaintId : 0;
                         }
                         if (key.ToUpper() == "RESPONSE")
                         {
@@ -338,10 +338,10 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 {
                     foreach (string val in provider.FormData.GetValues(key))
                     {
-                        int result12 = 0;
+                        int parsedComplaintId = 0;
                         if (key.ToUpper() == "COMPLAINTID")
                         {
-                            ComplaintID = int.TryParse(val, out result12) ? Convert.ToInt32(val) : 0;
+                            ComplaintID = int.TryParse(val, out parsedComplaintId) ? parsedComplaintId : 0;
                         }
                         if (key.ToUpper() == "RESPONSE")
                         {

@@ -21,8 +21,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
         [Route("GetCount")]
         public CountModel GetCount(GetCountRequest getCountRequest)
         {
-            var result = _customerConsentService.GetCount(getCountRequest);
-            return result;
+            return _customerConsentService.GetCount(getCountRequest);
         }
     }
 }

@@ -257,11 +257,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    string strMExcp = Convert.ToString(httpRequest.Form["install"]);
+                    string installJson = Convert.ToString(httpRequest.Form["install"]);
 
                     JavaScriptSerializer serializer = new JavaScriptSerializer();
 
-                    var req = serializer.Deserialize<M_Install_Process_File_Request>(strMExcp);
+                    var req = serializer.Deserialize<M_Install_Process_File_Request>(installJson);
 
                     string validFile = FileUploadHelper.ValidateFile(HttpContext.Current, Common.ImageExtensions(), Common.ImageSizeLimit, Common.ImageSizeLimitText);
 
@@ -549,11 +549,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    string strMExcp = Convert.ToString(httpRequest.Form["install"]);
+                    string installJson = Convert.ToString(httpRequest.Form["install"]);
 
                     JavaScriptSerializer serializer = new JavaScriptSerializer();
 
-                    var req = serializer.Deserialize<M_Install_Process_File_Request>(strMExcp);
+                    var req = serializer.Deserialize<M_Install_Process_File_Request>(installJson);
 
                     string validFile = FileUploadHelper.ValidateFile(HttpContext.Current, Common.ImageExtensions(), Common.ImageSizeLimit, Common.ImageSizeLimitText);
 
@@ -792,11 +792,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    string strMExcp = Convert.ToString(httpRequest.Form["install"]);
+                    string installJson = Convert.ToString(httpRequest.Form["install"]);
 
                     JavaScriptSerializer serializer = new JavaScriptSerializer();
 
-                    var req = serializer.Deserialize<M_Install_Process_File_Request>(strMExcp);
+                    var req = serializer.Deserialize<M_Install_Process_File_Request>(installJson);
 
                     string validFile = FileUploadHelper.ValidateFile(HttpContext.Current, Common.ImageExtensions(), Common.ImageSizeLimit, Common.ImageSizeLimitText);
 

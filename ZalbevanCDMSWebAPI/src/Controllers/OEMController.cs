@@ -278,30 +278,30 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             {
                 using (XLWorkbook wb = new XLWorkbook())
                 {
-                    var sht1 = wb.Worksheets.Add(pt, "OEMComplaint");
-                    sht1.Row(1).InsertRowsAbove(1);
-                    sht1.Range("A1").Value = "OEM Complaint Report";
-                    sht1.Range("A1").Style.Font.FontSize = 18;
-                    sht1.Range("A1").Style.Font.Bold = true;
-                    sht1.Range("A1").Style.Font.FontColor = XLColor.White;
-                    sht1.Range("A1:L1").Style.Fill.BackgroundColor = XLColor.FromArgb(0, 176, 80);
+                    var sheet = wb.Worksheets.Add(pt, "OEMComplaint");
+                    sheet.Row(1).InsertRowsAbove(1);
+                    sheet.Range("A1").Value = "OEM Complaint Report";
+                    sheet.Range("A1").Style.Font.FontSize = 18;
+                    sheet.Range("A1").Style.Font.Bold = true;
+                    sheet.Range("A1").Style.Font.FontColor = XLColor.White;
+                    sheet.Range("A1:L1").Style.Fill.BackgroundColor = XLColor.FromArgb(0, 176, 80);
 
-                    sht1.Range("A1").Style.Alignment.Horizontal = XLAlignmentHorizontalValues.Left;
-                    sht1.Range("A1").Style.Alignment.Horizontal = XLAlignmentHorizontalValues.Center;
-                    sht1.Range("A1:L1").Row(1).Merge();
+                    sheet.Range("A1").Style.Alignment.Horizontal = XLAlignmentHorizontalValues.Left;
+                    sheet.Range("A1").Style.Alignment.Horizontal = XLAlignmentHorizontalValues.Center;
+                    sheet.Range("A1:L1").Row(1).Merge();
 
-                    sht1.Column("A").AdjustToContents();
-                    sht1.Column("B").AdjustToContents();
-                    sht1.Column("C").AdjustToContents();
-                    sht1.Column("D").AdjustToContents();
-                    sht1.Column("E").AdjustToContents();
-                    sht1.Column("F").AdjustToContents();
-                    sht1.Column("G").AdjustToContents();
-                    sht1.Column("H").AdjustToContents();
-                    sht1.Column("I").AdjustToContents();
-                    sht1.Column("J").AdjustToContents();
-                    sht1.Column("K").AdjustToContents();
-                    sht1.Column("L").AdjustToContents();
+                    sheet.Column("A").AdjustToContents();
+                    sheet.Column("B").AdjustToContents();
+                    sheet.Column("C").AdjustToContents();
+                    sheet.Column("D").AdjustToContents();
+                    sheet.Column("E").AdjustToContents();
+                    sheet.Column("F").AdjustToContents();
+                    sheet.Column("G").AdjustToContents();
+                    sheet.Column("H").AdjustToContents();
+                    sheet.Column("I").AdjustToContents();
+                    sheet.Column("J").AdjustToContents();
+                    sheet.Column("K").AdjustToContents();
+                    sheet.Column("L").AdjustToContents();
 
 
 
@@ -393,7 +393,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             string mailBody = "";
             string pdf_save_path = "~/" + Common.Common.OEMComplaintReportPath;
             string innerHtml = string.Empty;
-            string virtualhmi = Common.Common.GetOEMPdfReportUrl();
+            string pdfReportBaseUrl = Common.Common.GetOEMPdfReportUrl();
             try
             {
                 if (req != null)
@@ -444,11 +444,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         pdf_name = string.Format("{0}_{1}.pdf", Common.Common.AlphaNumericOnly(resultPdf.ChassisNumber), Common.Common.AlphaNumericOnly(resultPdf.ComplaintNo));
                         if (File.Exists(HttpContext.Current.Server.MapPath(pdf_save_path) + pdf_name) && !isnew)
                         {
-                            path = virtualhmi + pdf_name;
+                            path = pdfReportBaseUrl + pdf_name;
                         }
                         else
                         {
-                            path = FileUploadHelper.SaveHTMLtoPDF(innerHtml, pdf_save_path, pdf_name, virtualhmi);
+                            path = FileUploadHelper.SaveHTMLtoPDF(innerHtml, pdf_save_path, pdf_name, pdfReportBaseUrl);
 
                             if (!string.IsNullOrEmpty(path))
                             {

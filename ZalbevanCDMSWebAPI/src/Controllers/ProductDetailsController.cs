@@ -14,10 +14,10 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
     public class ProductDetailsController : ApiController
     {
         private static readonly log4net.ILog log = log4net.LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
-        private readonly IProductDetailsService _ServiceManagementService;
-        public ProductDetailsController(IProductDetailsService ServiceManagementService)
+        private readonly IProductDetailsService _productDetailsService;
+        public ProductDetailsController(IProductDetailsService productDetailsService)
         {
-            _ServiceManagementService = ServiceManagementService;
+            _productDetailsService = productDetailsService;
         }
 
         #region Get Method
@@ -28,7 +28,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
         {
             log.Info("GetVariants START");
             int returnval = 0;
-            VariantDetails ResponseData = _ServiceManagementService.GetDetails(req, dealerid, ref returnval);
+            VariantDetails ResponseData = _productDetailsService.GetDetails(req, dealerid, ref returnval);
             ResponseWithData Result = new ResponseWithData();
             // A positive status alone is not enough; a null result with a positive status falls
             // through to the branches below and, unless the status is 200, ends as the generic
@@ -66,7 +66,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
         {
             log.Info("GetVariants START");
             int returnval = 0;
-            VariantList ResponseData = _ServiceManagementService.GetVariant(req, ref returnval);
+            VariantList ResponseData = _productDetailsService.GetVariant(req, ref returnval);
             ResponseWithData Result = new ResponseWithData();
             // Unlike the details endpoint, ResponseData itself is dereferenced here, so a null
             // list from the service throws instead of giving a fail response.

@@ -359,7 +359,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                                     {
                                         if (objMessage.SMS_Text != null)
                                         {
-                                            objMessage.SMS_Text = objMessage.SMS_Text.Replace("{0}", !string.IsNullOrEmpty(dc.CustomerName) ? dc.CustomerName : "Customer").Replace("{1}", Common.Common.Cust_App_Android_Link).Replace("{2}", Common.Common.Cust_App_iOS_Link).ToString();
+                                            objMessage.SMS_Text = objMessage.SMS_Text.Replace("{0}", !string.IsNullOrEmpty(dc.CustomerName) ? dc.CustomerName : "Customer").Replace("{1}", Common.Common.Cust_App_Android_Link).Replace("{2}", Common.Common.Cust_App_iOS_Link);
 
                                             Thread thread = new Thread(() =>
                                             {

@@ -137,8 +137,8 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 {
                     string msg = string.Empty;
                     string emailId = string.Empty;
-                    string Invoiceno = string.Empty;
-                    byte[] pdfBytes = GetInvoicePDFBytes(req, ref msg, ref emailId, ref Invoiceno);
+                    string pdfName = string.Empty;
+                    byte[] pdfBytes = GetInvoicePDFBytes(req, ref msg, ref emailId, ref pdfName);
                     
                     if (pdfBytes != null && pdfBytes.Length > 0)
                     {
@@ -185,8 +185,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         string accessoryString = string.Empty;
                         string miscString = string.Empty;
                         string hsnSacString = string.Empty;
-                        int dealerId = req.DealerId;
-                        string dealerLogoFileName = _configurationService.GetDealerLogoFileNameById(dealerId);
+                        string dealerLogoFileName = _configurationService.GetDealerLogoFileNameById(req.DealerId);
                         string dealerLogoSrc = string.Empty;
                         if (!string.IsNullOrEmpty(dealerLogoFileName))
                         {

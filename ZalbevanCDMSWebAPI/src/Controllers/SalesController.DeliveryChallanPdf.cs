@@ -86,8 +86,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         string html_body = File.ReadAllText(HttpContext.Current.Server.MapPath(Zalbevan.CDMS.Common.Common.DeliveryChallanHtmlPath));
                         string html_mtrl_rows = string.Empty;
                         string html_oe_rows = string.Empty;
-                        int dealer_id = req.DealerId;
-                        string logo_fileName = _configurationService.GetDealerLogoFileNameById(dealer_id);
+                        string logo_fileName = _configurationService.GetDealerLogoFileNameById(req.DealerId);
                         string dealer_logo_src = string.Empty;
 
                         if (!string.IsNullOrEmpty(logo_fileName))

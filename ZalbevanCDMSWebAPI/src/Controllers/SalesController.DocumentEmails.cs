@@ -590,9 +590,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     {
                         string htmlCode = System.IO.File.ReadAllText(System.Web.HttpContext.Current.Server.MapPath(Common.Common.SaleOrderHtmlPath));
 
-                        // The logo is looked up by DealerId, which is stored in branchId here.
-                        int branchId = req.DealerId;
-                        string fileName = _configurationService.GetDealerLogoFileNameById(branchId);
+                        string fileName = _configurationService.GetDealerLogoFileNameById(req.DealerId);
                         // When no logo file name is found, the logo stays empty for this request.
                         string dealerLogoSrc = string.Empty;
                         if (!string.IsNullOrEmpty(fileName))

@@ -35,8 +35,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         string accessories = string.Empty;
                         string miscs = string.Empty;
                         string hsnsacs = string.Empty;
-                    int dealerID = req.DealerId;
-                    string logoFileName = _configurationService.GetDealerLogoFileNameById(dealerID);
+                    string logoFileName = _configurationService.GetDealerLogoFileNameById(req.DealerId);
                     string dealerLogoSrc = string.Empty;
 
                     if (!string.IsNullOrEmpty(logoFileName))
@@ -342,8 +341,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     M_SalesCertificate_Details data = _SalesService.GeSalesCertificateDetails(req, ref output, ref pdf_name, ref email);
                     if (output > 0 && data != null)
                     {
-                         int dealerID = req.DealerId;
-                         string logoFileName = _configurationService.GetDealerLogoFileNameById(dealerID);
+                         string logoFileName = _configurationService.GetDealerLogoFileNameById(req.DealerId);
                          string dealerLogoSrc = string.Empty;
 
                          if (!string.IsNullOrEmpty(logoFileName))

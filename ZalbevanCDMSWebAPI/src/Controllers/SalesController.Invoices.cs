@@ -316,17 +316,17 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             {
                 if (req != null && req.UserId > 0 && req.CompanyId > 0 && req.DealerId > 0 && req.SaleInvoiceId > 0)
                 {
-                    string invoiceUrl = string.Empty;
-                    string certificateUrl = string.Empty;
+                    string invoiceMessage = string.Empty;
+                    string certificateMessage = string.Empty;
                     string invoiceEmail = string.Empty;
                     string invoicePath = string.Empty;
                     string certificateEmail = string.Empty;
                     string certificatePath = string.Empty;
 
-                    GetInvoicePDFUrl(req, ref invoiceUrl, ref invoiceEmail, ref invoicePath);
-                    GetCertificatePDFUrl(req, ref certificateUrl, ref certificateEmail, ref certificatePath);
+                    GetInvoicePDFUrl(req, ref invoiceMessage, ref invoiceEmail, ref invoicePath);
+                    GetCertificatePDFUrl(req, ref certificateMessage, ref certificateEmail, ref certificatePath);
 
-                    if (string.IsNullOrEmpty(invoiceUrl) && !string.IsNullOrEmpty(invoicePath) && string.IsNullOrEmpty(certificateUrl) && !string.IsNullOrEmpty(certificatePath) && !string.IsNullOrEmpty(invoiceEmail))
+                    if (string.IsNullOrEmpty(invoiceMessage) && !string.IsNullOrEmpty(invoicePath) && string.IsNullOrEmpty(certificateMessage) && !string.IsNullOrEmpty(certificatePath) && !string.IsNullOrEmpty(invoiceEmail))
                     {
                         invoicePath = System.Web.HttpContext.Current.Server.MapPath(string.Format(Common.Common.SalesInvoiceSavePath, req.CompanyId, req.DealerId) + invoicePath);
                         certificatePath = System.Web.HttpContext.Current.Server.MapPath(string.Format(Common.Common.SalesCertificateSavePath, req.CompanyId, req.DealerId) + certificatePath);
@@ -352,13 +352,13 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         thMail.Start();
                         r.Type = Common.Common.SuccessResponse;
                     }
-                    else if (!string.IsNullOrEmpty(invoiceUrl))
+                    else if (!string.IsNullOrEmpty(invoiceMessage))
                     {
-                        r.Type = invoiceUrl;
+                        r.Type = invoiceMessage;
                     }
-                    else if (!string.IsNullOrEmpty(certificateUrl))
+                    else if (!string.IsNullOrEmpty(certificateMessage))
                     {
-                        r.Type = certificateUrl;
+                        r.Type = certificateMessage;
                     }
                     else if (string.IsNullOrEmpty(invoicePath))
                     {

@@ -365,7 +365,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                                     var objMessage = _AccountService.FetchSMS_DLT("DCSMS_APP");
                                     if (objMessage != null && objMessage.SMS_Text != null)
                                     {
-                                        objMessage.SMS_Text = objMessage.SMS_Text.Replace("{0}", !string.IsNullOrEmpty(objResult.CustomerName) ? objResult.CustomerName : "Customer").Replace("{1}", Common.Common.Cust_App_Android_Link).Replace("{2}", Common.Common.Cust_App_iOS_Link).ToString();
+                                        objMessage.SMS_Text = objMessage.SMS_Text.Replace("{0}", !string.IsNullOrEmpty(objResult.CustomerName) ? objResult.CustomerName : "Customer").Replace("{1}", Common.Common.Cust_App_Android_Link).Replace("{2}", Common.Common.Cust_App_iOS_Link);
                                         Thread oThread = new Thread(delegate ()
                                         {
                                             Common.Common.SendSMS_DLT(objResult.CustomerContactNo, objMessage.SMS_Text, "1");

@@ -44,8 +44,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
 
                         string matStr = string.Empty;
                         string oeStr = string.Empty;
-                        int dealerId = req.DealerId;
-                        string logoName = _configurationService.GetDealerLogoFileNameById(dealerId);
+                        string logoName = _configurationService.GetDealerLogoFileNameById(req.DealerId);
                         string dealerLogoSrc = string.Empty;
                         if (!string.IsNullOrEmpty(logoName))
                         {

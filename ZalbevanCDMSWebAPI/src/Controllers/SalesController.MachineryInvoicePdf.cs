@@ -41,7 +41,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 {
                     string invTxt = string.Empty;
                     string certTxt = string.Empty;
-                    string serverInvPath = string.Empty;
+                    string invoiceEmail = string.Empty;
                     string certEmail = string.Empty;
                     string serverInvPdfName = string.Empty;
                     string serverInvPdfPath = string.Empty;
@@ -50,7 +50,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     // return values, so the checks below inspect those outputs and not what the
                     // calls return. The second out argument of GetInvoicePDFUrl is used as the
                     // recipient address for the mail.
-                    GetInvoicePDFUrl(req, ref invTxt, ref serverInvPath, ref serverInvPdfName);
+                    GetInvoicePDFUrl(req, ref invTxt, ref invoiceEmail, ref serverInvPdfName);
                     GetCertificatePDFUrl(req, ref certTxt, ref certEmail, ref serverCertPdfPath);
 
                     // The mail is sent only when neither helper left a message, both PDF file
@@ -58,7 +58,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     // through to the branches below, which are checked in order: invoice message
                     // first, then certificate message, then the invoice file name, then the
                     // certificate file name, and finally the address.
-                    if (string.IsNullOrEmpty(invTxt) && !string.IsNullOrEmpty(serverInvPdfName) && string.IsNullOrEmpty(certTxt) && !string.IsNullOrEmpty(serverCertPdfPath) && !string.IsNullOrEmpty(serverInvPath))
+                    if (string.IsNullOrEmpty(invTxt) && !string.IsNullOrEmpty(serverInvPdfName) && string.IsNullOrEmpty(certTxt) && !string.IsNullOrEmpty(serverCertPdfPath) && !string.IsNullOrEmpty(invoiceEmail))
                     {
                         // The helper returns only a file name. MapPath turns the company/dealer
                         // save folder plus that name into a physical path, because the attachment
@@ -75,7 +75,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
 
                         ArrayList al = new ArrayList();
                         string[] mailTo = null;
-                        al.Add(serverInvPath);
+                        al.Add(invoiceEmail);
                         // The ArrayList is converted to string[] because SendHtmlMail takes
                         // arrays. There is exactly one recipient, the dealer address returned for
                         // the invoice.

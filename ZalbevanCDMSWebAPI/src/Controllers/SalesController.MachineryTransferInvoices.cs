@@ -293,8 +293,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                             HttpWebRequest WReq = (HttpWebRequest)WebRequest.Create(sb.ToString());
                             WebResponse Wres = WReq.GetResponse();
                             System.IO.StreamReader sr = new System.IO.StreamReader(Wres.GetResponseStream());
-                            string data = sr.ReadToEnd();
-                            return data;
+                            return sr.ReadToEnd();
                         }
                     }
                     catch (Exception)

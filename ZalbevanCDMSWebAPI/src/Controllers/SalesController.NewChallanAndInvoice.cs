@@ -82,7 +82,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                                         var objMessage = _AccountService.FetchSMS_DLT("DCSMS_APP");
                                         if (objMessage != null && objMessage.SMS_Text != null)
                                          {
-                                            objMessage.SMS_Text = objMessage.SMS_Text.Replace("{0}", !string.IsNullOrEmpty(dc.CustomerName) ? dc.CustomerName : "Customer").Replace("{1}", Common.Common.Cust_App_Android_Link).Replace("{2}", Common.Common.Cust_App_iOS_Link).ToString();
+                                            objMessage.SMS_Text = objMessage.SMS_Text.Replace("{0}", !string.IsNullOrEmpty(dc.CustomerName) ? dc.CustomerName : "Customer").Replace("{1}", Common.Common.Cust_App_Android_Link).Replace("{2}", Common.Common.Cust_App_iOS_Link);
                                              Thread th = new Thread(() => Common.Common.SendSMS_DLT(dc.CustomerContactNo, objMessage.SMS_Text, "1"));
                                              th.Start();
                                          }
@@ -259,7 +259,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                                             var objMessage = _AccountService.FetchSMS_DLT("DCSMS_APP");
                                             if (objMessage != null && objMessage.SMS_Text != null)
                                             {
-                                            objMessage.SMS_Text = objMessage.SMS_Text.Replace("{0}", !string.IsNullOrEmpty(dc.CustomerName) ? dc.CustomerName : "Customer").Replace("{1}", Common.Common.Cust_App_Android_Link).Replace("{2}", Common.Common.Cust_App_iOS_Link).ToString();
+                                            objMessage.SMS_Text = objMessage.SMS_Text.Replace("{0}", !string.IsNullOrEmpty(dc.CustomerName) ? dc.CustomerName : "Customer").Replace("{1}", Common.Common.Cust_App_Android_Link).Replace("{2}", Common.Common.Cust_App_iOS_Link);
                                                 Thread th = new Thread(() => Common.Common.SendSMS_DLT(dc.CustomerContactNo, objMessage.SMS_Text, "1"));
                                                 th.Start();
                                             }

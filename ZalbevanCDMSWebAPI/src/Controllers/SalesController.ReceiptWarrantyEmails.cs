@@ -145,14 +145,12 @@ Best regards,
                         string htmlContent = System.IO.File.ReadAllText(
                             HttpContext.Current.Server.MapPath("~/Content/Html/final_payment_receipt.html"));
 
-                        int id = req.DealerId;
-                        string storedFileName = _configurationService.GetDealerLogoFileNameById(id);
+                        string storedFileName = _configurationService.GetDealerLogoFileNameById(req.DealerId);
                         string dealerLogoSrc = string.Empty;
                         ConfigurationLoader.LoadAppConfiguration();
                         if (!string.IsNullOrEmpty(storedFileName))
                         {
-                            string relativePath = $"{ConfigurationManager.AppSettings["BaseUrl"]}/Content/DealerLogo/{storedFileName}";
-                            dealerLogoSrc = relativePath;
+                            dealerLogoSrc = $"{ConfigurationManager.AppSettings["BaseUrl"]}/Content/DealerLogo/{storedFileName}";
 
                         }
                         FileLogger("genmrating file start");

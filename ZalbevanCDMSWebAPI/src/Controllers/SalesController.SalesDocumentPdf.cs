@@ -478,8 +478,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
 
                 ConfigurationLoader.LoadAppConfiguration();
 
-                int dealerId = req.DealerId;
-                string dealerLogoimgPath = _configurationService.GetDealerLogoFileNameById(dealerId);
+                string dealerLogoimgPath = _configurationService.GetDealerLogoFileNameById(req.DealerId);
 
                 string dealerLogoSrc = string.Empty;
                 if (!string.IsNullOrEmpty(dealerLogoimgPath))
@@ -576,9 +575,9 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 {
 
                     string messageText = string.Empty;
-                    string billingName = string.Empty;
+                    string email = string.Empty;
                  
-                    byte[] pdfBytes = GetDCPDFBytes(req, ref messageText, ref billingName);
+                    byte[] pdfBytes = GetDCPDFBytes(req, ref messageText, ref email);
                     if (pdfBytes != null && pdfBytes.Length > 0 )
                     {
                         response.Message = Common.Common.SuccessResponse;

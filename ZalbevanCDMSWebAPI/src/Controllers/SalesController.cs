@@ -228,8 +228,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         string emailerLogo = string.Empty;
                         string dealerLogo = string.Empty;
 
-                        int dealerId = req.DealerId;
-                        string fileName = _configurationService.GetDealerLogoFileNameById(dealerId);
+                        string fileName = _configurationService.GetDealerLogoFileNameById(req.DealerId);
                         if (!string.IsNullOrEmpty(fileName))
                         {
                             dealerLogo = ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + fileName;

@@ -20,17 +20,17 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
         private readonly ISalesReturnService _SalesReturnService;
         private static readonly log4net.ILog log = log4net.LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
 
-        public SalesReturnController(ISalesReturnService SalesService)
+        public SalesReturnController(ISalesReturnService salesReturnService)
         {
-            _SalesReturnService = SalesService;
+            _SalesReturnService = salesReturnService;
         }
         [HttpPost]
         [ResponseType(typeof(Response))]
         [Route("GetChasisForReturn")]
         public Response GetChasisForReturn(SalesReturnRequest req)
         {
-            Response isValidResponse = new Response();
-            isValidResponse.Text = "";
+            Response response = new Response();
+            response.Text = "";
             try
             {
                 if (req != null && req.UserId > 0 && req.CompanyId > 0 && req.DealerId > 0)
@@ -39,49 +39,49 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     var lstDetails = _SalesReturnService.GetSalesReturnChasis(req, ref Code);
                     if (Code > 0 && lstDetails != null)
                     {
-                        isValidResponse.Type = Common.Common.SuccessResponse;
+                        response.Type = Common.Common.SuccessResponse;
                         var ser = new JavaScriptSerializer();
                         ser.MaxJsonLength = int.MaxValue;
-                        isValidResponse.Text = ser.Serialize(lstDetails);
+                        response.Text = ser.Serialize(lstDetails);
                     }
                     else if (Code == -99)
                     {
 
-                        isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Error, Common.ResponseMessage.ErrorOccured);
+                        response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Error, Common.ResponseMessage.ErrorOccured);
                     }
                     else if (Code == -1)
                     {
-                        isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.InvalidUser);
+                        response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.InvalidUser);
                     }
                     else if (Code == 0)
                     {
-                        isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.NoData);
+                        response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.NoData);
                     }
                     else
                     {
-                        isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, "Some issue occured");
+                        response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, "Some issue occured");
                     }
                 }
                 else
                 {
-                    isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.InvalidInput);
+                    response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Error, Common.ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Error, Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetChasisForReturn", ex);
             }
 
-            return isValidResponse;
+            return response;
         }
         [HttpPost]
         [ResponseType(typeof(Response))]
         [Route("SaveChasisForReturn")]
         public Response SaveChasisForReturn(SalesReturnSubmitRequest req)
         {
-            Response isValidResponse = new Response();
-            isValidResponse.Text = "";
+            Response response = new Response();
+            response.Text = "";
             try
             {
                 if (req != null && req.UserId > 0 && req.CompanyId > 0 && req.DealerId > 0)
@@ -90,69 +90,69 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     var lstDetails = _SalesReturnService.SaveSalesReturnChasis(req, ref Code);
                     if (Code > 0 && lstDetails != null)
                     {
-                        isValidResponse.Type = Common.Common.SuccessResponse;
+                        response.Type = Common.Common.SuccessResponse;
                         var ser = new JavaScriptSerializer();
                         ser.MaxJsonLength = int.MaxValue;
-                        isValidResponse.Text = ser.Serialize(lstDetails);
+                        response.Text = ser.Serialize(lstDetails);
                     }
                     else if (Code == -99)
                     {
 
-                        isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Error, Common.ResponseMessage.ErrorOccured);
+                        response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Error, Common.ResponseMessage.ErrorOccured);
                     }
                     else if (Code == -1)
                     {
-                        isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.InvalidUser);
+                        response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.InvalidUser);
                     }
                     else if (Code == -2)
                     {
-                        isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.InvalidChasisNo);
+                        response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.InvalidChasisNo);
                     }
                     else if (Code == -3)
                     {
-                        isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.InvalidCustomer);
+                        response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.InvalidCustomer);
                     }
                     else if (Code == 0)
                     {
-                        isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.NoData);
+                        response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.NoData);
                     }
                     else if (Code == -5)
                     {
-                        isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, "Return Date cannot be less than Current Month and Delivery Date");
+                        response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, "Return Date cannot be less than Current Month and Delivery Date");
                     }
                     else if (Code == -6)
                     {
-                        isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, "Return Date cannot be less than previous month and Delivery Date");
+                        response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, "Return Date cannot be less than previous month and Delivery Date");
                     }
                     else if (Code == -7)
                     {
-                        isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, "Return Date cannot be greater than Current Date");
+                        response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, "Return Date cannot be greater than Current Date");
                     }
                     else
                     {
-                        isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, "Some issue occured");
+                        response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, "Some issue occured");
                     }
                 }
                 else
                 {
-                    isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.InvalidInput);
+                    response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Error, Common.ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Error, Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in SaveChasisForReturn", ex);
             }
 
-            return isValidResponse;
+            return response;
         }
         [HttpPost]
         [ResponseType(typeof(Response))]
         [Route("ChasisForReturnList")]
         public Response ChasisForReturnList(SalesReturnRequest req)
         {
-            Response isValidResponse = new Response();
-            isValidResponse.Text = "";
+            Response response = new Response();
+            response.Text = "";
             try
             {
                 if (req != null && req.UserId > 0 && req.CompanyId > 0 && req.DealerId > 0)
@@ -161,49 +161,49 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     var lstDetails = _SalesReturnService.SalesReturnChasisList(req, ref Code);
                     if (Code > 0 && lstDetails != null)
                     {
-                        isValidResponse.Type = Common.Common.SuccessResponse;
+                        response.Type = Common.Common.SuccessResponse;
                         var ser = new JavaScriptSerializer();
                         ser.MaxJsonLength = int.MaxValue;
-                        isValidResponse.Text = ser.Serialize(lstDetails);
+                        response.Text = ser.Serialize(lstDetails);
                     }
                     else if (Code == -99)
                     {
 
-                        isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Error, Common.ResponseMessage.ErrorOccured);
+                        response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Error, Common.ResponseMessage.ErrorOccured);
                     }
                     else if (Code == -1)
                     {
-                        isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.InvalidUser);
+                        response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.InvalidUser);
                     }
                     else if (Code == 0)
                     {
-                        isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.NoData);
+                        response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.NoData);
                     }
                     else
                     {
-                        isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, "Some issue occured");
+                        response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, "Some issue occured");
                     }
                 }
                 else
                 {
-                    isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.InvalidInput);
+                    response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Error, Common.ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Error, Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in ChasisForReturnList", ex);
             }
 
-            return isValidResponse;
+            return response;
         }
         [HttpPost]
         [ResponseType(typeof(Response))]
         [Route("FMForReturnList")]
         public Response FMForReturnList(SalesReturnRequest req)
         {
-            Response isValidResponse = new Response();
-            isValidResponse.Text = "";
+            Response response = new Response();
+            response.Text = "";
             try
             {
                 if (req != null && req.UserId > 0 && req.CompanyId > 0 && req.DealerId > 0)
@@ -212,49 +212,49 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     var lstDetails = _SalesReturnService.SalesReturnFMList(req, ref Code);
                     if (Code > 0 && lstDetails != null)
                     {
-                        isValidResponse.Type = Common.Common.SuccessResponse;
+                        response.Type = Common.Common.SuccessResponse;
                         var ser = new JavaScriptSerializer();
                         ser.MaxJsonLength = int.MaxValue;
-                        isValidResponse.Text = ser.Serialize(lstDetails);
+                        response.Text = ser.Serialize(lstDetails);
                     }
                     else if (Code == -99)
                     {
 
-                        isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Error, Common.ResponseMessage.ErrorOccured);
+                        response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Error, Common.ResponseMessage.ErrorOccured);
                     }
                     else if (Code == -1)
                     {
-                        isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.InvalidUser);
+                        response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.InvalidUser);
                     }
                     else if (Code == 0)
                     {
-                        isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.NoData);
+                        response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.NoData);
                     }
                     else
                     {
-                        isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, "Some issue occured");
+                        response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, "Some issue occured");
                     }
                 }
                 else
                 {
-                    isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.InvalidInput);
+                    response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Error, Common.ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Error, Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in FMForReturnList", ex);
             }
 
-            return isValidResponse;
+            return response;
         }
         [HttpPost]
         [ResponseType(typeof(Response))]
         [Route("GetFMForReturn")]
         public Response GetFMForReturn(SalesReturnRequest req)
         {
-            Response isValidResponse = new Response();
-            isValidResponse.Text = "";
+            Response response = new Response();
+            response.Text = "";
             try
             {
                 if (req != null && req.UserId > 0 && req.CompanyId > 0 && req.DealerId > 0)
@@ -263,49 +263,49 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     var lstDetails = _SalesReturnService.GetSalesReturnFM(req, ref Code);
                     if (Code > 0 && lstDetails != null)
                     {
-                        isValidResponse.Type = Common.Common.SuccessResponse;
+                        response.Type = Common.Common.SuccessResponse;
                         var ser = new JavaScriptSerializer();
                         ser.MaxJsonLength = int.MaxValue;
-                        isValidResponse.Text = ser.Serialize(lstDetails);
+                        response.Text = ser.Serialize(lstDetails);
                     }
                     else if (Code == -99)
                     {
 
-                        isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Error, Common.ResponseMessage.ErrorOccured);
+                        response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Error, Common.ResponseMessage.ErrorOccured);
                     }
                     else if (Code == -1)
                     {
-                        isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.InvalidUser);
+                        response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.InvalidUser);
                     }
                     else if (Code == 0)
                     {
-                        isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.NoData);
+                        response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.NoData);
                     }
                     else
                     {
-                        isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, "Some issue occured");
+                        response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, "Some issue occured");
                     }
                 }
                 else
                 {
-                    isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.InvalidInput);
+                    response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Error, Common.ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Error, Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetFMForReturn", ex);
             }
 
-            return isValidResponse;
+            return response;
         }
         [HttpPost]
         [ResponseType(typeof(Response))]
         [Route("SaveFMForReturn")]
         public Response SaveFMForReturn(SalesReturnSubmitRequest req)
         {
-            Response isValidResponse = new Response();
-            isValidResponse.Text = "";
+            Response response = new Response();
+            response.Text = "";
             try
             {
                 if (req != null && req.UserId > 0 && req.CompanyId > 0 && req.DealerId > 0)
@@ -314,61 +314,61 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     var lstDetails = _SalesReturnService.SaveSalesReturnFM(req, ref Code);
                     if (Code > 0 && lstDetails != null)
                     {
-                        isValidResponse.Type = Common.Common.SuccessResponse;
+                        response.Type = Common.Common.SuccessResponse;
                         var ser = new JavaScriptSerializer();
                         ser.MaxJsonLength = int.MaxValue;
-                        isValidResponse.Text = ser.Serialize(lstDetails);
+                        response.Text = ser.Serialize(lstDetails);
                     }
                     else if (Code == -99)
                     {
 
-                        isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Error, Common.ResponseMessage.ErrorOccured);
+                        response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Error, Common.ResponseMessage.ErrorOccured);
                     }
                     else if (Code == -1)
                     {
-                        isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.InvalidUser);
+                        response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.InvalidUser);
                     }
                     else if (Code == -2)
                     {
-                        isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.InvalidChasisNo);
+                        response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.InvalidChasisNo);
                     }
                     else if (Code == -3)
                     {
-                        isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.InvalidCustomer);
+                        response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.InvalidCustomer);
                     }
                     else if (Code == 0)
                     {
-                        isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.NoData);
+                        response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.NoData);
                     }
                     else if (Code == -5)
                     {
-                        isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, "Return Date cannot be less than Current Month and Delivery Date");
+                        response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, "Return Date cannot be less than Current Month and Delivery Date");
                     }
                     else if (Code == -6)
                     {
-                        isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, "Return Date cannot be less than previous month and Delivery Date");
+                        response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, "Return Date cannot be less than previous month and Delivery Date");
                     }
                     else if (Code == -7)
                     {
-                        isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, "Return Date cannot be greater than Current Date");
+                        response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, "Return Date cannot be greater than Current Date");
                     }
                     else
                     {
-                        isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, "Some issue occured");
+                        response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, "Some issue occured");
                     }
                 }
                 else
                 {
-                    isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.InvalidInput);
+                    response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Fail, Common.ResponseMessage.InvalidInput);
                 }
             }
             catch (Exception ex)
             {
-                isValidResponse.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Error, Common.ResponseMessage.ErrorOccured);
+                response.Type = string.Format(Common.Common.FailResponseFormat, Common.ResponseCode.Error, Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in SaveSalesReturnFM", ex);
             }
 
-            return isValidResponse;
+            return response;
         }
 
         [HttpPost]

@@ -32,9 +32,9 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 }
                 else
                 {
-                    string processId = Convert.ToString(httpRequest.Form["processLR"]);
+                    string processLrJson = Convert.ToString(httpRequest.Form["processLR"]);
                     JavaScriptSerializer oSerializer = new JavaScriptSerializer();
-                    M_Process_LR_File_Request file = oSerializer.Deserialize<M_Process_LR_File_Request>(processId);
+                    M_Process_LR_File_Request file = oSerializer.Deserialize<M_Process_LR_File_Request>(processLrJson);
                     string errorMsg = Common.FileUploadHelper.ValidateFile(HttpContext.Current, Common.Common.ImageExtensions(), Common.Common.ImageSizeLimit, Common.Common.ImageSizeLimitText);
                     if (file != null && file.CompanyId > 0 && file.DealerId > 0 && file.UserId > 0 && file.ProcessLR_Id > 0 && string.IsNullOrEmpty(errorMsg))
                     {
@@ -200,9 +200,9 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     if (req.Stage == "1" || req.Stage == "2" || req.Stage == "C")
                     {
                         string ResType = string.Empty;
-                        string stringpdf = string.Empty;
-                        string pdfFilePath = string.Empty;
-                        string filepath = FM_GetJobcardPDFUrl(req, ref ResType, ref pdfFilePath, ref stringpdf);
+                        string pdfName = string.Empty;
+                        string email = string.Empty;
+                        string filepath = FM_GetJobcardPDFUrl(req, ref ResType, ref email, ref pdfName);
                         if (!String.IsNullOrEmpty(filepath))
                         {
                             response.Type = Common.Common.SuccessResponse;

@@ -81,13 +81,13 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                                         foreach (var trans in ProcessLRList.Parts.Where(x => x.ClaimId == line.ClaimId))
                                         {
 
-                                            sbDrsTrans.Append(strDrsTrans.Replace("[srno]", Srno.ToString()).Replace("[part_no]", trans.PartNo).Replace("[part_desc]", trans.PartDesc).Replace("[parts_qty]", trans.Qty.ToString()).Replace("[parts_unitprice]", Zalbevan.CDMS.Common.Common.FormatAmountWithoutComma(trans.UnitPrice).ToString()).Replace("[parts_total]", Zalbevan.CDMS.Common.Common.FormatAmountWithoutComma(trans.Amount).ToString()));
+                                            sbDrsTrans.Append(strDrsTrans.Replace("[srno]", Srno.ToString()).Replace("[part_no]", trans.PartNo).Replace("[part_desc]", trans.PartDesc).Replace("[parts_qty]", trans.Qty.ToString()).Replace("[parts_unitprice]", Zalbevan.CDMS.Common.Common.FormatAmountWithoutComma(trans.UnitPrice)).Replace("[parts_total]", Zalbevan.CDMS.Common.Common.FormatAmountWithoutComma(trans.Amount)));
                                             totalPrice += trans.Amount;
                                             totalQty = totalQty + trans.Qty;
                                             Srno++;
                                         }
                                         strTransaction = sbDrsTrans.ToString();
-                                        sb.Append(sbTrans.Replace("[claim_no]", line.ClaimNo).Replace("[part_no]", line.ClaimDate).Replace("[chasis_no]", line.ChasisNo).Replace("[claim_hrs]", line.Hours).Replace("[claim_date]", line.ClaimDate).Replace("[Parts_Details]", strTransaction.ToString()).Replace("[total_qty]", totalQty.ToString()).Replace("[total_amount]", Zalbevan.CDMS.Common.Common.FormatAmountWithoutComma(totalPrice).ToString()));
+                                        sb.Append(sbTrans.Replace("[claim_no]", line.ClaimNo).Replace("[part_no]", line.ClaimDate).Replace("[chasis_no]", line.ChasisNo).Replace("[claim_hrs]", line.Hours).Replace("[claim_date]", line.ClaimDate).Replace("[Parts_Details]", strTransaction.ToString()).Replace("[total_qty]", totalQty.ToString()).Replace("[total_amount]", Zalbevan.CDMS.Common.Common.FormatAmountWithoutComma(totalPrice)));
                                     }
 
                                 }

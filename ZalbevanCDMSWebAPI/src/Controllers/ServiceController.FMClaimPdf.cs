@@ -51,8 +51,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         }
 
                         //Dealer Logo Support Fix for Multiple Dealer
-                        int dealerId = req.DealerId;
-                        string dealerLogo = _configurationService.GetDealerLogoFileNameById(dealerId);
+                        string dealerLogo = _configurationService.GetDealerLogoFileNameById(req.DealerId);
                         string dealerLogoSrc = string.Empty;
                         if (!string.IsNullOrEmpty(dealerLogo))
                         {

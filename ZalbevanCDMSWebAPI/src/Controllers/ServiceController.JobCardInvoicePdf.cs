@@ -59,8 +59,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         string parttaxes = string.Empty;
                         string labourtaxes = string.Empty;
                         string labPart_Taxable = string.Empty;
-                        int dealerId = req.DealerId;
-                        string logoFileName = _configurationService.GetDealerLogoFileNameById(dealerId);
+                        string logoFileName = _configurationService.GetDealerLogoFileNameById(req.DealerId);
                         // DealerLogoSrc is static and shared across requests. This invoice uses its
                         // own local value, which stays empty when this dealer has no logo file name.
                         string dealerLogoSrc = string.Empty;
@@ -384,7 +383,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         decimal roundOff;
                         // Round-off is shown as the negated portion unless the portion exceeds
                         // 0.50. So 1234.40 prints -0.40 and 1234.60 prints 0.40.
-                        if (decimalPortion > Convert.ToDecimal(0.50))
+                        if (decimalPortion > 0.50m)
                         {
                             roundOff = decimalPortion;
                         }

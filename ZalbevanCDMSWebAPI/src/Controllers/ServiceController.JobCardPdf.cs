@@ -59,8 +59,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         log.Info("JobcardHtmlPath: " + HttpContext.Current.Server.MapPath(Common.Common.JobcardHtmlPath));
                         string contents = File.ReadAllText(HttpContext.Current.Server.MapPath(Common.Common.JobcardHtmlPath));
 
-                                int dealerId = req.DealerId;
-                                string logo = _configurationService.GetDealerLogoFileNameById(dealerId);
+                                string logo = _configurationService.GetDealerLogoFileNameById(req.DealerId);
                                 string dealerLogoSrc = string.Empty;
                                 if (!string.IsNullOrEmpty(logo))
                                 {

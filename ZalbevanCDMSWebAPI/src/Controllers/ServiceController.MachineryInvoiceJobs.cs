@@ -92,15 +92,15 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 if (req != null && req.UserId > 0 && req.BranchId > 0 && req.CompanyId > 0 && req.DealerId > 0 && req.InvoiceId > 0 && req.JobcardId > 0)
                 {
                     string Message = string.Empty;
-                    // SAJDRNo and SAJDINo are filled by the ref call but are not put into the
+                    // email and pdfName are filled by the ref call but are not put into the
                     // response.
-                    string SAJDRNo = string.Empty;
-                    string SAJDINo = string.Empty;
+                    string email = string.Empty;
+                    string pdfName = string.Empty;
 
                     // A non-empty path means success; otherwise Message, when set, is passed
                     // through unchanged as the response type, so it must already be a coded
                     // response message.
-                    string PdfFilePath = GetInvoicePDFUrlMachinery(req, ref Message, ref SAJDRNo, ref SAJDINo);
+                    string PdfFilePath = GetInvoicePDFUrlMachinery(req, ref Message, ref email, ref pdfName);
 
                     if (!string.IsNullOrEmpty(PdfFilePath))
                     {

@@ -177,7 +177,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         // The template uses these as CSS display values. "none" hides the parts
                         // table when no rows were built.
                         filehtml = filehtml.Replace("[part_display]", string.IsNullOrWhiteSpace(qpParts) ? "none" : "block");
-                        filehtml = filehtml.Replace("[tot_part_qty]", Common.Common.FormatAmountWithoutComma((decimal)data.Tot_Part_Qty));
+                        filehtml = filehtml.Replace("[tot_part_qty]", Common.Common.FormatAmountWithoutComma(data.Tot_Part_Qty));
                         filehtml = filehtml.Replace("[tot_part_sell_price]", Common.Common.FormatAmountWithoutComma(data.Tot_Part_SellPrice));
                         filehtml = filehtml.Replace("[tot_part_discount]", Common.Common.FormatAmountWithoutComma(data.Tot_Part_Discount));
                         filehtml = filehtml.Replace("[tot_part_taxable]", Common.Common.FormatAmountWithoutComma(data.Tot_Part_Taxable));
@@ -352,7 +352,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         roundedOff = grandTotal - rounded_val;
                         // The printed round-off takes the opposite sign of the trimmed part. For
                         // 1234.40 it prints -0.40, and for 1234.60 it prints 0.40.
-                        if (roundedOff > Convert.ToDecimal(0.50))
+                        if (roundedOff > 0.50m)
                         {
                             round_off_value = (roundedOff);
                         }

@@ -314,9 +314,9 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     if (req.Stage == "1" || req.Stage == "2" || req.Stage == "C")
                     {
                         string responseCode = string.Empty;
-                        string filePath = string.Empty;
-                        string jobcardNo = string.Empty;
-                        var url = GetJobcardPDFUrlMachinery(req, ref responseCode, ref filePath, ref jobcardNo);
+                        string email = string.Empty;
+                        string pdfName = string.Empty;
+                        var url = GetJobcardPDFUrlMachinery(req, ref responseCode, ref email, ref pdfName);
                         if (!string.IsNullOrEmpty(url))
                         {
                             rsp.Type = Common.Common.SuccessResponse;

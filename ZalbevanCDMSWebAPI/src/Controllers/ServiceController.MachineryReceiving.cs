@@ -542,11 +542,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     req.BranchId > 0 && req.PDIId > 0)
                 {
                     string ErrorResponse = string.Empty;
-                    string ServerFilePath = string.Empty;
-                    string FileName = string.Empty;
+                    string email = string.Empty;
+                    string pdfName = string.Empty;
                     // The helper reports through three channels; only finalPath and ErrorResponse
-                    // are read here, and ServerFilePath and FileName are filled but not used.
-                    string finalPath = GetMachineryPDIPDFUrl(req, ref ErrorResponse, ref ServerFilePath, ref FileName);
+                    // are read here, and email and pdfName are filled but not used.
+                    string finalPath = GetMachineryPDIPDFUrl(req, ref ErrorResponse, ref email, ref pdfName);
                     // A non-empty path takes priority; ErrorResponse is consulted only if no path
                     // was produced.
                     if (!string.IsNullOrEmpty(finalPath))

@@ -157,9 +157,9 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 if (req != null && req.UserId > 0 && req.BranchId > 0 && req.CompanyId > 0 && req.DealerId > 0 && req.InvoiceId > 0 && req.JobcardId > 0 )
                 {
                     string message = string.Empty;
-                    string fileName = string.Empty;
-                    string filePathName = string.Empty;
-                    string url = GetInvoicePDFUrl(req, ref message, ref fileName, ref filePathName);
+                    string email = string.Empty;
+                    string pdfName = string.Empty;
+                    string url = GetInvoicePDFUrl(req, ref message, ref email, ref pdfName);
                     if (!string.IsNullOrEmpty(url))
                     {
                         response.Type = Common.Common.SuccessResponse;                        

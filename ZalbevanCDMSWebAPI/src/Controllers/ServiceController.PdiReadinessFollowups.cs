@@ -392,9 +392,9 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     && req.PDIId > 0)
                 {
                     string message = string.Empty;
-                    string FileUrl = string.Empty;
-                    string OutputFilePath = string.Empty;
-                    string filePath = GetPDIPDFUrl(req, ref message, ref FileUrl,ref OutputFilePath);
+                    string email = string.Empty;
+                    string pdfName = string.Empty;
+                    string filePath = GetPDIPDFUrl(req, ref message, ref email,ref pdfName);
 
                     if (!string.IsNullOrEmpty(filePath))
                     {

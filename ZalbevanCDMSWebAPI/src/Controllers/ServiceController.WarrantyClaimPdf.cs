@@ -179,14 +179,13 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         }
                         string Parts = string.Empty; string Labours = string.Empty;
 
-                        int Dealer_Id = req.DealerId;
-                        string granted_logo = _configurationService.GetDealerLogoFileNameById(Dealer_Id);
+                        string dealerLogoFileName = _configurationService.GetDealerLogoFileNameById(req.DealerId);
                         // The logo source is only filled when this dealer has a logo. Otherwise
                         // it stays empty for this request.
                         string dealer_logo_src = "";
-                        if (granted_logo != "" && granted_logo != null)
+                        if (dealerLogoFileName != "" && dealerLogoFileName != null)
                         {
-                            dealer_logo_src = ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + granted_logo;
+                            dealer_logo_src = ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + dealerLogoFileName;
                             DealerLogoConfiguration.DealerLogoSrc = dealer_logo_src;
                         }
 

@@ -77,8 +77,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         }
                         string partsData = string.Empty;
                         string labsData = string.Empty;
-                        int dealerId = req.DealerId;                       
-                        string fileName = _configurationService.GetDealerLogoFileNameById(dealerId);
+                        string fileName = _configurationService.GetDealerLogoFileNameById(req.DealerId);
                         string dealerLogoSrc = string.Empty;
                         if (!string.IsNullOrEmpty(fileName))
                         {
@@ -206,9 +205,9 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                                 // template file.
                                 sLab.Append(lab_html_path.Replace("[srl_no]", item.SrNo.ToString()).Replace("[lbr_code]", item.LabourCode)
                                     .Replace("[lbr_desc]", item.LabourDesc).Replace("[sac_code]", item.SACCode).Replace("[lbr_hrs]", item.Hours.ToString())
-                                    .Replace("[cgst_rate]", Common.Common.FormatAmountWithoutComma(item.CGSTRate).ToString()).Replace("[cgst_amt]", Common.Common.FormatAmountWithoutComma(item.CGSTAmount).ToString()).Replace("[sgst_rate]", Common.Common.FormatAmountWithoutComma(item.SGSTRate).ToString())
-                                    .Replace("[sgst_amt]", Common.Common.FormatAmountWithoutComma(item.SGSTAmount).ToString()).Replace("[igst_rate]", Common.Common.FormatAmountWithoutComma(item.IGSTRate).ToString()).Replace("[igst_amt]", Common.Common.FormatAmountWithoutComma(item.IGSTAmount).ToString())
-                                    .Replace("[total]", Common.Common.FormatAmountWithoutComma(item.Total).ToString()).Replace("[lbr_amt]", Common.Common.FormatAmountWithoutComma(item.Amount).ToString()));
+                                    .Replace("[cgst_rate]", Common.Common.FormatAmountWithoutComma(item.CGSTRate)).Replace("[cgst_amt]", Common.Common.FormatAmountWithoutComma(item.CGSTAmount)).Replace("[sgst_rate]", Common.Common.FormatAmountWithoutComma(item.SGSTRate))
+                                    .Replace("[sgst_amt]", Common.Common.FormatAmountWithoutComma(item.SGSTAmount)).Replace("[igst_rate]", Common.Common.FormatAmountWithoutComma(item.IGSTRate)).Replace("[igst_amt]", Common.Common.FormatAmountWithoutComma(item.IGSTAmount))
+                                    .Replace("[total]", Common.Common.FormatAmountWithoutComma(item.Total)).Replace("[lbr_amt]", Common.Common.FormatAmountWithoutComma(item.Amount)));
 
                             }
                             labsData = sLab.ToString();

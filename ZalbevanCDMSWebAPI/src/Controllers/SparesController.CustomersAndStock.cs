@@ -463,9 +463,9 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                 if (req != null && req.UserId > 0 && req.BranchId > 0 && req.CompanyId > 0 && req.DealerId > 0 && req.OrderId > 0)
                 {
                     string error = string.Empty;
-                    string orderNumber = string.Empty;
-                    string customerName = string.Empty;
-                    var pdfUrl = GetOrderPDFUrl(req, ref error, ref orderNumber, ref customerName);
+                    string email = string.Empty;
+                    string pdfName = string.Empty;
+                    var pdfUrl = GetOrderPDFUrl(req, ref error, ref email, ref pdfName);
                     // A non-empty URL counts as success even if error was also set.
                     if (!string.IsNullOrEmpty(pdfUrl))
                     {

@@ -202,15 +202,15 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             {
                 if (req != null && req.UserId > 0 && req.BranchId > 0 && req.CompanyId > 0 && req.DealerId > 0 && req.TransferId > 0)
                 {
-                    string msg = string.Empty, email = string.Empty, pdfurl = string.Empty;
+                    string msg = string.Empty, email = string.Empty, pdfName = string.Empty;
 
-                    var _pdfurl = GetSTPDFUrlNew(req, ref msg, ref email, ref pdfurl);
+                    var pdfUrl = GetSTPDFUrlNew(req, ref msg, ref email, ref pdfName);
                     // A URL wins even if msg was also set. msg is shown only when no URL came
                     // back.
-                    if (!string.IsNullOrEmpty(_pdfurl))
+                    if (!string.IsNullOrEmpty(pdfUrl))
                     {
                         resp.Type = Common.Common.SuccessResponse;
-                        resp.Text = _pdfurl;
+                        resp.Text = pdfUrl;
                     }
                     else if (!string.IsNullOrEmpty(msg))
                     {

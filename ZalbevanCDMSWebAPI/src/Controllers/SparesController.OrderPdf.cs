@@ -289,15 +289,14 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     req.DealerId > 0 && req.InvoiceId > 0)
                 {
                     string msg = string.Empty;
-                    string pdf_name = string.Empty;
                     string email = string.Empty;
-                    string buyer_email = string.Empty;
+                    string pdf_name = string.Empty;
+                    string inv_ctg = string.Empty;
+                    string tax_type = string.Empty;
                     string download_url = string.Empty;
 
-                    // The helper's return value is assigned over download_url, so the ref
-                    // argument's final value is discarded. A non-empty URL takes precedence over
-                    // any msg set alongside it.
-                    download_url = GetInvoicePDFUrl(req, ref msg, ref pdf_name, ref email, ref buyer_email, ref download_url);
+                    // A non-empty URL takes precedence over any msg set alongside it.
+                    download_url = GetInvoicePDFUrl(req, ref msg, ref email, ref pdf_name, ref inv_ctg, ref tax_type);
 
                     if (!string.IsNullOrEmpty(download_url))
                     {

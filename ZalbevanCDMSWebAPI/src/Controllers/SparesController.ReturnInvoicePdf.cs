@@ -415,7 +415,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         // Raises the serializer's default length limit so large back-order lists
                         // don't throw during serialization.
                         s.MaxJsonLength = int.MaxValue;
-                        response.Text = (string)s.Serialize(result);
+                        response.Text = s.Serialize(result);
                     }
                     else
                     {
@@ -466,7 +466,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         response.Type = Common.SuccessResponse;
                         System.Web.Script.Serialization.JavaScriptSerializer s = new System.Web.Script.Serialization.JavaScriptSerializer();
                         s.MaxJsonLength = int.MaxValue;
-                        response.Text = (string)s.Serialize(result);
+                        response.Text = s.Serialize(result);
                     }
                     else
                     {

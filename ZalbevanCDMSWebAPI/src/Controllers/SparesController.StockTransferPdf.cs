@@ -436,10 +436,10 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     string msg = string.Empty;
                     string email = string.Empty;
                     string pdf_name = string.Empty;
-                    string invoice_no = string.Empty;
-                    // The invoice number and email are filled by the helper but not used by this
+                    string inv_ctg = string.Empty;
+                    // The invoice category and email are filled by the helper but not used by this
                     // endpoint. Only the url or msg is returned.
-                    var url = GetSpareReturnInvoicePDFUrl(req, ref msg, ref email, ref pdf_name, ref invoice_no);
+                    var url = GetSpareReturnInvoicePDFUrl(req, ref msg, ref email, ref pdf_name, ref inv_ctg);
 
                     if (!string.IsNullOrEmpty(url))
                     {

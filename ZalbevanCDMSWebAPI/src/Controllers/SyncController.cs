@@ -1181,8 +1181,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
 
                         JavaScriptSerializer js = new JavaScriptSerializer();
                         js.MaxJsonLength = int.MaxValue;
-                        var c = Response.Select(x => new { Id = x.Id, Name = x.Name }).ToList();
-                        objResponse.Text = js.Serialize(new { variants = c });
+                        objResponse.Text = js.Serialize(new { variants = Response.Select(x => new { Id = x.Id, Name = x.Name }).ToList() });
                     }
                     else
                     {

@@ -35,9 +35,9 @@ namespace Zalbevan.CDMS.WebAPI.Models
         /// </summary>
         public static void LoadAppConfiguration()
         {
-            ConfigurationRepository _common = new ConfigurationRepository();
+            ConfigurationRepository configurationRepository = new ConfigurationRepository();
             // User 1 and module DMS are fixed inputs.
-            var configData = _common.GetConfigurationByUserIdAsync(1, "DMS");
+            var configData = configurationRepository.GetConfigurationByUserIdAsync(1, "DMS");
             //convert this service method as synchronous
             configData.Wait();
             ConfigurationViewModel configViewModel = configData.Result;
