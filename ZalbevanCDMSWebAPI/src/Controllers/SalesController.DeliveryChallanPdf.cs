@@ -91,10 +91,9 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
 
                         if (!string.IsNullOrEmpty(logo_fileName))
                         {
-                            // DealerLogoSrc is static, so the template below uses the local value,
-                            // which stays empty when this dealer has no logo file name.
+                            // The template below uses this request's value, which stays empty
+                            // when this dealer has no logo file name.
                             dealer_logo_src = System.Configuration.ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + logo_fileName;
-                            DealerLogoConfiguration.DealerLogoSrc = dealer_logo_src;
                         }
 
                         // Must run before the AppConfiguration values below are read into the

@@ -48,10 +48,9 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         string dealerLogoSrc = string.Empty;
                         if (!string.IsNullOrEmpty(logoName))
                         {
-                            // DealerLogoSrc is static, so the template below uses the local value,
-                            // which stays empty when this dealer has no logo.
+                            // The template below uses this request's value, which stays empty
+                            // when this dealer has no logo.
                             dealerLogoSrc = ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + logoName;
-                            DealerLogoConfiguration.DealerLogoSrc = dealerLogoSrc;
 
                         }
 

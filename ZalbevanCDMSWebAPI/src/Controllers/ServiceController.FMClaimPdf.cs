@@ -56,7 +56,6 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         if (!string.IsNullOrEmpty(dealerLogo))
                         {
                             dealerLogoSrc = ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + dealerLogo;
-                            DealerLogoConfiguration.DealerLogoSrc = dealerLogoSrc;
                         }
                         ConfigurationLoader.LoadAppConfiguration();
 

@@ -60,10 +60,9 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         string dealerLogoSrc = string.Empty;
                         if (!string.IsNullOrEmpty(DealerLogo_filename))
                         {
-                            // This also writes to shared static state, but the PDF uses the
-                            // per-request value, which stays empty when a dealer has no logo file.
+                            // The PDF uses this per-request value, which stays empty when a dealer
+                            // has no logo file.
                             dealerLogoSrc = System.Configuration.ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + DealerLogo_filename;
-                            DealerLogoConfiguration.DealerLogoSrc = dealerLogoSrc;
                         }
                         // The configuration is loaded before the OEM logo and brand name are read,
                         // so those two values reflect the current settings.

@@ -60,13 +60,12 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         string labourtaxes = string.Empty;
                         string labPart_Taxable = string.Empty;
                         string logoFileName = _configurationService.GetDealerLogoFileNameById(req.DealerId);
-                        // DealerLogoSrc is static and shared across requests. This invoice uses its
-                        // own local value, which stays empty when this dealer has no logo file name.
+                        // This invoice uses its own value, which stays empty when this dealer has no
+                        // logo file name.
                         string dealerLogoSrc = string.Empty;
                         if (!string.IsNullOrEmpty(logoFileName))
                         {
                             dealerLogoSrc = ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + logoFileName;
-                            DealerLogoConfiguration.DealerLogoSrc = dealerLogoSrc;
                         }
                         // Configuration is loaded before LogoSrc and CompanyName are read on the
                         // next lines.

@@ -66,7 +66,6 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                                     // Only set when the dealer has a logo file name. Otherwise the
                                     // [Dealerlogo] placeholder is left empty.
                                     dealerLogoSrc = ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + logo;
-                                    DealerLogoConfiguration.DealerLogoSrc = dealerLogoSrc;
                                 }
 
                                 // AppConfiguration values are read straight after this, so the

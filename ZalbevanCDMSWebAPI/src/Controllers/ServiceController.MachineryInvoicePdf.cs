@@ -61,10 +61,8 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         string dealerLogoSrc = string.Empty;
                         if (!string.IsNullOrEmpty(dealerLogoFileName))
                         {
-                            // The logo URL goes into a static setting shared across requests. It
-                            // is only set when the dealer has a logo file name.
+                            // The logo URL is only set when the dealer has a logo file name.
                             dealerLogoSrc = System.Configuration.ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + dealerLogoFileName;
-                            DealerLogoConfiguration.DealerLogoSrc = dealerLogoSrc;
 
                         }
                         // App settings are loaded before the OEM logo and brand name are read from

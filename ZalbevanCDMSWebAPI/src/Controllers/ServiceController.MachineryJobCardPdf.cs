@@ -73,7 +73,6 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         if (!string.IsNullOrEmpty(dealerLogoFileName))
                         {
                             dealerLogoSrc = ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + dealerLogoFileName;
-                            DealerLogoConfiguration.DealerLogoSrc = dealerLogoSrc;
                         }
 
                         // Configuration is loaded before AppConfiguration values are read into the

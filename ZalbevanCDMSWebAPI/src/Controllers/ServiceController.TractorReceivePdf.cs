@@ -218,7 +218,6 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                             // [Dealerlogo] takes this request's own value. When the dealer has no
                             // logo file, it receives an empty value.
                             dealerLogoSrc = System.Configuration.ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + DealerLogoFileName;
-                            DealerLogoConfiguration.DealerLogoSrc = dealerLogoSrc;
                         }
                         // Must run before the replacements below, which read
                         // AppConfiguration.LogoSrc and CompanyName.

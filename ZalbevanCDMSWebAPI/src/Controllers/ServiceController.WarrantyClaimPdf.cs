@@ -186,7 +186,6 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         if (dealerLogoFileName != "" && dealerLogoFileName != null)
                         {
                             dealer_logo_src = ConfigurationManager.AppSettings["BaseUrl"] + "/Content/DealerLogo/" + dealerLogoFileName;
-                            DealerLogoConfiguration.DealerLogoSrc = dealer_logo_src;
                         }
 
                         // Loads LogoSrc and CompanyName for the OEM logo and brand name
