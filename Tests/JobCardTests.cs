@@ -39,6 +39,26 @@ namespace Zalbevan.CDMS.Tests
             ActualComplaints = new object[0],
             Jobs = new[] { new { OperationCodeId = 7002, JobDescriptionId = 7002, Sublet = "N" } } } };
 
+        // a sold tractor of its own, a copy of ZTC7000004
+        static void Tractor(string chassis) => Api.Db("INSERT INTO trn_chassis (adm_company_id, chasis_no, engine_no, mst_material_id, mst_model_id, mst_variant_id, " +
+            "mst_color_id, plant_code, manufacturing_month, manufacturing_year, adm_dealer_id, branch_id, status, grn_date, invoice_no, invoice_date, mst_customer_id, sale_date, reg_no) " +
+            "SELECT adm_company_id, @p0, CONCAT('E', @p0), mst_material_id, mst_model_id, mst_variant_id, mst_color_id, plant_code, manufacturing_month, manufacturing_year, " +
+            "adm_dealer_id, branch_id, status, grn_date, CONCAT('PAM/', @p0), invoice_date, mst_customer_id, sale_date, CONCAT('PB', @p0) FROM trn_chassis WHERE chasis_no = 'ZTC7000004'", chassis);
+
+        // closes a card with a job on its complaint and two of its own, the one of operation 7003 on an OE tyre
+        static object CloseWithOe(int jobcardId, int complaint) => new object[] { new {
+            UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1, JobcardId = jobcardId, Mechanic1Id = 2, BayId = 1, FuelLevel = 2,
+            GeneralChecklists = new[] { 7001 }, StartTime = "2026-12-10T11:00:00", ServiceDueDate = "2027-03-10T00:00:00", ServiceDueHours = 550,
+            CloseDate = "2026-12-10T15:00:00", mechanic_ids = "2", Parts = new object[0],
+            ActualComplaints = new[] { new { JobCardCustComplaintId = complaint, CustComplaintGroupId = 7001, CustComplaintId = 7002, ActComplaintId = 7002,
+                ObservationId = 7002, Remarks = "", Jobs = new[] { new { OperationCodeId = 7002, JobDescriptionId = 7002, Sublet = "N" } } } },
+            Jobs = new object[] { new { OperationCodeId = 7001, JobDescriptionId = 7001, Sublet = "N" },
+                new { OperationCodeId = 7003, JobDescriptionId = 7003, Sublet = "N", OERelated = "T", OEItemTypeId = 2, OEMakeId = 3, OEDescription = "Rear tyre", OESerialNo = "TY-73" } } } };
+
+        // every job of a card (its own and its complaints'), as operation:OE flag and serial, by operation
+        static string Oe(JToken card) => string.Join(",", card.SelectTokens("..Jobs[*]").OrderBy(j => (int)j["OperationCodeId"])
+            .Select(j => j["OperationCodeId"] + ":" + j["OERelated"] + j["OESerialNo"]));
+
         static int Spare(string code) => (int)Api.Scalar("SELECT mst_material_id FROM mst_material WHERE material_code = @c", new MySqlParameter("@c", code));
         static int Stock(int part) => (int)Api.Scalar("SELECT stock FROM trn_spare_stock WHERE branch_id = 1 AND mst_material_id = @p", new MySqlParameter("@p", part));
 
@@ -143,6 +163,15 @@ namespace Zalbevan.CDMS.Tests
             int id = (int)Ok(Call("SaveServiceJobCardStage1New", Card("ZTC7000003", 21001)))[0]["JobCardId"];
             Assert.StartsWith("$400|A jobcard is already open", (string)Call("SaveServiceJobCardStage1New", Card("ZTC7000003", 21002))["Type"]);
 
+            // the chassis lookup's refusals name the open card, and the dealer whose stock holds a tractor
+            Func<string, string> lookup = chassis => (string)Call("GetTractorCustomerDetail",
+                new { UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1, ChasisNo = chassis })["Type"];
+            string number = (string)Api.Db("SELECT jobcard_no FROM srv_jobcard WHERE srv_jobcard_id = @p0", id);
+            Assert.Equal("$400|Job Card " + number + " already in 'Open' Stage for this Chassis number.", lookup("ZTC7000003"));
+            Tractor("ZTB2100001");
+            Api.Db("UPDATE trn_chassis SET adm_dealer_id = 2, status = 'IN_STOCK' WHERE chasis_no = 'ZTB2100001'");
+            Assert.Equal("$400|This tractor is in Haryana Tractor House stock.", lookup("ZTB2100001"));
+
             var inv = Call("SaveServiceInvoiceNew", new object[] { new { UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1, JobcardId = id,
                 Jobs = new object[0], Parts = new object[0], Sublets = new object[0] } });
             Assert.Equal("$400|Jobcard should be closed before invoicing", (string)inv["Type"]);
@@ -246,6 +275,68 @@ namespace Zalbevan.CDMS.Tests
             var card = Ok(Call("GetServiceJobCardsNew", new { UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1, Search = "ZTC7000071" }))
                 .First(c => (int)c["JobCardId"] == id);
             Assert.Equal(550, (int)card["NextDueHours"]);   // the service due hours given at close, not the last service's hours
+        }
+
+        [Fact]
+        public void Stage1_batch_gives_each_new_job_card_its_own_complaints()
+        {
+            Func<string, long, string, object> card = (chassis, sync, complaint) => new { UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1, JobcardId = 0,
+                CustomerId = 7, ChasisNo = chassis, JobCardDate = "2026-12-10T10:00:00", HoursDriven = 300, JobTypeId = 1, ServiceTypeId = 2, ServiceSubTypes = new[] { 3 },
+                IsInsideWorkshop = "Y", IsNormalService = "Y", IsStandByTractor = "N", SyncId = sync, isWeb = "N",
+                Complaints = new[] { new { JobCardComplaintId = 0, CustComplaintGroupId = 7001, CustComplaints = 7002, CustComplaintDecp = complaint, IsRepeatComplaint = "N" } } };
+            Func<string, object[], string> complaints = (endpoint, cards) => string.Join(" | ", Ok(Call(endpoint, cards)).Select(r => Api.Db(
+                "SELECT GROUP_CONCAT(complaint_desc ORDER BY jobcard_complaint_id) FROM srv_jobcard_complaint WHERE jobcard_id = @p0", (int)r["JobCardId"])));
+            Assert.Equal("Smoke | Leak", complaints("SaveServiceJobCardStage1New", new[] { card("ZCB7000081", 81001, "Smoke"), card("ZCB7000082", 82001, "Leak") }));
+            Assert.Equal("Noise | Vibration", complaints("SaveServiceJobCardStage1NewMachinery", new[] { card("ZCB7000083", 83001, "Noise"), card("ZCB7000084", 84001, "Vibration") }));
+        }
+
+        [Fact]
+        public void Each_job_of_a_card_gets_its_own_OE_details_in_the_lists()
+        {
+            Tractor("ZTC7000073");
+            int id = (int)Ok(Call("SaveServiceJobCardStage1New", Card("ZTC7000073", 73001)))[0]["JobCardId"];
+            Ok(Call("SaveJobcardCloseNew", CloseWithOe(id, Convert.ToInt32(Api.Db("SELECT jobcard_complaint_id FROM srv_jobcard_complaint WHERE jobcard_id = @p0", id)))));
+            const string jobs = "7001:,7002:,7003:TTY-73";
+            var list = new { UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1, Search = "ZTC7000073", JobcardId = id };
+            Assert.Equal(jobs, Oe(Ok(Call("GetServiceJobCards", list)).Single(c => (int)c["JobCardId"] == id)));
+            Assert.Equal(jobs, Oe(Ok(Call("GetServiceJobCardsNew", list)).Single(c => (int)c["JobCardId"] == id)));
+            Assert.Equal(jobs, Oe(Ok(Call("GetServiceJobCardsById", list)).Single()));
+            Assert.Equal(jobs, Oe(Ok(Call("GetServiceInvoices", list)).Single(c => (int)c["JobCardId"] == id)));
+            Assert.Equal(jobs, Oe(Ok(Call("GetServiceInvoicesNew", list)).Single(c => (int)c["JobCardId"] == id)));
+            Assert.Equal(jobs + ",7004:", Oe(Ok(Call("SaveJobcardJobsAtInvoiceNew", new object[] { new { UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1, JobcardId = id,
+                Jobs = new[] { new { OperationCodeId = 7004, JobDescriptionId = 7004, Sublet = "N" } } } }))[0]));
+
+            // a farm machine's card (not sold here: its customer given)
+            int fm = (int)Ok(Call("SaveServiceJobCardStage1NewMachinery", new object[] { new { UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1, JobcardId = 0,
+                CustomerId = 7, ChasisNo = "ZMJ7000073", JobCardDate = "2026-12-10T10:00:00", HoursDriven = 300, JobTypeId = 1, ServiceTypeId = 2, ServiceSubTypes = new[] { 3 },
+                IsInsideWorkshop = "Y", IsNormalService = "Y", IsStandByTractor = "N", SyncId = 73002, isWeb = "N",
+                Complaints = new[] { new { JobCardComplaintId = 0, CustComplaintGroupId = 7001, CustComplaints = 7002, CustComplaintDecp = "Smoke", IsRepeatComplaint = "N" } } } }))[0]["JobCardId"];
+            Ok(Call("SaveJobcardCloseNewMachinery", CloseWithOe(fm, Convert.ToInt32(Api.Db("SELECT jobcard_complaint_id FROM srv_jobcard_complaint WHERE jobcard_id = @p0", fm)))));
+            var fmList = new { UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1, Search = "ZMJ7000073", JobcardId = fm };
+            Assert.Equal(jobs, Oe(Ok(Call("GetServiceJobCardsNewMachinery", fmList)).Single(c => (int)c["JobCardId"] == fm)));
+            Assert.Equal(jobs, Oe(Ok(Call("GetServiceJobCardsByIdMachinery", fmList)).Single()));
+            Assert.Equal(jobs, Oe(Ok(Call("GetServiceInvoicesMachinery", fmList)).Single(c => (int)c["JobCardId"] == fm)));
+            Assert.Equal(jobs + ",7004:", Oe(Ok(Call("SaveJobcardJobsAtInvoiceNewMachinery", new object[] { new { UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1, JobcardId = fm,
+                Jobs = new[] { new { OperationCodeId = 7004, JobDescriptionId = 7004, Sublet = "N" } } } }))[0]));
+        }
+
+        [Fact]
+        public void Invoice_keeps_fractional_labour_units_beside_a_fractional_part_quantity()
+        {
+            Tractor("ZTC7000074");
+            int id = (int)Ok(Call("SaveServiceJobCardStage1New", Card("ZTC7000074", 74001)))[0]["JobCardId"];
+            int part = Spare("SP-OF-001");
+            Ok(Call("SaveJobcardCloseNew", Close(id, part, 1)));
+            int jobId = Convert.ToInt32(Api.Db("SELECT srv_jobcard_job_dtl_id FROM srv_jobcard_job_dtl WHERE jobcard_id = @p0 AND is_active = 1", id));
+            // 1.5 hours of labour at 900 and 1.5 litres of oil at 450, each + 18%
+            Ok(Call("SaveServiceInvoiceNew", new object[] { new {
+                UserId = 2, CompanyId = 1, DealerId = 1, BranchId = 1, JobcardId = id, InvoiceDate = "2026-12-10T16:00:00", IsPerforma = "N",
+                BillRegLab = 1350m, BillRegParts = 675m, BillTaxLab = 243m, BillTaxParts = 121.5m, TotalValue = 2389.5m, FinalInvoice = 2389.5m, ModeOfPaymentId = 4,
+                Jobs = new[] { new { JobcardId = id, JobId = jobId, Units = 1.5m, Rate = 900m, TaxId = 1, TaxPercent = 18m, TaxAmount = 243m, IsFixed = "Y", NetAmount = 1593m, BillToId = 1 } },
+                Parts = new[] { new { JobcardId = id, PartId = part, MRP = 450m, SellingPrice = 450m, QTY = 1.5m, TaxId = 1, TaxPercent = 18m, TaxAmount = 121.5m, IsFixed = "Y",
+                    NetAmount = 796.5m, BillToId = 1 } },
+                Sublets = new object[0] } }));
+            Assert.Equal("1.50/243.00/1593.00", Api.Db("SELECT CONCAT(units, '/', tax_amount, '/', total_amount) FROM srv_jobcard_job_dtl WHERE srv_jobcard_job_dtl_id = @p0", jobId));
         }
     }
 }

@@ -175,6 +175,18 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("$200", pdi.Type);
             var done = Assert.Single(List(Call("GetMachineryPDIList", Req("IsDone", "Y"))), r => (string)r["ChasisNo"] == "ZMC6000001");
             Assert.Equal("tight", (string)done["CheckListItems"][0]["Remarks"]);
+
+            // a failed machinery PDI gets a PDI job card that keeps its job line and OE item
+            Assert.Equal("$200", Receive("SaveMachineryReceiving", "ZMC6000005", "B", DateTime.Today).Type);
+            Assert.Equal("$200", Call("SaveMachineryServicePDI", Req("ChasisNo", "ZMC6000005", "PDIDate", Today, "HoursUsed", 1, "PDIStatus", "0",
+                "MechanicId", 5, "BayId", 1)).Type);
+            int pdiId = Convert.ToInt32(Api.Db("SELECT pdi_id FROM srv_pdi WHERE chasis_no = 'ZMC6000005'"));
+            var jc = Call("SaveMachineryPDIJobcard", Req("PDIList", new[] { new { PDIId = pdiId, MechanicId = 5, BayId = 1, DefectType = 1,
+                ServiceStartDate = Today, HoursUsed = 2, Jobs = new[] { new { OperationCodeId = 1, JobDescriptionId = 1, Sublet = "N" } },
+                OEItems = new[] { new { GroupId = 2, MakeId = 3, SerialNo = "BAT-88" } } } }));
+            Assert.Equal("$200", jc.Type);
+            Assert.Equal(1L, Convert.ToInt64(Api.Db("SELECT COUNT(*) FROM srv_pdi_jobcard_job WHERE jobcard_id = @p0", (int)JArray.Parse(jc.Text)[0]["Result"])));
+            Assert.Equal("BAT-88", Api.Db("SELECT serial_no FROM srv_pdi_oe_item WHERE pdi_id = @p0", pdiId));
         }
 
         [Fact]

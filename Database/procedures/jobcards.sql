@@ -68,7 +68,7 @@ SELECT jd.jobcard_id, jd.jobcard_complaint_id, jd.srv_jobcard_job_dtl_id, jd.ope
  WHERE jd.is_active = 1;
 
 CREATE OR REPLACE VIEW v_srv_jc_oe AS
-SELECT jd.jobcard_id, IF(jd.oe_related = 'T', jd.oe_item_type_id, NULL) AS tyre_type_id,
+SELECT jd.jobcard_id, jd.srv_jobcard_job_dtl_id, IF(jd.oe_related = 'T', jd.oe_item_type_id, NULL) AS tyre_type_id,
        IF(jd.oe_related = 'T', NULL, jd.oe_item_type_id) AS make_group_id, jd.oe_make_id AS make_id,
        jd.oe_description AS labour_description, jd.oe_serialno AS serial_no
   FROM srv_jobcard_job_dtl jd
@@ -147,7 +147,7 @@ BEGIN
 END$$
 DELIMITER ;
 
--- Stage I: open (or edit while in stage I) job cards; complaints of the batch go to its job card.
+-- Stage I: open (or edit while in stage I) job cards; each complaint of the batch goes to its own job card (jobcard_n: the card's place in the batch).
 -- A chassis the dealer never sold (not in trn_chassis) needs the customer id sent with it.
 DROP PROCEDURE IF EXISTS srv_jobcard_stage1_save;
 DELIMITER $$
@@ -250,13 +250,15 @@ BEGIN
   END LOOP;
   CLOSE cur;
 
-  -- complaints: a new one goes to the batch's (first) saved job card, an existing one is updated
+  -- complaints: a new one goes to its saved job card of the batch, an existing one is updated
   SELECT MIN(jobcard_id) INTO v_jc FROM tmp_s1_res WHERE status > 0 AND message <> 'Jobcard already saved';
   IF v_jc IS NOT NULL AND p_complaints IS NOT NULL THEN
     INSERT INTO srv_jobcard_complaint (jobcard_id, is_cust_complaint, complaint_group_id, complaint_id, complaint_desc, repeat_compl, created_stage, c_by)
-    SELECT v_jc, 'Y', c.grp, c.cmp, c.descr, COALESCE(c.rep, 'N'), 1, p_user
+    SELECT r.jobcard_id, 'Y', c.grp, c.cmp, c.descr, COALESCE(c.rep, 'N'), 1, p_user
       FROM JSON_TABLE(p_complaints, '$[*]' COLUMNS (id INT PATH '$.JobCardComplaintId', grp INT PATH '$.CustComplaintGroupId',
-             cmp INT PATH '$.CustComplaints', descr VARCHAR(500) PATH '$.CustComplaintDecp', rep VARCHAR(1) PATH '$.IsRepeatComplaint')) c
+             cmp INT PATH '$.CustComplaints', descr VARCHAR(500) PATH '$.CustComplaintDecp', rep VARCHAR(1) PATH '$.IsRepeatComplaint',
+             n INT PATH '$.jobcard_n')) c
+      JOIN tmp_s1_res r ON r.n = c.n AND r.status > 0 AND r.message <> 'Jobcard already saved'
      WHERE COALESCE(c.id, 0) = 0;
     UPDATE srv_jobcard_complaint k
       JOIN JSON_TABLE(p_complaints, '$[*]' COLUMNS (id INT PATH '$.JobCardComplaintId', grp INT PATH '$.CustComplaintGroupId',
@@ -639,7 +641,7 @@ BEGIN
     SELECT jobcard_id, srv_jobcard_job_dtl_id, operation_code_id, job_description_id, sublet, sublet_id, units, job_rate, is_fixed, disc_value,
            disc_amount, total_amount, tax_id, tax_amount, bill_to, tax_percent, is_fixed_rate, default_rate, hours, sac_code, default_bill_to
       FROM v_srv_jc_job WHERE jobcard_id = p_jc;
-    SELECT jobcard_id, tyre_type_id, make_group_id, make_id, labour_description, serial_no FROM v_srv_jc_oe WHERE jobcard_id = p_jc;
+    SELECT jobcard_id, tyre_type_id, make_group_id, make_id, labour_description, serial_no, srv_jobcard_job_dtl_id FROM v_srv_jc_oe WHERE jobcard_id = p_jc;
     SELECT srv_jobcard_sublet_dtl_id, jobcard_id, operation_code_id, job_description_id, sublet_id, jobcard_job_dtl_id, bill_no, bill_amount,
            bill_date, charge_amount, total_amount, bill_to FROM v_srv_jc_sublet WHERE jobcard_id = p_jc;
   END IF;
@@ -730,7 +732,7 @@ BEGIN
   ELSE
     -- job lines
     UPDATE srv_jobcard_job_dtl d
-      JOIN JSON_TABLE(COALESCE(p_jobs, '[]'), '$[*]' COLUMNS (job_id INT PATH '$.job_id', units INT PATH '$.units', rate DECIMAL(18,2) PATH '$.rate',
+      JOIN JSON_TABLE(COALESCE(p_jobs, '[]'), '$[*]' COLUMNS (job_id INT PATH '$.job_id', units DECIMAL(18,2) PATH '$.units', rate DECIMAL(18,2) PATH '$.rate',
              tax_id INT PATH '$.tax_id', tax_percent DECIMAL(5,2) PATH '$.tax_percent', tax_amount DECIMAL(18,2) PATH '$.tax_amount',
              discount_value DECIMAL(18,2) PATH '$.discount_value', discount DECIMAL(18,2) PATH '$.discount', is_fixed VARCHAR(1) PATH '$.is_fixed',
              net_amount DECIMAL(18,2) PATH '$.net_amount', billto_id INT PATH '$.billto_id')) x ON x.job_id = d.srv_jobcard_job_dtl_id
@@ -950,7 +952,7 @@ BEGIN
     FROM v_srv_jc_complaint x JOIN tmp_jc s ON s.jobcard_id = x.jobcard_id;
   SELECT x.`jobcard_id`, x.`srv_jobcard_job_dtl_id`, x.`operation_code_id`, x.`job_description_id`, x.`sublet`, x.`sublet_id`, x.`units`, x.`job_rate`, x.`is_fixed`, x.`disc_value`, x.`disc_amount`, x.`total_amount`, x.`tax_id`, x.`tax_amount`, x.`bill_to`, x.`tax_percent`, x.`is_fixed_rate`, x.`default_rate`, x.`hours`, x.`sac_code`, x.`default_bill_to`, x.`bill_no`, x.`bill_date`, x.`bill_amount`, x.`bill_charge`, x.`bill_total`
     FROM v_srv_jc_job x JOIN tmp_jc s ON s.jobcard_id = x.jobcard_id;
-  SELECT x.`jobcard_id`, x.`tyre_type_id`, x.`make_group_id`, x.`make_id`, x.`labour_description`, x.`serial_no`
+  SELECT x.`jobcard_id`, x.`tyre_type_id`, x.`make_group_id`, x.`make_id`, x.`labour_description`, x.`serial_no`, x.`srv_jobcard_job_dtl_id`
     FROM v_srv_jc_oe x JOIN tmp_jc s ON s.jobcard_id = x.jobcard_id;
   SELECT x.`jobcard_id`, x.`srv_jobcard_part_dtl_id`, x.`srv_jobcard_part_id`, x.`qty`, x.`is_local`, x.`code`, x.`name`, x.`description`, x.`sell_price`, x.`mrp`, x.`tax_id`, x.`tax_amount`, x.`disc_value`, x.`disc_amount`, x.`is_fixed`, x.`total_amount`, x.`tax_percent`, x.`bill_to`, x.`default_bill_to`, x.`hsn_code`, x.`is_zalbevan`
     FROM v_srv_jc_part x JOIN tmp_jc s ON s.jobcard_id = x.jobcard_id;
@@ -983,7 +985,7 @@ BEGIN
     FROM v_srv_jc_complaint x JOIN tmp_jc s ON s.jobcard_id = x.jobcard_id;
   SELECT x.`jobcard_id`, x.`jobcard_complaint_id`, x.`srv_jobcard_job_dtl_id`, x.`operation_code_id`, x.`job_description_id`, x.`sublet`, x.`sublet_id`, x.`units`, x.`job_rate`, x.`is_fixed`, x.`disc_value`, x.`disc_amount`, x.`total_amount`, x.`tax_id`, x.`tax_amount`, x.`bill_to`, x.`tax_percent`, x.`is_fixed_rate`, x.`default_rate`, x.`hours`, x.`sac_code`, x.`default_bill_to`, x.`bill_no`, x.`bill_date`, x.`bill_amount`, x.`bill_charge`, x.`bill_total`
     FROM v_srv_jc_job x JOIN tmp_jc s ON s.jobcard_id = x.jobcard_id;
-  SELECT x.`jobcard_id`, x.`tyre_type_id`, x.`make_group_id`, x.`make_id`, x.`labour_description`, x.`serial_no`
+  SELECT x.`jobcard_id`, x.`tyre_type_id`, x.`make_group_id`, x.`make_id`, x.`labour_description`, x.`serial_no`, x.`srv_jobcard_job_dtl_id`
     FROM v_srv_jc_oe x JOIN tmp_jc s ON s.jobcard_id = x.jobcard_id;
   SELECT x.`jobcard_id`, x.`srv_jobcard_part_dtl_id`, x.`srv_jobcard_part_id`, x.`qty`, x.`is_local`, x.`code`, x.`name`, x.`description`, x.`sell_price`, x.`mrp`, x.`tax_id`, x.`tax_amount`, x.`disc_value`, x.`disc_amount`, x.`is_fixed`, x.`total_amount`, x.`tax_percent`, x.`bill_to`, x.`default_bill_to`, x.`hsn_code`, x.`is_zalbevan`, x.`min_order_qty`, x.`stock_units`
     FROM v_srv_jc_part x JOIN tmp_jc s ON s.jobcard_id = x.jobcard_id;
@@ -1018,7 +1020,7 @@ BEGIN
     FROM v_srv_jc_complaint x JOIN tmp_jc s ON s.jobcard_id = x.jobcard_id;
   SELECT x.`jobcard_id`, x.`jobcard_complaint_id`, x.`srv_jobcard_job_dtl_id`, x.`operation_code_id`, x.`job_description_id`, x.`sublet`, x.`sublet_id`, x.`units`, x.`job_rate`, x.`is_fixed`, x.`disc_value`, x.`disc_amount`, x.`total_amount`, x.`tax_id`, x.`tax_amount`, x.`bill_to`, x.`tax_percent`, x.`is_fixed_rate`, x.`default_rate`, x.`hours`, x.`sac_code`, x.`default_bill_to`, x.`bill_no`, x.`bill_date`, x.`bill_amount`, x.`bill_charge`, x.`bill_total`
     FROM v_srv_jc_job x JOIN tmp_jc s ON s.jobcard_id = x.jobcard_id;
-  SELECT x.`jobcard_id`, x.`tyre_type_id`, x.`make_group_id`, x.`make_id`, x.`labour_description`, x.`serial_no`
+  SELECT x.`jobcard_id`, x.`tyre_type_id`, x.`make_group_id`, x.`make_id`, x.`labour_description`, x.`serial_no`, x.`srv_jobcard_job_dtl_id`
     FROM v_srv_jc_oe x JOIN tmp_jc s ON s.jobcard_id = x.jobcard_id;
   SELECT x.`jobcard_id`, x.`srv_jobcard_part_dtl_id`, x.`srv_jobcard_part_id`, x.`qty`, x.`is_local`, x.`code`, x.`name`, x.`description`, x.`sell_price`, x.`mrp`, x.`tax_id`, x.`tax_amount`, x.`disc_value`, x.`disc_amount`, x.`is_fixed`, x.`total_amount`, x.`tax_percent`, x.`bill_to`, x.`default_bill_to`, x.`hsn_code`, x.`is_zalbevan`, x.`min_order_qty`, x.`stock_units`
     FROM v_srv_jc_part x JOIN tmp_jc s ON s.jobcard_id = x.jobcard_id;
@@ -1082,7 +1084,7 @@ BEGIN
     FROM v_srv_jc_complaint x JOIN tmp_jc s ON s.jobcard_id = x.jobcard_id;
   SELECT x.`jobcard_id`, x.`jobcard_complaint_id`, x.`srv_jobcard_job_dtl_id`, x.`operation_code_id`, x.`job_description_id`, x.`sublet`, x.`sublet_id`, x.`units`, x.`job_rate`, x.`is_fixed`, x.`disc_value`, x.`disc_amount`, x.`total_amount`, x.`tax_id`, x.`tax_amount`, x.`bill_to`, x.`tax_percent`, x.`is_fixed_rate`, x.`default_rate`, x.`hours`, x.`sac_code`, x.`default_bill_to`, x.`bill_no`, x.`bill_date`, x.`bill_amount`, x.`bill_charge`, x.`bill_total`
     FROM v_srv_jc_job x JOIN tmp_jc s ON s.jobcard_id = x.jobcard_id;
-  SELECT x.`jobcard_id`, x.`tyre_type_id`, x.`make_group_id`, x.`make_id`, x.`labour_description`, x.`serial_no`
+  SELECT x.`jobcard_id`, x.`tyre_type_id`, x.`make_group_id`, x.`make_id`, x.`labour_description`, x.`serial_no`, x.`srv_jobcard_job_dtl_id`
     FROM v_srv_jc_oe x JOIN tmp_jc s ON s.jobcard_id = x.jobcard_id;
   SELECT x.`jobcard_id`, x.`srv_jobcard_part_dtl_id`, x.`srv_jobcard_part_id`, x.`qty`, x.`is_local`, x.`code`, x.`name`, x.`description`, x.`sell_price`, x.`mrp`, x.`tax_id`, x.`tax_amount`, x.`disc_value`, x.`disc_amount`, x.`is_fixed`, x.`total_amount`, x.`tax_percent`, x.`bill_to`, x.`default_bill_to`, x.`hsn_code`, x.`is_zalbevan`, x.`min_order_qty`, x.`stock_units`
     FROM v_srv_jc_part x JOIN tmp_jc s ON s.jobcard_id = x.jobcard_id;
@@ -1119,7 +1121,7 @@ BEGIN
     FROM v_srv_jc_complaint x JOIN tmp_jc s ON s.jobcard_id = x.jobcard_id;
   SELECT x.`jobcard_id`, x.`jobcard_complaint_id`, x.`srv_jobcard_job_dtl_id`, x.`operation_code_id`, x.`job_description_id`, x.`sublet`, x.`sublet_id`, x.`units`, x.`job_rate`, x.`is_fixed`, x.`disc_value`, x.`disc_amount`, x.`total_amount`, x.`tax_id`, x.`tax_amount`, x.`bill_to`, x.`tax_percent`, x.`is_fixed_rate`, x.`default_rate`, x.`hours`, x.`sac_code`, x.`default_bill_to`, x.`bill_no`, x.`bill_date`, x.`bill_amount`, x.`bill_charge`, x.`bill_total`
     FROM v_srv_jc_job x JOIN tmp_jc s ON s.jobcard_id = x.jobcard_id;
-  SELECT x.`jobcard_id`, x.`tyre_type_id`, x.`make_group_id`, x.`make_id`, x.`labour_description`, x.`serial_no`
+  SELECT x.`jobcard_id`, x.`tyre_type_id`, x.`make_group_id`, x.`make_id`, x.`labour_description`, x.`serial_no`, x.`srv_jobcard_job_dtl_id`
     FROM v_srv_jc_oe x JOIN tmp_jc s ON s.jobcard_id = x.jobcard_id;
   SELECT x.`jobcard_id`, x.`srv_jobcard_part_dtl_id`, x.`srv_jobcard_part_id`, x.`qty`, x.`is_local`, x.`code`, x.`name`, x.`description`, x.`sell_price`, x.`mrp`, x.`tax_id`, x.`tax_amount`, x.`disc_value`, x.`disc_amount`, x.`is_fixed`, x.`total_amount`, x.`tax_percent`, x.`bill_to`, x.`default_bill_to`, x.`hsn_code`, x.`is_zalbevan`, x.`min_order_qty`, x.`stock_units`
     FROM v_srv_jc_part x JOIN tmp_jc s ON s.jobcard_id = x.jobcard_id;
@@ -1156,7 +1158,7 @@ BEGIN
     FROM v_srv_jc_job x JOIN tmp_jc s ON s.jobcard_id = x.jobcard_id;
   SELECT x.`jobcard_id`, x.`srv_jobcard_part_dtl_id`, x.`srv_jobcard_part_id`, x.`qty`, x.`code`, x.`name`, x.`description`, x.`is_local`, x.`sell_price`, x.`mrp`, x.`tax_id`, x.`tax_amount`, x.`disc_value`, x.`disc_amount`, x.`is_fixed`, x.`total_amount`, x.`tax_percent`, x.`bill_to`, x.`default_bill_to`, x.`hsn_code`, x.`is_zalbevan`, x.`stock_units`, x.`min_order_qty`
     FROM v_srv_jc_part x JOIN tmp_jc s ON s.jobcard_id = x.jobcard_id;
-  SELECT x.`jobcard_id`, x.`tyre_type_id`, x.`make_group_id`, x.`make_id`, x.`labour_description`, x.`serial_no`
+  SELECT x.`jobcard_id`, x.`tyre_type_id`, x.`make_group_id`, x.`make_id`, x.`labour_description`, x.`serial_no`, x.`srv_jobcard_job_dtl_id`
     FROM v_srv_jc_oe x JOIN tmp_jc s ON s.jobcard_id = x.jobcard_id;
   SELECT x.`jobcard_id`, x.`srv_jobcard_sublet_dtl_id`, x.`operation_code_id`, x.`job_description_id`, x.`sublet_id`, x.`jobcard_job_dtl_id`, x.`bill_no`, x.`bill_amount`, x.`bill_date`, x.`charge_amount`, x.`total_amount`, x.`bill_to`
     FROM v_srv_jc_sublet x JOIN tmp_jc s ON s.jobcard_id = x.jobcard_id;
@@ -1190,7 +1192,7 @@ BEGIN
     FROM v_srv_jc_job x JOIN tmp_jc s ON s.jobcard_id = x.jobcard_id;
   SELECT x.`jobcard_id`, x.`srv_jobcard_part_dtl_id`, x.`srv_jobcard_part_id`, x.`qty`, x.`code`, x.`name`, x.`description`, x.`is_local`, x.`sell_price`, x.`mrp`, x.`tax_id`, x.`tax_amount`, x.`disc_value`, x.`disc_amount`, x.`is_fixed`, x.`total_amount`, x.`tax_percent`, x.`bill_to`, x.`default_bill_to`, x.`hsn_code`, x.`is_zalbevan`, x.`min_order_qty`, x.`stock_units`
     FROM v_srv_jc_part x JOIN tmp_jc s ON s.jobcard_id = x.jobcard_id;
-  SELECT x.`jobcard_id`, x.`tyre_type_id`, x.`make_group_id`, x.`make_id`, x.`labour_description`, x.`serial_no`
+  SELECT x.`jobcard_id`, x.`tyre_type_id`, x.`make_group_id`, x.`make_id`, x.`labour_description`, x.`serial_no`, x.`srv_jobcard_job_dtl_id`
     FROM v_srv_jc_oe x JOIN tmp_jc s ON s.jobcard_id = x.jobcard_id;
   SELECT x.`jobcard_id`, x.`srv_jobcard_sublet_dtl_id`, x.`operation_code_id`, x.`job_description_id`, x.`sublet_id`, x.`jobcard_job_dtl_id`, x.`bill_no`, x.`bill_amount`, x.`bill_date`, x.`charge_amount`, x.`total_amount`, x.`bill_to`
     FROM v_srv_jc_sublet x JOIN tmp_jc s ON s.jobcard_id = x.jobcard_id;

@@ -823,9 +823,9 @@ END $$
 
 DROP PROCEDURE IF EXISTS usp_api_save_machinery_pdi_jobcard_details $$
 CREATE PROCEDURE usp_api_save_machinery_pdi_jobcard_details(IN user_id INT, IN branch_id INT, IN dealer_id INT, IN company_id INT,
-  IN tbl_pdi LONGTEXT, IN tbl_part LONGTEXT)
+  IN tbl_pdi LONGTEXT, IN tbl_oe LONGTEXT, IN tbl_job LONGTEXT, IN tbl_part LONGTEXT)
 BEGIN
-  CALL rcv_save_pdi_jobcard(1, user_id, branch_id, dealer_id, company_id, tbl_pdi, NULL, NULL, tbl_part);
+  CALL rcv_save_pdi_jobcard(1, user_id, branch_id, dealer_id, company_id, tbl_pdi, tbl_oe, tbl_job, tbl_part);
 END $$
 
 -- PDI job cards of the branch

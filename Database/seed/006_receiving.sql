@@ -31,7 +31,8 @@ SELECT 1, x.chasis, x.engine, m.mst_material_id, m.mst_model_id, m.mst_variant_i
         UNION ALL SELECT 'ZMC6000001', '', 'ZR150-STD', 1
         UNION ALL SELECT 'ZMC6000002', '', 'ZR150-STD', 1
         UNION ALL SELECT 'ZMC6000003', '', 'ZR150-STD', 2
-        UNION ALL SELECT 'ZMC6000004', '', 'ZR150-STD', 1) x
+        UNION ALL SELECT 'ZMC6000004', '', 'ZR150-STD', 1
+        UNION ALL SELECT 'ZMC6000005', '', 'ZR150-STD', 1) x
   JOIN mst_material m ON m.material_code = x.mat;
 
 INSERT INTO srv_oem_billing (adm_company_id, adm_dealer_id, chasis_no, excise_gatepass_no, excise_date, plant_name, plant_city, purchase_cost, tax_percent, is_machinery) VALUES
@@ -42,7 +43,8 @@ INSERT INTO srv_oem_billing (adm_company_id, adm_dealer_id, chasis_no, excise_ga
  (1, 2, 'ZTC6000005', 'ZTL/INV/26/6005', '2026-12-03', 'Zalbevan Tractors Ltd - Mohali Plant', 'Mohali', 704000.00, 12, 0),
  (1, 1, 'ZMC6000001', 'ZTL/INV/26/6101', '2026-12-02', 'Zalbevan Tractors Ltd - Implements', 'Mohali', 105000.00, 12, 1),
  (1, 1, 'ZMC6000002', 'ZTL/INV/26/6102', '2026-12-02', 'Zalbevan Tractors Ltd - Implements', 'Mohali', 105000.00, 12, 1),
- (1, 2, 'ZMC6000003', 'ZTL/INV/26/6103', '2026-12-04', 'Zalbevan Tractors Ltd - Implements', 'Mohali', 105000.00, 12, 1);
+ (1, 2, 'ZMC6000003', 'ZTL/INV/26/6103', '2026-12-04', 'Zalbevan Tractors Ltd - Implements', 'Mohali', 105000.00, 12, 1),
+ (1, 1, 'ZMC6000005', 'ZTL/INV/26/6105', '2026-12-04', 'Zalbevan Tractors Ltd - Implements', 'Mohali', 105000.00, 12, 1);
 
 -- ZTC6000006 in stock at the other dealer's Karnal branch (the receiving test transfers it to Ludhiana);
 -- ZTC6000007 sent to Punjab Agro Motors - Ludhiana from its Khanna branch

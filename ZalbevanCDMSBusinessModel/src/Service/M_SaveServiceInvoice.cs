@@ -65,7 +65,7 @@ namespace Zalbevan.CDMS.BusinessModel.Service
         public int InvoiceId { get; set; }
         public int JobcardId { get; set; }
         public int JobId { get; set; }
-        public int Units { get; set; }
+        public decimal Units { get; set; }
         public decimal Rate { get; set; }
         public int TaxId { get; set; }
         public decimal TaxPercent { get; set; }
@@ -94,7 +94,7 @@ namespace Zalbevan.CDMS.BusinessModel.Service
         public int PartId { get; set; }
         public decimal MRP { get; set; }
         public decimal SellingPrice { get; set; }
-        public int QTY { get; set; }
+        public decimal QTY { get; set; }
         public int TaxId { get; set; }
         public decimal TaxPercent { get; set; }
         public decimal TaxAmount { get; set; }

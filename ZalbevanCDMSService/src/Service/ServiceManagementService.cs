@@ -702,12 +702,12 @@ namespace Zalbevan.CDMS.Service.Service
         /// <param name="request">M_GetTractorCustomerDetails</param>
         /// <param name="output">out int output</param>
         /// <returns>List<M_GetTractorCustomerDetailsResponse></returns>
-        public List<SAT.M_GetTractorCustomerDetailsResponse> GetTractorCustomerDetail(SAT.M_GetTractorCustomerDetails request, ref int output)
+        public List<SAT.M_GetTractorCustomerDetailsResponse> GetTractorCustomerDetail(SAT.M_GetTractorCustomerDetails request, ref int output, ref string DealerCode, ref string JobcardNo, ref string InstallerName)
         {
             // This is distinct from GetTractorCustomerDetails and GetTractorCustomerDetailsNew
             // even though the request type and summary match. Each one forwards to a different
             // repository member.
-            return _serviceManagementRepository.GetTractorCustomerDetail(request, ref output);
+            return _serviceManagementRepository.GetTractorCustomerDetail(request, ref output, ref DealerCode, ref JobcardNo, ref InstallerName);
         }
 
         /// <summary>

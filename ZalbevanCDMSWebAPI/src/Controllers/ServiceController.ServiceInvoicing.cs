@@ -48,9 +48,9 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     string Stage = string.Empty;
                     // The service reports the outcome through Status. Zero or a positive value
                     // means it ran, -99 means it failed inside, and other negative codes each name
-                    // a reason the chassis cannot get a job card. Each code maps to one fixed
-                    // message below.
-                    List<M_GetTractorCustomerDetailsResponse> Detail = _ServiceManagementService.GetTractorCustomerDetail(req, ref Status);
+                    // a reason the chassis cannot get a job card. Each code maps to one message
+                    // below, with the dealer, job card number or stage the service hands back.
+                    List<M_GetTractorCustomerDetailsResponse> Detail = _ServiceManagementService.GetTractorCustomerDetail(req, ref Status, ref LastInvDealer, ref JobCardNo, ref Stage);
                     log.Info(string.Format("Start GetTractorCustomerDetail: {0}", Status));
                     // Success needs both a positive status and at least one row. A positive status
                     // with an empty or null list falls through the chain below and ends in the

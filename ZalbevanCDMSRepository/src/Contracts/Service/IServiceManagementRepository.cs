@@ -10,7 +10,7 @@ namespace Zalbevan.CDMS.Repository.Contracts.Service
     {
         List<M_GetServiceJobCardsResponse> GetServiceJobCards(M_Get_JobCards_Request request);
         List<M_GetTractorCustomerDetailsResponse> GetTractorCustomerDetails(M_GetTractorCustomerDetails request, ref int output);
-        List<M_GetTractorCustomerDetailsResponse> GetTractorCustomerDetail(M_GetTractorCustomerDetails request, ref int output);
+        List<M_GetTractorCustomerDetailsResponse> GetTractorCustomerDetail(M_GetTractorCustomerDetails request, ref int output, ref string DealerCode, ref string JobcardNo, ref string InstallerName);
         List<M_SaveServiceJobCardStage1Response> SaveServiceJobCardStage1(List<M_SaveServiceJobCardStage1> request);
         List<M_SaveServiceJobCardStage2Response> SaveServiceJobCardStage2(List<M_SaveServiceJobCardStage2> request);
         List<M_Material> GetSparesStock(M_BaseData request);

@@ -88,10 +88,8 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                             Sublet = Db.ToString(dr["sublet"]),
                             SubletId = Db.ToInteger(dr["sublet_id"]),
                         };
-                        // The OE details come from the first row of result set 1 for this job
-                        // card, so every job built in this loop gets the same OE values, not
-                        // values matched per job.
-                        DataRow oeRow = dataSet.Tables[1].Select("jobcard_id=" + request[0].JobcardId.ToString()).FirstOrDefault();
+                        // The OE details come from the row of result set 1 for this job.
+                        DataRow oeRow = dataSet.Tables[1].Select("jobcard_id=" + request[0].JobcardId.ToString() + " AND srv_jobcard_job_dtl_id=" + model.JobId).FirstOrDefault();
                         if (oeRow != null)
                         {
                             // A null tyre_type_id marks the OE item as a make group, and OERelated

@@ -214,10 +214,8 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                                     job.Sublet = Db.ToString(drWP["sublet"]);
                                     job.SubletId = Db.ToInteger(drWP["sublet_id"]);
 
-                                    // The OE lookup filters by job card only and takes the first
-                                    // row, so every job on the card gets the same OE details
-                                    // whatever its own id.
-                                    DataRow oeRow = ds.Tables[3].Select("jobcard_id=" + rowData.JobCardId).FirstOrDefault();
+                                    // The OE lookup takes the row of this job on the card.
+                                    DataRow oeRow = ds.Tables[3].Select("jobcard_id=" + rowData.JobCardId + " AND srv_jobcard_job_dtl_id=" + job.JobId).FirstOrDefault();
                                     if (oeRow != null)
                                     {
                                         // A null tyre type marks a make-group item, flagged "Y"
@@ -329,7 +327,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                                 job.Sublet = Db.ToString(dr["sublet"]);
                                 job.SubletId = Db.ToInteger(dr["sublet_id"]);
 
-                                DataRow oeRow = ds.Tables[3].Select("jobcard_id=" + rowData.JobCardId).FirstOrDefault();
+                                DataRow oeRow = ds.Tables[3].Select("jobcard_id=" + rowData.JobCardId + " AND srv_jobcard_job_dtl_id=" + job.JobId).FirstOrDefault();
                                 if (oeRow != null)
                                 {
                                     if (DBNull.Value.Equals(oeRow["tyre_type_id"]))

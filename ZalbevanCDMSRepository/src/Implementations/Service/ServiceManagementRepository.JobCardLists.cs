@@ -188,11 +188,9 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                                     _job.JobDescriptionId = Db.ToInteger(_j["job_description_id"]);
                                     _job.Sublet = Db.ToString(_j["sublet"]);
                                     _job.SubletId = Db.ToInteger(_j["sublet_id"]);
-                                    // The OE row is looked up by job card only, not by job, so
-                                    // every job on the same card gets the same OE values. If the
-                                    // card has several OE rows, only the first one returned is
-                                    // used.
-                                    DataRow _oeRow = ds.Tables[3].Select("jobcard_id=" + _objres.JobCardId).FirstOrDefault();
+                                    // The OE row is looked up by job card and job, so each job
+                                    // gets its own OE values.
+                                    DataRow _oeRow = ds.Tables[3].Select("jobcard_id=" + _objres.JobCardId + " AND srv_jobcard_job_dtl_id=" + _job.JobId).FirstOrDefault();
                                     if (_oeRow != null)
                                     {
                                         // A null tyre_type_id marks the OE item as a make group
@@ -293,10 +291,10 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                                 _job.JobDescriptionId = Db.ToInteger(_j["job_description_id"]);
                                 _job.Sublet = Db.ToString(_j["sublet"]);
                                 _job.SubletId = Db.ToInteger(_j["sublet_id"]);
-                                // This uses the same per-card OE lookup as the complaint jobs
+                                // This uses the same per-job OE lookup as the complaint jobs
                                 // above. Any change to how OE values are read must be made in both
                                 // places.
-                                DataRow _oeRow = ds.Tables[3].Select("jobcard_id=" + _objres.JobCardId).FirstOrDefault();
+                                DataRow _oeRow = ds.Tables[3].Select("jobcard_id=" + _objres.JobCardId + " AND srv_jobcard_job_dtl_id=" + _job.JobId).FirstOrDefault();
                                 if (_oeRow != null)
                                 {
                                     if (DBNull.Value.Equals(_oeRow["tyre_type_id"]))

@@ -73,6 +73,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
             tbl_Complaint.Columns.Add("CustComplaints", typeof(int));
             tbl_Complaint.Columns.Add("CustComplaintDecp", typeof(string));
             tbl_Complaint.Columns.Add("IsRepeatComplaint", typeof(string));
+            tbl_Complaint.Columns.Add("jobcard_n", typeof(int));
 
             // Stands in for an unset DateTime (DateTime.MinValue), which lies before the earliest
             // SQL datetime value. If the parse fails, MinDateTime stays DateTime.MinValue.
@@ -132,8 +133,8 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                       jobcard.isWeb
 
                     );
-                // Complaints from every job card go into one flat table. No column links a row to
-                // its job card, so a complaint can be matched only through JobCardComplaintId.
+                // Complaints from every job card go into one flat table. jobcard_n, the place of
+                // its job card in the batch (the row just added), links a row to its job card.
                 foreach (var item in jobcard.Complaints)
                 {
                     tbl_Complaint.Rows.Add
@@ -142,7 +143,8 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                         item.CustComplaintGroupId,
                         item.CustComplaints,
                         item.CustComplaintDecp,
-                        item.IsRepeatComplaint
+                        item.IsRepeatComplaint,
+                        tbl_Jobcard.Rows.Count
                     );
                 }
             }

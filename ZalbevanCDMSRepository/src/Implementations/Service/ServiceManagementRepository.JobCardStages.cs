@@ -19,7 +19,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
         /// Returns at most one element: the tractor and owner found by chassis number, with its
         /// service history when the result code allows it.
         /// </summary>
-        public List<M_GetTractorCustomerDetailsResponse> GetTractorCustomerDetail(M_GetTractorCustomerDetails request, ref int output)
+        public List<M_GetTractorCustomerDetailsResponse> GetTractorCustomerDetail(M_GetTractorCustomerDetails request, ref int output, ref string DealerCode, ref string JobcardNo, ref string InstallerName)
         {
             log.Info("Enter GetTractorCustomerDetail ->");
 
@@ -44,10 +44,13 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                 {
                     DataRow dr = ds.Tables[0].Rows[0];
 
-                    // The first row of the first table carries the procedure's result code, which
-                    // is handed back through output even when it is zero or negative and no detail
-                    // object is built.
+                    // The first row of the first table carries the procedure's result code, with the
+                    // dealer, job card number and installer it names, which are handed back through the
+                    // refs even when it is zero or negative and no detail object is built.
                     output = Db.ToInteger(dr["result"]);
+                    DealerCode = Db.ToString(dr["DealerCode"]);
+                    JobcardNo = Db.ToString(dr["JobcardNo"]);
+                    InstallerName = Db.ToString(dr["InstallerName"]);
 
                     // Detail is built only for a positive result code, so any other code still
                     // returns an empty list with output set to that code.

@@ -97,10 +97,8 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                         job.JobDescriptionId = Db.ToInteger(dr["job_description_id"]);
                         job.Sublet = Db.ToString(dr["sublet"]);
                         job.SubletId = Db.ToInteger(dr["sublet_id"]);
-                        // This looks up the first Tables[1] row for the request's job card, not a
-                        // row tied to the current job. Every job in the loop therefore gets the
-                        // same OE values.
-                        DataRow drOERelated = result.Tables[1].Select("jobcard_id=" + request[0].JobcardId.ToString()).FirstOrDefault();
+                        // This looks up the Tables[1] row of the current job.
+                        DataRow drOERelated = result.Tables[1].Select("jobcard_id=" + request[0].JobcardId.ToString() + " AND srv_jobcard_job_dtl_id=" + job.JobId).FirstOrDefault();
                         if (drOERelated != null)
                         {
                             // A null tyre_type_id marks a make-group item, typed "Y" with
@@ -120,7 +118,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                         }
                         else
                         {
-                            // With no OE row for the job card, the fields are set to blanks and
+                            // With no OE row for the job, the fields are set to blanks and
                             // zeros, not left null, so callers can read them without null checks.
                             job.OERelated = "";
                             job.OEItemTypeId = 0;

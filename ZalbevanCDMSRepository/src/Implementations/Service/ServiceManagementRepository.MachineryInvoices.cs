@@ -100,7 +100,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                             jobs.Sublet = Db.ToString(drStage2["sublet"]);
                             jobs.SubletId = Db.ToInteger(drStage2["sublet_id"]);
                             //Add OE related information
-                            DataRow drIsOeRelated = dsJobCardList.Tables[3].Select("jobcard_id=" + jciComp.JobCardId).FirstOrDefault();
+                            DataRow drIsOeRelated = dsJobCardList.Tables[3].Select("jobcard_id=" + jciComp.JobCardId + " AND srv_jobcard_job_dtl_id=" + jobs.JobId).FirstOrDefault();
                             if (drIsOeRelated != null)
                             {
                                 // A null tyre_type_id marks the OE item as a make group ("Y"), and
@@ -338,12 +338,11 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
 
                 DataTable htbl_jobs = new DataTable();
                 // Column order and types must match the table-valued parameter type the procedure
-                // expects, because Rows.Add fills by position. units is int here, although the
-                // read side maps units as decimal.
+                // expects, because Rows.Add fills by position.
                 htbl_jobs.Columns.AddRange(new DataColumn[] {
                                                                 new DataColumn("jobcard_id", typeof(int)),
                                                                 new DataColumn("job_id", typeof(int)),
-                                                                new DataColumn("units",typeof(int)),
+                                                                new DataColumn("units",typeof(decimal)),
                                                                 new DataColumn("rate",typeof(decimal)),
                                                                 new DataColumn("tax_id",typeof(int)),
                                                                 new DataColumn("tax_percent",typeof(decimal)),
@@ -355,14 +354,12 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                                                                 new DataColumn("billto_id",typeof(int))
                     });
                 DataTable htbl_parts = new DataTable();
-                // qty is an int column. A fractional part quantity fails conversion in Rows.Add or
-                // is rejected, so quantities sent here must be whole numbers.
                 htbl_parts.Columns.AddRange(new DataColumn[] {
                                                                 new DataColumn("jobcard_id", typeof(int)),
                                                                 new DataColumn("part_id", typeof(int)),
                                                                 new DataColumn("mrp",typeof(decimal)),
                                                                 new DataColumn("selling_price",typeof(decimal)),
-                                                                new DataColumn("qty",typeof(int)),
+                                                                new DataColumn("qty",typeof(decimal)),
                                                                 new DataColumn("tax_id",typeof(int)),
                                                                 new DataColumn("tax_percent",typeof(decimal)),
                                                                 new DataColumn("tax_amount",typeof(decimal)),

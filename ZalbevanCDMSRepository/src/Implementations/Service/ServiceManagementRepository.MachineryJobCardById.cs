@@ -215,10 +215,9 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                                     job.Sublet = Db.ToString(jobRow["sublet"]);
                                     job.SubletId = Db.ToInteger(jobRow["sublet_id"]);
                                     DataTable dtjobOEs = ds.Tables[3];
-                                    // The outside-equipment row is looked up by job card only.
-                                    // Every job on the card therefore gets the same details, taken
-                                    // from the first table 3 row for that card.
-                                    DataRow jobOE = dtjobOEs.Select("jobcard_id=" + jc.JobCardId).FirstOrDefault();
+                                    // The outside-equipment row is looked up by job card and job,
+                                    // so each job gets the details of its own table 3 row.
+                                    DataRow jobOE = dtjobOEs.Select("jobcard_id=" + jc.JobCardId + " AND srv_jobcard_job_dtl_id=" + job.JobId).FirstOrDefault();
                                     if (jobOE != null)
                                     {
                                         // A null tyre type marks a general outside-equipment item,
@@ -334,10 +333,10 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                                 job.JobDescriptionId = Db.ToInteger(dr["job_description_id"]);
                                 job.Sublet = Db.ToString(dr["sublet"]);
                                 job.SubletId = Db.ToInteger(dr["sublet_id"]);
-                                // Same outside-equipment rule as for complaint jobs: the first
-                                // table 3 row for the card is used for each job.
+                                // Same outside-equipment rule as for complaint jobs: the job's
+                                // own table 3 row is used.
                                 DataTable dtjobOEs = ds.Tables[3];
-                                DataRow jobOE = dtjobOEs.Select("jobcard_id=" + jc.JobCardId).FirstOrDefault();
+                                DataRow jobOE = dtjobOEs.Select("jobcard_id=" + jc.JobCardId + " AND srv_jobcard_job_dtl_id=" + job.JobId).FirstOrDefault();
                                 if (jobOE != null)
                                 {
                                     if (System.DBNull.Value.Equals(jobOE["tyre_type_id"]))

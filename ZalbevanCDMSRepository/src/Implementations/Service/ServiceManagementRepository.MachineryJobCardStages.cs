@@ -142,7 +142,8 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                 new DataColumn("CustComplaints", typeof(int)),
                 new DataColumn("CustComplaintDecp", typeof(string)),
                 new DataColumn("IsRepeatComplaint", typeof(string)),
-                new DataColumn("CustComplaintName", typeof(string))
+                new DataColumn("CustComplaintName", typeof(string)),
+                new DataColumn("jobcard_n", typeof(int))
             });
 
 
@@ -201,8 +202,8 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                 });
 
                 // Complaints is iterated without a null check, so a job card with a null
-                // Complaints list throws. The complaint rows carry no jobcard_id, so they are not
-                // linked to a specific job card in a multi-card request.
+                // Complaints list throws. Each complaint row carries jobcard_n, the place of its job
+                // card in the batch (the row just added), which links it to that job card.
                 foreach (M_Complaints complaint in jobCard.Complaints)
                 {
                     tableJobCardComplaint.Rows.Add(new object[]
@@ -212,7 +213,8 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                         complaint.CustComplaints,
                         complaint.CustComplaintDecp,
                         complaint.IsRepeatComplaint,
-                        complaint.CustComplaintName
+                        complaint.CustComplaintName,
+                        tableJobCardListing.Rows.Count
                     });
                 }
             }

@@ -194,11 +194,10 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                                     job.JobDescriptionId = Db.ToInteger(r["job_description_id"]);
                                     job.Sublet = Db.ToString(r["sublet"]);
                                     job.SubletId = Db.ToInteger(r["sublet_id"]);
-                                    // The OE lookup is filtered by card only, not by job. So every
-                                    // job on the card gets the first table-3 row for that card.
-                                    // When there is no row, the OE fields are reset to empty
-                                    // strings and zeros rather than left null.
-                                    DataRow oeRow = ds.Tables[3].Select("jobcard_id=" + jc.JobCardId.ToString()).FirstOrDefault<DataRow>();
+                                    // The OE lookup is filtered by card and job, so each job gets
+                                    // its own table-3 row. When there is no row, the OE fields are
+                                    // reset to empty strings and zeros rather than left null.
+                                    DataRow oeRow = ds.Tables[3].Select("jobcard_id=" + jc.JobCardId.ToString() + " AND srv_jobcard_job_dtl_id=" + job.JobId).FirstOrDefault<DataRow>();
                                     if (oeRow != null)
                                     {
                                         // A null tyre_type_id marks a non-tyre OE item: OERelated
@@ -307,7 +306,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                                 job.JobDescriptionId = Db.ToInteger(ro["job_description_id"]);
                                 job.Sublet = Db.ToString(ro["sublet"]);
                                 job.SubletId = Db.ToInteger(ro["sublet_id"]);
-                                DataRow oeRow = ds.Tables[3].Select("jobcard_id=" + jc.JobCardId.ToString()).FirstOrDefault<DataRow>();
+                                DataRow oeRow = ds.Tables[3].Select("jobcard_id=" + jc.JobCardId.ToString() + " AND srv_jobcard_job_dtl_id=" + job.JobId).FirstOrDefault<DataRow>();
                                 if (oeRow != null)
                                 {
                                     if (DBNull.Value.Equals(oeRow["tyre_type_id"]))

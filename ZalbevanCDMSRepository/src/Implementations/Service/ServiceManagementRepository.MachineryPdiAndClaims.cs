@@ -70,7 +70,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                 new DataColumn("qty", typeof(int))
             });
             // request.PDIList must not be null, because foreach on a null list throws. If the list
-            // is empty, both table parameters are still sent, with no rows.
+            // is empty, the table parameters are still sent, with no rows.
             foreach (var item in request.PDIList)
             {
                 // DataRowCollection.Add fills columns by position, so these values must stay in
@@ -117,6 +117,8 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                 new DbParam("@dealer_id",request.DealerId,SqlDbType.Int),
                 new DbParam("@company_id",request.CompanyId,SqlDbType.Int),
                 new DbParam("@tbl_pdi",tblPDI,SqlDbType.Structured),
+                new DbParam("@tbl_oe",tblMedia,SqlDbType.Structured),
+                new DbParam("@tbl_job",tblJob,SqlDbType.Structured),
                 new DbParam("@tbl_part",tblPart,SqlDbType.Structured)
             };
             DataSet ds = Db.GetDataSet("usp_api_save_machinery_pdi_jobcard_details", param);

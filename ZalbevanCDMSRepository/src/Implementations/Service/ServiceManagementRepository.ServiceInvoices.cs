@@ -102,11 +102,11 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                             objServiceStage2Job.JobDescriptionId = Db.ToInteger(datObj["job_description_id"]);
                             objServiceStage2Job.Sublet = Db.ToString(datObj["sublet"]);
                             objServiceStage2Job.SubletId = Db.ToInteger(datObj["sublet_id"]);
-                            // The OE row is looked up by job card, not by job, so every job on the
-                            // same card gets the same OE values. When no row matches, the else
-                            // branch clears them. This filter reads Tables[3] with no table-count
-                            // guard, unlike the job, part and sublet tables.
-                            var drOER = dsGetServiveJobCardInvoiceData.Tables[3].Select("jobcard_id=" + objGetServiceInvoicesResponse.JobCardId).FirstOrDefault();
+                            // The OE row is looked up by job card and job, so each job gets its own
+                            // OE values. When no row matches, the else branch clears them. This
+                            // filter reads Tables[3] with no table-count guard, unlike the job,
+                            // part and sublet tables.
+                            var drOER = dsGetServiveJobCardInvoiceData.Tables[3].Select("jobcard_id=" + objGetServiceInvoicesResponse.JobCardId + " AND srv_jobcard_job_dtl_id=" + objServiceStage2Job.JobId).FirstOrDefault();
                             if (drOER != null)
                             {
                                 // A DBNull tyre_type_id marks the row as an OE item, and its type
@@ -342,7 +342,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                 tblJobs.Columns.AddRange(new DataColumn[] {
                                     new DataColumn("jobcard_id", typeof(int)),
                                     new DataColumn("job_id", typeof(int)),
-                                    new DataColumn("units", typeof(int)),
+                                    new DataColumn("units", typeof(decimal)),
                                     new DataColumn("rate", typeof(decimal)),
                                     new DataColumn("tax_id", typeof(int)),
                                     new DataColumn("tax_percent", typeof(decimal)),
@@ -360,7 +360,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                                     new DataColumn("part_id", typeof(int)),
                                     new DataColumn("mrp", typeof(decimal)),
                                     new DataColumn("selling_price", typeof(decimal)),
-                                    new DataColumn("qty", typeof(int)),
+                                    new DataColumn("qty", typeof(decimal)),
                                     new DataColumn("tax_id", typeof(int)),
                                     new DataColumn("tax_percent", typeof(decimal)),
                                     new DataColumn("tax_amount", typeof(decimal)),

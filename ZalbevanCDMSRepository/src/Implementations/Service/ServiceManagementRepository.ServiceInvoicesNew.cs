@@ -89,10 +89,9 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                             j.JobDescriptionId = Db.ToInteger(drJobcardJobs["job_description_id"]);
                             j.Sublet = Db.ToString(drJobcardJobs["sublet"]);
                             j.SubletId = Db.ToInteger(drJobcardJobs["sublet_id"]);
-                            // The job-detail lookup in table 3 is keyed only by job card, not by
-                            // this job, so every job on the same job card receives the same detail
-                            // values; the row picked is the first match Select returns.
-                            DataRow drJobOE = dsJobCards.Tables[3].Select("jobcard_id=" + sjci.JobCardId.ToString()).FirstOrDefault();
+                            // The job-detail lookup in table 3 is keyed by job card and this job,
+                            // so each job receives its own detail values.
+                            DataRow drJobOE = dsJobCards.Tables[3].Select("jobcard_id=" + sjci.JobCardId.ToString() + " AND srv_jobcard_job_dtl_id=" + j.JobId).FirstOrDefault();
                             if (drJobOE != null)
                             {
                                 // A null tyre_type_id marks the detail row as a make group ("Y"
@@ -254,14 +253,12 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                 // job table.
                 DataTable jobs = new DataTable();
                 // The column order and types here must match the table type that @tbl_invoice_jobs
-                // is declared with, because the rows are added by position. Units is int in this
-                // table, so a fractional value such as 1.5 would fail or be rounded when the row
-                // is added.
+                // is declared with, because the rows are added by position.
                 jobs.Columns.AddRange(new DataColumn[]
                 {
                 new DataColumn("jobcard_id",typeof(int)),
                 new DataColumn("job_id",typeof(int)),
-                new DataColumn("units",typeof(int)),
+                new DataColumn("units",typeof(decimal)),
                 new DataColumn("rate",typeof(decimal)),
                 new DataColumn("tax_id",typeof(int)),
                 new DataColumn("tax_percent",typeof(decimal)),
@@ -275,15 +272,14 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                 // parts table.
                 DataTable parts = new DataTable();
                 // The parts table is also added by position and must match the @tbl_invoice_parts
-                // type. Qty is int here although the loaded QTY is decimal, so fractional
-                // quantities do not fit this column.
+                // type.
                 parts.Columns.AddRange(new DataColumn[]
                 {
                 new DataColumn("jobcard_id",typeof(int)),
                 new DataColumn("part_id",typeof(int)),
                 new DataColumn("mrp",typeof(decimal)),
                 new DataColumn("selling_price",typeof(decimal)),
-                new DataColumn("qty",typeof(int)),
+                new DataColumn("qty",typeof(decimal)),
                 new DataColumn("tax_id",typeof(int)),
                 new DataColumn("tax_percent",typeof(decimal)),
                 new DataColumn("tax_amount",typeof(decimal)),

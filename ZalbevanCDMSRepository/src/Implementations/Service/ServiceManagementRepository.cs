@@ -240,7 +240,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Service
                             objJob.SubletId = Db.ToInteger(drJob["sublet_id"]);
 
                             // Jobwise, OE Related data added
-                            DataRow drOE = ds.Tables[3].Select("jobcard_id=" + obj.JobCardId).FirstOrDefault();
+                            DataRow drOE = ds.Tables[3].Select("jobcard_id=" + obj.JobCardId + " AND srv_jobcard_job_dtl_id=" + objJob.JobId).FirstOrDefault();
                             if (drOE != null)
                             {
                                 // A null tyre_type_id marks a non-tyre OE item: OERelated becomes

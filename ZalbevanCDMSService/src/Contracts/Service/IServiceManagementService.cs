@@ -122,7 +122,7 @@ namespace Zalbevan.CDMS.Service.Contracts.Service
         /// three, since it has no installer name.
         /// </summary>
         List<M_GetTractorCustomerDetailsResponse> GetTractorCustomerDetailsNew(M_GetTractorCustomerDetails request, ref int output,ref string DealerCode, ref string BillingDate, ref string JobcardNo, ref string InstallerName);
-        List<M_GetTractorCustomerDetailsResponse> GetTractorCustomerDetail(M_GetTractorCustomerDetails request, ref int output);
+        List<M_GetTractorCustomerDetailsResponse> GetTractorCustomerDetail(M_GetTractorCustomerDetails request, ref int output, ref string DealerCode, ref string JobcardNo, ref string InstallerName);
         List<M_GetServiceInvoicesResponse> GetServiceInvoicesNew(M_GetServiceInvoices request);
         List<M_SaveServiceInvoiceResponse> SaveServiceInvoiceNew(List<M_SaveServiceInvoice> request);
         List<M_SaveServiceJobCardStage2Response> SaveJobcardStage2_close_New(List<M_SaveJobcardStage2> request, ref int output);
