@@ -1,13 +1,17 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Web.Http;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using Zalbevan.CDMS.BusinessModel.Sales;
+using Zalbevan.CDMS.Service.Contracts.Sales;
 
 namespace Zalbevan.CDMS.Tests
 {
     /// <summary>
     /// Sales orders, allotment of tractors to them, delivery challans. Each test uses
-    /// its own seed leads (3001-3012) and tractors (ZTS3001-ZTS3014) of dealer 1 (Database/seed/003_salesorders.sql);
+    /// its own seed leads (3001-3014) and tractors (ZTS3001-ZTS3014) of dealer 1 (Database/seed/003_salesorders.sql);
     /// the machine ZMC6000004 is Database/seed/006_receiving.sql's.
     /// </summary>
     public class SalesOrderTests
@@ -234,6 +238,37 @@ namespace Zalbevan.CDMS.Tests
             int lost = NewOrder(3012);
             int lostAllotment = int.Parse((string)Allot(lost, "ZTS3005")["Text"]);
             Assert.Equal("$400|Lead Already Closed", (string)Challan(lost, lostAllotment, "ZTS3005")["Type"]);
+        }
+
+        [Fact]
+        public void a_batch_of_challans_with_consent_gives_each_challan_the_warranty_coupon_of_its_own_tractor()
+        {
+            var orders = new[] { NewOrder(3013), NewOrder(3014) };
+            var chassis = new[] { "ZTS3008", "ZTS3011" };
+            var allotments = new int[2];
+            var coupons = new string[2];
+            for (int i = 0; i < 2; i++)
+            {
+                allotments[i] = int.Parse((string)Allot(orders[i], chassis[i])["Text"]);
+                Ready(allotments[i]);
+                coupons[i] = (string)Api.Read<JObject>(Api.Post("API/CDMS/Sales/SaveWarrantyCoupon", new { UserId = User, CompanyId = Company, DealerId = Dealer,
+                    Remarks = "At delivery", Vehicle = new { Vin = chassis[i] }, Warranty = new { Period = "24 months", StartDate = DateTime.Today.ToString("yyyy-MM-dd"),
+                    EndDate = DateTime.Today.AddYears(2 + i).ToString("yyyy-MM-dd"), Type = "Standard", Coverage = "Full", ServiceNetwork = "All dealers" } }))["couponNumber"];
+            }
+
+            // the consent-image save (multipart, which needs the ASP.NET host: through the service), both challans in one batch
+            var service = (ISalesService)GlobalConfiguration.Configuration.DependencyResolver.GetService(typeof(ISalesService));
+            string date = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+            var request = new M_SaveDeliveryChallan_Request { UserId = User, CompanyId = Company, DealerId = Dealer, BranchId = Branch,
+                DeliveryChallans = Enumerable.Range(0, 2).Select(i => new M_SaveDeliveryChallan { AllotmentId = allotments[i], SalesOrderId = orders[i],
+                    ChasisNo = chassis[i], DeliveryTypeId = 1, InstallDate = date, DeliveryDate = date, CheckListIds = new List<int> { 1, 2 }, SyncId = 700000 + orders[i] }).ToList() };
+            int output = 0;
+            string allotmentDate = "", returnDate = "";
+            var challans = service.SaveDeliveryChallanNewConsentImage(request, ref output, ref allotmentDate, ref returnDate);
+            Assert.Equal(2, output);
+            Assert.Equal(chassis, challans.Select(c => c.TractorChasisNo).ToArray());
+            Assert.Equal(coupons, challans.Select(c => c.GetWRCPDF?.CouponNumber).ToArray());
+            Assert.Equal(new[] { 24, 36 }, challans.Select(c => c.Warranty == null ? 0 : int.Parse(c.Warranty.Period)).ToArray());
         }
 
         [Fact]

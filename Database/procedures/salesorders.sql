@@ -792,8 +792,9 @@ DELIMITER $$
 -- installer; -9 chassis already delivered; -10 chassis not the allotted one; -11 lead already
 -- closed otherwise; -12 challan update changes its allotment; -13 new challan without readiness
 -- (srv_readiness); -15 challan date before the
--- allotment date (allotment_date). Result sets 2-4: the challans, their accessories
--- (outward_id), their installations (delivery_challan_id).
+-- allotment date (allotment_date). Result sets 2-5: the challans, their accessories
+-- (outward_id), their installations (delivery_challan_id), the warranty coupons of their
+-- chassis (delivery_challan_id).
 DROP PROCEDURE IF EXISTS sal_save_challans $$
 CREATE PROCEDURE sal_save_challans(IN p_type VARCHAR(10), IN p_user INT, IN p_branch INT, IN p_dealer INT,
   IN p_company INT, IN p_rows LONGTEXT, IN p_is_web VARCHAR(5))
@@ -1003,6 +1004,12 @@ BEGIN
       LEFT JOIN trn_chassis mc ON mc.chasis_no = dc.machinery_chasis_no
       LEFT JOIN mst_model mmo ON mmo.mst_model_id = mc.mst_model_id
      ORDER BY r.rn;
+    SELECT r.dc_id AS delivery_challan_id, IFNULL(w.warranty_start_date, dc.delivery_date) AS sales_date,
+           w.warranty_end_date AS warranty_date, w.coupon_no
+      FROM tmp_sal_dc_res r
+      JOIN sal_delivery_challan dc ON dc.sal_delivery_challan_id = r.dc_id
+      JOIN trn_warranty_coupon w ON w.vin = dc.chasis_no
+     ORDER BY r.rn, w.trn_warranty_coupon_id;
   END IF;
 END $$
 

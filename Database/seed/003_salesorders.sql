@@ -41,7 +41,8 @@ SELECT x.id, 1, 1, 1, CONCAT('D1001/ENQ/SO/', x.id), CURDATE() - INTERVAL 20 DAY
         UNION ALL SELECT 3005, 'TRACTOR', 'Ekam', 1 UNION ALL SELECT 3006, 'TRACTOR', 'Fateh', 2
         UNION ALL SELECT 3007, 'TRACTOR', 'Gurdev', 3 UNION ALL SELECT 3008, 'TRACTOR', 'Hardeep', 2
         UNION ALL SELECT 3009, 'FM', 'Inder', 1 UNION ALL SELECT 3010, 'TRACTOR', 'Jasbir', 2
-        UNION ALL SELECT 3011, 'TRACTOR', 'Karam', 2 UNION ALL SELECT 3012, 'TRACTOR', 'Lakhbir', 2) x;
+        UNION ALL SELECT 3011, 'TRACTOR', 'Karam', 2 UNION ALL SELECT 3012, 'TRACTOR', 'Lakhbir', 2
+        UNION ALL SELECT 3013, 'TRACTOR', 'Manjit', 2 UNION ALL SELECT 3014, 'TRACTOR', 'Navtej', 2) x;
 -- a lead already closed as lost
 UPDATE pre_enquiry e SET e.current_status = 'LOST', e.current_stage = 'CLOSED', e.end_decision_id = 2,
        e.close_date = CURDATE() - INTERVAL 1 DAY WHERE e.pre_enquiry_id = 3012;

@@ -28,13 +28,15 @@ namespace Zalbevan.CDMS.Service.DealerFeedback
         }
 
         /// <summary>
-        /// recordsCount is set to 0 here and passed by value to the repository, so the caller
-        /// always receives 0.
+        /// The repository returns every matching row (the procedure does not page), so
+        /// recordsCount is the number of rows it returned.
         /// </summary>
         public List<ComplaintsActionTakenSummary> GetDealerFeedbackList(int compGroupid, int complaint_id, int pageIndex, int pageSize, out int recordsCount, string sdate, string tdate, int dealerId, int companyId)
         {
             recordsCount = 0;
-            return _DealerFeedbackRepository.GetDealerFeedback(compGroupid, complaint_id, pageIndex, pageSize, recordsCount, sdate, tdate, dealerId, companyId);
+            var feedbackList = _DealerFeedbackRepository.GetDealerFeedback(compGroupid, complaint_id, pageIndex, pageSize, recordsCount, sdate, tdate, dealerId, companyId);
+            recordsCount = feedbackList.Count;
+            return feedbackList;
         }
 
         public CCResponseResult SaveDealerFeedback(int id, string feedback)

@@ -177,8 +177,8 @@ namespace Zalbevan.CDMS.Repository.Implementations.Admin
 
 
         /// <summary>
-        /// Returns spare invoice lines for the period; recordsCount here counts only the rows
-        /// returned, unlike the other paged reports.
+        /// Returns one page of spare invoice lines for the period, with the total across pages in
+        /// recordsCount.
         /// </summary>
         public List<M_SpareInvoice> GetSpareInvoiceList(string StartDate, string EndDate, int dealer_id, string searchText, out int recordsCount, int pageIndex, int pageSize, int companyId)
         {
@@ -235,9 +235,14 @@ namespace Zalbevan.CDMS.Repository.Implementations.Admin
 
                         List.Add(obj);
                     }
-                    // The count is taken from the rows returned, not from a second result set as
-                    // in the other reports, so it equals the length of this list.
-                    recordsCount = List.Count();
+                    // The total row count comes from the second result set, as in the other
+                    // reports.
+                    DataRow dr2 = dataSet.Tables[1].Rows[0];
+                    if (dr2 != null)
+                    {
+                        recordsCount = Db.ToInteger(dr2["count"]);
+
+                    }
                 }
 
                 return List;

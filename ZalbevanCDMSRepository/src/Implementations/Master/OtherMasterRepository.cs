@@ -2752,7 +2752,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Master
         {
             IList<EmployeeSalesTarget> salesTarget = new List<EmployeeSalesTarget>();
             int pageSize = 10;
-            string search = "";
+            string search = filter;
 
             var dbparams = new[]
             {

@@ -1101,7 +1101,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Master
             DbParam[] DbParams = new DbParam[]{
                 new DbParam("@adm_dealer_id",dealerId,SqlDbType.Int),
                 new DbParam("@adm_company_id",companyId,SqlDbType.Int),
-                new DbParam("@adm_userId_id",userId,SqlDbType.Int),
+                new DbParam("@adm_user_id",userId,SqlDbType.Int),
                 new DbParam("@flag",flag,SqlDbType.Bit),
             };
             DataTable dt = Db.GetDataTable("usp_mst_soiltype_list", DbParams);

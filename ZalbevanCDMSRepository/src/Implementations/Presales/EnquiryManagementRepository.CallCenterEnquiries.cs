@@ -158,8 +158,9 @@ namespace Zalbevan.CDMS.Repository.Implementations.Presales
                         {
                             oEnquiry.ImplementId2 = Db.ToInteger(dtAll.Rows[1]["mst_implement_id"]);
                         }
-                        // Crops are read only inside the implement branch, so when the implement
-                        // table is empty no crop ids are loaded even if crop rows exist.
+                    }
+                        // Crops are read after the implement branch, so they are loaded even when
+                        // the implement table is empty.
                         if (ds.Tables[2].Rows.Count > 0)
                         {
                             DataTable dtCrop = ds.Tables[2];
@@ -173,7 +174,6 @@ namespace Zalbevan.CDMS.Repository.Implementations.Presales
                             }
 
                         }
-                    }
                 }
             }
             return oEnquiry;

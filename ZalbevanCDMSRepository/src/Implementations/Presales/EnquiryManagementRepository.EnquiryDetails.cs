@@ -84,10 +84,9 @@ namespace Zalbevan.CDMS.Repository.Implementations.Presales
 
                     }
 
-                    // The remaining nine tables are read only when this table is reached, and
-                    // their blocks are nested inside the prospect block rather than this one's
-                    // loop, so they run once each regardless of how many expectation rows there
-                    // are.
+                    // The remaining eight tables are read whether or not there are expectation
+                    // rows: their blocks sit inside the prospect block, after this one, so each
+                    // runs once.
                     if (dataSet.Tables[2].Rows.Count > 0)
                     {
                         // Each row becomes one expectation and is appended, so the list keeps the
@@ -112,6 +111,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Presales
                             prospectexpectation.UTime = Db.ToDateTime(dr["u_time"]);
                             enquiry.ProspectExpectation.Add(prospectexpectation);
                         }
+                    }
 
                         if (dataSet.Tables[3].Rows.Count > 0)
                         {
@@ -380,7 +380,6 @@ namespace Zalbevan.CDMS.Repository.Implementations.Presales
                                 enquiry.CustomerCropList.Add(customercrop);
                             }
                         }
-                    }
                 }
             }
             // Either the filled enquiry or the empty default from the top of the method.

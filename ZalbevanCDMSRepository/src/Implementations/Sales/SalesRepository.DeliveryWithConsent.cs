@@ -252,15 +252,15 @@ namespace Zalbevan.CDMS.Repository.Implementations.Sales
                             dreturn.PushMessage.Details = installprocess;
                         }
 
-                        // Every warranty row is assigned to every challan in this loop, so when
-                        // table 4 has several rows, each challan ends up with the last one.
-                        // Conversion errors here are swallowed, leaving Warranty and GetWRCPDF as
-                        // they were.
+                        // Table 4 is matched on delivery_challan_id with the same result value,
+                        // so each challan gets its own warranty and coupon (the last matching row
+                        // if it has several). Conversion errors here are swallowed, leaving
+                        // Warranty and GetWRCPDF as they were.
                         if (ds.Tables.Count > 4 && ds.Tables[4].Rows.Count > 0)
                         {
                             try
                             {
-                                foreach (DataRow row1 in ds.Tables[4].Rows)
+                                foreach (DataRow row1 in ds.Tables[4].Select("delivery_challan_id = " + dreturn.Result))
                                 {
                                     WarrantyDetails warranty = new WarrantyDetails();
                                     M_GetWRCPDF getWRCPDF = new M_GetWRCPDF();

@@ -148,6 +148,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Sales
                             Village = Db.ToString(row["Village"]),
                             District = Db.ToString(row["District"]),
                             Tehsile = Db.ToString(row["Tehsile"]),
+                            Status = Db.ToInt(row["Status"]),
                             Model = Db.ToString(row["Model"]),
                             Date_Delivery_Approval = Db.ToString(row["Date_Delivery_Approval"]),
                             Material = Db.ToString(row["Material"]),
