@@ -137,6 +137,7 @@ namespace Zalbevan.CDMS.Tests
                 web.UploadString(service + "/customers", JsonConvert.SerializeObject(feed("Call back")));
             }
             Assert.Equal("0", Api.Post("API/CDMS/BigQueryData/CustomerProfileFeedbackbulkUpload?UserName=admin&Password=wrong", null).Content.ReadAsStringAsync().Result);
+            Assert.Equal("0", Api.Post("API/CDMS/BigQueryData/CustomerProfileFeedbackbulkUpload?UserName=admin&Password=PASSWORD_PLACEHOLDER", null).Content.ReadAsStringAsync().Result);
             string taken = Api.Post("API/CDMS/BigQueryData/CustomerProfileFeedbackbulkUpload?UserName=Admin&Password=password_placeholder", null).Content.ReadAsStringAsync().Result;
             Assert.True(int.Parse(taken) >= 2);
 

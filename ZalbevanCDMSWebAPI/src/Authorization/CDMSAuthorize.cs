@@ -64,23 +64,22 @@ namespace Zalbevan.CDMS.WebAPI.Authorization
                         }
                     }
                 }
+            }
 
-                if (!isAuthorized)
+            if (!isAuthorized)
+            {
+                Response output = new Response();
+                output.Text = string.Empty;
+                output.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.Unauthorized);
+                var serialize = new JavaScriptSerializer();
+                string jsonData = serialize.Serialize(output);
+
+                HttpResponseMessage resp = new HttpResponseMessage()
                 {
-                    Response output = new Response();
-                    output.Text = string.Empty;
-                    output.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, ResponseMessage.Unauthorized);
-                    var serialize = new JavaScriptSerializer();
-                    string jsonData = serialize.Serialize(output);
-
-                    HttpResponseMessage resp = new HttpResponseMessage()
-                    {
-                        Content = new StringContent(jsonData)
-                    };
-                    resp.Content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
-                    actionContext.Response = resp;
-                }
-
+                    Content = new StringContent(jsonData)
+                };
+                resp.Content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
+                actionContext.Response = resp;
             }
         }
     }

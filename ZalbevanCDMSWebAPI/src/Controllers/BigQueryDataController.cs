@@ -438,7 +438,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
         public int CustomerProfileFeedbackbulkUpload(string UserName, string Password)
         {
             int isSave = 0;
-            if (UserName.ToLower() == ("admin") && Password.ToLower() == ("password_placeholder"))
+            if (UserName.Equals(System.Configuration.ConfigurationManager.AppSettings["BulkUploadUserName"], StringComparison.OrdinalIgnoreCase) && Password.Equals(System.Configuration.ConfigurationManager.AppSettings["BulkUploadPassword"], StringComparison.Ordinal))
             {
                 isSave = _bigQueryDataService.CustomerProfileFeedbackbulkUpload();
             }

@@ -158,8 +158,8 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                             {
                                 if (!string.IsNullOrEmpty(fl.FilePath))
                                 {
-                                    var fileName = HttpContext.Current.Server.MapPath("~/" + fl.FilePath.ToLower().Replace(Common.Common.APIFileBaseUrl, ""));
-                                    if (System.IO.File.Exists(fileName))
+                                    var fileName = System.IO.Path.GetFullPath(HttpContext.Current.Server.MapPath("~/" + fl.FilePath.ToLower().Replace(Common.Common.APIFileBaseUrl, "")));
+                                    if (fileName.StartsWith(HttpContext.Current.Server.MapPath("~/Content/Files/"), StringComparison.OrdinalIgnoreCase) && System.IO.File.Exists(fileName))
                                     {
                                         System.IO.File.Delete(fileName);
                                     }

@@ -321,7 +321,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                             {
                                 if (!string.IsNullOrEmpty(file.FilePath))
                                 {
-                                    string filePath = HttpContext.Current.Server.MapPath("~/" + file.FilePath.ToLower().Replace(Common.Common.APIFileBaseUrl, ""));
+                                    string filePath = HttpContext.Current.Server.MapPath(string.Format(req.Context.ToUpper() == "A" ? Common.Common.JobcardAccSavePath : Common.Common.JobcardCmplSavePath, req.CompanyId, req.DealerId) + System.IO.Path.GetFileName(file.FilePath));
                                     if (System.IO.File.Exists(filePath))
                                     {
                                         System.IO.File.Delete(filePath);

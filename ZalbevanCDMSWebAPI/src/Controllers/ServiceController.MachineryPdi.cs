@@ -265,10 +265,10 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     log.Info(string.Format("FIle count: {0}", httpRequest.Files.Count));
                     JavaScriptSerializer ser = new JavaScriptSerializer();
                     var obj = ser.Deserialize<M_AddServiceJobCardPDI>(json);
-                    string errMessage = string.Empty;
+                    string errMessage = FileUploadHelper.ValidateMultiFiles(HttpContext.Current, Common.Common.ImageExtensions(), Common.Common.ImageSizeLimit, Common.Common.ImageSizeLimitText);
                     if (httpRequest.Files.Count > 0)
                     {
-                        if (obj != null && obj.CompanyId > 0 && obj.DealerId > 0 && obj.BranchId > 0 && obj.UserId > 0 && obj.JobCardId > 0)
+                        if (obj != null && obj.CompanyId > 0 && obj.DealerId > 0 && obj.BranchId > 0 && obj.UserId > 0 && obj.JobCardId > 0 && errMessage == "")
                         {
 
                             log.Info(string.Format("Inside validation: {0}", "done"));

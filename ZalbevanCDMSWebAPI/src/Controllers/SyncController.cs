@@ -603,11 +603,13 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
 
             try
             {
+                int testMailId = Convert.ToInt32(System.Configuration.ConfigurationManager.AppSettings["TestMailId"]);
                 if (req != null &&
-                    req.UserId == 999 &&
-                    req.BranchId == 999 &&
-                    req.CompanyId == 999 &&
-                    req.DealerId == 999 &&
+                    testMailId > 0 &&
+                    req.UserId == testMailId &&
+                    req.BranchId == testMailId &&
+                    req.CompanyId == testMailId &&
+                    req.DealerId == testMailId &&
                     (!string.IsNullOrEmpty(req.EmailId)) &&
                     (!string.IsNullOrEmpty(req.Subject)) &&
                     (!string.IsNullOrEmpty(req.Body)))
