@@ -53,6 +53,9 @@ namespace Zalbevan.CDMS.Common
         public static string AudioSizeLimitText => Setting("AudioSizeLimitText", "10 MB");
         public static long SMSCode => Setting("SMSCode", 0L);
         public static long PwdCode => Setting("PwdCode", 0L);
+        public static int TestMailId => Setting("TestMailId", 0);
+        public static string BulkUploadUserName => Setting("BulkUploadUserName", null);
+        public static string BulkUploadPassword => Setting("BulkUploadPassword", null);
 
         public static string EmailDisplayName => Setting("EmailDisplayName", "CDMS");
         public static string FromEmail => Setting("FromEmail", null);

@@ -438,7 +438,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
         public int CustomerProfileFeedbackbulkUpload(string UserName, string Password)
         {
             int isSave = 0;
-            if (UserName.Equals(System.Configuration.ConfigurationManager.AppSettings["BulkUploadUserName"], StringComparison.OrdinalIgnoreCase) && Password.Equals(System.Configuration.ConfigurationManager.AppSettings["BulkUploadPassword"], StringComparison.Ordinal))
+            if (UserName.Equals(Common.Common.BulkUploadUserName, StringComparison.OrdinalIgnoreCase) && Password.Equals(Common.Common.BulkUploadPassword, StringComparison.Ordinal))
             {
                 isSave = _bigQueryDataService.CustomerProfileFeedbackbulkUpload();
             }

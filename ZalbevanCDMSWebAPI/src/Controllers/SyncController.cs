@@ -603,7 +603,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
 
             try
             {
-                int testMailId = Convert.ToInt32(System.Configuration.ConfigurationManager.AppSettings["TestMailId"]);
+                int testMailId = Common.Common.TestMailId;
                 if (req != null &&
                     testMailId > 0 &&
                     req.UserId == testMailId &&
