@@ -126,11 +126,11 @@ namespace Zalbevan.CDMS.Repository.Implementations.Admin
         }
         public IList<SatkarEventsDetail> GetSatkarEventDetails(int UserID, int? EventID = null, int? EventDetailID = null, string fromDate = null, string toDate = null, string filter = null)
         {
-            // This array has five slots, and EventDetailID is not among the parameters sent.
-            DbParam[] param = new DbParam[5];
+            DbParam[] param = new DbParam[6];
             int i = 0;
             param[i++] = new DbParam("@UserID", UserID, SqlDbType.Int);
             param[i++] = new DbParam("@EventID", EventID, SqlDbType.Int);
+            param[i++] = new DbParam("@EventDetailID", EventDetailID, SqlDbType.Int);
             param[i++] = new DbParam("@Filter", filter, SqlDbType.VarChar);
             param[i++] = new DbParam("@fromdate", !string.IsNullOrEmpty(fromDate) ? Common.Common.FormatDate(fromDate, Common.Common.dd_MM_yyyy, Common.Common.FullDateDB) : "", SqlDbType.VarChar);
             param[i++] = new DbParam("@todate", !string.IsNullOrEmpty(toDate) ? Common.Common.FormatDate(toDate, Common.Common.dd_MM_yyyy, Common.Common.FullDateDB) : "", SqlDbType.VarChar);

@@ -152,6 +152,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Admin
                     emp.CompanyId = Db.ToInteger(row["adm_company_id"]);
                     emp.CBy = Db.ToInteger(row["c_by"]);
                     emp.CTime = Db.ToDateTime(row["c_time"]);
+                    emp.IsActive = Db.ToString(row["is_active"]);
 
                     // Here the second table holds secondary languages, unlike the paged list where
                     // they come third, and the stored value is mst_language_id rather than the

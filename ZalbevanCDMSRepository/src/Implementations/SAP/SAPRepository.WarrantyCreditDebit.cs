@@ -313,6 +313,8 @@ namespace Zalbevan.CDMS.Repository.Implementations.SAP
                             objCreditDebitDetails.CreditDate = DbPf04.ToString(row["CreditDate"]);
                             objCreditDebitDetails.ApprovedAmount = DbPf04.ToDecimal(row["ApprovedAmount"]);
                             objCreditDebitDetails.DealerCode = DbPf04.ToString(row["DealerCode"]);
+                            objCreditDebitDetails.tax_invoice_no = DbPf04.ToString(row["tax_invoice_no"]);
+                            objCreditDebitDetails.tax_invoice_date = DbPf04.ToString(row["tax_invoice_date"]);
                             objCreditDebitMain.lstCreditDebitDetails.Add(objCreditDebitDetails);
                         }
                     }
@@ -334,6 +336,9 @@ namespace Zalbevan.CDMS.Repository.Implementations.SAP
                             objDebitRejectionDetails.RejectedCode = DbPf04.ToString(row["RejectedCode"]);
                             objDebitRejectionDetails.RejectedReason = DbPf04.ToString(row["RejectedReason"]);
                             objDebitRejectionDetails.DealerCode = DbPf04.ToString(row["DealerCode"]);
+                            objDebitRejectionDetails.PartialRejectionTaxInvoice = DbPf04.ToString(row["PartialRejectionTaxInvoice"]);
+                            objDebitRejectionDetails.CreditNoteMOM = DbPf04.ToString(row["CreditNoteMOM"]);
+                            objDebitRejectionDetails.RejectedType = DbPf04.ToString(row["RejectedType"]);
                             objCreditDebitMain.lstDebitRejectionDetails.Add(objDebitRejectionDetails);
                         }
                     }
@@ -367,8 +372,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.SAP
                             foreach (BM.SAP.CreditDebitDetails objMatchedDealer in lstMatchedDealer)
                             {
                                 // Unlike the Db side, this also fills [tax_invoice_date] and
-                                // [tax_invoice_no]. Both values are read through ToString, so
-                                // neither may be null here.
+                                // [tax_invoice_no], read from table 1 above.
                                 tr.Append(htmlRowsCredit.Replace("[SrNo]", count.ToString()).Replace("[ClaimNo]", objMatchedDealer.ClaimNo).Replace("[ClaimDate]", objMatchedDealer.ClaimDate).Replace("[ChasisNo]", objMatchedDealer.ChasisNo).Replace("[LrDate]", objMatchedDealer.LrDate).Replace("[CreditNoteNo]", objMatchedDealer.CreditNote).Replace("[CreditNoteDate]", objMatchedDealer.CreditDate).Replace("[AmountApproved]", objMatchedDealer.ApprovedAmount.ToString()).Replace("[AmountClaimed]", objMatchedDealer.ClaimAmount.ToString()).Replace("[tax_invoice_date]", objMatchedDealer.tax_invoice_date.ToString()).Replace("[tax_invoice_no]", objMatchedDealer.tax_invoice_no.ToString()));
                                 count++;
                             }
@@ -411,7 +415,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.SAP
                                 }
                                 // Unlike the Db side, this also fills
                                 // [PartialRejectionTaxInvoice], [CreditNoteMOM] and
-                                // [RejectedType]. None of these are set from table 2 here.
+                                // [RejectedType], read from table 2 above.
                                 tr.Append(htmlRowsRejected.Replace("[SrNo]", count.ToString()).Replace("[ClaimNo]", row1.ClaimNo).Replace("[PartNo]", row1.PartNo).Replace("[PartDescription]", row1.PartDescription).Replace("[DebitNote]", row1.CreditNote).Replace("[AdditionalInfo]", row1.AdditionalInfo).Replace("[ClaimAmount]", finalAmt1.ToString()).Replace("[RejectedAmount]", row1.RejectedAmount.ToString()).Replace("[FinalAmount]", amt1.ToString()).Replace("[RejectedCode]", row1.RejectedCode).Replace("[RejectedReason]", row1.RejectedReason).Replace("[PartialRejectionTaxInvoice]", row1.PartialRejectionTaxInvoice).Replace("[CreditNoteMOM]", row1.CreditNoteMOM).Replace("[RejectedType]", row1.RejectedType));
                                 count++;
                             }

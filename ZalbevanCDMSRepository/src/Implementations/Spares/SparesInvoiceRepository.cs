@@ -856,6 +856,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Spares
                 model.JobCardDate = Convert.ToString(ds.Tables[0].Rows[0]["jobcard_date"]);
                 model.ChasisNo = Convert.ToString(ds.Tables[0].Rows[0]["chasis_no"]);
                 model.JobCardNo = Convert.ToString(ds.Tables[0].Rows[0]["jobcard_no"]);
+                model.NetPartAmount = model.InvoiceValue;
 
                 foreach (DataRow row in ds.Tables[1].Rows)
                 {
@@ -890,8 +891,7 @@ namespace Zalbevan.CDMS.Repository.Implementations.Spares
                     charges.ChargeAmount = Convert.ToDecimal(row["charge_amount"]);
                     charges.IsNegative = Convert.ToString(row["is_negative"]);
                     charges.SubCategoryName = Convert.ToString(row["ref_list_name"]);
-                    // Charges reduce NetPartAmount, which here starts at 0 because grand_total is
-                    // not copied into it. Charges of 50 and 30 leave -80.
+                    // Charges lower NetPartAmount from the grand total to the parts-only amount.
                     model.NetPartAmount = model.NetPartAmount - charges.ChargeAmount;
                     ChargesList.Add(charges);
                 }
