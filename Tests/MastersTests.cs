@@ -107,6 +107,28 @@ namespace Zalbevan.CDMS.Tests
         }
 
         [Fact]
+        public void VIN_lookup_keeps_its_DigiSense_token_on_a_server_behind_UTC()
+        {
+            string zone = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "America/New_York");
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                typeof(Zalbevan.CDMS.WebAPI.Controllers.DigiSenseController).GetProperty("expiryTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+                Api.Db("DELETE FROM digisense_token");
+                Api.Post("API/CDMS/DigiSense/GetVinByChasisNumber", new { ChasisNumber = "ZTC0000001" });
+                Api.Post("API/CDMS/DigiSense/GetVinByChasisNumber", new { ChasisNumber = "ZTC0000001" });
+                // one login: the token lives 55 minutes, whatever the server's zone
+                Assert.Equal(1L, Convert.ToInt64(Api.Db("SELECT COUNT(*) FROM digisense_token")));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
+        }
+
+        [Fact]
         public void EInvoice_dealers_employees_and_the_password_that_decrypts_back()
         {
             var dealers = Get("API/CDMS/EInvoiceDealers/GetAll");

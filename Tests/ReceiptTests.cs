@@ -78,6 +78,8 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal(invoiceTotal - 150000m, receipt.BalanceAmount);
             Assert.Equal(new[] { "", "CHQ5005" }, receipt.Payments.Select(p => p.PaymentNo));
             Assert.Equal(2L, Api.Db("SELECT COUNT(*) FROM rcp_receipt_dncn_dtl WHERE receipt_dncn_hdr_id = @p0", id.ToString()));
+            // In-process the PDF can't be rendered (no ASP.NET host): the mail is refused as an error.
+            Assert.Equal("$500|Error occurred, please try again", Post("Receipt/SendSaleReceiptEmail", new { UserId = 2, BranchId = 1, DealerId = 1, CompanyId = 1, ReceiptId = id }).Type);
         }
 
         [Fact]

@@ -317,6 +317,8 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("$400|Some Item(s) Return Quantity exceeds the Invoice Quantity", Post("SaveSaleReturn", With(who, body)).Type);
             Assert.Equal("$400|Invalid Sale Return Type", Post("SaveSaleReturn", With(who, With(body, new { ReturnType = 8031 }))).Type);
             Assert.Equal("$400|Invalid Invoice", Post("GetSpareReturnInvoicePDF", With(who, new { ReturnId = (int)saved.ReturnId, ReturnTypeId = 8042 })).Type);
+            // rendering the PDF fails here (no ASP.NET host): the mail endpoint reports that error
+            Assert.Equal("$500|Error occurred, please try again", Post("SendSpareReturnInvoiceEmail", With(who, new { ReturnId = (int)saved.ReturnId, ReturnTypeId = 8041 })).Type);
         }
 
         [Fact]
@@ -337,6 +339,8 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("$400|Invalid Transfer Type Input", Post("GetStockTransfers", With(who, new { TransferTypeId = 5 })).Type);
             Assert.Equal("$400|Invalid From/To Date", Post("GetStockTransfersNew", With(who, new { TransferTypeId = 1, FromDate = Today, ToDate = DateTime.Today.AddDays(-1).ToString("dd-MM-yyyy") })).Type);
             Assert.Equal("$400|Invalid Stock Transfer", Post("GetStockTransferPDFNew", With(who, new { TransferId = 999999 })).Type);
+            // rendering the PDF fails here (no ASP.NET host): the mail endpoint reports that error
+            Assert.Equal("$500|Error occurred, please try again", Post("SendStockTransferEmailNew", With(who, new { TransferId = (int)sale[0].TransferId })).Type);
 
             // receiving the transfer drops its PDF made before (put in here, as GetStockTransferPDFNew keeps it), so the next one shows the GRN
             int transfer = sale[0].TransferId;

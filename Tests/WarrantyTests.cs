@@ -78,6 +78,8 @@ namespace Zalbevan.CDMS.Tests
             Assert.Equal("SP-CP-003", (string)found["PartList"][0]["PartNo"]);
             Assert.Equal(1200m, (decimal)found["LabourList"][0]["LabourAmt"]);
             Assert.Contains(History("", "", 13003), c => (int)c["ClaimId"] == (int)saved[1]["ClaimId"]);
+            // rendering the tax invoice PDF fails here (no ASP.NET host): the mail endpoint reports that error
+            Assert.Equal("$500|Error occurred, please try again", Post("SendWarrantyTaxInvoiceEmail", new { UserId = 2, BranchId = 1, DealerId = 1, CompanyId = 1, ClaimId = claimId, PdfType = 1 }).Type);
         }
 
         [Fact]
@@ -156,6 +158,8 @@ namespace Zalbevan.CDMS.Tests
             var hist = Rows(Post("ProcessLRHistory", Dealer1)).Single(l => (int)l["ProcessLRId"] == (int)lr["ProcessLRId"]);
             Assert.Equal(2, (int)hist["NoOfCases"]);
             Assert.Equal("LR-22004", (string)hist["ClaimList"][0]["LRNo"]);
+            // rendering the process LR PDF fails here (no ASP.NET host): the mail endpoint reports that error
+            Assert.Equal("$500|Error occurred, please try again", Post("SendProcessLREmail", new { UserId = 2, BranchId = 1, DealerId = 1, CompanyId = 1, ProcessLR_Id = (int)lr["ProcessLRId"] }).Type);
             Assert.Equal("$400|Claim not ready for dispatch", dispatch().Type);
         }
 

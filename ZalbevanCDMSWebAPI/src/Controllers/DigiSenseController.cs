@@ -51,11 +51,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             GenerateTokenResponse tokenResp = RestUtility.CallService<GenerateTokenResponse>(digiSenseService_Login, string.Empty, request, "POST") as GenerateTokenResponse;
 
             token = tokenResp.Token;
-            expiryTime = DateTime.Now.AddMinutes(Convert.ToInt32(WebConfigurationManager.AppSettings["TokenExpiryTime"]));
+            expiryTime = DateTime.UtcNow.AddMinutes(Convert.ToInt32(WebConfigurationManager.AppSettings["TokenExpiryTime"]));
             AddToken model = new AddToken();
             model.Token = tokenResp.Token;
-            model.c_time = DateTime.Now;
-            model.e_time = DateTime.Now.AddMinutes(Convert.ToInt32(WebConfigurationManager.AppSettings["TokenExpiryTime"]));
+            model.c_time = DateTime.UtcNow;
+            model.e_time = DateTime.UtcNow.AddMinutes(Convert.ToInt32(WebConfigurationManager.AppSettings["TokenExpiryTime"]));
             _DigiSenseService.AddToken(model);
         }
         /// <summary>
@@ -69,11 +69,11 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             };
             RefreshTokenResponse tokenResp = RestUtility.CallService<RefreshTokenResponse>(digiSenseService_RefreshToken, string.Empty, request, "POST") as RefreshTokenResponse;
             token = tokenResp.refreshToken;
-            expiryTime = DateTime.Now.AddMinutes(Convert.ToInt32(WebConfigurationManager.AppSettings["TokenExpiryTime"]));
+            expiryTime = DateTime.UtcNow.AddMinutes(Convert.ToInt32(WebConfigurationManager.AppSettings["TokenExpiryTime"]));
             AddToken model = new AddToken();
             model.Token = tokenResp.refreshToken;
-            model.c_time = DateTime.Now;
-            model.e_time = DateTime.Now.AddMinutes(Convert.ToInt32(WebConfigurationManager.AppSettings["TokenExpiryTime"]));
+            model.c_time = DateTime.UtcNow;
+            model.e_time = DateTime.UtcNow.AddMinutes(Convert.ToInt32(WebConfigurationManager.AppSettings["TokenExpiryTime"]));
             _DigiSenseService.AddToken(model);
         }
         /// <summary>

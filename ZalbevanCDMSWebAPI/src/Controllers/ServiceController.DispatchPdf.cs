@@ -116,7 +116,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     }
                     else if (Response == 0)
                     {
-                        downloadUrl = string.Format(Common.Common.WarrantyClaimGetPath, req.CompanyId, req.DealerId) + pdf_name;
+                        downloadUrl = string.Format(Common.Common.ClaimProcessLrGetPath, req.CompanyId, req.DealerId) + pdf_name;
                     }
                     else if (Response == -99)
                     {

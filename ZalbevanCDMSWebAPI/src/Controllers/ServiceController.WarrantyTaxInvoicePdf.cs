@@ -94,7 +94,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         html_path = html_path.Replace("[dlr_loc]", detail.DealerLocation);
                         html_path = html_path.Replace("[dlr_desc]", detail.DealerDescription);
                         // ToUpper throws on a null DealerGST. The exception is caught below, and
-                        // the method then returns an empty URL with no msg.
+                        // the method then returns an empty URL with msg set to an error.
                         html_path = html_path.Replace("[dlr_gst]", detail.DealerGST.ToUpper());
                         html_path = html_path.Replace("[dlr_adrs]", detail.DealerAddress);
                         html_path = html_path.Replace("[dlr_pin]", detail.DealerPincode);

@@ -268,7 +268,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         html = html.Replace("[dlr_name]", data.DealerName);
                         html = html.Replace("[dlr_loc]", data.DealerLocation);
                         // This throws if DealerGST is null. The outer catch then returns an empty
-                        // path and leaves msg empty, so callers report a generic issue.
+                        // path and sets msg to an error response.
                         html = html.Replace("[dlr_gst]", data.DealerGST.ToUpper());
                         html = html.Replace("[dlr_adrs]", data.DealerAddress);
                         html = html.Replace("[dlr_pin]", data.DealerPincode);
@@ -382,8 +382,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (Exception ex)
             {
-                // On an exception msg is left unchanged, so callers see an empty path and an empty
-                // msg and fall through to their generic failure branch.
+                msg = string.Format(Common.Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetSTPDFUrl", ex);
             }
             return ExPath;

@@ -21,9 +21,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
         #region "Private Method"
         /// <summary>
         /// Builds the return-invoice PDF, or finds the one already saved, and returns its view URL.
-        /// It returns an empty string on any failure. The failure text goes into msg, except when
-        /// an exception is thrown: that is only logged, so msg stays empty and the caller sees an
-        /// empty URL with no message.
+        /// It returns an empty string on any failure, and the failure text goes into msg.
         /// </summary>
         private string GetSpareReturnInvoicePDFUrl(M_SpareReturnInvoicePDF_Request req, ref string msg, ref string email, ref string pdf_name, ref string inv_ctg)
         {
@@ -274,6 +272,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
             }
             catch (Exception err)
             {
+                msg = string.Format(Common.FailResponseFormat, ResponseCode.Error, CDMS.Common.ResponseMessage.ErrorOccured);
                 log.Error("Error in GetSpareReturnInvoicePDFUrl", err);
             }
             // url is empty on every path except a successful save or an already-saved PDF.
@@ -304,8 +303,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                     string inv_ctg = string.Empty;
 
                     // The URL result is ignored. Success is judged only by an empty msg together
-                    // with a non-empty pdf_name, email and inv_ctg. After an exception inside, all
-                    // of these may be empty, which leads to the "PDF not found" reply.
+                    // with a non-empty pdf_name, email and inv_ctg.
                     GetSpareReturnInvoicePDFUrl(req, ref msg, ref email, ref pdf_name, ref inv_ctg);
                     if (string.IsNullOrEmpty(msg) && !string.IsNullOrEmpty(pdf_name) && !string.IsNullOrEmpty(email) && !string.IsNullOrEmpty(inv_ctg))
                     {

@@ -454,8 +454,7 @@ namespace Zalbevan.CDMS.WebAPI.Controllers
                         }
                         else
                         {
-                            // Reached when the helper returned no url and set no message, for
-                            // example after it caught an exception.
+                            // Reached when the helper returned no url and set no message.
                             ret.Type = string.Format(Common.Common.FailResponseFormat, ResponseCode.Fail, "Some issue occured");
                         }
                     }
